@@ -1,0 +1,86 @@
+using UnityEngine;
+using UnityEngine.Serialization;
+
+namespace Core.CullingSystem.Behaviours
+{
+    /// <summary>
+    /// Swaps the MeshFilter's mesh per distance band. A band with no mesh assigned keeps whichever
+    /// mesh was set last.
+    /// </summary>
+    public class LODMeshFilterCullingBehaviour : BaseCullingBehaviour
+    {
+        /// <summary>
+        /// Keeps values saved under the old field name when existing scenes and prefabs load.
+        /// </summary>
+        [FormerlySerializedAs("renderer")]
+        public MeshFilter Renderer;
+
+        public Mesh veryNearMesh;
+        public Mesh nearMesh;
+        public Mesh midNearMesh;
+        public Mesh midMesh;
+        public Mesh midFarMesh;
+        public Mesh farMesh;
+        public Mesh veryFarMesh;
+
+        protected override void Initialize()
+        {
+            // Uses the MeshFilter on this object when none was assigned in the inspector.
+            if (Renderer == null)
+                Renderer = GetComponent<MeshFilter>();
+        }
+
+        public override void SetInvisibleBehaviour()
+        {
+            // A null mesh stops the object drawing without disabling any renderer.
+            SetMesh(null);
+        }
+
+        public override void SetVeryNearDistanceBehaviour()
+        {
+            if (veryNearMesh != null)
+                SetMesh(veryNearMesh);
+        }
+
+        public override void SetNearDistanceBehaviour()
+        {
+            if (nearMesh != null)
+                SetMesh(nearMesh);
+        }
+
+        public override void SetMidNearDistanceBehaviour()
+        {
+            if (midNearMesh != null)
+                SetMesh(midNearMesh);
+        }
+
+        public override void SetMidDistanceBehaviour()
+        {
+            if (midMesh != null)
+                SetMesh(midMesh);
+        }
+
+        public override void SetMidFarDistanceBehaviour()
+        {
+            if (midFarMesh != null)
+                SetMesh(midFarMesh);
+        }
+
+        public override void SetFarDistanceBehaviour()
+        {
+            if (farMesh != null)
+                SetMesh(farMesh);
+        }
+
+        public override void SetVeryFarDistanceBehaviour()
+        {
+            if (veryFarMesh != null)
+                SetMesh(veryFarMesh);
+        }
+
+        private void SetMesh(Mesh mesh)
+        {
+            Renderer.mesh = mesh;
+        }
+    }
+}

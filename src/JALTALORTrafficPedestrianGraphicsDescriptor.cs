@@ -1,0 +1,57 @@
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+using Zenject;
+using TellaDor.Services;
+
+public class JALTALORTrafficPedestrianGraphicsDescriptor : MonoBehaviour
+{
+    [SerializeField] private List<GameObject> _pedestrianMeshes;
+    [Inject] private IGameObjectCreationService _gameObjectCreationService;
+
+    private System.Action<GameObject> onPedestrianSpawn;
+
+    public IReadOnlyList<GameObject> pedesetrianMeshes => _pedestrianMeshes.AsReadOnly();
+
+    /// <summary>
+    /// With onlyMen, only the first five meshes are picked, so the list must hold at least five and
+    /// the first five must be the men.
+    /// </summary>
+    public GameObject SelectRandomMesh(bool onlyMen)
+    {
+        if(_pedestrianMeshes != null){
+            GameObject ret = _pedestrianMeshes[Random.Range(0, onlyMen ? 5 : _pedestrianMeshes.Count)];
+            return ret;
+        }
+        return null;
+    }
+
+    /// <summary>
+    /// Only the latest callback is kept, so spawning twice before the first load ends calls the
+    /// second callback for both loads.
+    /// </summary>
+    public void CreateRandomPedestrian(System.Action<GameObject> onPedestrianSpawn, bool onlyMen = false)
+    {
+        var toInst = SelectRandomMesh(onlyMen);
+        this.onPedestrianSpawn = onPedestrianSpawn;
+
+        if (toInst != null)
+        {
+            _gameObjectCreationService.NetCreate(toInst, OnPedestrianLoaded);
+        }
+    }
+
+    /// <summary>
+    /// The loaded pedestrian is snapped to this object's origin before the callback runs.
+    /// </summary>
+    void OnPedestrianLoaded(GameObject pedestrian)
+    {
+        if (pedestrian != null)
+        {
+            pedestrian.transform.parent = gameObject.transform;
+            pedestrian.transform.localPosition = Vector3.zero;
+            pedestrian.transform.localRotation = Quaternion.identity;
+            onPedestrianSpawn.Invoke(pedestrian);
+        }
+    }
+}

@@ -1,0 +1,240 @@
+using System.Collections.Generic;
+using TellaDor.Services;
+using TellaDor.Services.EnvironmentService;
+using UnityEngine;
+using Zenject;
+using VehicleDynamics;
+
+/// <summary>
+/// Plays dust effects for one arm of the main vehicle. Dig and throw effects follow cargo changes;
+/// movement effects follow driving speed or turning tracks.
+/// </summary>
+public class MiningParticleController : MonoBehaviour, TellaDor.Services.IInitializeInScene, TellaDor.Services.IFinalizeInScene
+{
+    private List<MiningParticleDescriptor> _throwParticleDescriptors = new List<MiningParticleDescriptor>();
+    private List<MiningParticleDescriptor> _diggParticleDescriptors = new List<MiningParticleDescriptor>();
+    private List<MiningParticleDescriptor> _pushParticleDescriptors = new List<MiningParticleDescriptor>();
+    private List<MiningParticleDescriptor> _movementParticleDescriptors = new List<MiningParticleDescriptor>();
+    public VehicleCargoContainer _vehicleContainer;
+    private IVehicleRigidbody _vehicleRigidboby;
+    [Inject] private IVehicleService _vehicleService;
+    [Inject] private IEnvironmentService _environmentService;
+    private ParticleSystemEnvironmentConfiguration particleSystemEnvironmentConfiguration;
+
+    public float particleOffsetTime = 2.0f;
+    public bool isBackArm = false;
+    private float _timeTillSleep;
+    private float _lastTime;
+    private float _lastTimeforPush;
+
+    private ITracks _trackController;
+    private bool _isTrackVehicle;
+
+    private bool movementActive = false;
+
+    [SerializeField]
+    private double _vehicleSpeedThreshold = 5;
+
+    /// <summary>
+    /// Services are injected on the vehicle prefab upon scene initialization
+    /// </summary>
+    /// <param name="o">Injected orchestrator object</param>
+    [Inject]
+    private void Initialize(IOrchestrator o)
+    {
+        SubscribeToFlow(o);
+        // Stays disabled until the vehicle is ready, so Update does not run before the rigidbody
+        // is fetched.
+        enabled = false;
+    }
+
+    private void OnVehicleServiceReady()
+    {
+        MiningParticleDescriptor[] _miningParticleDescriptor =
+            _vehicleService.MainVehicle.GetComponentsInVehicle<MiningParticleDescriptor>();
+
+        _trackController = _vehicleService.MainVehicle.Dynamics.GetInteriorComponent<ITracks>();
+        // A vehicle without tracks starts movement effects from speed alone.
+        _isTrackVehicle = ObjectUtil.IsNotNull(_trackController);
+
+        foreach (MiningParticleDescriptor mpd in _miningParticleDescriptor)
+        {
+            // Only descriptors whose isBackArm matches this controller are kept, so the front and
+            // back arm controllers each drive their own emitters. Types outside the four listed
+            // are ignored.
+            if (mpd.isBackArm == isBackArm)
+            {
+                if (mpd.ParticleEmmiterType == TMiningParticleSystem.DIGGER)
+                    _diggParticleDescriptors.Add(mpd);
+                else if (mpd.ParticleEmmiterType == TMiningParticleSystem.THROWER)
+                    _throwParticleDescriptors.Add(mpd);
+                else if (mpd.ParticleEmmiterType == TMiningParticleSystem.PUSHER)
+                    _pushParticleDescriptors.Add(mpd);
+                else if (mpd.ParticleEmmiterType == TMiningParticleSystem.MOVEMENT)
+                    _movementParticleDescriptors.Add(mpd);
+
+            }
+        }
+
+        _vehicleContainer.OnRatioVariation += _cargoContainer_OnRatioVariation;
+
+        _vehicleRigidboby = _vehicleService.MainVehicle.Dynamics.GetInteriorComponent<IVehicleRigidbody>();
+
+        enabled = true;
+    }
+
+    private void _cargoContainer_OnRatioVariation(float previousCargo, float newCargo)
+    {
+        //checkeo si cambio estado(Activado o des activo) o llenado o no
+        if (_vehicleContainer.isActiveAndEnabled == newCargo >= 0.05f)
+        {
+            //checkeo si esta llenado o no
+            if (previousCargo > newCargo)
+            {
+                foreach (MiningParticleDescriptor mpd in _throwParticleDescriptors)
+                {
+                    if (!mpd.ParticleEmmiter.isPlaying)
+                        mpd.ParticleEmmiter.Play();
+                }
+            }
+            else
+            {
+                foreach (MiningParticleDescriptor mpd in _diggParticleDescriptors)
+                    if (!mpd.ParticleEmmiter.isPlaying)
+                        mpd.ParticleEmmiter.Play();
+            }
+        }
+
+        // Every variation restarts the timer, even when no effect was played. Update stops the dig
+        // and throw effects particleOffsetTime seconds (2 by default) after the last variation.
+        _lastTime = Time.timeSinceLevelLoad;
+        enabled = true;
+    }
+
+    private void Update()
+    {
+        if (Time.timeSinceLevelLoad - _lastTime > particleOffsetTime)
+        {
+            foreach (MiningParticleDescriptor mpd in _throwParticleDescriptors)
+                mpd.ParticleEmmiter.Stop();
+
+            foreach (MiningParticleDescriptor mpd in _diggParticleDescriptors)
+                mpd.ParticleEmmiter.Stop();
+        }
+
+        if (!movementActive)
+        {
+            // && binds tighter than ||. Movement effects start when the tracks turn on a tracked
+            // vehicle, or when absolute speed exceeds _vehicleSpeedThreshold (5 km/h by default)
+            // on any vehicle.
+            if (_isTrackVehicle && TracksAreMoving() || Mathf.Abs((float)_vehicleRigidboby.SpeedInKilometersPerHour()) > _vehicleSpeedThreshold)
+            {
+                foreach (MiningParticleDescriptor mpd in _movementParticleDescriptors)
+                {
+                    mpd.ParticleEmmiter.Play();
+                    // The flag is set only inside the loop. With no movement descriptors it stays
+                    // false, and the check repeats every frame.
+                    movementActive = true;
+                }
+            }
+        }
+        else
+        {
+            // On a tracked vehicle the effects stop once the tracks halt, even above the speed
+            // threshold. Speed at or below the threshold stops them on any vehicle.
+            if (_isTrackVehicle && !TracksAreMoving() || Mathf.Abs((float)_vehicleRigidboby.SpeedInKilometersPerHour()) <= _vehicleSpeedThreshold)
+            {
+                foreach (MiningParticleDescriptor mpd in _movementParticleDescriptors)
+                {
+                    mpd.ParticleEmmiter.Stop();
+                    movementActive = false;
+                }
+            }
+        }
+    }
+
+    private bool TracksAreMoving()
+    {
+        return _trackController.LeftTrack != 0 || _trackController.RightTrack != 0;
+    }
+
+    private void OnDisable()
+    {
+        foreach (MiningParticleDescriptor mpd in _throwParticleDescriptors)
+            mpd.ParticleEmmiter.Stop();
+
+        foreach (MiningParticleDescriptor mpd in _diggParticleDescriptors)
+            mpd.ParticleEmmiter.Stop();
+    }
+
+    public void SubscribeToFlow(IOrchestrator orchestrator)
+    {
+        orchestrator.SubscribeInitializeInScene(this);
+    }
+
+    public void InitializeInScene()
+    {
+        _vehicleService.SubscribeVehicleReady(OnVehicleServiceReady);
+
+        if (_environmentService.IsServiceReady)
+        {
+            SubscribeParticlesSystems();
+        }
+        else
+        {
+            _environmentService.OnServiceReady += EnvironmentReady;
+        }
+    }
+
+
+    public void FinalizeInScene()
+    {
+        if (particleSystemEnvironmentConfiguration != null)
+        {
+            _environmentService.OnEnvConfiguration -= particleSystemEnvironmentConfiguration.OnEnvConfiguration;
+        }
+    }
+
+    private void EnvironmentReady(IService service)
+    {
+        if (service != null)
+        {
+            // Unsubscribes first so the handler runs only once. A null service leaves the
+            // subscription waiting.
+            _environmentService.OnServiceReady -= EnvironmentReady;
+
+            SubscribeParticlesSystems();
+        }
+    }
+
+    private void SubscribeToEnvironmentChange(MiningParticleDescriptor miningParticleDescriptor)
+    {
+        particleSystemEnvironmentConfiguration = miningParticleDescriptor.gameObject.GetComponent<ParticleSystemEnvironmentConfiguration>();
+        if (ObjectUtil.IsNotNull(particleSystemEnvironmentConfiguration))
+        {
+            // Applies the current configuration at once, then follows later changes.
+            particleSystemEnvironmentConfiguration.OnEnvConfiguration(_environmentService.EnvironmentConfig);
+            _environmentService.OnEnvConfiguration += particleSystemEnvironmentConfiguration.OnEnvConfiguration;
+        }
+    }
+
+    private void SubscribeParticlesSystems()
+    {
+        for (int i = 0; i < _movementParticleDescriptors.Count; i++)
+        {
+            SubscribeToEnvironmentChange(_movementParticleDescriptors[i]);
+        }
+        for (int i = 0; i < _diggParticleDescriptors.Count; i++)
+        {
+            SubscribeToEnvironmentChange(_diggParticleDescriptors[i]);
+        }
+        for (int i = 0; i < _pushParticleDescriptors.Count; i++)
+        {
+            SubscribeToEnvironmentChange(_pushParticleDescriptors[i]);
+        }
+        for (int i = 0; i < _throwParticleDescriptors.Count; i++)
+        {
+            SubscribeToEnvironmentChange(_throwParticleDescriptors[i]);
+        }
+    }
+}

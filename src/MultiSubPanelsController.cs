@@ -1,0 +1,58 @@
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.UI;
+using TMPro;
+using Rewired.UI.ControlMapper;
+using UnityEngine.Events;
+using Rewired;
+
+/// <summary>
+/// Builds one button per sub-panel; each button hides this panel and toggles its sub-panel.
+/// </summary>
+public class MultiSubPanelsController : PanelController
+{
+    [System.Serializable]
+    public struct SubPanel
+    {
+        public string name;
+        public PanelController panel;
+    }
+    public List<SubPanel> listToUse;
+    public GameObject buttonPrefab;
+    /// <summary>
+    /// This flag flips on every button click across all sub-panels, so it stays in sync only if
+    /// they are opened and closed in turn.
+    /// </summary>
+    private bool enableCamMovement = false;
+
+    public void Reset()
+    {
+        enableCamMovement = false;
+    }
+
+    void Start()
+    {
+        if (listToUse == null) return;
+        foreach (var item in listToUse)
+        {
+            var button = Instantiate(buttonPrefab);
+            button.transform.SetParent(panel.transform);
+            // Button name and label both use the localized sub-panel name.
+            button.name = _localization.Get(item.name);
+            var b = button.GetComponent<Button>();
+            var t = button.GetComponentInChildren<TextMeshProUGUI>();
+            if(t != null) t.text = _localization.Get(item.name);
+            
+            b.onClick.AddListener(
+            delegate
+            {
+                TogglePanel();
+                item.panel.TogglePanel(enableCamMovement);
+                // Input maps are enabled when the sub-panel is closed and disabled while it is
+                // open.
+                item.panel.SetInputMapsEnabled(!item.panel.PanelEnabled());
+                enableCamMovement = !enableCamMovement;
+            });
+        }
+    }
+}

@@ -1,0 +1,11 @@
+using UnityEngine;
+
+namespace TellaDor.HUD.Descriptors
+{
+	/// <summary>
+	/// Empty MonoBehaviour base for HUD descriptor components.
+	/// </summary>
+	public class HBaseDescriptor : MonoBehaviour
+	{
+	}
+}

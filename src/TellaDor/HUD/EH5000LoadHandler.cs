@@ -1,0 +1,167 @@
+using System.Collections.Generic;
+using UnityEngine.UI;
+using SHCore.HUD;
+using System.Collections;
+using UnityEngine;
+
+namespace TellaDor.HUD
+{
+
+    ///<sumary>
+    /// handle load and unloaded tonnage info and animations
+    ///</sumary>
+    public class EH5000LoadHandler : GenericPanelHandler
+    {
+        #region PRIVATE FIELDS
+        private HDES_EH5000_Load _descLoad;
+
+        private bool _isEngineRunning = false;
+        private bool _isInitialAnimation;
+
+        #endregion
+
+        #region MONOBEHAVIOURS
+
+        public override void InitializeComponent(IHScreen screen, IHComponentDescriptor descriptor)
+        {
+            _descLoad = GetComponent<HDES_EH5000_Load>();
+            base.InitializeComponent(screen, descriptor);
+        }
+
+        #endregion
+
+        protected override void InitDict()
+        {
+            base.InitDict();
+        }
+
+        /// <summary>
+        /// Minus one means key off; the all-on test starts only on leaving that value.
+        /// </summary>
+        int _keyState = -1;
+        protected override void SubscribeToBus()
+        {
+            base.SubscribeToBus();
+            databus.SubscribeOnChangeValue(DataBusKey.IgnitionKey, IndicatorsAnimation);
+            databus.SubscribeOnChangeValue(DataBusKey.EngineRunning, IsEngineRunning);
+            databus.SubscribeOnChangeValue(DataBusKey.CargoInVehicle, LoadUpdateOnPanel);
+            databus.SubscribeOnChangeValue(DataBusKey.SandUnloadedOnGround, SandUnlodadedUpdateOnPanel);
+        }
+
+        protected override void UnsubscribeToBus()
+        {
+            base.UnsubscribeToBus();
+            databus.UnsubscribeOnChangeValue(DataBusKey.IgnitionKey, IndicatorsAnimation);
+            databus.UnsubscribeOnChangeValue(DataBusKey.EngineRunning, IsEngineRunning);
+            databus.UnsubscribeOnChangeValue(DataBusKey.CargoInVehicle, LoadUpdateOnPanel);
+            databus.UnsubscribeOnChangeValue(DataBusKey.SandUnloadedOnGround, SandUnlodadedUpdateOnPanel);
+        }
+
+        /// <summary>
+        /// Starts with every load readout hidden until the key is turned.
+        /// </summary>
+        protected override void SetInitialValues()
+        {
+            base.SetInitialValues();
+            ForceDisplayIndicators(false);
+        }
+
+        void DisplayIndicators(bool state = true)
+        {
+            if (_descLoad.load != null) LoadUpdateOnPanel(new DataBusObject(DataBusKey.CargoInVehicle, GetValue<float>(DataBusKey.CargoInVehicle,0f)));
+            // Resets the unloaded readout to zero after the test instead of reading the bus.
+            if (_descLoad.unloadedTon != null) _descLoad.unloadedTon.text = "0";
+        }
+
+        void ForceDisplayIndicators(bool state = false)
+        {
+            if (_descLoad.truckLoadingIcon != null)SetActive(_descLoad.truckLoadingIcon, state);
+            
+            // The all-on test shows eights on every segment, then DisplayIndicators restores real
+            // values.
+            if (_descLoad.load != null) _descLoad.load.text = "888";
+            SetActive(_descLoad.load, state);
+            if (_descLoad.tonsSymbol != null) SetActive(_descLoad.tonsSymbol, state);
+            if (_descLoad.loadIcon != null) SetActive(_descLoad.loadIcon, state);
+            
+            if (_descLoad.unloadedTon != null) _descLoad.unloadedTon.text = "8.888";
+            SetActive(_descLoad.unloadedTon, state);
+            if (_descLoad.tSymbol != null) SetActive(_descLoad.tSymbol, state);
+        }
+
+        private void IndicatorsAnimation(DataBusObject dataBusObject)
+        {
+            if (_keyState == -1)
+            {
+                _keyState = (int)dataBusObject.Value;
+                if (_keyState != -1)
+                {
+                    StartCoroutine("InitialAnimation", 2f);
+                }
+            }
+            else
+            {
+                if(_keyState != -1)
+                {
+                    _keyState = (int)dataBusObject.Value;
+                    if (_keyState == -1)
+                    {
+                        ForceDisplayIndicators(false);
+                        StopCoroutine("InitialAnimation");
+                        _isInitialAnimation = false;
+                    }
+                }
+            }
+        }
+
+        private IEnumerator InitialAnimation(float seconds)
+        {
+            _isInitialAnimation = true;
+            ForceDisplayIndicators(true);
+            yield return new WaitForSeconds(seconds);
+            // Cleared before DisplayIndicators so the restored values are the real ones.
+            _isInitialAnimation = false;
+            DisplayIndicators(false);
+        }
+        private void IsEngineRunning(DataBusObject dataBusObject)
+        {
+            _isEngineRunning = (bool)dataBusObject.Value;
+        }
+
+        void LoadUpdateOnPanel(DataBusObject dataBusObject)
+        {
+            // Cargo arrives in kilograms and is shown in whole tonnes, for example 123456 gives
+            // 123.
+            _descLoad.load.text = Mathf.FloorToInt((float)dataBusObject.Value * 0.001f).ToString();
+        }
+
+        void SandUnlodadedUpdateOnPanel(DataBusObject dataBusObject)
+        {
+            // Whole part of the unloaded amount, for example 3.75 gives 3.
+            int tempInt = Mathf.FloorToInt((float)dataBusObject.Value) != 0 ? Mathf.FloorToInt((float)dataBusObject.Value) : 0;
+            string htemp = tempInt.ToString();
+            string bigString = ((float)dataBusObject.Value).ToString();
+            char a =  '\0';
+            char b =  '\0';
+            char c =  '\0';
+            char d =  '\0';
+            int index = 0;
+            if (bigString.Length >= 4)
+            {
+                // Expects a comma decimal separator from the current culture and reads it plus the
+                // next three characters.
+                index = bigString.IndexOf(',');
+                a = bigString[index];
+                b = bigString[index + 1];
+                c = bigString[index + 2];
+                d = bigString[index + 3];
+            }
+            else index = 0;
+            bigString = $"{htemp}{a}{b}{c}{d}";
+            bool isTypeSand = bigString.Length >= 4 && (float)dataBusObject.Value >= 0.1f;
+            // Values of at least 0.1 show the whole part, the separator and one decimal, for
+            // example 3,75 gives 3,7.
+            _descLoad.unloadedTon.text = isTypeSand ? bigString.Substring(0, htemp.Length + 2) : htemp;
+        }
+    }
+}

@@ -1,0 +1,10 @@
+using UnityEngine.UI;
+
+namespace TellaDor.HUD
+{
+    public class HDES_BHP_Failures : AbstractHComponentDescriptor
+    {
+        public Image EngineOilPressureWarning;
+        public Image Battery;
+    }
+}

@@ -1,0 +1,11 @@
+using UnityEngine.UI;
+
+namespace TellaDor.HUD
+{
+    public class HDES_BHP_SpecialFunctions : AbstractHComponentDescriptor
+    {
+        public Image SlowMode;
+        public Image FastMode;
+        public Image BlockArm;
+    }
+}

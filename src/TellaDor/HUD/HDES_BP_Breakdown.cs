@@ -1,0 +1,10 @@
+using UnityEngine.UI;
+
+namespace TellaDor.HUD
+{
+    public class HDES_BP_Breakdown : AbstractHComponentDescriptor
+    {
+        public Image FuelFailure;
+        public Image MotorFailure;
+    }
+}

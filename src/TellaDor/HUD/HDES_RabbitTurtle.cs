@@ -1,0 +1,11 @@
+using UnityEngine.UI;
+
+namespace TellaDor.HUD
+{
+    public class HDES_RabbitTurtle : AbstractHComponentDescriptor
+    {
+        public Image rabbit;
+
+        public Image turtle;
+    }
+}

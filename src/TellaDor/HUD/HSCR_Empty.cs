@@ -1,0 +1,26 @@
+using TellaDor.Services;
+using Zenject;
+
+namespace TellaDor.HUD
+{
+    public class HSCR_Empty : AbstractHScreen
+    {
+        /// <summary>
+        /// Inspector switch for the monitor background. It defaults to false.
+        /// </summary>
+        public bool showMonitor;
+
+        #region AbstractHScreen
+
+        public override bool MustShowMonitorBackground()
+        {
+            return showMonitor;
+        }
+
+        public override string GetMaterialBackgroundName()
+        {
+            return "mat_background";
+        }
+        #endregion
+    }
+}

@@ -1,0 +1,30 @@
+using TellaDor.Services;
+using Zenject;
+
+namespace TellaDor.HUD
+{
+    /// <summary>
+    /// Always placed on monitor 1, whatever the configuration says, and shows no monitor
+    /// background.
+    /// </summary>
+    public class HSCR_InGamePIScreen : AbstractHScreen
+    {
+        #region AbstractHScreen
+
+        public override int GetMonitorIndexForThisScreen()
+        {
+            return 1;
+        }
+
+        public override bool MustShowMonitorBackground()
+        {
+            return false;
+        }
+
+        public override string GetMaterialBackgroundName()
+        {
+            return "mat_background";
+        }
+        #endregion
+    }
+}

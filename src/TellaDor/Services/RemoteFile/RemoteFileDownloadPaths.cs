@@ -1,0 +1,21 @@
+using System;
+using System.Linq;
+
+namespace TellaDor.Services.RemoteFile
+{
+    public class RemoteFileDownloadPaths
+    {
+        public String ReplayPath { get; private set; }
+        public String TelemetryPath { get; private set; }
+
+        /// <summary>
+        /// A path containing both file prefixes sets both properties; one matching neither is
+        /// ignored, and a later match overwrites.
+        /// </summary>
+        public void AddPath(String s)
+        {
+            if (s.Contains(RemoteFileConstants.REPLAY_FILE_BASE)) ReplayPath = s;
+            if (s.Contains(RemoteFileConstants.TELEMETRY_FILE_BASE)) TelemetryPath = s;
+        }
+    }
+}
