@@ -2,7 +2,6 @@ using System;
 using TellaDor;
 using TellaDor.Configuration;
 using UnityEngine;
-using HomeBrew;
 
 namespace TellaDor.Services.WorkFlow
 {

@@ -1,0 +1,35 @@
+// The engine's part of the program: sets up the engine stand-in, creates the start scene through
+// the project's start class, runs the frame loop and prints the log.
+using System;
+using TellaDor.Services;
+using UnityEngine;
+
+public static class Program
+{
+    public static int Main(string[] args)
+    {
+        int frames = 100;
+        string config = null;
+        for (int i = 0; i < args.Length; i++)
+        {
+            switch (args[i])
+            {
+                case "--frames": frames = int.Parse(args[++i]); break;
+                case "--config": config = System.IO.Path.GetFullPath(args[++i]); break;
+                case "--help":
+                    Console.WriteLine("host [--frames N] [--config settings.xml]");
+                    return 0;
+                default:
+                    Console.Error.WriteLine("Unknown option " + args[i]);
+                    return 2;
+            }
+        }
+
+        EngineHost.Reset();
+        var scene = StartScene.Create(config);
+        EngineHost.RunFrames(frames);
+        var orchestrator = scene.Container.Resolve<IOrchestrator>();
+        Console.WriteLine("Ran " + frames + " frames; orchestrator ready: " + orchestrator.OrchestratorReady);
+        return 0;
+    }
+}

@@ -1,0 +1,53 @@
+using System;
+using TellaDor;
+using TellaDor.Exceptions;
+using TellaDor.Execution;
+using TellaDor.Factories;
+using TellaDor.Login;
+using TellaDor.Services;
+using TellaDor.Services.WorkFlow;
+using TellaDor.SimulatorModes;
+using UnityEngine;
+using Zenject;
+
+/// <summary>
+/// Installer of the project context: reads the configuration and binds the core services that
+/// every scene uses.
+/// </summary>
+public class CoreInstaller : MonoInstaller
+{
+    /// <summary>
+    /// The settings file; null reads the one shipped under the data path.
+    /// </summary>
+    public static string ConfigurationPath;
+
+    public override void InstallBindings()
+    {
+        var path = ConfigurationPath ?? Application.dataPath + FileConfiguration.DefaultPath;
+        var configuration = FileConfiguration.Load(path);
+        Debug.Log("Configuration loaded from [" + path + "]");
+        JALTALORMonoInstaller.Configuration = configuration;
+        if (configuration.TryGetValue("Configuration_SimulatorMode", out string mode))
+            SimMode.InstallationMode = (Mode)Enum.Parse(typeof(Mode), mode);
+        Debug.Log("Simulator mode: " + SimMode.InstallationMode);
+
+        Container.Bind<IConfiguration>().FromInstance(configuration);
+        Container.Bind<ISimulatorModes>().To<TellaDor.SimulatorModes.SimulatorModes>().AsSingle();
+        Container.BindInterfacesAndSelfTo<WorkflowService>().AsSingle();
+        Container.Bind<IStudent>().To<Student>().AsSingle();
+        Container.BindInterfacesAndSelfTo<ContextService>().AsSingle();
+        Container.Bind<ServiceHelper>().AsSingle();
+        Container.Bind<ErrorResolver>().AsSingle();
+        Container.BindInterfacesAndSelfTo<ErrorHandler>().AsSingle();
+        Container.Bind<FsmFactory>().AsSingle();
+        Container.BindInterfacesTo<LocalizationService>().AsSingle();
+        Container.BindInterfacesAndSelfTo<PseudoSimescarGUIService>().FromNewComponentOnNewGameObject().AsSingle();
+        Container.Bind<INetworkService>().To<NetworkService>().AsSingle();
+        Container.Bind<IPOFactory>().To<POFactory>().AsSingle();
+#pragma warning disable 612
+        Container.Bind<IExtendedLoggergerinFsmFactory>().To<LoginFsmFactory>().AsSingle();
+#pragma warning restore 612
+        Container.Bind<ProductExecutionFlowFactory>().AsSingle();
+        Container.Install<FileInstaller>();
+    }
+}

@@ -1,0 +1,29 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using TellaDor.Services;
+using TellaDor.Services.Orchestrator.Plugins;
+using UnityEngine;
+using Zenject;
+
+/// <summary>
+/// Installer of the scene context: the orchestrator, its plugins and the order they come up in,
+/// taken from the Orchestrator_Plugins setting (contract type names, comma separated).
+/// </summary>
+public class OrchestratorInstaller : JALTALORMonoInstaller
+{
+    public override void InstallBindings()
+    {
+        var plugins = Configuration.GetValue("Orchestrator_Plugins") ?? typeof(IServicesLoaderPlugin).FullName;
+        var pluginConfiguration = plugins.Split(',').Select(name => FindType(name.Trim())).ToList();
+        Container.Bind<List<Type>>().WithId("pluginConfiguration").FromInstance(pluginConfiguration);
+        Container.BindInterfacesTo<ServicesLoaderPlugin>().AsSingle();
+        Container.BindInterfacesAndSelfTo<OrchestratorFromList>().FromNewComponentOnNewGameObject().AsSingle().NonLazy();
+    }
+
+    private static Type FindType(string name)
+    {
+        return AppDomain.CurrentDomain.GetAssemblies().Select(a => a.GetType(name)).FirstOrDefault(t => t != null)
+            ?? throw new ArgumentException("Unknown orchestrator plugin contract [" + name + "]");
+    }
+}

@@ -1,0 +1,5 @@
+public enum POPUP_CLOSE_MODE
+{
+    ALL,
+    LAST
+}

@@ -1,0 +1,46 @@
+using HutongGames.PlayMaker;
+using TellaDor;
+using TellaDor.Services;
+using UnityEngine;
+using Zenject;
+
+/// <summary>
+/// What the start scene holds, built in code: the project context prefab with the core
+/// installer, the prefabs that the code loads by path, and the scene context with the scene
+/// installers, which runs as soon as it is active.
+/// </summary>
+public static class StartScene
+{
+    public static SceneContext Create(string configurationPath = null)
+    {
+        CoreInstaller.ConfigurationPath = configurationPath;
+
+        var project = NewPrefab("ProjectContext");
+        var projectContext = project.AddComponent<ProjectContext>();
+        projectContext.Installers.Add(project.AddComponent<CoreInstaller>());
+
+        NewPrefab("OrchestratorFsm").AddComponent<FsmInjector>().gameObject.AddComponent<PlayMakerFSM>();
+        var simulatorFsm = NewPrefab(FsmFactory.SimulatorFsmResource).AddComponent<PlayMakerFSM>().Fsm;
+        simulatorFsm.AddState("Idle");
+        simulatorFsm.AddState("Error");
+        simulatorFsm.GlobalTransitions.Add(new FsmTransition { EventName = "gOnError", ToState = "Error" });
+        simulatorFsm.Variables.Add<FsmObject>("gLoginError");
+        NewPrefab("Installers/Default/ProductInstallerPrefab").AddComponent<DefaultProductInstaller>();
+        NewPrefab("Installers/Empty/ProductInstallerPrefab").AddComponent<EmptyProductInstaller>();
+
+        var scene = new GameObject("SceneContext");
+        scene.SetActive(false);
+        var sceneContext = scene.AddComponent<SceneContext>();
+        sceneContext.Installers.Add(scene.AddComponent<OrchestratorInstaller>());
+        sceneContext.Installers.Add(scene.AddComponent<ProductInstaller>());
+        scene.SetActive(true);
+        return sceneContext;
+    }
+
+    private static GameObject NewPrefab(string path)
+    {
+        var prefab = new GameObject(path.Substring(path.LastIndexOf('/') + 1));
+        Resources.Register(path, prefab);
+        return prefab;
+    }
+}

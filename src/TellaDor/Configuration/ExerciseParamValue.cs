@@ -1,0 +1,22 @@
+using System.Xml.Serialization;
+
+namespace TellaDor.Configuration
+{
+    /// <summary>
+    /// One selectable value of an exercise parameter, with the scenario flags read by the installers.
+    /// </summary>
+    public class ExerciseParamValue
+    {
+        [XmlAttribute("value")]
+        public string Value { get; set; }
+
+        [XmlAttribute("title")]
+        public string Title { get; set; }
+
+        [XmlAttribute("debugEnvironment")]
+        public string DebugEnvironment { get; set; }
+
+        [XmlAttribute("hasLoadableDumpers")]
+        public string HasLoadableDumpers { get; set; }
+    }
+}

@@ -1,0 +1,92 @@
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.Globalization;
+using System.IO;
+using System.Linq;
+using System.Xml;
+using System.Xml.Linq;
+using System.Xml.Serialization;
+using UnityEngine;
+
+namespace TellaDor.Configuration
+{
+    /// <summary>
+    /// Configuration read from the settings file: a Setting element per key and the exercise
+    /// parameter database.
+    /// </summary>
+    public class FileConfiguration : IConfiguration
+    {
+        public const string DefaultPath = "/configuration/settings.xml";
+
+        private readonly Dictionary<string, string> values = new Dictionary<string, string>();
+
+        public ParamDB OriginalSimParametersDB { get; private set; } = new ParamDB();
+
+        public static FileConfiguration Load(string path)
+        {
+            var configuration = new FileConfiguration();
+            var settings = new XmlReaderSettings { DtdProcessing = DtdProcessing.Prohibit, XmlResolver = null };
+            XDocument document;
+            using (var reader = XmlReader.Create(path, settings)) document = XDocument.Load(reader);
+            foreach (var setting in document.Root.Elements("Setting"))
+                configuration.values[(string)setting.Attribute("key")] = (string)setting.Attribute("value");
+            var db = document.Root.Element("SimParameters");
+            if (db != null)
+            {
+                var serializer = new XmlSerializer(typeof(ParamDB), new XmlRootAttribute("SimParameters"));
+                using (var reader = db.CreateReader()) configuration.OriginalSimParametersDB = (ParamDB)serializer.Deserialize(reader);
+            }
+            return configuration;
+        }
+
+        /// <summary>
+        /// Overrides or adds a setting, as a command line argument would.
+        /// </summary>
+        public void SetValue(string key, string value)
+        {
+            values[key] = value;
+        }
+
+        public string GetValue(string key)
+        {
+            return values.TryGetValue(key, out var value) ? value : null;
+        }
+
+        /// <summary>
+        /// A missing key, or a value that does not convert to T, returns false and leaves the default.
+        /// </summary>
+        public bool TryGetValue<T>(string key, out T value)
+        {
+            value = default(T);
+            if (!values.TryGetValue(key, out var text) || text == null) return false;
+            try
+            {
+                if (typeof(T) == typeof(bool)) value = (T)(object)(text == "1" || bool.Parse(text == "0" ? "false" : text));
+                else value = (T)Convert.ChangeType(text, typeof(T), CultureInfo.InvariantCulture);
+                return true;
+            }
+            catch (FormatException)
+            {
+                return false;
+            }
+        }
+
+        public bool IsOtherSimulatorInstanceRunning
+        {
+            get
+            {
+                var current = Process.GetCurrentProcess();
+                return Process.GetProcessesByName(current.ProcessName).Any(p => p.Id != current.Id);
+            }
+        }
+
+        /// <summary>
+        /// Setting assets live in the Resources folder "Settings".
+        /// </summary>
+        public T GetSetting<T>()
+        {
+            return Resources.LoadAll("Settings", typeof(T)).OfType<T>().FirstOrDefault();
+        }
+    }
+}

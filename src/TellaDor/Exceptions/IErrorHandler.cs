@@ -1,0 +1,7 @@
+namespace TellaDor.Exceptions
+{
+    public interface IErrorHandler
+    {
+        void RaiseError(int errGroup, int errCode, string exceptionMessage);
+    }
+}

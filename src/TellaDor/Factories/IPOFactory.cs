@@ -1,0 +1,7 @@
+namespace TellaDor.Factories
+{
+    public interface IPOFactory
+    {
+        T Instantiate<T>(string type);
+    }
+}

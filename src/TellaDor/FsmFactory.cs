@@ -1,0 +1,27 @@
+using UnityEngine;
+using Zenject;
+
+namespace TellaDor
+{
+    /// <summary>
+    /// Gives the application's flow FSMs, instantiated once from Resources and injected.
+    /// </summary>
+    public class FsmFactory
+    {
+        public const string SimulatorFsmResource = "SimulatorFsm";
+
+        private readonly DiContainer container;
+        private GameObject simulatorFsm;
+
+        public FsmFactory(DiContainer container)
+        {
+            this.container = container;
+        }
+
+        public GameObject GetSimulatorFsm()
+        {
+            if (simulatorFsm == null) simulatorFsm = container.InstantiatePrefabResource(SimulatorFsmResource);
+            return simulatorFsm;
+        }
+    }
+}

@@ -1,0 +1,15 @@
+namespace TellaDor.HUD
+{
+    /// <summary>
+    /// The text of the interlude shown between screens.
+    /// </summary>
+    public class InterludeMessageData : IHUDMessage
+    {
+        public string message { get; set; }
+
+        public InterludeMessageData(string message)
+        {
+            this.message = message;
+        }
+    }
+}

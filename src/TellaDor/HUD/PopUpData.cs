@@ -1,0 +1,14 @@
+using UnityEngine;
+
+namespace TellaDor.HUD
+{
+    /// <summary>
+    /// What a pop-up shows: title, message and how many buttons close it.
+    /// </summary>
+    public class PopUpData : ScriptableObject
+    {
+        public string title;
+        public string message;
+        public int buttons;
+    }
+}

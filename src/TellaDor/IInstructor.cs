@@ -1,0 +1,7 @@
+namespace TellaDor
+{
+    public interface IInstructor
+    {
+        void Reset();
+    }
+}

@@ -1,0 +1,8 @@
+namespace TellaDor
+{
+    public interface IStudent
+    {
+        string ID { get; }
+        void Reset();
+    }
+}

@@ -1,0 +1,7 @@
+namespace TellaDor.Services
+{
+    public interface ILocalizationService : IService
+    {
+        string Get(string key);
+    }
+}

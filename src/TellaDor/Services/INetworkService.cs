@@ -1,0 +1,9 @@
+using UnityEngine.Networking;
+
+namespace TellaDor.Services
+{
+    public interface INetworkService
+    {
+        NetworkConnection Connection { get; set; }
+    }
+}

@@ -1,0 +1,9 @@
+using System.Collections;
+
+namespace TellaDor.Services
+{
+    public interface IRebootable
+    {
+        IEnumerator Reboot();
+    }
+}

@@ -1,0 +1,48 @@
+using System.Collections.Generic;
+using System.IO;
+using System.Xml;
+using System.Xml.Linq;
+using UnityEngine;
+
+namespace TellaDor.Services
+{
+    /// <summary>
+    /// Texts of the configured language, read from configuration/localization/&lt;language&gt;.xml;
+    /// a key without a text is returned as it is.
+    /// </summary>
+    public class LocalizationService : ILocalizationService, IGlobalService
+    {
+        private readonly IConfiguration configuration;
+        private readonly Dictionary<string, string> texts = new Dictionary<string, string>();
+
+        public string ServiceName => GetType().ToString();
+        public bool IsServiceReady { get; private set; }
+        public event ServiceReady OnServiceReady;
+        public event ServiceInitializationFailed OnServiceFailed;
+
+        public LocalizationService(IConfiguration configuration)
+        {
+            this.configuration = configuration;
+        }
+
+        public void GlobalInitialization()
+        {
+            configuration.TryGetValue("Configuration_Language", out string language);
+            var path = Application.dataPath + "/configuration/localization/" + language + ".xml";
+            if (File.Exists(path))
+            {
+                var settings = new XmlReaderSettings { DtdProcessing = DtdProcessing.Prohibit, XmlResolver = null };
+                using (var reader = XmlReader.Create(path, settings))
+                    foreach (var text in XDocument.Load(reader).Root.Elements("Text"))
+                        texts[(string)text.Attribute("key")] = text.Value;
+            }
+            IsServiceReady = true;
+            OnServiceReady?.Invoke(this);
+        }
+
+        public string Get(string key)
+        {
+            return key != null && texts.TryGetValue(key, out var text) ? text : key;
+        }
+    }
+}

@@ -1,0 +1,4 @@
+namespace TellaDor.Services.Patterns
+{
+    public delegate void ServiceReady(IService service);
+}

@@ -1,0 +1,13 @@
+namespace TellaDor.Services.WorkFlow
+{
+    public enum WorkflowStatus
+    {
+        Login,
+        Menu,
+        LoadSimulation,
+        Simulation,
+        ExitSimulation,
+        Results,
+        End
+    }
+}

@@ -1,0 +1,12 @@
+// Stand-in for the Babel I/O board SDK's signal identifiers (a device SDK; plain stand-in).
+public class BabelSignal
+{
+    public readonly string Name;
+
+    public BabelSignal(string name)
+    {
+        Name = name;
+    }
+
+    public override string ToString() => Name;
+}

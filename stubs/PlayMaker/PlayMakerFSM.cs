@@ -1,0 +1,15 @@
+// Stand-in for PlayMaker's FSM component: a state machine that keeps its variables and follows its transitions on events (stand-in, not the vendor's code).
+using HutongGames.PlayMaker;
+using UnityEngine;
+
+public class PlayMakerFSM : MonoBehaviour
+{
+    [SerializeField] private Fsm fsm = new Fsm();
+
+    public Fsm Fsm => fsm;
+    public string FsmName { get => fsm.Name; set => fsm.Name = value; }
+    public FsmVariables FsmVariables => fsm.Variables;
+    public string ActiveStateName => fsm.ActiveStateName;
+
+    public void SendEvent(string eventName) => fsm.Event(eventName);
+}
