@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine's Ray, Ray2D and Plane (engine stand-in, not the engine's code).
+// Stand-in for UnityEngine's Ray (engine stand-in, not the engine's code).
 using System;
 
 namespace UnityEngine
