@@ -49,5 +49,7 @@ public class CoreInstaller : MonoInstaller
 #pragma warning restore 612
         Container.Bind<ProductExecutionFlowFactory>().AsSingle();
         Container.Install<FileInstaller>();
+        Container.BindInterfacesAndSelfTo<CoroutineService>().FromNewComponentOnNewGameObject().AsSingle();
+        Container.BindInterfacesAndSelfTo<BundleService>().FromNewComponentOnNewGameObject().AsSingle();
     }
 }

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using MovementEffects;
 using TellaDor.Services;
-using TellaDor.Utils;
 using UnityEngine;
 
 /// <summary>
@@ -23,8 +22,7 @@ public class CoroutineService : MonoBehaviour, ICoroutineService {
     public void GlobalInitialization() {
         DontDestroyOnLoad(Timing.Instance);
         IsServiceReady = true;
-        // Throws if no handler subscribed to OnServiceReady before this call.
-        OnServiceReady(this);
+        OnServiceReady?.Invoke(this);
     }
     
     /// <summary>

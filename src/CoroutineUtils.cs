@@ -1,6 +1,5 @@
 using MovementEffects;
 using UnityEngine;
-using UI;
 
 public class CoroutineResult<T> 
 {

@@ -1,4 +1,4 @@
-using TellaDor.Services.SceneryService;
+using TellaDor.Services;
 using UnityEngine;
 using Zenject;
 using TellaDor.Exceptions;
@@ -128,7 +128,7 @@ public class EntityFactory : MonoBehaviour, IAbstractEntityFactory
         {
             entitiesCache.Add(go.name,go);
         }
-        else
+        else if (go != null)
         {
             PrintAssetAlreadyInCache(go.name, go);
         }

@@ -1,0 +1,11 @@
+namespace TellaDor.Services
+{
+    /// <summary>
+    /// How a bundle scene load ended.
+    /// </summary>
+    public enum BundleLoadStatus
+    {
+        FINISHED,
+        FAILED
+    }
+}
