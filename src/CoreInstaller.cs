@@ -43,6 +43,7 @@ public class CoreInstaller : MonoInstaller
         Container.BindInterfacesTo<LocalizationService>().AsSingle();
         Container.BindInterfacesAndSelfTo<PseudoSimescarGUIService>().FromNewComponentOnNewGameObject().AsSingle();
         Container.Bind<INetworkService>().To<NetworkService>().AsSingle();
+        Container.Bind<INetworkMessageService>().To<NetworkMessageService>().AsSingle();
         Container.Bind<IPOFactory>().To<POFactory>().AsSingle();
 #pragma warning disable 612
         Container.Bind<IExtendedLoggergerinFsmFactory>().To<LoginFsmFactory>().AsSingle();

@@ -57,7 +57,7 @@ public class GameObjectCreationService : MonoService, IGameObjectCreationService
 		}
 
 		RegisterNetMessages();
-        OnServiceReady(this);
+        OnServiceReady?.Invoke(this);
 	}
 
 	public void FinalizeInScene()
@@ -65,7 +65,6 @@ public class GameObjectCreationService : MonoService, IGameObjectCreationService
         pool.Destroy();
 
         spawnCallback.Clear();
-        spawnCallback = null;
         NetFinalize();
 	}
 
@@ -264,7 +263,6 @@ public class GameObjectCreationService : MonoService, IGameObjectCreationService
 			NetworkServer.Destroy(spawnedIdentities[i].gameObject);
 		}
 		spawnedIdentities.Clear();
-		spawnedIdentities = null;
     }
 
 	public void OnExerciseEndInScene()

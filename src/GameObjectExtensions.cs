@@ -1,4 +1,5 @@
 using UnityEngine;
+using UnityEngine.Networking;
 
 /// <summary>
 /// GameObject helpers.
@@ -9,5 +10,30 @@ public static class GameObjectExtensions
     {
         var component = go.GetComponent<T>();
         return component != null ? component : go.AddComponent<T>();
+    }
+
+    /// <summary>
+    /// The object is replicated over the network (it carries a NetworkIdentity).
+    /// </summary>
+    public static bool IsNetGameObject(this GameObject go)
+    {
+        return go.GetComponent<NetworkIdentity>() != null;
+    }
+
+    /// <summary>
+    /// A network object that has been spawned at run time, so it has a net id.
+    /// </summary>
+    public static bool IsRuntimeNetObject(this GameObject go)
+    {
+        var identity = go.GetComponent<NetworkIdentity>();
+        return identity != null && !identity.netId.IsEmpty();
+    }
+
+    /// <summary>
+    /// The object is played back from a replay (it carries a ReplayIdentity).
+    /// </summary>
+    public static bool IsReplayObject(this GameObject go)
+    {
+        return go.GetComponent("ReplayIdentity") != null;
     }
 }

@@ -1,3 +1,4 @@
+using UnityEngine;
 using UnityEngine.Networking;
 
 namespace TellaDor.Services
@@ -5,5 +6,8 @@ namespace TellaDor.Services
     public interface INetworkService
     {
         NetworkConnection Connection { get; set; }
+        bool IsConnected();
+        bool IsHost();
+        GameObject GetRegisteredGameObject(NetworkHash128 assetId);
     }
 }

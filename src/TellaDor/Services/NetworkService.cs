@@ -1,3 +1,4 @@
+using UnityEngine;
 using UnityEngine.Networking;
 
 namespace TellaDor.Services
@@ -8,5 +9,20 @@ namespace TellaDor.Services
     public class NetworkService : INetworkService
     {
         public NetworkConnection Connection { get; set; }
+
+        public bool IsConnected()
+        {
+            return Connection != null;
+        }
+
+        public bool IsHost()
+        {
+            return NetworkServer.active;
+        }
+
+        public GameObject GetRegisteredGameObject(NetworkHash128 assetId)
+        {
+            return ClientScene.prefabs.TryGetValue(assetId, out var prefab) ? prefab : null;
+        }
     }
 }
