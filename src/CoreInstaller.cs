@@ -52,5 +52,6 @@ public class CoreInstaller : MonoInstaller
         Container.Install<FileInstaller>();
         Container.BindInterfacesAndSelfTo<CoroutineService>().FromNewComponentOnNewGameObject().AsSingle();
         Container.BindInterfacesAndSelfTo<BundleService>().FromNewComponentOnNewGameObject().AsSingle();
+        Container.BindInterfacesTo<BasicPersistentService>().AsSingle();
     }
 }

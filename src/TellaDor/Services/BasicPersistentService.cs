@@ -4,7 +4,6 @@ using Zenject;
 
 
 using System;
-using Network;
 
 namespace TellaDor.Services
 {
@@ -38,8 +37,7 @@ namespace TellaDor.Services
         public void WriteTrace(IPersistent data)
         {
             Debug.Log("writting line: "+ data.PersistentRepresentation);
-            // Throws if Initialize failed to open the file, since file stays null then.
-            file.WriteLine(data.PersistentRepresentation);
+            file?.WriteLine(data.PersistentRepresentation);
         }
 
         /// <summary>
