@@ -53,5 +53,6 @@ public class CoreInstaller : MonoInstaller
         Container.BindInterfacesAndSelfTo<CoroutineService>().FromNewComponentOnNewGameObject().AsSingle();
         Container.BindInterfacesAndSelfTo<BundleService>().FromNewComponentOnNewGameObject().AsSingle();
         Container.BindInterfacesTo<BasicPersistentService>().AsSingle();
+        Container.BindInterfacesAndSelfTo<VehicleDatabaseService>().FromComponentInNewPrefabResource("VehicleDatabaseService").AsSingle();
     }
 }

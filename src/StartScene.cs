@@ -27,6 +27,11 @@ public static class StartScene
         simulatorFsm.Variables.Add<FsmObject>("gLoginError");
         NewPrefab("Installers/Default/ProductInstallerPrefab").AddComponent<DefaultProductInstaller>();
         NewPrefab("Installers/Empty/ProductInstallerPrefab").AddComponent<EmptyProductInstaller>();
+        var vehicleDatabase = ScriptableObject.CreateInstance<VehicleDatabase.DataModel.DataModelManager>();
+        Resources.Register("VehicleDatabase", vehicleDatabase);
+        var vehicleDatabaseService = NewPrefab("VehicleDatabaseService");
+        vehicleDatabaseService.AddComponent<VehicleFactory.VehiclePiecesCollection>();
+        Serialize(vehicleDatabaseService.AddComponent<VehicleDatabaseService>(), "dataModelManager", vehicleDatabase);
 
         var scene = new GameObject("SceneContext");
         scene.SetActive(false);
@@ -35,6 +40,14 @@ public static class StartScene
         sceneContext.Installers.Add(scene.AddComponent<ProductInstaller>());
         scene.SetActive(true);
         return sceneContext;
+    }
+
+    /// <summary>
+    /// Sets a serialized field as the prefab's saved value would.
+    /// </summary>
+    private static void Serialize(Object target, string field, object value)
+    {
+        target.GetType().GetField(field, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Public).SetValue(target, value);
     }
 
     private static GameObject NewPrefab(string path)

@@ -1,0 +1,17 @@
+using VehicleDatabase.DataModel;
+
+namespace VehicleDatabase
+{
+    /// <summary>
+    /// Access to one user vehicle's data in the database.
+    /// </summary>
+    public class UserVehicleHelper
+    {
+        public UserVehicle UserVehicle { get; private set; }
+
+        public void Init(UserData userData, int id)
+        {
+            UserVehicle = userData.userVehicles.GetById(id);
+        }
+    }
+}

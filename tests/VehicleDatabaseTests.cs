@@ -1,0 +1,33 @@
+// notes/services1.md J25: the vehicle database lookup.
+using TellaDor.Configuration;
+using TellaDor.Services;
+using UnityEngine;
+using VehicleDatabase.DataModel;
+using Xunit;
+
+public class VehicleDatabaseTests
+{
+    [Fact]
+    public void OnlyVehiclesOfferedInTheMenusAreListedAndFoundByKeyOrId()
+    {
+        var sim = Simulation.Start();
+        var database = Resources.Load<DataModelManager>("VehicleDatabase");
+        database.userData.userVehicles.Add(new UserVehicle { id = 7, key = "TRUCK" });
+        database.userData.userVehicles.Add(new UserVehicle { id = 8, key = "PROTOTYPE" });
+        database.userData.userVehicles.Add(new UserVehicle { id = 9, key = "BUS" });
+        var vehicleType = new ParamDefinition { Id = "VEHICLE_TYPE" };
+        vehicleType.Values.Add(new ExerciseParamValue { Value = "BUS" });
+        vehicleType.Values.Add(new ExerciseParamValue { Value = "TRUCK" });
+        sim.Resolve<IConfiguration>().OriginalSimParametersDB.Params.Add(vehicleType);
+        var vehicles = sim.Resolve<IVehicleDatabaseService>();
+
+        vehicles.GlobalInitialization();
+
+        Assert.Equal(new[] { 7, 9 }, vehicles.UserVehicles.ConvertAll(v => v.UserVehicle.id));
+        Assert.Equal(9, vehicles.GetByMenuKey("BUS").UserVehicle.id);
+        Assert.Null(vehicles.GetByMenuKey("PROTOTYPE"));
+        Assert.Null(vehicles.GetById(8));
+        Assert.Equal("PROTOTYPE", vehicles.GetMenuKeyFromId(8));
+        Assert.NotNull(vehicles.PiecesCollection);
+    }
+}
