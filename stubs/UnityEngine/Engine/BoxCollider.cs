@@ -1,0 +1,10 @@
+// Stand-in for UnityEngine.BoxCollider: keeps center and size (engine stand-in, not the engine's code).
+namespace UnityEngine
+{
+    public class BoxCollider : Collider
+    {
+        public Vector3 center { get; set; }
+        public Vector3 size { get; set; } = Vector3.one;
+        public override Bounds bounds => new Bounds(transform.TransformPoint(center), Vector3.Scale(size, transform.lossyScale));
+    }
+}

@@ -1,0 +1,46 @@
+// Stand-in for UnityEngine.LineRenderer: keeps its points and style (engine stand-in, not the engine's code).
+using System;
+
+namespace UnityEngine
+{
+    public class LineRenderer : Renderer
+    {
+        private Vector3[] points = new Vector3[2];
+
+        public int positionCount { get => points.Length; set => Array.Resize(ref points, Math.Max(0, value)); }
+        public int numPositions { get => positionCount; set => positionCount = value; }
+        public bool useWorldSpace { get; set; } = true;
+        public bool loop { get; set; }
+        public float startWidth { get; set; } = 1f;
+        public float endWidth { get; set; } = 1f;
+        public float widthMultiplier { get; set; } = 1f;
+        public AnimationCurve widthCurve { get; set; }
+        public Color startColor { get; set; } = Color.white;
+        public Color endColor { get; set; } = Color.white;
+        public Gradient colorGradient { get; set; }
+        public int numCornerVertices { get; set; }
+        public int numCapVertices { get; set; }
+        public LineTextureMode textureMode { get; set; }
+        public LineAlignment alignment { get; set; }
+
+        public void SetPosition(int index, Vector3 position) => points[index] = position;
+        public Vector3 GetPosition(int index) => points[index];
+        public void SetPositions(Vector3[] positions)
+        {
+            int n = Math.Min(positions.Length, points.Length);
+            Array.Copy(positions, points, n);
+        }
+        public int GetPositions(Vector3[] positions)
+        {
+            int n = Math.Min(positions.Length, points.Length);
+            Array.Copy(points, positions, n);
+            return n;
+        }
+        public void SetWidth(float start, float end) { startWidth = start; endWidth = end; }
+        public void SetColors(Color start, Color end) { startColor = start; endColor = end; }
+        public void SetVertexCount(int count) => positionCount = count;
+    }
+
+    public enum LineTextureMode { Stretch, Tile, DistributePerSegment, RepeatPerSegment }
+    public enum LineAlignment { View, TransformZ, Local = 1 }
+}
