@@ -78,7 +78,8 @@ namespace UnityEngine
 
         public Component AddComponent(Type componentType)
         {
-            if (componentType == typeof(Transform)) return transform;
+            if (typeof(Transform).IsAssignableFrom(componentType))
+                return componentType.IsInstanceOfType(transform) ? transform : transform.ReplaceWith(componentType);
             foreach (RequireComponent req in componentType.GetCustomAttributes(typeof(RequireComponent), true))
                 foreach (var t in new[] { req.m_Type0, req.m_Type1, req.m_Type2 })
                     if (t != null && !t.IsAbstract && GetComponent(t) == null) AddComponent(t);

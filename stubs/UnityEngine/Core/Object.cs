@@ -150,7 +150,7 @@ namespace UnityEngine
             foreach (var comp in original.components)
             {
                 Component copy;
-                if (comp is Transform) copy = go.transform;
+                if (comp is Transform) copy = comp.GetType() == typeof(Transform) ? go.transform : go.transform.ReplaceWith(comp.GetType());
                 else copy = go.AttachComponent(comp.GetType());
                 map[comp] = copy;
                 if (comp is Behaviour b) ((Behaviour)copy).SetEnabledSilently(b.enabled);

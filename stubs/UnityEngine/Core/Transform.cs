@@ -213,6 +213,23 @@ namespace UnityEngine
             parentValue = null;
         }
 
+        /// <summary>Puts a transform of a derived type (RectTransform) in this one's place, keeping pose, parent and children.</summary>
+        internal Transform ReplaceWith(System.Type type)
+        {
+            var t = (Transform)System.Activator.CreateInstance(type, true);
+            t.gameObjectValue = gameObjectValue;
+            t.SetLocalPose(localPositionValue, localRotationValue, localScaleValue);
+            t.parentValue = parentValue;
+            if (parentValue != null) parentValue.children[parentValue.children.IndexOf(this)] = t;
+            foreach (var c in children) { c.parentValue = t; t.children.Add(c); }
+            children.Clear();
+            gameObjectValue.components[0] = t;
+            t.awakened = awakened;
+            destroyed = true;
+            live.Remove(this);
+            return t;
+        }
+
         internal void SetLocalPose(Vector3 position, Quaternion rotation, Vector3 scale)
         {
             localPositionValue = position;
