@@ -2,7 +2,6 @@ using System;
 using System.Xml.Serialization;
 using TellaDor.Services.Infraction;
 using TellaDor.Services;
-using TellaDor.EventLog;
 
 /// <summary>
 /// Clase derivada donde se guarda

@@ -1,7 +1,6 @@
 using System;
 using System.Xml.Serialization;
 using TellaDor.Services.Infraction;
-using TellaDor.EventLog;
 using TellaDor.Services;
 
 /// <summary>
