@@ -44,6 +44,7 @@ public class CoreInstaller : MonoInstaller
         Container.BindInterfacesAndSelfTo<PseudoSimescarGUIService>().FromNewComponentOnNewGameObject().AsSingle();
         Container.Bind<INetworkService>().To<NetworkService>().AsSingle();
         Container.Bind<INetworkMessageService>().To<NetworkMessageService>().AsSingle();
+        Container.Bind<TellaDor.Services.Simfleet.ICerberus>().To<TellaDor.Services.Simfleet.Cerberus>().AsSingle();
         Container.Bind<IPOFactory>().To<POFactory>().AsSingle();
 #pragma warning disable 612
         Container.Bind<IExtendedLoggergerinFsmFactory>().To<LoginFsmFactory>().AsSingle();

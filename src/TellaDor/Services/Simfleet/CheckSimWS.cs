@@ -1,6 +1,5 @@
 using System;
 using System.Runtime.InteropServices;
-using ContextParamKeys;
 using TellaDor.Configuration;
 using TellaDor.Exceptions;
 
