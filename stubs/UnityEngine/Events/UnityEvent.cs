@@ -1,0 +1,16 @@
+// Stand-in for UnityEngine.Events.UnityEvent: working AddListener, RemoveListener and Invoke (engine stand-in, not the engine's code).
+using System;
+
+namespace UnityEngine.Events
+{
+    [Serializable]
+    public class UnityEvent : UnityEventBase
+    {
+        public void AddListener(UnityAction call) => Add(call);
+        public void RemoveListener(UnityAction call) => Remove(call);
+        public void Invoke()
+        {
+            foreach (UnityAction call in Snapshot()) call();
+        }
+    }
+}
