@@ -1,0 +1,36 @@
+// notes/hud.md J18: label localisation through ILocalizationService.
+using System.IO;
+using TellaDor.HUD;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+public class LabelLocalizationTests
+{
+    private static Simulation StartInLabelsLanguage()
+    {
+        EngineHost.Reset();
+        var language = Path.GetRelativePath(Application.dataPath + "/configuration/localization", Simulation.Data("localization/labels"));
+        return Simulation.Start(("Configuration_Language", language));
+    }
+
+    [Fact]
+    public void LabelsAndDropdownOptionsAreReplacedByTheirTextsWhenInjected()
+    {
+        var sim = StartInLabelsLanguage();
+        var title = new GameObject("Title");
+        title.AddComponent<Text>().text = "menu_start";
+        title.AddComponent<HLocalizableLabel>().inAllCaps = true;
+        var menu = new GameObject("Menu");
+        var dropdown = menu.AddComponent<Dropdown>();
+        dropdown.options.Add(new Dropdown.OptionData("gear_auto"));
+        dropdown.options.Add(new Dropdown.OptionData("no_such_key"));
+        menu.AddComponent<HLocalizableDropdown>();
+
+        sim.Container.InjectGameObject(title);
+        sim.Container.InjectGameObject(menu);
+
+        Assert.Equal("EMPEZAR EJERCICIO", title.GetComponent<Text>().text);
+        Assert.Equal(new[] { "Automática", "no_such_key" }, dropdown.options.ConvertAll(o => o.text));
+    }
+}
