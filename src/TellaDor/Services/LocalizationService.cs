@@ -40,6 +40,20 @@ namespace TellaDor.Services
             OnServiceReady?.Invoke(this);
         }
 
+        /// <summary>
+        /// The setting of type T for the country in Configuration_Country (DEFAULT when unset or
+        /// unknown), from the LocalizationDataSetting asset; null when there is none.
+        /// </summary>
+        public T GetSetting<T>() where T : ScriptableObject
+        {
+            var setting = configuration.GetSetting<LocalizationDataSetting>();
+            if (setting == null) return null;
+            configuration.TryGetValue("Configuration_Country", out string country);
+            if (!System.Enum.TryParse(country, true, out LocalizationParams.TLocalization localization))
+                localization = LocalizationParams.TLocalization.DEFAULT;
+            return setting.GetSetting<T>(localization);
+        }
+
         public string Get(string key)
         {
             return key != null && texts.TryGetValue(key, out var text) ? text : key;
