@@ -1,6 +1,7 @@
 // notes/hud.md J18: label localisation through ILocalizationService.
 using System.IO;
 using TellaDor.HUD;
+using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -26,11 +27,16 @@ public class LabelLocalizationTests
         dropdown.options.Add(new Dropdown.OptionData("gear_auto"));
         dropdown.options.Add(new Dropdown.OptionData("no_such_key"));
         menu.AddComponent<HLocalizableDropdown>();
+        var exit = new GameObject("Exit");
+        exit.AddComponent<TextMeshProUGUI>().text = "menu_exit";
+        exit.AddComponent<HLocalizableTextMeshProLabel>().OnlyFirstInCap = true;
 
         sim.Container.InjectGameObject(title);
         sim.Container.InjectGameObject(menu);
+        sim.Container.InjectGameObject(exit);
 
         Assert.Equal("EMPEZAR EJERCICIO", title.GetComponent<Text>().text);
         Assert.Equal(new[] { "Automática", "no_such_key" }, dropdown.options.ConvertAll(o => o.text));
+        Assert.Equal("Salir", exit.GetComponent<TextMeshProUGUI>().text);
     }
 }

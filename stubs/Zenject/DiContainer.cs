@@ -12,7 +12,7 @@ using Object = UnityEngine.Object;
 
 namespace Zenject
 {
-    public class DiContainer
+    public class DiContainer : IInstantiator
     {
         private static readonly ConditionalWeakTable<object, object> injected = new ConditionalWeakTable<object, object>();
         [ThreadStatic] private static List<(BindInfo, Type)> building;
