@@ -25,6 +25,7 @@ public static class StartScene
         simulatorFsm.AddState("Error");
         simulatorFsm.GlobalTransitions.Add(new FsmTransition { EventName = "gOnError", ToState = "Error" });
         simulatorFsm.Variables.Add<FsmObject>("gLoginError");
+        NewPrefab("UserInstructorLoginFSM").AddComponent<PlayMakerFSM>();
         NewPrefab("Installers/Default/ProductInstallerPrefab").AddComponent<DefaultProductInstaller>();
         NewPrefab("Installers/Empty/ProductInstallerPrefab").AddComponent<EmptyProductInstaller>();
 

@@ -16,4 +16,19 @@ public class FactoryTests
         Assert.Same(sim.Resolve<IWorkflowService>(), probe.Workflow);
         Assert.NotSame(probe, factory.Instantiate<FileInstallerProbe>("FileInstallerProbe, tests"));
     }
+
+    [Fact]
+    public void LoginFsmIsInstantiatedFromResourcesForEveryProduct()
+    {
+        var sim = Simulation.Start();
+#pragma warning disable 612
+        var factory = sim.Resolve<TellaDor.Login.IExtendedLoggergerinFsmFactory>();
+#pragma warning restore 612
+
+        var login = factory.CreateLoginFSM();
+
+        Assert.Equal("UserInstructorLoginFSM(Clone)", login.name);
+        Assert.NotNull(login.GetComponent<PlayMakerFSM>());
+        Assert.NotSame(login, factory.CreateLoginFSM("OTHER", "en"));
+    }
 }
