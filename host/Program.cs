@@ -10,14 +10,16 @@ public static class Program
     {
         int frames = 100;
         string config = null;
+        string input = null;
         for (int i = 0; i < args.Length; i++)
         {
             switch (args[i])
             {
                 case "--frames": frames = int.Parse(args[++i]); break;
                 case "--config": config = System.IO.Path.GetFullPath(args[++i]); break;
+                case "--input": input = args[++i]; break;
                 case "--help":
-                    Console.WriteLine("host [--frames N] [--config settings.xml]");
+                    Console.WriteLine("host [--frames N] [--config settings.xml] [--input script.txt]");
                     return 0;
                 default:
                     Console.Error.WriteLine("Unknown option " + args[i]);
@@ -26,6 +28,8 @@ public static class Program
         }
 
         EngineHost.Reset();
+        Rewired.ReInput.Reset();
+        if (input != null) InputScript.Load(input).Attach();
         var scene = StartScene.Create(config);
         EngineHost.RunFrames(frames);
         var orchestrator = scene.Container.Resolve<IOrchestrator>();

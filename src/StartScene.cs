@@ -1,3 +1,4 @@
+using System.Reflection;
 using HutongGames.PlayMaker;
 using TellaDor;
 using TellaDor.Services;
@@ -18,6 +19,13 @@ public static class StartScene
         var project = NewPrefab("ProjectContext");
         var projectContext = project.AddComponent<ProjectContext>();
         projectContext.Installers.Add(project.AddComponent<CoreInstaller>());
+        var inputSystem = new GameObject("InputSystem");
+        inputSystem.AddComponent<RewiredInputSystem>();
+        inputSystem.AddComponent<InputMapSystem>();
+        EngineHost.MakeAsset(inputSystem);
+        var globalInput = project.AddComponent<GlobalInputInstaller>();
+        typeof(GlobalInputInstaller).GetField("inputSystem", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(globalInput, inputSystem);
+        projectContext.Installers.Add(globalInput);
 
         NewPrefab("OrchestratorFsm").AddComponent<FsmInjector>().gameObject.AddComponent<PlayMakerFSM>();
         var simulatorFsm = NewPrefab(FsmFactory.SimulatorFsmResource).AddComponent<PlayMakerFSM>().Fsm;

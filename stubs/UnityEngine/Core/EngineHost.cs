@@ -28,6 +28,9 @@ namespace UnityEngine
         /// <summary>Raised once per frame after LateUpdate, before destroyed objects are removed (the host's input script hooks in here).</summary>
         public static event Action BeforeFrame;
 
+        /// <summary>Raised at the start of each frame, once the clock has advanced, before Start, FixedUpdate and Update.</summary>
+        public static event Action FrameStarted;
+
         /// <summary>Starts a fresh engine: empty scene, clock at zero, data path at the project's Assets folder.</summary>
         public static void Reset(string sceneName = "Main", string dataPath = null)
         {
@@ -38,6 +41,7 @@ namespace UnityEngine
             nextFrame.Clear();
             invokes.Clear();
             BeforeFrame = null;
+            FrameStarted = null;
             fixedAccumulator = 0f;
             Time.time = Time.unscaledTime = Time.fixedTime = Time.realtimeSinceStartup = Time.timeSinceLevelLoad = 0f;
             Time.frameCount = 0;
@@ -100,6 +104,7 @@ namespace UnityEngine
             Time.timeSinceLevelLoad += Time.deltaTime;
             Time.unscaledTime += FrameTime;
             Time.realtimeSinceStartup += FrameTime;
+            FrameStarted?.Invoke();
 
             foreach (var action in nextFrame.ToArray()) { nextFrame.Remove(action); Guard(action); }
 

@@ -1,0 +1,70 @@
+// The host's input script: timed button, axis and key values, applied to the input stand-in at the start of the frame whose time reaches them.
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using Rewired;
+using Rewired.Platforms.Windows;
+using UnityEngine;
+
+public sealed class InputScript
+{
+    private readonly List<(float time, System.Action apply)> steps = new List<(float, System.Action)>();
+    private int next;
+
+    /// <summary>Lines: "time button action 0|1", "time axis action value", "time key key 0|1"; '#' starts a comment.</summary>
+    public static InputScript Load(string path)
+    {
+        var script = new InputScript();
+        int number = 0;
+        foreach (var raw in File.ReadAllLines(path))
+        {
+            number++;
+            var line = raw.Split('#')[0].Trim();
+            if (line.Length == 0) continue;
+            var parts = line.Split((char[])null, StringSplitOptions.RemoveEmptyEntries);
+            if (parts.Length != 4) throw new FormatException(path + ":" + number + ": expected <time> <button|axis|key> <id-or-name> <value>");
+            float time = float.Parse(parts[0], CultureInfo.InvariantCulture);
+            float value = float.Parse(parts[3], CultureInfo.InvariantCulture);
+            System.Action apply;
+            switch (parts[1])
+            {
+                case "button": { int id = ActionId(parts[2]); apply = () => ReInput.SetButton(id, value != 0f); break; }
+                case "axis": { int id = ActionId(parts[2]); apply = () => ReInput.SetAxis(id, value); break; }
+                case "key": { var key = Key(parts[2]); apply = () => ReInput.SetKey(key, value != 0f); break; }
+                default: throw new FormatException(path + ":" + number + ": unknown kind " + parts[1]);
+            }
+            script.steps.Add((time, apply));
+        }
+        script.steps.Sort((a, b) => a.time.CompareTo(b.time));
+        return script;
+    }
+
+    /// <summary>Applies, at the start of every frame, the lines whose time the clock has reached.</summary>
+    public void Attach() => EngineHost.FrameStarted += Apply;
+
+    private void Apply()
+    {
+        while (next < steps.Count && steps[next].time <= Time.time + 1e-5f) steps[next++].apply();
+    }
+
+    /// <summary>A number, a name of the instructor action enum, or a constant of the action id classes.</summary>
+    private static int ActionId(string text)
+    {
+        if (int.TryParse(text, NumberStyles.Integer, CultureInfo.InvariantCulture, out int id)) return id;
+        if (Enum.TryParse(text, out TellaDor.Input.Actions.Action action)) return (int)action;
+        var field = new[] { typeof(RewiredActions), typeof(TellaDor.Services.ButtonActions), typeof(TellaDor.Services.InputActionAxis) }
+            .SelectMany(t => t.GetFields(BindingFlags.Public | BindingFlags.Static))
+            .FirstOrDefault(f => f.IsLiteral && f.FieldType == typeof(int) && f.Name == text);
+        if (field == null) throw new FormatException("Unknown input action " + text);
+        return (int)field.GetRawConstantValue();
+    }
+
+    private static WindowsKeyboardKeyCode Key(string text)
+    {
+        if (int.TryParse(text, NumberStyles.Integer, CultureInfo.InvariantCulture, out int code)) return (WindowsKeyboardKeyCode)code;
+        return (WindowsKeyboardKeyCode)Enum.Parse(typeof(WindowsKeyboardKeyCode), text);
+    }
+}

@@ -1,0 +1,8 @@
+// Stand-in for the Babel I/O board SDK's entry point (a device): the board is absent, so it never exists.
+public static class BabelInput
+{
+    /// <summary>The SDK's start status: -1, no board found.</summary>
+    public static int initStatusCode = -1;
+
+    public static bool Exists() => false;
+}
