@@ -35,4 +35,13 @@ public abstract class BasicPIInputProxy : ITickable, IInitializable
 
         actionToDo();
     }
+
+    protected void CheckInputAndDo(Rewired.Platforms.Windows.WindowsKeyboardKeyCode keyCode, System.Action actionToDo)
+    {
+        // Keyboard keys are read from the keyboard itself, with no input action between.
+        if (!Rewired.ReInput.controllers.Keyboard.GetKeyDown(keyCode))
+            return;
+
+        actionToDo();
+    }
 }

@@ -19,6 +19,7 @@ public class OrchestratorInstaller : JALTALORMonoInstaller
         Container.Bind<List<Type>>().WithId("pluginConfiguration").FromInstance(pluginConfiguration);
         Container.BindInterfacesTo<ServicesLoaderPlugin>().AsSingle();
         Container.BindInterfacesAndSelfTo<OrchestratorFromList>().FromNewComponentOnNewGameObject().AsSingle().NonLazy();
+        Container.Bind<GlobalOrchestratorFromList>().AsSingle();
     }
 
     private static Type FindType(string name)

@@ -10,5 +10,8 @@ namespace TellaDor.HUD
         public string title;
         public string message;
         public int buttons;
+        public bool autoClose;
+        public float closeAt;
+        public bool hideScreenOnShow;
     }
 }

@@ -17,6 +17,7 @@ namespace TellaDor.HUD
 
         public string CurrentScreenName { get; private set; }
         public IHUDMessage LastMessage { get; private set; }
+        public PopUpData LastPopup { get; private set; }
 
         public abstract ProxyScreen GetInitialScreenState();
         public abstract ProxyScreen GetNullScreenState();
@@ -47,6 +48,12 @@ namespace TellaDor.HUD
         {
             LastMessage = message;
             Debug.Log("[GUI] " + message.message);
+        }
+
+        public void ShowPopup(PopUpData data, string popupPrefabKey, POPUP_CLOSE_MODE closeMode)
+        {
+            LastPopup = data;
+            Debug.Log("[GUI] " + popupPrefabKey + ": " + data.message);
         }
     }
 }

@@ -1,0 +1,25 @@
+using System;
+using Zenject;
+
+namespace TellaDor.Services
+{
+    /// <summary>
+    /// Tells when the orchestrator has brought every service up: at once if it already has,
+    /// otherwise through OnInitializationComplete.
+    /// </summary>
+    public class GlobalOrchestratorFromList
+    {
+        private IOrchestrator orchestrator;
+
+        public bool AreServiceInitialized => orchestrator.OrchestratorReady;
+
+        public event Action OnInitializationComplete;
+
+        [Inject]
+        private void Construct(IOrchestrator orchestrator)
+        {
+            this.orchestrator = orchestrator;
+            orchestrator.Ready += _ => OnInitializationComplete?.Invoke();
+        }
+    }
+}

@@ -1,0 +1,105 @@
+// Instructor hot keys and keyboard camera switching: the proxies bound as the instructor's proxy installer binds them, on the program's input, map and GUI services.
+using System;
+using System.Collections.Generic;
+using Rewired;
+using Rewired.Platforms.Windows;
+using TellaDor.HUD;
+using TellaDor.Services.Patterns;
+using TellaDor.Services;
+using TellaDor.Services.AWSCamera;
+using TellaDor.Services.EnvironmentService;
+using TellaDor.Services.scene.Input;
+using UnityEngine;
+using Xunit;
+using Zenject;
+using Action = TellaDor.Input.Actions.Action;
+
+public class HotKeyTests
+{
+    /// <summary>Records the calls the hot keys make on the services they drive.</summary>
+    private class Recorder : IEnvironmentService, IVehicleSpawnerService, IAWSCameraService, IDeformableTerrainsOperationsService, ISceneryCargoManager
+    {
+        public readonly List<string> Calls = new List<string>();
+        public string ServiceName => "Recorder";
+        public bool IsServiceReady => true;
+        public event ServiceReady OnServiceReady;
+        public event ServiceInitializationFailed OnServiceFailed { add { } remove { } }
+        public void Ready() => OnServiceReady?.Invoke(this);
+
+        public void SetModifier(EnvironmentParams.TDaytime daytime) => Calls.Add("SetModifier " + daytime);
+        public void SetModifier(EnvironmentParams.TWeather weather) => Calls.Add("SetModifier " + weather);
+        public void SetModifier(EnvironmentParams.TModifier modifier) => Calls.Add("SetModifier " + modifier);
+        public void SetIntensity(EnvironmentParams.TIntensity intensity) => Calls.Add("SetIntensity " + intensity);
+        public void SetWindIntensity(EnvironmentParams.TIntensity intensity) => Calls.Add("SetWindIntensity " + intensity);
+        public void NextDaytime() => Calls.Add("NextDaytime");
+        public void NextWeather() => Calls.Add("NextWeather");
+        public void UpIntensity() => Calls.Add("UpIntensity");
+        public void DownIntensity() => Calls.Add("DownIntensity");
+        public void UpWindIntensity() => Calls.Add("UpWindIntensity");
+        public void DownWindIntensity() => Calls.Add("DownWindIntensity");
+        public void RequestSpawnAt(int index) => Calls.Add("RequestSpawnAt " + index);
+        public void NetRequestSpawnAtDistance(float distance) => Calls.Add("NetRequestSpawnAtDistance " + distance);
+        public void SetDrivingCamera() => Calls.Add("SetDrivingCamera");
+        public void SetCamera(PIVOT_TYPE pivotType) => Calls.Add("SetCamera " + pivotType);
+        public void SetCamera(PIVOT_TYPE pivotType, int position) => Calls.Add("SetCamera " + pivotType + " " + position);
+        public void RequestConfiguration() => Calls.Add("RequestConfiguration");
+        public ISceneryCargoManager GetCargoManager() => this;
+        public void SetDumpersEmptyFromUser() => Calls.Add("SetDumpersEmptyFromUser");
+        public void SetDumpersLoadLevel0() => Calls.Add("SetDumpersLoadLevel0");
+        public void SetDumpersLoadLevel25() => Calls.Add("SetDumpersLoadLevel25");
+        public void SetDumpersLoadLevel50() => Calls.Add("SetDumpersLoadLevel50");
+        public void SetDumpersLoadLevel75() => Calls.Add("SetDumpersLoadLevel75");
+        public void SetDumpersLoadLevel100() => Calls.Add("SetDumpersLoadLevel100");
+    }
+
+    private static Simulation StartInstructor(Recorder recorder, params Type[] proxies)
+    {
+        SceneContext.ExtraBindingsInstallMethod = container =>
+        {
+            container.Bind(typeof(IEnvironmentService), typeof(IVehicleSpawnerService), typeof(IAWSCameraService), typeof(IDeformableTerrainsOperationsService)).FromInstance(recorder);
+            foreach (var proxy in proxies) container.BindInterfacesTo(proxy).AsSingle();
+        };
+        return Simulation.Start(("Configuration_SimulatorMode", "Instructor"));
+    }
+
+    [Fact]
+    public void InstructorHotKeysCallTheirServices()
+    {
+        var recorder = new Recorder();
+        var sim = StartInstructor(recorder, typeof(EnvironmentInput), typeof(SpawnInput), typeof(MapSystemInput), typeof(SceneryCargoManagerInput));
+        Assert.Contains("Input Installer Initialize Input For PI With Filter", sim.Log);
+        Assert.IsType<PIFilter>(sim.Resolve<IInputService>());
+        recorder.Ready();
+
+        ReInput.SetButton((int)Action.CYCLEWEATHER, true);
+        ReInput.SetButton((int)Action.NIGHT, true);
+        ReInput.SetButton((int)Action.SPAWNAT3, true);
+        ReInput.SetButton((int)Action.BEHINDSPAWNDISTANCE, true);
+        ReInput.SetButton((int)Action.LOADLEVEL50, true);
+        ReInput.SetButton((int)Action.CONTROLMODE, true);
+        EngineHost.RunFrames(3);
+
+        Assert.Equal(new[] { "NextWeather", "SetModifier NIGHT", "RequestSpawnAt 3", "NetRequestSpawnAtDistance -30", "SetDumpersLoadLevel50" }, recorder.Calls);
+        Assert.True(sim.Resolve<IInputMapService>().IsLayoutEnabled("Driving"));
+        Assert.Equal("Locution_1489", sim.Resolve<PseudoSimescarGUIService>().LastPopup.message);
+    }
+
+    [Fact]
+    public void CameraKeysSwitchViewsAndRearviewMap()
+    {
+        var recorder = new Recorder();
+        var sim = StartInstructor(recorder, typeof(CameraInput));
+        var maps = (InputMapSystem)sim.Resolve<IInputMapService>();
+
+        ReInput.SetKey(WindowsKeyboardKeyCode.T, true);
+        ReInput.SetKey((WindowsKeyboardKeyCode)350, true);
+        EngineHost.RunFrame();
+        Assert.Equal(new[] { "SetCamera EXTERNAL", "SetCamera EXTERNAL 1" }, recorder.Calls);
+        Assert.False(maps.IsMapEnabled("Rearviews"));
+
+        ReInput.SetKey(WindowsKeyboardKeyCode.S, true);
+        EngineHost.RunFrame();
+        Assert.Equal("SetDrivingCamera", recorder.Calls[2]);
+        Assert.True(maps.IsMapEnabled("Rearviews"));
+    }
+}
