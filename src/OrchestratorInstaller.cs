@@ -20,6 +20,7 @@ public class OrchestratorInstaller : JALTALORMonoInstaller
         Container.BindInterfacesTo<ServicesLoaderPlugin>().AsSingle();
         Container.BindInterfacesAndSelfTo<OrchestratorFromList>().FromNewComponentOnNewGameObject().AsSingle().NonLazy();
         Container.Bind<GlobalOrchestratorFromList>().AsSingle();
+        Container.BindInterfacesAndSelfTo<GameObjectCreationService>().FromNewComponentOnNewGameObject().AsSingle();
     }
 
     private static Type FindType(string name)
