@@ -85,6 +85,28 @@ public class HotKeyTests
     }
 
     [Fact]
+    public void HotKeysWaitForTheirServiceAndTheMenuBlocksTheModeSwitch()
+    {
+        var recorder = new Recorder();
+        var sim = StartInstructor(recorder, typeof(MapSystemInput), typeof(SceneryCargoManagerInput));
+        sim.Resolve<IInputMapService>().SetLayoutEnabled("Menu");
+
+        ReInput.SetButton((int)Action.EMPTYDUMPER, true);
+        ReInput.SetButton((int)Action.CONTROLMODE, true);
+        EngineHost.RunFrame();
+        Assert.Empty(recorder.Calls);
+        Assert.True(sim.Resolve<IInputMapService>().IsLayoutEnabled("Menu"));
+        Assert.Null(sim.Resolve<PseudoSimescarGUIService>().LastPopup);
+
+        recorder.Ready();
+        ReInput.SetButton((int)Action.EMPTYDUMPER, false);
+        EngineHost.RunFrame();
+        ReInput.SetButton((int)Action.EMPTYDUMPER, true);
+        EngineHost.RunFrame();
+        Assert.Equal(new[] { "SetDumpersEmptyFromUser" }, recorder.Calls);
+    }
+
+    [Fact]
     public void CameraKeysSwitchViewsAndRearviewMap()
     {
         var recorder = new Recorder();
