@@ -43,11 +43,16 @@ public class CoreInstaller : MonoInstaller
         Container.BindInterfacesTo<LocalizationService>().AsSingle();
         Container.BindInterfacesAndSelfTo<PseudoSimescarGUIService>().FromNewComponentOnNewGameObject().AsSingle();
         Container.Bind<INetworkService>().To<NetworkService>().AsSingle();
+        Container.Bind<INetworkMessageService>().To<NetworkMessageService>().AsSingle();
         Container.Bind<IPOFactory>().To<POFactory>().AsSingle();
 #pragma warning disable 612
         Container.Bind<IExtendedLoggergerinFsmFactory>().To<LoginFsmFactory>().AsSingle();
 #pragma warning restore 612
         Container.Bind<ProductExecutionFlowFactory>().AsSingle();
         Container.Install<FileInstaller>();
+        Container.BindInterfacesAndSelfTo<CoroutineService>().FromNewComponentOnNewGameObject().AsSingle();
+        Container.BindInterfacesAndSelfTo<BundleService>().FromNewComponentOnNewGameObject().AsSingle();
+        Container.BindInterfacesTo<BasicPersistentService>().AsSingle();
+        Container.BindInterfacesAndSelfTo<VehicleDatabaseService>().FromComponentInNewPrefabResource("VehicleDatabaseService").AsSingle();
     }
 }

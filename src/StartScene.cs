@@ -1,3 +1,4 @@
+using System.Reflection;
 using HutongGames.PlayMaker;
 using TellaDor;
 using TellaDor.Services;
@@ -18,6 +19,13 @@ public static class StartScene
         var project = NewPrefab("ProjectContext");
         var projectContext = project.AddComponent<ProjectContext>();
         projectContext.Installers.Add(project.AddComponent<CoreInstaller>());
+        var inputSystem = new GameObject("InputSystem");
+        inputSystem.AddComponent<RewiredInputSystem>();
+        inputSystem.AddComponent<InputMapSystem>();
+        EngineHost.MakeAsset(inputSystem);
+        var globalInput = project.AddComponent<GlobalInputInstaller>();
+        typeof(GlobalInputInstaller).GetField("inputSystem", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(globalInput, inputSystem);
+        projectContext.Installers.Add(globalInput);
 
         NewPrefab("OrchestratorFsm").AddComponent<FsmInjector>().gameObject.AddComponent<PlayMakerFSM>();
         var simulatorFsm = NewPrefab(FsmFactory.SimulatorFsmResource).AddComponent<PlayMakerFSM>().Fsm;
@@ -28,6 +36,11 @@ public static class StartScene
         NewPrefab("UserInstructorLoginFSM").AddComponent<PlayMakerFSM>();
         NewPrefab("Installers/Default/ProductInstallerPrefab").AddComponent<DefaultProductInstaller>();
         NewPrefab("Installers/Empty/ProductInstallerPrefab").AddComponent<EmptyProductInstaller>();
+        var vehicleDatabase = ScriptableObject.CreateInstance<VehicleDatabase.DataModel.DataModelManager>();
+        Resources.Register("VehicleDatabase", vehicleDatabase);
+        var vehicleDatabaseService = NewPrefab("VehicleDatabaseService");
+        vehicleDatabaseService.AddComponent<VehicleFactory.VehiclePiecesCollection>();
+        Serialize(vehicleDatabaseService.AddComponent<VehicleDatabaseService>(), "dataModelManager", vehicleDatabase);
 
         var scene = new GameObject("SceneContext");
         scene.SetActive(false);
@@ -36,6 +49,14 @@ public static class StartScene
         sceneContext.Installers.Add(scene.AddComponent<ProductInstaller>());
         scene.SetActive(true);
         return sceneContext;
+    }
+
+    /// <summary>
+    /// Sets a serialized field as the prefab's saved value would.
+    /// </summary>
+    private static void Serialize(Object target, string field, object value)
+    {
+        target.GetType().GetField(field, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Public).SetValue(target, value);
     }
 
     private static GameObject NewPrefab(string path)
