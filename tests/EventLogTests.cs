@@ -1,5 +1,6 @@
 // notes/top.md J24: event, infraction and history log records.
 using System.IO;
+using System.Linq;
 using System.Xml.Linq;
 using System.Xml.Serialization;
 using TellaDor.Services;
@@ -27,5 +28,21 @@ public class EventLogTests
         var root = XDocument.Parse(xml.ToString()).Root;
         Assert.Equal("003", (string)root.Element("EventLog").Element("SECURITY_ERROR_ID"));
         Assert.Equal("01:05", (string)((System.Xml.Linq.XElement)root.LastNode).Element("EVENT_TIME"));
+    }
+}
+
+public class SerializeDictionaryTests
+{
+    [Fact]
+    public void PairsSurviveTheRoundTripThroughTheTwoListsAndCopyOut()
+    {
+        var saved = new Assets.tellador.CommonTools.Utils.SerializeDictionary<string, int> { { "fog", 2 }, { "rain", 5 } };
+        saved.OnBeforeSerialize();
+        var loaded = new Assets.tellador.CommonTools.Utils.SerializeDictionary<string, int> { _keys = saved._keys, _values = saved._values };
+
+        loaded.OnAfterDeserialize();
+
+        Assert.Equal(5, loaded["rain"]);
+        Assert.Equal(new[] { ("fog", 2), ("rain", 5) }, System.Linq.Enumerable.ToArray(loaded).Select(p => (p.Key, p.Value)));
     }
 }
