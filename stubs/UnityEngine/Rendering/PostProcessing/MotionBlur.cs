@@ -1,0 +1,8 @@
+// Stand-in for UnityEngine.Rendering.PostProcessing.MotionBlur: the effect's parameters kept as set (post-processing stand-in, not the package's code).
+namespace UnityEngine.Rendering.PostProcessing
+{
+    public sealed class MotionBlur : PostProcessEffectSettings
+    {
+        public FloatParameter shutterAngle = new FloatParameter { value = 270f };
+    }
+}

@@ -1,0 +1,16 @@
+// Stand-in for UnityEngine.XR.XRDevice (legacy XR): no headset is present; the tracking space type is kept (engine stand-in, not the engine's code).
+namespace UnityEngine.XR
+{
+    public static class XRDevice
+    {
+        private static TrackingSpaceType trackingSpace = TrackingSpaceType.Stationary;
+        public static bool isPresent => false;
+        public static string model => "";
+        public static float refreshRate => 0f;
+        public static float fovZoomFactor { get; set; } = 1f;
+        public static bool SetTrackingSpaceType(TrackingSpaceType trackingSpaceType) { trackingSpace = trackingSpaceType; return true; }
+        public static TrackingSpaceType GetTrackingSpaceType() => trackingSpace;
+    }
+
+    public enum TrackingSpaceType { Stationary, RoomScale }
+}
