@@ -1,0 +1,22 @@
+// Stand-in for UnityEngine.AssetBundle: no bundle file can be opened in the stand-in, so loading gives null as for an unreadable file (engine stand-in, not the engine's code).
+namespace UnityEngine
+{
+    public class AssetBundle : Object
+    {
+        private AssetBundle() { }
+
+        public static AssetBundle LoadFromFile(string path)
+        {
+            Debug.LogError("Unable to open archive file: " + path);
+            return null;
+        }
+
+        public Object LoadAsset(string name) => null;
+        public T LoadAsset<T>(string name) where T : Object => null;
+        public Object[] LoadAllAssets() => new Object[0];
+        public string[] GetAllAssetNames() => new string[0];
+        public bool Contains(string name) => false;
+        public void Unload(bool unloadAllLoadedObjects) => DestroyNow();
+        public static void UnloadAllAssetBundles(bool unloadAllObjects) { }
+    }
+}

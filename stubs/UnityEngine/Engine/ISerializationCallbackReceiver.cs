@@ -1,0 +1,9 @@
+// Stand-in for UnityEngine.ISerializationCallbackReceiver (engine stand-in, not the engine's code).
+namespace UnityEngine
+{
+    public interface ISerializationCallbackReceiver
+    {
+        void OnBeforeSerialize();
+        void OnAfterDeserialize();
+    }
+}
