@@ -1,3 +1,4 @@
+using TellaDor.Services;
 using System.Collections.Generic;
 
 public class DataBusKeyComparer : IEqualityComparer<DataBusKey> {

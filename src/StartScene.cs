@@ -41,6 +41,8 @@ public static class StartScene
         var sceneContext = scene.AddComponent<SceneContext>();
         sceneContext.Installers.Add(scene.AddComponent<OrchestratorInstaller>());
         sceneContext.Installers.Add(scene.AddComponent<ProductInstaller>());
+        sceneContext.Installers.Add(StartVehicle.AddDataBusInstaller(scene));
+        sceneContext.Installers.Add(StartVehicle.AddVehicleInstaller(scene));
         scene.SetActive(true);
         return sceneContext;
     }

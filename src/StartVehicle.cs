@@ -1,0 +1,100 @@
+using System.Collections.Generic;
+using TellaDor.Services;
+using TellaDor.Vehicles;
+using UnityEngine;
+using VehicleDynamics;
+using VehicleFactory;
+using VehiclePhysics;
+
+/// <summary>
+/// The scene's vehicle part, built in code: the data bus installer with its live service
+/// prefab, and the vehicle installer with the user vehicle's piece collections, whose prefabs
+/// are registered as entities for the object creation service to load.
+/// </summary>
+public static class StartVehicle
+{
+    public const string RootEntity = "Vehicles/UserVehicle/Root";
+    public const string PhysicsEntity = "Vehicles/UserVehicle/Physics";
+    public const string ModelEntity = "Vehicles/UserVehicle/Model3D";
+    public const string ExternalCameraPivotsEntity = "Vehicles/UserVehicle/ExternalCameraPivots";
+
+    public static DataBusInstaller AddDataBusInstaller(GameObject scene)
+    {
+        var installer = scene.AddComponent<DataBusInstaller>();
+        var dataBusService = new GameObject("LiveDataBusService");
+        dataBusService.AddComponent<LiveDataBusService>();
+        EngineHost.MakeAsset(dataBusService);
+        installer.dataBusService = dataBusService;
+        return installer;
+    }
+
+    public static VehicleInstaller AddVehicleInstaller(GameObject scene)
+    {
+        RegisterPrefabs();
+        var installer = scene.AddComponent<VehicleInstaller>();
+        installer.vehiclePieces = new TrailerPieceCollection
+        {
+            id = 1,
+            rootPrefab = Piece("root", RootEntity),
+            physicsPrefab = Piece("physics", PhysicsEntity),
+            model3DPrefab = Piece("model3D", ModelEntity),
+            cargoPrefab = None("cargo"),
+            behindJointPrefab = None("behindJoint"),
+            lightsPrefab = None("lights"),
+            frontJointPrefab = None("frontJoint")
+        };
+        installer.userVehiclePieces = new UserVehiclePieceCollection
+        {
+            id = 1,
+            externalCameraPivotsPrefab = Piece("externalCameraPivots", ExternalCameraPivotsEntity)
+        };
+        return installer;
+    }
+
+    private static void RegisterPrefabs()
+    {
+        var root = new GameObject("UserVehicle");
+        root.AddComponent<BaseUserVehicle>();
+        Resources.Register(RootEntity, root);
+
+        var physics = new GameObject("UserVehiclePhysics");
+        physics.AddComponent<Rigidbody>();
+        physics.AddComponent<BoxCollider>();
+        var controller = physics.AddComponent<VPVehicleController>();
+        physics.AddComponent<Vehicle>();
+        for (int axle = 0; axle < 2; axle++)
+            foreach (var side in new[] { "L", "R" })
+            {
+                var wheel = new GameObject("wheel_" + axle + "_" + side);
+                wheel.transform.SetParent(physics.transform, false);
+                wheel.AddComponent<VPWheelCollider>();
+            }
+        var integration = physics.AddComponent<VPPIntegration>();
+        integration.vehicle = controller;
+        integration.cameraTarget = physics.GetComponent<Rigidbody>();
+        integration.whenToApply = VPPIntegration.WhenToApply.Start;
+        integration.gameObjectsToDestroy = new List<GameObject>();
+        integration.componentsToDisable = new List<MonoBehaviour>();
+        integration.miscellaneousTransforms = new List<Transform>();
+        integration.axlesIntegrationList = new List<VPPIntegration.AxlePhysicIntegration>();
+        integration.layerChanger = new ColliderLayerChangerManager
+        {
+            defaultLayer = "P_UserVehicle",
+            otherLayers = new ColliderLayerChangerManager.ColliderLayerChanger[0]
+        };
+        Resources.Register(PhysicsEntity, physics);
+
+        Resources.Register(ModelEntity, new GameObject("UserVehicleModel3D"));
+        Resources.Register(ExternalCameraPivotsEntity, new GameObject("ExternalCameraPivots"));
+    }
+
+    private static VehiclePiece Piece(string name, string entityName)
+    {
+        return new VehiclePiece { name = name, entityName = entityName };
+    }
+
+    private static VehiclePiece None(string name)
+    {
+        return new VehiclePiece { name = name, instantiateFrom = VehiclePiece.InstantiateFrom.None };
+    }
+}

@@ -1,0 +1,70 @@
+using System;
+using VehicleDynamics;
+using VehiclePhysics;
+using Zenject;
+
+namespace TellaDor.Services
+{
+    /// <summary>
+    /// The data bus of a live exercise: once the user's vehicle is ready, every frame it writes the
+    /// vehicle's speed, engine, gear and pedal values for the HUD, audio and sensors to read.
+    /// </summary>
+    public class LiveDataBusService : MonoService, IDataBusService, ISceneService
+    {
+        [InjectOptional] private IVehicleService vehicleService = null;
+
+        private readonly DataBusValues values = new DataBusValues();
+        private IVehicle vehicle;
+
+        public override event ServiceReady OnServiceReady;
+        public override event ServiceInitializationFailed OnServiceFailed;
+
+        public void InitializeInScene(IExerciseConfiguration exerciseConfiguration)
+        {
+            if (vehicleService != null) vehicleService.SubscribeVehicleReady(OnVehicleReady);
+            IsServiceReady = true;
+            OnServiceReady?.Invoke(this);
+        }
+
+        public void OnExerciseEndInScene()
+        {
+            vehicle = null;
+        }
+
+        public void FinalizeInScene()
+        {
+            vehicle = null;
+            IsServiceReady = false;
+        }
+
+        private void OnVehicleReady()
+        {
+            vehicle = vehicleService.MainVehicle.Dynamics;
+        }
+
+        private void Update()
+        {
+            if (vehicle == null || vehicle.VehicleBase == null) return;
+            int[] input = vehicle.VehicleBase.data.Get(Channel.Input);
+            int[] output = vehicle.VehicleBase.data.Get(Channel.Vehicle);
+            Write(DataBusKey.Velocity, vehicle.VehicleRigidbody.SpeedInKilometersPerHour());
+            Write(DataBusKey.RPM, output[VehicleData.EngineRpm] / 1000f);
+            Write(DataBusKey.Gear, output[VehicleData.GearboxGear]);
+            Write(DataBusKey.EngineRunning, output[VehicleData.EngineWorking] != 0);
+            Write(DataBusKey.GasPedal, input[InputData.Throttle] / 10000f);
+            Write(DataBusKey.BrakePedal, input[InputData.Brake] / 10000f);
+            Write(DataBusKey.ClutchPedal, input[InputData.Clutch] / 10000f);
+            Write(DataBusKey.HandBrake, input[InputData.Handbrake] > 0);
+        }
+
+        public DataBusObject Read(DataBusKey key) => values.Read(key);
+        public T Read<T>(DataBusKey key) => values.Read<T>(key);
+        public bool TryRead(DataBusKey key, out DataBusObject value) => values.TryRead(key, out value);
+        public bool TryRead<T>(DataBusKey key, out T value) => values.TryRead(key, out value);
+        public void Write(DataBusKey key, object value) => values.Write(key, value);
+        public void SubscribeOnChangeValue(DataBusKey key, Action<DataBusObject> handler) => values.Subscribe(true, key, handler);
+        public void UnsubscribeOnChangeValue(DataBusKey key, Action<DataBusObject> handler) => values.Unsubscribe(true, key, handler);
+        public void SubscribeOnWriteValue(DataBusKey key, Action<DataBusObject> handler) => values.Subscribe(false, key, handler);
+        public void UnsubscribeOnWriteValue(DataBusKey key, Action<DataBusObject> handler) => values.Unsubscribe(false, key, handler);
+    }
+}

@@ -1,0 +1,11 @@
+using UnityEngine;
+
+namespace VehicleDynamics
+{
+    /// <summary>
+    /// The cargo piece of a vehicle.
+    /// </summary>
+    public class CargoManager : MonoBehaviour
+    {
+    }
+}

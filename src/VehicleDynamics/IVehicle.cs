@@ -1,0 +1,16 @@
+using VehiclePhysics;
+
+namespace VehicleDynamics
+{
+    /// <summary>
+    /// A vehicle's dynamics: its physics controller, its rigidbody and wheels, and the lookup that
+    /// every subsystem uses to reach another.
+    /// </summary>
+    public interface IVehicle
+    {
+        VehicleBase VehicleBase { get; }
+        IVehicleRigidbody VehicleRigidbody { get; }
+        IWheels Wheels { get; }
+        T GetInteriorComponent<T>() where T : class;
+    }
+}

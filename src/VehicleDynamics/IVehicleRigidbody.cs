@@ -1,0 +1,8 @@
+namespace VehicleDynamics
+{
+    public interface IVehicleRigidbody
+    {
+        float SpeedInKilometersPerHour();
+        float SpeedInMeterPerSecond();
+    }
+}

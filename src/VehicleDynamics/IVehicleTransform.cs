@@ -1,0 +1,9 @@
+using UnityEngine;
+
+namespace VehicleDynamics
+{
+    public interface IVehicleTransform
+    {
+        Transform Transform { get; }
+    }
+}

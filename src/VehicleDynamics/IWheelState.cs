@@ -1,0 +1,8 @@
+namespace VehicleDynamics
+{
+    public interface IWheelState
+    {
+        string wheelColName { get; }
+        float angularVelocity { get; }
+    }
+}

@@ -1,0 +1,7 @@
+namespace VehicleDynamics
+{
+    public interface IWheels
+    {
+        IWheelState[] WheelStates();
+    }
+}

@@ -1,0 +1,94 @@
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+using VehicleDynamics.ComponentBasedModel;
+using VehiclePhysics;
+
+namespace VehicleDynamics
+{
+    /// <summary>
+    /// The dynamics of a vehicle: it wraps the physics controller, hands itself and the controller
+    /// to its interior components, runs the container lifecycle of its BaseVehicleComponents and
+    /// answers the lookups of both models.
+    /// </summary>
+    public class Vehicle : MonoBehaviour, IVehicle, IContainer, IVehicleRigidbody, IVehicleTransform, IWheels
+    {
+        private readonly List<object> interiorComponents = new List<object>();
+        private BaseVehicleComponent[] components = new BaseVehicleComponent[0];
+        private IWheelState[] wheelStates = new IWheelState[0];
+
+        public VehicleBase VehicleBase { get; private set; }
+        public IVehicleRigidbody VehicleRigidbody => this;
+        public IWheels Wheels => this;
+        public Transform Transform => VehicleBase != null ? VehicleBase.transform : transform;
+
+        /// <summary>
+        /// Sets the vehicle up around its physics controller: interior components and container
+        /// components are taken from the vehicle's hierarchy and from <paramref name="extra"/>.
+        /// </summary>
+        public void Init(VehicleBase vehicleBase, params object[] extra)
+        {
+            VehicleBase = vehicleBase;
+            wheelStates = vehicleBase.wheelState.Select((w, i) => (IWheelState)new VehicleWheelState(vehicleBase, i)).ToArray();
+
+            interiorComponents.Add(this);
+            interiorComponents.AddRange(extra);
+            interiorComponents.AddRange(GetComponentsInChildren<MonoBehaviour>(true).Where(c => c != this));
+            foreach (var reliant in interiorComponents.OfType<IVehicleReliant>()) reliant.SetVehicle(this);
+            foreach (var reliant in interiorComponents.OfType<IVehiclePhysicsReliant>()) reliant.SetVehiclePhysics(vehicleBase);
+            foreach (var reliant in interiorComponents.OfType<IInternalObjectReliant>()) reliant.GetInternalObject();
+
+            components = interiorComponents.OfType<BaseVehicleComponent>().ToArray();
+            foreach (var component in components) component.Init();
+            foreach (var component in components) component.InjectDependencies(this);
+            foreach (var component in components) component.InitWithDependencies();
+            foreach (var component in components) component.RefreshDependencies();
+        }
+
+        public T GetInteriorComponent<T>() where T : class
+        {
+            return interiorComponents.OfType<T>().FirstOrDefault();
+        }
+
+        public T GetVehicleComponent<T>() where T : class
+        {
+            foreach (var component in components)
+            {
+                var found = component.GetVehicleComponent<T>();
+                if (found != null) return found;
+            }
+            return GetInteriorComponent<T>();
+        }
+
+        public void OnStartSpawn()
+        {
+            foreach (var component in components) component.OnStartSpawn();
+        }
+
+        public void OnFinishSpawn()
+        {
+            foreach (var component in components) component.OnFinishSpawn();
+        }
+
+        public float SpeedInMeterPerSecond() => VehicleBase != null ? VehicleBase.speed : 0f;
+
+        public float SpeedInKilometersPerHour() => SpeedInMeterPerSecond() * 3.6f;
+
+        public IWheelState[] WheelStates() => wheelStates;
+
+        private void Update()
+        {
+            foreach (var component in components) component.OnUpdate();
+        }
+
+        private void FixedUpdate()
+        {
+            foreach (var component in components) component.OnFixedUpdate();
+        }
+
+        private void OnDestroy()
+        {
+            foreach (var component in components) component.Shutdown();
+        }
+    }
+}

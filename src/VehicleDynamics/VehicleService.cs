@@ -1,0 +1,130 @@
+using System;
+using TellaDor.Services;
+using TellaDor.Signals;
+using TellaDor.Vehicles;
+using UnityEngine;
+using Zenject;
+
+namespace VehicleDynamics
+{
+    /// <summary>
+    /// Spawns the user's vehicle when the scene initializes: the factories load its pieces, the
+    /// root, physics and model are put together, the dynamics are set up around the physics
+    /// controller, the vehicle is injected and handed to its IUserVehicleReliant parts. Spawn
+    /// signals then move it to the requested pose.
+    /// </summary>
+    public class VehicleService : IVehicleService, ISceneService
+    {
+        [Inject] private IGameObjectCreationService creationService = null;
+        [Inject] private VehicleFactory.VehicleFactory vehicleFactory = null;
+        [Inject] private VehicleFactory.UserVehicleFactory userVehicleFactory = null;
+        [Inject] private SignalBus signalBus = null;
+        [Inject] private DiContainer container = null;
+
+        private BaseUserVehicle mainVehicle;
+        private Vehicle dynamics;
+        private Action onVehicleReady;
+
+        public string ServiceName => GetType().ToString();
+        public bool IsServiceReady { get; private set; }
+        public bool IsSpawning { get; private set; }
+        public IUserVehicle MainVehicle => mainVehicle;
+
+        public event ServiceReady OnServiceReady;
+#pragma warning disable 67
+        public event ServiceInitializationFailed OnServiceFailed;
+#pragma warning restore 67
+        public event Action OnStartSpawn;
+        public event Action OnCompletedSpawn;
+
+        public void InitializeInScene(IExerciseConfiguration exerciseConfiguration)
+        {
+            signalBus.Subscribe<SpawnRequestedSignalByTransform>(OnSpawnRequestedByTransform);
+            signalBus.Subscribe<SpawnRequestedSignalByVectorQuaternion>(OnSpawnRequestedByVectorQuaternion);
+            vehicleFactory.Setup(creationService, OnFactoryLoaded);
+            userVehicleFactory.Setup(creationService, OnFactoryLoaded);
+        }
+
+        public void SubscribeVehicleReady(Action onReady)
+        {
+            if (IsServiceReady) onReady();
+            else onVehicleReady += onReady;
+        }
+
+        private void OnFactoryLoaded()
+        {
+            if (mainVehicle != null || !vehicleFactory.IsReady() || !userVehicleFactory.IsReady()) return;
+
+            mainVehicle = vehicleFactory.InstantiateRoot();
+            mainVehicle.Id = vehicleFactory.Id;
+            VPPIntegration physics = vehicleFactory.InstantiatePhysics();
+            TransformUtils.AddChildAndResetItsLocalPositionAndRotation(mainVehicle.transform, physics.transform);
+            GameObject model = vehicleFactory.InstantiateGraphics();
+            TransformUtils.AddChildAndResetItsLocalPositionAndRotation(physics.transform, model.transform);
+            GameObject externalCameraPivots = userVehicleFactory.IntantiateExternalCameraPivots();
+            if (externalCameraPivots != null) TransformUtils.AddChildAndResetItsLocalPositionAndRotation(model.transform, externalCameraPivots.transform);
+            mainVehicle.Model3D = model;
+
+            dynamics = physics.GetComponent<Vehicle>();
+            dynamics.Init(physics.vehicle);
+            mainVehicle.Dynamics = dynamics;
+
+            container.InjectGameObject(mainVehicle.gameObject);
+            foreach (var reliant in mainVehicle.GetComponentsInVehicle<IUserVehicleReliant>()) reliant.SetUserVehicle(mainVehicle);
+
+            IsServiceReady = true;
+            OnServiceReady?.Invoke(this);
+            var subscribers = onVehicleReady;
+            onVehicleReady = null;
+            subscribers?.Invoke();
+        }
+
+        private void OnSpawnRequestedByTransform(SpawnRequestedSignalByTransform signal)
+        {
+            Spawn(signal.Transform.position, signal.Transform.rotation);
+        }
+
+        private void OnSpawnRequestedByVectorQuaternion(SpawnRequestedSignalByVectorQuaternion signal)
+        {
+            Spawn(signal.Position, signal.Rotation);
+        }
+
+        /// <summary>
+        /// Places the vehicle, stopped, at the pose; a request before the vehicle exists waits
+        /// for it.
+        /// </summary>
+        private void Spawn(Vector3 position, Quaternion rotation)
+        {
+            if (mainVehicle == null)
+            {
+                SubscribeVehicleReady(() => Spawn(position, rotation));
+                return;
+            }
+            IsSpawning = true;
+            OnStartSpawn?.Invoke();
+            dynamics.OnStartSpawn();
+            Transform vehicleTransform = dynamics.VehicleBase.transform;
+            vehicleTransform.position = position;
+            vehicleTransform.rotation = rotation;
+            dynamics.VehicleBase.speed = 0f;
+            dynamics.OnFinishSpawn();
+            IsSpawning = false;
+            OnCompletedSpawn?.Invoke();
+        }
+
+        public void OnExerciseEndInScene()
+        {
+            IsServiceReady = false;
+        }
+
+        public void FinalizeInScene()
+        {
+            signalBus.TryUnsubscribe<SpawnRequestedSignalByTransform>(OnSpawnRequestedByTransform);
+            signalBus.TryUnsubscribe<SpawnRequestedSignalByVectorQuaternion>(OnSpawnRequestedByVectorQuaternion);
+            if (mainVehicle != null) UnityEngine.Object.Destroy(mainVehicle.gameObject);
+            mainVehicle = null;
+            vehicleFactory.Dispose();
+            userVehicleFactory.Dispose();
+        }
+    }
+}

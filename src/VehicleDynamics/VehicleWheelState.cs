@@ -1,0 +1,22 @@
+using VehiclePhysics;
+
+namespace VehicleDynamics
+{
+    /// <summary>
+    /// One wheel of the physics controller seen through IWheelState.
+    /// </summary>
+    public class VehicleWheelState : IWheelState
+    {
+        private readonly VehicleBase vehicleBase;
+        private readonly int index;
+
+        public VehicleWheelState(VehicleBase vehicleBase, int index)
+        {
+            this.vehicleBase = vehicleBase;
+            this.index = index;
+        }
+
+        public string wheelColName => "wheel_" + index / 2 + (index % 2 == 0 ? "_L" : "_R");
+        public float angularVelocity => vehicleBase.wheelState[index].angularVelocity;
+    }
+}

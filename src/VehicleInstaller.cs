@@ -1,0 +1,29 @@
+using VehicleDynamics;
+using VehicleFactory;
+using Zenject;
+
+/// <summary>
+/// Installer of the user's vehicle: the signal bus for its spawn signals, the factories over
+/// the vehicle's piece collections, and the vehicle service that spawns it.
+/// </summary>
+public class VehicleInstaller : JALTALORMonoInstaller
+{
+    /// <summary>
+    /// The pieces every vehicle has (root, physics, model...). TrailerFactory is the concrete
+    /// VehicleFactory that builds today; MotorVehicleFactory (fuel tank, fork, camera pivots)
+    /// takes its place once its pieces' classes build.
+    /// </summary>
+    public TrailerPieceCollection vehiclePieces;
+    public UserVehiclePieceCollection userVehiclePieces;
+
+    public override void InstallBindings()
+    {
+        SignalBusInstaller.Install(Container);
+
+        Container.Bind<VehicleFactory.VehicleFactory>()
+            .FromMethod(ctx => new TrailerFactory(vehiclePieces, new ParsedSettings(), new SerializedSettings(), ctx.Container)).AsSingle();
+        Container.Bind<UserVehicleFactory>()
+            .FromMethod(ctx => new UserVehicleFactory(userVehiclePieces, ctx.Container)).AsSingle();
+        Container.BindInterfacesTo<VehicleService>().AsSingle();
+    }
+}

@@ -1,0 +1,9 @@
+// Stand-in for the vehicle physics package's data bus channel ids.
+namespace VehiclePhysics
+{
+    public static class Channel
+    {
+        public const int Input = 0;
+        public const int Vehicle = 1;
+    }
+}

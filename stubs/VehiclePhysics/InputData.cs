@@ -1,0 +1,16 @@
+// Stand-in for the vehicle physics package's input slots of data bus channel 0 (values ×10000 for axes).
+namespace VehiclePhysics
+{
+    public static class InputData
+    {
+        public const int Steer = 0;
+        public const int Throttle = 1;
+        public const int Brake = 2;
+        public const int Handbrake = 3;
+        public const int Clutch = 4;
+        public const int ManualGear = 5;
+        public const int AutomaticGear = 6;
+        public const int GearShift = 7;
+        public const int Key = 9;
+    }
+}

@@ -1,0 +1,74 @@
+// Stand-in for the vehicle physics package's VPVehicleController: a plain longitudinal model fed by data bus channel 0 that writes speed, rpm and gear to channel 1.
+using System;
+using UnityEngine;
+
+namespace VehiclePhysics
+{
+    public class VPVehicleController : VehicleBase
+    {
+        [Serializable]
+        public class Axle
+        {
+            public Brakes.BrakeCircuit brakeCircuit;
+        }
+
+        public Axle[] axles = { new Axle { brakeCircuit = Brakes.BrakeCircuit.Front }, new Axle { brakeCircuit = Brakes.BrakeCircuit.Rear } };
+        public float maxSpeed = 50f;
+        public float acceleration = 3f;
+        public float deceleration = 8f;
+        public float idleRpm = 800f;
+        public float maxRpm = 6000f;
+        public float maxSteerAngle = 35f;
+
+        private TireFriction[] wheelTireFriction = new TireFriction[0];
+        private bool engineWorking = true;
+        private float rpm;
+
+        protected override void OnInitialize()
+        {
+            wheelState = new WheelState[axles.Length * 2];
+            wheelTireFriction = new TireFriction[wheelState.Length];
+            for (int i = 0; i < wheelState.Length; i++) wheelState[i] = new WheelState();
+        }
+
+        public void SetWheelTireFriction(int wheelIndex, TireFriction friction) => wheelTireFriction[wheelIndex] = friction;
+
+        public TireFriction GetWheelTireFriction(int wheelIndex) => wheelTireFriction[wheelIndex];
+
+        protected override void DoUpdateBlocks()
+        {
+            int[] input = data.Get(Channel.Input);
+            float steer = Mathf.Clamp(input[InputData.Steer] / 10000f, -1f, 1f);
+            float throttle = Mathf.Clamp01(input[InputData.Throttle] / 10000f);
+            float brake = Mathf.Clamp01(Mathf.Max(input[InputData.Brake], input[InputData.Handbrake]) / 10000f);
+            int key = input[InputData.Key];
+            if (key > 0) engineWorking = true;
+            else if (key < 0) engineWorking = false;
+
+            float direction = input[InputData.ManualGear] < 0 ? -1f : 1f;
+            float drive = engineWorking ? throttle * acceleration * direction : 0f;
+            float dt = Time.fixedDeltaTime;
+            float braking = brake * deceleration * dt;
+            speed = Mathf.Clamp(speed + drive * dt, -maxSpeed, maxSpeed);
+            speed = Mathf.Abs(speed) <= braking ? 0f : speed - Mathf.Sign(speed) * braking;
+            rpm = engineWorking ? Mathf.Lerp(idleRpm, maxRpm, Mathf.Max(throttle, Mathf.Abs(speed) / maxSpeed)) : 0f;
+
+            for (int i = 0; i < wheelState.Length; i++)
+            {
+                wheelState[i].steerAngle = i < 2 ? steer * maxSteerAngle : 0f;
+                wheelState[i].angularVelocity = speed / 0.35f;
+                wheelState[i].grounded = true;
+            }
+            transform.position += transform.forward * speed * dt;
+        }
+
+        protected override void DoUpdateData()
+        {
+            int[] output = data.Get(Channel.Vehicle);
+            output[VehicleData.Speed] = (int)(speed * 1000f);
+            output[VehicleData.EngineRpm] = (int)(rpm * 1000f);
+            output[VehicleData.EngineWorking] = engineWorking ? 1 : 0;
+            output[VehicleData.GearboxGear] = data.Get(Channel.Input, InputData.ManualGear);
+        }
+    }
+}

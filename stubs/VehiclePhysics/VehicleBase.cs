@@ -1,0 +1,76 @@
+// Stand-in for the vehicle physics package's VehicleBase: no solver; it keeps the data bus, wheel states and outputs its callers read, and drives its behaviours.
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+
+namespace VehiclePhysics
+{
+    public abstract class VehicleBase : MonoBehaviour
+    {
+        public enum WheelPos { Default, Right }
+        public enum VehicleSleepCriteria { Relaxed }
+
+        public VehicleSleepCriteria vehicleSleepCriteria = VehicleSleepCriteria.Relaxed;
+        public WheelState[] wheelState = new WheelState[0];
+        public float speed;
+
+        private readonly DataBus m_data = new DataBus();
+        private readonly List<VehicleBehaviour> behaviours = new List<VehicleBehaviour>();
+
+        public DataBus data => m_data;
+        public int wheelCount => wheelState.Length;
+        public bool initialized { get; private set; }
+        public Transform cachedTransform { get; private set; }
+        public Rigidbody cachedRigidbody { get; private set; }
+
+        protected virtual void OnEnable()
+        {
+            cachedTransform = transform;
+            cachedRigidbody = GetComponent<Rigidbody>();
+            if (!initialized)
+            {
+                OnInitialize();
+                initialized = true;
+            }
+            foreach (var behaviour in GetComponentsInChildren<VehicleBehaviour>(true))
+                if (behaviour.enabled && !behaviours.Contains(behaviour)) Register(behaviour);
+        }
+
+        internal void Register(VehicleBehaviour behaviour)
+        {
+            if (behaviours.Contains(behaviour) || !initialized) return;
+            behaviours.Add(behaviour);
+            behaviour.vehicle = this;
+            behaviour.OnEnableVehicle();
+        }
+
+        internal void Unregister(VehicleBehaviour behaviour)
+        {
+            if (behaviours.Remove(behaviour)) behaviour.OnDisableVehicle();
+        }
+
+        protected virtual void FixedUpdate()
+        {
+            DoUpdateBlocks();
+            DoUpdateData();
+            foreach (var behaviour in behaviours.ToArray()) behaviour.FixedUpdateVehicle();
+        }
+
+        protected virtual void Update()
+        {
+            OnUpdate();
+            foreach (var behaviour in behaviours.ToArray()) behaviour.UpdateVehicle();
+        }
+
+        protected virtual void OnInitialize() { }
+        protected virtual void DoUpdateBlocks() { }
+        protected virtual void DoUpdateData() { }
+        protected virtual void OnUpdate() { }
+
+        public virtual object GetInternalObject(Type type) => null;
+
+        public int GetWheelIndex(int axle, WheelPos position = WheelPos.Default) => axle * 2 + (position == WheelPos.Right ? 1 : 0);
+
+        public void NotifyCollidersChanged() { }
+    }
+}

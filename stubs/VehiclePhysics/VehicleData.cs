@@ -1,0 +1,11 @@
+// Stand-in for the vehicle physics package's output slots of data bus channel 1 (values ×1000).
+namespace VehiclePhysics
+{
+    public static class VehicleData
+    {
+        public const int Speed = 0;
+        public const int EngineRpm = 1;
+        public const int EngineWorking = 3;
+        public const int GearboxGear = 12;
+    }
+}
