@@ -9,14 +9,15 @@ using VehiclePhysics;
 /// <summary>
 /// The scene's vehicle part, built in code: the data bus installer with its live service
 /// prefab, and the vehicle installer with the user vehicle's piece collections, whose prefabs
-/// are registered as entities for the object creation service to load.
+/// are registered as entities (prefab named as the entity) for the object creation service to
+/// load.
 /// </summary>
 public static class StartVehicle
 {
-    public const string RootEntity = "Vehicles/UserVehicle/Root";
-    public const string PhysicsEntity = "Vehicles/UserVehicle/Physics";
-    public const string ModelEntity = "Vehicles/UserVehicle/Model3D";
-    public const string ExternalCameraPivotsEntity = "Vehicles/UserVehicle/ExternalCameraPivots";
+    public const string RootEntity = "UserVehicleRoot";
+    public const string PhysicsEntity = "UserVehiclePhysics";
+    public const string ModelEntity = "UserVehicleModel3D";
+    public const string ExternalCameraPivotsEntity = "UserVehicleExternalCameraPivots";
 
     public static DataBusInstaller AddDataBusInstaller(GameObject scene)
     {
@@ -53,11 +54,11 @@ public static class StartVehicle
 
     private static void RegisterPrefabs()
     {
-        var root = new GameObject("UserVehicle");
+        var root = new GameObject(RootEntity);
         root.AddComponent<BaseUserVehicle>();
-        Resources.Register(RootEntity, root);
+        Register(RootEntity, root);
 
-        var physics = new GameObject("UserVehiclePhysics");
+        var physics = new GameObject(PhysicsEntity);
         physics.AddComponent<Rigidbody>();
         physics.AddComponent<BoxCollider>();
         var controller = physics.AddComponent<VPVehicleController>();
@@ -82,10 +83,18 @@ public static class StartVehicle
             defaultLayer = "P_UserVehicle",
             otherLayers = new ColliderLayerChangerManager.ColliderLayerChanger[0]
         };
-        Resources.Register(PhysicsEntity, physics);
+        Register(PhysicsEntity, physics);
 
-        Resources.Register(ModelEntity, new GameObject("UserVehicleModel3D"));
-        Resources.Register(ExternalCameraPivotsEntity, new GameObject("ExternalCameraPivots"));
+        Register(ModelEntity, new GameObject(ModelEntity));
+        Register(ExternalCameraPivotsEntity, new GameObject(ExternalCameraPivotsEntity));
+    }
+
+    /// <summary>
+    /// Entities are loaded from their bundle prefab path and known by the prefab's name.
+    /// </summary>
+    private static void Register(string entityName, GameObject prefab)
+    {
+        Resources.Register(entityName.ToBundlePrefabString(), prefab);
     }
 
     private static VehiclePiece Piece(string name, string entityName)
