@@ -1,4 +1,3 @@
-using TellaDor.Events;
 using TellaDor.Services.EnvironmentService;
 using UnityEngine;
 using static TellaDor.Services.EnvironmentService.EnvironmentParams;

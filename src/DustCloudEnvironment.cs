@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using TellaDor.LogService;
 using TellaDor.Services;
 using TellaDor.Services.EnvironmentService;
 using TellaDor.Services.Network.Messages;

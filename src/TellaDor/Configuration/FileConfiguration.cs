@@ -15,7 +15,7 @@ namespace TellaDor.Configuration
     /// Configuration read from the settings file: a Setting element per key and the exercise
     /// parameter database.
     /// </summary>
-    public class FileConfiguration : IConfiguration
+    public class FileConfiguration : IConfiguration, IConfigurationSettings
     {
         public const string DefaultPath = "/configuration/settings.xml";
 

@@ -21,6 +21,8 @@ namespace UnityEngine
             public ParticleSystemShapeType shapeType = ParticleSystemShapeType.Cone;
             public float radius = 1f, angle = 25f, arc = 360f;
             public Vector3 shapePosition, shapeRotation, shapeScale = Vector3.one;
+            public bool triggerEnabled;
+            public readonly System.Collections.Generic.Dictionary<int, Component> triggerColliders = new System.Collections.Generic.Dictionary<int, Component>();
         }
 
         internal readonly Settings settings = new Settings();
@@ -30,6 +32,7 @@ namespace UnityEngine
         public MainModule main => new MainModule(settings);
         public EmissionModule emission => new EmissionModule(settings);
         public ShapeModule shape => new ShapeModule(settings);
+        public TriggerModule trigger => new TriggerModule(settings);
         public bool isPlaying => playing && !paused;
         public bool isPaused => paused;
         public bool isStopped => !playing;
@@ -106,6 +109,15 @@ namespace UnityEngine
             public float rateOverTimeMultiplier { get => s.rateOverTime.constant; set => s.rateOverTime = value; }
             public MinMaxCurve rateOverDistance { get => s.rateOverDistance; set => s.rateOverDistance = value; }
             public float rateOverDistanceMultiplier { get => s.rateOverDistance.constant; set => s.rateOverDistance = value; }
+        }
+
+        public struct TriggerModule
+        {
+            private readonly Settings s;
+            internal TriggerModule(Settings s) { this.s = s; }
+            public bool enabled { get => s.triggerEnabled; set => s.triggerEnabled = value; }
+            public void SetCollider(int index, Component collider) => s.triggerColliders[index] = collider;
+            public Component GetCollider(int index) => s.triggerColliders.TryGetValue(index, out var c) ? c : null;
         }
 
         public struct ShapeModule

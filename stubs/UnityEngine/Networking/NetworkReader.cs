@@ -10,6 +10,8 @@ namespace UnityEngine.Networking
         public NetworkReader(byte[] buffer) { reader = new BinaryReader(new MemoryStream(buffer)); }
 
         public int ReadInt32() => reader.ReadInt32();
+        public short ReadInt16() => reader.ReadInt16();
+        public bool ReadBoolean() => reader.ReadBoolean();
         public uint ReadUInt32() => reader.ReadUInt32();
         public string ReadString() => reader.ReadString();
         public NetworkHash128 ReadNetworkHash128() => NetworkHash128.Parse(ReadString());

@@ -13,6 +13,8 @@ namespace UnityEngine.Networking
         public byte[] ToArray() { writer.Flush(); return stream.ToArray(); }
 
         public void Write(int value) => writer.Write(value);
+        public void Write(short value) => writer.Write(value);
+        public void Write(bool value) => writer.Write(value);
         public void Write(uint value) => writer.Write(value);
         public void Write(string value) => writer.Write(value ?? "");
         public void Write(NetworkHash128 value) => Write(value.value);

@@ -5,11 +5,9 @@ using EdyCommonTools;
 using Perception;
 using TellaDor.Configuration;
 using TellaDor.SimulatorModes;
-using Sirenix.Utilities;
 using Zenject;
 using VehicleDynamics;
 using UnityEngine;
-using EDUtils = EdyCommonTools.Utils;
 
 namespace TellaDor.Services.EnvironmentService
 {

@@ -1,14 +1,9 @@
 using System;
-using DG.Tweening;
 using System.Linq;
 using UnityEngine;
-using TellaDor.Localization;
-using TellaDor.Management;
 using TellaDor.Services;
 using TellaDor.Services.VR;
-using TellaDor.VehicleDynamics;
 using VehicleDynamics;
-using VehicleDynamics.FMIImport;
 using EnvironmentService.Persistance.Replay;
 using Zenject;
 using TellaDor.Services.EnvironmentService.Shadow;

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using AwesomeTechnologies.VegetationStudio;
 using Zenject;
 using UnityEngine;
 using TellaDor.Services.Network.Messages;

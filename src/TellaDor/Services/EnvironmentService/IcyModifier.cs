@@ -1,5 +1,5 @@
 using UnityEngine;
-using static TellaDor.Services.EnvironmentService.MicrosplatSnowModifier;
+using static MicrosplatSnowModifier;
 
 namespace TellaDor.Services.EnvironmentService
 {

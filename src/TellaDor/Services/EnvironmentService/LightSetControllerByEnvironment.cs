@@ -1,5 +1,4 @@
 using Assets.tellador.CommonTools.Utils;
-using TellaDor.Management;
 using TellaDor.Services;
 using TellaDor.Services.EnvironmentService;
 using UnityEngine;

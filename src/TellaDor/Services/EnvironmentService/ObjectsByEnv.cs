@@ -1,6 +1,5 @@
 using Assets.tellador.CommonTools.Utils;
 using TellaDor.Services;
-using TellaDor.Utils;
 using UnityEngine;
 using Zenject;
 

@@ -1,4 +1,3 @@
-using AwesomeTechnologies.VegetationStudio;
 
 namespace TellaDor.Services.EnvironmentService
 {

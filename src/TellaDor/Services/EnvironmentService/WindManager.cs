@@ -1,4 +1,3 @@
-using AwesomeTechnologies.VegetationStudio;
 using UnityEngine;
 
 namespace TellaDor.Services.EnvironmentService

@@ -1,5 +1,4 @@
 using UnityEngine;
-using UnityEngine.UI;
 using Assets.Shaders;
 
 namespace Assets.configuration.scenes.Scripts

@@ -1,0 +1,10 @@
+namespace TellaDor.Configuration
+{
+    /// <summary>
+    /// Hands out the setting assets.
+    /// </summary>
+    public interface IConfigurationSettings
+    {
+        T GetSetting<T>();
+    }
+}

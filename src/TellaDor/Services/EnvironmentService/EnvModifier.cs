@@ -1,0 +1,4 @@
+namespace TellaDor.Services.EnvironmentService
+{
+    public delegate void EnvModifier(EnvironmentParams.TModifier modifier, bool isEnabled);
+}

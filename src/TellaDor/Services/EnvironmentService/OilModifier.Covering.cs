@@ -1,0 +1,9 @@
+using UnityEngine;
+
+namespace TellaDor.Services.EnvironmentService
+{
+    public partial class OilModifier
+    {
+        [SerializeField] private Color _coveringColor;
+    }
+}

@@ -1,0 +1,10 @@
+namespace TellaDor.Services.SceneryService
+{
+    public class SceneryParams
+    {
+        public enum TScenery
+        {
+            DEFAULT
+        }
+    }
+}

@@ -1,0 +1,8 @@
+// Stand-in for Enviro's scene components holder.
+using UnityEngine;
+
+[System.Serializable]
+public class EnviroComponents
+{
+    public WindZone windZone;
+}

@@ -1,0 +1,23 @@
+// Stand-in for Enviro's lite sky: its effects holder and the time of day it is set to; renders nothing.
+using UnityEngine;
+
+public class EnviroSkyLite : MonoBehaviour
+{
+    public static EnviroSkyLite instance;
+    public GameObject EffectsHolder;
+    public float internalHour;
+    public EnviroWeather Weather = new EnviroWeather();
+
+    void Awake()
+    {
+        instance = this;
+        if (EffectsHolder == null)
+        {
+            EffectsHolder = new GameObject("Enviro Effects");
+            EffectsHolder.transform.SetParent(transform);
+            new GameObject("VFX").transform.SetParent(EffectsHolder.transform);
+        }
+    }
+
+    public void SetInternalTimeOfDay(float hour) => internalHour = hour;
+}
