@@ -1,0 +1,33 @@
+// Environment rules the service rests on: the intensities each weather allows and the stepping between them.
+using TellaDor.Services.EnvironmentService;
+using Xunit;
+using static TellaDor.Services.EnvironmentService.EnvironmentParams;
+
+public class EnvironmentRuleTests
+{
+    [Fact]
+    public void IntensityFollowsTheWeather()
+    {
+        Assert.Equal(TIntensity.MODERATE, EnvironmentIntensity.CheckIntensity(TWeather.RAINY, TIntensity.MODERATE));
+        Assert.Equal(TIntensity.NONE, EnvironmentIntensity.CheckIntensity(TWeather.SUNNY, TIntensity.HIGH));
+        Assert.Equal(TIntensity.LOW, EnvironmentIntensity.CheckIntensity(TWeather.SNOW, TIntensity.NONE));
+
+        var configuration = new EnvironmentConfigurationParams { CurrentWeather = TWeather.HAIL, CurrentIntensity = TIntensity.HIGH };
+        Assert.Equal(TIntensity.HIGH, configuration.CurrentIntensity);
+
+        var intensity = new EnvironmentIntensity();
+        Assert.False(intensity.SetIntensity(TWeather.CLOUDY, TIntensity.LOW, out var fixedIntensity));
+        Assert.Equal(TIntensity.NONE, fixedIntensity);
+    }
+
+    [Fact]
+    public void IntensityStepsStopAtTheEnds()
+    {
+        var intensity = new EnvironmentIntensity();
+        Assert.True(intensity.UpIntensity(TWeather.RAINY, TIntensity.LOW, out var up));
+        Assert.Equal(TIntensity.MODERATE, up);
+        Assert.False(intensity.UpIntensity(TWeather.RAINY, TIntensity.HIGH, out var top));
+        Assert.Equal(TIntensity.HIGH, top);
+        Assert.False(intensity.DownIntensity(TWeather.RAINY, TIntensity.LOW, out _));
+    }
+}
