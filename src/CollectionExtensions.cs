@@ -28,7 +28,7 @@ public static class CollectionExtensions
         return dictionary.TryAdd(key, value);
     }
 
-    public static bool RemoveWithCheck<TKey, TValue>(this Dictionary<TKey, TValue> dictionary, TKey key)
+    public static bool RemoveWithCheck<TKey, TValue>(this IDictionary<TKey, TValue> dictionary, TKey key)
     {
         return dictionary.Remove(key);
     }

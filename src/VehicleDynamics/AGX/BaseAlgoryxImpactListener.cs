@@ -13,7 +13,7 @@ namespace VehicleDynamics.AGX
         /// These shapes are assigned in the inspector; their geometries are cached on the first
         /// read and never rebuilt, so later changes to _shapes are ignored.
         /// </summary>
-        [SerializeField] private Shape[] _shapes;
+        [SerializeField] private AGXUnity.Collide.Shape[] _shapes;
 
         public override Geometry[] NativeGeometries
         {

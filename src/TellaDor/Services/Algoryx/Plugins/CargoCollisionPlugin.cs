@@ -1,5 +1,4 @@
 using System;
-using TellaDor.Services.Algoryx.Exercise.Scoring;
 using UnityEngine;
 using Zenject;
 

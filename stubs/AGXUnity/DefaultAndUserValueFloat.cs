@@ -1,0 +1,8 @@
+// Stand-in for AGXUnity.DefaultAndUserValueFloat (physics package stand-in).
+namespace AGXUnity
+{
+    public class DefaultAndUserValueFloat
+    {
+        public float Value { get; set; }
+    }
+}
