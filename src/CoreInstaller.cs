@@ -45,6 +45,7 @@ public class CoreInstaller : MonoInstaller
         Container.Bind<INetworkService>().To<NetworkService>().AsSingle();
         Container.Bind<INetworkMessageService>().To<NetworkMessageService>().AsSingle();
         Container.Bind<TellaDor.Services.Simfleet.ICerberus>().To<TellaDor.Services.Simfleet.Cerberus>().AsSingle();
+        Container.Bind<ISimFleetService>().To<TellaDor.Services.Simfleet.SimFleetService>().AsSingle();
         Container.Bind<IPOFactory>().To<POFactory>().AsSingle();
 #pragma warning disable 612
         Container.Bind<IExtendedLoggergerinFsmFactory>().To<LoginFsmFactory>().AsSingle();

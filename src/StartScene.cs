@@ -36,6 +36,11 @@ public static class StartScene
         NewPrefab("UserInstructorLoginFSM").AddComponent<PlayMakerFSM>();
         NewPrefab("Installers/Default/ProductInstallerPrefab").AddComponent<DefaultProductInstaller>();
         NewPrefab("Installers/Empty/ProductInstallerPrefab").AddComponent<EmptyProductInstaller>();
+        NewPrefab("Installers/TM/ProductInstallerPrefab").AddComponent<TrainingManagerProductInstaller>();
+        var agxSimulation = NewPrefab("AGXUnity.Simulation");
+        agxSimulation.AddComponent<AGXUnity.Simulation>();
+        agxSimulation.AddComponent<AGXLicenseManager>();
+        agxSimulation.AddComponent<SimulationSettings>();
         var vehicleDatabase = ScriptableObject.CreateInstance<VehicleDatabase.DataModel.DataModelManager>();
         Resources.Register("VehicleDatabase", vehicleDatabase);
         var vehicleDatabaseService = NewPrefab("VehicleDatabaseService");
