@@ -14,5 +14,13 @@ public enum Tags
     LoadingArea,
     MineCrusher,
     Train,
-    VehicleStoppedOnRoad
+    VehicleStoppedOnRoad,
+    Vehicle_AGX,
+    Fork_AGX,
+    Pallet_AGX,
+    Wall_AGX,
+    Ground_AGX,
+    Shelving_AGX,
+    Load_AGX,
+    Furniture_AGX
 }
