@@ -3,6 +3,7 @@ using TellaDor.Services;
 using TellaDor.Vehicles;
 using UnityEngine;
 using VehicleDynamics;
+using VehicleDynamics.Input;
 using VehicleFactory;
 using VehiclePhysics;
 
@@ -56,6 +57,11 @@ public static class StartVehicle
     {
         var root = new GameObject(RootEntity);
         root.AddComponent<BaseUserVehicle>();
+        var input = root.AddComponent<MotorVehicleInput>();
+        input.steeringWheel = new SteeringWheelInput { enabled = true };
+        input.ThrottleInput = new ThrotleInput { enabled = true };
+        input.brakes = new BrakesInput { enabled = true };
+        input.ignition = new VehicleKeyInput { enabled = true };
         Register(RootEntity, root);
 
         var physics = new GameObject(PhysicsEntity);
@@ -63,6 +69,7 @@ public static class StartVehicle
         physics.AddComponent<BoxCollider>();
         var controller = physics.AddComponent<VPVehicleController>();
         physics.AddComponent<Vehicle>();
+        physics.AddComponent<VehicleBrakes>();
         for (int axle = 0; axle < 2; axle++)
             foreach (var side in new[] { "L", "R" })
             {

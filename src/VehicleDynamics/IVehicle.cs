@@ -1,3 +1,4 @@
+using VehicleDynamics.Components;
 using VehiclePhysics;
 
 namespace VehicleDynamics

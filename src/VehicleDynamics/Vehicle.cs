@@ -1,3 +1,4 @@
+using VehicleDynamics.Components;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;

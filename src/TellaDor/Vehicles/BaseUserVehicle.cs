@@ -1,5 +1,6 @@
 using UnityEngine;
 using VehicleDynamics;
+using VehicleDynamics.Breakdown;
 
 namespace TellaDor.Vehicles
 {
@@ -11,6 +12,7 @@ namespace TellaDor.Vehicles
         public int Id { get; set; }
         public IVehicle Dynamics { get; set; }
         public GameObject Model3D { get; set; }
+        public IBreakdownController BreakdownController => Dynamics?.GetInteriorComponent<IBreakdownController>();
 
         public T GetComponentInVehicle<T>()
         {

@@ -1,5 +1,6 @@
 using UnityEngine;
 using VehicleDynamics;
+using VehicleDynamics.Breakdown;
 
 namespace TellaDor.Vehicles
 {
@@ -11,6 +12,7 @@ namespace TellaDor.Vehicles
         int Id { get; }
         IVehicle Dynamics { get; }
         GameObject Model3D { get; }
+        IBreakdownController BreakdownController { get; }
         T GetComponentInVehicle<T>();
         T[] GetComponentsInVehicle<T>();
         void AddChild(Transform child);

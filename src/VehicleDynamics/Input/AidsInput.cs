@@ -1,4 +1,5 @@
 using System;
+using TellaDor.Services;
 using Rewired;
 using Zenject;
 using VehiclePhysics;

@@ -1,3 +1,4 @@
+using TellaDor.Services;
 using VehicleDynamics.ComponentBasedModel;
 using Rewired;
 

@@ -1,3 +1,4 @@
+using TellaDor.Services;
 using Rewired;
 using VehicleDynamics.ComponentBasedModel;
 

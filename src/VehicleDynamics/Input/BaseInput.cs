@@ -9,7 +9,6 @@ using UnityEngine;
 using Zenject;
 
 using Assert = UnityEngine.Assertions.Assert;
-using Event = VehicleDynamics.Event;
 
 namespace VehicleDynamics.Input
 {

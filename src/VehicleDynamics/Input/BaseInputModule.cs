@@ -83,7 +83,7 @@ namespace VehicleDynamics.Input
         {
             if (!isReady)
             {
-                isReady = Utility.ObjectUtil.IsNotNull(inputService);
+                isReady = ObjectUtil.IsNotNull(inputService);
             }
             return isReady;
         }

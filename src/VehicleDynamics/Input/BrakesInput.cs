@@ -4,7 +4,6 @@ using System.Linq;
 using Rewired;
 using TellaDor.Services;
 using UnityEngine;
-using VehicleDynamics.GearboxFunctionBlocks;
 using VehiclePhysics;
 
 namespace VehicleDynamics.Input

@@ -65,7 +65,7 @@ namespace VehicleDynamics.Input
         private IGearPreselector preselector;
 
         [Zenject.Inject]
-        private TellaDor.Services.IVehicleService vehicleService;
+        private IVehicleService vehicleService;
 
         /// <summary>
         /// The accessors must be fetched before the events and the initial gear sync, which use the

@@ -1,4 +1,4 @@
-namespace VehicleDynamics
+namespace VehicleDynamics.Components
 {
     public interface IWheels
     {

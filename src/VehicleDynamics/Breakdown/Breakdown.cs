@@ -1,0 +1,15 @@
+namespace VehicleDynamics.Breakdown
+{
+    /// <summary>
+    /// One breakdown of the vehicle, told to the breakdown controller's listeners.
+    /// </summary>
+    public class Breakdown
+    {
+        public Id Id { get; private set; }
+
+        public Breakdown(Id id)
+        {
+            Id = id;
+        }
+    }
+}

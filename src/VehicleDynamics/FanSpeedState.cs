@@ -1,0 +1,10 @@
+namespace VehicleDynamics
+{
+    public enum FanSpeedState
+    {
+        zero,
+        one,
+        two,
+        three
+    }
+}

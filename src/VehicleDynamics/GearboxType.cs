@@ -1,0 +1,8 @@
+namespace VehicleDynamics
+{
+    public enum GearboxType
+    {
+        Manual,
+        Automatic
+    }
+}

@@ -1,0 +1,11 @@
+namespace VehicleDynamics
+{
+    public interface ICargo
+    {
+        void SetLoadPercentage(float percentage);
+        void IncreaseLoadPercentage(float increment);
+        void SetLongitudinalPosition(Cargo.LoadPosition position);
+        void SetLateralPosition(Cargo.LoadPosition position);
+        void SetVerticalPosition(Cargo.LoadPosition position);
+    }
+}

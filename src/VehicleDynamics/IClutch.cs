@@ -1,0 +1,7 @@
+namespace VehicleDynamics
+{
+    public interface IClutch
+    {
+        float NormalizedClutch { get; set; }
+    }
+}

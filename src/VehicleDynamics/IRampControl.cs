@@ -1,0 +1,8 @@
+namespace VehicleDynamics
+{
+    public interface IRampControl
+    {
+        void Extend();
+        void Retract();
+    }
+}

@@ -1,0 +1,7 @@
+namespace VehicleDynamics
+{
+    public interface ISteer
+    {
+        float NormalizedSteer { get; set; }
+    }
+}

@@ -1,0 +1,12 @@
+namespace VehicleDynamics
+{
+    public interface ITransfer
+    {
+        void SetTransferInput(TransferState transferInput);
+        void SetDifferentialBlock(bool blockInput);
+        void SetTwoH(bool twoH);
+        void SetFourH(bool fourH);
+        void SetFourL(bool fourL);
+        void SetChains();
+    }
+}
