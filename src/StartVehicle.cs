@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using TellaDor.Services;
 using TellaDor.Vehicles;
 using UnityEngine;
+using UnityEngine.UI;
 using VehicleDynamics;
 using VehicleDynamics.Input;
 using VehicleFactory;
@@ -27,7 +28,32 @@ public static class StartVehicle
         dataBusService.AddComponent<LiveDataBusService>();
         EngineHost.MakeAsset(dataBusService);
         installer.dataBusService = dataBusService;
+        AddBasicDashboard();
         return installer;
+    }
+
+    /// <summary>
+    /// The basic dashboard canvas: velocity, mass loaded, gear, lift and tilt read off the data
+    /// bus.
+    /// </summary>
+    private static void AddBasicDashboard()
+    {
+        var dashboard = new GameObject("BasicDashboard");
+        dashboard.AddComponent<Canvas>();
+        dashboard.AddComponent<BasicDataBusConfigurator>();
+        var reader = dashboard.AddComponent<BasicDatabusReader>();
+        reader.velocity = DashboardText(dashboard, "Velocity");
+        reader.massLoaded = DashboardText(dashboard, "MassLoaded");
+        reader.gear = DashboardText(dashboard, "Gear");
+        reader.lift = DashboardText(dashboard, "Lift");
+        reader.tilt = DashboardText(dashboard, "Tilt");
+    }
+
+    private static Text DashboardText(GameObject dashboard, string name)
+    {
+        var text = new GameObject(name);
+        text.transform.SetParent(dashboard.transform, false);
+        return text.AddComponent<Text>();
     }
 
     public static VehicleInstaller AddVehicleInstaller(GameObject scene)

@@ -47,3 +47,26 @@ public class VehicleTests
         Assert.Equal(0f, dataBus.Read<float>(DataBusKey.Velocity));
     }
 }
+
+public class DataBusTests
+{
+    [Fact]
+    public void TheBasicDashboardShowsTheBusValues()
+    {
+        var sim = Simulation.Start();
+        var dashboard = GameObject.Find("BasicDashboard").GetComponent<BasicDatabusReader>();
+        ReInput.SetAxis(26, 1f);
+        EngineHost.RunFrames(20);
+        ReInput.SetAxis(26, 0f);
+        EngineHost.RunFrames(3);
+        var dataBus = sim.Resolve<IDataBusService>();
+        Assert.IsType<LiveDataBusService>(dataBus);
+        Assert.Equal(string.Format("Velocity {0:0.00} Km/h", dataBus.Read<float>(DataBusKey.Velocity)), dashboard.velocity.text);
+        Assert.NotEqual("Velocity 0.00 Km/h", dashboard.velocity.text);
+
+        sim.Resolve<IVehicleService>().MainVehicle.Dynamics.VehicleBase.data.Set(Channel.Input, InputData.ManualGear, 1);
+        EngineHost.RunFrames(2);
+        Assert.Equal(1, dataBus.Read<int>(DataBusKey.Gear));
+        Assert.Equal("Gear Neutral", dashboard.gear.text);
+    }
+}
