@@ -2,7 +2,9 @@ using System.Collections.Generic;
 using TellaDor.Services;
 using TellaDor.Vehicles;
 using UnityEngine;
+using UnityEngine.UI;
 using VehicleDynamics;
+using VehicleDynamics.Input;
 using VehicleFactory;
 using VehiclePhysics;
 
@@ -26,7 +28,32 @@ public static class StartVehicle
         dataBusService.AddComponent<LiveDataBusService>();
         EngineHost.MakeAsset(dataBusService);
         installer.dataBusService = dataBusService;
+        AddBasicDashboard();
         return installer;
+    }
+
+    /// <summary>
+    /// The basic dashboard canvas: velocity, mass loaded, gear, lift and tilt read off the data
+    /// bus.
+    /// </summary>
+    private static void AddBasicDashboard()
+    {
+        var dashboard = new GameObject("BasicDashboard");
+        dashboard.AddComponent<Canvas>();
+        dashboard.AddComponent<BasicDataBusConfigurator>();
+        var reader = dashboard.AddComponent<BasicDatabusReader>();
+        reader.velocity = DashboardText(dashboard, "Velocity");
+        reader.massLoaded = DashboardText(dashboard, "MassLoaded");
+        reader.gear = DashboardText(dashboard, "Gear");
+        reader.lift = DashboardText(dashboard, "Lift");
+        reader.tilt = DashboardText(dashboard, "Tilt");
+    }
+
+    private static Text DashboardText(GameObject dashboard, string name)
+    {
+        var text = new GameObject(name);
+        text.transform.SetParent(dashboard.transform, false);
+        return text.AddComponent<Text>();
     }
 
     public static VehicleInstaller AddVehicleInstaller(GameObject scene)
@@ -56,6 +83,11 @@ public static class StartVehicle
     {
         var root = new GameObject(RootEntity);
         root.AddComponent<BaseUserVehicle>();
+        var input = root.AddComponent<MotorVehicleInput>();
+        input.steeringWheel = new SteeringWheelInput { enabled = true };
+        input.ThrottleInput = new ThrotleInput { enabled = true };
+        input.brakes = new BrakesInput { enabled = true };
+        input.ignition = new VehicleKeyInput { enabled = true };
         Register(RootEntity, root);
 
         var physics = new GameObject(PhysicsEntity);
@@ -63,6 +95,7 @@ public static class StartVehicle
         physics.AddComponent<BoxCollider>();
         var controller = physics.AddComponent<VPVehicleController>();
         physics.AddComponent<Vehicle>();
+        physics.AddComponent<VehicleBrakes>();
         for (int axle = 0; axle < 2; axle++)
             foreach (var side in new[] { "L", "R" })
             {
