@@ -4,6 +4,7 @@ namespace UnityEngine
     public class ParticleSystem : Component
     {
         /// <summary>Module settings live here; the module structs write through to them, as the engine's modules do.</summary>
+        [System.Serializable]
         internal sealed class Settings
         {
             public float duration = 5f;
@@ -25,7 +26,7 @@ namespace UnityEngine
             public readonly System.Collections.Generic.Dictionary<int, Component> triggerColliders = new System.Collections.Generic.Dictionary<int, Component>();
         }
 
-        internal readonly Settings settings = new Settings();
+        [SerializeField] internal Settings settings = new Settings();
         private bool playing;
         private bool paused;
 
