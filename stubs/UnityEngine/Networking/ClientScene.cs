@@ -1,0 +1,10 @@
+// Stand-in for UNET's UnityEngine.Networking.ClientScene: no connection is ready; local objects are found by network id (engine networking stand-in, not the engine's code).
+namespace UnityEngine.Networking
+{
+    public class ClientScene
+    {
+        public static NetworkConnection readyConnection => null;
+        public static bool ready => false;
+        public static GameObject FindLocalObject(NetworkInstanceId netId) { var id = NetworkIdentity.Find(netId); return id == null ? null : id.gameObject; }
+    }
+}
