@@ -1,20 +1,12 @@
-// Stand-in for UNET's ClientScene (engine networking): the registered prefabs and the spawned objects.
-using System.Collections.Generic;
-
+// Stand-in for UNET's UnityEngine.Networking.ClientScene: no connection is ready; local objects are found by network id (engine networking stand-in, not the engine's code).
 namespace UnityEngine.Networking
 {
-    public static class ClientScene
+    public class ClientScene
     {
-        public static readonly Dictionary<NetworkHash128, GameObject> prefabs = new Dictionary<NetworkHash128, GameObject>();
-
-        public static void RegisterPrefab(GameObject prefab)
-        {
-            prefabs[prefab.GetComponent<NetworkIdentity>().assetId] = prefab;
-        }
-
-        public static GameObject FindLocalObject(NetworkInstanceId netId)
-        {
-            return NetworkServer.spawned.TryGetValue(netId.Value, out var obj) ? obj : null;
-        }
+        public static readonly System.Collections.Generic.Dictionary<NetworkHash128, GameObject> prefabs = new System.Collections.Generic.Dictionary<NetworkHash128, GameObject>();
+        public static void RegisterPrefab(GameObject prefab) => prefabs[prefab.GetComponent<NetworkIdentity>().assetId] = prefab;
+        public static NetworkConnection readyConnection => null;
+        public static bool ready => false;
+        public static GameObject FindLocalObject(NetworkInstanceId netId) { var id = NetworkIdentity.Find(netId); return id == null ? null : id.gameObject; }
     }
 }
