@@ -11,7 +11,9 @@ namespace TellaDor.Services
     {
         void RegisterServerMessageHandler(NetMessageType type, NetworkMessageDelegate handler);
         NetworkMessageID RegisterClientMessageHandler<T>(NetMessageType type, Action<BaseNetMessage> handler) where T : BaseNetMessage, new();
+        void RegisterServerBroadcastOthers<T>(NetMessageType type) where T : BaseNetMessage, new();
         void UnRegisterClientMessageHandler(NetworkMessageID id);
+        void ClientSendErrorMessage(NetError error);
         void ClientSendMessageToServer(NetMessageType type, BaseNetMessage message);
         void ServerSendMessageToClient(NetworkConnection conn, NetMessageType type, BaseNetMessage message);
     }

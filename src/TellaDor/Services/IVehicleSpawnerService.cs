@@ -1,11 +1,16 @@
+using UnityEngine;
+
 namespace TellaDor.Services
 {
     /// <summary>
-    /// Places the user vehicle at a spawn point of the circuit or at a distance along it.
+    /// Places the user's vehicle on the circuit's spawn points or at a requested pose.
     /// </summary>
-    public interface IVehicleSpawnerService : IService
+    public interface IVehicleSpawnerService : ISceneService
     {
+        void RequestSpawn();
         void RequestSpawnAt(int index);
+        void RequestSpawnAt(Vector3 position, Quaternion rotation);
+        void SpawnToTheNearestPoint();
         void NetRequestSpawnAtDistance(float distance);
     }
 }

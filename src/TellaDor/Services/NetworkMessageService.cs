@@ -39,6 +39,23 @@ namespace TellaDor.Services
             return entry.id;
         }
 
+        /// <summary>
+        /// The server passes messages of this kind on to the other clients; the host's own client
+        /// is not one of them, so on the loopback the message stops at the server.
+        /// </summary>
+        public void RegisterServerBroadcastOthers<T>(NetMessageType type) where T : BaseNetMessage, new()
+        {
+            if (!serverHandlers.ContainsKey(type)) serverHandlers[type] = message => { };
+        }
+
+        /// <summary>
+        /// No message kind carries errors to the server, so the error is logged.
+        /// </summary>
+        public void ClientSendErrorMessage(NetError error)
+        {
+            UnityEngine.Debug.LogWarning("Network error " + error);
+        }
+
         public void UnRegisterClientMessageHandler(NetworkMessageID id)
         {
             clientHandlers.RemoveAll(h => h.id == id);

@@ -7,7 +7,7 @@ using TellaDor.Configuration;
 using TellaDor.Services.SceneryService;
 using TellaDor.SimulatorModes;
 using TrainingManager;
-using TellaDor.Services.EnvironmentService.EnvironmentParams;
+using static TellaDor.Services.EnvironmentService.EnvironmentParams;
 using VehicleFactory;
 
 namespace TellaDor.Services

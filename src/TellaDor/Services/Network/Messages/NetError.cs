@@ -1,0 +1,11 @@
+namespace TellaDor.Services.Network.Messages
+{
+    /// <summary>
+    /// Errors that a client reports to the server.
+    /// </summary>
+    public enum NetError
+    {
+        ENVIRONMENT,
+        SPAWN
+    }
+}
