@@ -5,6 +5,7 @@ namespace TellaDor.Services.Network.Messages
     /// </summary>
     public enum NetError
     {
-        ENVIRONMENT
+        ENVIRONMENT,
+        SPAWN
     }
 }
