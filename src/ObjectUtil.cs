@@ -3,13 +3,13 @@
 /// </summary>
 public static class ObjectUtil
 {
-    public static bool IsNull(object obj)
+    public static bool IsNull(this object obj)
     {
         if (obj is UnityEngine.Object unityObject) return unityObject == null;
         return obj == null;
     }
 
-    public static bool IsNotNull(object obj)
+    public static bool IsNotNull(this object obj)
     {
         return !IsNull(obj);
     }

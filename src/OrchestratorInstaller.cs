@@ -21,6 +21,8 @@ public class OrchestratorInstaller : JALTALORMonoInstaller
         Container.BindInterfacesAndSelfTo<OrchestratorFromList>().FromNewComponentOnNewGameObject().AsSingle().NonLazy();
         Container.Bind<GlobalOrchestratorFromList>().AsSingle();
         Container.BindInterfacesAndSelfTo<GameObjectCreationService>().FromNewComponentOnNewGameObject().AsSingle();
+        Container.Bind<Core.CullingSystem.CullingManager>().FromNewComponentOnNewGameObject().AsSingle().NonLazy();
+        Container.BindInterfacesTo<CullingService>().AsSingle();
     }
 
     private static Type FindType(string name)

@@ -18,11 +18,15 @@ public sealed class Simulation
     public T Resolve<T>() => Scene.Container.Resolve<T>();
 
     /// <summary>Starts on the shipped settings, with the given settings overriding theirs.</summary>
-    public static Simulation Start(params (string key, string value)[] settings)
+    public static Simulation Start(params (string key, string value)[] settings) => Start(null, settings);
+
+    /// <summary>Starts with the objects that scene() builds, as the Unity scene holds them before its context runs.</summary>
+    public static Simulation Start(System.Action scene, params (string key, string value)[] settings)
     {
         var sim = new Simulation();
         EngineHost.Reset();
         Rewired.ReInput.Reset();
+        scene?.Invoke();
         Application.logMessageReceived += (text, stack, type) => sim.Log.Add(text);
         var shipped = System.Xml.Linq.XDocument.Load(Application.dataPath + "/configuration/settings.xml");
         foreach (var (key, value) in settings)

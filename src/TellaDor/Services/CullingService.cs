@@ -1,7 +1,6 @@
-using ProSimulator;
 using TellaDor;
 using TellaDor.Configuration;
-using TellaDor.Core.CullingSystem;
+using Core.CullingSystem;
 using TellaDor.Services;
 using Zenject;
 

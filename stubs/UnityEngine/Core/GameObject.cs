@@ -76,13 +76,18 @@ namespace UnityEngine
 
         public T AddComponent<T>() where T : Component => (T)AddComponent(typeof(T));
 
+        /// <summary>Components being added whose requirements are being added, so that two components that require each other are added once.</summary>
+        private static readonly HashSet<(GameObject, Type)> adding = new HashSet<(GameObject, Type)>();
+
         public Component AddComponent(Type componentType)
         {
             if (typeof(Transform).IsAssignableFrom(componentType))
                 return componentType.IsInstanceOfType(transform) ? transform : transform.ReplaceWith(componentType);
+            adding.Add((this, componentType));
             foreach (RequireComponent req in componentType.GetCustomAttributes(typeof(RequireComponent), true))
                 foreach (var t in new[] { req.m_Type0, req.m_Type1, req.m_Type2 })
-                    if (t != null && !t.IsAbstract && GetComponent(t) == null) AddComponent(t);
+                    if (t != null && !t.IsAbstract && GetComponent(t) == null && !adding.Contains((this, t))) AddComponent(t);
+            adding.Remove((this, componentType));
             var c = AttachComponent(componentType);
             if (activeInHierarchy) c.OnBecameActive();
             return c;

@@ -22,6 +22,7 @@ namespace UnityEngine
         public float treeBillboardDistance { get; set; } = 50f;
         public bool drawTreesAndFoliage { get; set; } = true;
         public bool drawHeightmap { get; set; } = true;
+        public bool castShadows { get; set; } = true;
         public bool drawInstanced { get; set; }
         public bool allowAutoConnect { get; set; }
         public Rendering.ShadowCastingMode shadowCastingMode { get; set; } = Rendering.ShadowCastingMode.On;

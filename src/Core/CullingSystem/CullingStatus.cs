@@ -1,0 +1,9 @@
+namespace Core.CullingSystem
+{
+    public class CullingStatus
+    {
+        public bool isFrustumVisible;
+        public bool isOccluded;
+        public LodLevel lodLevel = LodLevel.Invalid;
+    }
+}

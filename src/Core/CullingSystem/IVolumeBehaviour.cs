@@ -1,0 +1,10 @@
+namespace Core.CullingSystem
+{
+    public interface IVolumeBehaviour
+    {
+        void OnSetVisibleBehaviour();
+        void OnSetInvisibleBehaviour();
+        void OnSetInsideBehaviour();
+        void OnSetOutsideBehaviour();
+    }
+}
