@@ -6,7 +6,6 @@ using UnityEngine.SceneManagement;
 using System.Xml.Serialization;
 using TellaDor.Configuration;
 using System.Xml;
-using TellaDor.Menu;
 using TrainingManager;
 
 

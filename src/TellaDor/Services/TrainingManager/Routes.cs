@@ -1,0 +1,13 @@
+namespace TellaDor.Services.TrainingManager
+{
+    /// <summary>
+    /// The routes section of an exercise document.
+    /// </summary>
+    [System.Serializable]
+    public class Routes
+    {
+        public void Clear()
+        {
+        }
+    }
+}
