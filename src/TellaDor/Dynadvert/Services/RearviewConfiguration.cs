@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using static TellaDor.Services.FrameRateService;
+using TellaDor.Services.FrameRateService;
 
 namespace TellaDor.Dynadvert.Services
 {
