@@ -1,5 +1,5 @@
-// Stand-in for UnityEngine.CullingGroup: once a frame, after LateUpdate, it tests each sphere against the enabled target camera's frustum and
-// the distance bands from the reference point, and raises onStateChanged for the spheres whose visibility or band changed (engine stand-in, not the engine's code).
+// Stand-in for UnityEngine.CullingGroup: keeps its spheres, distance bands and camera; once a frame, after LateUpdate, it tests each sphere against the enabled
+// target camera's frustum and the distance bands from the reference point, and reports the spheres whose state changed (engine stand-in, not the engine's code).
 using System;
 
 namespace UnityEngine
@@ -8,56 +8,50 @@ namespace UnityEngine
     {
         public delegate void StateChanged(CullingGroupEvent sphere);
 
-        public Camera targetCamera { get; set; }
-        public StateChanged onStateChanged { get; set; }
-
         private BoundingSphere[] spheres = new BoundingSphere[0];
         private int count;
         private float[] distances = new float[0];
-        private Transform reference;
-        private bool[] visible = new bool[0];
-        private int[] bands = new int[0];
+        private byte[] states = new byte[0];
 
         public CullingGroup()
         {
             EngineHost.BeforeFrame += Cull;
         }
 
-        public void SetBoundingSpheres(BoundingSphere[] array)
-        {
-            spheres = array;
-            visible = new bool[array.Length];
-            bands = new int[array.Length];
-        }
+        public StateChanged onStateChanged;
+        public bool enabled { get; set; } = true;
+        public Camera targetCamera { get; set; }
+        public Transform distanceReferenceTransform { get; private set; }
+        public Vector3 distanceReferencePoint { get; private set; }
 
-        public void SetBoundingSphereCount(int count) => this.count = count;
-        public void SetBoundingDistances(float[] distances) => this.distances = distances;
-        public void SetDistanceReferencePoint(Transform point) => reference = point;
-
-        public void Dispose()
-        {
-            EngineHost.BeforeFrame -= Cull;
-            onStateChanged = null;
-        }
+        public void SetBoundingSpheres(BoundingSphere[] array) { spheres = array ?? new BoundingSphere[0]; count = spheres.Length; states = new byte[spheres.Length]; }
+        public void SetBoundingSphereCount(int count) => this.count = Math.Min(count, spheres.Length);
+        public void EraseSwapBack(int index) { if (index < count) { spheres[index] = spheres[count - 1]; count--; } }
+        public void SetBoundingDistances(float[] distances) => this.distances = (float[])(distances ?? new float[0]).Clone();
+        public void SetDistanceReferencePoint(Transform transform) => distanceReferenceTransform = transform;
+        public void SetDistanceReferencePoint(Vector3 point) { distanceReferenceTransform = null; distanceReferencePoint = point; }
+        public bool IsVisible(int index) => (states[index] & 0x80) != 0;
+        public int GetDistance(int index) => states[index] & 0x7f;
+        public int QueryIndices(bool visible, int[] result, int firstIndex) => 0;
+        public void Dispose() { EngineHost.BeforeFrame -= Cull; onStateChanged = null; spheres = new BoundingSphere[0]; count = 0; }
 
         private void Cull()
         {
-            if (targetCamera == null || !targetCamera.isActiveAndEnabled) return;
-            for (int i = 0; i < count && i < spheres.Length; i++)
+            if (!enabled || targetCamera == null || !targetCamera.isActiveAndEnabled) return;
+            for (int i = 0; i < count; i++)
             {
-                bool isVisible = InFrustum(spheres[i]);
-                int band = Band(spheres[i]);
-                if (isVisible == visible[i] && band == bands[i]) continue;
-                visible[i] = isVisible;
-                bands[i] = band;
-                onStateChanged?.Invoke(new CullingGroupEvent(i, isVisible, band));
+                byte state = (byte)((InFrustum(spheres[i]) ? 0x80 : 0) | Band(spheres[i]));
+                if (state == states[i]) continue;
+                var sphereEvent = new CullingGroupEvent { m_Index = i, m_PrevState = states[i], m_ThisState = state };
+                states[i] = state;
+                onStateChanged?.Invoke(sphereEvent);
             }
         }
 
         private int Band(BoundingSphere sphere)
         {
-            if (reference == null) return 0;
-            float distance = Mathf.Max(0f, Vector3.Distance(reference.position, sphere.position) - sphere.radius);
+            Vector3 reference = distanceReferenceTransform != null ? distanceReferenceTransform.position : distanceReferencePoint;
+            float distance = Mathf.Max(0f, Vector3.Distance(reference, sphere.position) - sphere.radius);
             int band = 0;
             while (band < distances.Length && distance >= distances[band]) band++;
             return band;
@@ -68,9 +62,29 @@ namespace UnityEngine
             Vector3 local = targetCamera.transform.InverseTransformPoint(sphere.position);
             float r = sphere.radius;
             if (local.z + r < targetCamera.nearClipPlane || local.z - r > targetCamera.farClipPlane) return false;
-            float depth = Mathf.Max(local.z, 0f);
-            float halfHeight = targetCamera.orthographic ? targetCamera.orthographicSize : depth * Mathf.Tan(targetCamera.fieldOfView * 0.5f * Mathf.Deg2Rad);
+            float halfHeight = targetCamera.orthographic ? targetCamera.orthographicSize : Mathf.Max(local.z, 0f) * Mathf.Tan(targetCamera.fieldOfView * 0.5f * Mathf.Deg2Rad);
             return Mathf.Abs(local.y) - r <= halfHeight && Mathf.Abs(local.x) - r <= halfHeight * targetCamera.aspect;
         }
+    }
+
+    public struct BoundingSphere
+    {
+        public Vector3 position;
+        public float radius;
+        public BoundingSphere(Vector3 pos, float rad) { position = pos; radius = rad; }
+        public BoundingSphere(Vector4 packedSphere) { position = new Vector3(packedSphere.x, packedSphere.y, packedSphere.z); radius = packedSphere.w; }
+    }
+
+    public struct CullingGroupEvent
+    {
+        internal int m_Index;
+        internal byte m_PrevState, m_ThisState;
+        public int index => m_Index;
+        public bool isVisible => (m_ThisState & 0x80) != 0;
+        public bool wasVisible => (m_PrevState & 0x80) != 0;
+        public bool hasBecomeVisible => isVisible && !wasVisible;
+        public bool hasBecomeInvisible => !isVisible && wasVisible;
+        public int currentDistance => m_ThisState & 0x7f;
+        public int previousDistance => m_PrevState & 0x7f;
     }
 }

@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.ISerializationCallbackReceiver (engine serialization callbacks).
+// Stand-in for UnityEngine.ISerializationCallbackReceiver (engine stand-in, not the engine's code).
 namespace UnityEngine
 {
     public interface ISerializationCallbackReceiver
