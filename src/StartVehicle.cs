@@ -1,0 +1,142 @@
+using System.Collections.Generic;
+using TellaDor.Services;
+using TellaDor.Vehicles;
+using UnityEngine;
+using UnityEngine.UI;
+using VehicleDynamics;
+using VehicleDynamics.Input;
+using VehicleFactory;
+using VehiclePhysics;
+
+/// <summary>
+/// The scene's vehicle part, built in code: the data bus installer with its live service
+/// prefab, and the vehicle installer with the user vehicle's piece collections, whose prefabs
+/// are registered as entities (prefab named as the entity) for the object creation service to
+/// load.
+/// </summary>
+public static class StartVehicle
+{
+    public const string RootEntity = "UserVehicleRoot";
+    public const string PhysicsEntity = "UserVehiclePhysics";
+    public const string ModelEntity = "UserVehicleModel3D";
+    public const string ExternalCameraPivotsEntity = "UserVehicleExternalCameraPivots";
+
+    public static DataBusInstaller AddDataBusInstaller(GameObject scene)
+    {
+        var installer = scene.AddComponent<DataBusInstaller>();
+        var dataBusService = new GameObject("LiveDataBusService");
+        dataBusService.AddComponent<LiveDataBusService>();
+        EngineHost.MakeAsset(dataBusService);
+        installer.dataBusService = dataBusService;
+        AddBasicDashboard();
+        return installer;
+    }
+
+    /// <summary>
+    /// The basic dashboard canvas: velocity, mass loaded, gear, lift and tilt read off the data
+    /// bus.
+    /// </summary>
+    private static void AddBasicDashboard()
+    {
+        var dashboard = new GameObject("BasicDashboard");
+        dashboard.AddComponent<Canvas>();
+        dashboard.AddComponent<BasicDataBusConfigurator>();
+        var reader = dashboard.AddComponent<BasicDatabusReader>();
+        reader.velocity = DashboardText(dashboard, "Velocity");
+        reader.massLoaded = DashboardText(dashboard, "MassLoaded");
+        reader.gear = DashboardText(dashboard, "Gear");
+        reader.lift = DashboardText(dashboard, "Lift");
+        reader.tilt = DashboardText(dashboard, "Tilt");
+    }
+
+    private static Text DashboardText(GameObject dashboard, string name)
+    {
+        var text = new GameObject(name);
+        text.transform.SetParent(dashboard.transform, false);
+        return text.AddComponent<Text>();
+    }
+
+    public static VehicleInstaller AddVehicleInstaller(GameObject scene)
+    {
+        RegisterPrefabs();
+        var installer = scene.AddComponent<VehicleInstaller>();
+        installer.vehiclePieces = new TrailerPieceCollection
+        {
+            id = 1,
+            rootPrefab = Piece("root", RootEntity),
+            physicsPrefab = Piece("physics", PhysicsEntity),
+            model3DPrefab = Piece("model3D", ModelEntity),
+            cargoPrefab = None("cargo"),
+            behindJointPrefab = None("behindJoint"),
+            lightsPrefab = None("lights"),
+            frontJointPrefab = None("frontJoint")
+        };
+        installer.userVehiclePieces = new UserVehiclePieceCollection
+        {
+            id = 1,
+            externalCameraPivotsPrefab = Piece("externalCameraPivots", ExternalCameraPivotsEntity)
+        };
+        return installer;
+    }
+
+    private static void RegisterPrefabs()
+    {
+        var root = new GameObject(RootEntity);
+        root.AddComponent<BaseUserVehicle>();
+        var input = root.AddComponent<MotorVehicleInput>();
+        input.steeringWheel = new SteeringWheelInput { enabled = true };
+        input.ThrottleInput = new ThrotleInput { enabled = true };
+        input.brakes = new BrakesInput { enabled = true };
+        input.ignition = new VehicleKeyInput { enabled = true };
+        Register(RootEntity, root);
+
+        var physics = new GameObject(PhysicsEntity);
+        physics.AddComponent<Rigidbody>();
+        physics.AddComponent<BoxCollider>();
+        var controller = physics.AddComponent<VPVehicleController>();
+        physics.AddComponent<Vehicle>();
+        physics.AddComponent<VehicleBrakes>();
+        for (int axle = 0; axle < 2; axle++)
+            foreach (var side in new[] { "L", "R" })
+            {
+                var wheel = new GameObject("wheel_" + axle + "_" + side);
+                wheel.transform.SetParent(physics.transform, false);
+                wheel.AddComponent<VPWheelCollider>();
+            }
+        var integration = physics.AddComponent<VPPIntegration>();
+        integration.vehicle = controller;
+        integration.cameraTarget = physics.GetComponent<Rigidbody>();
+        integration.whenToApply = VPPIntegration.WhenToApply.Start;
+        integration.gameObjectsToDestroy = new List<GameObject>();
+        integration.componentsToDisable = new List<MonoBehaviour>();
+        integration.miscellaneousTransforms = new List<Transform>();
+        integration.axlesIntegrationList = new List<VPPIntegration.AxlePhysicIntegration>();
+        integration.layerChanger = new ColliderLayerChangerManager
+        {
+            defaultLayer = "P_UserVehicle",
+            otherLayers = new ColliderLayerChangerManager.ColliderLayerChanger[0]
+        };
+        Register(PhysicsEntity, physics);
+
+        Register(ModelEntity, new GameObject(ModelEntity));
+        Register(ExternalCameraPivotsEntity, new GameObject(ExternalCameraPivotsEntity));
+    }
+
+    /// <summary>
+    /// Entities are loaded from their bundle prefab path and known by the prefab's name.
+    /// </summary>
+    private static void Register(string entityName, GameObject prefab)
+    {
+        Resources.Register(entityName.ToBundlePrefabString(), prefab);
+    }
+
+    private static VehiclePiece Piece(string name, string entityName)
+    {
+        return new VehiclePiece { name = name, entityName = entityName };
+    }
+
+    private static VehiclePiece None(string name)
+    {
+        return new VehiclePiece { name = name, instantiateFrom = VehiclePiece.InstantiateFrom.None };
+    }
+}

@@ -1,0 +1,8 @@
+namespace VehicleDynamics.Components
+{
+    public interface IVehicleRigidbody
+    {
+        float SpeedInKilometersPerHour();
+        float SpeedInMeterPerSecond();
+    }
+}

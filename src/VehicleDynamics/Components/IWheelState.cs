@@ -1,0 +1,8 @@
+namespace VehicleDynamics.Components
+{
+    public interface IWheelState
+    {
+        string wheelColName { get; }
+        float angularVelocity { get; }
+    }
+}

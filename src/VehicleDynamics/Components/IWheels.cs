@@ -1,0 +1,7 @@
+namespace VehicleDynamics.Components
+{
+    public interface IWheels
+    {
+        IWheelState[] WheelStates();
+    }
+}
