@@ -2,7 +2,7 @@ using System;
 using System.IO;
 using System.Collections.Generic;
 using TellaDor.Services.EnvironmentService;
-using TellaDor.Services.EnvironmentService.EnvironmentParams;
+using static TellaDor.Services.EnvironmentService.EnvironmentParams;
 
 namespace TellaDor.Services.Replay.DataTypes
 {

@@ -1,0 +1,10 @@
+namespace TellaDor.Configuration
+{
+    /// <summary>
+    /// The exercise template an exercise configuration is made from.
+    /// </summary>
+    public interface IExerciseTemplate
+    {
+        string Id { get; set; }
+    }
+}
