@@ -55,6 +55,8 @@ public class CoreInstaller : MonoInstaller
         Container.BindInterfacesAndSelfTo<CoroutineService>().FromNewComponentOnNewGameObject().AsSingle();
         Container.BindInterfacesAndSelfTo<BundleService>().FromNewComponentOnNewGameObject().AsSingle();
         Container.BindInterfacesTo<BasicPersistentService>().AsSingle();
+        Container.BindInterfacesTo<TellaDor.Services.VR.DummyGlobalVRService>().AsSingle();
+        Container.BindInterfacesTo<GlobalCameraService>().FromNewComponentOnNewGameObject().AsSingle();
         Container.BindInterfacesAndSelfTo<VehicleDatabaseService>().FromComponentInNewPrefabResource("VehicleDatabaseService").AsSingle();
     }
 }

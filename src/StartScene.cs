@@ -47,6 +47,8 @@ public static class StartScene
         vehicleDatabaseService.AddComponent<VehicleFactory.VehiclePiecesCollection>();
         Serialize(vehicleDatabaseService.AddComponent<VehicleDatabaseService>(), "dataModelManager", vehicleDatabase);
 
+        StartCameras.RegisterAssets();
+
         var scene = new GameObject("SceneContext");
         scene.SetActive(false);
         var sceneContext = scene.AddComponent<SceneContext>();

@@ -6,7 +6,7 @@ using Xunit;
 
 public class ScreenDataTests
 {
-    private class Exercise : TellaDor.Configuration.IExerciseConfiguration { }
+    private class Exercise : TellaDor.Configuration.IExerciseConfiguration { public TellaDor.Configuration.IExerciseTemplate ExerciseTemplate => null; }
 
     [Fact]
     public void ScreenDataNeedsAConfigurationAndTheLoadButtonSwitchesScene()

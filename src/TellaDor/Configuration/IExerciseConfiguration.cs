@@ -5,5 +5,6 @@ namespace TellaDor.Configuration
     /// </summary>
     public interface IExerciseConfiguration
     {
+        IExerciseTemplate ExerciseTemplate { get; }
     }
 }

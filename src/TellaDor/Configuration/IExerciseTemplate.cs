@@ -6,5 +6,6 @@ namespace TellaDor.Configuration
     public interface IExerciseTemplate
     {
         string Id { get; set; }
+        Param[] Parameters { get; }
     }
 }

@@ -3,8 +3,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using Zenject;
 using TellaDor.Exceptions;
-using Sirenix.Utilities;
-using Sirenix.OdinInspector;
 using TellaDor.Services.AWSCamera;
 
 namespace TellaDor.Services

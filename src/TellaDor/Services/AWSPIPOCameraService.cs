@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using Zenject;
-using Sirenix.OdinInspector;
 
 using TellaDor.Exceptions;
 using TellaDor.Services.ProductService;

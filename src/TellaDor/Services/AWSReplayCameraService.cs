@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using Sirenix.Utilities;
 using Zenject;
 using TellaDor.Configuration;
 using TellaDor.Services.PMS;

@@ -2,7 +2,6 @@ using System;
 using System.Linq;
 using TellaDor.Configuration;
 using TellaDor.Services.AWSCamera;
-using TellaDor.Services.CameraService;
 using UnityEngine;
 using UnityEngine.Rendering.PostProcessing;
 using Zenject;

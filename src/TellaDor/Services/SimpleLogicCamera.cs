@@ -1,7 +1,6 @@
 using System;
 using UnityEngine;
 using TellaDor.Services.AWSCamera;
-using Sirenix.Utilities;
 using Zenject;
 
 namespace TellaDor.Services

@@ -1,0 +1,11 @@
+namespace TellaDor.Services.AWSCamera
+{
+    /// <summary>
+    /// What an overridden behaviour follows.
+    /// </summary>
+    public enum BEHAVIOUR_TARGET
+    {
+        VEHICLE,
+        PIVOT,
+    }
+}
