@@ -64,6 +64,22 @@ public class HotKeyTests
         public void SetCamera(PIVOT_TYPE pivotType) => Calls.Add("SetCamera " + pivotType);
         public void SetCamera(PIVOT_TYPE pivotType, int position) => Calls.Add("SetCamera " + pivotType + " " + position);
         public void RequestConfiguration() => Calls.Add("RequestConfiguration");
+        public Transform MainCamera => null;
+        public ILogicCamera MainLogicCamera => null;
+        public GameObject CurrentPivot => null;
+        public event CameraPivotChanged OnCameraPivotChanged { add { } remove { } }
+        public event LogicCameraCreated OnCameraCreated { add { } remove { } }
+        public event CeilingChanged OnCeilingChanged { add { } remove { } }
+        public Pivot NextPivot(PIVOT_TYPE pType) => null;
+        public void ChangeBehaviour(CAMERA_BEHAVIOUR behaviour, GameObject target, Pivot pivot) { }
+        public void ChangeBehaviour(ICameraBehaviourData behaviourData, GameObject target, Pivot pivot) { }
+        public void EnableCameras(bool enable) { }
+        public void EnablePassengerCamera(bool enable) { }
+        public void EnableCamerasWithLayer(bool enable, string layer) { }
+        public void OnBreathalyerLevel(BreathalyzerLevel level) { }
+        public void OnTirednessLevel(TirednessLevel level) { }
+        public void OnNextBreathalyerLevel(bool nextLevel) { }
+        public void OnNextTirednessLevel(bool nextLevel) { }
         public ISceneryCargoManager GetCargoManager() => this;
         public void SetDumpersEmptyFromUser() => Calls.Add("SetDumpersEmptyFromUser");
         public void SetDumpersLoadLevel0() => Calls.Add("SetDumpersLoadLevel0");
