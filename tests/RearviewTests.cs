@@ -23,5 +23,4 @@ public class RearviewTests
         service.OnExerciseEndInScene();
         Assert.False(service.IsServiceReady);
     }
-
 }
