@@ -1,11 +1,8 @@
 using agxCollide;
 using JetBrains.Annotations;
 using TellaDor;
-using TellaDor.Log;
 using TellaDor.Services;
 using TellaDor.Services.AWSCamera;
-using TellaDor.SOService;
-using TellaDor.Util;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -13,7 +10,6 @@ using UnityEngine;
 using VehicleDynamics;
 using VehiclePhysics;
 using Zenject;
-using static TellaDor.UIConfiguration.UIService;
 
 /// <summary>
 /// Camera service that parents itself under the main vehicle and takes over the scene's views; most
@@ -43,11 +39,11 @@ public class DebugCameraServiceAGX : MonoBehaviour, IAWSCameraService
     /// <see cref="IAWSCameraService.CurrentPivot"/>
     public GameObject CurrentPivot { get; private set; }
 
-    public void SetCamera(AWSCamera.PIVOT_TYPE pivotType)
+    public void SetCamera(PIVOT_TYPE pivotType)
     {
     }
 
-    public void SetCamera(AWSCamera.PIVOT_TYPE pivotType, int position)
+    public void SetCamera(PIVOT_TYPE pivotType, int position)
     {
     }
 
@@ -172,7 +168,7 @@ public class DebugCameraServiceAGX : MonoBehaviour, IAWSCameraService
         if (ObjectUtil.IsNotNull(OnServiceReady)) OnServiceReady(this);
     }
 
-    public Pivot NextPivot(AWSCamera.PIVOT_TYPE pType)
+    public Pivot NextPivot(PIVOT_TYPE pType)
     {
         throw new NotSupportedException();
     }
