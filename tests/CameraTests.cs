@@ -55,3 +55,159 @@ public class CameraTests
         Assert.NotSame(hud, screens.GetCamera(1, MDCameraType.GAME));
     }
 }
+
+public class PivotTests
+{
+    private static GameObject PivotObject(string id, params (TellaDor.Services.AWSCamera.PIVOT_TYPE type, bool active)[] entries)
+    {
+        var go = new GameObject(id);
+        var pivot = go.AddComponent<TellaDor.Services.AWSCamera.Pivot>();
+        pivot.Id = id;
+        foreach (var (type, active) in entries)
+            pivot.Pivots.Add(new TellaDor.Services.AWSCamera.PivotTypeIsUsed(type, active));
+        return go;
+    }
+
+    [Fact]
+    public void CreatedObjectsWithAnActiveDrivingPivotRegisterAndCyclingWrapsRoundForPIAndPO()
+    {
+        var sim = Simulation.Start();
+        var handler = sim.Container.Instantiate<TellaDor.Services.AWSCamera.PivotHandler>();
+        var creation = sim.Resolve<IGameObjectCreationService>();
+        var driving = TellaDor.Services.AWSCamera.PIVOT_TYPE.DRIVING;
+        var seat = creation.Create(PivotObject("Seat", (driving, true)));
+        var cab = creation.Create(PivotObject("Cab", (driving, true)));
+        creation.Create(PivotObject("Off", (driving, false)));
+
+        handler.NextPivot(TellaDor.Services.AWSCamera.PIVOT_SOURCE.LOCAL, driving, TellaDor.Services.AWSCamera.APPLY_ON_CAMERA.BOTH, out var first);
+        handler.NextPivot(TellaDor.Services.AWSCamera.PIVOT_SOURCE.LOCAL, driving, TellaDor.Services.AWSCamera.APPLY_ON_CAMERA.PI_CAMERA, out var second);
+        handler.NextPivot(TellaDor.Services.AWSCamera.PIVOT_SOURCE.LOCAL, driving, TellaDor.Services.AWSCamera.APPLY_ON_CAMERA.PO_CAMERA, out var po);
+
+        Assert.Equal(2, handler.Pivots.Length);
+        Assert.Contains(sim.Log, l => l.StartsWith("[Pivot: id=Seat, Pivots=") && l.EndsWith("Remote False"));
+        Assert.Equal(new[] { seat, seat }, first.ConvertAll(p => p.gameObject));
+        Assert.Equal(cab, second[0].gameObject);
+        Assert.Null(second[1]);
+        Assert.Null(po[0]);
+        Assert.Equal(seat, po[1].gameObject);
+        Assert.Equal(cab, handler.GetCurrentPIPivot(TellaDor.Services.AWSCamera.PIVOT_SOURCE.LOCAL, driving).gameObject);
+    }
+
+    [Fact]
+    public void HandlerRulesDuplicatesPositionsRemoteListsAndDispose()
+    {
+        var sim = Simulation.Start();
+        var handler = sim.Container.Instantiate<TellaDor.Services.AWSCamera.PivotHandler>();
+        var external = TellaDor.Services.AWSCamera.PIVOT_TYPE.EXTERNAL;
+        var local = PivotObject("Rear", (external, true)).GetComponent<TellaDor.Services.AWSCamera.Pivot>();
+        var remote = PivotObject("Other", (external, true)).GetComponent<TellaDor.Services.AWSCamera.Pivot>();
+
+        Assert.False(handler.IsPivotInRemote(local));
+        Assert.Throws<KeyNotFoundException>(() => handler.IsPivotInLocal(local));
+        Assert.Throws<System.NullReferenceException>(() => handler.NextPivot(TellaDor.Services.AWSCamera.PIVOT_SOURCE.LOCAL, external, TellaDor.Services.AWSCamera.APPLY_ON_CAMERA.PI_CAMERA, out _));
+        handler.AddPivot(local, false);
+        handler.AddPivot(local, false);
+        handler.AddPivot(remote, true);
+
+        Assert.Single(handler.GetPivotsByType(TellaDor.Services.AWSCamera.PIVOT_SOURCE.LOCAL, external));
+        Assert.True(handler.IsPivotInLocal(local));
+        Assert.True(handler.IsPivotInRemote(remote));
+        Assert.Same(local, handler.GetPivotInPosition(0, TellaDor.Services.AWSCamera.PIVOT_SOURCE.LOCAL, external));
+        Assert.Null(handler.GetPivotInPosition(1, TellaDor.Services.AWSCamera.PIVOT_SOURCE.LOCAL, external));
+        Assert.Null(handler.GetCurrentPIPivot(TellaDor.Services.AWSCamera.PIVOT_SOURCE.LOCAL, external));
+
+        handler.Dispose();
+        sim.Resolve<IGameObjectCreationService>().Create(PivotObject("Late", (TellaDor.Services.AWSCamera.PIVOT_TYPE.DRIVING, true)));
+        Assert.Empty(handler.Pivots);
+    }
+
+    [Fact]
+    public void PivotEntriesGiveTheirOffsetsAndMapToCameraStates()
+    {
+        var entry = new TellaDor.Services.AWSCamera.PivotTypeIsUsed(TellaDor.Services.AWSCamera.PIVOT_TYPE.HEAD_OUT, true) { positionOffset = Vector3.up, positionOffsetVR = Vector3.forward, OverrideVr = true };
+        var pivot = new GameObject("P").AddComponent<TellaDor.Services.AWSCamera.Pivot>();
+        pivot.Pivots.Add(entry);
+
+        Assert.Equal(Vector3.up, entry.PositionOffset);
+        Assert.Same(entry, pivot.GetPivotTypeInfo(TellaDor.Services.AWSCamera.PIVOT_TYPE.HEAD_OUT));
+        Assert.Null(pivot.GetPivotTypeInfo(TellaDor.Services.AWSCamera.PIVOT_TYPE.SCENE));
+        Assert.Equal(TellaDor.Services.AWSCamera.TCameraState.CINEMATIC, TellaDor.Services.AWSCamera.PivotTypeExtensions.Convert(TellaDor.Services.AWSCamera.PIVOT_TYPE.HEAD_OUT));
+        Assert.Equal(TellaDor.Services.AWSCamera.TCameraState.PASSENGER, TellaDor.Services.AWSCamera.PivotTypeExtensions.Convert(TellaDor.Services.AWSCamera.PIVOT_TYPE.PASSENGER));
+    }
+
+    [Fact]
+    public void CameraPivotDescriptorsReportTheFirstFaultOfTheirSetUp()
+    {
+        var parent = new GameObject("Cab");
+        var pivot = new GameObject("Camera Pivot");
+        pivot.transform.SetParent(parent.transform, false);
+        var descriptor = pivot.AddComponent<CameraPivotDescritor>();
+        Assert.True(descriptor.ValidateDescriptor());
+
+        descriptor.joint = pivot.AddComponent<ConfigurableJoint>();
+        descriptor.joint.xMotion = ConfigurableJointMotion.Free;
+        Assert.False(descriptor.ValidateDescriptor());
+        Assert.Equal("Rotation Lock Error. Please check", descriptor.ValidateMsg);
+
+        descriptor.joint = null;
+        pivot.transform.localPosition = Vector3.one;
+        Assert.False(descriptor.ValidateDescriptor());
+        Assert.Equal("Position must be (0, 0, 0)", descriptor.ValidateMsg);
+        Assert.True(pivot.AddComponent<NoJointPivotDescriptor>().ValidateDescriptor());
+    }
+}
+
+public class CameraBehaviourTests
+{
+    private class Camera : MonoBehaviour, ILogicCamera
+    {
+        public readonly List<string> Calls = new List<string>();
+        public GameObject CameraGameObject => gameObject;
+        public LogicCameraSetting Setting { get; set; }
+        public UnityEngine.Camera[] EnvironmentCameras => null;
+        public UnityEngine.Camera[] EffectsCameras => null;
+        public UnityEngine.Camera[] GlobalCameras => null;
+        public UnityEngine.Camera[] VehicleCameras => null;
+        public TellaDor.Services.AWSCamera.ICameraBehaviourData CurrentBehaviour { get; private set; }
+        public bool EnableFreeCameraInputEvents { get; set; }
+        public bool EnableBehaviourUpdates { get; set; }
+        public Perception.ICameraPerceptionController PerceptionController => null;
+        public void ChangeBehaviour(TellaDor.Services.AWSCamera.ICameraBehaviourData behaviour) { CurrentBehaviour = behaviour; Calls.Add("Behaviour " + behaviour.Behaviour); }
+        public void ChangePivot(TellaDor.Services.AWSCamera.Pivot pivot, TellaDor.Services.AWSCamera.PIVOT_TYPE type) => Calls.Add("Pivot " + type);
+        public void ChangeRenderMode(LogicCameraSetting setting, System.Action<ILogicCamera> done) { Setting = setting; Calls.Add("Render " + setting.Id); done(this); }
+        public void EnableInstancedCameras(bool enable) => Calls.Add("Enable " + enable);
+        public void ApplyBreathalyerLevel(BreathalyzerLevel level) { }
+        public void ApplyTirednessLevel(TirednessLevel level) { }
+        public void ApplyNextBreathalyerLevel(bool nextLevel) { }
+        public void ApplyNextTirednessLevel(bool nextLevel) { }
+    }
+
+    [Fact]
+    public void TheCameraSystemAppliesPresetsByBehaviourAndId()
+    {
+        var sim = Simulation.Start();
+        var headOut = ScriptableObject.CreateInstance<TellaDor.Services.AWSCamera.HeadOutBehaviourData>();
+        headOut.ID = "head";
+        var follow = ScriptableObject.CreateInstance<TellaDor.Services.AWSCamera.SmoothFollowCameraBehaviourData>();
+        follow.ID = "follow";
+        var system = new AWSCameraSystem(null, new TellaDor.Services.AWSCamera.AbstractCameraBehaviourData[] { headOut, follow });
+        var camera = new GameObject("LogicCamera").AddComponent<Camera>();
+        var setting = ScriptableObject.CreateInstance<LogicCameraSetting>();
+        setting.Id = "main";
+        var target = new GameObject("Truck");
+
+        system.ApplyUsing(camera, null, CAMERA_BEHAVIOUR.SMOOTH_FOLLOW, target, setting);
+        system.ChangeRenderMode(camera, setting);
+        system.ChangeBehaviour(camera, "head");
+        system.ChangeBehaviour(camera, "none");
+
+        Assert.Equal(new[] { "Render main", "Enable True", "Pivot EXTERNAL", "Behaviour SMOOTH_FOLLOW", "Behaviour HEAD_OUT" }, camera.Calls);
+        Assert.Same(target, follow.Target);
+        Assert.Equal(TellaDor.Services.AWSCamera.PIVOT_TYPE.HEAD_OUT, headOut.PivotType);
+        Assert.Equal("HeadOutBehaviourData: ID [head], Behaviour [HEAD_OUT]", headOut.ToString());
+        Assert.Same(target, follow.Copy().Target);
+        Assert.Contains("Failed to change behaviour with id [none]. Behaviour not found", sim.Log);
+        Assert.Throws<TellaDor.Exceptions.JALTALORException>(() => system.ApplyUsing(target, null, headOut, setting));
+        Assert.Throws<KeyNotFoundException>(() => system.ApplyUsing(camera, null, CAMERA_BEHAVIOUR.FREE, target, setting));
+    }
+}

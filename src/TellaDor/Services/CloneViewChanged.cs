@@ -1,0 +1,4 @@
+namespace TellaDor.Services
+{
+    public delegate void CloneViewChanged(bool cloneView);
+}
