@@ -3,7 +3,8 @@ using UnityEngine;
 namespace TellaDor.Services
 {
     /// <summary>
-    /// Places the user's vehicle on the circuit's spawn points or at a requested pose.
+    /// Places the user vehicle at a spawn point of the circuit, at a pose, or at a distance along
+    /// it.
     /// </summary>
     public interface IVehicleSpawnerService : ISceneService
     {
