@@ -14,17 +14,17 @@ namespace UnityEngine
         private int stateHash;
         private float stateTime;
 
-        public float speed { get; set; } = 1f;
-        public RuntimeAnimatorController runtimeAnimatorController { get; set; }
-        public Avatar avatar { get; set; }
-        public bool applyRootMotion { get; set; }
-        public AnimatorCullingMode cullingMode { get; set; }
-        public AnimatorUpdateMode updateMode { get; set; }
-        public bool keepAnimatorControllerStateOnDisable { get; set; }
+        [field: SerializeField] public float speed { get; set; } = 1f;
+        [field: SerializeField] public RuntimeAnimatorController runtimeAnimatorController { get; set; }
+        [field: SerializeField] public Avatar avatar { get; set; }
+        [field: SerializeField] public bool applyRootMotion { get; set; }
+        [field: SerializeField] public AnimatorCullingMode cullingMode { get; set; }
+        [field: SerializeField] public AnimatorUpdateMode updateMode { get; set; }
+        [field: SerializeField] public bool keepAnimatorControllerStateOnDisable { get; set; }
         public bool isInitialized => true;
         public bool hasBoundPlayables => runtimeAnimatorController != null;
         public int layerCount => layers.Count;
-        public float playbackTime { get; set; }
+        [field: SerializeField] public float playbackTime { get; set; }
 
         public static int StringToHash(string name) => name == null ? 0 : Shader.PropertyToID("anim:" + name);
 

@@ -6,25 +6,25 @@ namespace UnityEngine
         private bool playing;
         private bool paused;
 
-        public AudioClip clip { get; set; }
-        public float volume { get; set; } = 1f;
-        public float pitch { get; set; } = 1f;
-        public bool loop { get; set; }
-        public bool mute { get; set; }
-        public bool playOnAwake { get; set; } = true;
-        public bool bypassEffects { get; set; }
-        public bool spatialize { get; set; }
-        public float spatialBlend { get; set; }
-        public float panStereo { get; set; }
-        public float dopplerLevel { get; set; } = 1f;
-        public float spread { get; set; }
-        public int priority { get; set; } = 128;
-        public float minDistance { get; set; } = 1f;
-        public float maxDistance { get; set; } = 500f;
-        public AudioRolloffMode rolloffMode { get; set; }
-        public float time { get; set; }
-        public int timeSamples { get; set; }
-        public Audio.AudioMixerGroup outputAudioMixerGroup { get; set; }
+        [field: SerializeField] public AudioClip clip { get; set; }
+        [field: SerializeField] public float volume { get; set; } = 1f;
+        [field: SerializeField] public float pitch { get; set; } = 1f;
+        [field: SerializeField] public bool loop { get; set; }
+        [field: SerializeField] public bool mute { get; set; }
+        [field: SerializeField] public bool playOnAwake { get; set; } = true;
+        [field: SerializeField] public bool bypassEffects { get; set; }
+        [field: SerializeField] public bool spatialize { get; set; }
+        [field: SerializeField] public float spatialBlend { get; set; }
+        [field: SerializeField] public float panStereo { get; set; }
+        [field: SerializeField] public float dopplerLevel { get; set; } = 1f;
+        [field: SerializeField] public float spread { get; set; }
+        [field: SerializeField] public int priority { get; set; } = 128;
+        [field: SerializeField] public float minDistance { get; set; } = 1f;
+        [field: SerializeField] public float maxDistance { get; set; } = 500f;
+        [field: SerializeField] public AudioRolloffMode rolloffMode { get; set; }
+        [field: SerializeField] public float time { get; set; }
+        [field: SerializeField] public int timeSamples { get; set; }
+        [field: SerializeField] public Audio.AudioMixerGroup outputAudioMixerGroup { get; set; }
         public bool isPlaying => playing && !paused && isActiveAndEnabled;
 
         public void Play() { playing = true; paused = false; time = 0f; }

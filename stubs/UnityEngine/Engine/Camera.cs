@@ -16,36 +16,36 @@ namespace UnityEngine
         public static Camera[] allCameras => cameras.Where(c => c && c.isActiveAndEnabled).ToArray();
         public static int allCamerasCount => allCameras.Length;
 
-        public float fieldOfView { get; set; } = 60f;
-        public float nearClipPlane { get; set; } = 0.3f;
-        public float farClipPlane { get; set; } = 1000f;
-        public bool orthographic { get; set; }
-        public float orthographicSize { get; set; } = 5f;
-        public float depth { get; set; }
-        public float aspect { get; set; } = 16f / 9f;
-        public int cullingMask { get; set; } = -1;
-        public int eventMask { get; set; } = -1;
-        public CameraClearFlags clearFlags { get; set; } = CameraClearFlags.Skybox;
-        public Color backgroundColor { get; set; } = new Color(0.19f, 0.3f, 0.47f, 0f);
-        public Rect rect { get; set; } = new Rect(0f, 0f, 1f, 1f);
+        [field: SerializeField] public float fieldOfView { get; set; } = 60f;
+        [field: SerializeField] public float nearClipPlane { get; set; } = 0.3f;
+        [field: SerializeField] public float farClipPlane { get; set; } = 1000f;
+        [field: SerializeField] public bool orthographic { get; set; }
+        [field: SerializeField] public float orthographicSize { get; set; } = 5f;
+        [field: SerializeField] public float depth { get; set; }
+        [field: SerializeField] public float aspect { get; set; } = 16f / 9f;
+        [field: SerializeField] public int cullingMask { get; set; } = -1;
+        [field: SerializeField] public int eventMask { get; set; } = -1;
+        [field: SerializeField] public CameraClearFlags clearFlags { get; set; } = CameraClearFlags.Skybox;
+        [field: SerializeField] public Color backgroundColor { get; set; } = new Color(0.19f, 0.3f, 0.47f, 0f);
+        [field: SerializeField] public Rect rect { get; set; } = new Rect(0f, 0f, 1f, 1f);
         public Rect pixelRect { get => new Rect(rect.x * Screen.width, rect.y * Screen.height, rect.width * Screen.width, rect.height * Screen.height); set => rect = new Rect(value.x / Screen.width, value.y / Screen.height, value.width / Screen.width, value.height / Screen.height); }
         public int pixelWidth => (int)pixelRect.width;
         public int pixelHeight => (int)pixelRect.height;
-        public RenderTexture targetTexture { get; set; }
-        public int targetDisplay { get; set; }
-        public RenderingPath renderingPath { get; set; } = RenderingPath.UsePlayerSettings;
-        public DepthTextureMode depthTextureMode { get; set; }
-        public bool allowHDR { get; set; } = true;
-        public bool allowMSAA { get; set; } = true;
-        public bool useOcclusionCulling { get; set; } = true;
-        public bool layerCullSpherical { get; set; }
-        public StereoTargetEyeMask stereoTargetEye { get; set; } = StereoTargetEyeMask.Both;
+        [field: SerializeField] public RenderTexture targetTexture { get; set; }
+        [field: SerializeField] public int targetDisplay { get; set; }
+        [field: SerializeField] public RenderingPath renderingPath { get; set; } = RenderingPath.UsePlayerSettings;
+        [field: SerializeField] public DepthTextureMode depthTextureMode { get; set; }
+        [field: SerializeField] public bool allowHDR { get; set; } = true;
+        [field: SerializeField] public bool allowMSAA { get; set; } = true;
+        [field: SerializeField] public bool useOcclusionCulling { get; set; } = true;
+        [field: SerializeField] public bool layerCullSpherical { get; set; }
+        [field: SerializeField] public StereoTargetEyeMask stereoTargetEye { get; set; } = StereoTargetEyeMask.Both;
         public bool stereoEnabled => false;
-        public float stereoSeparation { get; set; } = 0.022f;
+        [field: SerializeField] public float stereoSeparation { get; set; } = 0.022f;
         public float[] layerCullDistances { get => (float[])cullDistances.Clone(); set => cullDistances = (float[])value.Clone(); }
         public Matrix4x4 worldToCameraMatrix => Matrix4x4.Scale(new Vector3(1f, 1f, -1f)) * transform.worldToLocalMatrix;
         public Matrix4x4 cameraToWorldMatrix => worldToCameraMatrix.inverse;
-        public Matrix4x4 projectionMatrix { get; set; }
+        [field: SerializeField] public Matrix4x4 projectionMatrix { get; set; }
         public Vector3 velocity => Vector3.zero;
 
         public void Render() { }

@@ -3,11 +3,11 @@ namespace UnityEngine
 {
     public class CharacterJoint : Joint
     {
-        public Vector3 swingAxis { get; set; } = Vector3.up;
-        public SoftJointLimit lowTwistLimit { get; set; }
-        public SoftJointLimit highTwistLimit { get; set; }
-        public SoftJointLimit swing1Limit { get; set; }
-        public SoftJointLimit swing2Limit { get; set; }
-        public bool enableProjection { get; set; }
+        [field: SerializeField] public Vector3 swingAxis { get; set; } = Vector3.up;
+        [field: SerializeField] public SoftJointLimit lowTwistLimit { get; set; }
+        [field: SerializeField] public SoftJointLimit highTwistLimit { get; set; }
+        [field: SerializeField] public SoftJointLimit swing1Limit { get; set; }
+        [field: SerializeField] public SoftJointLimit swing2Limit { get; set; }
+        [field: SerializeField] public bool enableProjection { get; set; }
     }
 }

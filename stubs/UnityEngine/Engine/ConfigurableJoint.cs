@@ -6,31 +6,31 @@ namespace UnityEngine
 
     public class ConfigurableJoint : Joint
     {
-        public Vector3 secondaryAxis { get; set; } = Vector3.up;
-        public ConfigurableJointMotion xMotion { get; set; } = ConfigurableJointMotion.Free;
-        public ConfigurableJointMotion yMotion { get; set; } = ConfigurableJointMotion.Free;
-        public ConfigurableJointMotion zMotion { get; set; } = ConfigurableJointMotion.Free;
-        public ConfigurableJointMotion angularXMotion { get; set; } = ConfigurableJointMotion.Free;
-        public ConfigurableJointMotion angularYMotion { get; set; } = ConfigurableJointMotion.Free;
-        public ConfigurableJointMotion angularZMotion { get; set; } = ConfigurableJointMotion.Free;
-        public SoftJointLimit linearLimit { get; set; }
-        public SoftJointLimitSpring linearLimitSpring { get; set; }
-        public SoftJointLimit lowAngularXLimit { get; set; }
-        public SoftJointLimit highAngularXLimit { get; set; }
-        public SoftJointLimit angularYLimit { get; set; }
-        public SoftJointLimit angularZLimit { get; set; }
-        public JointDrive xDrive { get; set; }
-        public JointDrive yDrive { get; set; }
-        public JointDrive zDrive { get; set; }
-        public JointDrive angularXDrive { get; set; }
-        public JointDrive angularYZDrive { get; set; }
-        public JointDrive slerpDrive { get; set; }
-        public RotationDriveMode rotationDriveMode { get; set; }
-        public Vector3 targetPosition { get; set; }
-        public Vector3 targetVelocity { get; set; }
-        public Quaternion targetRotation { get; set; } = Quaternion.identity;
-        public Vector3 targetAngularVelocity { get; set; }
-        public bool configuredInWorldSpace { get; set; }
-        public bool swapBodies { get; set; }
+        [field: SerializeField] public Vector3 secondaryAxis { get; set; } = Vector3.up;
+        [field: SerializeField] public ConfigurableJointMotion xMotion { get; set; } = ConfigurableJointMotion.Free;
+        [field: SerializeField] public ConfigurableJointMotion yMotion { get; set; } = ConfigurableJointMotion.Free;
+        [field: SerializeField] public ConfigurableJointMotion zMotion { get; set; } = ConfigurableJointMotion.Free;
+        [field: SerializeField] public ConfigurableJointMotion angularXMotion { get; set; } = ConfigurableJointMotion.Free;
+        [field: SerializeField] public ConfigurableJointMotion angularYMotion { get; set; } = ConfigurableJointMotion.Free;
+        [field: SerializeField] public ConfigurableJointMotion angularZMotion { get; set; } = ConfigurableJointMotion.Free;
+        [field: SerializeField] public SoftJointLimit linearLimit { get; set; }
+        [field: SerializeField] public SoftJointLimitSpring linearLimitSpring { get; set; }
+        [field: SerializeField] public SoftJointLimit lowAngularXLimit { get; set; }
+        [field: SerializeField] public SoftJointLimit highAngularXLimit { get; set; }
+        [field: SerializeField] public SoftJointLimit angularYLimit { get; set; }
+        [field: SerializeField] public SoftJointLimit angularZLimit { get; set; }
+        [field: SerializeField] public JointDrive xDrive { get; set; }
+        [field: SerializeField] public JointDrive yDrive { get; set; }
+        [field: SerializeField] public JointDrive zDrive { get; set; }
+        [field: SerializeField] public JointDrive angularXDrive { get; set; }
+        [field: SerializeField] public JointDrive angularYZDrive { get; set; }
+        [field: SerializeField] public JointDrive slerpDrive { get; set; }
+        [field: SerializeField] public RotationDriveMode rotationDriveMode { get; set; }
+        [field: SerializeField] public Vector3 targetPosition { get; set; }
+        [field: SerializeField] public Vector3 targetVelocity { get; set; }
+        [field: SerializeField] public Quaternion targetRotation { get; set; } = Quaternion.identity;
+        [field: SerializeField] public Vector3 targetAngularVelocity { get; set; }
+        [field: SerializeField] public bool configuredInWorldSpace { get; set; }
+        [field: SerializeField] public bool swapBodies { get; set; }
     }
 }

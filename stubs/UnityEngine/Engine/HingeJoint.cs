@@ -3,12 +3,12 @@ namespace UnityEngine
 {
     public class HingeJoint : Joint
     {
-        public JointMotor motor { get; set; }
-        public JointSpring spring { get; set; }
-        public JointLimits limits { get; set; }
-        public bool useMotor { get; set; }
-        public bool useSpring { get; set; }
-        public bool useLimits { get; set; }
+        [field: SerializeField] public JointMotor motor { get; set; }
+        [field: SerializeField] public JointSpring spring { get; set; }
+        [field: SerializeField] public JointLimits limits { get; set; }
+        [field: SerializeField] public bool useMotor { get; set; }
+        [field: SerializeField] public bool useSpring { get; set; }
+        [field: SerializeField] public bool useLimits { get; set; }
         public float angle => 0f;
         public float velocity => 0f;
     }

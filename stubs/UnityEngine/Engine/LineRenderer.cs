@@ -5,23 +5,23 @@ namespace UnityEngine
 {
     public class LineRenderer : Renderer
     {
-        private Vector3[] points = new Vector3[2];
+        [SerializeField] private Vector3[] points = new Vector3[2];
 
         public int positionCount { get => points.Length; set => Array.Resize(ref points, Math.Max(0, value)); }
         public int numPositions { get => positionCount; set => positionCount = value; }
-        public bool useWorldSpace { get; set; } = true;
-        public bool loop { get; set; }
-        public float startWidth { get; set; } = 1f;
-        public float endWidth { get; set; } = 1f;
-        public float widthMultiplier { get; set; } = 1f;
-        public AnimationCurve widthCurve { get; set; }
-        public Color startColor { get; set; } = Color.white;
-        public Color endColor { get; set; } = Color.white;
-        public Gradient colorGradient { get; set; }
-        public int numCornerVertices { get; set; }
-        public int numCapVertices { get; set; }
-        public LineTextureMode textureMode { get; set; }
-        public LineAlignment alignment { get; set; }
+        [field: SerializeField] public bool useWorldSpace { get; set; } = true;
+        [field: SerializeField] public bool loop { get; set; }
+        [field: SerializeField] public float startWidth { get; set; } = 1f;
+        [field: SerializeField] public float endWidth { get; set; } = 1f;
+        [field: SerializeField] public float widthMultiplier { get; set; } = 1f;
+        [field: SerializeField] public AnimationCurve widthCurve { get; set; }
+        [field: SerializeField] public Color startColor { get; set; } = Color.white;
+        [field: SerializeField] public Color endColor { get; set; } = Color.white;
+        [field: SerializeField] public Gradient colorGradient { get; set; }
+        [field: SerializeField] public int numCornerVertices { get; set; }
+        [field: SerializeField] public int numCapVertices { get; set; }
+        [field: SerializeField] public LineTextureMode textureMode { get; set; }
+        [field: SerializeField] public LineAlignment alignment { get; set; }
 
         public void SetPosition(int index, Vector3 position) => points[index] = position;
         public Vector3 GetPosition(int index) => points[index];

@@ -3,8 +3,8 @@ namespace UnityEngine
 {
     public class MeshCollider : Collider
     {
-        public Mesh sharedMesh { get; set; }
-        public bool convex { get; set; }
+        [field: SerializeField] public Mesh sharedMesh { get; set; }
+        [field: SerializeField] public bool convex { get; set; }
         public override Bounds bounds => sharedMesh == null ? base.bounds : new Bounds(transform.TransformPoint(sharedMesh.bounds.center), Vector3.Scale(sharedMesh.bounds.size, transform.lossyScale));
     }
 }

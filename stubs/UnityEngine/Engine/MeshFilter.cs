@@ -4,7 +4,7 @@ namespace UnityEngine
     public class MeshFilter : Component
     {
         private bool instanced;
-        public Mesh sharedMesh { get; set; }
+        [field: SerializeField] public Mesh sharedMesh { get; set; }
         public Mesh mesh
         {
             get

@@ -3,7 +3,7 @@ namespace UnityEngine
 {
     public class MeshRenderer : Renderer
     {
-        public Mesh additionalVertexStreams { get; set; }
+        [field: SerializeField] public Mesh additionalVertexStreams { get; set; }
         public override Bounds bounds
         {
             get

@@ -4,6 +4,7 @@ namespace UnityEngine
     public class ParticleSystem : Component
     {
         /// <summary>Module settings live here; the module structs write through to them, as the engine's modules do.</summary>
+        [System.Serializable]
         internal sealed class Settings
         {
             public float duration = 5f;
@@ -23,7 +24,7 @@ namespace UnityEngine
             public Vector3 shapePosition, shapeRotation, shapeScale = Vector3.one;
         }
 
-        internal readonly Settings settings = new Settings();
+        [SerializeField] internal Settings settings = new Settings();
         private bool playing;
         private bool paused;
 

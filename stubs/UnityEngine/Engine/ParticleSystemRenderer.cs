@@ -3,9 +3,9 @@ namespace UnityEngine
 {
     public sealed class ParticleSystemRenderer : Renderer
     {
-        public Mesh mesh { get; set; }
-        public Material trailMaterial { get; set; }
-        public float minParticleSize { get; set; }
-        public float maxParticleSize { get; set; } = 0.5f;
+        [field: SerializeField] public Mesh mesh { get; set; }
+        [field: SerializeField] public Material trailMaterial { get; set; }
+        [field: SerializeField] public float minParticleSize { get; set; }
+        [field: SerializeField] public float maxParticleSize { get; set; } = 0.5f;
     }
 }

@@ -5,25 +5,25 @@ namespace UnityEngine
 {
     public class Renderer : Component
     {
-        private Material[] materialsValue = new Material[0];
+        [SerializeField] private Material[] materialsValue = new Material[0];
         private bool instanced;
         private MaterialPropertyBlock block;
 
-        public bool enabled { get; set; } = true;
+        [field: SerializeField] public bool enabled { get; set; } = true;
         public bool isVisible => enabled && gameObject.activeInHierarchy;
-        public ShadowCastingMode shadowCastingMode { get; set; } = ShadowCastingMode.On;
-        public bool receiveShadows { get; set; } = true;
-        public int sortingOrder { get; set; }
-        public int sortingLayerID { get; set; }
-        public string sortingLayerName { get; set; } = "Default";
-        public uint renderingLayerMask { get; set; } = 1;
-        public int lightmapIndex { get; set; } = -1;
-        public Vector4 lightmapScaleOffset { get; set; }
-        public bool allowOcclusionWhenDynamic { get; set; } = true;
-        public bool forceRenderingOff { get; set; }
-        public MotionVectorGenerationMode motionVectorGenerationMode { get; set; }
-        public LightProbeUsage lightProbeUsage { get; set; }
-        public ReflectionProbeUsage reflectionProbeUsage { get; set; }
+        [field: SerializeField] public ShadowCastingMode shadowCastingMode { get; set; } = ShadowCastingMode.On;
+        [field: SerializeField] public bool receiveShadows { get; set; } = true;
+        [field: SerializeField] public int sortingOrder { get; set; }
+        [field: SerializeField] public int sortingLayerID { get; set; }
+        [field: SerializeField] public string sortingLayerName { get; set; } = "Default";
+        [field: SerializeField] public uint renderingLayerMask { get; set; } = 1;
+        [field: SerializeField] public int lightmapIndex { get; set; } = -1;
+        [field: SerializeField] public Vector4 lightmapScaleOffset { get; set; }
+        [field: SerializeField] public bool allowOcclusionWhenDynamic { get; set; } = true;
+        [field: SerializeField] public bool forceRenderingOff { get; set; }
+        [field: SerializeField] public MotionVectorGenerationMode motionVectorGenerationMode { get; set; }
+        [field: SerializeField] public LightProbeUsage lightProbeUsage { get; set; }
+        [field: SerializeField] public ReflectionProbeUsage reflectionProbeUsage { get; set; }
         public virtual Bounds bounds => new Bounds(transform.position, Vector3.zero);
         public Matrix4x4 localToWorldMatrix => transform.localToWorldMatrix;
 

@@ -3,26 +3,26 @@ namespace UnityEngine
 {
     public class Rigidbody : Component
     {
-        public bool isKinematic { get; set; }
-        public bool useGravity { get; set; } = true;
-        public bool detectCollisions { get; set; } = true;
-        public float mass { get; set; } = 1f;
-        public float drag { get; set; }
-        public float angularDrag { get; set; } = 0.05f;
-        public float maxAngularVelocity { get; set; } = 7f;
-        public float maxDepenetrationVelocity { get; set; } = 1e10f;
-        public float sleepThreshold { get; set; } = 0.005f;
-        public int solverIterations { get; set; } = 6;
-        public int solverVelocityIterations { get; set; } = 1;
-        public Vector3 velocity { get; set; }
-        public Vector3 angularVelocity { get; set; }
-        public Vector3 centerOfMass { get; set; }
+        [field: SerializeField] public bool isKinematic { get; set; }
+        [field: SerializeField] public bool useGravity { get; set; } = true;
+        [field: SerializeField] public bool detectCollisions { get; set; } = true;
+        [field: SerializeField] public float mass { get; set; } = 1f;
+        [field: SerializeField] public float drag { get; set; }
+        [field: SerializeField] public float angularDrag { get; set; } = 0.05f;
+        [field: SerializeField] public float maxAngularVelocity { get; set; } = 7f;
+        [field: SerializeField] public float maxDepenetrationVelocity { get; set; } = 1e10f;
+        [field: SerializeField] public float sleepThreshold { get; set; } = 0.005f;
+        [field: SerializeField] public int solverIterations { get; set; } = 6;
+        [field: SerializeField] public int solverVelocityIterations { get; set; } = 1;
+        [field: SerializeField] public Vector3 velocity { get; set; }
+        [field: SerializeField] public Vector3 angularVelocity { get; set; }
+        [field: SerializeField] public Vector3 centerOfMass { get; set; }
         public Vector3 worldCenterOfMass => transform.TransformPoint(centerOfMass);
-        public Vector3 inertiaTensor { get; set; } = Vector3.one;
-        public Quaternion inertiaTensorRotation { get; set; } = Quaternion.identity;
-        public RigidbodyConstraints constraints { get; set; }
-        public RigidbodyInterpolation interpolation { get; set; }
-        public CollisionDetectionMode collisionDetectionMode { get; set; }
+        [field: SerializeField] public Vector3 inertiaTensor { get; set; } = Vector3.one;
+        [field: SerializeField] public Quaternion inertiaTensorRotation { get; set; } = Quaternion.identity;
+        [field: SerializeField] public RigidbodyConstraints constraints { get; set; }
+        [field: SerializeField] public RigidbodyInterpolation interpolation { get; set; }
+        [field: SerializeField] public CollisionDetectionMode collisionDetectionMode { get; set; }
         public bool freezeRotation { get => (constraints & RigidbodyConstraints.FreezeRotation) == RigidbodyConstraints.FreezeRotation; set => constraints = value ? constraints | RigidbodyConstraints.FreezeRotation : constraints & ~RigidbodyConstraints.FreezeRotation; }
 
         public Vector3 position { get => transform.position; set => transform.position = value; }

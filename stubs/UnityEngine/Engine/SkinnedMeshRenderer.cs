@@ -7,12 +7,12 @@ namespace UnityEngine
     {
         private readonly Dictionary<int, float> weights = new Dictionary<int, float>();
 
-        public Mesh sharedMesh { get; set; }
-        public Transform[] bones { get; set; } = new Transform[0];
-        public Transform rootBone { get; set; }
-        public bool updateWhenOffscreen { get; set; }
-        public SkinQuality quality { get; set; }
-        public Bounds localBounds { get; set; }
+        [field: SerializeField] public Mesh sharedMesh { get; set; }
+        [field: SerializeField] public Transform[] bones { get; set; } = new Transform[0];
+        [field: SerializeField] public Transform rootBone { get; set; }
+        [field: SerializeField] public bool updateWhenOffscreen { get; set; }
+        [field: SerializeField] public SkinQuality quality { get; set; }
+        [field: SerializeField] public Bounds localBounds { get; set; }
 
         public void SetBlendShapeWeight(int index, float value) => weights[index] = value;
         public float GetBlendShapeWeight(int index) => weights.TryGetValue(index, out var w) ? w : 0f;

@@ -3,8 +3,8 @@ namespace UnityEngine
 {
     public class SphereCollider : Collider
     {
-        public Vector3 center { get; set; }
-        public float radius { get; set; } = 0.5f;
+        [field: SerializeField] public Vector3 center { get; set; }
+        [field: SerializeField] public float radius { get; set; } = 0.5f;
         public override Bounds bounds => new Bounds(transform.TransformPoint(center), Vector3.one * (2f * radius * transform.lossyScale.x));
     }
 }

@@ -25,6 +25,9 @@ namespace UnityEngine
         public static bool supportsImageEffects => false;
         public static bool supportsComputeShaders => false;
         public static bool supportsCubemapArrayTextures => false;
+        public static bool supports2DArrayTextures => false;
+        public static bool supports3DTextures => false;
+        public static bool supports3DRenderTextures => false;
         public static bool supportsAsyncGPUReadback => false;
         public static int supportedRenderTargetCount => 1;
         public static bool usesReversedZBuffer => false;

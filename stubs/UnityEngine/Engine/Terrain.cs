@@ -12,21 +12,26 @@ namespace UnityEngine
         public static Terrain activeTerrain => activeTerrains.FirstOrDefault();
         public static Terrain[] activeTerrains => terrains.Where(t => t && t.isActiveAndEnabled).ToArray();
 
-        public TerrainData terrainData { get; set; }
-        public Material materialTemplate { get; set; }
-        public float basemapDistance { get; set; } = 1000f;
-        public float heightmapPixelError { get; set; } = 5f;
-        public float detailObjectDistance { get; set; } = 80f;
-        public float detailObjectDensity { get; set; } = 1f;
-        public float treeDistance { get; set; } = 5000f;
-        public float treeBillboardDistance { get; set; } = 50f;
-        public bool drawTreesAndFoliage { get; set; } = true;
-        public bool drawHeightmap { get; set; } = true;
-        public bool drawInstanced { get; set; }
-        public bool allowAutoConnect { get; set; }
-        public Rendering.ShadowCastingMode shadowCastingMode { get; set; } = Rendering.ShadowCastingMode.On;
-        public Rendering.ReflectionProbeUsage reflectionProbeUsage { get; set; }
-        public int groupingID { get; set; }
+        [field: SerializeField] public TerrainData terrainData { get; set; }
+        [field: SerializeField] public Material materialTemplate { get; set; }
+        [field: SerializeField] public float basemapDistance { get; set; } = 1000f;
+        [field: SerializeField] public float heightmapPixelError { get; set; } = 5f;
+        [field: SerializeField] public float detailObjectDistance { get; set; } = 80f;
+        [field: SerializeField] public float detailObjectDensity { get; set; } = 1f;
+        [field: SerializeField] public float treeDistance { get; set; } = 5000f;
+        [field: SerializeField] public float treeBillboardDistance { get; set; } = 50f;
+        [field: SerializeField] public bool drawTreesAndFoliage { get; set; } = true;
+        [field: SerializeField] public bool drawHeightmap { get; set; } = true;
+        [field: SerializeField] public bool drawInstanced { get; set; }
+        [field: SerializeField] public bool allowAutoConnect { get; set; }
+        [field: SerializeField] public Rendering.ShadowCastingMode shadowCastingMode { get; set; } = Rendering.ShadowCastingMode.On;
+        [field: SerializeField] public Rendering.ReflectionProbeUsage reflectionProbeUsage { get; set; }
+        [field: SerializeField] public int groupingID { get; set; }
+        public bool castShadows { get => shadowCastingMode != Rendering.ShadowCastingMode.Off; set => shadowCastingMode = value ? Rendering.ShadowCastingMode.On : Rendering.ShadowCastingMode.Off; }
+        public Terrain leftNeighbor { get; private set; }
+        public Terrain topNeighbor { get; private set; }
+        public Terrain rightNeighbor { get; private set; }
+        public Terrain bottomNeighbor { get; private set; }
 
         /// <summary>Height of the terrain surface under a world position, from its height samples.</summary>
         public float SampleHeight(Vector3 worldPosition)
@@ -38,7 +43,13 @@ namespace UnityEngine
         }
         public Vector3 GetPosition() => transform.position;
         public void Flush() { }
-        public void SetNeighbors(Terrain left, Terrain top, Terrain right, Terrain bottom) { }
+        public void SetNeighbors(Terrain left, Terrain top, Terrain right, Terrain bottom)
+        {
+            leftNeighbor = left;
+            topNeighbor = top;
+            rightNeighbor = right;
+            bottomNeighbor = bottom;
+        }
 
         internal override void SendDestroy()
         {

@@ -3,6 +3,6 @@ namespace UnityEngine
 {
     public class TerrainCollider : Collider
     {
-        public TerrainData terrainData { get; set; }
+        [field: SerializeField] public TerrainData terrainData { get; set; }
     }
 }
