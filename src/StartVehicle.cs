@@ -1,5 +1,8 @@
 using System.Collections.Generic;
+using System.Reflection;
 using TellaDor.Services;
+using TellaDor.Services.EnvironmentService;
+using TellaDor.Services.SceneryService;
 using TellaDor.Vehicles;
 using UnityEngine;
 using UnityEngine.UI;
@@ -59,6 +62,8 @@ public static class StartVehicle
     public static VehicleInstaller AddVehicleInstaller(GameObject scene)
     {
         RegisterPrefabs();
+        RegisterSpawnPoints();
+        AddRestrictedArea();
         var installer = scene.AddComponent<VehicleInstaller>();
         installer.vehiclePieces = new TrailerPieceCollection
         {
@@ -93,6 +98,10 @@ public static class StartVehicle
         var physics = new GameObject(PhysicsEntity);
         physics.AddComponent<Rigidbody>();
         physics.AddComponent<BoxCollider>();
+        var areaSensor = new GameObject("AreaSensor");
+        areaSensor.transform.SetParent(physics.transform, false);
+        areaSensor.layer = LayerMask.NameToLayer("P_UserVehicle");
+        areaSensor.AddComponent<BoxCollider>().isTrigger = true;
         var controller = physics.AddComponent<VPVehicleController>();
         physics.AddComponent<Vehicle>();
         physics.AddComponent<VehicleBrakes>();
@@ -120,6 +129,66 @@ public static class StartVehicle
 
         Register(ModelEntity, new GameObject(ModelEntity));
         Register(ExternalCameraPivotsEntity, new GameObject(ExternalCameraPivotsEntity));
+    }
+
+    /// <summary>
+    /// The circuit's spawn points (zones 1 and 2, each with one point open to instructor and
+    /// student for every vehicle the exercise may name) for right-hand traffic, the default
+    /// circulation direction.
+    /// </summary>
+    private static void RegisterSpawnPoints()
+    {
+        var spawnPoints = new GameObject("SpawnPoints");
+        AddSpawnZone(spawnPoints, 1, new Vector3(0f, 0f, 0f), Quaternion.identity);
+        AddSpawnZone(spawnPoints, 2, new Vector3(200f, 0f, 50f), Quaternion.Euler(0f, 90f, 0f));
+        EngineHost.MakeAsset(spawnPoints);
+
+        var spawnPointSetting = ScriptableObject.CreateInstance<SpawnPointSetting>();
+        var package = new SpawnPointSetting.SpawnPointPackageSetting
+        {
+            CirculationDirectionType = EnvironmentParams.TCirculationDirection.RIGHT,
+            SpawnPointPrefab = spawnPoints
+        };
+        var packages = (List<SpawnPointSetting.SpawnPointPackageSetting>)typeof(SpawnPointSetting)
+            .GetField("_spawnPointSettings", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(spawnPointSetting);
+        packages.Add(package);
+        Resources.Register("Settings/SpawnPoint", spawnPointSetting);
+
+        var circulation = ScriptableObject.CreateInstance<CirculationDirectionSetting>();
+        circulation.CirculationDirectionType = EnvironmentParams.TCirculationDirection.RIGHT;
+        var localizationData = ScriptableObject.CreateInstance<LocalizationDataSetting>();
+        localizationData.GetDataModifier(LocalizationParams.TLocalization.DEFAULT).SpawnPointSetting = circulation;
+        Resources.Register("Settings/LocalizationData", localizationData);
+    }
+
+    /// <summary>
+    /// A restricted area of the circuit: entering it sends the user's vehicle back to the nearest
+    /// spawn point.
+    /// </summary>
+    private static void AddRestrictedArea()
+    {
+        var area = new GameObject("RestrictedArea");
+        area.transform.position = new Vector3(0f, 0f, 500f);
+        var collider = area.AddComponent<BoxCollider>();
+        collider.isTrigger = true;
+        collider.size = new Vector3(50f, 10f, 50f);
+        area.AddComponent<MultiTag>().AddTag(Tags.RestrictedArea);
+        area.AddComponent<RigidBodyObservable>();
+    }
+
+    private static void AddSpawnZone(GameObject spawnPoints, int index, Vector3 position, Quaternion rotation)
+    {
+        var zone = new GameObject("SpawnZone" + index);
+        zone.transform.SetParent(spawnPoints.transform, false);
+        zone.AddComponent<SpawnZoneDescriptor>().spawnPointIndex = index;
+        var point = new GameObject("SpawnPoint" + index);
+        point.transform.SetParent(zone.transform, false);
+        point.transform.position = position;
+        point.transform.rotation = rotation;
+        var descriptor = point.AddComponent<SpawnPointDescriptor>();
+        descriptor.instructorCanSpawn = true;
+        descriptor.studentCanSpawn = true;
+        descriptor.vehicles.Add(new SpawnPointDescriptor.SpawnVehicle { name = "Car", canSpawn = true });
     }
 
     /// <summary>

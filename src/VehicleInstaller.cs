@@ -1,10 +1,12 @@
+using TellaDor.Services;
 using VehicleDynamics;
 using VehicleFactory;
 using Zenject;
 
 /// <summary>
 /// Installer of the user's vehicle: the signal bus for its spawn signals, the factories over
-/// the vehicle's piece collections, and the vehicle service that spawns it.
+/// the vehicle's piece collections, the vehicle service that spawns it, and the spawn points and
+/// spawner that place it.
 /// </summary>
 public class VehicleInstaller : JALTALORMonoInstaller
 {
@@ -25,5 +27,8 @@ public class VehicleInstaller : JALTALORMonoInstaller
         Container.Bind<UserVehicleFactory>()
             .FromMethod(ctx => new UserVehicleFactory(userVehiclePieces, ctx.Container)).AsSingle();
         Container.BindInterfacesTo<VehicleService>().AsSingle();
+        Container.Bind<IVehicleConfigurationParserService>().To<VehicleConfigurationParserService>().AsSingle();
+        Container.BindInterfacesTo<SpawnPointService>().FromNewComponentOnNewGameObject().AsSingle();
+        if (!Container.HasBinding<IVehicleSpawnerService>()) Container.BindInterfacesTo<VehicleSpawnerService>().AsSingle();
     }
 }

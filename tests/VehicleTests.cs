@@ -70,3 +70,61 @@ public class DataBusTests
         Assert.Equal("Gear Neutral", dashboard.gear.text);
     }
 }
+
+public class SpawnTests
+{
+    [Fact]
+    public void TheVehicleSpawnsAtTheExerciseSpawnPointAndTheCircuitMapKeyMovesItToTheNext()
+    {
+        var sim = Simulation.Start();
+        var vehicleService = sim.Resolve<IVehicleService>();
+        var context = sim.Resolve<IContextService>();
+        var spawns = 0;
+        vehicleService.OnCompletedSpawn += () => spawns++;
+        var body = vehicleService.MainVehicle.Dynamics.VehicleBase.transform;
+        Assert.Equal(Vector3.zero, body.position);
+        Assert.Equal("1", context.ModifiedExerciseParameteres["SPAWN_POINT"]);
+
+        ReInput.SetAxis(26, 1f);
+        EngineHost.RunFrames(20);
+        ReInput.SetAxis(26, 0f);
+        ReInput.SetButton(InputActionID.CIRCUIT_MAP, true);
+        EngineHost.RunFrame();
+        ReInput.SetButton(InputActionID.CIRCUIT_MAP, false);
+        EngineHost.RunFrame();
+        Assert.Equal(1, spawns);
+        Assert.Equal("2", context.ModifiedExerciseParameteres["SPAWN_POINT"]);
+        Assert.Equal(new Vector3(200f, 0f, 50f), body.position);
+        Assert.Equal(0f, sim.Resolve<IDataBusService>().Read<float>(DataBusKey.Velocity));
+        Assert.DoesNotContain(sim.Log, line => line.StartsWith("No spawnpoint for"));
+    }
+
+    [Fact]
+    public void AVehicleNoSpawnPointAllowsSpawnsAtTheFirstPoint()
+    {
+        var sim = Simulation.Start(("VEHICLE_TYPE", "Truck"));
+        sim.Resolve<IVehicleSpawnerService>().RequestSpawnAt(2);
+        Assert.Contains("No spawnpoint for: Truck PI: False Student: True. Random Spawning", sim.Log);
+        Assert.Equal(Vector3.zero, sim.Resolve<IVehicleService>().MainVehicle.Dynamics.VehicleBase.transform.position);
+    }
+
+    [Fact]
+    public void EnteringARestrictedAreaShowsThePopupAndRespawnsAtTheNearestPoint()
+    {
+        var sim = Simulation.Start();
+        var body = sim.Resolve<IVehicleService>().MainVehicle.Dynamics.VehicleBase.transform;
+        body.position = new Vector3(190f, 0f, 60f);
+        var area = GameObject.Find("RestrictedArea");
+        var solid = body.GetComponent<BoxCollider>();
+
+        area.SendMessage("OnTriggerEnter", solid);
+        Assert.Equal(new Vector3(190f, 0f, 60f), body.position);
+
+        area.SendMessage("OnTriggerEnter", body.Find("AreaSensor").GetComponent<BoxCollider>());
+        var popup = ((TellaDor.HUD.TellaDorGUIService)sim.Resolve<IGUIService>()).LastPopup;
+        Assert.Equal("Locution_0074", popup.title);
+        Assert.Equal("Locution_1572", popup.message);
+        Assert.Equal(4f, popup.closeAt);
+        Assert.Equal(new Vector3(200f, 0f, 50f), body.position);
+    }
+}

@@ -1,5 +1,4 @@
 using UnityEngine;
-using VehicleFactory.Parser;
 
 namespace TellaDor
 {

@@ -1,0 +1,10 @@
+namespace VehicleFactory
+{
+    /// <summary>
+    /// Reads the vehicle configuration of the current exercise.
+    /// </summary>
+    public interface IVehicleConfigurationParserService
+    {
+        UserVehicleConfiguration UserVehicle { get; }
+    }
+}

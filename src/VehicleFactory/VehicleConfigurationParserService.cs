@@ -1,0 +1,31 @@
+using TellaDor.Configuration;
+using TellaDor.Services;
+
+namespace VehicleFactory
+{
+    /// <summary>
+    /// Reads the vehicle configuration from the exercise parameters: the user vehicle is the one
+    /// VEHICLE_TYPE names, or the configured VEHICLE_TYPE when the exercise names none.
+    /// </summary>
+    public class VehicleConfigurationParserService : IVehicleConfigurationParserService
+    {
+        private readonly IContextService context;
+        private readonly IConfiguration configuration;
+
+        public VehicleConfigurationParserService(IContextService context, IConfiguration configuration)
+        {
+            this.context = context;
+            this.configuration = configuration;
+        }
+
+        public UserVehicleConfiguration UserVehicle
+        {
+            get
+            {
+                if (!context.OriginalExerciseParameteres.TryGetValue("VEHICLE_TYPE", out string menuKey))
+                    configuration.TryGetValue("VEHICLE_TYPE", out menuKey);
+                return new UserVehicleConfiguration { MenuKey = menuKey };
+            }
+        }
+    }
+}
