@@ -71,6 +71,26 @@ public class DataBusTests
     }
 }
 
+public class DataBusModeTests
+{
+    [Fact]
+    public void ReplayUsesRecordedDataWhoseChangesReachOnlyChangeSubscribersOnce()
+    {
+        var sim = Simulation.Start(("Configuration_SimulatorMode", "Replay"));
+        var dataBus = Assert.IsType<ReplayDataBusService>(sim.Resolve<IDataBusService>());
+        int changes = 0, writes = 0;
+        dataBus.SubscribeOnChangeValue(DataBusKey.BeamLights, data => changes++);
+        dataBus.SubscribeOnWriteValue(DataBusKey.BeamLights, data => writes++);
+        Assert.False(dataBus.TryRead(DataBusKey.BeamLights, out DataBusObject _));
+
+        dataBus.Write(DataBusKey.BeamLights, true);
+        dataBus.Write(DataBusKey.BeamLights, true);
+        Assert.Equal((1, 2), (changes, writes));
+        Assert.True(dataBus.Read<bool>(DataBusKey.BeamLights));
+        Assert.False(dataBus.TryRead(DataBusKey.BeamLights, out float _));
+    }
+}
+
 public class SpawnTests
 {
     [Fact]
