@@ -133,18 +133,21 @@ public class SpawnTests
     {
         var sim = Simulation.Start();
         var body = sim.Resolve<IVehicleService>().MainVehicle.Dynamics.VehicleBase.transform;
-        body.position = new Vector3(190f, 0f, 60f);
+        var context = sim.Resolve<IContextService>();
+        sim.Resolve<IVehicleSpawnerService>().RequestSpawnAt(2);
+        body.position = new Vector3(10f, 0f, -5f);
         var area = GameObject.Find("RestrictedArea");
         var solid = body.GetComponent<BoxCollider>();
 
         area.SendMessage("OnTriggerEnter", solid);
-        Assert.Equal(new Vector3(190f, 0f, 60f), body.position);
+        Assert.Equal(new Vector3(10f, 0f, -5f), body.position);
 
         area.SendMessage("OnTriggerEnter", body.Find("AreaSensor").GetComponent<BoxCollider>());
         var popup = ((TellaDor.HUD.TellaDorGUIService)sim.Resolve<IGUIService>()).LastPopup;
         Assert.Equal("Locution_0074", popup.title);
         Assert.Equal("Locution_1572", popup.message);
         Assert.Equal(4f, popup.closeAt);
-        Assert.Equal(new Vector3(200f, 0f, 50f), body.position);
+        Assert.Equal(Vector3.zero, body.position);
+        Assert.Equal("1", context.ModifiedExerciseParameteres["SPAWN_POINT"]);
     }
 }

@@ -195,6 +195,7 @@ namespace TellaDor.Services
                 GetSpawnPointByIndex(index).transform.position);
         }
       }
+      CurrentIndex = nearestSpawnZonePointIndex;
       // Unlike GetSpawnPointByIndex this has no fallback and returns null when no point in the
       // nearest zone matches.
       return spawnZones[nearestSpawnZonePointIndex].GetSpawnPoints().FirstOrDefault(spawn => (spawn.instructorCanSpawn == isPi || spawn.studentCanSpawn == !isPi) && spawn.vehicles.Exists(vehicle => vehicle.name.Equals(selectedVehicle) && vehicle.canSpawn));
