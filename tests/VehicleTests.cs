@@ -151,3 +151,35 @@ public class SpawnTests
         Assert.Equal("1", context.ModifiedExerciseParameteres["SPAWN_POINT"]);
     }
 }
+
+public class VehicleFactoryTests
+{
+    [Fact]
+    public void AFactoryIsReadyOnceAllItsPiecesAreInAndANonePieceGivesNothing()
+    {
+        var sim = Simulation.Start();
+        Resources.Register("TrailerRoot.prefab", new GameObject("TrailerRoot"));
+        var joint = new GameObject("TrailerJoint");
+        joint.AddComponent<JointDescriptor>();
+        Resources.Register("TrailerJoint.prefab", joint);
+        var pieces = new VehicleFactory.TrailerPieceCollection
+        {
+            id = 7,
+            rootPrefab = new VehicleFactory.VehiclePiece { name = "root", entityName = "TrailerRoot" },
+            frontJointPrefab = new VehicleFactory.VehiclePiece { name = "frontJoint", entityName = "TrailerJoint" },
+            lightsPrefab = new VehicleFactory.VehiclePiece { name = "lights", instantiateFrom = VehicleFactory.VehiclePiece.InstantiateFrom.None }
+        };
+        var factory = new VehicleFactory.TrailerFactory(pieces, new VehicleFactory.ParsedSettings(), new SerializedSettings(), sim.Container);
+        var loaded = 0;
+        factory.Setup(sim.Resolve<IGameObjectCreationService>(), () => loaded++);
+        Assert.False(factory.IsReady());
+
+        EngineHost.RunFrames(2);
+        Assert.Equal(1, loaded);
+        Assert.True(factory.IsReady());
+        Assert.Equal(7, factory.Id);
+        Assert.Null(factory.InstantiateLights());
+        Assert.NotSame(factory.InstantiateFrontJoint(), factory.InstantiateFrontJoint());
+        Assert.NotNull(factory.InstantiateByPieceName<JointDescriptor>("frontJoint"));
+    }
+}
