@@ -3,12 +3,16 @@ using System.Xml.Serialization;
 namespace TrainingManager
 {
     /// <summary>
-    /// A script attached to an exercise object, referenced by its file name.
+    /// A script attached to an exercise item: the method it runs and the file that holds it.
     /// </summary>
     [System.Serializable]
     public class TMScript
     {
+        [XmlAttribute("method")]
+        public string MethodName { get; set; }
         [XmlAttribute("file")]
         public string FileName { get; set; }
+        [XmlAttribute("folder")]
+        public string Folder { get; set; }
     }
 }
