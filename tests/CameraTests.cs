@@ -211,3 +211,39 @@ public class CameraBehaviourTests
         Assert.Throws<KeyNotFoundException>(() => system.ApplyUsing(camera, null, CAMERA_BEHAVIOUR.FREE, target, setting));
     }
 }
+
+public class LogicCameraTests
+{
+    [Fact]
+    public void TheFactoryMakesANamedRigThatTheCameraSystemPutsOnThePivotWithItsSetting()
+    {
+        var sim = Simulation.Start();
+        var template = new GameObject("LogicCameraTemplate");
+        template.AddComponent<FsmInjector>();
+        template.AddComponent<LogicCamera>();
+        new GameObject("Environment").AddComponent<Camera>().transform.SetParent(template.transform, false);
+        EngineHost.MakeAsset(template);
+        var factory = new LogicCameraFactory(sim.Container, template, sim.Resolve<TellaDor.Services.VR.IGlobalVRService>());
+        var drivingBehaviour = ScriptableObject.CreateInstance<TellaDor.Services.AWSCamera.SimDriverParentTransformBehaviourData>();
+        drivingBehaviour.ID = "driver";
+        var system = new AWSCameraSystem(factory, new TellaDor.Services.AWSCamera.AbstractCameraBehaviourData[] { drivingBehaviour });
+        var setting = ScriptableObject.CreateInstance<LogicCameraSetting>();
+        setting.Id = " Simulation ";
+        setting.FieldOfView = 60;
+        var seat = new GameObject("Seat").AddComponent<TellaDor.Services.AWSCamera.Pivot>();
+        seat.Pivots.Add(new TellaDor.Services.AWSCamera.PivotTypeIsUsed(TellaDor.Services.AWSCamera.PIVOT_TYPE.DRIVING, true) { positionOffset = new Vector3(0, 1.2f, 0) });
+
+        var camera = (LogicCamera)system.CreateCamera(setting, new CamParams());
+        camera.EnvironmentCameras[0].enabled = false;
+        system.ApplyUsing(camera, seat, CAMERA_BEHAVIOUR.SIM_DRIVER, seat.gameObject, setting);
+
+        Assert.Equal("LogicCamera [Simulation]", camera.name);
+        Assert.Same(setting, camera.Setting);
+        Assert.Same(drivingBehaviour, camera.CurrentBehaviour);
+        Assert.Same(seat.transform, camera.transform.parent);
+        Assert.Equal(new Vector3(0, 1.2f, 0), camera.transform.localPosition);
+        Assert.Equal(60, camera.EnvironmentCameras[0].fieldOfView);
+        Assert.True(camera.EnvironmentCameras[0].enabled);
+        Assert.Equal("LogicCamera [LogicCameraTemplate]", ((LogicCamera)factory.Create(null, new CamParams())).name);
+    }
+}
