@@ -1,12 +1,8 @@
-using Rewired.Data;
 using TellaDor.Configuration;
-using TellaDor.Connectivity;
 using TellaDor.Exceptions;
 using TellaDor.Services.AWSCamera;
 using TellaDor.Services.EnvironmentService;
-using TellaDor.Services.Network.Client.System;
 using TellaDor.Services.Network.Messages;
-using TellaDor.Services.Network.Server.System;
 using TellaDor.Services.ProductService;
 using TellaDor.Services.SceneryService;
 using TellaDor.Services.VR;
