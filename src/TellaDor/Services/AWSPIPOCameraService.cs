@@ -6,15 +6,11 @@ using Zenject;
 
 using TellaDor.Exceptions;
 using TellaDor.Services.ProductService;
-using TellaDor.Services.InputService;
 using TellaDor.Services.AWSCamera;
-using TellaDor.ServiceManager;
-using TellaDor.Utils;
 using VehicleFactory;
 using VehicleDynamics;
 using TellaDor.Configuration;
 using TellaDor.Services.EnvironmentService;
-using TellaDor.Services.GraphicService;
 using TellaDor.Services.SceneryService;
 using TellaDor.Services.VR;
 

@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using Zenject;
 using TellaDor.Configuration;
-using TellaDor.Services.PMS;
 using TellaDor.Services.AWSCamera;
 using TellaDor.Services.VR;
 using Perception;
@@ -12,7 +11,6 @@ using VehicleDynamics;
 using VehicleFactory;
 using TellaDor.Services.ProductService;
 using TellaDor.Services.EnvironmentService;
-using TellaDor.Services.HScreens;
 
 namespace TellaDor.Services
 {
