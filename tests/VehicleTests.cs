@@ -45,6 +45,12 @@ public class VehicleTests
         EngineHost.RunFrames(60);
         Assert.Equal(10000, controller.data.Get(Channel.Input, InputData.Brake));
         Assert.Equal(0f, dataBus.Read<float>(DataBusKey.Velocity));
+
+        CollisionData collision = null;
+        vehicle.VehicleRigidbody.OnVehicleCollision += data => collision = data;
+        var wall = new GameObject("Wall").AddComponent<BoxCollider>();
+        controller.SendMessage("OnCollisionEnter", new Collision(wall, Vector3.back, Vector3.zero));
+        Assert.Same(wall, collision.LastContactedCollider);
     }
 }
 

@@ -1,4 +1,5 @@
 using VehicleDynamics.Components;
+using System;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
@@ -22,6 +23,11 @@ namespace VehicleDynamics
         public IVehicleRigidbody VehicleRigidbody => this;
         public IWheels Wheels => this;
         public Transform Transform => VehicleBase != null ? VehicleBase.transform : transform;
+
+        /// <summary>
+        /// Each collision of the vehicle's body, with the collider it hit.
+        /// </summary>
+        public event Action<CollisionData> OnVehicleCollision;
 
         /// <summary>
         /// Sets the vehicle up around its physics controller: interior components and container
@@ -76,6 +82,11 @@ namespace VehicleDynamics
         public float SpeedInKilometersPerHour() => SpeedInMeterPerSecond() * 3.6f;
 
         public IWheelState[] WheelStates() => wheelStates;
+
+        private void OnCollisionEnter(Collision collision)
+        {
+            OnVehicleCollision?.Invoke(new CollisionData(collision.collider));
+        }
 
         private void Update()
         {

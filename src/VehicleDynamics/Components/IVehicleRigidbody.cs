@@ -4,5 +4,6 @@ namespace VehicleDynamics.Components
     {
         float SpeedInKilometersPerHour();
         float SpeedInMeterPerSecond();
+        event System.Action<CollisionData> OnVehicleCollision;
     }
 }
