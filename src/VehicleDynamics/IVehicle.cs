@@ -1,5 +1,5 @@
-using VehicleDynamics.Components;
 using VehiclePhysics;
+using VehicleDynamics.Components;
 
 namespace VehicleDynamics
 {

@@ -1,9 +1,9 @@
-using VehicleDynamics.Components;
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using VehicleDynamics.ComponentBasedModel;
+using VehicleDynamics.Components;
 using VehiclePhysics;
 
 namespace VehicleDynamics
@@ -31,15 +31,14 @@ namespace VehicleDynamics
 
         /// <summary>
         /// Sets the vehicle up around its physics controller: interior components and container
-        /// components are taken from the vehicle's hierarchy and from <paramref name="extra"/>.
+        /// components are taken from the vehicle's hierarchy.
         /// </summary>
-        public void Init(VehicleBase vehicleBase, params object[] extra)
+        public void Init(VehicleBase vehicleBase)
         {
             VehicleBase = vehicleBase;
             wheelStates = vehicleBase.wheelState.Select((w, i) => (IWheelState)new VehicleWheelState(vehicleBase, i)).ToArray();
 
             interiorComponents.Add(this);
-            interiorComponents.AddRange(extra);
             interiorComponents.AddRange(GetComponentsInChildren<MonoBehaviour>(true).Where(c => c != this));
             foreach (var reliant in interiorComponents.OfType<IVehicleReliant>()) reliant.SetVehicle(this);
             foreach (var reliant in interiorComponents.OfType<IVehiclePhysicsReliant>()) reliant.SetVehiclePhysics(vehicleBase);
