@@ -189,3 +189,22 @@ public class VehicleFactoryTests
         Assert.NotNull(factory.InstantiateByPieceName<JointDescriptor>("frontJoint"));
     }
 }
+
+public class ConfigurableInputTests
+{
+    [Fact]
+    public void AConfigurableInputRunsTheModulesOfItsList()
+    {
+        var sim = Simulation.Start();
+        var userVehicle = sim.Resolve<IVehicleService>().MainVehicle;
+        var host = ((BaseUserVehicle)userVehicle).gameObject.AddComponent<ConfigurableInput>();
+        typeof(ConfigurableInput).GetField("inputModules", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)
+            .SetValue(host, new BaseInputModule[] { new AxisInput { inputActionId = 27, axisId = InputData.Clutch } });
+        sim.Container.InjectGameObject(host.gameObject);
+        host.SetUserVehicle(userVehicle);
+
+        ReInput.SetAxis(27, 0.25f);
+        EngineHost.RunFrames(3);
+        Assert.Equal(2500, userVehicle.Dynamics.VehicleBase.data.Get(Channel.Input, InputData.Clutch));
+    }
+}
