@@ -45,6 +45,12 @@ public class VehicleTests
         EngineHost.RunFrames(60);
         Assert.Equal(10000, controller.data.Get(Channel.Input, InputData.Brake));
         Assert.Equal(0f, dataBus.Read<float>(DataBusKey.Velocity));
+
+        CollisionData collision = null;
+        vehicle.VehicleRigidbody.OnVehicleCollision += data => collision = data;
+        var wall = new GameObject("Wall").AddComponent<BoxCollider>();
+        controller.SendMessage("OnCollisionEnter", new Collision(wall, Vector3.back, Vector3.zero));
+        Assert.Same(wall, collision.LastContactedCollider);
     }
 }
 
@@ -181,5 +187,24 @@ public class VehicleFactoryTests
         Assert.Null(factory.InstantiateLights());
         Assert.NotSame(factory.InstantiateFrontJoint(), factory.InstantiateFrontJoint());
         Assert.NotNull(factory.InstantiateByPieceName<JointDescriptor>("frontJoint"));
+    }
+}
+
+public class ConfigurableInputTests
+{
+    [Fact]
+    public void AConfigurableInputRunsTheModulesOfItsList()
+    {
+        var sim = Simulation.Start();
+        var userVehicle = sim.Resolve<IVehicleService>().MainVehicle;
+        var host = ((BaseUserVehicle)userVehicle).gameObject.AddComponent<ConfigurableInput>();
+        typeof(ConfigurableInput).GetField("inputModules", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)
+            .SetValue(host, new BaseInputModule[] { new AxisInput { inputActionId = 27, axisId = InputData.Clutch } });
+        sim.Container.InjectGameObject(host.gameObject);
+        host.SetUserVehicle(userVehicle);
+
+        ReInput.SetAxis(27, 0.25f);
+        EngineHost.RunFrames(3);
+        Assert.Equal(2500, userVehicle.Dynamics.VehicleBase.data.Get(Channel.Input, InputData.Clutch));
     }
 }

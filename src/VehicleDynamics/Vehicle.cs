@@ -1,8 +1,9 @@
-using VehicleDynamics.Components;
+using System;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using VehicleDynamics.ComponentBasedModel;
+using VehicleDynamics.Components;
 using VehiclePhysics;
 
 namespace VehicleDynamics
@@ -24,16 +25,20 @@ namespace VehicleDynamics
         public Transform Transform => VehicleBase != null ? VehicleBase.transform : transform;
 
         /// <summary>
-        /// Sets the vehicle up around its physics controller: interior components and container
-        /// components are taken from the vehicle's hierarchy and from <paramref name="extra"/>.
+        /// Each collision of the vehicle's body, with the collider it hit.
         /// </summary>
-        public void Init(VehicleBase vehicleBase, params object[] extra)
+        public event Action<CollisionData> OnVehicleCollision;
+
+        /// <summary>
+        /// Sets the vehicle up around its physics controller: interior components and container
+        /// components are taken from the vehicle's hierarchy.
+        /// </summary>
+        public void Init(VehicleBase vehicleBase)
         {
             VehicleBase = vehicleBase;
             wheelStates = vehicleBase.wheelState.Select((w, i) => (IWheelState)new VehicleWheelState(vehicleBase, i)).ToArray();
 
             interiorComponents.Add(this);
-            interiorComponents.AddRange(extra);
             interiorComponents.AddRange(GetComponentsInChildren<MonoBehaviour>(true).Where(c => c != this));
             foreach (var reliant in interiorComponents.OfType<IVehicleReliant>()) reliant.SetVehicle(this);
             foreach (var reliant in interiorComponents.OfType<IVehiclePhysicsReliant>()) reliant.SetVehiclePhysics(vehicleBase);
@@ -76,6 +81,11 @@ namespace VehicleDynamics
         public float SpeedInKilometersPerHour() => SpeedInMeterPerSecond() * 3.6f;
 
         public IWheelState[] WheelStates() => wheelStates;
+
+        private void OnCollisionEnter(Collision collision)
+        {
+            OnVehicleCollision?.Invoke(new CollisionData(collision.collider));
+        }
 
         private void Update()
         {
