@@ -247,3 +247,32 @@ public class LogicCameraTests
         Assert.Equal("LogicCamera [LogicCameraTemplate]", ((LogicCamera)factory.Create(null, new CamParams())).name);
     }
 }
+
+public class DebugCameraTests
+{
+    [Fact]
+    public void TheDebugCameraRidesOnTheVehicleAndSwitchesOffOtherCamerasAndControllers()
+    {
+        var sim = Simulation.Start();
+        var vehicle = sim.Resolve<VehicleDynamics.IVehicleService>().MainVehicle.Model3D;
+        var other = new GameObject("OtherCamera");
+        other.AddComponent<Camera>();
+        var agx = new GameObject("AgxCamera") { tag = "Vehicle_AGX" };
+        agx.AddComponent<Camera>();
+        new GameObject("Controller").AddComponent<VehiclePhysics.VPCameraController>();
+        var service = sim.Container.InstantiateComponent<DebugCameraServiceAGX>(new GameObject("DebugCameraService"));
+        bool ready = false;
+        service.OnServiceReady += s => ready = true;
+
+        service.InitializeInScene(null);
+        EngineHost.RunFrames(1);
+
+        Assert.True(ready);
+        Assert.Same(vehicle.transform, service.transform.parent);
+        Assert.False(other.activeSelf);
+        Assert.True(agx.activeSelf);
+        Assert.Empty(Object.FindObjectsOfType<VehiclePhysics.VPCameraController>());
+        Assert.Contains("1 cameras has been destroyed by DebugCameraServiceAGX", sim.Log);
+        Assert.Throws<System.NotSupportedException>(() => service.SetDrivingCamera());
+    }
+}
