@@ -276,3 +276,21 @@ public class DebugCameraTests
         Assert.Throws<System.NotSupportedException>(() => service.SetDrivingCamera());
     }
 }
+
+public class FpsMeterTests
+{
+    [Fact]
+    public void TheMeterCountsFramesInHalfSecondWindowsAndItsActionTogglesTheOverlay()
+    {
+        var sim = Simulation.Start();
+        var meter = new GameObject("FPSCounter").AddComponent<TellaDor.Services.FrameRateService.FPSCounter>();
+        meter.Initialize(sim.Resolve<IInputService>());
+
+        EngineHost.RunFrames(60);
+        Rewired.ReInput.SetButton(458, true);
+        EngineHost.RunFrame();
+
+        Assert.Equal(50, meter.CurrentFps);
+        Assert.True(meter._enabled);
+    }
+}
