@@ -135,6 +135,24 @@ public class SpawnTests
     }
 
     [Fact]
+    public void TheInstructorsUserSpawnMovesTheStudentsVehicleButNotAPlainSpawnResponse()
+    {
+        var sim = Simulation.Start();
+        var network = sim.Resolve<INetworkService>();
+        network.Connection = new UnityEngine.Networking.NetworkConnection();
+        var messages = sim.Resolve<INetworkMessageService>();
+        var body = sim.Resolve<IVehicleService>().MainVehicle.Dynamics.VehicleBase.transform;
+        var pose = new TellaDor.Services.Network.Messages.PISpawnPositionNetMessage(new Vector3(5f, 1f, -7f), Quaternion.Euler(0f, 45f, 0f));
+
+        messages.ServerSendMessageToClient(network.Connection, NetMessageType.PI_SPAWNRESPONSE, pose);
+        Assert.Equal(Vector3.zero, body.position);
+
+        messages.ServerSendMessageToClient(network.Connection, NetMessageType.PI_USERSPAWNRESPONSE, pose);
+        Assert.Equal(new Vector3(5f, 1f, -7f), body.position);
+        Assert.Equal(Quaternion.Euler(0f, 45f, 0f), body.rotation);
+    }
+
+    [Fact]
     public void EnteringARestrictedAreaShowsThePopupAndRespawnsAtTheNearestPoint()
     {
         var sim = Simulation.Start();
