@@ -6,20 +6,10 @@ using System.Linq;
 namespace HutongGames.PlayMaker
 {
     [Serializable]
-    public abstract class NamedVariable
-    {
-        public string Name;
-    }
-
-    [Serializable]
-    public class FsmObject : NamedVariable
-    {
-        public UnityEngine.Object Value;
-    }
-
-    [Serializable]
     public class FsmVariables
     {
+        public static FsmVariables GlobalVariables { get; } = new FsmVariables();
+
         public List<NamedVariable> Variables = new List<NamedVariable>();
 
         public T Add<T>(string name) where T : NamedVariable, new()
@@ -28,6 +18,8 @@ namespace HutongGames.PlayMaker
             Variables.Add(variable);
             return variable;
         }
+
+        public NamedVariable Find(string name) => Variables.FirstOrDefault(v => v.Name == name);
 
         public FsmObject GetFsmObject(string name) => Variables.OfType<FsmObject>().FirstOrDefault(v => v.Name == name);
     }

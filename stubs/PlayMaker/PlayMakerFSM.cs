@@ -1,4 +1,4 @@
-// Stand-in for PlayMaker's FSM component: a state machine that keeps its variables and follows its transitions on events (stand-in, not the vendor's code).
+// Stand-in for PlayMaker's FSM component: a state machine that keeps its variables, follows its transitions on events and runs its states' actions (stand-in, not the vendor's code).
 using HutongGames.PlayMaker;
 using UnityEngine;
 
@@ -12,4 +12,9 @@ public class PlayMakerFSM : MonoBehaviour
     public string ActiveStateName => fsm.ActiveStateName;
 
     public void SendEvent(string eventName) => fsm.Event(eventName);
+
+    private void Awake() => fsm.Init(this);
+    private void Start() => fsm.Start();
+    private void Update() => fsm.Update();
+    private void LateUpdate() => fsm.LateUpdate();
 }
