@@ -40,6 +40,7 @@ public class CoreInstaller : MonoInstaller
         Container.Bind<ErrorResolver>().AsSingle();
         Container.BindInterfacesAndSelfTo<ErrorHandler>().AsSingle();
         Container.Bind<FsmFactory>().AsSingle();
+        Container.Bind<TellaDor.ZMS.IEventHUB>().To<TellaDor.ZMS.EventHUB>().AsSingle();
         Container.BindInterfacesTo<LocalizationService>().AsSingle();
         Container.BindInterfacesAndSelfTo<PseudoSimescarGUIService>().FromNewComponentOnNewGameObject().AsSingle();
         Container.Bind<INetworkService>().To<NetworkService>().AsSingle();

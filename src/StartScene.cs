@@ -28,7 +28,7 @@ public static class StartScene
         projectContext.Installers.Add(globalInput);
 
         NewPrefab("OrchestratorFsm").AddComponent<FsmInjector>().gameObject.AddComponent<PlayMakerFSM>();
-        var simulatorFsm = NewPrefab(FsmFactory.SimulatorFsmResource).AddComponent<PlayMakerFSM>().Fsm;
+        var simulatorFsm = NewPrefab(FsmFactory.SimulatorFsmResource).AddComponent<FsmInjector>().gameObject.AddComponent<PlayMakerFSM>().Fsm;
         simulatorFsm.AddState("Idle");
         simulatorFsm.AddState("Error");
         simulatorFsm.GlobalTransitions.Add(new FsmTransition { EventName = "gOnError", ToState = "Error" });

@@ -1,10 +1,11 @@
+using TellaDor.Services;
 using UnityEngine;
 using Zenject;
 
 namespace TellaDor
 {
     /// <summary>
-    /// Gives the application's flow FSMs, instantiated once from Resources and injected.
+    /// Gives the application's flow FSMs, instantiated once from Resources, with their actions injected.
     /// </summary>
     public class FsmFactory
     {
@@ -20,7 +21,11 @@ namespace TellaDor
 
         public GameObject GetSimulatorFsm()
         {
-            if (simulatorFsm == null) simulatorFsm = container.InstantiatePrefabResource(SimulatorFsmResource);
+            if (simulatorFsm == null)
+            {
+                simulatorFsm = container.InstantiatePrefabResource(SimulatorFsmResource);
+                simulatorFsm.GetComponent<FsmInjector>().InjectFsmActions();
+            }
             return simulatorFsm;
         }
     }

@@ -1,6 +1,5 @@
 using UnityEngine;
 using HutongGames.PlayMaker;
-using HutongGames.PlayMaker.Actions;
 using TellaDor.Configuration;
 using Zenject;
 using TellaDor.SimulatorModes;
