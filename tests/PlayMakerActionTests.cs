@@ -73,3 +73,99 @@ public class PlayMakerActionTests
         Assert.Equal(string.Empty, sim.Resolve<IStudent>().ID);
     }
 }
+
+public class PlayMakerActionRuleTests
+{
+    private class Announcement : ScriptableObject { }
+
+    private static void OrchestratorFsm(params (string state, FsmStateAction[] actions)[] states)
+    {
+        Zenject.SceneContext.ExtraBindingsInstallMethod = container =>
+        {
+            var prefab = Resources.Load<PlayMakerFSM>("OrchestratorFsm").Fsm;
+            foreach (var (name, actions) in states)
+            {
+                prefab.AddState(name).Actions.AddRange(actions);
+                prefab.GlobalTransitions.Add(new FsmTransition { EventName = name, ToState = name });
+            }
+        };
+    }
+
+    [Fact]
+    public void GearChangeIsSentOnlyWhileTheEngineRuns()
+    {
+        OrchestratorFsm(("Watch", new FsmStateAction[] { new OnGearChanged { Transition = new FsmEvent("Shifted") } }), ("Shifted", new FsmStateAction[0]));
+        var sim = Simulation.Start();
+        var fsm = GameObject.Find("OrchestratorFsm(Clone)").GetComponent<PlayMakerFSM>();
+        var data = sim.Resolve<IVehicleService>().MainVehicle.Dynamics.VehicleBase.data;
+
+        data.Set(VehiclePhysics.Channel.Input, VehiclePhysics.InputData.Key, -1);
+        data.Set(VehiclePhysics.Channel.Input, VehiclePhysics.InputData.ManualGear, 2);
+        EngineHost.RunFrames(5);
+        Assert.Equal("Watch", fsm.ActiveStateName);
+
+        data.Set(VehiclePhysics.Channel.Input, VehiclePhysics.InputData.Key, 1);
+        EngineHost.RunFrames(3);
+        Assert.Equal("Shifted", fsm.ActiveStateName);
+    }
+
+    [Theory]
+    [InlineData("0", "New")]
+    [InlineData("12", "Registered")]
+    public void StudentIdChoosesTheLoginBranch(string id, string expected)
+    {
+        var sim = Simulation.Start();
+        var prefab = Resources.Load<PlayMakerFSM>(FsmFactory.SimulatorFsmResource).Fsm;
+        var login = prefab.AddState("Login");
+        login.Actions.Add(new CheckStudentIdAction { NewStudentEvent = new FsmEvent("New"), RegisteredStudentEvent = new FsmEvent("Registered"), GuestStudentEvent = new FsmEvent("Guest") });
+        prefab.GlobalTransitions.Add(new FsmTransition { EventName = "Login", ToState = "Login" });
+        foreach (var name in new[] { "New", "Registered", "Guest" }) login.Transitions.Add(new FsmTransition { EventName = name, ToState = prefab.AddState(name).Name });
+        var fsm = sim.Resolve<FsmFactory>().GetSimulatorFsm().GetComponent<PlayMakerFSM>();
+        EngineHost.RunFrames(1);
+        var student = (Student)sim.Resolve<IStudent>();
+
+        student.ID = id;
+        fsm.SendEvent("Login");
+        Assert.Equal(expected, fsm.ActiveStateName);
+
+        student.ID = string.Empty;
+        Assert.Throws<FormatException>(() => fsm.SendEvent("Login"));
+    }
+
+    [Fact]
+    public void ReplayModeTakesTheReplayBranch()
+    {
+        var sim = Simulation.Start(("Configuration_SimulatorMode", "Replay"));
+        var prefab = Resources.Load<PlayMakerFSM>(FsmFactory.SimulatorFsmResource).Fsm;
+        prefab.States[0].Actions.Add(new IsReplayAction { IsReplayEvent = new FsmEvent("Replay"), IsNotReplayEvent = new FsmEvent("Live") });
+        prefab.States[0].Transitions.Add(new FsmTransition { EventName = "Replay", ToState = prefab.AddState("Replay").Name });
+        prefab.States[0].Transitions.Add(new FsmTransition { EventName = "Live", ToState = prefab.AddState("Live").Name });
+
+        var fsm = sim.Resolve<FsmFactory>().GetSimulatorFsm().GetComponent<PlayMakerFSM>();
+        EngineHost.RunFrames(1);
+
+        Assert.Equal("Replay", fsm.ActiveStateName);
+    }
+
+    [Fact]
+    public void PublishedMessageReachesTheSubscribersOfItsOwnType()
+    {
+        var sim = Simulation.Start();
+        var message = ScriptableObject.CreateInstance<Announcement>();
+        var prefab = Resources.Load<PlayMakerFSM>(FsmFactory.SimulatorFsmResource).Fsm;
+        prefab.AddState("Announce").Actions.Add(new EventHUBAction { message = new FsmObject { Value = message } });
+        prefab.GlobalTransitions.Add(new FsmTransition { EventName = "Announce", ToState = "Announce" });
+        var fsm = sim.Resolve<FsmFactory>().GetSimulatorFsm().GetComponent<PlayMakerFSM>();
+        EngineHost.RunFrames(1);
+        var hub = sim.Resolve<IEventHUB>();
+        var received = new System.Collections.Generic.List<object>();
+        hub.Subscribe<Announcement>(received.Add);
+        var popUps = hub.Subscribe<TellaDor.HUD.PopUpData>(received.Add);
+
+        fsm.SendEvent("Announce");
+        hub.UnSubscribe(popUps);
+        hub.Publish(ScriptableObject.CreateInstance<TellaDor.HUD.PopUpData>());
+
+        Assert.Equal(new object[] { message }, received);
+    }
+}
