@@ -1,4 +1,4 @@
-// notes/rest.md J4: the quality settings window saves a snapshot file that reads back as the settings.
+// notes/rest.md J4: the quality settings window saves a snapshot file that reads back as the settings; J9: the Babel windows without a board.
 using System.IO;
 using FENVENIA.FileManager;
 using FENVENIA.PerformanceDebugger.FileManagers;
@@ -26,5 +26,17 @@ public class PerformanceDebuggerTests
         Assert.Equal(new Vector3(0.1f, 0.3f, 0.6f), info.shadowCascade4Split);
         Assert.Equal(QualitySettings.maxQueuedFrames, info.maxQueuedFrames);
         Assert.Null(QualitySettingsFileManager.Read(Path.Combine(FileWriterUtils.Folder, "none.pdqs")));
+    }
+
+    [Fact]
+    public void BabelDashboardsReportTheBoardMissing()
+    {
+        Simulation.Start();
+        var window = new GameObject("BabelDashboards").AddComponent<BabelDashboardsDebugWindow>();
+        EngineHost.RunFrames(1);
+
+        typeof(BaseWindow).GetMethod("OnGUI", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).Invoke(window, null);
+
+        Assert.Equal("Babel Not Found", window._result);
     }
 }

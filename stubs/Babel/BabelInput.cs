@@ -5,4 +5,11 @@ public static class BabelInput
     public static int initStatusCode = -1;
 
     public static bool Exists() => false;
+    public static bool IsActive() => false;
+    public static void InitializeBabel() { }
+    public static void CloseBabel() { }
+    public static bool ReloadBabelConfig(string configName) => false;
+    public static bool SetModuleParameter(int index, int value) => false;
+    public static float GetAxisValue(BabelSignal signal) => 0f;
+    public static bool GetButtonValue(BabelSignal signal) => false;
 }

@@ -8,5 +8,8 @@ public class BabelSignal
         Name = name;
     }
 
+    /// <summary>The board's signals: none without a board.</summary>
+    public static System.Collections.Generic.List<BabelSignal> GetAllSignals() => new System.Collections.Generic.List<BabelSignal>();
+
     public override string ToString() => Name;
 }

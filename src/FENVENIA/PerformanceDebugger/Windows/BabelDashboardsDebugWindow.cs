@@ -1,6 +1,5 @@
 using System;
 using System.Reflection;
-using Babel;
 using UnityEngine;
 using Debug = UnityEngine.Debug;
 
