@@ -37,9 +37,11 @@ public class PlayMakerActionTests
         {
             var prefab = Resources.Load<PlayMakerFSM>("OrchestratorFsm").Fsm;
             prefab.Variables.Add<FsmFloat>("speed");
-            prefab.AddState("Drive").Actions.AddRange(new FsmStateAction[] { new GetSpeed { everyFrame = true, speedInKmPerHour = new FsmFloat { Name = "speed" } },
-                new OnRespawn { Transition = new FsmEvent("Respawned") } });
-            prefab.States[0].Transitions.Add(new FsmTransition { EventName = "Respawned", ToState = prefab.AddState("Respawned").Name });
+            prefab.AddState("Drive").Actions.Add(new GetSpeed { everyFrame = true, speedInKmPerHour = new FsmFloat { Name = "speed" } });
+            var watch = prefab.AddState("Watch");
+            watch.Actions.Add(new OnRespawn { Transition = new FsmEvent("Respawned") });
+            watch.Transitions.Add(new FsmTransition { EventName = "Respawned", ToState = prefab.AddState("Respawned").Name });
+            prefab.GlobalTransitions.Add(new FsmTransition { EventName = "Watch", ToState = "Watch" });
         };
         var sim = Simulation.Start();
         var fsm = GameObject.Find("OrchestratorFsm(Clone)").GetComponent<PlayMakerFSM>();
@@ -49,6 +51,7 @@ public class PlayMakerActionTests
         var speed = ((FsmFloat)fsm.Fsm.Variables.Find("speed")).Value;
         Assert.True(speed > 0f);
         Assert.Equal(sim.Resolve<IVehicleService>().MainVehicle.Dynamics.VehicleRigidbody.SpeedInKilometersPerHour(), speed, 3);
+        fsm.SendEvent("Watch");
         sim.Resolve<Zenject.SignalBus>().Fire(new SpawnRequestedSignalByVectorQuaternion(Vector3.zero, Quaternion.identity));
         Assert.Equal("Respawned", fsm.ActiveStateName);
     }

@@ -45,6 +45,12 @@ public class VehicleTests
         EngineHost.RunFrames(60);
         Assert.Equal(10000, controller.data.Get(Channel.Input, InputData.Brake));
         Assert.Equal(0f, dataBus.Read<float>(DataBusKey.Velocity));
+
+        CollisionData collision = null;
+        vehicle.VehicleRigidbody.OnVehicleCollision += data => collision = data;
+        var wall = new GameObject("Wall").AddComponent<BoxCollider>();
+        controller.SendMessage("OnCollisionEnter", new Collision(wall, Vector3.back, Vector3.zero));
+        Assert.Same(wall, collision.LastContactedCollider);
     }
 }
 
@@ -68,5 +74,118 @@ public class DataBusTests
         EngineHost.RunFrames(2);
         Assert.Equal(1, dataBus.Read<int>(DataBusKey.Gear));
         Assert.Equal("Gear Neutral", dashboard.gear.text);
+    }
+}
+
+public class DataBusModeTests
+{
+    [Fact]
+    public void ReplayUsesRecordedDataWhoseChangesReachOnlyChangeSubscribersOnce()
+    {
+        var sim = Simulation.Start(("Configuration_SimulatorMode", "Replay"));
+        var dataBus = Assert.IsType<ReplayDataBusService>(sim.Resolve<IDataBusService>());
+        int changes = 0, writes = 0;
+        dataBus.SubscribeOnChangeValue(DataBusKey.BeamLights, data => changes++);
+        dataBus.SubscribeOnWriteValue(DataBusKey.BeamLights, data => writes++);
+        Assert.False(dataBus.TryRead(DataBusKey.BeamLights, out DataBusObject _));
+
+        dataBus.Write(DataBusKey.BeamLights, true);
+        dataBus.Write(DataBusKey.BeamLights, true);
+        Assert.Equal((1, 2), (changes, writes));
+        Assert.True(dataBus.Read<bool>(DataBusKey.BeamLights));
+        Assert.False(dataBus.TryRead(DataBusKey.BeamLights, out float _));
+    }
+}
+
+public class SpawnTests
+{
+    [Fact]
+    public void TheVehicleSpawnsAtTheExerciseSpawnPointAndTheCircuitMapKeyMovesItToTheNext()
+    {
+        var sim = Simulation.Start();
+        var vehicleService = sim.Resolve<IVehicleService>();
+        var context = sim.Resolve<IContextService>();
+        var spawns = 0;
+        vehicleService.OnCompletedSpawn += () => spawns++;
+        var body = vehicleService.MainVehicle.Dynamics.VehicleBase.transform;
+        Assert.Equal(Vector3.zero, body.position);
+        Assert.Equal("1", context.ModifiedExerciseParameteres["SPAWN_POINT"]);
+
+        ReInput.SetAxis(26, 1f);
+        EngineHost.RunFrames(20);
+        ReInput.SetAxis(26, 0f);
+        ReInput.SetButton(InputActionID.CIRCUIT_MAP, true);
+        EngineHost.RunFrame();
+        ReInput.SetButton(InputActionID.CIRCUIT_MAP, false);
+        EngineHost.RunFrame();
+        Assert.Equal(1, spawns);
+        Assert.Equal("2", context.ModifiedExerciseParameteres["SPAWN_POINT"]);
+        Assert.Equal(new Vector3(200f, 0f, 50f), body.position);
+        Assert.Equal(0f, sim.Resolve<IDataBusService>().Read<float>(DataBusKey.Velocity));
+        Assert.DoesNotContain(sim.Log, line => line.StartsWith("No spawnpoint for"));
+    }
+
+    [Fact]
+    public void AVehicleNoSpawnPointAllowsSpawnsAtTheFirstPoint()
+    {
+        var sim = Simulation.Start(("VEHICLE_TYPE", "Truck"));
+        sim.Resolve<IVehicleSpawnerService>().RequestSpawnAt(2);
+        Assert.Contains("No spawnpoint for: Truck PI: False Student: True. Random Spawning", sim.Log);
+        Assert.Equal(Vector3.zero, sim.Resolve<IVehicleService>().MainVehicle.Dynamics.VehicleBase.transform.position);
+    }
+
+    [Fact]
+    public void EnteringARestrictedAreaShowsThePopupAndRespawnsAtTheNearestPoint()
+    {
+        var sim = Simulation.Start();
+        var body = sim.Resolve<IVehicleService>().MainVehicle.Dynamics.VehicleBase.transform;
+        var context = sim.Resolve<IContextService>();
+        sim.Resolve<IVehicleSpawnerService>().RequestSpawnAt(2);
+        body.position = new Vector3(10f, 0f, -5f);
+        var area = GameObject.Find("RestrictedArea");
+        var solid = body.GetComponent<BoxCollider>();
+
+        area.SendMessage("OnTriggerEnter", solid);
+        Assert.Equal(new Vector3(10f, 0f, -5f), body.position);
+
+        area.SendMessage("OnTriggerEnter", body.Find("AreaSensor").GetComponent<BoxCollider>());
+        var popup = ((TellaDor.HUD.TellaDorGUIService)sim.Resolve<IGUIService>()).LastPopup;
+        Assert.Equal("Locution_0074", popup.title);
+        Assert.Equal("Locution_1572", popup.message);
+        Assert.Equal(4f, popup.closeAt);
+        Assert.Equal(Vector3.zero, body.position);
+        Assert.Equal("1", context.ModifiedExerciseParameteres["SPAWN_POINT"]);
+    }
+}
+
+public class VehicleFactoryTests
+{
+    [Fact]
+    public void AFactoryIsReadyOnceAllItsPiecesAreInAndANonePieceGivesNothing()
+    {
+        var sim = Simulation.Start();
+        Resources.Register("TrailerRoot.prefab", new GameObject("TrailerRoot"));
+        var joint = new GameObject("TrailerJoint");
+        joint.AddComponent<JointDescriptor>();
+        Resources.Register("TrailerJoint.prefab", joint);
+        var pieces = new VehicleFactory.TrailerPieceCollection
+        {
+            id = 7,
+            rootPrefab = new VehicleFactory.VehiclePiece { name = "root", entityName = "TrailerRoot" },
+            frontJointPrefab = new VehicleFactory.VehiclePiece { name = "frontJoint", entityName = "TrailerJoint" },
+            lightsPrefab = new VehicleFactory.VehiclePiece { name = "lights", instantiateFrom = VehicleFactory.VehiclePiece.InstantiateFrom.None }
+        };
+        var factory = new VehicleFactory.TrailerFactory(pieces, new VehicleFactory.ParsedSettings(), new SerializedSettings(), sim.Container);
+        var loaded = 0;
+        factory.Setup(sim.Resolve<IGameObjectCreationService>(), () => loaded++);
+        Assert.False(factory.IsReady());
+
+        EngineHost.RunFrames(2);
+        Assert.Equal(1, loaded);
+        Assert.True(factory.IsReady());
+        Assert.Equal(7, factory.Id);
+        Assert.Null(factory.InstantiateLights());
+        Assert.NotSame(factory.InstantiateFrontJoint(), factory.InstantiateFrontJoint());
+        Assert.NotNull(factory.InstantiateByPieceName<JointDescriptor>("frontJoint"));
     }
 }
