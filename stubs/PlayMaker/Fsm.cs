@@ -37,15 +37,21 @@ namespace HutongGames.PlayMaker
             return state;
         }
 
-        /// <summary>Takes the states' actions as this FSM's own (a copy of an action another FSM owns, as a cloned prefab would have), binds their named variables to this FSM's and wakes them.</summary>
         public void Init(MonoBehaviour owner)
         {
             this.owner = owner;
+            TakeActions();
+        }
+
+        /// <summary>Takes the states' actions that are not yet its own (a copy of an action another FSM owns, as a cloned prefab would have), binds their named variables to this FSM's and wakes them.</summary>
+        private void TakeActions()
+        {
             foreach (var state in States)
                 for (int i = 0; i < state.Actions.Count; i++)
                 {
                     var action = state.Actions[i];
-                    if (action.Fsm != null && action.Fsm != this)
+                    if (action.Fsm == this) continue;
+                    if (action.Fsm != null)
                     {
                         var copy = (FsmStateAction)Activator.CreateInstance(action.GetType(), true);
                         Cloner.CopyFields(action, copy, null);
@@ -73,11 +79,12 @@ namespace HutongGames.PlayMaker
             }
         }
 
-        /// <summary>Preprocesses the actions and enters the active (start) state.</summary>
+        /// <summary>Takes the actions added since Init, preprocesses them all and enters the active (start) state.</summary>
         public void Start()
         {
             if (started) return;
             started = true;
+            TakeActions();
             foreach (var action in States.SelectMany(s => s.Actions)) action.OnPreprocess();
             if (ActiveState != null) EnterState(ActiveState);
         }
