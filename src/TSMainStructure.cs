@@ -2,7 +2,6 @@ using UnityEngine;
 using System;
 using System.Xml.Serialization;
 using TS.Generics;
-using TS.FileHandler;
 
 [Serializable]
 public class TSLaneInfo {

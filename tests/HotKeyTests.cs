@@ -60,9 +60,6 @@ public class HotKeyTests
         public void RequestSpawn() => Calls.Add("RequestSpawn");
         public void RequestSpawnAt(Vector3 position, Quaternion rotation) => Calls.Add("RequestSpawnAt " + position);
         public void SpawnToTheNearestPoint() => Calls.Add("SpawnToTheNearestPoint");
-        public void InitializeInScene(TellaDor.Configuration.IExerciseConfiguration exerciseConfiguration) { }
-        public void OnExerciseEndInScene() { }
-        public void FinalizeInScene() { }
         public void SetDrivingCamera() => Calls.Add("SetDrivingCamera");
         public void SetCamera(PIVOT_TYPE pivotType) => Calls.Add("SetCamera " + pivotType);
         public void SetCamera(PIVOT_TYPE pivotType, int position) => Calls.Add("SetCamera " + pivotType + " " + position);

@@ -1,0 +1,11 @@
+// Stand-in for the iTS traffic system's TSLaneConnector: the way points that join one lane to the next (traffic package stand-in).
+using System;
+using UnityEngine;
+
+[Serializable]
+public class TSLaneConnector
+{
+	public TSPoints[] points = new TSPoints[0];
+	public int nextLane = -1;
+	public float totalDistance;
+}
