@@ -475,7 +475,7 @@ public class JALTALORTrafficSimpleCar : TSSimpleCar
         // later reports leaving a covered road; only the clear, dry branch below sets it back to
         // false.
         _mustEnabledLights = true;
-        if (environmentConfiguration.CurrentDaytime != TDaytimes.CLEAR) {
+        if (environmentConfiguration.CurrentDaytime != EnvironmentParams.TDaytime.DAY) {
             EnableDipLights(true);
             return;
         }

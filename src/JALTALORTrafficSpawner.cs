@@ -6,7 +6,6 @@ using Zenject;
 using static TSNavigation;
 using VehicleFactory;
 using Assets.platform.traffic.Core.iTS.Simple_Car_Physics.Scripts;
-using Assets.platform.traffic.Core.iTS.Simple_Car_Physics.Scripts.Physic;
 
 /// <summary>
 /// Traffic spawner that places a supplied list of prefab instances on lane waypoints. It also

@@ -44,6 +44,9 @@ public class TSLaneInfo {
 	[XmlElement("OppositeDirectionInfraction")]
 	public bool oppositeDirectionInfraction = true;
 	public int localizedMaxSpeed;
+	[XmlIgnore]
+	public System.Collections.Generic.List<Vector3> middlePoints = new System.Collections.Generic.List<Vector3>();
+	public Vector3 StartingPoint => points[0].point;
 
 	/// <summary>
 	/// Saving through this int lets values with no declared member, like the default -1,

@@ -11,6 +11,7 @@ public class TSSimpleCar : MonoBehaviour
 	public GameObject turnRightLight;
 	public Shader brakeLightsShader;
 	public bool engineAudioEnabled = true;
+	public float maxSpeed = 50f;
 	protected Transform[] frontWheels;
 	protected Transform[] rearWheels;
 	protected Rigidbody[] bodies;

@@ -22,7 +22,7 @@ public class TSTrafficAI : MonoBehaviour
 	public float carDepth;
 	public float carWidth;
 	public float carHeight;
-	public WheelCollider[] frontWheels = new WheelCollider[0];
+	public Transform[] frontWheels = new Transform[0];
 
 	public event Action<float, float, float, bool> OnUpdateAI;
 	public event Action<float> UpdateCarSpeed;
