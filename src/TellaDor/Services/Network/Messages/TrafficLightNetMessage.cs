@@ -1,0 +1,6 @@
+namespace TellaDor.Services.Network.Messages
+{
+    public class TrafficLightNetMessage : BaseNetMessage
+    {
+    }
+}
