@@ -119,4 +119,59 @@ public class TrafficTests
         EngineHost.RunFrames(250);
         Assert.Same(container.transform, charge.transform.parent);
     }
+
+    [Fact]
+    public void ATrafficVehicleIsAssembledFromItsPieces()
+    {
+        var sim = Simulation.Start();
+        sim.Container.Bind<IEnvironmentService>().FromInstance(DispatchProxy.Create<IEnvironmentService, QuietEnvironment>());
+        var root = new GameObject("FocusRoot");
+        var body = root.AddComponent<JALTALORTrafficSimpleCar>();
+        body.FrontWheels = new WheelCollider[1];
+        body.BackWheels = new WheelCollider[1];
+        root.AddComponent<JALTALORTrafficAI>().frontWheels = new Transform[1];
+        var physics = new GameObject("FocusPhysics");
+        var box = physics.AddComponent<BoxCollider>();
+        box.center = new Vector3(0, 0, 0.5f);
+        box.size = new Vector3(2, 1.5f, 4.6f);
+        var descriptor = physics.AddComponent<JALTALORTrafficVehiclePhysicsDescriptor>();
+        var front = new GameObject("Front").AddComponent<WheelCollider>();
+        front.transform.SetParent(physics.transform);
+        var back = new GameObject("Back").AddComponent<WheelCollider>();
+        back.transform.SetParent(physics.transform);
+        Set(descriptor, "_frontWheels", new System.Collections.Generic.List<WheelCollider> { front });
+        Set(descriptor, "_backWheels", new System.Collections.Generic.List<WheelCollider> { back });
+        Set(descriptor, "_collider", box);
+        var model = new GameObject("FocusModel3D");
+        model.AddComponent<JALTALORTrafficVehicleGraphicsDescriptor>();
+        foreach (var prefab in new[] { root, physics, model })
+        {
+            EngineHost.MakeAsset(prefab);
+            Resources.Register(prefab.name.ToBundlePrefabString(), prefab);
+        }
+        var factory = sim.Container.InstantiateComponentOnNewGameObject<VehicleFactory.TrafficVehicleFactoryService>();
+        factory.Vehicles.Add(new VehicleFactory.TrafficVehiclePieceCollection
+        {
+            id = VehicleFactory.TrafficVehicleInfo.Id.Focus,
+            rootPrefab = new VehicleFactory.VehiclePiece { name = "root", entityName = "FocusRoot" },
+            physicsPrefab = new VehicleFactory.VehiclePiece { name = "physics", entityName = "FocusPhysics" },
+            model3DPrefab = new VehicleFactory.VehiclePiece { name = "model3D", entityName = "FocusModel3D" },
+        });
+
+        var built = new System.Collections.Generic.List<GameObject>();
+        factory.Create(VehicleFactory.TrafficVehicleInfo.Id.Focus, built.Add);
+        factory.Create(VehicleFactory.TrafficVehicleInfo.Id.Bus, built.Add);
+        EngineHost.RunFrames(5);
+
+        var car = Assert.Single(built).GetComponent<JALTALORTrafficSimpleCar>();
+        var carPhysics = car.GetComponentInChildren<JALTALORTrafficVehiclePhysicsDescriptor>();
+        Assert.Same(car.transform, carPhysics.transform.parent);
+        Assert.Same(car.transform, car.GetComponentInChildren<JALTALORTrafficVehicleGraphicsDescriptor>().transform.parent);
+        Assert.Same(carPhysics.FrontWheels[0], car.FrontWheels[0]);
+        Assert.Same(carPhysics.BackWheels[0], car.BackWheels[0]);
+        Assert.Same(carPhysics.FrontWheels[0].transform, car.GetComponent<JALTALORTrafficAI>().frontWheels[0]);
+        Assert.Equal(1.8f, car.OffsetVehicleToBack, 3);
+        Assert.Contains(sim.Log, line => line.EndsWith("Vehiculo configuración antigua"));
+        Assert.Contains(sim.Log, line => line.Contains("no pieces for traffic vehicle Bus"));
+    }
 }

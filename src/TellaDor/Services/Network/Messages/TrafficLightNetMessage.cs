@@ -1,6 +1,0 @@
-namespace TellaDor.Services.Network.Messages
-{
-    public class TrafficLightNetMessage : BaseNetMessage
-    {
-    }
-}
