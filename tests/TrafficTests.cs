@@ -174,4 +174,46 @@ public class TrafficTests
         Assert.Contains(sim.Log, line => line.EndsWith("Vehiculo configuración antigua"));
         Assert.Contains(sim.Log, line => line.Contains("no pieces for traffic vehicle Bus"));
     }
+
+    [Fact]
+    public void ASuddenBrakeTriggerStopsTheCarOnItsPointForItsTime()
+    {
+        Simulation.Start();
+        var manager = new GameObject("TrafficNetwork").AddComponent<TSMainManager>();
+        var car = new GameObject("Car");
+        var ai = car.AddComponent<JALTALORTrafficAI>();
+        var navigator = car.AddComponent<JALTALORTrafficNavigator>();
+        car.AddComponent<JALTALORTrafficSimpleCar>();
+        var point = new TSPoints();
+        manager.lanes = new[] { new TSLaneInfo { points = new[] { new TSPoints(), point } } };
+        var triggerObject = new GameObject("SuddenBrake");
+        triggerObject.SetActive(false);
+        var trigger = triggerObject.AddComponent<TSEventTriggerSuddenBrake>();
+        trigger.stopTime = 1f;
+        trigger.startingPoint.point = 1;
+        triggerObject.SetActive(true);
+
+        triggerObject.SendMessage("OnTriggerEnter");
+        EngineHost.RunFrames(5);
+        Assert.True(ai.enabled);
+        point.carwhoReserved = ai;
+        EngineHost.RunFrames(2);
+        Assert.False(ai.enabled);
+        Assert.False(navigator.enabled);
+        EngineHost.RunFrames(50);
+        Assert.True(ai.enabled);
+        Assert.True(navigator.enabled);
+        Assert.Null(trigger.tAI);
+    }
+
+    [Fact]
+    public void AGraphicsDescriptorNamesWhatIsMissing()
+    {
+        var graphics = new GameObject("Graphics").AddComponent<JALTALORTrafficVehicleGraphicsDescriptor>();
+        Assert.False(graphics.ValidateDescriptor());
+        Assert.Contains("ChasisRenderer", graphics.ValidateMsg);
+        graphics.ChasisRenderer = graphics.gameObject.AddComponent<MeshRenderer>();
+        Assert.False(graphics.ValidateDescriptor());
+        Assert.Contains("MinimapIcon", graphics.ValidateMsg);
+    }
 }
