@@ -40,11 +40,13 @@ public class CoreInstaller : MonoInstaller
         Container.Bind<ErrorResolver>().AsSingle();
         Container.BindInterfacesAndSelfTo<ErrorHandler>().AsSingle();
         Container.Bind<FsmFactory>().AsSingle();
+        Container.Bind<TellaDor.ZMS.IEventHUB>().To<TellaDor.ZMS.EventHUB>().AsSingle();
         Container.BindInterfacesTo<LocalizationService>().AsSingle();
         Container.BindInterfacesAndSelfTo<PseudoSimescarGUIService>().FromNewComponentOnNewGameObject().AsSingle();
         Container.Bind<INetworkService>().To<NetworkService>().AsSingle();
         Container.Bind<INetworkMessageService>().To<NetworkMessageService>().AsSingle();
         Container.Bind<TellaDor.Services.Simfleet.ICerberus>().To<TellaDor.Services.Simfleet.Cerberus>().AsSingle();
+        Container.Bind<ISimFleetService>().To<TellaDor.Services.Simfleet.SimFleetService>().AsSingle();
         Container.Bind<IPOFactory>().To<POFactory>().AsSingle();
 #pragma warning disable 612
         Container.Bind<IExtendedLoggergerinFsmFactory>().To<LoginFsmFactory>().AsSingle();

@@ -28,7 +28,7 @@ public static class StartScene
         projectContext.Installers.Add(globalInput);
 
         NewPrefab("OrchestratorFsm").AddComponent<FsmInjector>().gameObject.AddComponent<PlayMakerFSM>();
-        var simulatorFsm = NewPrefab(FsmFactory.SimulatorFsmResource).AddComponent<PlayMakerFSM>().Fsm;
+        var simulatorFsm = NewPrefab(FsmFactory.SimulatorFsmResource).AddComponent<FsmInjector>().gameObject.AddComponent<PlayMakerFSM>().Fsm;
         simulatorFsm.AddState("Idle");
         simulatorFsm.AddState("Error");
         simulatorFsm.GlobalTransitions.Add(new FsmTransition { EventName = "gOnError", ToState = "Error" });
@@ -36,6 +36,11 @@ public static class StartScene
         NewPrefab("UserInstructorLoginFSM").AddComponent<PlayMakerFSM>();
         NewPrefab("Installers/Default/ProductInstallerPrefab").AddComponent<DefaultProductInstaller>();
         NewPrefab("Installers/Empty/ProductInstallerPrefab").AddComponent<EmptyProductInstaller>();
+        NewPrefab("Installers/TM/ProductInstallerPrefab").AddComponent<TrainingManagerProductInstaller>();
+        var agxSimulation = NewPrefab("AGXUnity.Simulation");
+        agxSimulation.AddComponent<AGXUnity.Simulation>();
+        agxSimulation.AddComponent<AGXLicenseManager>();
+        agxSimulation.AddComponent<SimulationSettings>();
         var vehicleDatabase = ScriptableObject.CreateInstance<VehicleDatabase.DataModel.DataModelManager>();
         Resources.Register("VehicleDatabase", vehicleDatabase);
         var vehicleDatabaseService = NewPrefab("VehicleDatabaseService");

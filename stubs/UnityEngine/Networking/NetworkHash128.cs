@@ -1,12 +1,13 @@
-// Stand-in for UNET's NetworkHash128 (engine networking): the asset id of a networked prefab.
+// Stand-in for UNET's UnityEngine.Networking.NetworkHash128: an asset id kept as its hex text (engine networking stand-in, not the engine's code).
 namespace UnityEngine.Networking
 {
+    [System.Serializable]
     public struct NetworkHash128
     {
-        public string value;
-
-        public static NetworkHash128 Parse(string text) => new NetworkHash128 { value = text };
-        public bool IsValid() => !string.IsNullOrEmpty(value);
-        public override string ToString() => value ?? "";
+        [SerializeField] private string m_Text;
+        public bool IsValid() => !string.IsNullOrEmpty(m_Text);
+        public void Reset() => m_Text = null;
+        public static NetworkHash128 Parse(string text) => new NetworkHash128 { m_Text = text };
+        public override string ToString() => m_Text ?? "";
     }
 }
