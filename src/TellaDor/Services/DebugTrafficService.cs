@@ -4,7 +4,6 @@ using System.Linq;
 using TellaDor.Configuration;
 using TellaDor.SimulatorModes;
 using UnityEngine;
-using UnityEngine.AI;
 using VehicleDynamics;
 using VehicleFactory;
 using Zenject;

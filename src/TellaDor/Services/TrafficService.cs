@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using TellaDor.Configuration;
-using TellaDor.Graphics;
 using UnityEngine;
 using UnityEngine.Networking;
 using VehicleDynamics;

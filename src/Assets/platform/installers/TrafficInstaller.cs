@@ -1,9 +1,6 @@
 using Assets.platform.installers;
 using Assets.tellador.CommonTools.Utils;
-using TellaDor.Config;
-using TellaDor.Loader;
 using TellaDor.Services;
-using TellaDor.Simulation;
 using UnityEngine;
 using VehicleFactory;
 using Zenject;
