@@ -5,7 +5,7 @@ using UnityEngine;
 
 namespace VehiclePhysics
 {
-    public abstract class VehicleBase : MonoBehaviour
+    public abstract partial class VehicleBase : MonoBehaviour
     {
         public enum WheelPos { Default, Right }
         public enum VehicleSleepCriteria { Relaxed }

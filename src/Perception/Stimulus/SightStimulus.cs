@@ -7,6 +7,7 @@ namespace Perception.Stimulus
 	public class SightStimulus : StimulusBase
 	{
 		public float distance;
+		public Vector3 direction;
 		public float minDistance;
 		public float angle;
 		public float positionAngle;
