@@ -55,7 +55,11 @@ public class CoreInstaller : MonoInstaller
         Container.BindInterfacesAndSelfTo<CoroutineService>().FromNewComponentOnNewGameObject().AsSingle();
         Container.BindInterfacesAndSelfTo<BundleService>().FromNewComponentOnNewGameObject().AsSingle();
         Container.BindInterfacesTo<BasicPersistentService>().AsSingle();
-        Container.BindInterfacesTo<TellaDor.Services.VR.DummyGlobalVRService>().AsSingle();
+        // A station that names its VR setting runs the VR service, which reads it; others run the dummy.
+        if (configuration.TryGetValue("Configuration_Uses_VR", out string _))
+            Container.BindInterfacesTo<TellaDor.Services.VR.GlobalVRService>().AsSingle();
+        else
+            Container.BindInterfacesTo<TellaDor.Services.VR.DummyGlobalVRService>().AsSingle();
         Container.BindInterfacesTo<GlobalCameraService>().FromNewComponentOnNewGameObject().AsSingle();
         Container.BindInterfacesAndSelfTo<VehicleDatabaseService>().FromComponentInNewPrefabResource("VehicleDatabaseService").AsSingle();
     }

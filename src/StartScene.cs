@@ -57,6 +57,7 @@ public static class StartScene
         sceneContext.Installers.Add(scene.AddComponent<Assets.platform.installers.FakeTrafficInstaller>());
         sceneContext.Installers.Add(StartVehicle.AddDataBusInstaller(scene));
         sceneContext.Installers.Add(StartVehicle.AddVehicleInstaller(scene));
+        sceneContext.Installers.Add(StartVR.AddLeapInstaller(scene));
         scene.SetActive(true);
         return sceneContext;
     }

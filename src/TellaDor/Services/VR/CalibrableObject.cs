@@ -19,6 +19,11 @@ namespace TellaDor.Services.VR
             VehicleDashboard,
         }
 
+        /// <summary>
+        /// What the calibration gives for a piece it does not hold.
+        /// </summary>
+        public static readonly Vector3 INVALID_POSITION = new Vector3(float.MinValue, float.MinValue, float.MinValue);
+
         public CalibrablePiece piece;
     }
 }

@@ -1,7 +1,5 @@
 using Leap;
 using TellaDor.Configuration;
-using TellaDor.Core;
-using TellaDor.Exercise.Parts;
 using TellaDor.HUD;
 using UnityEngine;
 using UnityEngine.XR;

@@ -1,0 +1,10 @@
+/// <summary>
+/// The state of a VR interactable widget.
+/// </summary>
+public enum Status
+{
+    NORMAL,
+    HOVER,
+    CLICKED,
+    SHUTDOWN
+}
