@@ -18,10 +18,6 @@ namespace TellaDor.HUD
         public string CurrentScreenName { get; private set; }
         public IHUDMessage LastMessage { get; private set; }
         public PopUpData LastPopup { get; private set; }
-        /// <summary>
-        /// What the last popup runs when the user presses one of its buttons.
-        /// </summary>
-        public System.Func<string, bool> LastPopupButton { get; private set; }
 
         public abstract ProxyScreen GetInitialScreenState();
         public abstract ProxyScreen GetNullScreenState();
@@ -57,14 +53,7 @@ namespace TellaDor.HUD
         public void ShowPopup(PopUpData data, string popupPrefabKey, POPUP_CLOSE_MODE closeMode)
         {
             LastPopup = data;
-            LastPopupButton = null;
             Debug.Log("[GUI] " + popupPrefabKey + ": " + data.message);
-        }
-
-        public void ShowPopup(PopUpData data, string popupPrefabKey, System.Func<string, bool> onButton, POPUP_CLOSE_MODE closeMode)
-        {
-            ShowPopup(data, popupPrefabKey, closeMode);
-            LastPopupButton = onButton;
         }
     }
 }

@@ -6,6 +6,5 @@ namespace TellaDor.Services
     {
         void ShowMessage(IHUDMessage message);
         void ShowPopup(PopUpData data, string popupPrefabKey, POPUP_CLOSE_MODE closeMode);
-        void ShowPopup(PopUpData data, string popupPrefabKey, System.Func<string, bool> onButton, POPUP_CLOSE_MODE closeMode);
     }
 }
