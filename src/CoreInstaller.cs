@@ -52,6 +52,7 @@ public class CoreInstaller : MonoInstaller
 #pragma warning restore 612
         Container.Bind<ProductExecutionFlowFactory>().AsSingle();
         Container.Install<FileInstaller>();
+        Container.Install<HUDInstaller>();
         Container.BindInterfacesAndSelfTo<CoroutineService>().FromNewComponentOnNewGameObject().AsSingle();
         Container.BindInterfacesAndSelfTo<BundleService>().FromNewComponentOnNewGameObject().AsSingle();
         Container.BindInterfacesTo<BasicPersistentService>().AsSingle();

@@ -64,6 +64,7 @@ public class HotKeyTests
         public void SetCamera(PIVOT_TYPE pivotType) => Calls.Add("SetCamera " + pivotType);
         public void SetCamera(PIVOT_TYPE pivotType, int position) => Calls.Add("SetCamera " + pivotType + " " + position);
         public void RequestConfiguration() => Calls.Add("RequestConfiguration");
+        public ILogicCamera MainLogicCamera => null;
         public ISceneryCargoManager GetCargoManager() => this;
         public void SetDumpersEmptyFromUser() => Calls.Add("SetDumpersEmptyFromUser");
         public void SetDumpersLoadLevel0() => Calls.Add("SetDumpersLoadLevel0");

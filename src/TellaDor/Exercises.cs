@@ -5,5 +5,11 @@ namespace TellaDor
     /// </summary>
     public class Exercises
     {
+        /// <summary>
+        /// One exercise of the list.
+        /// </summary>
+        public class Exercise
+        {
+        }
     }
 }

@@ -9,9 +9,11 @@ namespace TellaDor
     public class FsmFactory
     {
         public const string SimulatorFsmResource = "SimulatorFsm";
+        public const string LoginFsmResource = "UserInstructorLoginFSM";
 
         private readonly DiContainer container;
         private GameObject simulatorFsm;
+        private GameObject loginFsm;
 
         public FsmFactory(DiContainer container)
         {
@@ -22,6 +24,12 @@ namespace TellaDor
         {
             if (simulatorFsm == null) simulatorFsm = container.InstantiatePrefabResource(SimulatorFsmResource);
             return simulatorFsm;
+        }
+
+        public GameObject GetLoginFsm()
+        {
+            if (loginFsm == null) loginFsm = container.InstantiatePrefabResource(LoginFsmResource);
+            return loginFsm;
         }
     }
 }

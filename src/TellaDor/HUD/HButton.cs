@@ -1,12 +1,10 @@
 using System;
-using TellaDor.UtilTypes;
 using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.EventSystems;
 using Zenject;
 using TellaDor.ZMS;
 using TellaDor.HUD;
-using TellaDor.Localization;
 
 namespace TellaDor.HUD
 {

@@ -1,4 +1,3 @@
-using TellaDor.Daphne;
 using TellaDor.Services;
 using UnityEngine;
 using UnityEngine.UI;

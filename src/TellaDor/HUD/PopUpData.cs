@@ -5,7 +5,7 @@ namespace TellaDor.HUD
     /// <summary>
     /// What a pop-up shows: title, message and how many buttons close it.
     /// </summary>
-    public class PopUpData : ScriptableObject
+    public class PopUpData : ScriptableObject, IPopupData
     {
         public string title;
         public string message;

@@ -7,5 +7,6 @@ namespace TellaDor.HUD
     /// </summary>
     public class ProxyScreen : MonoBehaviour
     {
+        public bool Initialized { get; set; }
     }
 }

@@ -1,6 +1,9 @@
+using System;
 using System.Collections.Generic;
 using TellaDor.Services;
 using UnityEngine;
+using UnityEngine.U2D;
+using Zenject;
 
 namespace TellaDor.HUD
 {
@@ -11,6 +14,19 @@ namespace TellaDor.HUD
     public abstract class TellaDorGUIService : MonoService, IGUIService, IGlobalService
     {
         protected readonly Dictionary<string, ProxyScreen> screenRegistry = new Dictionary<string, ProxyScreen>();
+        private readonly HashSet<ProxyScreen> initializedScreens = new HashSet<ProxyScreen>();
+        private readonly List<KeyValuePair<GameObject, Func<string, bool>>> popups = new List<KeyValuePair<GameObject, Func<string, bool>>>();
+
+        [Inject]
+        protected DiContainer container;
+        [InjectOptional]
+        protected IBundleService bundleService;
+        private JALTALORSpriteAtlasManager atlasManager;
+
+        /// <summary>
+        /// The animations of the GUI manager's configuration, looked up by name.
+        /// </summary>
+        public List<AnimDefinition> animationDefinitions = new List<AnimDefinition>();
 
         public override event ServiceReady OnServiceReady;
         public override event ServiceInitializationFailed OnServiceFailed;
@@ -18,6 +34,7 @@ namespace TellaDor.HUD
         public string CurrentScreenName { get; private set; }
         public IHUDMessage LastMessage { get; private set; }
         public PopUpData LastPopup { get; private set; }
+        public bool IsVRActive { get; set; }
 
         public abstract ProxyScreen GetInitialScreenState();
         public abstract ProxyScreen GetNullScreenState();
@@ -35,25 +52,118 @@ namespace TellaDor.HUD
             OnServiceReady?.Invoke(this);
         }
 
-        /// <summary>
-        /// Shows the registered screen of that name and hides the others.
-        /// </summary>
-        public void ChangeScreen(string screenName)
+        public GameObject GetUIRoot()
         {
-            foreach (var entry in screenRegistry) entry.Value.gameObject.SetActive(entry.Key == screenName);
-            CurrentScreenName = screenName;
+            return gameObject;
         }
 
+        /// <summary>
+        /// Shows the registered screen of that name and hides the others. A screen not yet
+        /// registered is the prefab of that name, created under the UI root. The HUD screen on it
+        /// is initialised the first time and shown with the data each time.
+        /// </summary>
+        public void ChangeScreen(string screenName, object screenData = null)
+        {
+            if (!screenRegistry.ContainsKey(screenName) && Resources.Load(screenName) != null)
+            {
+                var instance = container.InstantiatePrefabResource(screenName, transform);
+                instance.name = screenName;
+                screenRegistry[screenName] = instance.GetComponent<ProxyScreen>() ?? instance.AddComponent<ProxyScreen>();
+                initializedScreens.Add(screenRegistry[screenName]);
+            }
+            foreach (var entry in screenRegistry)
+            {
+                if (entry.Key != screenName && entry.Value.gameObject.activeSelf)
+                {
+                    entry.Value.GetComponent<IHScreen>()?.HideScreen();
+                    entry.Value.gameObject.SetActive(false);
+                }
+            }
+            CurrentScreenName = screenName;
+            if (!screenRegistry.TryGetValue(screenName, out ProxyScreen proxy)) return;
+            proxy.gameObject.SetActive(true);
+            var screen = proxy.GetComponent<IHScreen>();
+            if (screen == null) return;
+            if (initializedScreens.Add(proxy)) container.InjectGameObject(proxy.gameObject);
+            if (!proxy.Initialized)
+            {
+                screen.InitializeScreen();
+                proxy.Initialized = true;
+            }
+            screen.ShowScreen(screenData);
+        }
+
+        /// <summary>
+        /// Passes the message to the current screen when it shows messages.
+        /// </summary>
         public void ShowMessage(IHUDMessage message)
         {
             LastMessage = message;
             Debug.Log("[GUI] " + message.message);
+            if (CurrentScreenName != null && screenRegistry.TryGetValue(CurrentScreenName, out ProxyScreen proxy))
+                proxy.GetComponent<ICanShowMessages>()?.ShowMessage(message);
         }
 
         public void ShowPopup(PopUpData data, string popupPrefabKey, POPUP_CLOSE_MODE closeMode)
         {
+            ShowPopup(data, popupPrefabKey, null, closeMode);
+        }
+
+        /// <summary>
+        /// Opens the popup prefab of that key over the screens (ALL closes the open ones first);
+        /// its buttons' signals go to the callback.
+        /// </summary>
+        public void ShowPopup(PopUpData data, string popupPrefabKey, Func<string, bool> callback, POPUP_CLOSE_MODE closeMode)
+        {
             LastPopup = data;
             Debug.Log("[GUI] " + popupPrefabKey + ": " + data.message);
+            if (closeMode == POPUP_CLOSE_MODE.ALL)
+                while (popups.Count > 0) CloseLastPopup();
+            LastPopup = data;
+            GameObject instance = null;
+            if (Resources.Load(popupPrefabKey) != null)
+            {
+                instance = container.InstantiatePrefabResource(popupPrefabKey, transform);
+                instance.GetComponent<COM_Popup>()?.Show(data, callback);
+            }
+            popups.Add(new KeyValuePair<GameObject, Func<string, bool>>(instance, callback));
+        }
+
+        public void EvaluatePopupSignal(string signal)
+        {
+            if (popups.Count > 0) popups[popups.Count - 1].Value?.Invoke(signal);
+        }
+
+        public void CloseLastPopup()
+        {
+            if (popups.Count > 0)
+            {
+                var popup = popups[popups.Count - 1].Key;
+                popups.RemoveAt(popups.Count - 1);
+                if (popup != null) Destroy(popup);
+            }
+            if (popups.Count == 0) LastPopup = null;
+        }
+
+        /// <summary>
+        /// A widget of the HUD: the prefab registered under the key (a C# type name), created
+        /// under the parent.
+        /// </summary>
+        public HWidget CreateHUDElement(string key, GameObject parent)
+        {
+            var instance = container.InstantiatePrefabResource(key, parent.transform);
+            return instance.GetComponent<HWidget>();
+        }
+
+        public SpriteAtlas GetSpriteAtlas(string atlasName, Action<UnityEngine.Object> onAtlasReady)
+        {
+            if (atlasManager == null) atlasManager = new JALTALORSpriteAtlasManager(bundleService);
+            return atlasManager.GetSpriteAtlas(atlasName, onAtlasReady);
+        }
+
+        public IAnimDefinition GetAnimationDefinition(string animationName)
+        {
+            return animationDefinitions.Find(a => a.name == animationName);
         }
     }
 }

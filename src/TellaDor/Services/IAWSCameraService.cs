@@ -7,6 +7,7 @@ namespace TellaDor.Services
     /// </summary>
     public interface IAWSCameraService : IService
     {
+        ILogicCamera MainLogicCamera { get; }
         void SetDrivingCamera();
         void SetCamera(PIVOT_TYPE pivotType);
         void SetCamera(PIVOT_TYPE pivotType, int position);

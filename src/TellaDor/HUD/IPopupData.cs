@@ -1,0 +1,9 @@
+namespace TellaDor.HUD
+{
+    /// <summary>
+    /// What a popup is opened with.
+    /// </summary>
+    public interface IPopupData
+    {
+    }
+}
