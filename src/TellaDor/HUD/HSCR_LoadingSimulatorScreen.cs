@@ -1,5 +1,4 @@
 using TellaDor.Services;
-using TellaDor.UI;
 using UnityEngine;
 using UnityEngine.UI;
 using VehicleDynamics;

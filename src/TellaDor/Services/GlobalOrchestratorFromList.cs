@@ -15,11 +15,17 @@ namespace TellaDor.Services
 
         public event Action OnInitializationComplete;
 
+        /// <summary>
+        /// The orchestrator's load progress: a message and the fraction done.
+        /// </summary>
+        public event LoadProgress OnLoadProgress;
+
         [Inject]
         private void Construct(IOrchestrator orchestrator)
         {
             this.orchestrator = orchestrator;
             orchestrator.Ready += _ => OnInitializationComplete?.Invoke();
+            orchestrator.OnLoadProgress += (info, percentage) => OnLoadProgress?.Invoke(info, percentage);
         }
     }
 }

@@ -1,0 +1,13 @@
+using TellaDor.HUD.DataObject;
+using TellaDor.Services;
+
+namespace TellaDor.HUD
+{
+    /// <summary>
+    /// Hands the loading screen the orchestrator whose progress it shows.
+    /// </summary>
+    public class GlobalOrchestratorScreenData : ScreenData
+    {
+        public GlobalOrchestratorFromList GlobalOrchestrator;
+    }
+}
