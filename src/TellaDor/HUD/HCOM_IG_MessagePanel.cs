@@ -1,4 +1,3 @@
-using DynamicMotion;
 using TellaDor.Services;
 using TellaDor.Services.Infraction;
 using System;

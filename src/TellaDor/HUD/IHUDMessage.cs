@@ -6,5 +6,7 @@ namespace TellaDor.HUD
     public interface IHUDMessage
     {
         string message { get; set; }
+        string icon { get; }
+        float hideAt { get; }
     }
 }

@@ -6,6 +6,8 @@ namespace TellaDor.HUD
     public class InterludeMessageData : IHUDMessage
     {
         public string message { get; set; }
+        public string icon => null;
+        public float hideAt => 0f;
 
         public InterludeMessageData(string message)
         {

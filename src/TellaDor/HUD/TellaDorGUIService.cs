@@ -44,12 +44,31 @@ namespace TellaDor.HUD
         public abstract string GetDefaultPopupPrefabKey();
         public abstract void ConfigureStateMachine();
 
+        [Inject]
+        private void SetLocalization(ILocalizationService localization)
+        {
+            Localization.Service = localization;
+        }
+
         public void GlobalInitialization()
         {
             foreach (var screen in GetComponentsInChildren<ProxyScreen>(true)) screenRegistry[screen.name] = screen;
             ConfigureStateMachine();
             IsServiceReady = true;
             OnServiceReady?.Invoke(this);
+        }
+
+        /// <summary>
+        /// Screens, popups and widgets are built in the running scene, so that their components
+        /// reach the scene's services too.
+        /// </summary>
+        private DiContainer SceneContainer
+        {
+            get
+            {
+                var scene = FindObjectOfType<SceneContext>();
+                return scene != null && scene.Container != null ? scene.Container : container;
+            }
         }
 
         public GameObject GetUIRoot()
@@ -66,7 +85,7 @@ namespace TellaDor.HUD
         {
             if (!screenRegistry.ContainsKey(screenName) && Resources.Load(screenName) != null)
             {
-                var instance = container.InstantiatePrefabResource(screenName, transform);
+                var instance = SceneContainer.InstantiatePrefabResource(screenName, transform);
                 instance.name = screenName;
                 screenRegistry[screenName] = instance.GetComponent<ProxyScreen>() ?? instance.AddComponent<ProxyScreen>();
                 initializedScreens.Add(screenRegistry[screenName]);
@@ -84,7 +103,7 @@ namespace TellaDor.HUD
             proxy.gameObject.SetActive(true);
             var screen = proxy.GetComponent<IHScreen>();
             if (screen == null) return;
-            if (initializedScreens.Add(proxy)) container.InjectGameObject(proxy.gameObject);
+            if (initializedScreens.Add(proxy)) SceneContainer.InjectGameObject(proxy.gameObject);
             if (!proxy.Initialized)
             {
                 screen.InitializeScreen();
@@ -123,7 +142,7 @@ namespace TellaDor.HUD
             GameObject instance = null;
             if (Resources.Load(popupPrefabKey) != null)
             {
-                instance = container.InstantiatePrefabResource(popupPrefabKey, transform);
+                instance = SceneContainer.InstantiatePrefabResource(popupPrefabKey, transform);
                 instance.GetComponent<COM_Popup>()?.Show(data, callback);
             }
             popups.Add(new KeyValuePair<GameObject, Func<string, bool>>(instance, callback));
@@ -151,7 +170,7 @@ namespace TellaDor.HUD
         /// </summary>
         public HWidget CreateHUDElement(string key, GameObject parent)
         {
-            var instance = container.InstantiatePrefabResource(key, parent.transform);
+            var instance = SceneContainer.InstantiatePrefabResource(key, parent.transform);
             return instance.GetComponent<HWidget>();
         }
 
