@@ -3,12 +3,9 @@ using System;
 using System.Linq;
 using UnityEngine;
 using RouteCreator;
-using MojoSharp.Utils;
 using VehicleDynamics;
 using TellaDor.Services;
 using Zenject;
-using BrilenoDataProcess.Visitors.Context.TM;
-using HomeBrew;
 
 namespace TellaDor.Services.TrainingManager
 {

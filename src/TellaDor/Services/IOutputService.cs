@@ -1,0 +1,10 @@
+namespace TellaDor.Services
+{
+    /// <summary>
+    /// Writes values to the station's output signals.
+    /// </summary>
+    public interface IOutputService
+    {
+        void WriteValue(BabelSignal signal, float value);
+    }
+}
