@@ -8,7 +8,7 @@ using UnityEngine;
 using Zenject;
 
 /// <summary>
-/// Binds what the HUD screens and widgets use: the event bus and the map from each descriptor
+/// Binds what the HUD screens and widgets use: the map from each descriptor
 /// type to the component types built for it (the file's common section, plus the simulation
 /// section in simulation or the pi section on the instructor's station and in replay).
 /// </summary>
@@ -18,7 +18,6 @@ public class HUDInstaller : Installer
 
     public override void InstallBindings()
     {
-        Container.Bind<IEventHUB>().To<EventHUB>().AsSingle();
         var mapping = new Dictionary<string, string>();
         using (var reader = File.OpenRead(Application.dataPath + DefaultPath))
         {

@@ -3,12 +3,12 @@ using System;
 namespace TellaDor.ZMS
 {
     /// <summary>
-    /// The event bus: subscribers of a message type hear every message of that type published.
+    /// The event bus: a published message reaches the subscribers of its type.
     /// </summary>
     public interface IEventHUB
     {
-        Subscription<T> Subscribe<T>(Action<T> handler);
-        void UnSubscribe<T>(Subscription<T> subscription);
         void Publish<T>(T message);
+        Subscription<T> Subscribe<T>(Action<T> callback);
+        void UnSubscribe<T>(Subscription<T> subscription);
     }
 }
