@@ -5,7 +5,6 @@ using System.Linq;
 using UnityEngine;
 using UnityEngine.XR;
 using Zenject;
-using TellaDor.Extensions;
 using TellaDor.Services.VR;
 using TellaDor.Services;
 

@@ -25,5 +25,11 @@ namespace TellaDor.Services.VR
         public static readonly Vector3 INVALID_POSITION = new Vector3(float.MinValue, float.MinValue, float.MinValue);
 
         public CalibrablePiece piece;
+        public bool LockTranslateX;
+        public bool LockTranslateY;
+        public bool LockTranslateZ;
+        public bool LockRotateX;
+        public bool LockRotateY;
+        public bool LockRotateZ;
     }
 }
