@@ -6,6 +6,10 @@ namespace TellaDor.Configuration
     public interface IExerciseTemplate
     {
         string Id { get; set; }
+        string Title { get; set; }
+        string Description { get; set; }
+        int ExerciseTime { get; set; }
         Param[] Parameters { get; }
+        global::TrainingManager.TmExercise TrainingManagerExercise { get; set; }
     }
 }

@@ -2,7 +2,6 @@ using TellaDor.Services;
 using TellaDor.Services.TrainingManager;
 using System.Collections.Generic;
 using TMPro;
-using TrainingManager.Utils;
 using UnityEngine;
 using UnityEngine.Assertions;
 using UnityEngine.UI;

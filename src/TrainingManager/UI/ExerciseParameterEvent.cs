@@ -1,0 +1,7 @@
+namespace TrainingManager.UI
+{
+    [System.Serializable]
+    public class ExerciseParameterEvent : UnityEngine.Events.UnityEvent<TellaDor.Configuration.ExerciseParamValue, bool>
+    {
+    }
+}

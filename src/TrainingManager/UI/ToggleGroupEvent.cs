@@ -1,0 +1,7 @@
+namespace TrainingManager.UI
+{
+    [System.Serializable]
+    public class ToggleGroupEvent : UnityEngine.Events.UnityEvent<ToggleGroupController>
+    {
+    }
+}
