@@ -1,6 +1,7 @@
 // Training manager editor: the exercise wizard's title, description and parameter pages over the editor's exercise.
 using System.Linq;
 using TellaDor.Services;
+using TellaDor.Services.TrainingManager;
 using TMPro;
 using TrainingManager.UI;
 using UnityEngine;

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using TrainingManager;
 
-namespace TellaDor.Services
+namespace TellaDor.Services.TrainingManager
 {
     /// <summary>
     /// Holds the exercise the training manager editor works on: its template, its parameters,
