@@ -13,8 +13,12 @@ public class TMRuntimeDialog : MonoBehaviour
     public TextMeshProUGUI Title;
     public TextMeshProUGUI Message;
     public Image Icon;
+    public string ErrorTitleText;
     public Color ErrorColor = Color.red;
     public Sprite ErrorSprite;
+    public string OkTitleText;
+    public Color OkColor = Color.green;
+    public Sprite OkSprite;
 
     private ILocalizationService _localization;
 

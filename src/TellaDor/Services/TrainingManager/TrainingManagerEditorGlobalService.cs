@@ -28,6 +28,21 @@ namespace TellaDor.Services.TrainingManager
         public IExerciseTemplate Exercise => exercise;
 
         /// <summary>
+        /// The exercise's folder, which holds its scripts.
+        /// </summary>
+        public string ExercisePath { get; set; }
+
+        /// <summary>
+        /// The scripts emptied in the editor, whose files go when the exercise is saved.
+        /// </summary>
+        public List<string> ScriptsToRemove { get; } = new List<string>();
+
+        public void AddScriptToRemove(string scriptName)
+        {
+            if (!ScriptsToRemove.Contains(scriptName)) ScriptsToRemove.Add(scriptName);
+        }
+
+        /// <summary>
         /// The preview image of the exercise, or null when it has none.
         /// </summary>
         public string ImagePath { get; set; }
