@@ -21,7 +21,12 @@ namespace TellaDor.Services.TrainingManager
         {
             Configuration = configuration;
             Localization = localization;
+            TMRuntimeScriptsManager = new TMScriptsManager(() => exercise.TrainingManagerExercise.RuntimeScripts);
+            TMUserVehicleScriptsManager = new TMScriptsManager(() => exercise.TrainingManagerExercise.UserVehicleScripts);
         }
+
+        public TMScriptsManager TMRuntimeScriptsManager { get; }
+        public TMScriptsManager TMUserVehicleScriptsManager { get; }
 
         public IConfiguration Configuration { get; }
         public ILocalizationService Localization { get; }
