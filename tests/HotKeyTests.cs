@@ -57,6 +57,9 @@ public class HotKeyTests
         public void FinalizeInScene() { }
         public void RequestSpawnAt(int index) => Calls.Add("RequestSpawnAt " + index);
         public void NetRequestSpawnAtDistance(float distance) => Calls.Add("NetRequestSpawnAtDistance " + distance);
+        public void RequestSpawn() => Calls.Add("RequestSpawn");
+        public void RequestSpawnAt(Vector3 position, Quaternion rotation) => Calls.Add("RequestSpawnAt " + position);
+        public void SpawnToTheNearestPoint() => Calls.Add("SpawnToTheNearestPoint");
         public void SetDrivingCamera() => Calls.Add("SetDrivingCamera");
         public void SetCamera(PIVOT_TYPE pivotType) => Calls.Add("SetCamera " + pivotType);
         public void SetCamera(PIVOT_TYPE pivotType, int position) => Calls.Add("SetCamera " + pivotType + " " + position);
