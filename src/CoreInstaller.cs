@@ -56,5 +56,7 @@ public class CoreInstaller : MonoInstaller
         Container.BindInterfacesAndSelfTo<BundleService>().FromNewComponentOnNewGameObject().AsSingle();
         Container.BindInterfacesTo<BasicPersistentService>().AsSingle();
         Container.BindInterfacesAndSelfTo<VehicleDatabaseService>().FromComponentInNewPrefabResource("VehicleDatabaseService").AsSingle();
+        Container.Bind<TellaDor.Services.Locutions.IGlobalLocutionService>().To<TellaDor.Services.Locutions.GlobalLocutionService>().AsSingle();
+        Container.BindInterfacesAndSelfTo<TellaDor.Services.Audio.GlobalAudioService>().FromNewComponentOnNewGameObject().AsSingle();
     }
 }

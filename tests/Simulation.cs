@@ -23,6 +23,7 @@ public sealed class Simulation
         var sim = new Simulation();
         EngineHost.Reset();
         Rewired.ReInput.Reset();
+        AkSoundEngine.Reset();
         Application.logMessageReceived += (text, stack, type) => sim.Log.Add(text);
         var shipped = System.Xml.Linq.XDocument.Load(Application.dataPath + "/configuration/settings.xml");
         foreach (var (key, value) in settings)

@@ -1,0 +1,66 @@
+// notes/services2.md J5-J11 and notes/top.md J8: the Wwise audio service and the scene's audio managers.
+using System;
+using System.Linq;
+using TellaDor.Services.Audio;
+using TellaDor.Services.Locutions;
+using UnityEngine;
+using Xunit;
+
+public class AudioTests
+{
+    private class Locutions : IGlobalLocutionService
+    {
+        public event Action OnSpeakStarted;
+        public event Action OnSpeakCompleted;
+        public void Speak() { OnSpeakStarted?.Invoke(); OnSpeakCompleted?.Invoke(); }
+        public void Start() => OnSpeakStarted?.Invoke();
+    }
+
+    [Fact]
+    public void GlobalServiceLoadsTheBanksSetsTheMasterVolumeAndPostsEvents()
+    {
+        var sim = Simulation.Start();
+        var audio = sim.Resolve<IGlobalAudioService>();
+
+        Assert.Equal(new[] { "Common", "Default" }, AkSoundEngine.LoadedBanks);
+        Assert.Equal("Default", audio.CurrentAudioBank());
+        Assert.Equal(80f, AkSoundEngine.Rtpc("MasterVolume"));
+        var go = new GameObject("Horn");
+        var playing = audio.PlayEvent(AudioConstants.Event.Horn_On, go);
+        audio.StopEvent(playing);
+        Assert.Equal(new[] { "Horn_On" }, AkSoundEngine.EventsOn(go));
+        Assert.Contains(playing.Id, AkSoundEngine.Stopped);
+    }
+
+    [Fact]
+    public void WithoutABankNothingPlaysAndTheMasterVolumeIsSilent()
+    {
+        var sim = Simulation.Start(("Product_CommonAudiobank", ""), ("Product_Audiobank", ""), ("Configuration_VolumeMaster", ""));
+        var audio = sim.Resolve<IGlobalAudioService>();
+
+        Assert.True(audio.IsServiceReady);
+        Assert.False(audio.IsBankLoaded());
+        Assert.Null(audio.PlayEvent("Horn_On", new GameObject()));
+        Assert.Equal(0f, AkSoundEngine.Rtpc("MasterVolume"));
+    }
+
+    [Fact]
+    public void LocutionsDuckTheMasterVolumeOrSuspendTheMachinerySoundEngine()
+    {
+        var sim = Simulation.Start();
+        var locutions = new Locutions();
+        var audio = sim.Container.InstantiateComponentOnNewGameObject<GlobalAudioService>("Audio", new object[] { locutions });
+        audio.GlobalInitialization();
+        locutions.Start();
+        Assert.Equal(30f, AkSoundEngine.Rtpc("MasterVolume"));
+        locutions.Speak();
+        Assert.Equal(80f, AkSoundEngine.Rtpc("MasterVolume"));
+
+        var machinery = sim.Container.InstantiateComponentOnNewGameObject<MachineryGlobalAudioService>("Machinery", new object[] { locutions });
+        machinery.GlobalInitialization();
+        locutions.Start();
+        Assert.True(AkSoundEngine.Suspended);
+        locutions.Speak();
+        Assert.False(AkSoundEngine.Suspended);
+    }
+}
