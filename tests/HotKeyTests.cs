@@ -37,6 +37,24 @@ public class HotKeyTests
         public void DownIntensity() => Calls.Add("DownIntensity");
         public void UpWindIntensity() => Calls.Add("UpWindIntensity");
         public void DownWindIntensity() => Calls.Add("DownWindIntensity");
+        public IEnvironmentConfiguration EnvironmentConfig => null;
+        public EnvironmentConditions Conditions => null;
+        public event ModifierChange OnModifierEnabled { add { } remove { } }
+        public event ModifierChange OnModifierDisabled { add { } remove { } }
+        public event ModifierValidate OnValidateFail { add { } remove { } }
+        public event EnvironmentConfig OnEnvConfiguration { add { } remove { } }
+        public event Daytime OnDaytime { add { } remove { } }
+        public event Weather OnWeather { add { } remove { } }
+        public event EnvModifier OnEnvModifier { add { } remove { } }
+        public event Intensity OnIntensity { add { } remove { } }
+        public event WindConfig OnWindConfiguration { add { } remove { } }
+        public void SetModifier(EnvironmentParams.TModifier modifier, bool toBeEnabled) => Calls.Add("SetModifier " + modifier + " " + toBeEnabled);
+        public void SetWindDirection(EnvironmentParams.TDirection direction) => Calls.Add("SetWindDirection " + direction);
+        public bool IsLowVisibility() => false;
+        public void SetActiveBridgeManager(bool isOn) { }
+        public void InitializeInScene(TellaDor.Configuration.IExerciseConfiguration exerciseConfiguration) { }
+        public void OnExerciseEndInScene() { }
+        public void FinalizeInScene() { }
         public void RequestSpawnAt(int index) => Calls.Add("RequestSpawnAt " + index);
         public void NetRequestSpawnAtDistance(float distance) => Calls.Add("NetRequestSpawnAtDistance " + distance);
         public void RequestSpawn() => Calls.Add("RequestSpawn");
