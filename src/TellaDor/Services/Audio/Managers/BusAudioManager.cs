@@ -1,7 +1,4 @@
-using TellaDor.EventSystem;
-using TellaDor.Vehicle.Events;
 using VehicleDynamics;
-using VehicleDynamics.EventSystem.Vehicle.Events;
 using Zenject;
 
 namespace TellaDor.Services.Audio.Managers

@@ -1,6 +1,5 @@
 using UnityEngine;
 using Zenject;
-using Services.AudioService;
 
 namespace TellaDor.Services.Audio.Managers
 {

@@ -1,6 +1,5 @@
 using UnityEngine;
 using VehiclePhysics;
-using TellaDor.VehiclePhysics;
 using Zenject;
 
 namespace TellaDor.Services.Audio.Managers

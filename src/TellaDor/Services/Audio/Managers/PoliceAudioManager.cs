@@ -1,7 +1,5 @@
 using UnityEngine;
-using Vehicles;
 using Zenject;
-using Logger = TellaDor.Utilities.Debug.Logger;
 
 
 namespace TellaDor.Services.Audio.Managers

@@ -1,5 +1,3 @@
-using TellaDor.Systems;
-using Systems.LightsVehicle;
 using UnityEngine;
 using VehicleDynamics.Components;
 using Zenject;

@@ -3,7 +3,6 @@ using VehicleDynamics;
 using VehicleDynamics.Components;
 using VehicleDynamics.Sensor;
 using VehiclePhysics;
-using Vehicles;
 using Zenject;
 
 namespace TellaDor.Services.Audio.Managers
