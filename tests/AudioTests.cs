@@ -64,3 +64,30 @@ public class AudioTests
         Assert.False(AkSoundEngine.Suspended);
     }
 }
+
+public class AudioStateActionTests
+{
+    [Fact]
+    public void IgnitionSoundStateEndsWithItsEventAndStopsItOnExit()
+    {
+        var sim = Simulation.Start();
+        EngineHost.RunFrames(3);
+        var go = new GameObject("EngineSounds");
+        go.SetActive(false);
+        go.AddComponent<TellaDor.Services.FsmInjector>();
+        var fsm = go.AddComponent<PlayMakerFSM>().Fsm;
+        fsm.AddState("Ignition").Actions.Add(new IgnitionPlaySoundStateAction { startAudioId = new HutongGames.PlayMaker.FsmString { Value = "Motor_In" } });
+        fsm.States[0].Transitions.Add(new HutongGames.PlayMaker.FsmTransition { EventName = "FINISHED", ToState = "Idle" });
+        fsm.AddState("Idle");
+        sim.Container.InjectGameObject(go);
+        go.GetComponent<TellaDor.Services.FsmInjector>().InjectFsmActions();
+        go.SetActive(true);
+        EngineHost.RunFrames(1);
+
+        var model = sim.Resolve<VehicleDynamics.IVehicleService>().MainVehicle.Model3D;
+        Assert.Equal(new[] { "Motor_In" }, AkSoundEngine.EventsOn(model));
+        EngineHost.RunFrames(2);
+        Assert.Equal("Idle", fsm.ActiveStateName);
+        Assert.Contains(AkSoundEngine.Posted.Single(p => p.GameObject == model).PlayingId, AkSoundEngine.Stopped);
+    }
+}
