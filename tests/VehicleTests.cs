@@ -45,6 +45,12 @@ public class VehicleTests
         EngineHost.RunFrames(60);
         Assert.Equal(10000, controller.data.Get(Channel.Input, InputData.Brake));
         Assert.Equal(0f, dataBus.Read<float>(DataBusKey.Velocity));
+
+        CollisionData collision = null;
+        vehicle.VehicleRigidbody.OnVehicleCollision += data => collision = data;
+        var wall = new GameObject("Wall").AddComponent<BoxCollider>();
+        controller.SendMessage("OnCollisionEnter", new Collision(wall, Vector3.back, Vector3.zero));
+        Assert.Same(wall, collision.LastContactedCollider);
     }
 }
 
@@ -133,18 +139,72 @@ public class SpawnTests
     {
         var sim = Simulation.Start();
         var body = sim.Resolve<IVehicleService>().MainVehicle.Dynamics.VehicleBase.transform;
-        body.position = new Vector3(190f, 0f, 60f);
+        var context = sim.Resolve<IContextService>();
+        sim.Resolve<IVehicleSpawnerService>().RequestSpawnAt(2);
+        body.position = new Vector3(10f, 0f, -5f);
         var area = GameObject.Find("RestrictedArea");
         var solid = body.GetComponent<BoxCollider>();
 
         area.SendMessage("OnTriggerEnter", solid);
-        Assert.Equal(new Vector3(190f, 0f, 60f), body.position);
+        Assert.Equal(new Vector3(10f, 0f, -5f), body.position);
 
         area.SendMessage("OnTriggerEnter", body.Find("AreaSensor").GetComponent<BoxCollider>());
         var popup = ((TellaDor.HUD.TellaDorGUIService)sim.Resolve<IGUIService>()).LastPopup;
         Assert.Equal("Locution_0074", popup.title);
         Assert.Equal("Locution_1572", popup.message);
         Assert.Equal(4f, popup.closeAt);
-        Assert.Equal(new Vector3(200f, 0f, 50f), body.position);
+        Assert.Equal(Vector3.zero, body.position);
+        Assert.Equal("1", context.ModifiedExerciseParameteres["SPAWN_POINT"]);
+    }
+}
+
+public class VehicleFactoryTests
+{
+    [Fact]
+    public void AFactoryIsReadyOnceAllItsPiecesAreInAndANonePieceGivesNothing()
+    {
+        var sim = Simulation.Start();
+        Resources.Register("TrailerRoot.prefab", new GameObject("TrailerRoot"));
+        var joint = new GameObject("TrailerJoint");
+        joint.AddComponent<JointDescriptor>();
+        Resources.Register("TrailerJoint.prefab", joint);
+        var pieces = new VehicleFactory.TrailerPieceCollection
+        {
+            id = 7,
+            rootPrefab = new VehicleFactory.VehiclePiece { name = "root", entityName = "TrailerRoot" },
+            frontJointPrefab = new VehicleFactory.VehiclePiece { name = "frontJoint", entityName = "TrailerJoint" },
+            lightsPrefab = new VehicleFactory.VehiclePiece { name = "lights", instantiateFrom = VehicleFactory.VehiclePiece.InstantiateFrom.None }
+        };
+        var factory = new VehicleFactory.TrailerFactory(pieces, new VehicleFactory.ParsedSettings(), new SerializedSettings(), sim.Container);
+        var loaded = 0;
+        factory.Setup(sim.Resolve<IGameObjectCreationService>(), () => loaded++);
+        Assert.False(factory.IsReady());
+
+        EngineHost.RunFrames(2);
+        Assert.Equal(1, loaded);
+        Assert.True(factory.IsReady());
+        Assert.Equal(7, factory.Id);
+        Assert.Null(factory.InstantiateLights());
+        Assert.NotSame(factory.InstantiateFrontJoint(), factory.InstantiateFrontJoint());
+        Assert.NotNull(factory.InstantiateByPieceName<JointDescriptor>("frontJoint"));
+    }
+}
+
+public class ConfigurableInputTests
+{
+    [Fact]
+    public void AConfigurableInputRunsTheModulesOfItsList()
+    {
+        var sim = Simulation.Start();
+        var userVehicle = sim.Resolve<IVehicleService>().MainVehicle;
+        var host = ((BaseUserVehicle)userVehicle).gameObject.AddComponent<ConfigurableInput>();
+        typeof(ConfigurableInput).GetField("inputModules", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)
+            .SetValue(host, new BaseInputModule[] { new AxisInput { inputActionId = 27, axisId = InputData.Clutch } });
+        sim.Container.InjectGameObject(host.gameObject);
+        host.SetUserVehicle(userVehicle);
+
+        ReInput.SetAxis(27, 0.25f);
+        EngineHost.RunFrames(3);
+        Assert.Equal(2500, userVehicle.Dynamics.VehicleBase.data.Get(Channel.Input, InputData.Clutch));
     }
 }
