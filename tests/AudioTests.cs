@@ -1,7 +1,10 @@
 // notes/services2.md J5-J11 and notes/top.md J8: the Wwise audio service and the scene's audio managers.
 using System;
 using System.Linq;
+using TellaDor.Services;
+using TellaDor.Services.Patterns;
 using TellaDor.Services.Audio;
+using TellaDor.Services.Audio.Managers;
 using TellaDor.Services.Locutions;
 using UnityEngine;
 using Xunit;
@@ -89,5 +92,46 @@ public class AudioStateActionTests
         EngineHost.RunFrames(2);
         Assert.Equal("Idle", fsm.ActiveStateName);
         Assert.Contains(AkSoundEngine.Posted.Single(p => p.GameObject == model).PlayingId, AkSoundEngine.Stopped);
+    }
+}
+
+public class AudioManagerRuleTests
+{
+    /// <summary>The scene audio service's part as the managers see it: it keeps the managers that register.</summary>
+    private class SceneAudio : ISceneAudioService
+    {
+        public string ServiceName => "SceneAudio";
+        public bool IsServiceReady => true;
+        public event ServiceReady OnServiceReady { add { } remove { } }
+        public event ServiceInitializationFailed OnServiceFailed { add { } remove { } }
+        public void InitializeInScene(TellaDor.Configuration.IExerciseConfiguration exerciseConfiguration) { }
+        public void OnExerciseEndInScene() { }
+        public void FinalizeInScene() { }
+        public readonly System.Collections.Generic.List<BaseAudioManager> Managers = new System.Collections.Generic.List<BaseAudioManager>();
+        public void RegisterManager(BaseAudioManager manager) => Managers.Add(manager);
+    }
+
+    [Fact]
+    public void AManagerStopsWhatItPlayedOnFinishAndTracksNothingAfterwards()
+    {
+        var sim = Simulation.Start();
+        EngineHost.RunFrames(3);
+        var scene = new SceneAudio();
+        var horn = sim.Container.InstantiateComponentOnNewGameObject<HornAudioManager>("Horn", new object[] { scene });
+        Assert.Same(horn, scene.Managers.Single());
+        horn.Init();
+        var model = sim.Resolve<VehicleDynamics.IVehicleService>().MainVehicle.Model3D;
+
+        Rewired.ReInput.SetButton(33, true);
+        EngineHost.RunFrames(2);
+        Rewired.ReInput.SetButton(33, false);
+        EngineHost.RunFrames(2);
+        Assert.Equal(new[] { "Horn_On", "Horn_Off" }, AkSoundEngine.EventsOn(model));
+
+        horn.Finish();
+        Assert.Equal(AkSoundEngine.Posted.Select(p => p.PlayingId), AkSoundEngine.Stopped.Distinct().OrderBy(id => id));
+        Rewired.ReInput.SetButton(33, true);
+        EngineHost.RunFrames(2);
+        Assert.Equal(2, AkSoundEngine.EventsOn(model).Count);
     }
 }
