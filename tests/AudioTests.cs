@@ -134,4 +134,22 @@ public class AudioManagerRuleTests
         EngineHost.RunFrames(2);
         Assert.Equal(2, AkSoundEngine.EventsOn(model).Count);
     }
+
+    [Fact]
+    public void TheBlinkerClickStartsForTheOnlyLightOnAndStopsWhenNoneIsLeft()
+    {
+        var sim = Simulation.Start();
+        EngineHost.RunFrames(3);
+        var blinkers = sim.Container.InstantiateComponentOnNewGameObject<BlinkersAudioManager>("Blinkers", new object[] { new SceneAudio() });
+        blinkers.Init();
+        var model = sim.Resolve<VehicleDynamics.IVehicleService>().MainVehicle.Model3D;
+        var bus = sim.Resolve<IDataBusService>();
+
+        bus.Write(DataBusKey.WarningLights, true);
+        bus.Write(DataBusKey.LeftBlinkerLights, true);
+        bus.Write(DataBusKey.WarningLights, false);
+        Assert.Equal(new[] { "Indicadores_On" }, AkSoundEngine.EventsOn(model));
+        bus.Write(DataBusKey.LeftBlinkerLights, false);
+        Assert.Equal(new[] { "Indicadores_On", "Indicadores_Off" }, AkSoundEngine.EventsOn(model));
+    }
 }
