@@ -5,6 +5,7 @@ namespace TrainingManager
     /// <summary>
     /// A script attached to an exercise item: the method it runs and the file that holds it.
     /// </summary>
+    [System.Serializable]
     public class TMScript
     {
         [XmlAttribute("method")]

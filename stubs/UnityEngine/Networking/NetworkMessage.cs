@@ -1,17 +1,16 @@
-// Stand-in for UNET's NetworkMessage (engine networking): a received message and its connection.
+// Stand-in for UNET's UnityEngine.Networking.NetworkMessage and its handler delegate (engine networking stand-in, not the engine's code).
 namespace UnityEngine.Networking
 {
+    public delegate void NetworkMessageDelegate(NetworkMessage netMsg);
+
     public class NetworkMessage
     {
         public short msgType;
         public NetworkConnection conn;
         public NetworkReader reader;
+        public int channelId;
 
-        public TMsg ReadMessage<TMsg>() where TMsg : MessageBase, new()
-        {
-            var message = new TMsg();
-            message.Deserialize(reader);
-            return message;
-        }
+        public TMsg ReadMessage<TMsg>() where TMsg : MessageBase, new() => reader.ReadMessage<TMsg>();
+        public void ReadMessage<TMsg>(TMsg msg) where TMsg : MessageBase => msg.Deserialize(reader);
     }
 }
