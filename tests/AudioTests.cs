@@ -152,4 +152,30 @@ public class AudioManagerRuleTests
         bus.Write(DataBusKey.LeftBlinkerLights, false);
         Assert.Equal(new[] { "Indicadores_On", "Indicadores_Off" }, AkSoundEngine.EventsOn(model));
     }
+
+    [Fact]
+    public void TheSirenButtonSilencesTheTrafficSirensAndThenAllowsThemAgain()
+    {
+        var sim = Simulation.Start();
+        var car = new GameObject("TrafficCar");
+        car.AddComponent<JALTALORTrafficAI>().Initialize();
+        var sounds = new GameObject("Sounds");
+        sounds.transform.SetParent(car.transform, false);
+        sounds.AddComponent<AkGameObj>();
+        sim.Container.InjectGameObject(car);
+        var traffic = sim.Container.InstantiateComponent<TrafficAudioManager>(sounds, new object[] { new SceneAudio() });
+        traffic.SirenType = TrafficAudioManager.SirenTypes.Police;
+        traffic.Init();
+        EngineHost.RunFrames(2);
+        Assert.Equal("Police", AkSoundEngine.Switches[(sounds, "Sirens")]);
+        Assert.Equal(1500f, AkSoundEngine.Rtpc("RPM_Entities", sounds));
+
+        foreach (var pressed in new[] { true, false, true, false })
+        {
+            Rewired.ReInput.SetButton((int)Inputs.BUTTON_SIREN, pressed);
+            EngineHost.RunFrames(2);
+        }
+        Assert.Equal(new[] { "Siren_On", "Siren_Off", "Siren_On" }, AkSoundEngine.EventsOn(sounds).Where(e => e.StartsWith("Siren")));
+        traffic.Finish();
+    }
 }
