@@ -64,5 +64,7 @@ public class CoreInstaller : MonoInstaller
             Container.BindInterfacesTo<TellaDor.Services.VR.DummyGlobalVRService>().AsSingle();
         Container.BindInterfacesTo<GlobalCameraService>().FromNewComponentOnNewGameObject().AsSingle();
         Container.BindInterfacesAndSelfTo<VehicleDatabaseService>().FromComponentInNewPrefabResource("VehicleDatabaseService").AsSingle();
+        Container.Bind<TellaDor.Services.Locutions.IGlobalLocutionService>().To<TellaDor.Services.Locutions.GlobalLocutionService>().AsSingle();
+        Container.BindInterfacesAndSelfTo<TellaDor.Services.Audio.GlobalAudioService>().FromNewComponentOnNewGameObject().AsSingle();
     }
 }
