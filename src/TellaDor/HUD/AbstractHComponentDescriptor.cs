@@ -1,4 +1,5 @@
 using System;
+using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -38,6 +39,82 @@ namespace TellaDor.HUD
         public class ImagesArray
         {
             public Image[] totalImages;
+        }
+        /// <summary>
+        /// LED digits: one image per figure (0-9) for each place.
+        /// </summary>
+        [Serializable]
+        public class LedKilometer
+        {
+            public Image KilometerUnit;
+            public Image[] NumbersUnit;
+            public Image[] NumbersTen;
+            public Image[] NumbersHundred;
+        }
+
+        [Serializable]
+        public class LedBikeKilometer
+        {
+            public Image[] NumbersUnit;
+            public Image[] NumbersTen;
+            public Image[] NumbersHundred;
+            public RectTransform UnitSlider;
+            public RectTransform TenSlider;
+            public RectTransform HundredSlider;
+        }
+
+        [Serializable]
+        public class LedExtendedBikeKilometer
+        {
+            public Image[] NumbersUnit;
+            public Image[] NumbersTen;
+            public Image[] NumbersHundred;
+            public Image[] NumbersThousand;
+            public Image[] NumbersTenThousand;
+            public Image[] NumbersHundredThousand;
+            public RectTransform UnitSlider;
+            public RectTransform TenSlider;
+            public RectTransform HundredSlider;
+        }
+
+        [Serializable]
+        public class LedGearText
+        {
+            public Text Gear;
+            public Image LongGearArrow;
+            public Image ShortGearArrow;
+        }
+
+        [Serializable]
+        public class LedGearTMPText
+        {
+            public TMP_Text Gear;
+            public Image LongGearArrow;
+            public Image ShortGearArrow;
+        }
+
+        [Serializable]
+        public class Percent
+        {
+            public Image[] NumbersUnit;
+            public Image[] NumbersTen;
+            public Image[] NumbersHundred;
+        }
+
+        [Serializable]
+        public class TonsCargo
+        {
+            public Image[] NumbersUnit;
+            public Image[] NumbersTen;
+            public Image[] NumbersHundred;
+            public Image[] NumbersUnitThousand;
+        }
+
+        [Serializable]
+        public class UnitsDisplay
+        {
+            public TMP_Text UnitsText;
+            public TMP_Text ValueText;
         }
     }
 }

@@ -1,4 +1,3 @@
-using TellaDor.Databus;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -1,4 +1,3 @@
-using TellaDor.Databus;
 
 namespace TellaDor.HUD
 {

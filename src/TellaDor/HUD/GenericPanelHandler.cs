@@ -31,8 +31,9 @@ namespace TellaDor.HUD
         protected IVehicleDatabaseService vehicledb;
 
         protected bool Initialized;
-        protected Dictionary<DataBusKey, Image> sprites = new Dictionary<DataBusKey, Image>();
+        protected Dictionary<DataBusKey, List<Image>> sprites = new Dictionary<DataBusKey, List<Image>>();
         private bool subscribed;
+        private Coroutine initialAnimation;
 
         protected virtual bool IsEngineRunning { get; set; }
         protected virtual int KeyState { get; set; } = -1;
@@ -84,56 +85,57 @@ namespace TellaDor.HUD
 
         protected void AddSprite(DataBusKey key, Image image)
         {
-            sprites[key] = image;
+            if (!sprites.TryGetValue(key, out List<Image> images)) sprites[key] = images = new List<Image>();
+            images.Add(image);
         }
 
         protected virtual void SubscribeToBus()
         {
             databus.SubscribeOnChangeValue(DataBusKey.IgnitionKey, OnIgnitionKey);
             databus.SubscribeOnChangeValue(DataBusKey.EngineRunning, OnEngineRunning);
-            foreach (var key in sprites.Keys) databus.SubscribeOnChangeValue(key, ApplyOnPanel);
         }
 
         protected virtual void UnsubscribeToBus()
         {
             databus.UnsubscribeOnChangeValue(DataBusKey.IgnitionKey, OnIgnitionKey);
             databus.UnsubscribeOnChangeValue(DataBusKey.EngineRunning, OnEngineRunning);
-            foreach (var key in sprites.Keys) databus.UnsubscribeOnChangeValue(key, ApplyOnPanel);
         }
 
         /// <summary>
-        /// Takes the key and engine state from the bus and shows the lamps for it.
+        /// Takes the key and engine state from the bus: with the key off every lamp is dark,
+        /// otherwise each shows its key's value.
         /// </summary>
         protected virtual void SetInitialValues()
         {
             KeyState = GetValue<int>(DataBusKey.IgnitionKey, -1);
             IsEngineRunning = GetValue<bool>(DataBusKey.EngineRunning, false);
-            DisplayIndicators(KeyState >= 0);
+            if (KeyState < 0) ForceDisplayIndicators(false);
+            else DisplayIndicators(false);
         }
 
         /// <summary>
-        /// Turning the key on from off runs the lamp test; turning it off darkens every lamp.
+        /// Turning the key on from off runs the lamp test; turning it off darkens every lamp and
+        /// cancels a running test.
         /// </summary>
         protected virtual void OnIgnitionKey(DataBusObject dataBusObject)
         {
             int previous = KeyState;
             KeyState = Convert.ToInt32(dataBusObject.Value);
-            if (KeyState < 0)
+            if (KeyState < 0 && previous >= 0)
             {
-                StopAllCoroutines();
+                if (initialAnimation != null) StopCoroutine(initialAnimation);
                 IsInitialAnimation = false;
-                DisplayIndicators(false);
+                ForceDisplayIndicators(false);
             }
-            else if (previous < 0)
+            else if (KeyState >= 0 && previous < 0)
             {
-                StartCoroutine(InitialAnimation());
+                initialAnimation = StartCoroutine(InitialAnimation());
             }
         }
 
         protected virtual void OnEngineRunning(DataBusObject dataBusObject)
         {
             IsEngineRunning = (bool)dataBusObject.Value;
-            if (!IsInitialAnimation) DisplayIndicators(KeyState >= 0);
         }
 
         private IEnumerator InitialAnimation()
@@ -141,16 +143,17 @@ namespace TellaDor.HUD
             IsInitialAnimation = true;
             ForceDisplayIndicators(true);
             yield return new WaitForSeconds(InitialAnimationSeconds);
+            DisplayIndicators(false);
             IsInitialAnimation = false;
-            DisplayIndicators(KeyState >= 0);
         }
 
         /// <summary>
-        /// With state true each bound lamp shows its key's value; with false all are dark.
+        /// Each bound lamp shows its key's value, or the given state when the bus has none.
         /// </summary>
         protected virtual void DisplayIndicators(bool state)
         {
-            foreach (var sprite in sprites) SetActive(sprite.Value, state && TryRead(sprite.Key));
+            foreach (var sprite in sprites)
+                foreach (var image in sprite.Value) SetActive(image, databus.TryRead(sprite.Key, out DataBusObject value) ? IsTrue(value.Value) : state);
         }
 
         /// <summary>
@@ -158,16 +161,18 @@ namespace TellaDor.HUD
         /// </summary>
         protected virtual void ForceDisplayIndicators(bool state)
         {
-            foreach (var sprite in sprites) SetActive(sprite.Value, state);
+            foreach (var sprite in sprites)
+                foreach (var image in sprite.Value) SetActive(image, state);
         }
 
         /// <summary>
-        /// A bound lamp follows its key while the key is on and the lamp test is over.
+        /// The lamps bound to a key follow it while the key is on and the lamp test is over.
         /// </summary>
         protected virtual void ApplyOnPanel(DataBusObject dataBusObject)
         {
             if (IsInitialAnimation || KeyState < 0) return;
-            if (sprites.ContainsKey(dataBusObject.Id)) SetActive(sprites[dataBusObject.Id], IsTrue(dataBusObject.Value));
+            if (!sprites.ContainsKey(dataBusObject.Id)) return;
+            foreach (var image in sprites[dataBusObject.Id]) SetActive(image, IsTrue(dataBusObject.Value));
         }
 
         protected T GetValue<T>(DataBusKey key, T defaultValue)

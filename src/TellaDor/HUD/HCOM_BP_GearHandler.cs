@@ -1,4 +1,3 @@
-using Rewired.Utils.Libraries.TinyJson;
 using UnityEngine;
 using UnityEngine.UI;
 using VehicleDynamics;

@@ -1,5 +1,4 @@
 using System.Collections;
-using TellaDor.Databus;
 using TellaDor.Services;
 using UnityEngine;
 

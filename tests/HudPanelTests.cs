@@ -1,0 +1,89 @@
+// notes/hud.md J3, J4: instrument lamp panels built for their descriptors and driven by the data bus.
+using System.Collections.Generic;
+using TellaDor.HUD;
+using TellaDor.Services;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+public class HudPanelTests
+{
+    private static Image Lamp(GameObject panel, string name) => HudScreenTests.Child(panel, name).AddComponent<Image>();
+
+    /// <summary>Shows a dashboard screen holding the panel the descriptor describes.</summary>
+    private static T Dashboard<T>(Simulation sim, System.Action<T, GameObject> fill) where T : AbstractHComponentDescriptor
+    {
+        var prefab = HudScreenTests.ScreenPrefab<HSCR_Empty>("Dashboard");
+        var panel = HudScreenTests.Child(prefab, "Panel");
+        fill(panel.AddComponent<T>(), panel);
+        var gui = sim.Resolve<IGUIService>();
+        gui.ChangeScreen("Dashboard");
+        return gui.GetUIRoot().GetComponentInChildren<T>();
+    }
+
+    /// <summary>How the lamp looked over the given frames.</summary>
+    private static HashSet<bool> Watch(Image lamp, int frames)
+    {
+        var seen = new HashSet<bool>();
+        for (int i = 0; i < frames; i++)
+        {
+            EngineHost.RunFrames(1);
+            seen.Add(lamp.enabled);
+        }
+        return seen;
+    }
+
+    [Fact]
+    public void RoadLampsRunTheLampTestOnKeyOnThenFollowTheBusAndBlink()
+    {
+        var sim = HudScreenTests.StartHud();
+        var bus = sim.Resolve<IDataBusService>();
+        var lights = Dashboard<HDES_TP_Lights>(sim, (d, panel) =>
+        {
+            d.BeamLights = Lamp(panel, "Beam");
+            d.LeftBlinker = Lamp(panel, "Left");
+            d.RightBlinker = Lamp(panel, "Right");
+        });
+        Assert.NotNull(lights.GetComponent<HCOM_LightsHandler>());
+        Assert.False(lights.BeamLights.enabled);
+
+        bus.Write(DataBusKey.IgnitionKey, 0);
+        Assert.True(lights.BeamLights.enabled && lights.LeftBlinker.enabled);
+        EngineHost.RunFrames(110);
+        Assert.False(lights.BeamLights.enabled);
+
+        bus.Write(DataBusKey.BeamLights, true);
+        bus.Write(DataBusKey.LeftBlinkerLights, true);
+        Assert.True(lights.BeamLights.enabled);
+        Assert.Equal(new HashSet<bool> { true, false }, Watch(lights.LeftBlinker, 60));
+        Assert.False(lights.RightBlinker.enabled);
+
+        bus.Write(DataBusKey.IgnitionKey, -1);
+        Assert.False(lights.BeamLights.enabled);
+    }
+
+    [Fact]
+    public void MachineryLampsMapTheBeamKeysAndBlinkWithTheHazard()
+    {
+        var sim = HudScreenTests.StartHud();
+        var bus = sim.Resolve<IDataBusService>();
+        var lights = Dashboard<HDES_EH5000_Lights>(sim, (d, panel) =>
+        {
+            d.BeamLights = Lamp(panel, "Beam");
+            d.FrontLights = Lamp(panel, "Front");
+            d.LeftBlinker = Lamp(panel, "Left");
+            d.RightBlinker = Lamp(panel, "Right");
+        });
+        Assert.NotNull(lights.GetComponent<EH5000LightsHandler>());
+        bus.Write(DataBusKey.IgnitionKey, 0);
+        EngineHost.RunFrames(110);
+
+        bus.Write(DataBusKey.BeamLights, true);
+        bus.Write(DataBusKey.WarningLights, true);
+
+        Assert.True(lights.FrontLights.enabled);
+        Assert.False(lights.BeamLights.enabled);
+        Assert.Equal(new HashSet<bool> { true, false }, Watch(lights.LeftBlinker, 60));
+        Assert.Equal(new HashSet<bool> { true, false }, Watch(lights.RightBlinker, 60));
+    }
+}
