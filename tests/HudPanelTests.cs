@@ -86,4 +86,39 @@ public class HudPanelTests
         Assert.Equal(new HashSet<bool> { true, false }, Watch(lights.LeftBlinker, 60));
         Assert.Equal(new HashSet<bool> { true, false }, Watch(lights.RightBlinker, 60));
     }
+
+    private static Text[] Digits(GameObject panel, string row)
+    {
+        var digits = new Text[10];
+        for (int i = 0; i < 10; i++) digits[i] = HudScreenTests.Child(panel, row + i).AddComponent<Text>();
+        return digits;
+    }
+
+    private static int Shown(Text[] digits) => System.Array.FindIndex(digits, d => d.color.a == 1);
+
+    [Fact]
+    public void TheLoadPanelShowsTheCargoPercentAsDigitsAndTheLoadCycles()
+    {
+        var sim = HudScreenTests.StartHud();
+        var bus = sim.Resolve<IDataBusService>();
+        var load = Dashboard<HDES_IG_LoadPanel>(sim, (d, panel) =>
+        {
+            d.cargoPercentInGamePanel.show = true;
+            d.cargoPercentInGamePanel.CargoPercent = new AbstractHComponentDescriptor.Percent
+            {
+                NumbersUnit = Digits(panel, "Unit"), NumbersTen = Digits(panel, "Ten"), NumbersHundred = Digits(panel, "Hundred")
+            };
+            d.LoadCycles = HudScreenTests.Child(panel, "Cycles").AddComponent<Text>();
+        });
+        var percent = load.cargoPercentInGamePanel.CargoPercent;
+        Assert.Equal("0", load.LoadCycles.text);
+
+        bus.Write(DataBusKey.CargoFillRate, 0.45f);
+        bus.Write(DataBusKey.LoadCycles, 3);
+
+        Assert.Equal(5, Shown(percent.NumbersUnit));
+        Assert.Equal(4, Shown(percent.NumbersTen));
+        Assert.Equal(-1, Shown(percent.NumbersHundred));
+        Assert.Equal("3", load.LoadCycles.text);
+    }
 }

@@ -96,18 +96,18 @@ namespace TellaDor.HUD
         [Serializable]
         public class Percent
         {
-            public Image[] NumbersUnit;
-            public Image[] NumbersTen;
-            public Image[] NumbersHundred;
+            public Text[] NumbersUnit;
+            public Text[] NumbersTen;
+            public Text[] NumbersHundred;
         }
 
         [Serializable]
         public class TonsCargo
         {
-            public Image[] NumbersUnit;
-            public Image[] NumbersTen;
-            public Image[] NumbersHundred;
-            public Image[] NumbersUnitThousand;
+            public Text[] NumbersUnit;
+            public Text[] NumbersTen;
+            public Text[] NumbersHundred;
+            public Text[] NumbersUnitThousand;
         }
 
         [Serializable]
