@@ -32,6 +32,7 @@ namespace TellaDor.HUD
 
         protected bool Initialized;
         protected Dictionary<DataBusKey, List<Image>> sprites = new Dictionary<DataBusKey, List<Image>>();
+        private bool panelInitialized;
         private bool subscribed;
         private Coroutine initialAnimation;
 
@@ -43,15 +44,17 @@ namespace TellaDor.HUD
         {
             base.InitializeComponent(screen, descriptor);
             InitDict();
+            panelInitialized = true;
         }
 
         /// <summary>
-        /// An initialised panel subscribes to the bus and takes the bus's current values.
+        /// A panel whose base initialisation ran subscribes to the bus and takes the bus's
+        /// current values (one that skipped it, waiting for its vehicle, stays dark).
         /// </summary>
         public override void ShowComponent(object screenData)
         {
             base.ShowComponent(screenData);
-            if (!Initialized || subscribed) return;
+            if (!panelInitialized || subscribed) return;
             subscribed = true;
             SubscribeToBus();
             SetInitialValues();

@@ -15,7 +15,7 @@ namespace TellaDor.HUD
     {
         protected readonly Dictionary<string, ProxyScreen> screenRegistry = new Dictionary<string, ProxyScreen>();
         private readonly HashSet<ProxyScreen> initializedScreens = new HashSet<ProxyScreen>();
-        private readonly List<KeyValuePair<GameObject, Func<string, bool>>> popups = new List<KeyValuePair<GameObject, Func<string, bool>>>();
+        private readonly List<(GameObject instance, Func<string, bool> callback, PopUpData data)> popups = new List<(GameObject, Func<string, bool>, PopUpData)>();
 
         [Inject]
         protected DiContainer container;
@@ -129,12 +129,12 @@ namespace TellaDor.HUD
         }
 
         /// <summary>
-        /// Opens the popup prefab of that key over the screens (ALL closes the open ones first);
-        /// its buttons' signals go to the callback.
+        /// Opens the popup prefab of that key over the screens (ALL closes the open ones first,
+        /// LAST stacks it on them); its buttons' signals go to the callback. A key with no prefab
+        /// still counts as an open popup.
         /// </summary>
         public void ShowPopup(PopUpData data, string popupPrefabKey, Func<string, bool> callback, POPUP_CLOSE_MODE closeMode)
         {
-            LastPopup = data;
             Debug.Log("[GUI] " + popupPrefabKey + ": " + data.message);
             if (closeMode == POPUP_CLOSE_MODE.ALL)
                 while (popups.Count > 0) CloseLastPopup();
@@ -145,23 +145,23 @@ namespace TellaDor.HUD
                 instance = SceneContainer.InstantiatePrefabResource(popupPrefabKey, transform);
                 instance.GetComponent<COM_Popup>()?.Show(data, callback);
             }
-            popups.Add(new KeyValuePair<GameObject, Func<string, bool>>(instance, callback));
+            popups.Add((instance, callback, data));
         }
 
         public void EvaluatePopupSignal(string signal)
         {
-            if (popups.Count > 0) popups[popups.Count - 1].Value?.Invoke(signal);
+            if (popups.Count > 0) popups[popups.Count - 1].callback?.Invoke(signal);
         }
 
         public void CloseLastPopup()
         {
             if (popups.Count > 0)
             {
-                var popup = popups[popups.Count - 1].Key;
+                var popup = popups[popups.Count - 1].instance;
                 popups.RemoveAt(popups.Count - 1);
                 if (popup != null) Destroy(popup);
             }
-            if (popups.Count == 0) LastPopup = null;
+            LastPopup = popups.Count == 0 ? null : popups[popups.Count - 1].data;
         }
 
         /// <summary>
