@@ -49,4 +49,49 @@ public class HudInstructorTests
             NetworkServer.active = false;
         }
     }
+
+    private static HDES_PI_UserBehavior DriverStatePanel(Simulation sim)
+    {
+        ((ContextService)sim.Resolve<IContextService>()).ValidateParameters(new Dictionary<string, string> { { "BREATHALYZER_LEVEL", "HIGH" } });
+        var prefab = HudScreenTests.ScreenPrefab<HSCR_InGamePIScreen>("Instructor");
+        var panel = HudScreenTests.Child(prefab, "DriverState");
+        var d = panel.AddComponent<HDES_PI_UserBehavior>();
+        d.RootPanel = panel.AddComponent<RectTransform>();
+        Toggle Option(string name) => HudScreenTests.Child(panel, name).AddComponent<Toggle>();
+        d.NoneBreathalyzerSelectable = Option("None");
+        d.HighBreathalyzerSelectable = Option("High");
+        d.CategoryComponent = new AbstractHComponentDescriptor.CategoryComponentInfo
+        {
+            CategoryButton = HudScreenTests.Child(panel, "Title").AddComponent<Button>(),
+            CategoryOptions = new[] { d.NoneBreathalyzerSelectable.gameObject, d.HighBreathalyzerSelectable.gameObject },
+            OpeningSprite = HudScreenTests.Child(panel, "Arrow").AddComponent<Image>()
+        };
+        sim.Resolve<IGUIService>().ChangeScreen("Instructor");
+        return sim.Resolve<IGUIService>().GetUIRoot().GetComponentInChildren<HDES_PI_UserBehavior>(true);
+    }
+
+    [Fact]
+    public void ACategoryShowsTheExercisesSettingAndFoldsOnItsTitle()
+    {
+        var sim = HudScreenTests.StartHud(("Configuration_SimulatorMode", "Instructor"),
+            ("Product_Has_BreathalyzerLevel", "true"), ("Product_Has_TirednessLevel", "true"));
+        var panel = DriverStatePanel(sim);
+
+        Assert.True(((Toggle)panel.HighBreathalyzerSelectable).isOn);
+        Assert.False(((Toggle)panel.NoneBreathalyzerSelectable).isOn);
+        panel.CategoryComponent.CategoryButton.onClick.Invoke();
+        Assert.False(panel.HighBreathalyzerSelectable.gameObject.activeSelf);
+        panel.CategoryComponent.CategoryButton.onClick.Invoke();
+        Assert.True(panel.HighBreathalyzerSelectable.gameObject.activeSelf);
+    }
+
+    [Fact]
+    public void ACategoryTheProductLacksIsRemoved()
+    {
+        var sim = HudScreenTests.StartHud(("Configuration_SimulatorMode", "Instructor"), ("Product_Has_BreathalyzerLevel", "true"));
+        var panel = DriverStatePanel(sim);
+        EngineHost.RunFrames(1);
+
+        Assert.Null(sim.Resolve<IGUIService>().GetUIRoot().GetComponentInChildren<HDES_PI_UserBehavior>(true));
+    }
 }
