@@ -1,5 +1,7 @@
 // notes/hud.md J17: HUD widgets created by the GUI service, bridged to the PlayMaker FSMs and the popups.
+using System.Reflection;
 using TellaDor;
+using TellaDor.ZMS;
 using TellaDor.HUD;
 using TellaDor.Services;
 using UnityEngine;
@@ -47,5 +49,41 @@ public class HudWidgetTests
         Assert.Equal("ACCEPT", signal);
         Assert.Null(gui.LastPopup);
         Assert.Null(gui.GetComponentInChildren<HDialogButton>());
+    }
+
+    [Fact]
+    public void AnExerciseButtonShowsItsExerciseAnnouncesItOnSelectAndStoresItsIdOnClick()
+    {
+        var sim = HudScreenTests.StartHud();
+        var prefab = new GameObject("Exercise");
+        prefab.AddComponent<Button>();
+        var info = new ExerciseInfo
+        {
+            Name = HudScreenTests.Child(prefab, "Name").AddComponent<Text>(),
+            Type = HudScreenTests.Child(prefab, "Type").AddComponent<Image>(),
+            PassedCalification = HudScreenTests.Child(prefab, "Passed").AddComponent<Image>(),
+            NoPassedCalification = HudScreenTests.Child(prefab, "NotPassed").AddComponent<Image>()
+        };
+        var action = prefab.AddComponent<HButtonExerciseAction>();
+        action.fsmEvent = "gOnError";
+        typeof(HButtonExerciseAction).GetField("exerciseData", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(action, info);
+        EngineHost.MakeAsset(prefab);
+        Resources.Register(HButtonExerciseAction.ToString(), prefab);
+        var gui = sim.Resolve<IGUIService>();
+        var announced = new System.Collections.Generic.List<string>();
+        sim.Resolve<IEventHUB>().Subscribe<ExerciseInfo>(e => announced.Add(e.ID));
+
+        var button = (HButtonExerciseAction)gui.CreateHUDElement(HButtonExerciseAction.ToString(), gui.GetUIRoot());
+        button.ApplyData(new TellaDor.Exercises.Exercise { ID = "E7", Name = "Parking", Type = "0", Calification = "0" });
+        button.ProcessOnSelect();
+        button.ProcessOnClick();
+
+        Assert.Equal("Parking", button.GetComponentInChildren<Text>().text);
+        Assert.False(button.transform.Find("Type").GetComponent<Image>().enabled);
+        Assert.True(button.transform.Find("NotPassed").GetComponent<Image>().enabled);
+        Assert.False(button.transform.Find("Passed").GetComponent<Image>().enabled);
+        Assert.Equal(new[] { "E7" }, announced);
+        Assert.Equal("E7", sim.Resolve<IContextService>().GetVariableValue<string>("ExerciseID"));
+        Assert.Equal("Error", sim.Resolve<FsmFactory>().GetSimulatorFsm().GetComponent<PlayMakerFSM>().ActiveStateName);
     }
 }
