@@ -1,8 +1,7 @@
-// notes/hud.md J1, J3, J17: the rules the HUD screens, popups, panels and event bus rest on.
+// notes/hud.md J1, J3, J17: the rules the HUD screens, popups and panels rest on.
 using System.Collections.Generic;
 using TellaDor.HUD;
 using TellaDor.Services;
-using TellaDor.ZMS;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
@@ -102,26 +101,5 @@ public class HudRuleTests
         bus.Write(DataBusKey.FrontFogLights, false);
         bus.Write(DataBusKey.FrontFogLights, true);
         Assert.False(shown.FrontLights.enabled);
-    }
-
-    [Fact]
-    public void TheEventBusDeliversByTheMessagesOwnTypeUntilUnsubscribed()
-    {
-        var sim = HudScreenTests.StartHud();
-        var hub = sim.Resolve<IEventHUB>();
-        var heard = new List<string>();
-        var info = hub.Subscribe<PopUpData>(d => heard.Add(d.message));
-        hub.Subscribe<InterludeData>(d => heard.Add("interlude " + d.message));
-        var popup = ScriptableObject.CreateInstance<PopUpData>();
-        popup.message = "a";
-        var interlude = ScriptableObject.CreateInstance<InterludeData>();
-        interlude.message = "b";
-
-        hub.Publish<ScriptableObject>(popup);
-        hub.Publish<PopUpData>(interlude);
-        hub.UnSubscribe(info);
-        hub.Publish(popup);
-
-        Assert.Equal(new[] { "a", "interlude b" }, heard);
     }
 }

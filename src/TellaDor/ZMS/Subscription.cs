@@ -3,15 +3,19 @@ using System;
 namespace TellaDor.ZMS
 {
     /// <summary>
-    /// A handler subscribed to one message type of the event bus; it is the token to unsubscribe.
+    /// A subscription to the messages of type T on the event bus.
     /// </summary>
-    public class Subscription<T>
+    public class Subscription<T> : ISubscription
     {
-        public Action<T> Handler { get; private set; }
+        private readonly Action<T> callback;
 
-        public Subscription(Action<T> handler)
+        public Subscription(Action<T> callback)
         {
-            Handler = handler;
+            this.callback = callback;
         }
+
+        public bool Accepts(object message) => message is T;
+
+        public void Deliver(object message) => callback((T)message);
     }
 }
