@@ -1,8 +1,10 @@
-// notes/hud.md J11: instructor event buttons send their event to the simulator.
+// notes/hud.md J5, J11: the instructor's panels mirror the student's telemetry; its event buttons send events.
 using System.Collections.Generic;
 using TellaDor.HUD;
 using TellaDor.Services;
 using TellaDor.Services.Network.Messages;
+using TellaDor.Services.Patterns;
+using TellaDor.Services.Telemetry;
 using UnityEngine;
 using UnityEngine.Networking;
 using UnityEngine.UI;
@@ -93,5 +95,49 @@ public class HudInstructorTests
         EngineHost.RunFrames(1);
 
         Assert.Null(sim.Resolve<IGUIService>().GetUIRoot().GetComponentInChildren<HDES_PI_UserBehavior>(true));
+    }
+
+    /// <summary>The student's telemetry as the test sets it.</summary>
+    private class Telemetry : ITelemetryService
+    {
+        public readonly Dictionary<TelemetryId, float> Values = new Dictionary<TelemetryId, float>();
+        public string ServiceName => "Telemetry";
+        public bool IsServiceReady => true;
+        public event ServiceReady OnServiceReady { add { } remove { } }
+        public event ServiceInitializationFailed OnServiceFailed { add { } remove { } }
+        public bool TryGetValue(TelemetryId id, out float value) => Values.TryGetValue(id, out value);
+        public float GetValue(TelemetryId id) => Values[id];
+    }
+
+    [Fact]
+    public void TheInstructorsLampsFollowTheStudentsTelemetry()
+    {
+        var sim = HudScreenTests.StartHud(("Configuration_SimulatorMode", "Instructor"));
+        var telemetry = new Telemetry();
+        sim.Container.Bind<ITelemetryService>().FromInstance(telemetry);
+        var prefab = HudScreenTests.ScreenPrefab<HSCR_InGamePIScreen>("Instructor");
+        var panel = HudScreenTests.Child(prefab, "Lights");
+        var d = panel.AddComponent<HDES_TP_Lights>();
+        d.BeamLights = HudScreenTests.Child(panel, "Beam").AddComponent<Image>();
+        d.LeftBlinker = HudScreenTests.Child(panel, "Left").AddComponent<Image>();
+        d.RightBlinker = HudScreenTests.Child(panel, "Right").AddComponent<Image>();
+        sim.Resolve<IGUIService>().ChangeScreen("Instructor");
+        var lights = sim.Resolve<IGUIService>().GetUIRoot().GetComponentInChildren<HDES_TP_Lights>();
+        Assert.NotNull(lights.GetComponent<HCOM_PI_LightsHandler>());
+        Assert.False(lights.BeamLights.enabled);
+
+        telemetry.Values[TelemetryId.IgnitionKey] = 0;
+        EngineHost.RunFrames(1);
+        Assert.True(lights.BeamLights.enabled);
+        EngineHost.RunFrames(110);
+        Assert.False(lights.BeamLights.enabled);
+        telemetry.Values[TelemetryId.DipLights] = 1;
+        telemetry.Values[TelemetryId.Indicators] = 2;
+        var seen = new HashSet<bool>();
+        for (int i = 0; i < 60; i++) { EngineHost.RunFrames(1); seen.Add(lights.RightBlinker.enabled); }
+
+        Assert.True(lights.BeamLights.enabled);
+        Assert.Equal(new HashSet<bool> { true, false }, seen);
+        Assert.False(lights.LeftBlinker.enabled);
     }
 }

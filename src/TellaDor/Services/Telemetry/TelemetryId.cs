@@ -1,0 +1,58 @@
+namespace TellaDor.Services.Telemetry
+{
+    /// <summary>
+    /// The values of the student's vehicle that the instructor's station receives as telemetry.
+    /// </summary>
+    public enum TelemetryId
+    {
+        AirLever1,
+        AirLever2,
+        AirLever3,
+        AirLever4,
+        AirSwitch,
+        AuxHeating,
+        AverageFuelConsumption,
+        BrakePedal,
+        DashboardSwitch,
+        DiffLockForward,
+        DiffLockLong,
+        DiffLockRear,
+        DipLights,
+        DistanceTraveled,
+        EngineTemperature,
+        FanSpeed,
+        FillRate,
+        ForwardLockInput,
+        FrontFogLights,
+        FuelConsumption,
+        GearTortu,
+        HighBeam,
+        IgnitionKey,
+        Indicators,
+        InflationBurst,
+        InflationCritic,
+        InflationLoad,
+        InflationOn,
+        InflationRoad,
+        InflationSand,
+        InflationSpeed,
+        InflationStandBy,
+        InflationTrail,
+        IsTriyingMoveFasterThanSpeedLimit,
+        LongLockInput,
+        MirrorHeating,
+        MotorStatus,
+        Odometer,
+        PositionLights,
+        RearFogLights,
+        RearLockInput,
+        SpeedControlDeviceMode,
+        SpeedControlDeviceStatus,
+        SufficientSpeed,
+        TargetSpeedInKmH,
+        TransferBoxNeutral,
+        TransferBoxTypeInput,
+        WarningLights,
+        WindshieldHeating
+    }
+}
