@@ -127,7 +127,7 @@ namespace TellaDor.HUD
         /// Graph channel ids equal the list index at insertion, so subclasses must add channels in
         /// the order their toggles expect.
         /// </summary>
-        protected void AddChannel(Color c, TelemetryId telemetryId, bool useSecondYaxis)
+        protected void AddChannel(Color c, TelemetryId telemetryId, bool useSecondYaxis = false)
         {
             if (channels == null)
                 channels = new List<TelemetryToGraph>();
