@@ -58,6 +58,7 @@ namespace TellaDor.HUD
             public Image[] NumbersUnit;
             public Image[] NumbersTen;
             public Image[] NumbersHundred;
+            public Image[] NumbersUnitThousand;
             public RectTransform UnitSlider;
             public RectTransform TenSlider;
             public RectTransform HundredSlider;
@@ -69,7 +70,7 @@ namespace TellaDor.HUD
             public Image[] NumbersUnit;
             public Image[] NumbersTen;
             public Image[] NumbersHundred;
-            public Image[] NumbersThousand;
+            public Image[] NumbersUnitThousand;
             public Image[] NumbersTenThousand;
             public Image[] NumbersHundredThousand;
             public RectTransform UnitSlider;

@@ -1,6 +1,4 @@
-using TellaDor.Databus;
 using TellaDor.Services.Telemetry;
-using TellaDor.Services.Telemetry.Telemetries;
 
 namespace TellaDor.HUD
 {

@@ -1,5 +1,4 @@
 using TellaDor.Services.Telemetry;
-using Sirenix.OdinInspector;
 using UnityEngine;
 
 namespace TellaDor.HUD
