@@ -3,13 +3,12 @@ using System.IO;
 using System.Xml.Serialization;
 using TellaDor.Configuration;
 using TellaDor.HUD;
-using TellaDor.ZMS;
 using UnityEngine;
 using Zenject;
 
 /// <summary>
-/// Binds what the HUD screens and widgets use: the map from each descriptor
-/// type to the component types built for it (the file's common section, plus the simulation
+/// Binds the map the HUD screens build their components by: from each descriptor type to the
+/// component types built for it (the file's common section, plus the simulation
 /// section in simulation or the pi section on the instructor's station and in replay).
 /// </summary>
 public class HUDInstaller : Installer
