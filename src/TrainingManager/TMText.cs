@@ -12,5 +12,10 @@ namespace TrainingManager
         public string Alias { get; set; }
         [XmlAttribute("text")]
         public string Text { get; set; }
+        /// <summary>
+        /// "True" for a locution the editor may not rename or delete; absent otherwise.
+        /// </summary>
+        [XmlAttribute("locked")]
+        public string Locked { get; set; }
     }
 }
