@@ -1,6 +1,7 @@
 // Training manager editor: the script (Mojo) panel saves, reads and checks an item's scripts.
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using TellaDor.Services;
 using TellaDor.Services.TrainingManager;
 using TMPro;
@@ -82,6 +83,8 @@ public class MojoPanelTests
         finally
         {
             if (Directory.Exists(editor.ExercisePath)) Directory.Delete(editor.ExercisePath, true);
+            var root = Path.GetDirectoryName(editor.ExercisePath);
+            if (!Directory.EnumerateFileSystemEntries(root).Any()) Directory.Delete(root);
         }
     }
 }
