@@ -178,4 +178,27 @@ public class AudioManagerRuleTests
         Assert.Equal(new[] { "Siren_On", "Siren_Off", "Siren_On" }, AkSoundEngine.EventsOn(sounds).Where(e => e.StartsWith("Siren")));
         traffic.Finish();
     }
+
+    [Fact]
+    public void ABusDoorSoundsAtMostOnceEvery2point5SecondsAndKeepsTheLastChangeForLater()
+    {
+        var sim = Simulation.Start();
+        EngineHost.RunFrames(3);
+        var doors = sim.Container.InstantiateComponentOnNewGameObject<OpenBusDoorAudioManager>("Doors", new object[] { new SceneAudio() });
+        doors.Init();
+        var model = sim.Resolve<VehicleDynamics.IVehicleService>().MainVehicle.Model3D;
+        var bus = sim.Resolve<IDataBusService>();
+        Assert.Equal("Close", AkSoundEngine.States["Door_Bus"]);
+
+        bus.Write(DataBusKey.BusFrontDoor, false);
+        bus.Write(DataBusKey.BusFrontDoor, true);
+        Assert.Equal("Open", AkSoundEngine.States["Door_Bus"]);
+        bus.Write(DataBusKey.BusFrontDoor, false);
+        bus.Write(DataBusKey.BusFrontDoor, true);
+        EngineHost.RunFrames(100);
+        Assert.Equal(new[] { "Bus_Open_Door" }, AkSoundEngine.EventsOn(model));
+        EngineHost.RunFrames(30);
+        Assert.Equal(new[] { "Bus_Open_Door", "Bus_Close_Door" }, AkSoundEngine.EventsOn(model));
+        Assert.Equal("Close", AkSoundEngine.States["Door_Bus"]);
+    }
 }
