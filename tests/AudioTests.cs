@@ -201,4 +201,21 @@ public class AudioManagerRuleTests
         Assert.Equal(new[] { "Bus_Open_Door", "Bus_Close_Door" }, AkSoundEngine.EventsOn(model));
         Assert.Equal("Close", AkSoundEngine.States["Door_Bus"]);
     }
+
+    [Fact]
+    public void TheAirBrakeHissesOnReleaseAfterAFirmBrakeAtMostOnceIn30Seconds()
+    {
+        var sim = Simulation.Start();
+        var air = sim.Container.InstantiateComponentOnNewGameObject<AirBrakeAudioManager>("AirBrake", new object[] { new SceneAudio() });
+        air.Init();
+        EngineHost.RunFrames(1500);
+        var model = sim.Resolve<VehicleDynamics.IVehicleService>().MainVehicle.Model3D;
+
+        foreach (var brake in new[] { 0.2f, 0f, 1f, 0.05f, 1f, 0f })
+        {
+            Rewired.ReInput.SetAxis(0, brake);
+            EngineHost.RunFrames(5);
+        }
+        Assert.Equal(new[] { "Air_Brake" }, AkSoundEngine.EventsOn(model));
+    }
 }
