@@ -2,6 +2,7 @@ namespace VehicleDynamics
 {
     public interface ICargo
     {
+        float Payload { get; }
         void SetLoadPercentage(float percentage);
         void IncreaseLoadPercentage(float increment);
         void SetLongitudinalPosition(Cargo.LoadPosition position);
