@@ -6,14 +6,12 @@ using Xunit;
 
 public class ScreenDataTests
 {
-    private class Exercise : TellaDor.Configuration.IExerciseConfiguration { }
-
     [Fact]
     public void ScreenDataNeedsAConfigurationAndTheLoadButtonSwitchesScene()
     {
         Simulation.Start();
         Assert.Throws<System.NullReferenceException>(() => new FreePracticeScreenData(null));
-        Assert.Equal("free_practice_title", new FreePracticeScreenData(new Exercise()).Title);
+        Assert.Equal("free_practice_title", new FreePracticeScreenData(new TellaDor.Configuration.ExerciseConfiguration(null)).Title);
         var test = new AlcoholTest { _State = 3 };
         test.Reset();
         Assert.Equal("0", test.State);

@@ -5,5 +5,9 @@ namespace TellaDor.Configuration
     /// </summary>
     public interface IExerciseConfiguration
     {
+        IExerciseTemplate ExerciseTemplate { get; }
+        string Id { get; set; }
+        string Title { get; set; }
+        string Description { get; set; }
     }
 }
