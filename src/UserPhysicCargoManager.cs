@@ -1,4 +1,3 @@
-using NetworkIO.NetworkBehaviors;
 using UnityEngine;
 
 public class UserPhysicCargoManager : PhysicCargoManager, DeformableTerrainsCargoManager

@@ -1,7 +1,6 @@
 using UnityEngine;
 using Rewired;
 using TellaDor.Services;
-using TandemControlSync;
 using VehicleDynamics;
 using Zenject;
 

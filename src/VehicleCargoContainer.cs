@@ -1,11 +1,8 @@
 using UnityEngine;
 using VehicleDynamics;
 using Zenject;
-using TellaDor.UiMessages;
 using TellaDor.Services;
-using TandemControlSync;
 using Rewired;
-using SimuLinkSyncSystemRelease.CustomAttributes;
 
 /// <summary>
 /// Vehicle bin whose capacity comes from the vehicle's payload once the vehicle is ready.

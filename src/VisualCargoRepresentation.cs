@@ -1,5 +1,4 @@
 using System.Linq;
-using Simuladores.ControlEquipment;
 using UnityEngine;
 using Zenject;
 

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using SimuPassenger.Util;
 using UnityEngine.Networking;
 
 namespace TellaDor.Services.Network.Messages

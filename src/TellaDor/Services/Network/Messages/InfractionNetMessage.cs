@@ -32,13 +32,12 @@ namespace TellaDor.Services.Network.Messages
 
 		public override void Serialize(NetworkWriter writer)
 		{
-			// The ids are cut to Int16, and points goes out as a full int but is read back as
-			// Int16, so the two ends must agree on that width.
+			// The ids and points are cut to Int16.
 			writer.Write((Int16)Data.infractionId);
 			writer.Write((Int16)Data.categoryId);
 			writer.Write(Data.locution);
 			writer.Write(Data.time);
-			writer.Write(Data.points);
+			writer.Write((Int16)Data.points);
 		}
 
 		public override void Deserialize(NetworkReader reader)

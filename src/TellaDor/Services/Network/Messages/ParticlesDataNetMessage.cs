@@ -1,5 +1,5 @@
 using System;
-using TransformDataCompressor;
+using static TransformDataCompressor;
 using UnityEngine.Networking;
 
 namespace TellaDor.Services.Network.Messages
@@ -78,9 +78,9 @@ namespace TellaDor.Services.Network.Messages
 			for (int i = 0; i < length; i++)
 			{
 				transformsData[i].Id = reader.ReadInt16();
-				transformsData[i].deltaPosition.x = reader.ReadSByte();
-				transformsData[i].deltaPosition.y = reader.ReadSByte();
-				transformsData[i].deltaPosition.z = reader.ReadSByte();
+				transformsData[i].deltaPosition.x = reader.ReadByte();
+				transformsData[i].deltaPosition.y = reader.ReadByte();
+				transformsData[i].deltaPosition.z = reader.ReadByte();
 				transformsData[i].rotation.x = reader.ReadByte();
 				transformsData[i].rotation.y = reader.ReadByte();
 				transformsData[i].rotation.z = reader.ReadByte();

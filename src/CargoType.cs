@@ -1,0 +1,8 @@
+/// <summary>
+/// Material carried as cargo.
+/// </summary>
+public enum CargoType
+{
+    SAND,
+    ROCK
+}

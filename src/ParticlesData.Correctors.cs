@@ -1,0 +1,4 @@
+public partial class ParticlesData
+{
+    public TransformDataCompressor.PositionTransformDataCorrector[] positionCorrector;
+}

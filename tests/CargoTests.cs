@@ -1,0 +1,96 @@
+// Cargo: unload zones filled in kilograms, their lamps and the detector-driven containers.
+using TellaDor.Services.DeformableTerrains;
+using UnityEngine;
+using Xunit;
+
+public class CargoTests
+{
+    private static UnloadZoneContainer NewZone(UnloadZone kind, float maxKg)
+    {
+        var go = new GameObject("Zone " + kind);
+        go.AddComponent<BoxCollider>();
+        var zone = go.AddComponent<UnloadZoneContainer>();
+        zone._unloadZone = kind;
+        zone.zoneMaxCargo = maxKg;
+        return zone;
+    }
+
+    [Fact]
+    public void TheSceneryDumperLampsFollowTheZoneLoad()
+    {
+        UnloadZoneContainer zone = null;
+        SceneryLoadweightSystem lamps = null;
+        Simulation.Start(() =>
+        {
+            zone = NewZone(UnloadZone.SandDumper, 10000);
+            lamps = zone.gameObject.AddComponent<SceneryLoadweightSystem>();
+            lamps.GreenLight = new GameObject("Green");
+            lamps.YellowLight = new GameObject("Yellow");
+            lamps.RedLight = new GameObject("Red");
+        });
+        EngineHost.RunFrames(2);
+        Assert.False(lamps.GreenLight.activeSelf || lamps.YellowLight.activeSelf || lamps.RedLight.activeSelf);
+
+        zone.AddCargo(3000, CargoType.SAND);
+        Assert.True(lamps.GreenLight.activeSelf);
+        zone.AddCargo(5000, CargoType.ROCK);
+        Assert.True(lamps.GreenLight.activeSelf);
+        zone.AddCargo(5000, CargoType.SAND);
+        Assert.True(lamps.YellowLight.activeSelf);
+        Assert.False(lamps.GreenLight.activeSelf);
+        zone.AddCargo(5000, CargoType.SAND);
+        Assert.Equal(10000, zone.GetCargo());
+        Assert.True(lamps.RedLight.activeSelf);
+        Assert.False(lamps.YellowLight.activeSelf);
+    }
+
+    [Fact]
+    public void ZonesTakeOnlyTheirCargoUpToTheirCapacityAndReportTons()
+    {
+        Simulation.Start();
+        var rocks = NewZone(UnloadZone.Rocks, 100);
+        var sand = NewZone(UnloadZone.Sand, 100);
+        var crusher = NewZone(UnloadZone.Crusher, 100);
+        EngineHost.RunFrames(1);
+        var reported = new System.Collections.Generic.List<(float, UnloadZone)>();
+        rocks.OnCargoVariationInZone += (tons, kind) => reported.Add((tons, kind));
+
+        rocks.AddCargo(90, CargoType.ROCK);
+        Assert.Equal(10, rocks.AddCargo(20));
+        rocks.AddCargo(50, CargoType.SAND);
+        Assert.Equal(100, rocks.GetCargo());
+        Assert.Equal(new[] { (0.09f, UnloadZone.Rocks), (0.01f, UnloadZone.Rocks) }, reported);
+
+        sand.AddCargo(500, CargoType.SAND);
+        Assert.Equal(500, sand.GetCargo());
+        Assert.Equal(0, sand.GetCargoRatio);
+        crusher.AddCargo(40, CargoType.ROCK);
+        Assert.Equal(40, crusher.GetCargo());
+
+        rocks.enabled = false;
+        Assert.Equal(0, rocks.GetCargo());
+        Assert.Equal((-0.1f, UnloadZone.Rocks), reported[^1]);
+    }
+
+    [Fact]
+    public void TheDetectorMassFillsTheContainerUntilARatioIsSetFromOthers()
+    {
+        Simulation.Start();
+        var zone = NewZone(UnloadZone.none, 100);
+        var detector = zone.gameObject.AddComponent<ParticleDetector>();
+        detector.density = 10;
+        var manager = zone.gameObject.AddComponent<PhysicCargoManager>();
+        manager.cargoContainer = zone;
+        manager.detector = detector;
+        EngineHost.RunFrames(1);
+
+        detector.ChangeVolume(1.28f);
+        Assert.Equal(12, zone.GetCargo());
+
+        zone.SetCargoRatioFromOthers(0.5f);
+        detector.ChangeVolume(1f);
+        Assert.Equal(50, zone.GetCargo());
+        detector.ChangeVolume(1f);
+        Assert.Equal(70, zone.GetCargo());
+    }
+}
