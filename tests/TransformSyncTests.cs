@@ -1,4 +1,4 @@
-// Network replication: sync behaviours attached to networked prefabs, and a copy without authority interpolating the frames it receives.
+// Network replication: sync behaviours attached to networked prefabs, a copy without authority interpolating the frames it receives, rigidbody state in its byte order.
 using UnityEngine;
 using UnityEngine.Networking;
 using Xunit;
@@ -61,5 +61,36 @@ public class TransformSyncTests
         sync.RemoveTransform(front.transform);
         sync.RemoveTransform(back.transform);
         Assert.True(sync == null);
+    }
+
+    [Fact]
+    public void ARigidbodyStateReadBackGivesTheCopyTheOwnersBodyAndPose()
+    {
+        Simulation.Start();
+        var owner = new GameObject("Truck");
+        var body = owner.AddComponent<Rigidbody>();
+        var ownerSync = owner.AddComponent<VehicleRigidbodySync>();
+        body.mass = 12000;
+        body.drag = 0.1f;
+        body.position = new Vector3(5, 1, -3);
+        body.rotation = Quaternion.Euler(0, 30, 0);
+        body.velocity = new Vector3(0, 0, 8);
+        body.angularVelocity = new Vector3(0, 0.5f, 0);
+        var writer = new NetworkWriter();
+        Assert.True(ownerSync.OnSerialize(writer, true));
+
+        var copy = new GameObject("Truck copy");
+        var copyBody = copy.AddComponent<Rigidbody>();
+        copy.AddComponent<VehicleRigidbodySync>().OnDeserialize(new NetworkReader(writer.ToArray()), true);
+
+        Assert.Equal((12000f, 0.1f), (copyBody.mass, copyBody.drag));
+        Assert.Equal(body.position, copyBody.position);
+        Assert.Equal(body.rotation, copyBody.rotation);
+        Assert.Equal(body.velocity, copyBody.velocity);
+        Assert.Equal(body.angularVelocity, copyBody.angularVelocity);
+
+        var unchanged = new NetworkWriter();
+        Assert.False(ownerSync.OnSerialize(unchanged, false));
+        Assert.Equal(1, unchanged.ToArray().Length);
     }
 }
