@@ -59,6 +59,15 @@ public class NetworkMessageTests
     }
 
     [Fact]
+    public void ASurfaceMapChunkCarriesOnlyItsOwnPixels()
+    {
+        var sim = Simulation.Start();
+        var chunk = Loopback<DefSurfInitialStatusMessage>(sim, NetMessageType.DEFORMABLEMESH_INITIALSTATUS, new DefSurfInitialStatusMessage(4, 100, 2, new[] { 0.5f, 0.25f, 1f }));
+        Assert.Equal((4, 100), (chunk.id, chunk.pixelsLength));
+        Assert.Equal(new[] { 0.5f, 0.25f }, chunk.texture);
+    }
+
+    [Fact]
     public void NothingReachesTheClientWhileDisconnected()
     {
         var sim = Simulation.Start();

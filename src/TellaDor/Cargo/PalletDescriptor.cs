@@ -1,6 +1,4 @@
 using AGXUnity;
-using SimulationStateMachine;
-using SimulationStateMachine.Interfaces;
 using UnityEngine;
 
 namespace TellaDor.Cargo
