@@ -1,0 +1,26 @@
+using UnityEngine.Networking;
+
+/// <summary>
+/// Replicates the user vehicle's lights.
+/// </summary>
+public class VehicleLightsSync : NetworkBehaviour
+{
+    public struct SyncLights
+    {
+        public NetworkInstanceId instanceId;
+        public bool PositionLights;
+        public bool BeamLights;
+        public bool FullBeamLights;
+        public bool RearFogLights;
+        public bool FrontFogLights;
+        public bool LeftBlinkerLights;
+        public bool RightBlinkerLights;
+        public bool RearGearLights;
+        public bool BrakeLights;
+        public bool RearEmergencyLights;
+        public bool RotatingLights;
+        public bool WarningLights;
+        public bool FrontWorkLights;
+        public bool BackWorkLights;
+    }
+}
