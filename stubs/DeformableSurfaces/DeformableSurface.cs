@@ -11,4 +11,6 @@ public class DeformableSurface : MonoBehaviour
     /// How deep the surface is pressed at the point, up to Data.MaxOffsetValue; the stand-in keeps it flat.
     /// </summary>
     public float GetCollisionOffset(Vector3 point) => 0f;
+
+    public void FlattenOffsetMap(float value) { }
 }
