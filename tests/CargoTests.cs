@@ -93,4 +93,32 @@ public class CargoTests
         detector.ChangeVolume(1f);
         Assert.Equal(70, zone.GetCargo());
     }
+
+    [Fact]
+    public void ATrafficDumperShowsItsLoadOnTheCargoAnimationAndARockDumperStaysFull()
+    {
+        Simulation.Start();
+        Animator NewDumper(UnloadZone kind, bool inverted, out UnloadZoneContainer zone)
+        {
+            var truck = new GameObject("Dumper " + kind);
+            var animator = new GameObject("Body").AddComponent<Animator>();
+            animator.transform.SetParent(truck.transform);
+            var cargo = new GameObject("Cargo");
+            cargo.transform.SetParent(truck.transform);
+            zone = NewZone(kind, 1000);
+            zone.transform.SetParent(cargo.transform);
+            cargo.AddComponent<TrafficCargoRepresentation>().invertAnimation = inverted;
+            return animator;
+        }
+        var sand = NewDumper(UnloadZone.SandDumper, false, out var sandZone);
+        var rock = NewDumper(UnloadZone.RockDumper, true, out var rockZone);
+        EngineHost.RunFrames(1);
+
+        sandZone.AddCargo(250, CargoType.SAND);
+        rockZone.AddCargo(250, CargoType.ROCK);
+        EngineHost.RunFrames(1);
+        Assert.Equal(Animator.StringToHash("Cargo"), sand.GetCurrentAnimatorStateInfo(0).shortNameHash);
+        Assert.Equal(0.25f, sand.GetCurrentAnimatorStateInfo(0).normalizedTime, 2);
+        Assert.Equal((1f, 0f), (rock.GetCurrentAnimatorStateInfo(0).normalizedTime, rock.speed));
+    }
 }
