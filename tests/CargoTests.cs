@@ -1,4 +1,5 @@
 // Cargo: unload zones filled in kilograms, their lamps and the detector-driven containers.
+using TellaDor.Services;
 using TellaDor.Services.DeformableTerrains;
 using UnityEngine;
 using Xunit;
@@ -120,5 +121,22 @@ public class CargoTests
         Assert.Equal(Animator.StringToHash("Cargo"), sand.GetCurrentAnimatorStateInfo(0).shortNameHash);
         Assert.Equal(0.25f, sand.GetCurrentAnimatorStateInfo(0).normalizedTime, 2);
         Assert.Equal((1f, 0f), (rock.GetCurrentAnimatorStateInfo(0).normalizedTime, rock.speed));
+    }
+
+    [Fact]
+    public void TheSceneryDumpersAreSetToALoadLevelOrEmptied()
+    {
+        Simulation.Start();
+        var sand = NewZone(UnloadZone.SandDumper, 2000);
+        var rock = NewZone(UnloadZone.RockDumper, 1000);
+        var crusher = NewZone(UnloadZone.Crusher, 1000);
+        ISceneryCargoManager dumpers = new GameObject("SceneryCargoManager").AddComponent<SceneryCargoManager>();
+        EngineHost.RunFrames(1);
+        crusher.AddCargo(300, CargoType.ROCK);
+
+        dumpers.SetDumpersLoadLevel75();
+        Assert.Equal((1500f, 750f, 300f), (sand.GetCargo(), rock.GetCargo(), crusher.GetCargo()));
+        dumpers.SetDumpersEmptyFromUser();
+        Assert.Equal((0f, 0f, 300f), (sand.GetCargo(), rock.GetCargo(), crusher.GetCargo()));
     }
 }
