@@ -47,6 +47,8 @@ public static class StartScene
         vehicleDatabaseService.AddComponent<VehicleFactory.VehiclePiecesCollection>();
         Serialize(vehicleDatabaseService.AddComponent<VehicleDatabaseService>(), "dataModelManager", vehicleDatabase);
 
+        StartCameras.RegisterAssets();
+
         var scene = new GameObject("SceneContext");
         scene.SetActive(false);
         var sceneContext = scene.AddComponent<SceneContext>();
@@ -55,6 +57,7 @@ public static class StartScene
         sceneContext.Installers.Add(scene.AddComponent<Assets.platform.installers.FakeTrafficInstaller>());
         sceneContext.Installers.Add(StartVehicle.AddDataBusInstaller(scene));
         sceneContext.Installers.Add(StartVehicle.AddVehicleInstaller(scene));
+        sceneContext.Installers.Add(StartVR.AddLeapInstaller(scene));
         scene.SetActive(true);
         return sceneContext;
     }
