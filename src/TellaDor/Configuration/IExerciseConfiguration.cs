@@ -6,5 +6,8 @@ namespace TellaDor.Configuration
     public interface IExerciseConfiguration
     {
         IExerciseTemplate ExerciseTemplate { get; }
+        string Id { get; set; }
+        string Title { get; set; }
+        string Description { get; set; }
     }
 }
