@@ -28,7 +28,7 @@ namespace TellaDor.Services.FrameRateService
         private float _midLowUpdateInterval;
         private float _lowUpdateInterval;
         
-        private VehicleDynamics.Components.IVehicleRigidbody _vehicleRigidbody;
+        private VehicleDynamics.IVehicleRigidbody _vehicleRigidbody;
         private bool _updateSecondarySettings;
         private bool _currentUpdateSecondarySettings;
 

@@ -1,4 +1,4 @@
-namespace VehicleDynamics.Components
+namespace VehicleDynamics
 {
     public interface IVehicleRigidbody
     {

@@ -1,4 +1,6 @@
-namespace VehicleDynamics.Components
+using VehicleDynamics.Components;
+
+namespace VehicleDynamics
 {
     public interface IWheels
     {
