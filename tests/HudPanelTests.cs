@@ -121,4 +121,24 @@ public class HudPanelTests
         Assert.Equal(-1, Shown(percent.NumbersHundred));
         Assert.Equal("3", load.LoadCycles.text);
     }
+
+    [Fact]
+    public void TheFuelGaugeLightsItsShareOfSegmentsWhileTheEngineRuns()
+    {
+        var sim = HudScreenTests.StartHud();
+        var bus = sim.Resolve<IDataBusService>();
+        var gauge = Dashboard<HDES_GP_GasolineByImage>(sim, (d, panel) =>
+            d.gasolineImages = new AbstractHComponentDescriptor.ImagesArray { totalImages = new[] { Lamp(panel, "1"), Lamp(panel, "2"), Lamp(panel, "3"), Lamp(panel, "4") } });
+        int Lit() => System.Array.FindAll(gauge.gasolineImages.totalImages, i => i.color == Color.white).Length;
+
+        bus.Write(DataBusKey.EngineRunning, false);
+        bus.Write(DataBusKey.FillRate, 0.5f);
+        Assert.Equal(0, Lit());
+        bus.Write(DataBusKey.EngineRunning, true);
+        Assert.Equal(2, Lit());
+        bus.Write(DataBusKey.FillRate, 0.75f);
+        Assert.Equal(3, Lit());
+        bus.Write(DataBusKey.IgnitionKey, -1);
+        Assert.Equal(0, Lit());
+    }
 }
