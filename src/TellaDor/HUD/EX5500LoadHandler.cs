@@ -1,5 +1,4 @@
 using TellaDor.HUD;
-using TellaDor.Utils;
 using System;
 using System.Collections;
 using System.Collections.Generic;

@@ -204,9 +204,9 @@ namespace TellaDor.HUD
             return value is IConvertible && Convert.ToDouble(value) != 0;
         }
 
-        protected void SetActive(Image image, bool state)
+        protected void SetActive(Graphic graphic, bool state)
         {
-            if (image != null) image.enabled = state;
+            if (graphic != null) graphic.enabled = state;
         }
 
         protected void SetActive(GameObject gameObject, bool state)
