@@ -141,4 +141,25 @@ public class HudPanelTests
         bus.Write(DataBusKey.IgnitionKey, -1);
         Assert.Equal(0, Lit());
     }
+
+    [Fact]
+    public void TheHaulTruckLoadShowsEightsDuringTheLampTestThenTheCargoInTonnes()
+    {
+        var sim = HudScreenTests.StartHud();
+        var bus = sim.Resolve<IDataBusService>();
+        var load = Dashboard<HDES_EH5000_Load>(sim, (d, panel) =>
+        {
+            d.load = HudScreenTests.Child(panel, "Load").AddComponent<Text>();
+            d.unloadedTon = HudScreenTests.Child(panel, "Unloaded").AddComponent<Text>();
+        });
+        bus.Write(DataBusKey.CargoInVehicle, 123456f);
+
+        bus.Write(DataBusKey.IgnitionKey, 0);
+        Assert.Equal("888", load.load.text);
+        Assert.Equal("8.888", load.unloadedTon.text);
+        EngineHost.RunFrames(110);
+
+        Assert.Equal("123", load.load.text);
+        Assert.Equal("0", load.unloadedTon.text);
+    }
 }
