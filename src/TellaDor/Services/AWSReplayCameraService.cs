@@ -1,10 +1,8 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using Sirenix.Utilities;
 using Zenject;
 using TellaDor.Configuration;
-using TellaDor.Services.PMS;
 using TellaDor.Services.AWSCamera;
 using TellaDor.Services.VR;
 using Perception;
@@ -13,7 +11,6 @@ using VehicleDynamics;
 using VehicleFactory;
 using TellaDor.Services.ProductService;
 using TellaDor.Services.EnvironmentService;
-using TellaDor.Services.HScreens;
 
 namespace TellaDor.Services
 {

@@ -1,0 +1,223 @@
+// notes/services2.md J5-J11 and notes/top.md J8: the Wwise audio service and the scene's audio managers.
+using System;
+using System.Linq;
+using TellaDor.Services;
+using TellaDor.Services.Patterns;
+using TellaDor.Services.Audio;
+using TellaDor.Services.Audio.Managers;
+using TellaDor.Services.Locutions;
+using UnityEngine;
+using Xunit;
+
+public class AudioTests
+{
+    private class Locutions : IGlobalLocutionService
+    {
+        public event Action OnSpeakStarted;
+        public event Action OnSpeakCompleted;
+        public void Speak() { OnSpeakStarted?.Invoke(); OnSpeakCompleted?.Invoke(); }
+        public void Start() => OnSpeakStarted?.Invoke();
+        public void Stop() { }
+        public void ClearLocutions() { }
+    }
+
+    [Fact]
+    public void GlobalServiceLoadsTheBanksSetsTheMasterVolumeAndPostsEvents()
+    {
+        var sim = Simulation.Start();
+        var audio = sim.Resolve<IGlobalAudioService>();
+
+        Assert.Equal(new[] { "Common", "Default" }, AkSoundEngine.LoadedBanks);
+        Assert.Equal("Default", audio.CurrentAudioBank());
+        Assert.Equal(80f, AkSoundEngine.Rtpc("MasterVolume"));
+        var go = new GameObject("Horn");
+        var playing = audio.PlayEvent(AudioConstants.Event.Horn_On, go);
+        audio.StopEvent(playing);
+        Assert.Equal(new[] { "Horn_On" }, AkSoundEngine.EventsOn(go));
+        Assert.Contains(playing.Id, AkSoundEngine.Stopped);
+    }
+
+    [Fact]
+    public void WithoutABankNothingPlaysAndTheMasterVolumeIsSilent()
+    {
+        var sim = Simulation.Start(("Product_CommonAudiobank", ""), ("Product_Audiobank", ""), ("Configuration_VolumeMaster", ""));
+        var audio = sim.Resolve<IGlobalAudioService>();
+
+        Assert.True(audio.IsServiceReady);
+        Assert.False(audio.IsBankLoaded());
+        Assert.Null(audio.PlayEvent("Horn_On", new GameObject()));
+        Assert.Equal(0f, AkSoundEngine.Rtpc("MasterVolume"));
+    }
+
+    [Fact]
+    public void LocutionsDuckTheMasterVolumeOrSuspendTheMachinerySoundEngine()
+    {
+        var sim = Simulation.Start();
+        var locutions = new Locutions();
+        var audio = sim.Container.InstantiateComponentOnNewGameObject<GlobalAudioService>("Audio", new object[] { locutions });
+        audio.GlobalInitialization();
+        locutions.Start();
+        Assert.Equal(30f, AkSoundEngine.Rtpc("MasterVolume"));
+        locutions.Speak();
+        Assert.Equal(80f, AkSoundEngine.Rtpc("MasterVolume"));
+
+        var machinery = sim.Container.InstantiateComponentOnNewGameObject<MachineryGlobalAudioService>("Machinery", new object[] { locutions });
+        machinery.GlobalInitialization();
+        locutions.Start();
+        Assert.True(AkSoundEngine.Suspended);
+        locutions.Speak();
+        Assert.False(AkSoundEngine.Suspended);
+    }
+}
+
+public class AudioStateActionTests
+{
+    [Fact]
+    public void IgnitionSoundStateEndsWithItsEventAndStopsItOnExit()
+    {
+        var sim = Simulation.Start();
+        EngineHost.RunFrames(3);
+        var go = new GameObject("EngineSounds");
+        go.SetActive(false);
+        go.AddComponent<TellaDor.Services.FsmInjector>();
+        var fsm = go.AddComponent<PlayMakerFSM>().Fsm;
+        fsm.AddState("Ignition").Actions.Add(new IgnitionPlaySoundStateAction { startAudioId = new HutongGames.PlayMaker.FsmString { Value = "Motor_In" } });
+        fsm.States[0].Transitions.Add(new HutongGames.PlayMaker.FsmTransition { EventName = "FINISHED", ToState = "Idle" });
+        fsm.AddState("Idle");
+        sim.Container.InjectGameObject(go);
+        go.GetComponent<TellaDor.Services.FsmInjector>().InjectFsmActions();
+        go.SetActive(true);
+        EngineHost.RunFrames(1);
+
+        var model = sim.Resolve<VehicleDynamics.IVehicleService>().MainVehicle.Model3D;
+        Assert.Equal(new[] { "Motor_In" }, AkSoundEngine.EventsOn(model));
+        EngineHost.RunFrames(2);
+        Assert.Equal("Idle", fsm.ActiveStateName);
+        Assert.Contains(AkSoundEngine.Posted.Single(p => p.GameObject == model).PlayingId, AkSoundEngine.Stopped);
+    }
+}
+
+public class AudioManagerRuleTests
+{
+    /// <summary>The scene audio service's part as the managers see it: it keeps the managers that register.</summary>
+    private class SceneAudio : ISceneAudioService
+    {
+        public string ServiceName => "SceneAudio";
+        public bool IsServiceReady => true;
+        public event ServiceReady OnServiceReady { add { } remove { } }
+        public event ServiceInitializationFailed OnServiceFailed { add { } remove { } }
+        public void InitializeInScene(TellaDor.Configuration.IExerciseConfiguration exerciseConfiguration) { }
+        public void OnExerciseEndInScene() { }
+        public void FinalizeInScene() { }
+        public readonly System.Collections.Generic.List<BaseAudioManager> Managers = new System.Collections.Generic.List<BaseAudioManager>();
+        public void RegisterManager(BaseAudioManager manager) => Managers.Add(manager);
+    }
+
+    [Fact]
+    public void AManagerStopsWhatItPlayedOnFinishAndTracksNothingAfterwards()
+    {
+        var sim = Simulation.Start();
+        EngineHost.RunFrames(3);
+        var scene = new SceneAudio();
+        var horn = sim.Container.InstantiateComponentOnNewGameObject<HornAudioManager>("Horn", new object[] { scene });
+        Assert.Same(horn, scene.Managers.Single());
+        horn.Init();
+        var model = sim.Resolve<VehicleDynamics.IVehicleService>().MainVehicle.Model3D;
+
+        Rewired.ReInput.SetButton(33, true);
+        EngineHost.RunFrames(2);
+        Rewired.ReInput.SetButton(33, false);
+        EngineHost.RunFrames(2);
+        Assert.Equal(new[] { "Horn_On", "Horn_Off" }, AkSoundEngine.EventsOn(model));
+
+        horn.Finish();
+        Assert.Equal(AkSoundEngine.Posted.Select(p => p.PlayingId), AkSoundEngine.Stopped.Distinct().OrderBy(id => id));
+        Rewired.ReInput.SetButton(33, true);
+        EngineHost.RunFrames(2);
+        Assert.Equal(2, AkSoundEngine.EventsOn(model).Count);
+    }
+
+    [Fact]
+    public void TheBlinkerClickStartsForTheOnlyLightOnAndStopsWhenNoneIsLeft()
+    {
+        var sim = Simulation.Start();
+        EngineHost.RunFrames(3);
+        var blinkers = sim.Container.InstantiateComponentOnNewGameObject<BlinkersAudioManager>("Blinkers", new object[] { new SceneAudio() });
+        blinkers.Init();
+        var model = sim.Resolve<VehicleDynamics.IVehicleService>().MainVehicle.Model3D;
+        var bus = sim.Resolve<IDataBusService>();
+
+        bus.Write(DataBusKey.WarningLights, true);
+        bus.Write(DataBusKey.LeftBlinkerLights, true);
+        bus.Write(DataBusKey.WarningLights, false);
+        Assert.Equal(new[] { "Indicadores_On" }, AkSoundEngine.EventsOn(model));
+        bus.Write(DataBusKey.LeftBlinkerLights, false);
+        Assert.Equal(new[] { "Indicadores_On", "Indicadores_Off" }, AkSoundEngine.EventsOn(model));
+    }
+
+    [Fact]
+    public void TheSirenButtonSilencesTheTrafficSirensAndThenAllowsThemAgain()
+    {
+        var sim = Simulation.Start();
+        var car = new GameObject("TrafficCar");
+        car.AddComponent<JALTALORTrafficAI>().Initialize();
+        var sounds = new GameObject("Sounds");
+        sounds.transform.SetParent(car.transform, false);
+        sounds.AddComponent<AkGameObj>();
+        sim.Container.InjectGameObject(car);
+        var traffic = sim.Container.InstantiateComponent<TrafficAudioManager>(sounds, new object[] { new SceneAudio() });
+        traffic.SirenType = TrafficAudioManager.SirenTypes.Police;
+        traffic.Init();
+        EngineHost.RunFrames(2);
+        Assert.Equal("Police", AkSoundEngine.Switches[(sounds, "Sirens")]);
+        Assert.Equal(1500f, AkSoundEngine.Rtpc("RPM_Entities", sounds));
+
+        foreach (var pressed in new[] { true, false, true, false })
+        {
+            Rewired.ReInput.SetButton((int)Inputs.BUTTON_SIREN, pressed);
+            EngineHost.RunFrames(2);
+        }
+        Assert.Equal(new[] { "Siren_On", "Siren_Off", "Siren_On" }, AkSoundEngine.EventsOn(sounds).Where(e => e.StartsWith("Siren")));
+        traffic.Finish();
+    }
+
+    [Fact]
+    public void ABusDoorSoundsAtMostOnceEvery2point5SecondsAndKeepsTheLastChangeForLater()
+    {
+        var sim = Simulation.Start();
+        EngineHost.RunFrames(3);
+        var doors = sim.Container.InstantiateComponentOnNewGameObject<OpenBusDoorAudioManager>("Doors", new object[] { new SceneAudio() });
+        doors.Init();
+        var model = sim.Resolve<VehicleDynamics.IVehicleService>().MainVehicle.Model3D;
+        var bus = sim.Resolve<IDataBusService>();
+        Assert.Equal("Close", AkSoundEngine.States["Door_Bus"]);
+
+        bus.Write(DataBusKey.BusFrontDoor, false);
+        bus.Write(DataBusKey.BusFrontDoor, true);
+        Assert.Equal("Open", AkSoundEngine.States["Door_Bus"]);
+        bus.Write(DataBusKey.BusFrontDoor, false);
+        bus.Write(DataBusKey.BusFrontDoor, true);
+        EngineHost.RunFrames(100);
+        Assert.Equal(new[] { "Bus_Open_Door" }, AkSoundEngine.EventsOn(model));
+        EngineHost.RunFrames(30);
+        Assert.Equal(new[] { "Bus_Open_Door", "Bus_Close_Door" }, AkSoundEngine.EventsOn(model));
+        Assert.Equal("Close", AkSoundEngine.States["Door_Bus"]);
+    }
+
+    [Fact]
+    public void TheAirBrakeHissesOnReleaseAfterAFirmBrakeAtMostOnceIn30Seconds()
+    {
+        var sim = Simulation.Start();
+        var air = sim.Container.InstantiateComponentOnNewGameObject<AirBrakeAudioManager>("AirBrake", new object[] { new SceneAudio() });
+        air.Init();
+        EngineHost.RunFrames(1500);
+        var model = sim.Resolve<VehicleDynamics.IVehicleService>().MainVehicle.Model3D;
+
+        foreach (var brake in new[] { 0.2f, 0f, 1f, 0.05f, 1f, 0f })
+        {
+            Rewired.ReInput.SetAxis(0, brake);
+            EngineHost.RunFrames(5);
+        }
+        Assert.Equal(new[] { "Air_Brake" }, AkSoundEngine.EventsOn(model));
+    }
+}
