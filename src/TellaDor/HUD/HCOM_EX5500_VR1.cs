@@ -1,10 +1,8 @@
 using UnityEngine;
 using UnityEngine.UI;
 using TellaDor.ZMS;
-using TellaDor.Scenario;
 using Zenject;
 using TellaDor.Services;
-using TellaDor.Exercises;
 using UnityEngine.EventSystems;
 using TellaDor.Services.VR;
 using VehicleDynamics;
