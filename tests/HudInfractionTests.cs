@@ -1,9 +1,10 @@
-// notes/hud.md J10: infractions heard from the infraction service listed on the in-game message panel.
+// notes/hud.md J10: infractions heard from the infraction service listed on the in-game message panel and counted on the bar.
 using System;
 using System.Collections.Generic;
 using TellaDor.HUD;
 using TellaDor.Services;
 using TellaDor.Services.Infraction;
+using TellaDor.Services.TrainingManager;
 using TellaDor.Services.Patterns;
 using TellaDor.Configuration;
 using UnityEngine;
@@ -27,7 +28,8 @@ public class HudInfractionTests
         public void InitializeInScene(IExerciseConfiguration exerciseConfiguration) { }
         public void OnExerciseEndInScene() { }
         public void FinalizeInScene() { }
-        public int Count(Category category) => 0;
+        public readonly Dictionary<Category, int> Counts = new Dictionary<Category, int>();
+        public int Count(Category category) => Counts.TryGetValue(category, out var n) ? n : 0;
         public int Count(InfractionId id) => 0;
         public void SubscribeAnyInfraction(Action<InfractionEventData> callback) => Raise += callback;
         public void UnSubscribeAnyInfraction(Action<InfractionEventData> callback) => Raise -= callback;
@@ -68,5 +70,56 @@ public class HudInfractionTests
         Assert.Equal(HUDDefaultConstants.SecurityColor, layout.GetChild(1).GetComponent<HDES_IG_MessagePanelPrefab>().icon.color);
         EngineHost.RunFrames(250);
         Assert.Equal(0, layout.childCount);
+    }
+
+    private class TrainingManagerOptions : ITrainingManagerGlobalService
+    {
+        public TrainingManager.Options Options = new TrainingManager.Options();
+        public TrainingManager.Options GetOptions() => Options;
+        public void Clear() { }
+    }
+
+    private static HDES_IG_InfractionsBar InfractionsBar(Simulation sim, Infractions infractions, bool showCounter)
+    {
+        sim.Container.Bind<IInfractionService>().FromInstance(infractions);
+        sim.Container.Bind<ITrainingManagerGlobalService>().FromInstance(new TrainingManagerOptions { Options = { ShowInfractionCounter = showCounter } });
+        var screen = HudScreenTests.ScreenPrefab<HSCR_InterludeScreen>("InGame");
+        var panel = HudScreenTests.Child(screen, "Infractions");
+        var d = panel.AddComponent<HDES_IG_InfractionsBar>();
+        d.InfractionPanel = panel;
+        d.infractionBars = new[] { HudScreenTests.Child(panel, "S1").AddComponent<Image>(), HudScreenTests.Child(panel, "S2").AddComponent<Image>() };
+        d.errorBars = new[] { HudScreenTests.Child(panel, "E1").AddComponent<Image>() };
+        d.counterInfraction = HudScreenTests.Child(panel, "Security").AddComponent<Text>();
+        d.counterError = HudScreenTests.Child(panel, "Efficiency").AddComponent<Text>();
+        sim.Resolve<IGUIService>().ChangeScreen("InGame");
+        return sim.Resolve<IGUIService>().GetUIRoot().GetComponentInChildren<HDES_IG_InfractionsBar>(true);
+    }
+
+    [Fact]
+    public void TheBarCountsEachCategoryWhenAnInfractionIsWrittenToTheBus()
+    {
+        var sim = HudScreenTests.StartHud();
+        var infractions = new Infractions();
+        infractions.Counts[Category.Efficiency] = 1;
+        var bar = InfractionsBar(sim, infractions, true);
+        Assert.Equal("x0", bar.counterInfraction.text);
+        Assert.Equal("x1", bar.counterError.text);
+
+        infractions.Counts[Category.Security] = 1;
+        sim.Resolve<IDataBusService>().Write(DataBusKey.Infraction, new InfractionEventData(InfractionId.Collision, Category.Security, 1, "collision", 3f, 10));
+
+        Assert.Equal("x1", bar.counterInfraction.text);
+        Assert.Equal(1f, bar.infractionBars[0].canvasRenderer.GetAlpha());
+        Assert.Equal(0f, bar.infractionBars[1].canvasRenderer.GetAlpha());
+    }
+
+    [Fact]
+    public void TheBarIsHiddenWhenTheExerciseHidesTheCounter()
+    {
+        var sim = HudScreenTests.StartHud();
+        var bar = InfractionsBar(sim, new Infractions(), false);
+
+        Assert.False(bar.InfractionPanel.activeSelf);
+        Assert.Equal("", bar.counterInfraction.text ?? "");
     }
 }
