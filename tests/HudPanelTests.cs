@@ -121,4 +121,45 @@ public class HudPanelTests
         Assert.Equal(-1, Shown(percent.NumbersHundred));
         Assert.Equal("3", load.LoadCycles.text);
     }
+
+    [Fact]
+    public void TheFuelGaugeLightsItsShareOfSegmentsWhileTheEngineRuns()
+    {
+        var sim = HudScreenTests.StartHud();
+        var bus = sim.Resolve<IDataBusService>();
+        var gauge = Dashboard<HDES_GP_GasolineByImage>(sim, (d, panel) =>
+            d.gasolineImages = new AbstractHComponentDescriptor.ImagesArray { totalImages = new[] { Lamp(panel, "1"), Lamp(panel, "2"), Lamp(panel, "3"), Lamp(panel, "4") } });
+        int Lit() => System.Array.FindAll(gauge.gasolineImages.totalImages, i => i.color == Color.white).Length;
+
+        bus.Write(DataBusKey.EngineRunning, false);
+        bus.Write(DataBusKey.FillRate, 0.5f);
+        Assert.Equal(0, Lit());
+        bus.Write(DataBusKey.EngineRunning, true);
+        Assert.Equal(2, Lit());
+        bus.Write(DataBusKey.FillRate, 0.75f);
+        Assert.Equal(3, Lit());
+        bus.Write(DataBusKey.IgnitionKey, -1);
+        Assert.Equal(0, Lit());
+    }
+
+    [Fact]
+    public void TheHaulTruckLoadShowsEightsDuringTheLampTestThenTheCargoInTonnes()
+    {
+        var sim = HudScreenTests.StartHud();
+        var bus = sim.Resolve<IDataBusService>();
+        var load = Dashboard<HDES_EH5000_Load>(sim, (d, panel) =>
+        {
+            d.load = HudScreenTests.Child(panel, "Load").AddComponent<Text>();
+            d.unloadedTon = HudScreenTests.Child(panel, "Unloaded").AddComponent<Text>();
+        });
+        bus.Write(DataBusKey.CargoInVehicle, 123456f);
+
+        bus.Write(DataBusKey.IgnitionKey, 0);
+        Assert.Equal("888", load.load.text);
+        Assert.Equal("8.888", load.unloadedTon.text);
+        EngineHost.RunFrames(110);
+
+        Assert.Equal("123", load.load.text);
+        Assert.Equal("0", load.unloadedTon.text);
+    }
 }
