@@ -19,13 +19,19 @@ namespace VehiclePhysics
         public float idleRpm = 800f;
         public float maxRpm = 6000f;
         public float maxSteerAngle = 35f;
+        public Gearbox.Settings gearbox = new Gearbox.Settings();
 
         private TireFriction[] wheelTireFriction = new TireFriction[0];
         private bool engineWorking = true;
         private float rpm;
+        private readonly Gearbox m_gearbox = new Gearbox();
+        private int gear;
+
+        public override object GetInternalObject(Type type) => type == typeof(Gearbox) ? m_gearbox : null;
 
         protected override void OnInitialize()
         {
+            m_gearbox.settings = gearbox;
             wheelState = new WheelState[axles.Length * 2];
             wheelTireFriction = new TireFriction[wheelState.Length];
             for (int i = 0; i < wheelState.Length; i++) wheelState[i] = new WheelState();
@@ -45,7 +51,8 @@ namespace VehiclePhysics
             if (key > 0) engineWorking = true;
             else if (key < 0) engineWorking = false;
 
-            float direction = input[InputData.ManualGear] < 0 ? -1f : 1f;
+            UpdateGearbox(input);
+            float direction = gear < 0 ? -1f : 1f;
             float drive = engineWorking ? throttle * acceleration * direction : 0f;
             float dt = Time.fixedDeltaTime;
             float braking = brake * deceleration * dt;
@@ -62,13 +69,33 @@ namespace VehiclePhysics
             transform.position += transform.forward * speed * dt;
         }
 
+        /// <summary>
+        /// Manual: the requested gear, or a ±1 shift request (consumed). Automatic: the selector
+        /// mode (M takes the shift requests, D is first gear, R reverse, P and N neutral).
+        /// </summary>
+        private void UpdateGearbox(int[] input)
+        {
+            var settings = m_gearbox.settings;
+            int shift = Math.Sign(input[InputData.GearShift]);
+            input[InputData.GearShift] = 0;
+            var mode = (Gearbox.AutomaticGear)input[InputData.AutomaticGear];
+            if (settings.type == Gearbox.Type.Manual)
+            {
+                if (shift != 0) input[InputData.ManualGear] = Mathf.Clamp(gear + shift, -settings.reverseGearRatios.Length, settings.forwardGearRatios.Length);
+                gear = input[InputData.ManualGear];
+            }
+            else if (mode == Gearbox.AutomaticGear.M) gear = Mathf.Clamp(Math.Max(gear, 1) + shift, 1, settings.forwardGearRatios.Length);
+            else gear = mode == Gearbox.AutomaticGear.D ? 1 : mode == Gearbox.AutomaticGear.R ? -1 : 0;
+            data.Set(Channel.Vehicle, VehicleData.GearboxMode, (int)mode);
+        }
+
         protected override void DoUpdateData()
         {
             int[] output = data.Get(Channel.Vehicle);
             output[VehicleData.Speed] = (int)(speed * 1000f);
             output[VehicleData.EngineRpm] = (int)(rpm * 1000f);
             output[VehicleData.EngineWorking] = engineWorking ? 1 : 0;
-            output[VehicleData.GearboxGear] = data.Get(Channel.Input, InputData.ManualGear);
+            output[VehicleData.GearboxGear] = gear;
         }
     }
 }

@@ -5,7 +5,7 @@ using UnityEngine;
 
 namespace VehiclePhysics
 {
-    public abstract class VehicleBase : MonoBehaviour
+    public abstract partial class VehicleBase : MonoBehaviour
     {
         public enum WheelPos { Default, Right }
         public enum VehicleSleepCriteria { Relaxed }
@@ -13,6 +13,7 @@ namespace VehiclePhysics
         public VehicleSleepCriteria vehicleSleepCriteria = VehicleSleepCriteria.Relaxed;
         public WheelState[] wheelState = new WheelState[0];
         public float speed;
+        public float wheelRadius = 0.35f;
 
         private readonly DataBus m_data = new DataBus();
         private readonly List<VehicleBehaviour> behaviours = new List<VehicleBehaviour>();
@@ -72,5 +73,9 @@ namespace VehiclePhysics
         public int GetWheelIndex(int axle, WheelPos position = WheelPos.Default) => axle * 2 + (position == WheelPos.Right ? 1 : 0);
 
         public void NotifyCollidersChanged() { }
+
+        public float GetWheelRadius(int wheelIndex) => wheelRadius;
+
+        public bool IsGearboxShifting() => data.Get(Channel.Vehicle, VehicleData.GearboxShifting) != 0;
     }
 }

@@ -7,5 +7,7 @@ namespace VehiclePhysics
         public const int EngineRpm = 1;
         public const int EngineWorking = 3;
         public const int GearboxGear = 12;
+        public const int GearboxMode = 13;
+        public const int GearboxShifting = 14;
     }
 }

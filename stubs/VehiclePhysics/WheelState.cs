@@ -1,10 +1,13 @@
-// Stand-in for the vehicle physics package's WheelState: the per-wheel values the vehicle keeps.
+// Stand-in for the vehicle physics package's VehicleBase.WheelState: the per-wheel values the vehicle keeps.
 namespace VehiclePhysics
 {
-    public class WheelState
+    public abstract partial class VehicleBase
     {
-        public float steerAngle;
-        public float angularVelocity;
-        public bool grounded;
+        public class WheelState
+        {
+            public float steerAngle;
+            public float angularVelocity;
+            public bool grounded;
+        }
     }
 }

@@ -1,0 +1,7 @@
+namespace VehicleDynamics
+{
+    public interface IExtendedBrakes
+    {
+        float AdditionalBrakeTorque { get; set; }
+    }
+}

@@ -1,0 +1,9 @@
+namespace VehicleDynamics
+{
+    public interface IGearStateMachine
+    {
+        int GetCurrentGear();
+        void NextGear(GearboxStateMachine.Event e);
+        void Dispose();
+    }
+}

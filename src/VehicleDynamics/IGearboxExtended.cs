@@ -1,0 +1,7 @@
+namespace VehicleDynamics
+{
+    public interface IGearboxExtended : IGearbox
+    {
+        void SetAutomaticMode(GearboxAutomaticGear mode);
+    }
+}
