@@ -2,6 +2,7 @@ using System;
 using UnityEngine;
 using UnityEngine.Assertions;
 using VehicleDynamics.ComponentBasedModel;
+using VehicleDynamics.Components;
 
 namespace VehicleDynamics {
     public class GenericFuelTank : BaseVehicleComponent, IFuelTank {

@@ -7,5 +7,9 @@ namespace VehicleDynamics
         void ToogleAll();
         bool IsAnyOpen();
         bool IsSecondaryDoorsOpen();
+        bool IsOpen(int index);
+        void Block(int index);
+        void Unblock(int index);
+        void GetClosestDoor(UnityEngine.Vector3 position, out int index, out Door door);
     }
 }

@@ -6,7 +6,7 @@ namespace VehicleDynamics
         int ForwardGearCount { get; }
         int ReverseGearCount { get; }
         bool IsTemporalMode { get; }
-        bool AutomaticGearUpRequiresThrottle { get; }
+        bool AutomaticGearUpRequiresThrottle { get; set; }
         void SetBlocked(bool blocked);
         void SetHandBrakeParking(int mode);
         void SetAutoManualButton();

@@ -4,5 +4,9 @@ namespace VehicleDynamics
     {
         void Extend();
         void Retract();
+        bool IsFullyRetracted { get; }
+        bool IsFullyExtended { get; }
+        void Block();
+        void Unblock();
     }
 }

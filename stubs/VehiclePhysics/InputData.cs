@@ -11,6 +11,7 @@ namespace VehiclePhysics
         public const int ManualGear = 5;
         public const int AutomaticGear = 6;
         public const int GearShift = 7;
+        public const int FastRetarder = 8;
         public const int Key = 9;
     }
 }

@@ -12,7 +12,7 @@ namespace VehicleDynamics.FSM
     {
         [RequiredField]
         public FsmVector3 origin;
-        [Tooltip("Repeat every frame.")]
+        [HutongGames.PlayMaker.Tooltip("Repeat every frame.")]
         public bool everyFrame;
 
         [ActionSection("Store")]

@@ -1,0 +1,7 @@
+namespace VehicleDynamics
+{
+    public interface IFifthWheel
+    {
+        bool IsCoupled { get; }
+    }
+}

@@ -1,0 +1,8 @@
+namespace VehicleDynamics
+{
+    public interface IKickstand
+    {
+        bool IsMounted { get; }
+        void Mount(bool isMounted);
+    }
+}

@@ -1,0 +1,9 @@
+namespace VehicleDynamics
+{
+    public interface IManeuver
+    {
+        float Input { get; }
+        float RawForce { get; }
+        UnityEngine.Vector3 ResultForce { get; }
+    }
+}

@@ -1,0 +1,7 @@
+namespace VehicleDynamics
+{
+    public interface IRetarderController
+    {
+        int RealRetarderLevel { get; set; }
+    }
+}

@@ -1,0 +1,9 @@
+namespace VehicleDynamics.MotorBike
+{
+    public interface IFallOff
+    {
+        bool IsFallOff { get; }
+        void FallOff();
+        void GetUp();
+    }
+}
