@@ -40,9 +40,11 @@ namespace VehicleDynamics
 
             interiorComponents.Add(this);
             interiorComponents.AddRange(GetComponentsInChildren<MonoBehaviour>(true).Where(c => c != this));
-            foreach (var reliant in interiorComponents.OfType<IVehicleReliant>()) reliant.SetVehicle(this);
-            foreach (var reliant in interiorComponents.OfType<IVehiclePhysicsReliant>()) reliant.SetVehiclePhysics(vehicleBase);
-            foreach (var reliant in interiorComponents.OfType<IInternalObjectReliant>()) reliant.GetInternalObject();
+            // Container components get the vehicle through their own lifecycle below.
+            var interior = interiorComponents.Where(c => !(c is BaseVehicleComponent)).ToArray();
+            foreach (var reliant in interior.OfType<IVehicleReliant>()) reliant.SetVehicle(this);
+            foreach (var reliant in interior.OfType<IVehiclePhysicsReliant>()) reliant.SetVehiclePhysics(vehicleBase);
+            foreach (var reliant in interior.OfType<IInternalObjectReliant>()) reliant.GetInternalObject();
 
             components = interiorComponents.OfType<BaseVehicleComponent>().ToArray();
             foreach (var component in components) component.Init();
