@@ -1,3 +1,6 @@
+using UnityEngine;
+using VehiclePhysics;
+
 namespace VehicleDynamics
 {
     /// <summary>
@@ -11,6 +14,38 @@ namespace VehicleDynamics
         public static int Float2ODBII(float value, float scale)
         {
             return (int)(value * scale);
+        }
+
+        /// <summary>
+        /// The engine's fuel rate from the vehicle data, in grams per second.
+        /// </summary>
+        public static float GetEngineFuelRate(VehicleBase vehicle)
+        {
+            return vehicle.data.Get(Channel.Vehicle, VehicleData.EngineFuelRate) / 1000f;
+        }
+
+        /// <summary>
+        /// The engine's fuel rate over the distance run, per 100 km (0 when stopped).
+        /// </summary>
+        public static float GetEngineFuelRateL100km(VehicleBase vehicle)
+        {
+            float speed = SpeedInMeterPerSecond(vehicle);
+            return Mathf.Approximately(speed, 0f) ? 0f : GetEngineFuelRate(vehicle) * 100f / speed;
+        }
+
+        public static float SpeedInMeterPerSecond(VehicleBase vehicle)
+        {
+            return vehicle.data.Get(Channel.Vehicle, VehicleData.Speed) / 1000f;
+        }
+
+        public static bool IsEngineWorking(VehicleBase vehicle)
+        {
+            return vehicle.data.Get(Channel.Vehicle, VehicleData.EngineWorking) != 0;
+        }
+
+        public static bool IsOff(VehicleBase vehicle)
+        {
+            return !IsEngineWorking(vehicle);
         }
     }
 }
