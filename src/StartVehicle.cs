@@ -105,6 +105,13 @@ public static class StartVehicle
         var controller = physics.AddComponent<VPVehicleController>();
         physics.AddComponent<Vehicle>();
         physics.AddComponent<VehicleBrakes>();
+        physics.AddComponent<VehicleEngine>();
+        var gearbox = physics.AddComponent<GenericGearBox>();
+        gearbox.ForwardGearCount = 1;
+        gearbox.ReverseGearCount = 1;
+        SetField(gearbox, "automaticGears", new List<GearboxAutomaticGear> { GearboxAutomaticGear.P, GearboxAutomaticGear.R, GearboxAutomaticGear.N, GearboxAutomaticGear.D });
+        physics.AddComponent<AutomaticIgnitionComponent>();
+        AddFuelTank(physics);
         for (int axle = 0; axle < 2; axle++)
             foreach (var side in new[] { "L", "R" })
             {
@@ -129,6 +136,29 @@ public static class StartVehicle
 
         Register(ModelEntity, new GameObject(ModelEntity));
         Register(ExternalCameraPivotsEntity, new GameObject(ExternalCameraPivotsEntity));
+    }
+
+    /// <summary>
+    /// A 60 L diesel tank, full; reserve below 10 %.
+    /// </summary>
+    private static void AddFuelTank(GameObject physics)
+    {
+        var fuel = ScriptableObject.CreateInstance<Fuel>();
+        SetField(fuel, "density", 0.832f);
+        SetField(fuel, "airFuelRatio", 14.5f);
+        SetField(fuel, "co2", 2.64f);
+        var tank = physics.AddComponent<GenericFuelTank>();
+        SetField(tank, "_fuel", fuel);
+        SetField(tank, "_minSpeed", 1f);
+        SetField(tank, "_capacity", 60f);
+        SetField(tank, "_quantity", 60f);
+        SetField(tank, "_fineRate", 0.5f);
+        SetField(tank, "_reserveRate", 0.1f);
+    }
+
+    private static void SetField(object target, string name, object value)
+    {
+        target.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(target, value);
     }
 
     /// <summary>

@@ -1,4 +1,4 @@
-// Stand-in for the vehicle physics package's Engine block: its specifications.
+// Stand-in for the vehicle physics package's Engine block: its specifications and fuel supply (the controller stand-in stops the engine without fuel).
 namespace VehiclePhysics
 {
     public class Engine
@@ -9,6 +9,8 @@ namespace VehiclePhysics
         }
 
         public float maxPowerRpm = 6000f;
+        public float fuelRatio = 1f;
+        public bool fuelFlowBlocked;
 
         public void GetEngineSpecifications(ref EngineSpecs specs, float fuelRatio)
         {

@@ -19,15 +19,19 @@ namespace VehiclePhysics
         public float idleRpm = 800f;
         public float maxRpm = 6000f;
         public float maxSteerAngle = 35f;
+        public float idleFuelRate = 0.3f;
+        public float maxFuelRate = 6f;
         public Gearbox.Settings gearbox = new Gearbox.Settings();
 
         private TireFriction[] wheelTireFriction = new TireFriction[0];
         private bool engineWorking = true;
         private float rpm;
         private readonly Gearbox m_gearbox = new Gearbox();
+        private readonly Engine m_engine = new Engine();
+        private float load;
         private int gear;
 
-        public override object GetInternalObject(Type type) => type == typeof(Gearbox) ? m_gearbox : null;
+        public override object GetInternalObject(Type type) => type == typeof(Gearbox) ? m_gearbox : type == typeof(Engine) ? m_engine : null;
 
         protected override void OnInitialize()
         {
@@ -50,6 +54,8 @@ namespace VehiclePhysics
             int key = input[InputData.Key];
             if (key > 0) engineWorking = true;
             else if (key < 0) engineWorking = false;
+            if (m_engine.fuelFlowBlocked || m_engine.fuelRatio <= 0f) engineWorking = false;
+            load = engineWorking ? throttle : 0f;
 
             UpdateGearbox(input);
             float direction = gear < 0 ? -1f : 1f;
@@ -95,6 +101,8 @@ namespace VehiclePhysics
             output[VehicleData.Speed] = (int)(speed * 1000f);
             output[VehicleData.EngineRpm] = (int)(rpm * 1000f);
             output[VehicleData.EngineWorking] = engineWorking ? 1 : 0;
+            output[VehicleData.EngineLoad] = (int)(load * 1000f);
+            output[VehicleData.EngineFuelRate] = engineWorking ? (int)(Mathf.Lerp(idleFuelRate, maxFuelRate, load) * 1000f) : 0;
             output[VehicleData.GearboxGear] = gear;
         }
     }
