@@ -19,9 +19,13 @@ namespace VehiclePhysics
         public float idleRpm = 800f;
         public float maxRpm = 6000f;
         public float maxSteerAngle = 35f;
+        public float wheelbase = 2.6f;
+        public float track = 1.6f;
         public float idleFuelRate = 0.3f;
         public float maxFuelRate = 6f;
         public Gearbox.Settings gearbox = new Gearbox.Settings();
+        public SpeedControl.Settings speedControl = new SpeedControl.Settings();
+        public Differential.Settings differential = new Differential.Settings();
 
         private TireFriction[] wheelTireFriction = new TireFriction[0];
         private bool engineWorking = true;
@@ -30,6 +34,8 @@ namespace VehiclePhysics
         private readonly Engine m_engine = new Engine();
         private float load;
         private int gear;
+
+        public override int GetAxleCount() => axles.Length;
 
         public override object GetInternalObject(Type type) => type == typeof(Gearbox) ? m_gearbox : type == typeof(Engine) ? m_engine : null;
 
@@ -62,7 +68,8 @@ namespace VehiclePhysics
             float drive = engineWorking ? throttle * acceleration * direction : 0f;
             float dt = Time.fixedDeltaTime;
             float braking = brake * deceleration * dt;
-            speed = Mathf.Clamp(speed + drive * dt, -maxSpeed, maxSpeed);
+            float limit = speedControl.speedLimiter ? Mathf.Min(maxSpeed, speedControl.speedLimit / 3.6f) : maxSpeed;
+            speed = Mathf.Clamp(speed + drive * dt, -limit, limit);
             speed = Mathf.Abs(speed) <= braking ? 0f : speed - Mathf.Sign(speed) * braking;
             rpm = engineWorking ? Mathf.Lerp(idleRpm, maxRpm, Mathf.Max(throttle, Mathf.Abs(speed) / maxSpeed)) : 0f;
 
@@ -71,6 +78,8 @@ namespace VehiclePhysics
                 wheelState[i].steerAngle = i < 2 ? steer * maxSteerAngle : 0f;
                 wheelState[i].angularVelocity = speed / 0.35f;
                 wheelState[i].grounded = true;
+                float z = axles.Length > 1 ? wheelbase * (0.5f - (float)(i / 2) / (axles.Length - 1)) : 0f;
+                wheelState[i].hit.point = transform.TransformPoint(new Vector3(i % 2 == 0 ? -track / 2f : track / 2f, -wheelRadius, z));
             }
             transform.position += transform.forward * speed * dt;
         }

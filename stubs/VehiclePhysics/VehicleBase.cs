@@ -76,6 +76,8 @@ namespace VehiclePhysics
 
         public float GetWheelRadius(int wheelIndex) => wheelRadius;
 
+        public virtual int GetAxleCount() => wheelCount / 2;
+
         public bool IsGearboxShifting() => data.Get(Channel.Vehicle, VehicleData.GearboxShifting) != 0;
     }
 }

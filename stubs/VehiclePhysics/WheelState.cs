@@ -1,4 +1,4 @@
-// Stand-in for the vehicle physics package's VehicleBase.WheelState: the per-wheel values the vehicle keeps.
+// Stand-in for the vehicle physics package's VehicleBase.WheelState: the per-wheel values the vehicle keeps, with the ground contact.
 namespace VehiclePhysics
 {
     public abstract partial class VehicleBase
@@ -8,6 +8,7 @@ namespace VehiclePhysics
             public float steerAngle;
             public float angularVelocity;
             public bool grounded;
+            public WheelHit hit = new WheelHit();
         }
     }
 }

@@ -1,0 +1,9 @@
+namespace VehicleDynamics
+{
+    /// <summary>
+    /// Marks a vehicle part.
+    /// </summary>
+    public interface IComponent
+    {
+    }
+}

@@ -1,0 +1,8 @@
+namespace VehicleDynamics
+{
+    public interface IInclinometer
+    {
+        float Rolling { get; }
+        float Pitching { get; }
+    }
+}

@@ -1,0 +1,7 @@
+namespace VehicleDynamics
+{
+    public interface IMotorcycleLean
+    {
+        float LeanInput { get; set; }
+    }
+}

@@ -1,0 +1,15 @@
+// Stand-in for the vehicle physics package's common tools BiasedRatio: a 0..1 curve bent toward 0 or 1 by its bias (0.5 is linear).
+using UnityEngine;
+
+namespace EdyCommonTools
+{
+    public class BiasedRatio
+    {
+        public static float BiasedLerpRaw(float x, float bias)
+        {
+            x = Mathf.Clamp01(x);
+            bias = Mathf.Clamp(bias, 0.0001f, 0.9999f);
+            return x / ((1f / bias - 2f) * (1f - x) + 1f);
+        }
+    }
+}
