@@ -42,7 +42,7 @@ namespace VehicleDynamics
         [Inject]
         private void Resolve(IConfiguration configuration)
         {
-            _allowedSceneMaterials = configuration.GetSetting<SceneryService.BasicScenerySetting>().allowedGrounds;
+            _allowedSceneMaterials = configuration.GetSetting<TellaDor.Services.SceneryService.BasicScenerySetting>().allowedGrounds;
         }
 
         public void SetVehicle(Vehicle vehicle)

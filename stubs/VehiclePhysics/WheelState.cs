@@ -9,6 +9,7 @@ namespace VehiclePhysics
             public float angularVelocity;
             public bool grounded;
             public WheelHit hit = new WheelHit();
+            public GroundMaterial groundMaterial;
         }
     }
 }

@@ -4,5 +4,6 @@ namespace VehicleDynamics.Components
     {
         string wheelColName { get; }
         float angularVelocity { get; }
+        VehiclePhysics.GroundMaterial groundMaterial { get; }
     }
 }

@@ -1,0 +1,10 @@
+using System;
+
+namespace VehicleDynamics
+{
+    public interface IOffroad
+    {
+        event Action<int> OnOffroad;
+        event Action OnOnroad;
+    }
+}
