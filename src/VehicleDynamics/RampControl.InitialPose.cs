@@ -1,0 +1,8 @@
+namespace VehicleDynamics {
+	using UnityEngine;
+
+	public partial class RampControl {
+		private Vector3 firstLocalPos;
+		private Quaternion firstLocalRot;
+	}
+}
