@@ -19,6 +19,12 @@ namespace VehicleDynamics
         private BaseVehicleComponent[] components = new BaseVehicleComponent[0];
         private IWheelState[] wheelStates = new IWheelState[0];
 
+        /// <summary>
+        /// The vehicle's plain (non-MonoBehaviour) interior parts: kickstand, gearbox controller,
+        /// fifth wheel...; set up and looked up with the others.
+        /// </summary>
+        public List<object> interiorObjects = new List<object>();
+
         public VehicleBase VehicleBase { get; private set; }
         public IVehicleRigidbody VehicleRigidbody => this;
         public IWheels Wheels => this;
@@ -40,6 +46,7 @@ namespace VehicleDynamics
 
             interiorComponents.Add(this);
             interiorComponents.AddRange(GetComponentsInChildren<MonoBehaviour>(true).Where(c => c != this));
+            interiorComponents.AddRange(interiorObjects);
             // Container components get the vehicle through their own lifecycle below.
             var interior = interiorComponents.Where(c => !(c is BaseVehicleComponent)).ToArray();
             foreach (var reliant in interior.OfType<IVehicleReliant>()) reliant.SetVehicle(this);
