@@ -112,6 +112,7 @@ public static class StartVehicle
         SetField(gearbox, "automaticGears", new List<GearboxAutomaticGear> { GearboxAutomaticGear.P, GearboxAutomaticGear.R, GearboxAutomaticGear.N, GearboxAutomaticGear.D });
         physics.AddComponent<AutomaticIgnitionComponent>();
         AddFuelTank(physics);
+        AddRamp(physics);
         for (int axle = 0; axle < 2; axle++)
             foreach (var side in new[] { "L", "R" })
             {
@@ -154,6 +155,22 @@ public static class StartVehicle
         SetField(tank, "_quantity", 60f);
         SetField(tank, "_fineRate", 0.5f);
         SetField(tank, "_reserveRate", 0.1f);
+    }
+
+    /// <summary>
+    /// The rear loading ramp: it slides out along its forward axis as it extends.
+    /// </summary>
+    private static void AddRamp(GameObject physics)
+    {
+        var rampPart = new GameObject("Ramp");
+        rampPart.transform.SetParent(physics.transform, false);
+        rampPart.transform.localPosition = new Vector3(0f, 0.5f, -2.5f);
+        rampPart.transform.localRotation = Quaternion.Euler(0f, 180f, 0f);
+        rampPart.AddComponent<RampCollider>();
+        var ramp = physics.AddComponent<RampControl>();
+        ramp.inputControl = new InputControl();
+        ramp.position = new CurveControl();
+        ramp.rotation = new CurveControl { curve = AnimationCurve.Linear(0f, 0f, 1f, 0f) };
     }
 
     private static void SetField(object target, string name, object value)

@@ -1,4 +1,4 @@
-// Stand-in for the vehicle physics package's SpeedControl: no cruise control, the speed limiter settings (the controller stand-in honours them); the throttle is the driver's (input slot 1, ×10000).
+// Stand-in for the vehicle physics package's SpeedControl: no cruise control, the speed limiter settings (limit in m/s; the controller stand-in honours them); the throttle is the driver's (input slot 1, ×10000).
 namespace VehiclePhysics
 {
     public static class SpeedControl

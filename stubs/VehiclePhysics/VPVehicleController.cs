@@ -68,7 +68,7 @@ namespace VehiclePhysics
             float drive = engineWorking ? throttle * acceleration * direction : 0f;
             float dt = Time.fixedDeltaTime;
             float braking = brake * deceleration * dt;
-            float limit = speedControl.speedLimiter ? Mathf.Min(maxSpeed, speedControl.speedLimit / 3.6f) : maxSpeed;
+            float limit = speedControl.speedLimiter ? Mathf.Min(maxSpeed, speedControl.speedLimit) : maxSpeed;
             speed = Mathf.Clamp(speed + drive * dt, -limit, limit);
             speed = Mathf.Abs(speed) <= braking ? 0f : speed - Mathf.Sign(speed) * braking;
             rpm = engineWorking ? Mathf.Lerp(idleRpm, maxRpm, Mathf.Max(throttle, Mathf.Abs(speed) / maxSpeed)) : 0f;
