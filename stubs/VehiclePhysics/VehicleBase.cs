@@ -14,6 +14,7 @@ namespace VehiclePhysics
         public WheelState[] wheelState = new WheelState[0];
         public float speed;
         public float wheelRadius = 0.35f;
+        public Vector3 localAcceleration;
 
         private readonly DataBus m_data = new DataBus();
         private readonly List<VehicleBehaviour> behaviours = new List<VehicleBehaviour>();

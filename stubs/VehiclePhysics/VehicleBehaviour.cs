@@ -22,5 +22,7 @@ namespace VehiclePhysics
         public virtual void OnDisableVehicle() { }
         public virtual void FixedUpdateVehicle() { }
         public virtual void UpdateVehicle() { }
+
+        protected void DebugLogWarning(string message) => Debug.LogWarning(GetType().Name + ": " + message);
     }
 }
