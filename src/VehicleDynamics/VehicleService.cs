@@ -65,11 +65,12 @@ namespace VehicleDynamics
             if (externalCameraPivots != null) TransformUtils.AddChildAndResetItsLocalPositionAndRotation(model.transform, externalCameraPivots.transform);
             mainVehicle.Model3D = model;
 
+            // The vehicle's parts get their services before the vehicle sets them up.
+            container.InjectGameObject(mainVehicle.gameObject);
             dynamics = physics.GetComponent<Vehicle>();
             dynamics.Init(physics.vehicle);
             mainVehicle.Dynamics = dynamics;
 
-            container.InjectGameObject(mainVehicle.gameObject);
             foreach (var reliant in mainVehicle.GetComponentsInVehicle<IUserVehicleReliant>()) reliant.SetUserVehicle(mainVehicle);
 
             IsServiceReady = true;
