@@ -47,5 +47,33 @@ namespace VehicleDynamics
         {
             return !IsEngineWorking(vehicle);
         }
+    
+        public static float GetRpm(VehicleBase vehicle)
+        {
+            return vehicle.data.Get(Channel.Vehicle, VehicleData.EngineRpm) / 1000f;
+        }
+
+        /// <summary>
+        /// The controller's idle rpm, or the default when it does not give one.
+        /// </summary>
+        public static float GetIdleRpm(VehicleBase vehicle, float defaultIdleRpm)
+        {
+            return vehicle is VPVehicleController controller ? controller.idleRpm : defaultIdleRpm;
+        }
+
+        public static float GetMinRpm(VehicleBase vehicle, float defaultMinRpm)
+        {
+            return defaultMinRpm;
+        }
+
+        public static float GetMaxRpm(VehicleBase vehicle, float defaultMaxRpm)
+        {
+            return vehicle is VPVehicleController controller ? controller.maxRpm : defaultMaxRpm;
+        }
+
+        public static float MaxSpeedInKmPerHour(VehicleBase vehicle, float defaultMaxSpeedKmH)
+        {
+            return vehicle is VPVehicleController controller ? controller.maxSpeed * 3.6f : defaultMaxSpeedKmH;
+        }
     }
 }
