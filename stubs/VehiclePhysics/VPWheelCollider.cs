@@ -1,4 +1,4 @@
-// Stand-in for the vehicle physics package's VPWheelCollider: a wheel of the vehicle; keeps its visual transform.
+// Stand-in for the vehicle physics package's VPWheelCollider: a wheel of the vehicle; keeps its visual transform, radius and contact; no suspension solver.
 using UnityEngine;
 
 namespace VehiclePhysics
@@ -6,5 +6,20 @@ namespace VehiclePhysics
     public class VPWheelCollider : MonoBehaviour
     {
         public Transform wheelTransform;
+        public float radius = 0.35f;
+        public bool hidden;
+        public WheelHit visualHit = new WheelHit();
+
+        /// <summary>
+        /// The velocity of a point of the vehicle's body along the ground plane, relative to the
+        /// body touched (none moves here).
+        /// </summary>
+        public Vector3 GetTangentVelocity(Vector3 point, Vector3 normal, Rigidbody other)
+        {
+            var body = GetComponentInParent<Rigidbody>();
+            Vector3 velocity = body != null ? body.velocity + Vector3.Cross(body.angularVelocity, point - body.worldCenterOfMass) : Vector3.zero;
+            if (other != null) velocity -= other.velocity;
+            return velocity - Vector3.Dot(velocity, normal) * normal;
+        }
     }
 }

@@ -8,6 +8,7 @@ namespace VehiclePhysics
         public const int EngineWorking = 3;
         public const int EngineLoad = 4;
         public const int EngineFuelRate = 5;
+        public const int AbsEngaged = 6;
         public const int GearboxGear = 12;
         public const int GearboxMode = 13;
         public const int GearboxShifting = 14;

@@ -7,5 +7,8 @@ namespace VehiclePhysics
     {
         public Vector3 point;
         public Vector3 normal = Vector3.up;
+        public Vector3 forwardDir = Vector3.forward;
+        public Vector3 sidewaysDir = Vector3.right;
+        public Collider collider;
     }
 }

@@ -10,6 +10,12 @@ namespace VehiclePhysics
             public bool grounded;
             public WheelHit hit = new WheelHit();
             public GroundMaterial groundMaterial;
+            public bool steerable;
+            public VPWheelCollider wheelCol;
+            public float normalizedLoad;
+            public float suspensionCompression;
+            public UnityEngine.Vector2 wheelVelocity;
+            public UnityEngine.Vector2 tireSlip;
         }
     }
 }

@@ -2,6 +2,7 @@ using TellaDor.Services;
 using System;
 using UnityEngine;
 using VehicleDynamics.ComponentBasedModel;
+using VehicleDynamics.Components;
 using Zenject;
 
 namespace VehicleDynamics.Sensor

@@ -1,0 +1,7 @@
+namespace VehicleDynamics
+{
+    public interface IAccelerometer
+    {
+        UnityEngine.Vector3 Acceleration { get; }
+    }
+}

@@ -1,0 +1,9 @@
+namespace VehicleDynamics
+{
+    public interface IEngineExtended : IEngine
+    {
+        float NormalizedEngineVibration { get; }
+        float engineTemperature { get; }
+        float refrigerantTemperature { get; }
+    }
+}

@@ -1,0 +1,9 @@
+namespace VehicleDynamics
+{
+    public interface IStaticInfo
+    {
+        float MaxSpeed { get; }
+        float SelfAlignmentTorqueFactor { get; }
+        float AccelerationMSFactor { get; }
+    }
+}

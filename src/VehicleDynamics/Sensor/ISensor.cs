@@ -1,0 +1,7 @@
+namespace VehicleDynamics.Sensor
+{
+    public interface ISensor
+    {
+        void Sample();
+    }
+}
