@@ -113,6 +113,7 @@ public static class StartVehicle
         physics.AddComponent<AutomaticIgnitionComponent>();
         AddFuelTank(physics);
         AddRamp(physics);
+        AddSensors(physics);
         for (int axle = 0; axle < 2; axle++)
             foreach (var side in new[] { "L", "R" })
             {
@@ -171,6 +172,28 @@ public static class StartVehicle
         ramp.inputControl = new InputControl();
         ramp.position = new CurveControl();
         ramp.rotation = new CurveControl { curve = AnimationCurve.Linear(0f, 0f, 1f, 0f) };
+    }
+
+    /// <summary>
+    /// The sensor controller with each of its sensors, as the serializer would create them, and
+    /// the inclinometer.
+    /// </summary>
+    private static void AddSensors(GameObject physics)
+    {
+        var sensors = physics.AddComponent<VehicleDynamics.Sensor.SensorController>();
+        FillSensors(sensors);
+        physics.AddComponent<InclinometerController>();
+    }
+
+    private static void FillSensors(object owner)
+    {
+        foreach (var field in owner.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
+        {
+            if (!typeof(VehicleDynamics.Sensor.ISensor).IsAssignableFrom(field.FieldType)) continue;
+            var sensor = System.Activator.CreateInstance(field.FieldType);
+            FillSensors(sensor);
+            field.SetValue(owner, sensor);
+        }
     }
 
     private static void SetField(object target, string name, object value)

@@ -216,3 +216,72 @@ public class RampTests
         Assert.True(ramp.IsFullyExtended);
     }
 }
+
+public class SensorTests
+{
+    [Fact]
+    public void TheSensorsMeasureTheDriveAndTheInclinometerTheSlope()
+    {
+        var sim = Simulation.Start();
+        EngineHost.RunFrames(2);
+        var vehicle = (Vehicle)sim.Resolve<IVehicleService>().MainVehicle.Dynamics;
+        var sensors = vehicle.GetInteriorComponent<VehicleDynamics.Sensor.ISensorController>();
+        Assert.True(sensors.IsReady);
+
+        ReInput.SetAxis(26, 1f);
+        EngineHost.RunFrames(100);
+        Assert.Equal(vehicle.SpeedInKilometersPerHour(), sensors.SpeedInKmPerHour, 1);
+        Assert.True(sensors.MeanSpeedInKmPerHour > 0f && sensors.MeanSpeedInKmPerHour < sensors.SpeedInKmPerHour);
+        Assert.Equal(vehicle.VehicleBase.transform.position.z, sensors.DistanceTraveledInMeters, 1);
+        Assert.True(sensors.EngineTemperature > 15f);
+        Assert.Equal(sensors.EngineTemperature, sim.Resolve<IDataBusService>().Read<float>(DataBusKey.EngineTemperature));
+        Assert.Equal("00:00", sensors.TimeInHhMm);
+        Assert.True(sensors.TimeInSeconds > 1.9f);
+        Assert.False(sensors.EngineIdling);
+
+        ReInput.SetAxis(26, 0f);
+        ReInput.SetAxis(0, 1f);
+        EngineHost.RunFrames(2);
+        Assert.True(sensors.BrakeInMovement);
+        Assert.Equal(10f, sensors.BrakePressure);
+
+        var body = vehicle.VehicleBase.transform;
+        body.rotation = Quaternion.Euler(-10f, 0f, 0f);
+        EngineHost.RunFrames(2);
+        var inclinometer = vehicle.GetComponent<InclinometerController>();
+        Assert.Equal(10f, inclinometer.Slope, 2);
+        Assert.Equal(17.63f, inclinometer.Grade, 1);
+        Assert.Equal(17.63f, sensors.SlopePercentage, 1);
+        Assert.Equal(10f, inclinometer.Pitching, 2);
+    }
+
+    [Fact]
+    public void TheMotionOutputSendsTheBodyAnglesAndAccelerationsEachStep()
+    {
+        var sim = Simulation.Start();
+        var controller = sim.Resolve<IVehicleService>().MainVehicle.Dynamics.VehicleBase;
+        using var listener = new System.Net.Sockets.UdpClient(new System.Net.IPEndPoint(System.Net.IPAddress.Loopback, 0));
+        listener.Client.ReceiveTimeout = 2000;
+        var port = ((System.Net.IPEndPoint)listener.Client.LocalEndPoint).Port;
+        var holder = new GameObject("MotionOutput");
+        holder.SetActive(false);
+        holder.transform.SetParent(controller.transform, false);
+        var output = holder.AddComponent<VPSimtoolsOutput>();
+        output.host = "localhost";
+        output.port = port.ToString();
+        controller.transform.rotation = Quaternion.Euler(0f, 0f, 20f);
+        controller.localAcceleration = new Vector3(0f, 9.807f, 0f);
+        holder.SetActive(true);
+        EngineHost.RunFrame();
+        controller.transform.rotation = Quaternion.Euler(0f, 0f, 20f);
+
+        var from = new System.Net.IPEndPoint(System.Net.IPAddress.Any, 0);
+        var message = System.Text.Encoding.Default.GetString(listener.Receive(ref from));
+        var fields = message.Split(',');
+        Assert.Equal(9, fields.Length);
+        Assert.Equal(20f, float.Parse(fields[0]), 2);
+        Assert.Equal(1f, float.Parse(fields[3]), 3);
+        Assert.Equal(port + 20, from.Port);
+        holder.SetActive(false);
+    }
+}

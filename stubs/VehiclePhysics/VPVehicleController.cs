@@ -44,7 +44,9 @@ namespace VehiclePhysics
             m_gearbox.settings = gearbox;
             wheelState = new WheelState[axles.Length * 2];
             wheelTireFriction = new TireFriction[wheelState.Length];
-            for (int i = 0; i < wheelState.Length; i++) wheelState[i] = new WheelState();
+            var wheelColliders = GetComponentsInChildren<VPWheelCollider>(true);
+            for (int i = 0; i < wheelState.Length; i++)
+                wheelState[i] = new WheelState { wheelCol = i < wheelColliders.Length ? wheelColliders[i] : null };
         }
 
         public void SetWheelTireFriction(int wheelIndex, TireFriction friction) => wheelTireFriction[wheelIndex] = friction;
@@ -78,6 +80,8 @@ namespace VehiclePhysics
                 wheelState[i].steerAngle = i < 2 ? steer * maxSteerAngle : 0f;
                 wheelState[i].angularVelocity = speed / 0.35f;
                 wheelState[i].grounded = true;
+                wheelState[i].suspensionCompression = 0.5f;
+                wheelState[i].normalizedLoad = 1f;
                 float z = axles.Length > 1 ? wheelbase * (0.5f - (float)(i / 2) / (axles.Length - 1)) : 0f;
                 wheelState[i].hit.point = transform.TransformPoint(new Vector3(i % 2 == 0 ? -track / 2f : track / 2f, -wheelRadius, z));
             }
