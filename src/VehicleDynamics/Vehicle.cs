@@ -17,6 +17,7 @@ namespace VehicleDynamics
     {
         private readonly List<object> interiorComponents = new List<object>();
         private BaseVehicleComponent[] components = new BaseVehicleComponent[0];
+        private Action[] interiorUpdates = new Action[0];
         private IWheelState[] wheelStates = new IWheelState[0];
 
         /// <summary>
@@ -52,6 +53,12 @@ namespace VehicleDynamics
             foreach (var reliant in interior.OfType<IVehicleReliant>()) reliant.SetVehicle(this);
             foreach (var reliant in interior.OfType<IVehiclePhysicsReliant>()) reliant.SetVehiclePhysics(vehicleBase);
             foreach (var reliant in interior.OfType<IInternalObjectReliant>()) reliant.GetInternalObject();
+
+            // Plain parts with an Update() (CVT, preselector...) get it each frame.
+            interiorUpdates = interiorObjects
+                .Select(o => o.GetType().GetMethod("Update", Type.EmptyTypes))
+                .Zip(interiorObjects, (method, o) => method == null ? null : (Action)Delegate.CreateDelegate(typeof(Action), o, method))
+                .Where(update => update != null).ToArray();
 
             components = interiorComponents.OfType<BaseVehicleComponent>().ToArray();
             foreach (var component in components) component.Init();
@@ -98,6 +105,7 @@ namespace VehicleDynamics
 
         private void Update()
         {
+            foreach (var update in interiorUpdates) update();
             foreach (var component in components) component.OnUpdate();
         }
 
