@@ -14,7 +14,9 @@ public class GearboxRuleTests
         var controller = physics.AddComponent<VPVehicleController>();
         var vehicle = physics.AddComponent<Vehicle>();
         physics.AddComponent<VehicleEngine>();
-        vehicle.interiorObjects.AddRange(parts);
+        foreach (var part in parts)
+            if (part is System.Type type) physics.AddComponent(type);
+            else vehicle.interiorObjects.Add(part);
         EngineHost.RunFrame();
         vehicle.Init(controller);
         return (vehicle, controller);
@@ -160,5 +162,26 @@ public class IgnitionRuleTests
         ignition.SetBlocked(false);
         ignition.SetKeyStatus(IgnitionState.Off);
         Assert.Equal(IgnitionState.Off, ignition.Status);
+    }
+
+    [Fact]
+    public void PrelubricationHoldsTheStartForItsTime()
+    {
+        Simulation.Start();
+        var ignition = new MultiBlockableIgnitionController();
+        var (vehicle, controller) = GearboxRuleTests.Car(ignition, typeof(HydraulicsPrelubrication));
+        var prelubrication = vehicle.GetComponent<HydraulicsPrelubrication>();
+        vehicle.GetInteriorComponent<IEngine>().SetFuelRatio(0f);
+        EngineHost.RunFrame();
+
+        ignition.SetKeyStatus(IgnitionState.Ignite);
+        EngineHost.RunFrame();
+        Assert.True(prelubrication.IsPrelubricating);
+        Assert.Equal(IgnitionState.Drive, ignition.Status);
+        EngineHost.RunFrames(299);
+        Assert.Equal(IgnitionState.Drive, ignition.Status);
+        EngineHost.RunFrames(3);
+        Assert.False(prelubrication.IsPrelubricating);
+        Assert.Equal(IgnitionState.Ignite, ignition.Status);
     }
 }

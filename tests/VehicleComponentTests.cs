@@ -142,6 +142,34 @@ public class MotorbikeTests
     }
 }
 
+public class ScooterTests
+{
+    [Fact]
+    public void TheCvtHoldsItsLongestRatioWhenSlowAndKeepsTheEngineAtPeakPowerAboveIt()
+    {
+        Simulation.Start();
+        var cvt = new CVT();
+        foreach (var (name, value) in new[] { ("maxRatio", 3f), ("minRatio", 0.8f) })
+            typeof(CVT).GetField(name, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(cvt, value);
+        var physics = new GameObject("Scooter");
+        var controller = physics.AddComponent<VPTwoWheelController>();
+        var vehicle = physics.AddComponent<Vehicle>();
+        vehicle.interiorObjects.Add(cvt);
+        EngineHost.RunFrame();
+        vehicle.Init(controller);
+        var ratios = controller.gearbox.forwardGearRatios;
+
+        EngineHost.RunFrame();
+        Assert.Equal(new[] { 3f }, ratios);
+        Assert.Equal(1, controller.data.Get(Channel.Input, InputData.ManualGear));
+
+        controller.speed = 20f;
+        EngineHost.RunFrame();
+        float expected = 0.35f * 6000f * 0.10471976f / (controller.speed * 2.5f * 3f);
+        Assert.Equal(expected, controller.gearbox.forwardGearRatios[0], 3);
+    }
+}
+
 public class DrivetrainAidTests
 {
     [Fact]
