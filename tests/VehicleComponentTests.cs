@@ -201,6 +201,46 @@ public class DrivetrainAidTests
     }
 }
 
+public class OffroadTests
+{
+    [Fact]
+    public void WheelsOffTheSceneryGroundsReportOffroadByCountAndBackOnroad()
+    {
+        var sim = Simulation.Start();
+        var asphalt = new PhysicMaterial();
+        var scenery = ScriptableObject.CreateInstance<TellaDor.Services.SceneryService.BasicScenerySetting>();
+        scenery.allowedGrounds = new[] { asphalt };
+        Resources.Register("Settings/BasicScenerySetting", scenery);
+        var road = new GroundMaterial { physicMaterial = asphalt };
+        var grass = new GroundMaterial { physicMaterial = new PhysicMaterial() };
+
+        var physics = new GameObject("Car");
+        var controller = physics.AddComponent<VPVehicleController>();
+        var vehicle = physics.AddComponent<Vehicle>();
+        var offroad = physics.AddComponent<OffroadController>();
+        sim.Container.InjectGameObject(physics);
+        EngineHost.RunFrame();
+        foreach (var wheel in controller.wheelState) wheel.groundMaterial = road;
+        vehicle.Init(controller);
+        var reports = new System.Collections.Generic.List<int>();
+        offroad.OnOffroad += count => reports.Add(count);
+        offroad.OnOnroad += () => reports.Add(0);
+
+        EngineHost.RunFrame();
+        Assert.False(offroad.IsOffroad);
+        controller.wheelState[0].groundMaterial = grass;
+        EngineHost.RunFrame();
+        controller.wheelState[1].groundMaterial = grass;
+        EngineHost.RunFrame();
+        controller.wheelState[1].groundMaterial = null;
+        EngineHost.RunFrame();
+        controller.wheelState[0].groundMaterial = road;
+        controller.wheelState[1].groundMaterial = road;
+        EngineHost.RunFrame();
+        Assert.Equal(new[] { 1, 2, 0 }, reports);
+    }
+}
+
 public class RampTests
 {
     [Fact]
