@@ -10,9 +10,11 @@ namespace TellaDor
     public class FsmFactory
     {
         public const string SimulatorFsmResource = "SimulatorFsm";
+        public const string LoginFsmResource = "UserInstructorLoginFSM";
 
         private readonly DiContainer container;
         private GameObject simulatorFsm;
+        private GameObject loginFsm;
 
         public FsmFactory(DiContainer container)
         {
@@ -27,6 +29,12 @@ namespace TellaDor
                 simulatorFsm.GetComponent<FsmInjector>().InjectFsmActions();
             }
             return simulatorFsm;
+        }
+
+        public GameObject GetLoginFsm()
+        {
+            if (loginFsm == null) loginFsm = container.InstantiatePrefabResource(LoginFsmResource);
+            return loginFsm;
         }
     }
 }

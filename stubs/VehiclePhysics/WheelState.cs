@@ -10,6 +10,7 @@ namespace VehiclePhysics
             public bool grounded;
             public WheelHit hit = new WheelHit();
             public GroundMaterial groundMaterial;
+            public GroundMaterialHit lastGroundHit;
             public bool steerable;
             public VPWheelCollider wheelCol;
             public float normalizedLoad;

@@ -2,7 +2,6 @@ using TellaDor.Services;
 using System;
 using UnityEngine;
 using VehicleDynamics.ComponentBasedModel;
-using VehicleDynamics.Components;
 using Zenject;
 
 namespace VehicleDynamics.Sensor
