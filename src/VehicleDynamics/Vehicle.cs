@@ -17,7 +17,14 @@ namespace VehicleDynamics
     {
         private readonly List<object> interiorComponents = new List<object>();
         private BaseVehicleComponent[] components = new BaseVehicleComponent[0];
+        private Action[] interiorUpdates = new Action[0];
         private IWheelState[] wheelStates = new IWheelState[0];
+
+        /// <summary>
+        /// The vehicle's plain (non-MonoBehaviour) interior parts: kickstand, gearbox controller,
+        /// fifth wheel...; set up and looked up with the others.
+        /// </summary>
+        public List<object> interiorObjects = new List<object>();
 
         public VehicleBase VehicleBase { get; private set; }
         public IVehicleRigidbody VehicleRigidbody => this;
@@ -40,9 +47,18 @@ namespace VehicleDynamics
 
             interiorComponents.Add(this);
             interiorComponents.AddRange(GetComponentsInChildren<MonoBehaviour>(true).Where(c => c != this));
-            foreach (var reliant in interiorComponents.OfType<IVehicleReliant>()) reliant.SetVehicle(this);
-            foreach (var reliant in interiorComponents.OfType<IVehiclePhysicsReliant>()) reliant.SetVehiclePhysics(vehicleBase);
-            foreach (var reliant in interiorComponents.OfType<IInternalObjectReliant>()) reliant.GetInternalObject();
+            interiorComponents.AddRange(interiorObjects);
+            // Container components get the vehicle through their own lifecycle below.
+            var interior = interiorComponents.Where(c => !(c is BaseVehicleComponent)).ToArray();
+            foreach (var reliant in interior.OfType<IVehicleReliant>()) reliant.SetVehicle(this);
+            foreach (var reliant in interior.OfType<IVehiclePhysicsReliant>()) reliant.SetVehiclePhysics(vehicleBase);
+            foreach (var reliant in interior.OfType<IInternalObjectReliant>()) reliant.GetInternalObject();
+
+            // Plain parts with an Update() (CVT, preselector...) get it each frame.
+            interiorUpdates = interiorObjects
+                .Select(o => o.GetType().GetMethod("Update", Type.EmptyTypes))
+                .Zip(interiorObjects, (method, o) => method == null ? null : (Action)Delegate.CreateDelegate(typeof(Action), o, method))
+                .Where(update => update != null).ToArray();
 
             components = interiorComponents.OfType<BaseVehicleComponent>().ToArray();
             foreach (var component in components) component.Init();
@@ -89,6 +105,7 @@ namespace VehicleDynamics
 
         private void Update()
         {
+            foreach (var update in interiorUpdates) update();
             foreach (var component in components) component.OnUpdate();
         }
 
