@@ -1,3 +1,4 @@
+using VehiclePhysics;
 using VehiclePhysics.Specialized;
 using UnityEngine;
 using UnityEngine.Assertions;

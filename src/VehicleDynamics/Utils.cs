@@ -8,9 +8,17 @@ namespace VehicleDynamics
         /// <summary>
         /// The value scaled into a bus integer: 0.5 at scale 10000 is 5000.
         /// </summary>
-        public static int Float2ODBII(float value, float scale)
+        public static int Float2ODBII(this float value, float scale = 10000f)
         {
             return (int)(value * scale);
+        }
+
+        /// <summary>
+        /// A bus integer back to its float: 5000 at scale 10000 is 0.5.
+        /// </summary>
+        public static float ODBII2Float(this int value, float scale)
+        {
+            return value / scale;
         }
     }
 }

@@ -23,6 +23,9 @@ namespace VehicleDynamics
         public IVehicleRigidbody VehicleRigidbody => this;
         public IWheels Wheels => this;
         public Transform Transform => VehicleBase != null ? VehicleBase.transform : transform;
+        public IVehicleTransform VehicleTransform => this;
+        public Vector3 Position => Transform.position;
+        public Quaternion Rotation => Transform.rotation;
 
         /// <summary>
         /// Each collision of the vehicle's body, with the collider it hit.

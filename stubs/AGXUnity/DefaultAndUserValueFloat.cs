@@ -4,5 +4,6 @@ namespace AGXUnity
     public class DefaultAndUserValueFloat
     {
         public float Value { get; set; }
+        public float UserValue { get; set; }
     }
 }

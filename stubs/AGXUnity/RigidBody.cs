@@ -6,5 +6,7 @@ namespace AGXUnity
         private agx.RigidBody native;
 
         public agx.RigidBody Native => native ??= new agx.RigidBody(name);
+
+        public MassProperties MassProperties { get; } = new MassProperties();
     }
 }

@@ -13,5 +13,9 @@ namespace VehiclePhysics
         public const int GearShift = 7;
         public const int FastRetarder = 8;
         public const int Key = 9;
+        // The haul truck's names: service (rear) brake, retarder (front) brake and parking brake.
+        public const int RearBrake = 4;
+        public const int FrontBrake = 2;
+        public const int Input19 = 3;
     }
 }

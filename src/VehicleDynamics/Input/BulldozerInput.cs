@@ -3,7 +3,7 @@ using Rewired;
 using TellaDor.Services;
 using UnityEngine;
 using VehiclePhysics;
-using VehiclePhysics.Gearbox;
+using static VehiclePhysics.Gearbox;
 
 namespace VehicleDynamics.Input
 {

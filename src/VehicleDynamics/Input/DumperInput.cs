@@ -2,7 +2,6 @@ using System;
 using Rewired;
 using TellaDor.Services;
 using UnityEngine;
-using VehicleDynamics.GearboxFunctionBlocks;
 using VehiclePhysics;
 
 namespace VehicleDynamics.Input

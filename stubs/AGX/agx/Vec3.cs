@@ -3,7 +3,9 @@ namespace agx
 {
     public class Vec3
     {
-        private readonly double x, y, z;
+        public double x, y, z;
+
+        public Vec3() { }
 
         public Vec3(double x, double y, double z) { this.x = x; this.y = y; this.z = z; }
 
