@@ -20,5 +20,13 @@ namespace VehicleDynamics
         {
             return value / scale;
         }
+
+        /// <summary>
+        /// Whether the vehicle's engine works, as its physics controller reports it on the bus.
+        /// </summary>
+        public static bool IsEngineWorking(VehiclePhysics.VehicleBase vehicle)
+        {
+            return vehicle.data.Get(VehiclePhysics.Channel.Vehicle, VehiclePhysics.VehicleData.EngineWorking) != 0;
+        }
     }
 }

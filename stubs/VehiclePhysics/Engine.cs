@@ -1,18 +1,82 @@
-// Stand-in for the vehicle physics package's Engine block: its specifications.
+// Stand-in for the vehicle physics package's Engine block: its specifications and settings, and no solver:
+// it works while the ignition input is positive; then its rpm is the target rpm (automatic rpm) or follows
+// the throttle from idle to the rpm limit, and its load, torque, power and fuel rate follow the throttle.
+using System;
+using UnityEngine;
+
 namespace VehiclePhysics
 {
-    public class Engine
+    public class Engine : Block
     {
         public class EngineSpecs
         {
             public float maxPowerRpm;
         }
 
+        public enum RpmLimiterMode { InjectionCut, InjectionLimit }
+
+        [Serializable]
+        public class Settings
+        {
+            public float idleRpm = 800f;
+            public float maxRpm = 2400f;
+            public float peakTorque = 1500f;
+            public float fuelConsumptionAtIdle = 2f;
+            public float maxFuelConsumption = 60f;
+            public bool rpmLimiter;
+            public RpmLimiterMode rpmLimiterMode = RpmLimiterMode.InjectionCut;
+            public float rpmLimiterMax = 2400f;
+        }
+
+        [Serializable]
+        public class ClutchSettings
+        {
+        }
+
         public float maxPowerRpm = 6000f;
+
+        public Settings settings = new Settings();
+        public ClutchSettings clutchSettings = new ClutchSettings();
+        public int ignitionInput;
+        public float throttleInput;
+        public float damping;
+        public bool autoRpms;
+        public float targetRpms;
+
+        public bool sensorWorking => ignitionInput > 0;
+        public bool sensorStalled => false;
+        public bool sensorStarting => false;
+        public float sensorRpm => sensorWorking ? (autoRpms ? targetRpms : Mathf.Lerp(settings.idleRpm, RpmLimit, Mathf.Clamp01(throttleInput))) : 0f;
+        public bool sensorRpmLimiter => sensorWorking && settings.rpmLimiter && sensorRpm >= settings.rpmLimiterMax;
+        public float sensorLoad => sensorWorking ? Mathf.Clamp01(throttleInput) : 0f;
+        public float sensorFlywheelTorque => CalculateTorque(sensorRpm, sensorLoad);
+        public float sensorOutputTorque => sensorFlywheelTorque;
+        public float sensorPower => sensorFlywheelTorque * sensorRpm * Mathf.PI / 30f / 1000f;
+        public float sensorFuelRate => sensorWorking ? Mathf.Lerp(settings.fuelConsumptionAtIdle, settings.maxFuelConsumption, sensorLoad) / 3600f : 0f;
+        public float sensorClutchLock => 1f;
+
+        private float RpmLimit => settings.rpmLimiter ? Mathf.Min(settings.rpmLimiterMax, settings.maxRpm) : settings.maxRpm;
 
         public void GetEngineSpecifications(ref EngineSpecs specs, float fuelRatio)
         {
             specs.maxPowerRpm = maxPowerRpm;
+        }
+
+        /// <summary>
+        /// The torque at an rpm and load: the peak torque times the load, none outside idle to max rpm.
+        /// </summary>
+        public float CalculateTorque(float rpm, float load)
+        {
+            return rpm <= 0f || rpm > settings.maxRpm ? 0f : settings.peakTorque * Mathf.Clamp01(load);
+        }
+
+        /// <summary>
+        /// Litres per 100 km at the speed (m/s), from the fuel rate (litres per second).
+        /// </summary>
+        public float CalculateInstantFuelConsumption(float speed)
+        {
+            float kmPerSecond = Mathf.Abs(speed) / 1000f;
+            return kmPerSecond > 0.0001f ? sensorFuelRate / kmPerSecond * 100f : 0f;
         }
     }
 }

@@ -1,9 +1,9 @@
-// Stand-in for the vehicle physics package's Gearbox block: its types and settings; the controller stand-in does the shifting.
+// Stand-in for the vehicle physics package's Gearbox block: its types, settings and inputs; the controller stand-in does the shifting.
 using System;
 
 namespace VehiclePhysics
 {
-    public class Gearbox
+    public class Gearbox : Block
     {
         public enum Type { Manual, Automatic }
         public enum AutomaticGear { M, P, R, N, D }
@@ -19,5 +19,9 @@ namespace VehiclePhysics
         }
 
         public Settings settings = new Settings();
+        public int manualGearInput;
+        public int automaticGearInput;
+        public bool sensorSwitchingGears;
+        public float sensorOutputRpm;
     }
 }

@@ -19,6 +19,7 @@ namespace VehiclePhysics
         public float idleRpm = 800f;
         public float maxRpm = 6000f;
         public float maxSteerAngle = 35f;
+        public SpeedControl.Settings speedControl = new SpeedControl.Settings();
         public Gearbox.Settings gearbox = new Gearbox.Settings();
 
         private TireFriction[] wheelTireFriction = new TireFriction[0];

@@ -52,9 +52,11 @@ namespace VehiclePhysics
 
         protected virtual void FixedUpdate()
         {
+            onPreDynamicsStep?.Invoke();
             DoUpdateBlocks();
             DoUpdateData();
             foreach (var behaviour in behaviours.ToArray()) behaviour.FixedUpdateVehicle();
+            foreach (var behaviour in behaviours.ToArray()) behaviour.UpdateAfterFixedUpdate();
         }
 
         protected virtual void Update()
@@ -70,7 +72,7 @@ namespace VehiclePhysics
 
         public virtual object GetInternalObject(Type type) => null;
 
-        public int GetWheelIndex(int axle, WheelPos position = WheelPos.Default) => axle * 2 + (position == WheelPos.Right ? 1 : 0);
+        public virtual int GetWheelIndex(int axle, WheelPos position = WheelPos.Default) => axle * 2 + (position == WheelPos.Right ? 1 : 0);
 
         public void NotifyCollidersChanged() { }
 

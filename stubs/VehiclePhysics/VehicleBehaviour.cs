@@ -22,5 +22,6 @@ namespace VehiclePhysics
         public virtual void OnDisableVehicle() { }
         public virtual void FixedUpdateVehicle() { }
         public virtual void UpdateVehicle() { }
+        public virtual void UpdateAfterFixedUpdate() { }
     }
 }

@@ -1,9 +1,15 @@
-// Stand-in for the vehicle physics package's Wheel block: the torques applied to one wheel.
+// Stand-in for the vehicle physics package's Wheel block: the torques applied to one wheel and its tyre,
+// radius and mass.
 namespace VehiclePhysics
 {
-    public class Wheel
+    public class Wheel : Block
     {
         public float driveTorque;
         public float brakeTorque;
+        public TireFriction tireFriction;
+        public float radius = 0.5f;
+        public float mass = 20f;
+
+        public void AddBrakeTorque(float torque) => brakeTorque += torque;
     }
 }

@@ -8,6 +8,9 @@ namespace VehiclePhysics
             public float steerAngle;
             public float angularVelocity;
             public bool grounded;
+            public VPWheelCollider wheelCol;
+            public bool steerable;
+            public float suspensionCompression;
         }
     }
 }

@@ -9,6 +9,8 @@ namespace agx
 
         public Vec3(double x, double y, double z) { this.x = x; this.y = y; this.z = z; }
 
+        public void set(double x, double y, double z) { this.x = x; this.y = y; this.z = z; }
+
         public double length() => System.Math.Sqrt(x * x + y * y + z * z);
     }
 }

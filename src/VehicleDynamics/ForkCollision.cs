@@ -1,0 +1,7 @@
+using agxCollide;
+using UnityEngine;
+
+namespace VehicleDynamics
+{
+    public delegate void ForkCollision(GameObject collisionSource, GeometryContact geometryContact, Tags[] tags);
+}

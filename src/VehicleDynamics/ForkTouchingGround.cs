@@ -1,0 +1,6 @@
+using UnityEngine;
+
+namespace VehicleDynamics
+{
+    public delegate void ForkTouchingGround(GameObject collisionSource);
+}

@@ -1,0 +1,9 @@
+namespace VehicleDynamics
+{
+    /// <summary>
+    /// Marks a vehicle component.
+    /// </summary>
+    public interface IComponent
+    {
+    }
+}

@@ -1,0 +1,7 @@
+namespace VehicleDynamics
+{
+    public interface IEmergencyStop
+    {
+        bool Stopped { get; set; }
+    }
+}

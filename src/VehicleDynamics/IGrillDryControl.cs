@@ -1,0 +1,8 @@
+namespace VehicleDynamics
+{
+    public interface IGrillDryControl
+    {
+        bool GrillsAreDrying();
+        void SetDryer(bool dryerEnabled);
+    }
+}

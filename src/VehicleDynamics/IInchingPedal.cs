@@ -1,0 +1,7 @@
+namespace VehicleDynamics
+{
+    public interface IInchingPedal
+    {
+        float InchingPedalValue { get; set; }
+    }
+}

@@ -1,0 +1,7 @@
+namespace VehicleDynamics
+{
+    public interface IRabbitTurtleControlPrioritized
+    {
+        void SetMode(RabbitTurtleControl.Mode newMode, bool automatic);
+    }
+}

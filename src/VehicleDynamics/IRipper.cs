@@ -1,0 +1,7 @@
+namespace VehicleDynamics
+{
+    public interface IRipper : IWheelLoaderWrapperBase
+    {
+        bool InputsBlocked { get; set; }
+    }
+}

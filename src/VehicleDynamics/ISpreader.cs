@@ -1,0 +1,9 @@
+namespace VehicleDynamics
+{
+    /// <summary>
+    /// A container spreader's controls.
+    /// </summary>
+    public interface ISpreader
+    {
+    }
+}

@@ -1,0 +1,11 @@
+namespace VehicleDynamics
+{
+    public enum PreselectionAutoSpeedMode
+    {
+        Off,
+        CruisePreselected,
+        RetarderPreSelected,
+        Cruise,
+        Retarder
+    }
+}
