@@ -37,6 +37,7 @@ public static class StartScene
         NewPrefab("Installers/Default/ProductInstallerPrefab").AddComponent<DefaultProductInstaller>();
         NewPrefab("Installers/Empty/ProductInstallerPrefab").AddComponent<EmptyProductInstaller>();
         NewPrefab("Installers/TM/ProductInstallerPrefab").AddComponent<TrainingManagerProductInstaller>();
+        NewPrefab("Installers/LOGSIM/ProductInstallerPrefab").AddComponent<LogSimProductInstaller>();
         var agxSimulation = NewPrefab("AGXUnity.Simulation");
         agxSimulation.AddComponent<AGXUnity.Simulation>();
         agxSimulation.AddComponent<AGXLicenseManager>();

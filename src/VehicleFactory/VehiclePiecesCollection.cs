@@ -1,3 +1,5 @@
+using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 
 namespace VehicleFactory
@@ -7,5 +9,14 @@ namespace VehicleFactory
     /// </summary>
     public class VehiclePiecesCollection : MonoBehaviour
     {
+        public List<MotorVehiclePieceCollection> motorVehiclePieceCollections = new List<MotorVehiclePieceCollection>();
+
+        /// <summary>
+        /// The pieces of the driven vehicle with that id; null when there is none.
+        /// </summary>
+        public MotorVehiclePieceCollection GetMotorVehiclePieceCollection(int id)
+        {
+            return motorVehiclePieceCollections.FirstOrDefault(collection => collection.id == id);
+        }
     }
 }

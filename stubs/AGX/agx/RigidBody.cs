@@ -1,8 +1,10 @@
-// Stand-in for agx.RigidBody of the native physics library: a named body with an id (engine stand-in).
+// Stand-in for agx.RigidBody of the native physics library: a named body with an id and its motion kind (engine stand-in).
 namespace agx
 {
     public class RigidBody
     {
+        public enum MotionControl { STATIC, KINEMATICS, DYNAMICS }
+
         private readonly string name;
         private readonly Uuid uuid = new UuidGenerator().generate();
 
