@@ -13,7 +13,7 @@ namespace VehicleDynamics
     /// to its interior components, runs the container lifecycle of its BaseVehicleComponents and
     /// answers the lookups of both models.
     /// </summary>
-    public class Vehicle : MonoBehaviour, IVehicle, IContainer, IVehicleRigidbody, IVehicleTransform, IWheels
+    public partial class Vehicle : MonoBehaviour, IVehicle, IContainer, IVehicleRigidbody, IVehicleTransform, IWheels
     {
         private readonly List<object> interiorComponents = new List<object>();
         private BaseVehicleComponent[] components = new BaseVehicleComponent[0];
@@ -43,6 +43,7 @@ namespace VehicleDynamics
 
             interiorComponents.Add(this);
             interiorComponents.AddRange(GetComponentsInChildren<MonoBehaviour>(true).Where(c => c != this));
+            AddMachinery(vehicleBase);
             foreach (var reliant in interiorComponents.OfType<IVehicleReliant>()) reliant.SetVehicle(this);
             foreach (var reliant in interiorComponents.OfType<IVehiclePhysicsReliant>()) reliant.SetVehiclePhysics(vehicleBase);
             foreach (var reliant in interiorComponents.OfType<IInternalObjectReliant>()) reliant.GetInternalObject();
@@ -93,6 +94,7 @@ namespace VehicleDynamics
         private void Update()
         {
             foreach (var component in components) component.OnUpdate();
+            UpdateMachinery();
         }
 
         private void FixedUpdate()

@@ -286,7 +286,7 @@ namespace VehicleDynamics.Input
                 mode = RabbitTurtleControl.Mode.Turtle;
             }
             else
-                mode = _rabbitTurtleStates[1] ? RabbitTurtleControl.Mode.Rabbit : RabbitTurtleControl.Mode.Turtle;
+                mode = !_rabbitTurtleStates[1] ? RabbitTurtleControl.Mode.Rabbit : RabbitTurtleControl.Mode.Turtle;
         }
 
         /// <summary>

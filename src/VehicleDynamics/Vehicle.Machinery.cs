@@ -1,0 +1,73 @@
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+using VehiclePhysics;
+using VehiclePhysics.Specialized;
+
+namespace VehicleDynamics
+{
+    /// <summary>
+    /// The machinery side of the vehicle: the parts its physics controller, its hydraulic controls
+    /// and its excavator settings call for, and the per-frame update of those that have one.
+    /// </summary>
+    public partial class Vehicle
+    {
+        [SerializeField] private ExcavatorSettings excavatorSettings;
+
+        private readonly List<Action> machineryUpdates = new List<Action>();
+
+        /// <summary>
+        /// Each part is added before the next is made, since the later ones look the earlier ones
+        /// up (the backhoe loader its arms, the speed limiter the dumper).
+        /// </summary>
+        private void AddMachinery(VehicleBase vehicleBase)
+        {
+            AddPart(WheelLoader.CreateIfWheelLoader(this));
+            AddPart(Dumper.CreateIfDumper(this));
+            AddPart(Stabilizers.CreateIfVehicleHasStabilizers(this));
+            AddPart(Ripper.CreateIfRipper(this));
+            AddPart(MachineryBlade.CreateIfMachineryBlade(this));
+            if (vehicleBase.GetComponent<MotorGraderControl>() != null) AddPart(new Motograder());
+            if (vehicleBase is VPBulldozerController) AddPart(new Bulldozer());
+            if (vehicleBase is VPTrackedVehicleController) AddPart(new Tracks());
+            if (vehicleBase is VPHydraulicTrackedVehicleController) AddPart(new HydraulicTracks());
+            AddExcavator(vehicleBase);
+            AddPart(BackhoeLoader.CreateIfBackhoeLoader(this));
+            if (vehicleBase is VPDieselElectricController) AddHaulTruck();
+        }
+
+        private void AddExcavator(VehicleBase vehicleBase)
+        {
+            if (excavatorSettings == null) return;
+            if (excavatorSettings is ExcavatorLoaderSettings loaderSettings) AddPart(new ExcavatorOpenableBucket(loaderSettings));
+            else if (excavatorSettings is ExcavatorBackhoeSettings backhoeSettings)
+                AddPart(vehicleBase.GetComponent<ExcavatorControl>() != null ? new ExcavatorSideshiftBackhoe(backhoeSettings) : new ExcavatorBackhoe(backhoeSettings));
+            AddPart(new HeavyLoadMode());
+            if (excavatorSettings.hasPowerModes) AddPart(new HydraulicRPMControl(excavatorSettings));
+            if (excavatorSettings.hasPriorityModes) AddPart(new ExcavatorPriorityModes());
+        }
+
+        private void AddHaulTruck()
+        {
+            var brakes = new RigidFrameHaulerBrakes();
+            var autoSpeedMode = new AutoSpeedMode();
+            var speedLimiter = new SafetySpeedLimiter(GetInteriorComponent<IDumper>());
+            AddPart(brakes);
+            AddPart(autoSpeedMode);
+            AddPart(speedLimiter);
+            machineryUpdates.Add(brakes.Update);
+            machineryUpdates.Add(autoSpeedMode.Update);
+            machineryUpdates.Add(speedLimiter.Update);
+        }
+
+        private void AddPart(object part)
+        {
+            if (part != null) interiorComponents.Add(part);
+        }
+
+        private void UpdateMachinery()
+        {
+            foreach (var update in machineryUpdates) update();
+        }
+    }
+}

@@ -1,0 +1,157 @@
+// notes/vehicles.md J2, J7 and J13: the AGX (LogSim) user vehicle built by its factory from its pieces, its
+// simple powertrain and the forklift operator's safety devices, and the AGX fork lifter.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using AGXUnity;
+using TellaDor.Services;
+using TellaDor.Vehicles;
+using UnityEngine;
+using VehicleDynamics;
+using VehicleDynamics.AGX;
+using VehicleDynamics.ComponentBasedModel;
+using VehicleDynamics.Components;
+using VehicleDynamics.Input;
+using VehicleFactory;
+using Xunit;
+using Zenject;
+
+public class LogSimTests
+{
+    private const string Plugins = "TellaDor.Services.Orchestrator.Plugins.AlgorixPlugin.IAlgorixEnablerPlugin,TellaDor.Services.Orchestrator.Plugins.IServicesLoaderPlugin";
+
+    private static Constraint Joint(Transform parent, string name, string type)
+    {
+        var go = new GameObject(name);
+        go.transform.SetParent(parent, false);
+        var joint = go.AddComponent<Constraint>();
+        joint.constraintType = type;
+        go.AddComponent<TargetSpeedController>();
+        go.AddComponent<LockController>();
+        go.AddComponent<RangeController>();
+        return joint;
+    }
+
+    private static void Set(object target, string field, object value) =>
+        target.GetType().GetField(field, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Public).SetValue(target, value);
+
+    /// <summary>The forklift's pieces, registered as the entities the piece collection names.</summary>
+    private static MotorVehiclePieceCollection ForkliftPieces(int id)
+    {
+        Resources.Register("ForkliftRoot.prefab", new GameObject("ForkliftRoot", typeof(AlgoryxUserVehicle)));
+        var chassis = new GameObject("ForkliftChassis", typeof(ConfigurableVehicle));
+        var body = new GameObject("Body", typeof(RigidBody), typeof(AlgoryxVehicleRigidbody));
+        body.transform.SetParent(chassis.transform, false);
+        var powerTrainAGX = chassis.AddComponent<PowerTrainAGX>();
+        var powerTrain = new PowerTrain
+        {
+            TorqueCurves = new List<AnimationCurve> { new AnimationCurve(new Keyframe(0f, 0.5f), new Keyframe(2f, 0.5f)) },
+            GearsRatios = new AnimationCurve(new Keyframe(0f, 2.66f), new Keyframe(1f, 2.66f))
+        };
+        Set(powerTrainAGX, "powerTrain", powerTrain);
+        powerTrainAGX.TractionAxis = new List<Constraint> { Joint(chassis.transform, "WheelLeft", "Hinge"), Joint(chassis.transform, "WheelRight", "Hinge") };
+        chassis.AddComponent<VehicleDynamics.Clutch>();
+        chassis.AddComponent<GenericIgnition>();
+        chassis.AddComponent<DeadMan>();
+        chassis.AddComponent<EmergencyStopDevice>();
+        chassis.AddComponent<LFEngineActuator>();
+        var lift = chassis.AddComponent<FFLiftAGX>();
+        lift.cons_lift = Joint(chassis.transform, "Lift", "Prismatic");
+        lift.cons_tilt = Joint(chassis.transform, "Tilt", "Hinge");
+        lift.cons_side = Joint(chassis.transform, "Side", "Prismatic");
+        lift.cons_shift = Joint(chassis.transform, "Shift", "Prismatic");
+        Resources.Register("ForkliftChassis.prefab", chassis);
+        Resources.Register("ForkliftModel.prefab", new GameObject("ForkliftModel"));
+        Resources.Register("ForkliftCameraPivot.prefab", new GameObject("ForkliftCameraPivot", typeof(CameraPivotDescritor)));
+        return new MotorVehiclePieceCollection
+        {
+            id = id,
+            rootPrefab = new VehiclePiece { name = "root", entityName = "ForkliftRoot" },
+            physicsPrefab = new VehiclePiece { name = "physics", entityName = "ForkliftChassis" },
+            model3DPrefab = new VehiclePiece { name = "model", entityName = "ForkliftModel" },
+            cameraPivotPrefab = new VehiclePiece { name = "cameraPivot", entityName = "ForkliftCameraPivot" }
+        };
+    }
+
+    private static (Simulation sim, AlgoryxUserVehicle vehicle) StartForklift()
+    {
+        var sim = Simulation.Start(("Product_Root", "LOGSIM"), ("Orchestrator_Plugins", Plugins));
+        sim.Resolve<IVehicleDatabaseService>().PiecesCollection.motorVehiclePieceCollections.Add(ForkliftPieces(42));
+        IUserVehicle created = null;
+        Assert.Null(sim.Resolve<IFactory<int, Action<IUserVehicle>, IUserVehicle>>().Create(42, vehicle => created = vehicle));
+        EngineHost.RunFrames(3);
+        return (sim, Assert.IsType<AlgoryxUserVehicle>(created));
+    }
+
+    [Fact]
+    public void TheLogSimFactoryAssemblesTheAGXVehicleFromItsPieces()
+    {
+        var (_, vehicle) = StartForklift();
+
+        Assert.Equal(42, vehicle.Id);
+        var chassis = Assert.IsType<ConfigurableVehicle>(vehicle.Dynamics);
+        Assert.Same(vehicle.transform, chassis.transform.parent);
+        var body = Assert.IsType<AlgoryxVehicleRigidbody>(chassis.VehicleRigidbody);
+        Assert.Same(body.Transform, vehicle.Model3D.transform.parent);
+        Assert.Same(vehicle.Model3D.transform, vehicle.GetComponentInVehicle<CameraPivotDescritor>().transform.parent);
+        Assert.Same(chassis.GetVehicleComponent<PowerTrainAGX>(), chassis.GetInteriorComponent<IEngineExtended>());
+    }
+
+    [Fact]
+    public void TheAGXPowertrainDrivesTheWheelsAndTheEmergencyStopCutsIt()
+    {
+        var (_, vehicle) = StartForklift();
+        var chassis = (ConfigurableVehicle)vehicle.Dynamics;
+        var powerTrain = chassis.GetVehicleComponent<PowerTrainAGX>();
+        var wheels = powerTrain.TractionAxis.Select(axis => axis.GetComponent<TargetSpeedController>()).ToArray();
+        Assert.All(wheels, wheel => Assert.True(wheel.Enable));
+
+        chassis.GetVehicleComponent<IIgnitionController>().SetKeyStatus(IgnitionState.On);
+        powerTrain.NormalizedThrotle = 1f;
+        EngineHost.RunFrames(2);
+        Assert.True(powerTrain.IsWorking());
+        Assert.Equal(1f, chassis.GetVehicleComponent<IClutch>().NormalizedClutch);
+        Assert.All(wheels, wheel => Assert.Equal(6f / 3.6f / 0.35f, wheel.Speed, 3));
+        Assert.Equal(90f, powerTrain.engineTemperature);
+
+        powerTrain.SetMode(RabbitTurtleControl.Mode.Rabbit, false);
+        EngineHost.RunFrames(1);
+        Assert.All(wheels, wheel => Assert.Equal(19f / 3.6f / 0.35f, wheel.Speed, 3));
+        powerTrain.SetMode(RabbitTurtleControl.Mode.Turtle, true);
+        EngineHost.RunFrames(1);
+        Assert.Equal(RabbitTurtleControl.Mode.Turtle, powerTrain.CurrentMode);
+        powerTrain.SetMode(RabbitTurtleControl.Mode.Rabbit, true);
+        Assert.Equal(RabbitTurtleControl.Mode.Rabbit, powerTrain.CurrentMode);
+
+        chassis.GetVehicleComponent<IEmergencyStop>().Stopped = true;
+        EngineHost.RunFrames(2);
+        Assert.False(powerTrain.PowerTrainEnabled);
+        Assert.False(powerTrain.IsWorking());
+        Assert.Equal(0f, chassis.GetVehicleComponent<IClutch>().NormalizedClutch);
+        Assert.All(wheels, wheel => Assert.Equal(0f, wheel.Speed));
+        Assert.Equal(15f, powerTrain.engineTemperature);
+    }
+
+    [Fact]
+    public void TheForkLiftsOnlyWithTheEngineRunningAndIsLockedOtherwise()
+    {
+        var (_, vehicle) = StartForklift();
+        var chassis = (ConfigurableVehicle)vehicle.Dynamics;
+        var lift = (FFLiftAGX)chassis.GetVehicleComponent<ILifter>();
+        var liftMotor = lift.cons_lift.GetComponent<TargetSpeedController>();
+        var liftLock = lift.cons_lift.GetComponent<LockController>();
+        EngineHost.RunFrames(60);
+
+        lift.NormalizedLifterSpeedCmd = 1f;
+        EngineHost.RunFrames(2);
+        Assert.True(liftLock.Enable);
+        Assert.Equal(0f, liftMotor.Speed);
+
+        chassis.GetVehicleComponent<IIgnitionController>().SetKeyStatus(IgnitionState.On);
+        EngineHost.RunFrames(2);
+        Assert.False(liftLock.Enable);
+        Assert.True(liftMotor.Enable);
+        Assert.Equal(0.3f, liftMotor.Speed, 3);
+        Assert.True(lift.IsLiftActive);
+    }
+}
