@@ -18,7 +18,8 @@ namespace VehicleDynamics
 
         /// <summary>
         /// Each part is added before the next is made, since the later ones look the earlier ones
-        /// up (the backhoe loader its arms, the speed limiter the dumper).
+        /// up (the speed limiter the dumper). The backhoe loader is made once its arms are set up,
+        /// as it takes the backhoe out of use.
         /// </summary>
         private void AddMachinery(VehicleBase vehicleBase)
         {
@@ -32,7 +33,6 @@ namespace VehicleDynamics
             if (vehicleBase is VPTrackedVehicleController) AddPart(new Tracks());
             if (vehicleBase is VPHydraulicTrackedVehicleController) AddPart(new HydraulicTracks());
             AddExcavator(vehicleBase);
-            AddPart(BackhoeLoader.CreateIfBackhoeLoader(this));
             if (vehicleBase is VPDieselElectricController) AddHaulTruck();
         }
 
@@ -47,8 +47,14 @@ namespace VehicleDynamics
             if (excavatorSettings.hasPriorityModes) AddPart(new ExcavatorPriorityModes());
         }
 
+        /// <summary>
+        /// The diesel-electric haul truck: its ignition first, as the gearbox and the brakes block
+        /// it, then its selector, brakes, speed modes and speed limiter.
+        /// </summary>
         private void AddHaulTruck()
         {
+            AddPart(new ElectricEnginelIgnitionController());
+            AddPart(new ElectricEngineGearboxController());
             var brakes = new RigidFrameHaulerBrakes();
             var autoSpeedMode = new AutoSpeedMode();
             var speedLimiter = new SafetySpeedLimiter(GetInteriorComponent<IDumper>());

@@ -47,6 +47,7 @@ namespace VehicleDynamics
             foreach (var reliant in interiorComponents.OfType<IVehicleReliant>()) reliant.SetVehicle(this);
             foreach (var reliant in interiorComponents.OfType<IVehiclePhysicsReliant>()) reliant.SetVehiclePhysics(vehicleBase);
             foreach (var reliant in interiorComponents.OfType<IInternalObjectReliant>()) reliant.GetInternalObject();
+            AddPart(BackhoeLoader.CreateIfBackhoeLoader(this));
 
             components = interiorComponents.OfType<BaseVehicleComponent>().ToArray();
             foreach (var component in components) component.Init();

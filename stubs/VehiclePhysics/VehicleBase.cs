@@ -52,6 +52,7 @@ namespace VehiclePhysics
 
         protected virtual void FixedUpdate()
         {
+            foreach (var wheel in wheels) wheel.brakeTorque = 0f;
             onPreDynamicsStep?.Invoke();
             DoUpdateBlocks();
             DoUpdateData();
