@@ -155,3 +155,92 @@ public class LogSimTests
         Assert.True(lift.IsLiftActive);
     }
 }
+
+public class LogSimProductTests
+{
+    private const string Plugins = "TellaDor.Services.Orchestrator.Plugins.AlgorixPlugin.IAlgorixEnablerPlugin,TellaDor.Services.Orchestrator.Plugins.IServicesLoaderPlugin";
+
+    private static Simulation StartLogSim(params (string, string)[] settings) =>
+        Simulation.Start(new[] { ("Product_Root", "LOGSIM"), ("Orchestrator_Plugins", Plugins) }.Concat(settings).ToArray());
+
+    private static GameObject Tagged(string name, Tags tag, Vector3 position)
+    {
+        var go = new GameObject(name);
+        go.transform.position = position;
+        go.AddComponent<MultiTag>().Tags.Add(tag);
+        return go;
+    }
+
+    [Fact]
+    public void TheLogSimProductRefusesTheAGXLicenceAndBindsTheTriggerCheckOnlyForExercises()
+    {
+        var sim = StartLogSim();
+        Assert.True(sim.Resolve<IOrchestrator>().OrchestratorReady);
+        Assert.Contains("AGXLicenseManager License is valid: False", sim.Log);
+        Assert.True(sim.Resolve<TellaDor.Services.Algoryx.IAlgoryxNetworkPhysicsManager>().SimulatesPhysics);
+        Assert.False(sim.Container.HasBinding<IIsInsideTrigger>());
+
+        sim.Resolve<IContextService>().SetVariableValue("ExerciseType", true);
+        var exercise = sim.Container.CreateSubContainer();
+        MonoInstaller<ProductInstaller>.InstallFromResource("Installers/LOGSIM/ProductInstallerPrefab", exercise);
+        var trigger = new GameObject("Gate").AddComponent<BoxCollider>();
+        trigger.size = new Vector3(4f, 4f, 4f);
+        Assert.True(exercise.Resolve<IIsInsideTrigger>().IsInside(new GameObject("Truck"), trigger));
+        Assert.False(exercise.Resolve<IIsInsideTrigger>().IsInside(Tagged("Far", Tags.Load_AGX, new Vector3(10f, 0f, 0f)), trigger));
+    }
+
+    [Fact]
+    public void OnTheInstructorStationTheAGXBodiesFollowAndAreKinematic()
+    {
+        var body = (RigidBody)null;
+        var sim = Simulation.Start(() => body = new GameObject("Pallet").AddComponent<RigidBody>(),
+            ("Product_Root", "LOGSIM"), ("Orchestrator_Plugins", Plugins), ("Configuration_SimulatorMode", "Instructor"));
+        Assert.False(sim.Resolve<TellaDor.Services.Algoryx.IAlgoryxNetworkPhysicsManager>().SimulatesPhysics);
+        Assert.Equal(agx.RigidBody.MotionControl.KINEMATICS, body.MotionControl);
+    }
+
+    [Fact]
+    public void DynamicLoadsJoinTheSceneAndTheirTranslationIsReported()
+    {
+        var sim = StartLogSim();
+        var manager = sim.Resolve<Tellador.DynamicObject.Services.IAGXDynamicObjectsManager>();
+        var scene = sim.Resolve<Tellador.DynamicObject.Services.ISceneObjectsService>();
+        var between = sim.Resolve<Tellador.DynamicObject.Services.ICargoIsTranslatedBetweenZonesModule>();
+        var distance = sim.Resolve<Tellador.DynamicObject.Services.ICargoIsTranslatedCheckingDistance>();
+        var zones = new List<(GameObject, GameObject, GameObject)>();
+        var moved = new List<GameObject>();
+        between.OnCargoTranslated += (cargo, from, to) => zones.Add((cargo, from, to));
+        distance.OnCargoTranslated += cargo => moved.Add(cargo);
+        GameObject Zone(string name, Vector3 position)
+        {
+            var zone = Tagged(name, Tags.LoadingArea, position);
+            zone.AddComponent<BoxCollider>().size = new Vector3(4f, 4f, 4f);
+            scene.Register(zone);
+            return zone;
+        }
+        var dock = Zone("Dock", Vector3.zero);
+        var rack = Zone("Rack", new Vector3(20f, 0f, 0f));
+        var load = Tagged("Load", Tags.Load_AGX, Vector3.zero);
+        load.AddComponent<RigidBody>();
+
+        Assert.False(manager.AddDynamicObject(new GameObject("Untagged")));
+        Assert.True(manager.AddDynamicObject(load));
+        Assert.Equal(new[] { load }, scene.GetObjects(Tags.Load_AGX));
+        EngineHost.RunFrames(2);
+
+        load.transform.position = new Vector3(0.5f, 0f, 0f);
+        EngineHost.RunFrames(2);
+        Assert.Empty(moved);
+        load.transform.position = new Vector3(10f, 0f, 0f);
+        EngineHost.RunFrames(2);
+        Assert.Equal(new[] { load }, moved);
+        Assert.Empty(zones);
+        load.transform.position = new Vector3(20f, 0f, 0f);
+        EngineHost.RunFrames(2);
+        Assert.Equal(new[] { (load, dock, rack) }, zones);
+        Assert.Single(moved);
+
+        manager.RemoveDynamicObject(load);
+        Assert.Empty(scene.GetObjects(Tags.Load_AGX));
+    }
+}
