@@ -223,4 +223,35 @@ public class MachineryTests
         Assert.Equal(HydraulicRPMControl.Mode.ECO, powerModes.PowerMode);
         Assert.True(controller.fastIdleRpm < 2000f);
     }
+
+    [Fact]
+    public void AContactAboveTheBucketStopsTheBoomRisingButNotLowering()
+    {
+        Simulation.Start();
+        var settings = ScriptableObject.CreateInstance<ExcavatorBackhoeSettings>();
+        settings.isAguilonModeAlwaysActive = true;
+        CollisionChecker bucket = null;
+        var (vehicle, controller) = Machines.Build<VPVehicleController>(physics =>
+        {
+            ExcavatorArm(physics);
+            foreach (var part in new[] { "SwingChecker", "BoomChecker", "ArmChecker", "BucketChecker" })
+                bucket = Part(physics, part, Vector3.zero).gameObject.AddComponent<CollisionChecker>();
+        }, settings);
+        var arm = controller.GetComponent<ExcavatorLoaderControl>();
+        var excavator = vehicle.GetInteriorComponent<IExcavator>();
+        var rock = new GameObject("Rock").AddComponent<BoxCollider>();
+
+        bucket.SendMessage("OnCollisionStay", new Collision(rock, Vector3.zero, Vector3.zero,
+            new ContactPoint(new Vector3(0f, 10f, -2f), Vector3.down, null, rock, 0f)));
+        Assert.Equal(100f, arm.boomInputGravity);
+        excavator.SetBoomInput(1f);
+        Assert.Equal(0f, arm.boomInput);
+        excavator.SetBoomInput(-1f);
+        Assert.Equal(-1f, arm.boomInput);
+
+        bucket.SendMessage("OnCollisionExit", new Collision(rock, Vector3.zero, Vector3.zero));
+        excavator.SetBoomInput(1f);
+        Assert.Equal(1f, arm.boomInput);
+        Assert.Equal(1f, arm.boomInputGravity);
+    }
 }
