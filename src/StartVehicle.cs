@@ -105,6 +105,15 @@ public static class StartVehicle
         var controller = physics.AddComponent<VPVehicleController>();
         physics.AddComponent<Vehicle>();
         physics.AddComponent<VehicleBrakes>();
+        physics.AddComponent<VehicleEngine>();
+        var gearbox = physics.AddComponent<GenericGearBox>();
+        gearbox.ForwardGearCount = 1;
+        gearbox.ReverseGearCount = 1;
+        SetField(gearbox, "automaticGears", new List<GearboxAutomaticGear> { GearboxAutomaticGear.P, GearboxAutomaticGear.R, GearboxAutomaticGear.N, GearboxAutomaticGear.D });
+        physics.AddComponent<AutomaticIgnitionComponent>();
+        AddFuelTank(physics);
+        AddRamp(physics);
+        AddSensors(physics);
         for (int axle = 0; axle < 2; axle++)
             foreach (var side in new[] { "L", "R" })
             {
@@ -129,6 +138,67 @@ public static class StartVehicle
 
         Register(ModelEntity, new GameObject(ModelEntity));
         Register(ExternalCameraPivotsEntity, new GameObject(ExternalCameraPivotsEntity));
+    }
+
+    /// <summary>
+    /// A 60 L diesel tank, full; reserve below 10 %.
+    /// </summary>
+    private static void AddFuelTank(GameObject physics)
+    {
+        var fuel = ScriptableObject.CreateInstance<Fuel>();
+        SetField(fuel, "density", 0.832f);
+        SetField(fuel, "airFuelRatio", 14.5f);
+        SetField(fuel, "co2", 2.64f);
+        var tank = physics.AddComponent<GenericFuelTank>();
+        SetField(tank, "_fuel", fuel);
+        SetField(tank, "_minSpeed", 1f);
+        SetField(tank, "_capacity", 60f);
+        SetField(tank, "_quantity", 60f);
+        SetField(tank, "_fineRate", 0.5f);
+        SetField(tank, "_reserveRate", 0.1f);
+    }
+
+    /// <summary>
+    /// The rear loading ramp: it slides out along its forward axis as it extends.
+    /// </summary>
+    private static void AddRamp(GameObject physics)
+    {
+        var rampPart = new GameObject("Ramp");
+        rampPart.transform.SetParent(physics.transform, false);
+        rampPart.transform.localPosition = new Vector3(0f, 0.5f, -2.5f);
+        rampPart.transform.localRotation = Quaternion.Euler(0f, 180f, 0f);
+        rampPart.AddComponent<RampCollider>();
+        var ramp = physics.AddComponent<RampControl>();
+        ramp.inputControl = new InputControl();
+        ramp.position = new CurveControl();
+        ramp.rotation = new CurveControl { curve = AnimationCurve.Linear(0f, 0f, 1f, 0f) };
+    }
+
+    /// <summary>
+    /// The sensor controller with each of its sensors, as the serializer would create them, and
+    /// the inclinometer.
+    /// </summary>
+    private static void AddSensors(GameObject physics)
+    {
+        var sensors = physics.AddComponent<VehicleDynamics.Sensor.SensorController>();
+        FillSensors(sensors);
+        physics.AddComponent<InclinometerController>();
+    }
+
+    private static void FillSensors(object owner)
+    {
+        foreach (var field in owner.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
+        {
+            if (!typeof(VehicleDynamics.Sensor.ISensor).IsAssignableFrom(field.FieldType)) continue;
+            var sensor = System.Activator.CreateInstance(field.FieldType);
+            FillSensors(sensor);
+            field.SetValue(owner, sensor);
+        }
+    }
+
+    private static void SetField(object target, string name, object value)
+    {
+        target.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(target, value);
     }
 
     /// <summary>

@@ -1,7 +1,7 @@
 namespace VehicleDynamics
 {
     /// <summary>
-    /// Marks a vehicle component.
+    /// Marks a vehicle part.
     /// </summary>
     public interface IComponent
     {

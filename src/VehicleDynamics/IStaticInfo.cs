@@ -1,14 +1,10 @@
 namespace VehicleDynamics
 {
-    /// <summary>
-    /// The vehicle's fixed figures: top speed, the speed limit of the speeding infraction, and the
-    /// factors of the self-alignment torque and of the acceleration.
-    /// </summary>
     public interface IStaticInfo
     {
-        float MaxSpeed { get; set; }
+        float MaxSpeed { get; }
+        float SelfAlignmentTorqueFactor { get; }
+        float AccelerationMSFactor { get; }
         int MaxSpeedInfractionLimit { get; }
-        float SelfAlignmentTorqueFactor { get; set; }
-        float AccelerationMSFactor { get; set; }
     }
 }

@@ -1,5 +1,3 @@
-using System;
-using System.Collections.Generic;
 using UnityEngine;
 using VehiclePhysics;
 using VehiclePhysics.Specialized;
@@ -8,13 +6,11 @@ namespace VehicleDynamics
 {
     /// <summary>
     /// The machinery side of the vehicle: the parts its physics controller, its hydraulic controls
-    /// and its excavator settings call for, and the per-frame update of those that have one.
+    /// and its excavator settings call for; they join its plain interior parts.
     /// </summary>
     public partial class Vehicle
     {
         [SerializeField] private ExcavatorSettings excavatorSettings;
-
-        private readonly List<Action> machineryUpdates = new List<Action>();
 
         /// <summary>
         /// Each part is added before the next is made, since the later ones look the earlier ones
@@ -42,6 +38,7 @@ namespace VehicleDynamics
             if (excavatorSettings is ExcavatorLoaderSettings loaderSettings) AddPart(new ExcavatorOpenableBucket(loaderSettings));
             else if (excavatorSettings is ExcavatorBackhoeSettings backhoeSettings)
                 AddPart(vehicleBase.GetComponent<ExcavatorControl>() != null ? new ExcavatorSideshiftBackhoe(backhoeSettings) : new ExcavatorBackhoe(backhoeSettings));
+            AddPart(new ExcavatorIgnitionFailure(GetInteriorComponent<IExcavator>(), excavatorSettings));
             AddPart(new HeavyLoadMode());
             if (excavatorSettings.hasPowerModes) AddPart(new HydraulicRPMControl(excavatorSettings));
             if (excavatorSettings.hasPriorityModes) AddPart(new ExcavatorPriorityModes());
@@ -55,25 +52,16 @@ namespace VehicleDynamics
         {
             AddPart(new ElectricEnginelIgnitionController());
             AddPart(new ElectricEngineGearboxController());
-            var brakes = new RigidFrameHaulerBrakes();
-            var autoSpeedMode = new AutoSpeedMode();
-            var speedLimiter = new SafetySpeedLimiter(GetInteriorComponent<IDumper>());
-            AddPart(brakes);
-            AddPart(autoSpeedMode);
-            AddPart(speedLimiter);
-            machineryUpdates.Add(brakes.Update);
-            machineryUpdates.Add(autoSpeedMode.Update);
-            machineryUpdates.Add(speedLimiter.Update);
+            AddPart(new RigidFrameHaulerBrakes());
+            AddPart(new AutoSpeedMode());
+            AddPart(new SafetySpeedLimiter(GetInteriorComponent<IDumper>()));
         }
 
         private void AddPart(object part)
         {
-            if (part != null) interiorComponents.Add(part);
-        }
-
-        private void UpdateMachinery()
-        {
-            foreach (var update in machineryUpdates) update();
+            if (part == null) return;
+            interiorComponents.Add(part);
+            interiorObjects.Add(part);
         }
     }
 }

@@ -1,5 +1,6 @@
-// Stand-in for the vehicle physics package's Engine block: its specifications and settings, and no solver:
-// it works while the ignition input is positive; then its rpm is the target rpm (automatic rpm) or follows
+// Stand-in for the vehicle physics package's Engine block: its specifications, settings and fuel supply, and
+// no solver: it works while the ignition input is positive and it has fuel (the VPVehicleController
+// stand-in also stops its engine without fuel); then its rpm is the target rpm (automatic rpm) or follows
 // the throttle from idle to the rpm limit, and its load, torque, power and fuel rate follow the throttle.
 using System;
 using UnityEngine;
@@ -34,6 +35,8 @@ namespace VehiclePhysics
         }
 
         public float maxPowerRpm = 6000f;
+        public float fuelRatio = 1f;
+        public bool fuelFlowBlocked;
 
         public Settings settings = new Settings();
         public ClutchSettings clutchSettings = new ClutchSettings();
@@ -43,7 +46,7 @@ namespace VehiclePhysics
         public bool autoRpms;
         public float targetRpms;
 
-        public bool sensorWorking => ignitionInput > 0;
+        public bool sensorWorking => ignitionInput > 0 && fuelRatio > 0f && !fuelFlowBlocked;
         public bool sensorStalled => false;
         public bool sensorStarting => false;
         public float sensorRpm => sensorWorking ? (autoRpms ? targetRpms : Mathf.Lerp(settings.idleRpm, RpmLimit, Mathf.Clamp01(throttleInput))) : 0f;

@@ -19,23 +19,34 @@ namespace VehiclePhysics
         public float idleRpm = 800f;
         public float maxRpm = 6000f;
         public float maxSteerAngle = 35f;
-        public SpeedControl.Settings speedControl = new SpeedControl.Settings();
+        public float wheelbase = 2.6f;
+        public float track = 1.6f;
+        public float idleFuelRate = 0.3f;
+        public float maxFuelRate = 6f;
         public Gearbox.Settings gearbox = new Gearbox.Settings();
+        public SpeedControl.Settings speedControl = new SpeedControl.Settings();
+        public Differential.Settings differential = new Differential.Settings();
 
         private TireFriction[] wheelTireFriction = new TireFriction[0];
         private bool engineWorking = true;
         private float rpm;
         private readonly Gearbox m_gearbox = new Gearbox();
+        private readonly Engine m_engine = new Engine();
+        private float load;
         private int gear;
 
-        public override object GetInternalObject(Type type) => type == typeof(Gearbox) ? m_gearbox : null;
+        public override int GetAxleCount() => axles.Length;
+
+        public override object GetInternalObject(Type type) => type == typeof(Gearbox) ? m_gearbox : type == typeof(Engine) ? m_engine : null;
 
         protected override void OnInitialize()
         {
             m_gearbox.settings = gearbox;
             wheelState = new WheelState[axles.Length * 2];
             wheelTireFriction = new TireFriction[wheelState.Length];
-            for (int i = 0; i < wheelState.Length; i++) wheelState[i] = new WheelState();
+            var wheelColliders = GetComponentsInChildren<VPWheelCollider>(true);
+            for (int i = 0; i < wheelState.Length; i++)
+                wheelState[i] = new WheelState { wheelCol = i < wheelColliders.Length ? wheelColliders[i] : null };
         }
 
         public void SetWheelTireFriction(int wheelIndex, TireFriction friction) => wheelTireFriction[wheelIndex] = friction;
@@ -51,13 +62,16 @@ namespace VehiclePhysics
             int key = input[InputData.Key];
             if (key > 0) engineWorking = true;
             else if (key < 0) engineWorking = false;
+            if (m_engine.fuelFlowBlocked || m_engine.fuelRatio <= 0f) engineWorking = false;
+            load = engineWorking ? throttle : 0f;
 
             UpdateGearbox(input);
             float direction = gear < 0 ? -1f : 1f;
             float drive = engineWorking ? throttle * acceleration * direction : 0f;
             float dt = Time.fixedDeltaTime;
             float braking = brake * deceleration * dt;
-            speed = Mathf.Clamp(speed + drive * dt, -maxSpeed, maxSpeed);
+            float limit = speedControl.speedLimiter ? Mathf.Min(maxSpeed, speedControl.speedLimit) : maxSpeed;
+            speed = Mathf.Clamp(speed + drive * dt, -limit, limit);
             speed = Mathf.Abs(speed) <= braking ? 0f : speed - Mathf.Sign(speed) * braking;
             rpm = engineWorking ? Mathf.Lerp(idleRpm, maxRpm, Mathf.Max(throttle, Mathf.Abs(speed) / maxSpeed)) : 0f;
 
@@ -66,6 +80,10 @@ namespace VehiclePhysics
                 wheelState[i].steerAngle = i < 2 ? steer * maxSteerAngle : 0f;
                 wheelState[i].angularVelocity = speed / 0.35f;
                 wheelState[i].grounded = true;
+                wheelState[i].suspensionCompression = 0.5f;
+                wheelState[i].normalizedLoad = 1f;
+                float z = axles.Length > 1 ? wheelbase * (0.5f - (float)(i / 2) / (axles.Length - 1)) : 0f;
+                wheelState[i].hit.point = transform.TransformPoint(new Vector3(i % 2 == 0 ? -track / 2f : track / 2f, -wheelRadius, z));
             }
             transform.position += transform.forward * speed * dt;
         }
@@ -96,6 +114,8 @@ namespace VehiclePhysics
             output[VehicleData.Speed] = (int)(speed * 1000f);
             output[VehicleData.EngineRpm] = (int)(rpm * 1000f);
             output[VehicleData.EngineWorking] = engineWorking ? 1 : 0;
+            output[VehicleData.EngineLoad] = (int)(load * 1000f);
+            output[VehicleData.EngineFuelRate] = engineWorking ? (int)(Mathf.Lerp(idleFuelRate, maxFuelRate, load) * 1000f) : 0;
             output[VehicleData.GearboxGear] = gear;
         }
     }

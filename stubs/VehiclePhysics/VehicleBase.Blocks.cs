@@ -32,8 +32,6 @@ namespace VehiclePhysics
 
         protected virtual void OnFinalize() { }
 
-        public virtual int GetAxleCount() => wheelCount / 2;
-
         public virtual int GetWheelsInAxle(int axle) => 2;
 
         public Vector3 GetWheelLocalPosition(VPWheelCollider wheelCol) => cachedTransform.InverseTransformPoint(wheelCol.transform.position);

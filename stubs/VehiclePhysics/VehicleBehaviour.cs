@@ -23,5 +23,7 @@ namespace VehiclePhysics
         public virtual void FixedUpdateVehicle() { }
         public virtual void UpdateVehicle() { }
         public virtual void UpdateAfterFixedUpdate() { }
+
+        protected void DebugLogWarning(string message) => Debug.LogWarning(GetType().Name + ": " + message);
     }
 }

@@ -1,4 +1,4 @@
-// Stand-in for the vehicle physics package's VehicleBase.WheelState: the per-wheel values the vehicle keeps.
+// Stand-in for the vehicle physics package's VehicleBase.WheelState: the per-wheel values the vehicle keeps, with the ground contact.
 namespace VehiclePhysics
 {
     public abstract partial class VehicleBase
@@ -8,9 +8,14 @@ namespace VehiclePhysics
             public float steerAngle;
             public float angularVelocity;
             public bool grounded;
-            public VPWheelCollider wheelCol;
+            public WheelHit hit = new WheelHit();
+            public GroundMaterial groundMaterial;
             public bool steerable;
+            public VPWheelCollider wheelCol;
+            public float normalizedLoad;
             public float suspensionCompression;
+            public UnityEngine.Vector2 wheelVelocity;
+            public UnityEngine.Vector2 tireSlip;
         }
     }
 }

@@ -1,4 +1,5 @@
-// Stand-in for the vehicle physics package's VPTrackedVehicleController: keeps its track inputs (no solver).
+// Stand-in for the vehicle physics package's VPTrackedVehicleController: the tracked vehicle controller's track
+// inputs; no solver.
 using UnityEngine;
 
 namespace VehiclePhysics.Specialized
