@@ -222,6 +222,15 @@ public class MachineryTests
         powerModes.SetMode(HydraulicRPMControl.Mode.ECO);
         Assert.Equal(HydraulicRPMControl.Mode.ECO, powerModes.PowerMode);
         Assert.True(controller.fastIdleRpm < 2000f);
+
+        var failure = vehicle.GetInteriorComponent<IExcavatorIgnitionFailure>();
+        failure.SetIgnitionFailure(ExcavatorIgnitionFailure.Cause.UnlockedHydraulics, true);
+        Assert.False(failure.IsFailing);
+        vehicle.GetComponent<TestEngine>().working = false;
+        failure.SetIgnitionFailure(ExcavatorIgnitionFailure.Cause.UnlockedHydraulics, true);
+        Assert.True(failure.IsFailing);
+        Assert.True(vehicle.GetInteriorComponent<ITracks>().IsBlocked);
+        Assert.True(vehicle.GetInteriorComponent<IExcavator>().InputsBlocked);
     }
 
     [Fact]
