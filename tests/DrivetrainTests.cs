@@ -126,4 +126,41 @@ public class DrivetrainTests
         Assert.Equal(4, truck.data.Get(Channel.Vehicle, 13));
         Assert.Equal(4, truck.data.Get(Channel.Input, InputData.AutomaticGear));
     }
+
+    [Fact]
+    public void CruiseEngagesFromItsPreselectionWhenMovingAndDropsOutOnTheBrakeOrWhenParked()
+    {
+        var (vehicle, truck) = HaulTruck();
+        var speedMode = vehicle.GetInteriorComponent<IAutoSpeedMode>();
+        var brakes = vehicle.GetInteriorComponent<IRigidFrameHaulerBrakes>();
+        speedMode.SetSwitch(PreselectionAutoSpeedMode.CruisePreselected);
+        speedMode.SetAccel();
+        Assert.Equal(PreselectionAutoSpeedMode.CruisePreselected, speedMode.ActiveAutoSpeedMode);
+        Assert.Equal(1f, speedMode.TargetSpeed);
+
+        truck.speed = 5f;
+        speedMode.SetAccel();
+        speedMode.SetAccel();
+        Assert.Equal(PreselectionAutoSpeedMode.Cruise, speedMode.ActiveAutoSpeedMode);
+        Assert.Equal(VPDieselElectricController.AutoSpeedMode.Cruise, truck.autoSpeedMode);
+        Assert.Equal(2f, truck.cruiseControlSpeedKph);
+
+        brakes.SetServiceBrake(0.5f);
+        EngineHost.RunFrame();
+        Assert.Equal(PreselectionAutoSpeedMode.CruisePreselected, speedMode.ActiveAutoSpeedMode);
+        Assert.Equal(VPDieselElectricController.AutoSpeedMode.Off, truck.autoSpeedMode);
+
+        brakes.SetParkingBrake(true);
+        EngineHost.RunFrame();
+        Assert.True(brakes.BlockedBrakes);
+        Assert.Equal(PreselectionAutoSpeedMode.CruisePreselected, speedMode.ActiveAutoSpeedMode);
+
+        truck.speed = 0f;
+        brakes.SetParkingBrake(false);
+        EngineHost.RunFrame();
+        brakes.SetParkingBrake(true);
+        EngineHost.RunFrame();
+        Assert.False(brakes.BlockedBrakes);
+        Assert.Equal(PreselectionAutoSpeedMode.Off, speedMode.ActiveAutoSpeedMode);
+    }
 }
