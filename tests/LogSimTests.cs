@@ -123,6 +123,13 @@ public class LogSimTests
         powerTrain.SetMode(RabbitTurtleControl.Mode.Rabbit, true);
         Assert.Equal(RabbitTurtleControl.Mode.Rabbit, powerTrain.CurrentMode);
 
+        chassis.GetVehicleComponent<IDeadMan>().IsDead = true;
+        EngineHost.RunFrames(2);
+        Assert.Equal(0f, chassis.GetVehicleComponent<IClutch>().NormalizedClutch);
+        Assert.True(powerTrain.PowerTrainEnabled);
+        Assert.True(powerTrain.IsWorking());
+        chassis.GetVehicleComponent<IDeadMan>().IsDead = false;
+
         chassis.GetVehicleComponent<IEmergencyStop>().Stopped = true;
         EngineHost.RunFrames(2);
         Assert.False(powerTrain.PowerTrainEnabled);
