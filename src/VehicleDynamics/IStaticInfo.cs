@@ -5,5 +5,6 @@ namespace VehicleDynamics
         float MaxSpeed { get; }
         float SelfAlignmentTorqueFactor { get; }
         float AccelerationMSFactor { get; }
+        int MaxSpeedInfractionLimit { get; }
     }
 }

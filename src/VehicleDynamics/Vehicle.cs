@@ -13,7 +13,7 @@ namespace VehicleDynamics
     /// to its interior components, runs the container lifecycle of its BaseVehicleComponents and
     /// answers the lookups of both models.
     /// </summary>
-    public class Vehicle : MonoBehaviour, IVehicle, IContainer, IVehicleRigidbody, IVehicleTransform, IWheels
+    public partial class Vehicle : MonoBehaviour, IVehicle, IContainer, IVehicleRigidbody, IVehicleTransform, IWheels
     {
         private readonly List<object> interiorComponents = new List<object>();
         private BaseVehicleComponent[] components = new BaseVehicleComponent[0];
@@ -30,6 +30,9 @@ namespace VehicleDynamics
         public IVehicleRigidbody VehicleRigidbody => this;
         public IWheels Wheels => this;
         public Transform Transform => VehicleBase != null ? VehicleBase.transform : transform;
+        public IVehicleTransform VehicleTransform => this;
+        public Vector3 Position => Transform.position;
+        public Quaternion Rotation => Transform.rotation;
 
         /// <summary>
         /// Each collision of the vehicle's body, with the collider it hit.
@@ -48,11 +51,13 @@ namespace VehicleDynamics
             interiorComponents.Add(this);
             interiorComponents.AddRange(GetComponentsInChildren<MonoBehaviour>(true).Where(c => c != this));
             interiorComponents.AddRange(interiorObjects);
+            AddMachinery(vehicleBase);
             // Container components get the vehicle through their own lifecycle below.
             var interior = interiorComponents.Where(c => !(c is BaseVehicleComponent)).ToArray();
             foreach (var reliant in interior.OfType<IVehicleReliant>()) reliant.SetVehicle(this);
             foreach (var reliant in interior.OfType<IVehiclePhysicsReliant>()) reliant.SetVehiclePhysics(vehicleBase);
             foreach (var reliant in interior.OfType<IInternalObjectReliant>()) reliant.GetInternalObject();
+            AddPart(BackhoeLoader.CreateIfBackhoeLoader(this));
 
             // Plain parts with an Update() (CVT, preselector...) get it each frame.
             interiorUpdates = interiorObjects

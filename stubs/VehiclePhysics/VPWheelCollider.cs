@@ -1,4 +1,4 @@
-// Stand-in for the vehicle physics package's VPWheelCollider: a wheel of the vehicle; keeps its visual transform, radius and contact; no suspension solver.
+// Stand-in for the vehicle physics package's VPWheelCollider: a wheel of the vehicle; keeps its visual transform, radius, mass and contact and the values set on it; no suspension solver (it does not turn).
 using UnityEngine;
 
 namespace VehiclePhysics
@@ -8,6 +8,10 @@ namespace VehiclePhysics
         public Transform wheelTransform;
         public float radius = 0.35f;
         public bool hidden;
+        public float mass = 20f;
+        public bool canSleep;
+        public float angularVelocity;
+        public float runtimeExtraSuspensionForce;
         public WheelHit visualHit = new WheelHit();
 
         /// <summary>
