@@ -12,6 +12,8 @@ namespace VehicleDynamics
         VehicleBase VehicleBase { get; }
         IVehicleRigidbody VehicleRigidbody { get; }
         IWheels Wheels { get; }
+        IVehicleTransform VehicleTransform { get; }
+        float TheoricalBrakingDistanceInMeters();
         T GetInteriorComponent<T>() where T : class;
     }
 }

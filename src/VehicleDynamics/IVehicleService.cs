@@ -11,6 +11,14 @@ namespace VehicleDynamics
     public interface IVehicleService : IService
     {
         IUserVehicle MainVehicle { get; }
+        /// <summary>
+        /// The trailers hitched behind the main vehicle, in order.
+        /// </summary>
+        IUserVehicle[] Trailers { get; }
+        /// <summary>
+        /// The last vehicle of the chain: the last trailer, or the main vehicle without one.
+        /// </summary>
+        IUserVehicle LastVehicle { get; }
         bool IsSpawning { get; }
         event Action OnStartSpawn;
         event Action OnCompletedSpawn;

@@ -5,5 +5,7 @@ namespace VehicleDynamics
     public interface IVehicleTransform
     {
         Transform Transform { get; }
+        Vector3 Position { get; }
+        Vector3 Forward { get; }
     }
 }

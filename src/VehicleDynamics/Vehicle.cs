@@ -23,6 +23,9 @@ namespace VehicleDynamics
         public IVehicleRigidbody VehicleRigidbody => this;
         public IWheels Wheels => this;
         public Transform Transform => VehicleBase != null ? VehicleBase.transform : transform;
+        public IVehicleTransform VehicleTransform => this;
+        public Vector3 Position => Transform.position;
+        public Vector3 Forward => Transform.forward;
 
         /// <summary>
         /// Each collision of the vehicle's body, with the collider it hit.
@@ -79,6 +82,16 @@ namespace VehicleDynamics
         public float SpeedInMeterPerSecond() => VehicleBase != null ? VehicleBase.speed : 0f;
 
         public float SpeedInKilometersPerHour() => SpeedInMeterPerSecond() * 3.6f;
+
+        /// <summary>
+        /// Distance to stop from the current speed at a full-braking deceleration of 0.8 g:
+        /// v² / (2·a), e.g. 20 m/s gives about 25.5 m.
+        /// </summary>
+        public float TheoricalBrakingDistanceInMeters()
+        {
+            float speed = SpeedInMeterPerSecond();
+            return speed * speed / (2f * 0.8f * 9.81f);
+        }
 
         public IWheelState[] WheelStates() => wheelStates;
 

@@ -29,6 +29,8 @@ namespace VehicleDynamics
         public bool IsServiceReady { get; private set; }
         public bool IsSpawning { get; private set; }
         public IUserVehicle MainVehicle => mainVehicle;
+        public IUserVehicle[] Trailers { get; } = new IUserVehicle[0];
+        public IUserVehicle LastVehicle => Trailers.Length > 0 ? Trailers[Trailers.Length - 1] : mainVehicle;
 
         public event ServiceReady OnServiceReady;
 #pragma warning disable 67
