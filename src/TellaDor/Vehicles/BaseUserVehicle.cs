@@ -24,9 +24,13 @@ namespace TellaDor.Vehicles
             return GetComponentsInChildren<T>(true);
         }
 
+        /// <summary>
+        /// Hangs the child on the vehicle's moving body (the root while there is none), so that
+        /// it follows the vehicle.
+        /// </summary>
         public void AddChild(Transform child)
         {
-            child.SetParent(transform, false);
+            child.SetParent(Dynamics != null ? Dynamics.VehicleTransform.Transform : transform, false);
         }
     }
 }
