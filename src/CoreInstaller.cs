@@ -56,6 +56,9 @@ public class CoreInstaller : MonoInstaller
         Container.Install<HUDInstaller>();
         Container.BindInterfacesAndSelfTo<CoroutineService>().FromNewComponentOnNewGameObject().AsSingle();
         Container.BindInterfacesAndSelfTo<BundleService>().FromNewComponentOnNewGameObject().AsSingle();
+        // Bound by its own interface only: it loads scenes on request and has nothing for the
+        // services loader to initialize (its GlobalInitialization never reports ready).
+        Container.Bind<IGlobalSceneryService>().To<GlobalSceneryService>().FromNewComponentOnNewGameObject().AsSingle();
         Container.BindInterfacesTo<BasicPersistentService>().AsSingle();
         // A station that names its VR setting runs the VR service, which reads it; others run the dummy.
         if (configuration.TryGetValue("Configuration_Uses_VR", out string _))

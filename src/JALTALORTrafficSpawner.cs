@@ -138,7 +138,7 @@ public class JALTALORTrafficSpawner : TSTrafficSpawner
     /// Puts an already built car on a given lane point and resets its navigation state as if it had
     /// just spawned there. pointindex must be a valid index into that lane's points.
     /// </summary>
-    public void AddCarAtPositionWithRotation(JALTALORTrafficAI car, Vector3 position, Quaternion rotation, int laneindex, int pointindex)
+    public void AddCarAtPositionWithRotation(TSTrafficAI car, Vector3 position, Quaternion rotation, int laneindex, int pointindex)
     {
         car.transform.position = position;
         car.transform.rotation = rotation;

@@ -54,7 +54,7 @@ public static class StartScene
         var sceneContext = scene.AddComponent<SceneContext>();
         sceneContext.Installers.Add(scene.AddComponent<OrchestratorInstaller>());
         sceneContext.Installers.Add(scene.AddComponent<ProductInstaller>());
-        sceneContext.Installers.Add(scene.AddComponent<Assets.platform.installers.FakeTrafficInstaller>());
+        sceneContext.Installers.Add(StartTraffic.AddTrafficInstaller(scene));
         sceneContext.Installers.Add(StartVehicle.AddDataBusInstaller(scene));
         sceneContext.Installers.Add(StartVehicle.AddVehicleInstaller(scene));
         sceneContext.Installers.Add(StartVR.AddLeapInstaller(scene));

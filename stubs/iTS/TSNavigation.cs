@@ -36,6 +36,12 @@ public class TSNavigation : MonoBehaviour
 	private readonly List<TSPoints> path = new List<TSPoints>();
 
 	/// <summary>Queues the rest of the current lane as the path ahead.</summary>
+	/// <summary>Turns the navigation's per-frame work on or off.</summary>
+	public void EnableCalculations(bool enable)
+	{
+		enabled = enable;
+	}
+
 	public void AddNextTrackToPath()
 	{
 		path.Clear();

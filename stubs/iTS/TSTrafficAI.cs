@@ -6,7 +6,10 @@ using UnityEngine;
 public class TSTrafficAI : MonoBehaviour
 {
 	public TSLaneInfo.VehicleType myVehicleType;
-	public float MaxCarSpeed = 50f;
+	public float _maxCarSpeed = 50f;
+	public float MaxCarSpeed => _maxCarSpeed;
+	/// <summary>Current speed of the car, in the traffic system's units.</summary>
+	public float CarSpeed { get; protected set; }
 	public bool fullStop;
 	public bool ForcedRespawn;
 	public List<Transform> players = new List<Transform>();

@@ -1,4 +1,4 @@
-// Stand-in for the iTS traffic system's TSTrafficLight: only its light colours (traffic package stand-in, not the package's code).
+// Stand-in for the iTS traffic system's TSTrafficLight: its light colours and the state it is set to (traffic package stand-in, not the package's code).
 using UnityEngine;
 
 public class TSTrafficLight : MonoBehaviour
@@ -8,5 +8,16 @@ public class TSTrafficLight : MonoBehaviour
         Red,
         Yellow,
         Green
+    }
+
+    public LightType lightState = LightType.Green;
+
+    public void Initialize()
+    {
+    }
+
+    public void SetState(LightType state)
+    {
+        lightState = state;
     }
 }

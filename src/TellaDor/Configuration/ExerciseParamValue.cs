@@ -18,5 +18,14 @@ namespace TellaDor.Configuration
 
         [XmlAttribute("hasLoadableDumpers")]
         public string HasLoadableDumpers { get; set; }
+
+        [XmlAttribute("hasTraffic")]
+        public string HasTraffic { get; set; }
+
+        [XmlAttribute("hasTrafficLanes")]
+        public string HasTrafficLanes { get; set; }
+
+        [XmlAttribute("hasCrossingEntities")]
+        public string HasCrossingEntities { get; set; }
     }
 }

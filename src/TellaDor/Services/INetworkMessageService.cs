@@ -15,6 +15,7 @@ namespace TellaDor.Services
         void UnRegisterClientMessageHandler(NetworkMessageID id);
         void ClientSendErrorMessage(NetError error);
         void ClientSendMessageToServer(NetMessageType type, BaseNetMessage message);
+        void ClientSendMessageToServer(NetMessageType type);
         void ServerSendMessageToClient(NetworkConnection conn, NetMessageType type, BaseNetMessage message);
     }
 }

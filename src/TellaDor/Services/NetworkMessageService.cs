@@ -67,6 +67,15 @@ namespace TellaDor.Services
             handler(new NetworkMessage { msgType = (short)type, conn = network.Connection, reader = new NetworkReader(Bytes(message)) });
         }
 
+        /// <summary>
+        /// A request with no content.
+        /// </summary>
+        public void ClientSendMessageToServer(NetMessageType type)
+        {
+            if (!network.IsConnected() || !network.IsHost() || !serverHandlers.TryGetValue(type, out var handler)) return;
+            handler(new NetworkMessage { msgType = (short)type, conn = network.Connection, reader = new NetworkReader(new byte[0]) });
+        }
+
         public void ServerSendMessageToClient(NetworkConnection conn, NetMessageType type, BaseNetMessage message)
         {
             if (!network.IsConnected() || conn != network.Connection) return;

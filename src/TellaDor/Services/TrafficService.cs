@@ -970,7 +970,7 @@ namespace TellaDor.Services
 		{
 			// The floor is 16 m, twice 8 m.
 			float minDistance = 8f * 2f;
-			IVehicleRigidbody vehicleRigidbody = _vehicleService.MainVehicle.Dynamics.VehicleRigidbody;
+			var vehicleRigidbody = _vehicleService.MainVehicle.Dynamics.VehicleRigidbody;
 			// Distance covered in a 0.75 s reaction time plus the theoretical braking distance.
 			// Example: 20 m/s with 30 m of braking gives 15 + 30 = 45 m.
 			float distance = vehicleRigidbody.SpeedInMeterPerSecond() * 0.75f +
@@ -1074,7 +1074,7 @@ namespace TellaDor.Services
             if (laneFound < 0 || laneFound > _tsMainManager.lanes.Length )
                 return float.PositiveInfinity;
 
-            if (_tsMainManager.lanes != null && !((_tsMainManager.lanes[laneFound].vehicleType & TSLaneInfo.VehicleType.buses) > 0))
+            if (_tsMainManager.lanes != null && !((_tsMainManager.lanes[laneFound].vehicleType & TSLaneInfo.VehicleType.Bus) > 0))
                 return _tsMainManager.lanes[laneFound].localizedMaxSpeed;
 
             return float.PositiveInfinity;
@@ -1103,7 +1103,7 @@ namespace TellaDor.Services
                 else
                 {
                     if (_tsMainManager.lanes != null && !(
-                            (_tsMainManager.lanes[lane].vehicleType & TSLaneInfo.VehicleType.buses) > 0))
+                            (_tsMainManager.lanes[lane].vehicleType & TSLaneInfo.VehicleType.Bus) > 0))
                         res = _tsMainManager.lanes[lane].oppositeDirectionInfraction;
                     else
                         res = true;
@@ -2103,7 +2103,7 @@ namespace TellaDor.Services
 		{
 			distance = this.GetDistanceByDifficulty(TDifficulty.Easy);
 			GetPositionAndRotationInFrontOf(distance, out _targetposition,  out _targetrotation, out _pointindex, out _laneindex, -1);
-			if ((_targetposition != null && _targetrotation != null) && (_laneindex != null && _pointindex != null && _tsMainManager.lanes[(int)_laneindex].vehicleType != TSLaneInfo.VehicleType.motorbike))
+			if ((_targetposition != null && _targetrotation != null) && (_laneindex != null && _pointindex != null && _tsMainManager.lanes[(int)_laneindex].vehicleType != TSLaneInfo.VehicleType.Cyclist))
 			{
 				EnableOvertakingVehicle(_overtakingVehicle);
 			}
@@ -2115,7 +2115,7 @@ namespace TellaDor.Services
 		{
 			distance = this.GetDistanceByDifficulty(TDifficulty.Easy);
 			GetPositionAndRotationInFrontOf(distance, out _targetposition,  out _targetrotation, out _pointindex, out _laneindex, -1);
-			if ((_targetposition != null && _targetrotation != null) && (_laneindex != null && _pointindex != null && _tsMainManager.lanes[(int)_laneindex].vehicleType != TSLaneInfo.VehicleType.motorbike))
+			if ((_targetposition != null && _targetrotation != null) && (_laneindex != null && _pointindex != null && _tsMainManager.lanes[(int)_laneindex].vehicleType != TSLaneInfo.VehicleType.Cyclist))
 			{
 				_trafficVehicleFactoryService.Create(TrafficVehicleInfo.Id.Mixta3CX, OnSlowVehicleSpawn);
 			}
@@ -2251,7 +2251,7 @@ namespace TellaDor.Services
 
 					if ((_targetposition != null && _targetrotation != null) && (_pointindex != null &&
 					     _playerFinder.CurrentDistanceToPoint <= 36f &&
-					     _tsMainManager.lanes[lane].vehicleType != TSLaneInfo.VehicleType.motorbike))
+					     _tsMainManager.lanes[lane].vehicleType != TSLaneInfo.VehicleType.Cyclist))
 					{
 						int nextCarIndex = this.TrafficSpawner.GetNextCarFarIndexNotPedestrian();
 						EnableJamVehicle(this.TrafficSpawner.trafficCars[nextCarIndex].gameObject);

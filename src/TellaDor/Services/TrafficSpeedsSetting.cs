@@ -8,5 +8,16 @@ namespace TellaDor.Services
     [CreateAssetMenu(fileName = "TrafficSpeedsSetting.asset", menuName = "LocalizationSetting/TrafficSpeeds Setting", order = 2000)]
     public class TrafficSpeedsSetting : LocalizationSetting
     {
+        /// <summary>
+        /// A lane speed limit (id, the limit the network was drawn with) and the country's limit.
+        /// </summary>
+        [System.Serializable]
+        public class Speed
+        {
+            public int id;
+            public int speed;
+        }
+
+        public System.Collections.Generic.List<Speed> speeds = new System.Collections.Generic.List<Speed>();
     }
 }

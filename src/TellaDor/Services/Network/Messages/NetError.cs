@@ -6,6 +6,8 @@ namespace TellaDor.Services.Network.Messages
     public enum NetError
     {
         ENVIRONMENT,
-        SPAWN
+        SPAWN,
+        TRAFFIC,
+        TRAFFIC_ENTITIES
     }
 }

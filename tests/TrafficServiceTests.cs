@@ -1,0 +1,95 @@
+using System.Linq;
+using System.Reflection;
+using TellaDor.Configuration;
+using TellaDor.Services;
+using TellaDor.Services.EnvironmentService;
+using UnityEngine;
+using Xunit;
+
+public class TrafficServiceTests
+{
+    /// <summary>
+    /// A town whose traffic network has two parallel lanes of 120 m, 2 m between points, and
+    /// the exercise that runs in it (traffic, lanes, crossing entities as given).
+    /// </summary>
+    private static Simulation StartInTown(int cars = 6, string hasTraffic = "1")
+    {
+        return Simulation.Start(() =>
+        {
+            var manager = new GameObject("TrafficNetwork").AddComponent<TSMainManager>();
+            manager.lanes = new[] { Lane(0f, 1), Lane(3.5f, 0) };
+            manager.lanes[0].laneLinkLeft = -1;
+            manager.lanes[1].laneLinkRight = -1;
+            manager.lanes[1].laneLinkLeft = 0;
+            var traffic = ScriptableObject.CreateInstance<TrafficSetting>();
+            traffic.totalAmountOfCars = cars;
+            traffic.amount = cars;
+            traffic.initialNotSpawningRadius = 0f;
+            traffic.VehiclesIds.Add(new TrafficSetting.AIVehicleProportion { Id = VehicleFactory.TrafficVehicleInfo.Id.Focus, Proportion = 100 });
+            Resources.Register("Settings/TrafficSetting", traffic);
+            Resources.Register("Settings/BasicScenerySetting", ScriptableObject.CreateInstance<TellaDor.Services.SceneryService.BasicScenerySetting>());
+            Zenject.SceneContext.ExtraBindingsInstallMethod = container =>
+            {
+                container.Bind<IEnvironmentService>().FromInstance(DispatchProxy.Create<IEnvironmentService, TrafficTests.QuietEnvironment>());
+                var scenario = new ParamDefinition { Id = "SCENARIO" };
+                scenario.Values.Add(new ExerciseParamValue { Value = "Town", HasTraffic = hasTraffic, HasTrafficLanes = "1", HasCrossingEntities = "0" });
+                JALTALORMonoInstaller.Configuration.OriginalSimParametersDB.Params.Add(scenario);
+                container.Resolve<IContextService>().ValidateParameters(new System.Collections.Generic.Dictionary<string, string> { ["SCENARIO"] = "Town" });
+            };
+        });
+    }
+
+    private static TSLaneInfo Lane(float x, int right)
+    {
+        var lane = new TSLaneInfo { laneLinkRight = right, maxSpeed = 50, totalDistance = 120f, connectors = new TSLaneConnector[0] };
+        lane.points = Enumerable.Range(0, 61).Select(i => new TSPoints { point = new Vector3(x, 0, i * 2f), distanceToNextPoint = 2f }).ToArray();
+        return lane;
+    }
+
+    [Fact]
+    public void TrafficCarsArePooledAndPlacedOnTheLanesAroundTheUserVehicle()
+    {
+        var sim = StartInTown();
+        UnityEngine.EngineHost.RunFrames(10);
+
+        var service = (TrafficService)sim.Resolve<ITrafficService>();
+        Assert.True(service.IsServiceReady);
+        Assert.NotNull(GameObject.Find("TrafficCarsContainer"));
+        var cars = service.TrafficSpawner.TrafficCars;
+        Assert.Equal(6, cars.Length);
+        var driving = cars.Where(car => car.gameObject.activeSelf).ToArray();
+        Assert.NotEmpty(driving);
+        Assert.All(driving, car => Assert.Equal(0f, car.transform.position.z % 2f));
+        Assert.All(cars.Except(driving), car => Assert.Equal(new Vector3(5000, 5000, 5000), car.transform.position));
+
+        LaneInfo reached = null;
+        service.NewNodeReached += lane => reached = new LaneInfo(lane);
+        var vehicle = sim.Resolve<VehicleDynamics.IVehicleService>().MainVehicle.Dynamics.VehicleTransform.Transform;
+        vehicle.position = new Vector3(3.5f, 0f, 30.5f);
+        UnityEngine.EngineHost.RunFrames(2);
+
+        Assert.Equal(1, service.PlayerFinder.laneFound);
+        Assert.Equal(15, service.PlayerFinder.pointFound);
+        Assert.Equal(1, reached.Id);
+        Assert.Equal(Vector3.forward, reached.LaneDirection);
+    }
+
+    [Fact]
+    public void AScenarioWithoutTrafficGetsNoCarsAndALockedIntensityIsRefused()
+    {
+        var sim = StartInTown(hasTraffic: "0");
+        UnityEngine.EngineHost.RunFrames(5);
+
+        var service = (TrafficService)sim.Resolve<ITrafficService>();
+        Assert.True(service.IsServiceReady);
+        Assert.Null(GameObject.Find("TrafficCarsContainer"));
+        service.TrafficIntensity = 0.5f;
+        Assert.Equal(0, service.TrafficSpawner.Amount);
+        Assert.Equal("0.50", sim.Resolve<IContextService>().ModifiedExerciseParameteres["TRAFFIC_INTENSITY"]);
+
+        service.TrafficIntensityLocked = true;
+        service.TrafficIntensity = 1f;
+        Assert.Contains("Network error TRAFFIC", sim.Log);
+        Assert.Equal("0.50", sim.Resolve<IContextService>().ModifiedExerciseParameteres["TRAFFIC_INTENSITY"]);
+    }
+}
