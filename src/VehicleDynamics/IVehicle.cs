@@ -13,6 +13,7 @@ namespace VehicleDynamics
         IVehicleRigidbody VehicleRigidbody { get; }
         IWheels Wheels { get; }
         IVehicleTransform VehicleTransform { get; }
+        float TheoricalBrakingDistanceInMeters();
         T GetInteriorComponent<T>() where T : class;
     }
 }

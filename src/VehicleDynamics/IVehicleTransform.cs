@@ -7,5 +7,6 @@ namespace VehicleDynamics
         Transform Transform { get; }
         Vector3 Position { get; }
         Quaternion Rotation { get; }
+        Vector3 Forward { get; }
     }
 }

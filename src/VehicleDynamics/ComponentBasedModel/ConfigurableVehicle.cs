@@ -20,6 +20,15 @@ namespace VehicleDynamics.ComponentBasedModel
         public IWheels Wheels => GetVehicleComponent<IWheels>();
         public IVehicleTransform VehicleTransform => GetVehicleComponent<IVehicleTransform>();
 
+        /// <summary>
+        /// Distance to stop from the rigidbody's speed at a full-braking deceleration of 0.8 g.
+        /// </summary>
+        public float TheoricalBrakingDistanceInMeters()
+        {
+            float speed = VehicleRigidbody != null ? VehicleRigidbody.SpeedInMeterPerSecond() : 0f;
+            return speed * speed / (2f * 0.8f * 9.81f);
+        }
+
         public void Init()
         {
             components = GetComponentsInChildren<BaseVehicleComponent>(true);

@@ -20,6 +20,7 @@ namespace VehicleDynamics.Components
         public Transform Transform => body != null ? body.transform : transform;
         public Vector3 Position => Transform.position;
         public Quaternion Rotation => Transform.rotation;
+        public Vector3 Forward => Transform.forward;
 
         public override void Init()
         {
