@@ -1,3 +1,4 @@
+using TellaDor.Vehicles;
 using VehicleDatabase.DataModel;
 
 namespace VehicleDatabase
@@ -9,9 +10,16 @@ namespace VehicleDatabase
     {
         public UserVehicle UserVehicle { get; private set; }
 
+        public VehicleCameraSettings CameraSettings => UserVehicle.cameraSettings;
+
         public void Init(UserData userData, int id)
         {
             UserVehicle = userData.userVehicles.GetById(id);
+        }
+
+        public bool IsBus()
+        {
+            return UserVehicle.isBus;
         }
     }
 }

@@ -1,4 +1,5 @@
 using System;
+using TellaDor.Vehicles;
 
 namespace VehicleDatabase.DataModel
 {
@@ -10,5 +11,7 @@ namespace VehicleDatabase.DataModel
     {
         public int id;
         public string key;
+        public bool isBus;
+        public VehicleCameraSettings cameraSettings;
     }
 }
