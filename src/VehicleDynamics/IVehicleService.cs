@@ -1,6 +1,7 @@
 using System;
 using TellaDor.Services;
 using TellaDor.Vehicles;
+using VehicleDatabase;
 
 namespace VehicleDynamics
 {
@@ -12,8 +13,11 @@ namespace VehicleDynamics
     {
         IUserVehicle MainVehicle { get; }
         bool IsSpawning { get; }
+        UserVehicleHelper StaticInfo { get; }
+        RemoteMotorVehicle RemoteMotorVehicle { get; }
         event Action OnStartSpawn;
         event Action OnCompletedSpawn;
+        event Action OnRemoteVehicle;
 
         /// <summary>
         /// Calls back once the vehicle is ready: at once if it already is.

@@ -3,6 +3,8 @@ using TellaDor.Services;
 using TellaDor.Signals;
 using TellaDor.Vehicles;
 using UnityEngine;
+using VehicleDatabase;
+using VehicleFactory;
 using Zenject;
 
 namespace VehicleDynamics
@@ -13,13 +15,15 @@ namespace VehicleDynamics
     /// controller, the vehicle is injected and handed to its IUserVehicleReliant parts. Spawn
     /// signals then move it to the requested pose.
     /// </summary>
-    public class VehicleService : IVehicleService, ISceneService
+    public class VehicleService : IVehicleService, IVehicleFactoryService, ISceneService
     {
         [Inject] private IGameObjectCreationService creationService = null;
         [Inject] private VehicleFactory.VehicleFactory vehicleFactory = null;
         [Inject] private VehicleFactory.UserVehicleFactory userVehicleFactory = null;
         [Inject] private SignalBus signalBus = null;
         [Inject] private DiContainer container = null;
+        [Inject] private IVehicleDatabaseService vehicleDatabase = null;
+        [Inject] private IVehicleConfigurationParserService configurationParser = null;
 
         private BaseUserVehicle mainVehicle;
         private Vehicle dynamics;
@@ -29,6 +33,13 @@ namespace VehicleDynamics
         public bool IsServiceReady { get; private set; }
         public bool IsSpawning { get; private set; }
         public IUserVehicle MainVehicle => mainVehicle;
+        public UserVehicleHelper StaticInfo { get; private set; }
+        public UserVehicleFactory UserVehicleFactory => userVehicleFactory;
+
+        /// <summary>
+        /// The trainee's vehicle seen from another station; none until the session delivers it.
+        /// </summary>
+        public RemoteMotorVehicle RemoteMotorVehicle { get; private set; }
 
         public event ServiceReady OnServiceReady;
 #pragma warning disable 67
@@ -36,9 +47,13 @@ namespace VehicleDynamics
 #pragma warning restore 67
         public event Action OnStartSpawn;
         public event Action OnCompletedSpawn;
+#pragma warning disable 67
+        public event Action OnRemoteVehicle;
+#pragma warning restore 67
 
         public void InitializeInScene(IExerciseConfiguration exerciseConfiguration)
         {
+            StaticInfo = vehicleDatabase.GetByMenuKey(configurationParser.UserVehicle.MenuKey);
             signalBus.Subscribe<SpawnRequestedSignalByTransform>(OnSpawnRequestedByTransform);
             signalBus.Subscribe<SpawnRequestedSignalByVectorQuaternion>(OnSpawnRequestedByVectorQuaternion);
             vehicleFactory.Setup(creationService, OnFactoryLoaded);
