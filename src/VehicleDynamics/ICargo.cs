@@ -1,7 +1,10 @@
+using System;
+
 namespace VehicleDynamics
 {
     public interface ICargo
     {
+        event Action OnLoadChanged;
         void SetLoadPercentage(float percentage);
         void IncreaseLoadPercentage(float increment);
         void SetLongitudinalPosition(Cargo.LoadPosition position);
