@@ -48,7 +48,7 @@ public class AWSCameraInstallerAGX : JALTALORMonoInstaller
         Container.BindIFactory<LogicCameraSetting, CamParams, ILogicCamera>().FromFactory<LogicCameraFactory>();
 
 
-        Container.BindInstance(logicCameraTemplate).WhenInjectedInto<IFactory<LogicCameraSetting, ILogicCamera>>();
+        Container.BindInstance(logicCameraTemplate).WhenInjectedInto<IFactory<LogicCameraSetting, CamParams, ILogicCamera>>();
         // The templates are resolved by these ids rather than by type.
         Container.BindInstance(environmentCameraTemplate).WithId("environmentCameraTemplate");
         Container.BindInstance(globalCameraTemplate).WithId("globalCameraTemplate");

@@ -58,6 +58,9 @@ public class CoreInstaller : MonoInstaller
         Container.BindInterfacesTo<BasicPersistentService>().AsSingle();
         Container.BindInterfacesTo<TellaDor.Services.VR.DummyGlobalVRService>().AsSingle();
         Container.BindInterfacesTo<GlobalCameraService>().FromNewComponentOnNewGameObject().AsSingle();
+        Container.BindInterfacesTo<SpecialScreenService>().FromComponentInNewPrefabResource(StartCameras.SpecialScreenServicePath).AsSingle();
+        Container.Bind<RenderTexture>().WithId("passengerCamera").FromInstance(new RenderTexture(640, 360, 24));
+        Container.Bind<TellaDor.Services.ProductService.IProductService>().To<TellaDor.Services.ProductService.ProductService>().AsSingle();
         Container.BindInterfacesAndSelfTo<VehicleDatabaseService>().FromComponentInNewPrefabResource("VehicleDatabaseService").AsSingle();
     }
 }

@@ -1,19 +1,116 @@
+using TellaDor.Services;
+using TellaDor.Services.AWSCamera;
+using TellaDor.Vehicles;
 using UnityEngine;
+using UnityEngine.Networking;
 
 /// <summary>
-/// The scene's camera part, built in code: the screen layout asset that the configuration names.
+/// The scene's camera part, built in code: the screen layout asset that the configuration names,
+/// the special-screen service prefab, the vehicle's camera pivots and the camera installer with its
+/// service prefabs, logic camera template and camera settings.
 /// </summary>
 public static class StartCameras
 {
     public const string ScreensConfigurationPath = "Settings/ScreensConfiguration";
+    public const string SpecialScreenServicePath = "SpecialScreenService";
 
     /// <summary>
-    /// One screen on display 0, as a desktop station has it.
+    /// One screen on display 0, as a desktop station has it; the special-screen service prefab.
     /// </summary>
     public static void RegisterAssets()
     {
         var screens = ScriptableObject.CreateInstance<ScreensConfiguration>();
         screens.screens.Add(new ScreenConfiguration { displayIndex = 0, resolution = new Vector2(1920, 1080), screenPosition = ScreenConfiguration.ScreenPosition.Main });
         Resources.Register(ScreensConfigurationPath, screens);
+
+        var specialScreens = new GameObject(SpecialScreenServicePath);
+        specialScreens.AddComponent<SpecialScreenManager>();
+        specialScreens.AddComponent<SpecialScreenService>();
+        Resources.Register(SpecialScreenServicePath, specialScreens);
+    }
+
+    /// <summary>
+    /// The vehicle's camera pivots: the driver's and a passenger's seat on the model, one external
+    /// view behind it; both objects carry the network identity their pivots are announced by.
+    /// </summary>
+    public static void AddVehiclePivots(GameObject model, GameObject externalPivots)
+    {
+        model.AddComponent<NetworkIdentity>();
+        externalPivots.AddComponent<NetworkIdentity>();
+        AddPivot(model, "DriverPivot", PIVOT_TYPE.DRIVING, new Vector3(-0.4f, 1.2f, 0.3f));
+        AddPivot(model, "PassengerPivot", PIVOT_TYPE.PASSENGER, new Vector3(0.4f, 1.2f, -1f));
+        AddPivot(externalPivots, "RearPivot", PIVOT_TYPE.EXTERNAL, new Vector3(0f, 3f, -8f));
+    }
+
+    private static void AddPivot(GameObject parent, string id, PIVOT_TYPE type, Vector3 position)
+    {
+        var pivot = new GameObject(id).AddComponent<Pivot>();
+        pivot.transform.SetParent(parent.transform, false);
+        pivot.transform.localPosition = position;
+        pivot.Id = id;
+        pivot.Pivots.Add(new PivotTypeIsUsed(type, true));
+    }
+
+    /// <summary>
+    /// The camera installer in its standard mode: the camera services' prefabs, a logic camera
+    /// template with one environment camera, and a setting and behaviour for each camera the
+    /// services create.
+    /// </summary>
+    public static AWSCameraInstallerAGX AddCameraInstaller(GameObject scene)
+    {
+        var installer = scene.AddComponent<AWSCameraInstallerAGX>();
+        installer.installSettings = new AWSCameraInstallerAGX.InstallSettings
+        {
+            mode = AWSCameraInstallerAGX.InstallSettings.InstallMode.Standard,
+            debugCameraService = Prefab(new GameObject("DebugCameraService"), typeof(DebugCameraServiceAGX))
+        };
+        installer.cameraService = Prefab(new GameObject("AWSCameraService"), typeof(AWSCameraService), typeof(AWSCameraConfigurator));
+        installer.piCameraService = Prefab(new GameObject("AWSPIPOCameraService"), typeof(AWSPIPOCameraService), typeof(AWSCameraConfigurator));
+        installer.replayCameraService = Prefab(new GameObject("AWSReplayCameraService"), typeof(AWSReplayCameraService), typeof(AWSCameraConfigurator));
+
+        var template = new GameObject("LogicCamera");
+        template.AddComponent<FsmInjector>();
+        template.AddComponent<LogicCamera>();
+        template.AddComponent<Perception.CameraPerceptionController>();
+        new GameObject("Environment").AddComponent<Camera>().transform.SetParent(template.transform, false);
+        installer.logicCameraTemplate = Prefab(template);
+        installer.environmentCameraTemplate = Prefab(new GameObject("EnvironmentCamera"), typeof(Camera));
+        installer.globalCameraTemplate = Prefab(new GameObject("GlobalCamera"), typeof(Camera));
+
+        installer.cameraSettings = ScriptableObject.CreateInstance<VehicleCameraSettings>();
+        foreach (var (id, type) in new[] { ("Simulation", LOGIC_CAMERAS.MAIN), ("SimulationExternal", LOGIC_CAMERAS.EXTERNAL), ("VR", LOGIC_CAMERAS.VR), ("Passenger", LOGIC_CAMERAS.OTHER),
+            ("PI", LOGIC_CAMERAS.PI_EXTERNAL), ("PO", LOGIC_CAMERAS.PO_EXTERNAL), ("PIReplayDriving", LOGIC_CAMERAS.PI_DRIVING_REPLAY), ("POReplayDriving", LOGIC_CAMERAS.PO_DRIVING_REPLAY) })
+        {
+            var setting = ScriptableObject.CreateInstance<LogicCameraSetting>();
+            setting.Id = id;
+            setting.CameraType = type;
+            setting.FieldOfView = 60;
+            installer.cameraSettings.CameraSettings.Add(setting);
+        }
+        installer.cameraSettings.BehaviourData.Add(Behaviour<SimDriverParentTransformBehaviourData>("driver"));
+        installer.cameraSettings.BehaviourData.Add(Behaviour<VRBehaviourData>("vr"));
+        installer.cameraSettings.BehaviourData.Add(Behaviour<ParentTransformBehaviourData>("parent"));
+        installer.cameraSettings.BehaviourData.Add(Behaviour<BlockTransformBehaviourData>("block"));
+        var follow = Behaviour<SmoothFollowCameraBehaviourData>("follow");
+        follow.Distance = 8f;
+        follow.Height = 3f;
+        follow.HeightDamping = 2f;
+        installer.cameraSettings.BehaviourData.Add(follow);
+        installer.cameraSettings.BehaviourData.Add(Behaviour<FreeBehaviourData>("free"));
+        return installer;
+    }
+
+    private static T Behaviour<T>(string id) where T : AbstractCameraBehaviourData
+    {
+        var behaviour = ScriptableObject.CreateInstance<T>();
+        behaviour.ID = id;
+        return behaviour;
+    }
+
+    private static GameObject Prefab(GameObject prefab, params System.Type[] components)
+    {
+        foreach (var component in components) prefab.AddComponent(component);
+        EngineHost.MakeAsset(prefab);
+        return prefab;
     }
 }

@@ -57,6 +57,10 @@ public static class StartScene
         sceneContext.Installers.Add(scene.AddComponent<Assets.platform.installers.FakeTrafficInstaller>());
         sceneContext.Installers.Add(StartVehicle.AddDataBusInstaller(scene));
         sceneContext.Installers.Add(StartVehicle.AddVehicleInstaller(scene));
+        var scenery = scene.AddComponent<Assets.platform.installers.SceneryServiceInstaller>();
+        scenery.ScenesData = ScriptableObject.CreateInstance<TellaDor.Services.SceneryService.ScenesDataSetting>();
+        scenery.ScenesDataVR = ScriptableObject.CreateInstance<TellaDor.Services.SceneryService.ScenesDataSetting>();
+        sceneContext.Installers.Add(scenery);
         scene.SetActive(true);
         return sceneContext;
     }

@@ -127,8 +127,11 @@ public static class StartVehicle
         };
         Register(PhysicsEntity, physics);
 
-        Register(ModelEntity, new GameObject(ModelEntity));
-        Register(ExternalCameraPivotsEntity, new GameObject(ExternalCameraPivotsEntity));
+        var model = new GameObject(ModelEntity);
+        var externalCameraPivots = new GameObject(ExternalCameraPivotsEntity);
+        StartCameras.AddVehiclePivots(model, externalCameraPivots);
+        Register(ModelEntity, model);
+        Register(ExternalCameraPivotsEntity, externalCameraPivots);
     }
 
     /// <summary>

@@ -24,7 +24,7 @@ namespace TellaDor.Services
 		private const string logTag = "AWSReplayCameraService";
 
 		private IGameObjectCreationService _gameObjectCreationService = null;
-		private ISceneReplayService replayService = null;
+		private Replay.ISceneReplayService replayService = null;
 
 		/// <summary>
 		/// Set from the spawn handler, which can run before or after InitializeInScene.
@@ -83,7 +83,7 @@ namespace TellaDor.Services
 		                               INetworkMessageService networkService,
 		                               [InjectOptional]DebugPIButtons debugpibuttons,
 		                               IGameObjectCreationService gameObjectCreationService,
-		                               ISceneReplayService sceneReplayService,
+		                               Replay.ISceneReplayService sceneReplayService,
 									   ISceneryService sceneryService,
 		                               IGlobalVRService globalVrService,
 		                               [InjectOptional] RenderTexture passengerCamera,
