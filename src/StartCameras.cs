@@ -15,13 +15,15 @@ public static class StartCameras
     public const string SpecialScreenServicePath = "SpecialScreenService";
 
     /// <summary>
-    /// One screen on display 0, as a desktop station has it; the special-screen service prefab.
+    /// One screen on display 0, as a desktop station has it; no override of the logic camera
+    /// settings; the special-screen service prefab.
     /// </summary>
     public static void RegisterAssets()
     {
         var screens = ScriptableObject.CreateInstance<ScreensConfiguration>();
         screens.screens.Add(new ScreenConfiguration { displayIndex = 0, resolution = new Vector2(1920, 1080), screenPosition = ScreenConfiguration.ScreenPosition.Main });
         Resources.Register(ScreensConfigurationPath, screens);
+        Resources.Register("Settings/LogicCamerasConfigurableSetting", ScriptableObject.CreateInstance<LogicCamerasConfigurableSetting>());
 
         var specialScreens = new GameObject(SpecialScreenServicePath);
         specialScreens.AddComponent<SpecialScreenManager>();

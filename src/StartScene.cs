@@ -42,6 +42,7 @@ public static class StartScene
         agxSimulation.AddComponent<AGXLicenseManager>();
         agxSimulation.AddComponent<SimulationSettings>();
         var vehicleDatabase = ScriptableObject.CreateInstance<VehicleDatabase.DataModel.DataModelManager>();
+        vehicleDatabase.userData.userVehicles.Add(new VehicleDatabase.DataModel.UserVehicle { id = 1, key = "Car" });
         Resources.Register("VehicleDatabase", vehicleDatabase);
         var vehicleDatabaseService = NewPrefab("VehicleDatabaseService");
         vehicleDatabaseService.AddComponent<VehicleFactory.VehiclePiecesCollection>();

@@ -18,7 +18,7 @@ public class VehicleDatabaseTests
         var vehicleType = new ParamDefinition { Id = "VEHICLE_TYPE" };
         vehicleType.Values.Add(new ExerciseParamValue { Value = "BUS" });
         vehicleType.Values.Add(new ExerciseParamValue { Value = "TRUCK" });
-        sim.Resolve<IConfiguration>().OriginalSimParametersDB.Params.Add(vehicleType);
+        sim.Resolve<IConfiguration>().OriginalSimParametersDB.Params.Insert(0, vehicleType);
         var vehicles = sim.Resolve<IVehicleDatabaseService>();
 
         vehicles.GlobalInitialization();
