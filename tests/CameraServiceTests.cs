@@ -7,6 +7,7 @@ using TellaDor.Configuration;
 using TellaDor.Services;
 using TellaDor.Services.AWSCamera;
 using TellaDor.Services.EnvironmentService;
+using TellaDor.Services.Patterns;
 using UnityEngine;
 using VehicleDynamics;
 using Xunit;
@@ -18,9 +19,10 @@ public class CameraServiceTests
     /// The camera installer as the start builds it, installed over the running scene; the scene
     /// has no environment service yet, so an inert one stands in.
     /// </summary>
-    private static DiContainer Cameras(Simulation sim)
+    private static DiContainer Cameras(Simulation sim, System.Action<DiContainer> scene = null)
     {
         var container = sim.Container.CreateSubContainer();
+        scene?.Invoke(container);
         container.Bind<IEnvironmentService>().FromInstance(DispatchProxy.Create<IEnvironmentService, TrafficTests.QuietEnvironment>());
         var installer = StartCameras.AddCameraInstaller(new GameObject("Cameras"));
         container.Inject(installer);
@@ -56,5 +58,79 @@ public class CameraServiceTests
         Assert.Contains("AWSCameraService Next Pivot [DRIVING]", sim.Log);
         Assert.Contains(sim.Log, l => l.StartsWith("AWSCameraService SendCameras [UserVehicleExternalCameraPivots"));
         Assert.Contains(sim.Log, l => l.StartsWith("AWSCameraService SendCameras [UserVehicleModel3D"));
+    }
+
+    [Fact]
+    public void TheInstructorGetsPIAndPOCamerasFollowingTheTraineeAndSwitchesThemApart()
+    {
+        var sim = Simulation.Start(("Configuration_SimulatorMode", "Instructor"));
+        var service = Cameras(sim).Resolve<IAWSPIPOCameraService>();
+        var model = sim.Resolve<IVehicleService>().MainVehicle.Model3D;
+        bool? cloned = null;
+        service.OnCloneViewChanged += clone => cloned = clone;
+
+        service.InitializeInScene(Exercise());
+        EngineHost.RunFrames(2);
+
+        Assert.Equal("LogicCamera [PI]", service.PICamera.name);
+        Assert.Equal("LogicCamera [PO]", service.POCamera.name);
+        foreach (var camera in new[] { service.PILogicCamera, service.POLogicCamera })
+        {
+            Assert.Equal(CAMERA_BEHAVIOUR.SMOOTH_FOLLOW, camera.CurrentBehaviour.Behaviour);
+            Assert.Same(model, camera.CurrentBehaviour.Target);
+        }
+        Assert.True(cloned);
+        Assert.False(service.IsServiceReady);
+
+        var changes = new List<(string, string)>();
+        service.OnCameraPivotChanged += (camera, pivot, type) => changes.Add((camera.CameraGameObject.name, pivot.Id));
+        service.UpdateCameras(CAMERA_TYPES.EXTERNAL_CAMERA, APPLY_ON_CAMERA.PO_CAMERA, false);
+        Assert.Equal(CAMERA_BEHAVIOUR.PARENT, service.POLogicCamera.CurrentBehaviour.Behaviour);
+        Assert.Equal(CAMERA_BEHAVIOUR.SMOOTH_FOLLOW, service.PILogicCamera.CurrentBehaviour.Behaviour);
+        Assert.Equal("PO", service.POLogicCamera.Setting.Id);
+
+        service.ChangePOViewToPI();
+        Assert.Equal(CAMERA_BEHAVIOUR.SMOOTH_FOLLOW, service.POLogicCamera.CurrentBehaviour.Behaviour);
+        Assert.Equal(new[] { ("LogicCamera [PO]", "RearPivot"), ("LogicCamera [PO]", "DriverPivot") }, changes);
+    }
+
+    private class ReplayScene : TellaDor.Services.Replay.ISceneReplayService
+    {
+        public string ServiceName => "replay";
+        public bool IsServiceReady { get; private set; }
+        public event ServiceReady OnServiceReady;
+        public event ServiceInitializationFailed OnServiceFailed { add { } remove { } }
+        public List<GameObject> GraphicVehicles => null;
+        public void Ready() { IsServiceReady = true; OnServiceReady?.Invoke(this); }
+    }
+
+    [Fact]
+    public void ReplayCamerasWaitForTheReplayAndThenSitOnTheDrivingPivot()
+    {
+        var sim = Simulation.Start(("Configuration_SimulatorMode", "Replay"));
+        var replay = new ReplayScene();
+        var service = Cameras(sim, c => c.Bind<TellaDor.Services.Replay.ISceneReplayService>().FromInstance(replay)).Resolve<IAWSPIPOCameraService>();
+        bool created = false;
+        service.OnCameraCreated += () => created = true;
+
+        service.InitializeInScene(Exercise());
+        EngineHost.RunFrames(50);
+        Assert.False(created || service.IsServiceReady);
+
+        var replayed = new GameObject("ReplayedVehicle");
+        replayed.AddComponent<TellaDor.Services.Replay.ReplayIdentity>();
+        StartCameras.AddVehiclePivots(replayed, new GameObject("Unused"));
+        sim.Resolve<IGameObjectCreationService>().Create(replayed);
+        replay.Ready();
+        EngineHost.RunFrames(26);
+
+        Assert.True(created && service.IsServiceReady);
+        Assert.Equal("LogicCamera [PIReplayDriving]", service.PICamera.name);
+        Assert.Equal("LogicCamera [POReplayDriving]", service.POCamera.name);
+        var pivot = service.PILogicCamera.CurrentBehaviour.Pivot;
+        Assert.Equal("DriverPivot", pivot.Id);
+        Assert.Equal("ReplayedVehicle(Clone)", pivot.transform.parent.name);
+        Assert.Same(pivot, service.POLogicCamera.CurrentBehaviour.Pivot);
+        Assert.Equal(CAMERA_BEHAVIOUR.PARENT, service.POLogicCamera.CurrentBehaviour.Behaviour);
     }
 }
