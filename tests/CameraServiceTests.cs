@@ -133,4 +133,47 @@ public class CameraServiceTests
         Assert.Same(pivot, service.POLogicCamera.CurrentBehaviour.Pivot);
         Assert.Equal(CAMERA_BEHAVIOUR.PARENT, service.POLogicCamera.CurrentBehaviour.Behaviour);
     }
+
+    private class RenderCount : MonoBehaviour
+    {
+        public int Renders;
+        private void OnPostRender() => Renders++;
+    }
+
+    private static RenderCount RearView(IFrameRateService service, TellaDor.Services.FrameRateService.Priority priority)
+    {
+        var camera = new GameObject("RearView " + priority).AddComponent<Camera>();
+        service.SubscribeCamera(camera, priority, null);
+        return camera.gameObject.AddComponent<RenderCount>();
+    }
+
+    [Fact]
+    public void SubscribedCamerasRenderFromTheServiceAndSecondaryOnesOnlyNearlyStopped()
+    {
+        var sim = Simulation.Start();
+        var frameRate = new GameObject("FrameRateService");
+        var meter = frameRate.AddComponent<TellaDor.Services.FrameRateService.FPSCounter>();
+        var service = Cameras(sim).InstantiateComponent<TellaDor.Services.FrameRateService.FrameRateService>(frameRate);
+        service.FpsCounter = meter;
+        service.FrameRateSetting = ScriptableObject.CreateInstance<TellaDor.Services.FrameRateService.FrameRateSetting>();
+        var main = RearView(service, TellaDor.Services.FrameRateService.Priority.HIGH);
+        var secondary = RearView(service, TellaDor.Services.FrameRateService.Priority.LOW);
+
+        service.InitializeInScene(Exercise());
+        EngineHost.RunFrames(10);
+
+        Assert.True(service.IsServiceReady);
+        Assert.False(main.GetComponent<Camera>().enabled);
+        Assert.True(main.Renders >= 9);
+        Assert.True(secondary.Renders >= 9);
+
+        Rewired.ReInput.SetAxis(26, 1f);
+        EngineHost.RunFrames(60);
+        Assert.True(sim.Resolve<IVehicleService>().MainVehicle.Dynamics.VehicleRigidbody.SpeedInKilometersPerHour() > 5f);
+        int mainBefore = main.Renders, secondaryBefore = secondary.Renders;
+        EngineHost.RunFrames(10);
+
+        Assert.True(main.Renders >= mainBefore + 9);
+        Assert.Equal(secondaryBefore, secondary.Renders);
+    }
 }

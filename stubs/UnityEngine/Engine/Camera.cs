@@ -48,7 +48,8 @@ namespace UnityEngine
         [field: SerializeField] public Matrix4x4 projectionMatrix { get; set; }
         public Vector3 velocity => Vector3.zero;
 
-        public void Render() { }
+        /// <summary>Renders nothing; the camera's scripts get OnPreRender and OnPostRender as a manual render sends them.</summary>
+        public void Render() { SendMessage("OnPreRender", null, SendMessageOptions.DontRequireReceiver); SendMessage("OnPostRender", null, SendMessageOptions.DontRequireReceiver); }
         public void ResetProjectionMatrix() { }
         public void ResetAspect() => aspect = Screen.height == 0 ? 1f : (float)Screen.width / Screen.height;
         public void CopyFrom(Camera other)
