@@ -176,4 +176,67 @@ public class CameraServiceTests
         Assert.True(main.Renders >= mainBefore + 9);
         Assert.Equal(secondaryBefore, secondary.Renders);
     }
+
+    [Fact]
+    public void ABusGetsAPassengerViewThatExternalViewsHideAndARespawnBringsBackWithTheDrivingCamera()
+    {
+        var sim = Simulation.Start(() =>
+        {
+            var view = new GameObject("PassengerScreen");
+            var screens = ScriptableObject.CreateInstance<SpecialScreenConfigurableSetting>();
+            screens.screens.Add(new SpecialScreenConfigurableSetting.Screen { id = SpecialScreenID.PassengerCam, prefab = view });
+            Resources.Register("Settings/SpecialScreens", screens);
+            EngineHost.MakeAsset(view);
+        });
+        var vehicle = sim.Resolve<IVehicleService>();
+        vehicle.StaticInfo.UserVehicle.isBus = true;
+        var service = Cameras(sim).Resolve<IAWSCameraService>();
+
+        service.InitializeInScene(Exercise());
+        var passenger = GameObject.Find("LogicCamera [Passenger]").GetComponentInChildren<Camera>();
+        var main = (LogicCamera)service.MainLogicCamera;
+        Assert.Same(sim.Container.ResolveId<RenderTexture>("passengerCamera"), passenger.targetTexture);
+        Assert.False(passenger.enabled);
+        Assert.Equal("DriverPivot", service.CurrentPivot.name);
+
+        service.EnablePassengerCamera(true);
+        var screen = ((SpecialScreenService)sim.Resolve<ISpecialScreenService>()).transform.Find("PassengerScreen(Clone)");
+        Assert.True(passenger.enabled && screen.gameObject.activeSelf);
+
+        service.SetCamera(PIVOT_TYPE.EXTERNAL);
+        Assert.Equal("RearPivot", main.transform.parent.name);
+        Assert.Equal("SimulationExternal", main.Setting.Id);
+        Assert.False(passenger.enabled || screen.gameObject.activeSelf);
+
+        sim.Resolve<SignalBus>().Fire(new TellaDor.Signals.SpawnRequestedSignalByVectorQuaternion(Vector3.zero, Quaternion.identity));
+        Assert.Equal("DriverPivot", main.transform.parent.name);
+        Assert.Equal("Simulation", main.Setting.Id);
+        Assert.True(passenger.enabled && screen.gameObject.activeSelf);
+    }
+
+    [Fact]
+    public void ASecondServiceFailsAndUnknownBehavioursOrPositionsAreRefused()
+    {
+        var sim = Simulation.Start();
+        var cameras = Cameras(sim);
+        var service = (AWSCameraService)cameras.Resolve<IAWSCameraService>();
+        service.InitializeInScene(Exercise());
+        var second = cameras.InstantiateComponent<AWSCameraService>(new GameObject("SecondCameraService"));
+        string failure = null;
+        second.OnServiceFailed += (s, code, message, text) => failure = code + "/" + message + " " + text;
+
+        second.InitializeInScene(Exercise());
+
+        Assert.Equal("19/1 Service TellaDor.Services.AWSCameraService has been instanced twice", failure);
+        Assert.Null(second.MainLogicCamera);
+        var error = Assert.Throws<TellaDor.Exceptions.JALTALORException>(() => service.ChangeBehaviour(CAMERA_BEHAVIOUR.ORBITAL, service.gameObject, null));
+        Assert.Contains("Behaviour of type [ORBITAL] not found", error.Message);
+
+        service.SetCamera(PIVOT_TYPE.EXTERNAL, 5);
+        Assert.Contains("The are no pivot with this settings position 5 and pivot type EXTERNAL", sim.Log);
+        Assert.Equal("DriverPivot", service.CurrentPivot.name);
+        service.SetCamera(PIVOT_TYPE.DRIVING, 0);
+        Assert.Null(service.CurrentPivot);
+        Assert.Equal(CAMERA_BEHAVIOUR.BLOCK_TRANSFORM, service.MainLogicCamera.CurrentBehaviour.Behaviour);
+    }
 }
