@@ -76,8 +76,6 @@ namespace VehicleDynamics
             TransformUtils.AddChildAndResetItsLocalPositionAndRotation(mainVehicle.transform, physics.transform);
             GameObject model = vehicleFactory.InstantiateGraphics();
             TransformUtils.AddChildAndResetItsLocalPositionAndRotation(physics.transform, model.transform);
-            GameObject externalCameraPivots = userVehicleFactory.IntantiateExternalCameraPivots();
-            if (externalCameraPivots != null) TransformUtils.AddChildAndResetItsLocalPositionAndRotation(model.transform, externalCameraPivots.transform);
             mainVehicle.Model3D = model;
 
             dynamics = physics.GetComponent<Vehicle>();
