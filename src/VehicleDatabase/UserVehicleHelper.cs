@@ -8,6 +8,7 @@ namespace VehicleDatabase
     public class UserVehicleHelper
     {
         public UserVehicle UserVehicle { get; private set; }
+        public HUDVehicleData HudData => UserVehicle.hudData;
 
         public void Init(UserData userData, int id)
         {

@@ -2,6 +2,7 @@ namespace VehicleDynamics
 {
     public interface ITransfer
     {
+        event System.Action OnChains;
         void SetTransferInput(TransferState transferInput);
         void SetDifferentialBlock(bool blockInput);
         void SetTwoH(bool twoH);

@@ -11,6 +11,7 @@ namespace VehicleDynamics
     {
         VehicleBase VehicleBase { get; }
         IVehicleRigidbody VehicleRigidbody { get; }
+        IVehicleTransform VehicleTransform { get; }
         IWheels Wheels { get; }
         T GetInteriorComponent<T>() where T : class;
     }

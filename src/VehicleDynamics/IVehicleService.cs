@@ -11,6 +11,8 @@ namespace VehicleDynamics
     public interface IVehicleService : IService
     {
         IUserVehicle MainVehicle { get; }
+        IRemoteMotorVehicle RemoteMotorVehicle { get; }
+        VehicleDatabase.UserVehicleHelper StaticInfo { get; }
         bool IsSpawning { get; }
         event Action OnStartSpawn;
         event Action OnCompletedSpawn;

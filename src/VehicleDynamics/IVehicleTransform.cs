@@ -5,5 +5,6 @@ namespace VehicleDynamics
     public interface IVehicleTransform
     {
         Transform Transform { get; }
+        Vector3 Forward { get; }
     }
 }

@@ -23,6 +23,8 @@ namespace VehicleDynamics
         public IVehicleRigidbody VehicleRigidbody => this;
         public IWheels Wheels => this;
         public Transform Transform => VehicleBase != null ? VehicleBase.transform : transform;
+        public Vector3 Forward => Transform.forward;
+        public IVehicleTransform VehicleTransform => this;
 
         /// <summary>
         /// Each collision of the vehicle's body, with the collider it hit.

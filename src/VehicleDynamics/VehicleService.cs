@@ -20,6 +20,7 @@ namespace VehicleDynamics
         [Inject] private VehicleFactory.UserVehicleFactory userVehicleFactory = null;
         [Inject] private SignalBus signalBus = null;
         [Inject] private DiContainer container = null;
+        [Inject] private IVehicleDatabaseService vehicleDatabase = null;
 
         private BaseUserVehicle mainVehicle;
         private Vehicle dynamics;
@@ -29,6 +30,11 @@ namespace VehicleDynamics
         public bool IsServiceReady { get; private set; }
         public bool IsSpawning { get; private set; }
         public IUserVehicle MainVehicle => mainVehicle;
+        /// <summary>
+        /// The student's vehicle as another station sees it: none until the network brings one.
+        /// </summary>
+        public IRemoteMotorVehicle RemoteMotorVehicle { get; private set; }
+        public VehicleDatabase.UserVehicleHelper StaticInfo => vehicleDatabase.GetById(mainVehicle.Id);
 
         public event ServiceReady OnServiceReady;
 #pragma warning disable 67

@@ -6,5 +6,8 @@ namespace VehicleFactory
     public interface IVehicleConfigurationParserService
     {
         UserVehicleConfiguration UserVehicle { get; }
+        string WindSpace { get; }
+        string WindDirection { get; }
+        string WindIntesity { get; }
     }
 }

@@ -27,5 +27,19 @@ namespace VehicleFactory
                 return new UserVehicleConfiguration { MenuKey = menuKey };
             }
         }
+
+        public string WindSpace => Parameter("WIND_SPACE");
+        public string WindDirection => Parameter("WIND_DIRECTION");
+        public string WindIntesity => Parameter("WIND_INTENSITY");
+
+        /// <summary>
+        /// The exercise's value of a parameter, or the configured one when the exercise names none.
+        /// </summary>
+        private string Parameter(string key)
+        {
+            if (!context.OriginalExerciseParameteres.TryGetValue(key, out string value))
+                configuration.TryGetValue(key, out value);
+            return value;
+        }
     }
 }

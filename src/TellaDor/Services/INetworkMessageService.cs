@@ -15,6 +15,8 @@ namespace TellaDor.Services
         void UnRegisterClientMessageHandler(NetworkMessageID id);
         void ClientSendErrorMessage(NetError error);
         void ClientSendMessageToServer(NetMessageType type, BaseNetMessage message);
+        void ClientSendMessageToServer(NetMessageType type);
+        void UnRegisterServerMessageHandler(NetMessageType type);
         void ServerSendMessageToClient(NetworkConnection conn, NetMessageType type, BaseNetMessage message);
     }
 }

@@ -67,6 +67,16 @@ namespace TellaDor.Services
             handler(new NetworkMessage { msgType = (short)type, conn = network.Connection, reader = new NetworkReader(Bytes(message)) });
         }
 
+        public void ClientSendMessageToServer(NetMessageType type)
+        {
+            ClientSendMessageToServer(type, new EmptyNetMessage());
+        }
+
+        public void UnRegisterServerMessageHandler(NetMessageType type)
+        {
+            serverHandlers.Remove(type);
+        }
+
         public void ServerSendMessageToClient(NetworkConnection conn, NetMessageType type, BaseNetMessage message)
         {
             if (!network.IsConnected() || conn != network.Connection) return;

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using AwesomeTechnologies.Snow;
 using TellaDor.Services.EnvironmentService;
 using TellaDor.Services.SceneryService;
 using TellaDor.Vehicles;
@@ -10,6 +9,7 @@ using UnityEngine.SceneManagement;
 using VehicleFactory;
 using VehiclePhysics;
 using VehicleDynamics;
+using VehicleDynamics.RoadElements.Weather;
 using Perception;
 using Enumerable = System.Linq.Enumerable;
 

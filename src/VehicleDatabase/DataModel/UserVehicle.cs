@@ -10,5 +10,6 @@ namespace VehicleDatabase.DataModel
     {
         public int id;
         public string key;
+        public HUDVehicleData hudData;
     }
 }

@@ -1,7 +1,6 @@
 using VehicleDynamics.Components;
 using VehiclePhysics;
 using Zenject;
-using VehicleDynamics.ComponentBasedModel.TireWear;
 using TellaDor.Services;
 using VehicleDynamics.Breakdown;
 

@@ -2,13 +2,10 @@ namespace TellaDor.Services.EnvironmentService
 {
     #region Usings
     
-    using DeformableSurfaces;
     using System;
     using System.Collections.Generic;
     using TellaDor.Services.Network.Messages;
     using TellaDor.Services.Network;
-    using TellaDor.Services.Content.Bundle;
-    using FlowControl;
     using UnityEngine;
     using UnityEngine.Networking;
     using VehicleDynamics;

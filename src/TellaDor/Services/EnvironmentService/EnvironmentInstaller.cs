@@ -4,7 +4,6 @@ using UnityEngine;
 using TellaDor.Services;
 using TellaDor.Services.VR;
 using VehicleDynamics;
-using EnvironmentService.Persistance.Replay;
 using Zenject;
 using TellaDor.Services.EnvironmentService.Shadow;
 using TellaDor.Services.EnvironmentService.PostProcessing;

@@ -8,5 +8,6 @@ namespace TellaDor.Services.EnvironmentService
     public interface IDeformableSurfaceEnvironment : IEnvironmentEvent
     {
         void SetReplayVehicle(GameObject vehicle);
+        ThicknessSnowMode ThicknessSnowDefault { get; }
     }
 }

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public partial class HUDVehicleData
+{
+    public Vector3 _dustCloudOffset;
+}

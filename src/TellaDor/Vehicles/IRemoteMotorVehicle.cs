@@ -1,0 +1,13 @@
+using UnityEngine;
+
+namespace TellaDor.Vehicles
+{
+    /// <summary>
+    /// The student's vehicle as another station sees it: its graphic vehicle.
+    /// </summary>
+    public interface IRemoteMotorVehicle
+    {
+        GameObject GraphicVehicle { get; }
+        T GetComponentInGraphicVehicle<T>();
+    }
+}

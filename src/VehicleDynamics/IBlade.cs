@@ -1,0 +1,11 @@
+namespace VehicleDynamics
+{
+    /// <summary>
+    /// A snow plough blade: how far it is turned and how high it clears.
+    /// </summary>
+    public interface IBlade
+    {
+        float TurnPercentage { get; }
+        float AffectedHeight { get; }
+    }
+}

@@ -1,0 +1,8 @@
+namespace VehicleDynamics
+{
+    public enum SnowPlowType
+    {
+        Wedge,
+        Plow
+    }
+}
