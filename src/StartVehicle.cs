@@ -88,6 +88,7 @@ public static class StartVehicle
     {
         var root = new GameObject(RootEntity);
         root.AddComponent<BaseUserVehicle>();
+        root.AddComponent<Perception.VehiclePerceptionController>();
         var input = root.AddComponent<MotorVehicleInput>();
         input.steeringWheel = new SteeringWheelInput { enabled = true };
         input.ThrottleInput = new ThrotleInput { enabled = true };

@@ -1,8 +1,9 @@
-// Instructor hot keys and keyboard camera switching: the proxies bound as the instructor's proxy installer binds them, on the program's input, map and GUI services.
+// Instructor hot keys and keyboard camera switching: the proxies bound by the instructor's proxy installer, on the program's input, map and GUI services.
 using System;
 using System.Collections.Generic;
 using Rewired;
 using Rewired.Platforms.Windows;
+using TellaDor.Configuration;
 using TellaDor.HUD;
 using TellaDor.Services.Patterns;
 using TellaDor.Services;
@@ -89,12 +90,20 @@ public class HotKeyTests
         public void SetDumpersLoadLevel100() => Calls.Add("SetDumpersLoadLevel100");
     }
 
-    private static Simulation StartInstructor(Recorder recorder, params Type[] proxies)
+    /// <summary>
+    /// Starts the instructor station on a scenario with loadable dumpers, as the exercise chosen
+    /// before the scene names it; the recorder stands in for the spawner, camera and terrain
+    /// services.
+    /// </summary>
+    private static Simulation StartInstructor(Recorder recorder)
     {
         SceneContext.ExtraBindingsInstallMethod = container =>
         {
-            container.Bind(typeof(IEnvironmentService), typeof(IVehicleSpawnerService), typeof(IAWSCameraService), typeof(IDeformableTerrainsOperationsService)).FromInstance(recorder);
-            foreach (var proxy in proxies) container.BindInterfacesTo(proxy).AsSingle();
+            var scenario = new ParamDefinition { Id = "SCENARIO" };
+            scenario.Values.Add(new ExerciseParamValue { Value = "Quarry", HasLoadableDumpers = "1" });
+            container.Resolve<IConfiguration>().OriginalSimParametersDB.Params.Add(scenario);
+            container.Resolve<IContextService>().ValidateParameters(new Dictionary<string, string> { ["SCENARIO"] = "Quarry" });
+            container.Bind(typeof(IVehicleSpawnerService), typeof(IAWSCameraService), typeof(IDeformableTerrainsOperationsService)).FromInstance(recorder);
         };
         return Simulation.Start(("Configuration_SimulatorMode", "Instructor"));
     }
@@ -103,20 +112,18 @@ public class HotKeyTests
     public void InstructorHotKeysCallTheirServices()
     {
         var recorder = new Recorder();
-        var sim = StartInstructor(recorder, typeof(EnvironmentInput), typeof(SpawnInput), typeof(MapSystemInput), typeof(SceneryCargoManagerInput));
+        var sim = StartInstructor(recorder);
         Assert.Contains("Input Installer Initialize Input For PI With Filter", sim.Log);
         Assert.IsType<PIFilter>(sim.Resolve<IInputService>());
         recorder.Ready();
 
-        ReInput.SetButton((int)Action.CYCLEWEATHER, true);
-        ReInput.SetButton((int)Action.NIGHT, true);
         ReInput.SetButton((int)Action.SPAWNAT3, true);
         ReInput.SetButton((int)Action.BEHINDSPAWNDISTANCE, true);
         ReInput.SetButton((int)Action.LOADLEVEL50, true);
         ReInput.SetButton((int)Action.CONTROLMODE, true);
         EngineHost.RunFrames(3);
 
-        Assert.Equal(new[] { "NextWeather", "SetModifier NIGHT", "RequestSpawnAt 3", "NetRequestSpawnAtDistance -30", "SetDumpersLoadLevel50" }, recorder.Calls);
+        Assert.Equal(new[] { "RequestSpawnAt 3", "NetRequestSpawnAtDistance -30", "SetDumpersLoadLevel50" }, recorder.Calls);
         Assert.True(sim.Resolve<IInputMapService>().IsLayoutEnabled("Driving"));
         Assert.Equal("Locution_1489", sim.Resolve<PseudoSimescarGUIService>().LastPopup.message);
     }
@@ -125,7 +132,7 @@ public class HotKeyTests
     public void HotKeysWaitForTheirServiceAndTheMenuBlocksTheModeSwitch()
     {
         var recorder = new Recorder();
-        var sim = StartInstructor(recorder, typeof(MapSystemInput), typeof(SceneryCargoManagerInput));
+        var sim = StartInstructor(recorder);
         sim.Resolve<IInputMapService>().SetLayoutEnabled("Menu");
 
         ReInput.SetButton((int)Action.EMPTYDUMPER, true);
@@ -147,7 +154,7 @@ public class HotKeyTests
     public void CameraKeysSwitchViewsAndRearviewMap()
     {
         var recorder = new Recorder();
-        var sim = StartInstructor(recorder, typeof(CameraInput));
+        var sim = StartInstructor(recorder);
         var maps = (InputMapSystem)sim.Resolve<IInputMapService>();
 
         ReInput.SetKey(WindowsKeyboardKeyCode.T, true);

@@ -49,7 +49,7 @@ public class TrafficTests
     public void ATrafficCarBrakesWithLightsOnAndAnEmergencyCarFlashes()
     {
         var sim = Simulation.Start();
-        sim.Container.Bind<IEnvironmentService>().FromInstance(DispatchProxy.Create<IEnvironmentService, QuietEnvironment>());
+        sim.Container.Rebind<IEnvironmentService>().FromInstance(DispatchProxy.Create<IEnvironmentService, QuietEnvironment>());
         var car = sim.Container.InstantiatePrefab(TrafficCarPrefab());
         car.GetComponent<JALTALORTrafficSimpleCar>().Initialize();
 
@@ -124,7 +124,7 @@ public class TrafficTests
     public void ATrafficVehicleIsAssembledFromItsPieces()
     {
         var sim = Simulation.Start();
-        sim.Container.Bind<IEnvironmentService>().FromInstance(DispatchProxy.Create<IEnvironmentService, QuietEnvironment>());
+        sim.Container.Rebind<IEnvironmentService>().FromInstance(DispatchProxy.Create<IEnvironmentService, QuietEnvironment>());
         var root = new GameObject("FocusRoot");
         var body = root.AddComponent<JALTALORTrafficSimpleCar>();
         body.FrontWheels = new WheelCollider[1];

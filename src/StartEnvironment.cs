@@ -1,0 +1,103 @@
+using System;
+using System.Collections.Generic;
+using TellaDor.Services;
+using TellaDor.Services.EnvironmentService;
+using TellaDor.Services.SceneryService;
+using UnityEngine;
+using VehicleDynamics;
+using VehicleDynamics.RoadElements.Weather;
+
+/// <summary>
+/// The scene's environment part, built in code: the environment installer with the environment
+/// service, Enviro sky and environment events prefabs, the physic environment service with the
+/// ground material manager (asphalt and degraded asphalt, dry and wet) and the environment
+/// setting with a default preset for each modifier.
+/// </summary>
+public static class StartEnvironment
+{
+    public const string SettingPath = "Settings/Environment";
+    public const string SceneryPath = "Settings/BasicScenery";
+
+    public static EnvironmentInstaller AddEnvironmentInstaller(GameObject scene)
+    {
+        RegisterSetting();
+        AddRoad();
+        var installer = scene.AddComponent<EnvironmentInstaller>();
+        var settings = installer.environmentSettings;
+        // The scene's own choice is the debug environment: the full one's Enviro bridge needs the
+        // scene camera service, which this scene does not bind yet. A scenario whose
+        // DebugEnvironment value is "0" selects the full environment (the installer's rule).
+        settings.environmentType = EnvironmentInstaller.Settings.EnvironmentType.DebugUnity;
+        settings.environmentService = Prefab("EnvironmentService", typeof(EnvironmentService));
+        settings.debugEnvironmentService = Prefab("DebugEnvironmentService", typeof(DebugEnvironmentService));
+        settings._enviroSky = Prefab("EnviroSky", typeof(EnviroSkyMgr), typeof(EnviroSky));
+        settings._envEvents = Prefab("EnvEvents");
+        var physic = Prefab("PhysicEnvironmentService", typeof(PhysicEnvironmentService)).GetComponent<PhysicEnvironmentService>();
+        typeof(PhysicEnvironmentService).GetField("snowManager", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(physic, new PhysicSnowManager());
+        settings.physicEnvironmentServicePrefab = physic;
+        var ground = Prefab("ExtendedGroundMaterialManager", typeof(ExtendedGroundMaterialManager), typeof(DragForceManager)).GetComponent<ExtendedGroundMaterialManager>();
+        ground.groundMaterials = new[] { Ground("Asphalt"), Ground("DegradedAsphalt") };
+        settings.extendedGroundManagerPrefab = ground;
+        return installer;
+    }
+
+    /// <summary>
+    /// The scenery's road: an asphalt collider, whose material (like the scenery's allowed
+    /// grounds) comes from the scenery bundle as a copy of the ground manager's.
+    /// </summary>
+    private static void AddRoad()
+    {
+        var scenery = ScriptableObject.CreateInstance<BasicScenerySetting>();
+        scenery.allowedGrounds = new[] { new PhysicMaterial("Asphalt") };
+        Resources.Register(SceneryPath, scenery);
+        new GameObject("Road").AddComponent<BoxCollider>().sharedMaterial = new PhysicMaterial("Asphalt");
+    }
+
+    private static void RegisterSetting()
+    {
+        var setting = ScriptableObject.CreateInstance<EnvironmentSetting>();
+        var presets = new Dictionary<EnvironmentParams.TModifiers, Type>
+        {
+            { EnvironmentParams.TModifiers.SUNNY, typeof(SunnyModifier) },
+            { EnvironmentParams.TModifiers.CLOUDY, typeof(CloudyModifier) },
+            { EnvironmentParams.TModifiers.AQUAPLANING, typeof(AquaplaningModifier) },
+            { EnvironmentParams.TModifiers.DEGRADED_ASPHALT, typeof(DegradedAsphaltModifier) },
+            { EnvironmentParams.TModifiers.FOG, typeof(FogSetting) },
+            { EnvironmentParams.TModifiers.HAIL, typeof(HailModifier) },
+            { EnvironmentParams.TModifiers.ICY, typeof(IcyModifier) },
+            { EnvironmentParams.TModifiers.OIL, typeof(OilModifier) },
+            { EnvironmentParams.TModifiers.RAINY, typeof(RainyModifier) },
+            { EnvironmentParams.TModifiers.SNOW, typeof(SnowModifier) },
+            { EnvironmentParams.TModifiers.WIND, typeof(WindModifier) },
+            { EnvironmentParams.TModifiers.DAYTIME, typeof(DaytimeModifier) },
+            { EnvironmentParams.TModifiers.ICY_ADHERENCE, typeof(IcyAdherentModifier) }
+        };
+        foreach (var preset in presets)
+            setting.Setting[preset.Key] = new EnvironmentModifier { ModifierEnvironment = (ModifierEnvironment)ScriptableObject.CreateInstance(preset.Value) };
+        Resources.Register(SettingPath, setting);
+    }
+
+    private static ExtendedGroundMaterial Ground(string name)
+    {
+        return new ExtendedGroundMaterial
+        {
+            name = name,
+            physicMaterial = new PhysicMaterial(name),
+            groundCategory = ExtendedGroundMaterial.GroundCategory.Road,
+            weathers = new List<WeatherGroundMaterialData>
+            {
+                new WeatherGroundMaterialData { weather = WeatherGroundMaterialData.Weather.Dry, grip = 1f },
+                new WeatherGroundMaterialData { weather = WeatherGroundMaterialData.Weather.Wet, grip = 0.6f, drag = 0.1f },
+                new WeatherGroundMaterialData { weather = WeatherGroundMaterialData.Weather.Icy, grip = 0.2f }
+            }
+        };
+    }
+
+    private static GameObject Prefab(string name, params Type[] components)
+    {
+        var prefab = new GameObject(name);
+        foreach (var component in components) prefab.AddComponent(component);
+        EngineHost.MakeAsset(prefab);
+        return prefab;
+    }
+}
