@@ -53,10 +53,15 @@ public class CoreInstaller : MonoInstaller
 #pragma warning restore 612
         Container.Bind<ProductExecutionFlowFactory>().AsSingle();
         Container.Install<FileInstaller>();
+        Container.Install<HUDInstaller>();
         Container.BindInterfacesAndSelfTo<CoroutineService>().FromNewComponentOnNewGameObject().AsSingle();
         Container.BindInterfacesAndSelfTo<BundleService>().FromNewComponentOnNewGameObject().AsSingle();
         Container.BindInterfacesTo<BasicPersistentService>().AsSingle();
-        Container.BindInterfacesTo<TellaDor.Services.VR.DummyGlobalVRService>().AsSingle();
+        // A station that names its VR setting runs the VR service, which reads it; others run the dummy.
+        if (configuration.TryGetValue("Configuration_Uses_VR", out string _))
+            Container.BindInterfacesTo<TellaDor.Services.VR.GlobalVRService>().AsSingle();
+        else
+            Container.BindInterfacesTo<TellaDor.Services.VR.DummyGlobalVRService>().AsSingle();
         Container.BindInterfacesTo<GlobalCameraService>().FromNewComponentOnNewGameObject().AsSingle();
         Container.BindInterfacesTo<SpecialScreenService>().FromComponentInNewPrefabResource(StartCameras.SpecialScreenServicePath).AsSingle();
         Container.Bind<RenderTexture>().WithId("passengerCamera").FromInstance(new RenderTexture(640, 360, 24));

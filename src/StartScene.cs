@@ -57,11 +57,26 @@ public static class StartScene
         sceneContext.Installers.Add(scene.AddComponent<ProductInstaller>());
         sceneContext.Installers.Add(scene.AddComponent<Assets.platform.installers.FakeTrafficInstaller>());
         sceneContext.Installers.Add(StartVehicle.AddDataBusInstaller(scene));
+        sceneContext.Installers.Add(StartEnvironment.AddEnvironmentInstaller(scene));
         sceneContext.Installers.Add(StartVehicle.AddVehicleInstaller(scene));
         var scenery = scene.AddComponent<Assets.platform.installers.SceneryServiceInstaller>();
         scenery.ScenesData = ScriptableObject.CreateInstance<TellaDor.Services.SceneryService.ScenesDataSetting>();
         scenery.ScenesDataVR = ScriptableObject.CreateInstance<TellaDor.Services.SceneryService.ScenesDataSetting>();
         sceneContext.Installers.Add(scenery);
+        // The instructor's PI/PO cameras are ready only once the trainee's station has sent its
+        // pivots, and the replay station's wait for the replay scene service (not built yet):
+        // those stations' scenes leave the camera installer out.
+        if (ProjectContext.Instance != null && !SimMode.IsInstructorMode() && !SimMode.IsReplayMode())
+            sceneContext.Installers.Add(StartCameras.AddCameraInstaller(scene));
+        // No launcher chooses an exercise: the scene runs one with no parameters.
+        var context = ProjectContext.Instance.Container.Resolve<IContextService>();
+        if (context.CurrentExerciseConfiguration == null)
+            context.CurrentExerciseConfiguration = new TellaDor.Configuration.ExerciseConfiguration(new TellaDor.Configuration.ExerciseTemplate());
+        sceneContext.Installers.Add(StartVR.AddLeapInstaller(scene));
+        // The instructor station's scene also holds the instructor's hot-key proxies. The project
+        // context, which reads the station's mode, comes up before any scene.
+        if (ProjectContext.Instance != null && SimMode.IsInstructorMode())
+            sceneContext.Installers.Add(scene.AddComponent<PIInputProxyInstaller>());
         scene.SetActive(true);
         return sceneContext;
     }

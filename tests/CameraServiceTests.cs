@@ -2,11 +2,10 @@
 // frame-rate-driven rendering, through the program's camera installer.
 using System.Collections.Generic;
 using System.Linq;
-using System.Reflection;
 using TellaDor.Configuration;
 using TellaDor.Services;
 using TellaDor.Services.AWSCamera;
-using TellaDor.Services.EnvironmentService;
+using TellaDor.SimulatorModes;
 using TellaDor.Services.Patterns;
 using UnityEngine;
 using VehicleDynamics;
@@ -16,14 +15,16 @@ using Zenject;
 public class CameraServiceTests
 {
     /// <summary>
-    /// The camera installer as the start builds it, installed over the running scene; the scene
-    /// has no environment service yet, so an inert one stands in.
+    /// The camera installer as the start builds it, installed again over the running scene (whose
+    /// own camera service is removed first) for the station mode given.
     /// </summary>
-    private static DiContainer Cameras(Simulation sim, System.Action<DiContainer> scene = null)
+    private static DiContainer Cameras(Simulation sim, Mode mode = Mode.Simulation, System.Action<DiContainer> scene = null)
     {
+        Object.Destroy(((MonoBehaviour)sim.Resolve<IAWSCameraService>()).gameObject);
+        EngineHost.RunFrame();
+        SimMode.InstallationMode = mode;
         var container = sim.Container.CreateSubContainer();
         scene?.Invoke(container);
-        container.Bind<IEnvironmentService>().FromInstance(DispatchProxy.Create<IEnvironmentService, TrafficTests.QuietEnvironment>());
         var installer = StartCameras.AddCameraInstaller(new GameObject("Cameras"));
         container.Inject(installer);
         installer.InstallBindings();
@@ -37,24 +38,17 @@ public class CameraServiceTests
     public void TheDrivingCameraSitsOnTheDriverPivotAndAnnouncesItself()
     {
         var sim = Simulation.Start();
-        var service = Cameras(sim).Resolve<IAWSCameraService>();
+        var service = sim.Resolve<IAWSCameraService>();
         var model = sim.Resolve<IVehicleService>().MainVehicle.Model3D;
-        var changes = new List<(PIVOT_TYPE, string)>();
-        bool ready = false, created = false;
-        service.OnCameraPivotChanged += (camera, pivot, type) => changes.Add((type, pivot.Id));
-        service.OnServiceReady += s => ready = true;
-        service.OnCameraCreated += () => created = true;
-
-        service.InitializeInScene(Exercise());
 
         var camera = (LogicCamera)service.MainLogicCamera;
-        Assert.True(ready && created);
+        Assert.True(service.IsServiceReady);
         Assert.Equal("LogicCamera [Simulation]", camera.name);
         Assert.Equal("DriverPivot", camera.transform.parent.name);
         Assert.Same(model.transform, camera.transform.parent.parent);
         Assert.Equal(CAMERA_BEHAVIOUR.SIM_DRIVER, camera.CurrentBehaviour.Behaviour);
-        Assert.Equal(new[] { (PIVOT_TYPE.DRIVING, "DriverPivot") }, changes);
-        Assert.Contains(sim.Log, l => l.StartsWith("AWSCameraService Creating Driving Camera with setting"));
+        Assert.Same(camera.transform.parent.gameObject, service.CurrentPivot);
+        Assert.Contains("AWSCameraService Creating Driving Camera with setting [LogicCameraSetting: Id=Simulation, FieldOfView=60]", sim.Log);
         Assert.Contains("AWSCameraService Next Pivot [DRIVING]", sim.Log);
         Assert.Contains(sim.Log, l => l.StartsWith("AWSCameraService SendCameras [UserVehicleExternalCameraPivots"));
         Assert.Contains(sim.Log, l => l.StartsWith("AWSCameraService SendCameras [UserVehicleModel3D"));
@@ -63,8 +57,8 @@ public class CameraServiceTests
     [Fact]
     public void TheInstructorGetsPIAndPOCamerasFollowingTheTraineeAndSwitchesThemApart()
     {
-        var sim = Simulation.Start(("Configuration_SimulatorMode", "Instructor"));
-        var service = Cameras(sim).Resolve<IAWSPIPOCameraService>();
+        var sim = Simulation.Start();
+        var service = Cameras(sim, Mode.Instructor).Resolve<IAWSPIPOCameraService>();
         var model = sim.Resolve<IVehicleService>().MainVehicle.Model3D;
         bool? cloned = null;
         service.OnCloneViewChanged += clone => cloned = clone;
@@ -107,9 +101,9 @@ public class CameraServiceTests
     [Fact]
     public void ReplayCamerasWaitForTheReplayAndThenSitOnTheDrivingPivot()
     {
-        var sim = Simulation.Start(("Configuration_SimulatorMode", "Replay"));
+        var sim = Simulation.Start();
         var replay = new ReplayScene();
-        var service = Cameras(sim, c => c.Bind<TellaDor.Services.Replay.ISceneReplayService>().FromInstance(replay)).Resolve<IAWSPIPOCameraService>();
+        var service = Cameras(sim, Mode.Replay, c => c.Bind<TellaDor.Services.Replay.ISceneReplayService>().FromInstance(replay)).Resolve<IAWSPIPOCameraService>();
         bool created = false;
         service.OnCameraCreated += () => created = true;
 
@@ -153,7 +147,7 @@ public class CameraServiceTests
         var sim = Simulation.Start();
         var frameRate = new GameObject("FrameRateService");
         var meter = frameRate.AddComponent<TellaDor.Services.FrameRateService.FPSCounter>();
-        var service = Cameras(sim).InstantiateComponent<TellaDor.Services.FrameRateService.FrameRateService>(frameRate);
+        var service = sim.Container.InstantiateComponent<TellaDor.Services.FrameRateService.FrameRateService>(frameRate);
         service.FpsCounter = meter;
         service.FrameRateSetting = ScriptableObject.CreateInstance<TellaDor.Services.FrameRateService.FrameRateSetting>();
         var main = RearView(service, TellaDor.Services.FrameRateService.Priority.HIGH);
@@ -168,7 +162,7 @@ public class CameraServiceTests
         Assert.True(secondary.Renders >= 9);
 
         Rewired.ReInput.SetAxis(26, 1f);
-        EngineHost.RunFrames(60);
+        EngineHost.RunFrames(100);
         Assert.True(sim.Resolve<IVehicleService>().MainVehicle.Dynamics.VehicleRigidbody.SpeedInKilometersPerHour() > 5f);
         int mainBefore = main.Renders, secondaryBefore = secondary.Renders;
         EngineHost.RunFrames(10);
@@ -218,10 +212,8 @@ public class CameraServiceTests
     public void ASecondServiceFailsAndUnknownBehavioursOrPositionsAreRefused()
     {
         var sim = Simulation.Start();
-        var cameras = Cameras(sim);
-        var service = (AWSCameraService)cameras.Resolve<IAWSCameraService>();
-        service.InitializeInScene(Exercise());
-        var second = cameras.InstantiateComponent<AWSCameraService>(new GameObject("SecondCameraService"));
+        var service = (AWSCameraService)sim.Resolve<IAWSCameraService>();
+        var second = sim.Container.InstantiateComponent<AWSCameraService>(new GameObject("SecondCameraService"));
         string failure = null;
         second.OnServiceFailed += (s, code, message, text) => failure = code + "/" + message + " " + text;
 

@@ -9,6 +9,7 @@ namespace VehicleDatabase
     public class UserVehicleHelper
     {
         public UserVehicle UserVehicle { get; private set; }
+        public HUDVehicleData HudData => UserVehicle.hudData;
 
         public VehicleCameraSettings CameraSettings => UserVehicle.cameraSettings;
 

@@ -1,7 +1,6 @@
 using System;
 using TellaDor.Services;
 using TellaDor.Vehicles;
-using VehicleDatabase;
 
 namespace VehicleDynamics
 {
@@ -12,9 +11,9 @@ namespace VehicleDynamics
     public interface IVehicleService : IService
     {
         IUserVehicle MainVehicle { get; }
+        IRemoteMotorVehicle RemoteMotorVehicle { get; }
+        VehicleDatabase.UserVehicleHelper StaticInfo { get; }
         bool IsSpawning { get; }
-        UserVehicleHelper StaticInfo { get; }
-        RemoteMotorVehicle RemoteMotorVehicle { get; }
         event Action OnStartSpawn;
         event Action OnCompletedSpawn;
         event Action OnRemoteVehicle;

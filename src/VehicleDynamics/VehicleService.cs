@@ -23,7 +23,6 @@ namespace VehicleDynamics
         [Inject] private SignalBus signalBus = null;
         [Inject] private DiContainer container = null;
         [Inject] private IVehicleDatabaseService vehicleDatabase = null;
-        [Inject] private IVehicleConfigurationParserService configurationParser = null;
 
         private BaseUserVehicle mainVehicle;
         private Vehicle dynamics;
@@ -33,13 +32,12 @@ namespace VehicleDynamics
         public bool IsServiceReady { get; private set; }
         public bool IsSpawning { get; private set; }
         public IUserVehicle MainVehicle => mainVehicle;
-        public UserVehicleHelper StaticInfo { get; private set; }
         public UserVehicleFactory UserVehicleFactory => userVehicleFactory;
-
         /// <summary>
-        /// The trainee's vehicle seen from another station; none until the session delivers it.
+        /// The student's vehicle as another station sees it: none until the network brings one.
         /// </summary>
-        public RemoteMotorVehicle RemoteMotorVehicle { get; private set; }
+        public IRemoteMotorVehicle RemoteMotorVehicle { get; private set; }
+        public VehicleDatabase.UserVehicleHelper StaticInfo => vehicleDatabase.GetById(mainVehicle.Id);
 
         public event ServiceReady OnServiceReady;
 #pragma warning disable 67
@@ -53,7 +51,6 @@ namespace VehicleDynamics
 
         public void InitializeInScene(IExerciseConfiguration exerciseConfiguration)
         {
-            StaticInfo = vehicleDatabase.GetByMenuKey(configurationParser.UserVehicle.MenuKey);
             signalBus.Subscribe<SpawnRequestedSignalByTransform>(OnSpawnRequestedByTransform);
             signalBus.Subscribe<SpawnRequestedSignalByVectorQuaternion>(OnSpawnRequestedByVectorQuaternion);
             vehicleFactory.Setup(creationService, OnFactoryLoaded);

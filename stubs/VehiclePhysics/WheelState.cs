@@ -8,6 +8,10 @@ namespace VehiclePhysics
             public float steerAngle;
             public float angularVelocity;
             public bool grounded;
+            public float normalizedLoad;
+            public VPWheelCollider wheelCol;
+            public GroundMaterialHit lastGroundHit;
+            public GroundMaterial groundMaterial;
         }
     }
 }

@@ -13,5 +13,6 @@ namespace VehicleDatabase.DataModel
         public string key;
         public bool isBus;
         public VehicleCameraSettings cameraSettings;
+        public HUDVehicleData hudData;
     }
 }
