@@ -1,16 +1,13 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using ProSimulator;
-using ProSimulator.Helpers;
-using ProSimulator.Services;
+using TellaDor.Dynadvert.Services;
 using TellaDor;
 using TellaDor.Configuration;
 using TellaDor.HUD;
-using TellaDor.Initialization;
 using TellaDor.Services;
 using TellaDor.Services.EnvironmentService;
-using TellaDor.Services.EnvironmentService.EnvironmentInstaller.Settings;
+using static TellaDor.Services.EnvironmentService.EnvironmentInstaller.Settings;
 using TellaDor.Services.FrameRateService;
 using TellaDor.SimulatorModes;
 using UnityEngine;
