@@ -84,7 +84,7 @@ public class CameraInstaller : JALTALORMonoInstaller
                 // "0" selects Unity; any other non-null value selects Unreal.
                 environmentType = param.DebugEnvironment.Equals("0") ? 
                     Settings.EnvironmentType.Unity :
-                    Settings.EnvironmentType.Unreal;
+                    Settings.EnvironmentType.DebugUnity;
             }
         }
 
