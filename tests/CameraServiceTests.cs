@@ -31,8 +31,7 @@ public class CameraServiceTests
         return container;
     }
 
-    private static IExerciseConfiguration Exercise(params string[] parameters) =>
-        new ExerciseConfiguration(new ExerciseTemplate { Parameters = parameters.Select(key => new Param { key = key }).ToArray() });
+    private static IExerciseConfiguration Exercise() => new ExerciseConfiguration(new ExerciseTemplate());
 
     [Fact]
     public void TheDrivingCameraSitsOnTheDriverPivotAndAnnouncesItself()
@@ -230,5 +229,33 @@ public class CameraServiceTests
         service.SetCamera(PIVOT_TYPE.DRIVING, 0);
         Assert.Null(service.CurrentPivot);
         Assert.Equal(CAMERA_BEHAVIOUR.BLOCK_TRANSFORM, service.MainLogicCamera.CurrentBehaviour.Behaviour);
+    }
+
+    private static TellaDor.Vehicles.VehicleCameraSettings CameraSettings(string mainId)
+    {
+        var settings = ScriptableObject.CreateInstance<TellaDor.Vehicles.VehicleCameraSettings>();
+        var main = ScriptableObject.CreateInstance<LogicCameraSetting>();
+        main.Id = mainId;
+        main.CameraType = LOGIC_CAMERAS.MAIN;
+        settings.CameraSettings.Add(main);
+        var driver = ScriptableObject.CreateInstance<SimDriverParentTransformBehaviourData>();
+        driver.ID = "driver";
+        settings.BehaviourData.Add(driver);
+        return settings;
+    }
+
+    [Fact]
+    public void CameraSettingsComeFromTheProductAssetUnlessTheVehicleHasItsOwn()
+    {
+        var sim = Simulation.Start(() => Resources.Register("Cameras/Product", CameraSettings("ProductCab")), ("Product_Camera_Settings", "Cameras/Product"));
+        Assert.Equal("LogicCamera [ProductCab]", sim.Resolve<IAWSCameraService>().MainCamera.name);
+
+        sim.Resolve<IVehicleService>().StaticInfo.UserVehicle.cameraSettings = CameraSettings("VehicleCab");
+        var service = Cameras(sim).Resolve<IAWSCameraService>();
+        service.InitializeInScene(Exercise());
+        Assert.Equal("LogicCamera [VehicleCab]", service.MainCamera.name);
+
+        var tm = Simulation.Start(("Product_Key", "TM"));
+        Assert.False(tm.Container.HasBinding<IAWSCameraService>());
     }
 }
