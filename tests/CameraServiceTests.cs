@@ -1,7 +1,6 @@
 // notes/services1.md J8, J9, J14: the driving, instructor and replay camera services and the
 // frame-rate-driven rendering, through the program's camera installer.
 using System.Collections.Generic;
-using System.Linq;
 using TellaDor.Configuration;
 using TellaDor.Services;
 using TellaDor.Services.AWSCamera;
