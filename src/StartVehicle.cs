@@ -88,6 +88,7 @@ public static class StartVehicle
     {
         var root = new GameObject(RootEntity);
         root.AddComponent<BaseUserVehicle>();
+        root.AddComponent<Perception.VehiclePerceptionController>();
         var input = root.AddComponent<MotorVehicleInput>();
         input.steeringWheel = new SteeringWheelInput { enabled = true };
         input.ThrottleInput = new ThrotleInput { enabled = true };
@@ -136,8 +137,11 @@ public static class StartVehicle
         };
         Register(PhysicsEntity, physics);
 
-        Register(ModelEntity, new GameObject(ModelEntity));
-        Register(ExternalCameraPivotsEntity, new GameObject(ExternalCameraPivotsEntity));
+        var model = new GameObject(ModelEntity);
+        var externalCameraPivots = new GameObject(ExternalCameraPivotsEntity);
+        StartCameras.AddVehiclePivots(model, externalCameraPivots);
+        Register(ModelEntity, model);
+        Register(ExternalCameraPivotsEntity, externalCameraPivots);
     }
 
     /// <summary>

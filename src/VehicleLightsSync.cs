@@ -1,7 +1,9 @@
+using System;
+using TellaDor.Services;
 using UnityEngine.Networking;
 
 /// <summary>
-/// Replicates the user vehicle's lights.
+/// Replicates the user vehicle's lights; another station receives them as light events.
 /// </summary>
 public class VehicleLightsSync : NetworkBehaviour
 {
@@ -23,4 +25,10 @@ public class VehicleLightsSync : NetworkBehaviour
         public bool FrontWorkLights;
         public bool BackWorkLights;
     }
+
+#pragma warning disable 67
+    public event Action<DataBusObject> OnDipLights;
+    public event Action<DataBusObject> OnBeamLights;
+    public event Action<DataBusObject> OnFrontFogLights;
+#pragma warning restore 67
 }

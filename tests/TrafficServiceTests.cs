@@ -30,7 +30,6 @@ public class TrafficServiceTests
             Resources.Register("Settings/BasicScenerySetting", ScriptableObject.CreateInstance<TellaDor.Services.SceneryService.BasicScenerySetting>());
             Zenject.SceneContext.ExtraBindingsInstallMethod = container =>
             {
-                container.Bind<IEnvironmentService>().FromInstance(DispatchProxy.Create<IEnvironmentService, TrafficTests.QuietEnvironment>());
                 var scenario = new ParamDefinition { Id = "SCENARIO" };
                 scenario.Values.Add(new ExerciseParamValue { Value = "Town", HasTraffic = hasTraffic, HasTrafficLanes = "1", HasCrossingEntities = "0" });
                 JALTALORMonoInstaller.Configuration.OriginalSimParametersDB.Params.Add(scenario);

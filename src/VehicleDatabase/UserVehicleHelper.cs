@@ -1,3 +1,4 @@
+using TellaDor.Vehicles;
 using VehicleDatabase.DataModel;
 
 namespace VehicleDatabase
@@ -8,10 +9,18 @@ namespace VehicleDatabase
     public class UserVehicleHelper
     {
         public UserVehicle UserVehicle { get; private set; }
+        public HUDVehicleData HudData => UserVehicle.hudData;
+
+        public VehicleCameraSettings CameraSettings => UserVehicle.cameraSettings;
 
         public void Init(UserData userData, int id)
         {
             UserVehicle = userData.userVehicles.GetById(id);
+        }
+
+        public bool IsBus()
+        {
+            return UserVehicle.isBus;
         }
     }
 }

@@ -2,6 +2,7 @@ namespace VehicleDynamics
 {
     public interface ISnowPlow
     {
+        SnowPlowType Type { get; }
         float Lift { get; }
         float LiftSpeed { get; }
         float LiftPercentage { get; }

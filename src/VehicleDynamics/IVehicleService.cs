@@ -19,9 +19,12 @@ namespace VehicleDynamics
         /// The last vehicle of the chain: the last trailer, or the main vehicle without one.
         /// </summary>
         IUserVehicle LastVehicle { get; }
+        IRemoteMotorVehicle RemoteMotorVehicle { get; }
+        VehicleDatabase.UserVehicleHelper StaticInfo { get; }
         bool IsSpawning { get; }
         event Action OnStartSpawn;
         event Action OnCompletedSpawn;
+        event Action OnRemoteVehicle;
 
         /// <summary>
         /// Calls back once the vehicle is ready: at once if it already is.

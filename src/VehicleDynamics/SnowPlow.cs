@@ -9,6 +9,7 @@ namespace VehicleDynamics
     /// </summary>
     public class SnowPlow : MonoBehaviour, ISnowPlow, IVehicleReliant
     {
+        [SerializeField] private SnowPlowType type;
         [SerializeField] private Blade leftBlade;
         [SerializeField] private Blade rightBlade;
         [SerializeField] private SaltSpreader saltSpreader = new SaltSpreader();
@@ -20,6 +21,7 @@ namespace VehicleDynamics
         private float snowHeight;
         private bool hydraulicFailure;
 
+        public SnowPlowType Type => type;
         public float Lift { get; private set; }
         public float LiftSpeed { get; private set; }
         public float LiftPercentage { get; private set; }

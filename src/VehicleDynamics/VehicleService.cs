@@ -3,6 +3,8 @@ using TellaDor.Services;
 using TellaDor.Signals;
 using TellaDor.Vehicles;
 using UnityEngine;
+using VehicleDatabase;
+using VehicleFactory;
 using Zenject;
 
 namespace VehicleDynamics
@@ -13,13 +15,14 @@ namespace VehicleDynamics
     /// controller, the vehicle is injected and handed to its IUserVehicleReliant parts. Spawn
     /// signals then move it to the requested pose.
     /// </summary>
-    public class VehicleService : IVehicleService, ISceneService
+    public class VehicleService : IVehicleService, IVehicleFactoryService, ISceneService
     {
         [Inject] private IGameObjectCreationService creationService = null;
         [Inject] private VehicleFactory.VehicleFactory vehicleFactory = null;
         [Inject] private VehicleFactory.UserVehicleFactory userVehicleFactory = null;
         [Inject] private SignalBus signalBus = null;
         [Inject] private DiContainer container = null;
+        [Inject] private IVehicleDatabaseService vehicleDatabase = null;
 
         private BaseUserVehicle mainVehicle;
         private Vehicle dynamics;
@@ -31,6 +34,12 @@ namespace VehicleDynamics
         public IUserVehicle MainVehicle => mainVehicle;
         public IUserVehicle[] Trailers { get; } = new IUserVehicle[0];
         public IUserVehicle LastVehicle => Trailers.Length > 0 ? Trailers[Trailers.Length - 1] : mainVehicle;
+        public UserVehicleFactory UserVehicleFactory => userVehicleFactory;
+        /// <summary>
+        /// The student's vehicle as another station sees it: none until the network brings one.
+        /// </summary>
+        public IRemoteMotorVehicle RemoteMotorVehicle { get; private set; }
+        public VehicleDatabase.UserVehicleHelper StaticInfo => vehicleDatabase.GetById(mainVehicle.Id);
 
         public event ServiceReady OnServiceReady;
 #pragma warning disable 67
@@ -38,6 +47,9 @@ namespace VehicleDynamics
 #pragma warning restore 67
         public event Action OnStartSpawn;
         public event Action OnCompletedSpawn;
+#pragma warning disable 67
+        public event Action OnRemoteVehicle;
+#pragma warning restore 67
 
         public void InitializeInScene(IExerciseConfiguration exerciseConfiguration)
         {
@@ -63,8 +75,6 @@ namespace VehicleDynamics
             TransformUtils.AddChildAndResetItsLocalPositionAndRotation(mainVehicle.transform, physics.transform);
             GameObject model = vehicleFactory.InstantiateGraphics();
             TransformUtils.AddChildAndResetItsLocalPositionAndRotation(physics.transform, model.transform);
-            GameObject externalCameraPivots = userVehicleFactory.IntantiateExternalCameraPivots();
-            if (externalCameraPivots != null) TransformUtils.AddChildAndResetItsLocalPositionAndRotation(model.transform, externalCameraPivots.transform);
             mainVehicle.Model3D = model;
 
             // The vehicle's parts get their services before the vehicle sets them up.

@@ -16,6 +16,7 @@ namespace TellaDor.Services
         void ClientSendErrorMessage(NetError error);
         void ClientSendMessageToServer(NetMessageType type, BaseNetMessage message);
         void ClientSendMessageToServer(NetMessageType type);
+        void UnRegisterServerMessageHandler(NetMessageType type);
         void ServerSendMessageToClient(NetworkConnection conn, NetMessageType type, BaseNetMessage message);
     }
 }

@@ -72,8 +72,12 @@ namespace TellaDor.Services
         /// </summary>
         public void ClientSendMessageToServer(NetMessageType type)
         {
-            if (!network.IsConnected() || !network.IsHost() || !serverHandlers.TryGetValue(type, out var handler)) return;
-            handler(new NetworkMessage { msgType = (short)type, conn = network.Connection, reader = new NetworkReader(new byte[0]) });
+            ClientSendMessageToServer(type, new EmptyNetMessage());
+        }
+
+        public void UnRegisterServerMessageHandler(NetMessageType type)
+        {
+            serverHandlers.Remove(type);
         }
 
         public void ServerSendMessageToClient(NetworkConnection conn, NetMessageType type, BaseNetMessage message)
