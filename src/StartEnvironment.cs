@@ -17,6 +17,7 @@ public static class StartEnvironment
 {
     public const string SettingPath = "Settings/Environment";
     public const string SceneryPath = "Settings/BasicScenery";
+    public const string EnviroSkySettingPath = "Settings/EnviroSky";
 
     public static EnvironmentInstaller AddEnvironmentInstaller(GameObject scene)
     {
@@ -30,7 +31,7 @@ public static class StartEnvironment
         settings.environmentType = EnvironmentInstaller.Settings.EnvironmentType.DebugUnity;
         settings.environmentService = Prefab("EnvironmentService", typeof(EnvironmentService));
         settings.debugEnvironmentService = Prefab("DebugEnvironmentService", typeof(DebugEnvironmentService));
-        settings._enviroSky = Prefab("EnviroSky", typeof(EnviroSkyMgr), typeof(EnviroSky));
+        settings._enviroSky = EnviroSkyPrefab();
         settings._envEvents = Prefab("EnvEvents");
         var physic = Prefab("PhysicEnvironmentService", typeof(PhysicEnvironmentService)).GetComponent<PhysicEnvironmentService>();
         typeof(PhysicEnvironmentService).GetField("snowManager", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(physic, new PhysicSnowManager());
@@ -75,6 +76,30 @@ public static class StartEnvironment
         foreach (var preset in presets)
             setting.Setting[preset.Key] = new EnvironmentModifier { ModifierEnvironment = (ModifierEnvironment)ScriptableObject.CreateInstance(preset.Value) };
         Resources.Register(SettingPath, setting);
+    }
+
+    /// <summary>
+    /// The Enviro sky (the lite instance) with one weather preset per weather, and the Enviro
+    /// setting that gives each weather and intensity its preset.
+    /// </summary>
+    private static GameObject EnviroSkyPrefab()
+    {
+        var sky = Prefab("EnviroSky", typeof(EnviroSkyMgr));
+        var lite = new GameObject("EnviroSkyLite").AddComponent<EnviroSkyLite>();
+        lite.transform.SetParent(sky.transform, false);
+        var presets = new Dictionary<EnvironmentParams.TWeather, EnviroWeatherPreset>();
+        foreach (EnvironmentParams.TWeather weather in Enum.GetValues(typeof(EnvironmentParams.TWeather)))
+        {
+            var preset = ScriptableObject.CreateInstance<EnviroWeatherPreset>();
+            preset.Name = weather.ToString();
+            presets[weather] = preset;
+            lite.Weather.weatherPresets.Add(preset);
+        }
+        var setting = ScriptableObject.CreateInstance<EnviroSkySetting>();
+        foreach (var entry in setting.Setting)
+            entry.Value.WeatherPreset = presets[entry.Key.Weather];
+        Resources.Register(EnviroSkySettingPath, setting);
+        return sky;
     }
 
     private static ExtendedGroundMaterial Ground(string name)

@@ -56,8 +56,8 @@ public static class StartScene
         sceneContext.Installers.Add(scene.AddComponent<ProductInstaller>());
         sceneContext.Installers.Add(scene.AddComponent<Assets.platform.installers.FakeTrafficInstaller>());
         sceneContext.Installers.Add(StartVehicle.AddDataBusInstaller(scene));
-        sceneContext.Installers.Add(StartEnvironment.AddEnvironmentInstaller(scene));
         sceneContext.Installers.Add(StartVehicle.AddVehicleInstaller(scene));
+        sceneContext.Installers.Add(StartEnvironment.AddEnvironmentInstaller(scene));
         sceneContext.Installers.Add(StartVR.AddLeapInstaller(scene));
         // The instructor station's scene also holds the instructor's hot-key proxies. The project
         // context, which reads the station's mode, comes up before any scene.

@@ -128,7 +128,9 @@ public static class StartVehicle
         };
         Register(PhysicsEntity, physics);
 
-        Register(ModelEntity, new GameObject(ModelEntity));
+        var model = new GameObject(ModelEntity);
+        model.AddComponent<VehicleLightsSync>();
+        Register(ModelEntity, model);
         Register(ExternalCameraPivotsEntity, new GameObject(ExternalCameraPivotsEntity));
     }
 

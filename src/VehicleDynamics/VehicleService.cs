@@ -31,9 +31,10 @@ namespace VehicleDynamics
         public bool IsSpawning { get; private set; }
         public IUserVehicle MainVehicle => mainVehicle;
         /// <summary>
-        /// The student's vehicle as another station sees it: none until the network brings one.
+        /// The student's vehicle as the instructor station sees it: there, the vehicle this
+        /// service spawns; other stations have none.
         /// </summary>
-        public IRemoteMotorVehicle RemoteMotorVehicle { get; private set; }
+        public IRemoteMotorVehicle RemoteMotorVehicle => SimMode.IsInstructorMode() ? mainVehicle : null;
         public VehicleDatabase.UserVehicleHelper StaticInfo => vehicleDatabase.GetById(mainVehicle.Id);
 
         public event ServiceReady OnServiceReady;

@@ -9,6 +9,10 @@ namespace TellaDor.Services
     /// </summary>
     public static class ServicesInitializationList
     {
-        public static readonly List<Type> SceneInitializationOrder = new List<Type>();
+        /// <summary>
+        /// The physic environment comes first: it hears the vehicle service get ready (chains,
+        /// adherence and the environment's grounds), and the environment once its vehicle is there.
+        /// </summary>
+        public static readonly List<Type> SceneInitializationOrder = new List<Type> { typeof(IPhysicEnvironmentService) };
     }
 }

@@ -7,7 +7,7 @@ namespace TellaDor.Vehicles
     /// <summary>
     /// The root piece of a user vehicle; the pieces hang under it.
     /// </summary>
-    public class BaseUserVehicle : MonoBehaviour, IUserVehicle
+    public class BaseUserVehicle : MonoBehaviour, IUserVehicle, IRemoteMotorVehicle
     {
         public int Id { get; set; }
         public IVehicle Dynamics { get; set; }
@@ -15,6 +15,13 @@ namespace TellaDor.Vehicles
         public IBreakdownController BreakdownController => Dynamics?.GetInteriorComponent<IBreakdownController>();
 
         public Perception.IVehiclePerceptionController PerceptionController => GetComponentInVehicle<Perception.IVehiclePerceptionController>();
+
+        public GameObject GraphicVehicle => Model3D;
+
+        public T GetComponentInGraphicVehicle<T>()
+        {
+            return Model3D.GetComponentInChildren<T>(true);
+        }
 
         public T GetComponentInVehicle<T>()
         {
