@@ -130,6 +130,12 @@ public static class StartVehicle
 
         var model = new GameObject(ModelEntity);
         model.AddComponent<VehicleLightsSync>();
+        model.AddComponent<TellaDor.Services.VR.VehicleHandlesVehicleBehaviour>();
+        var steeringWheel = new GameObject("SteeringWheel");
+        steeringWheel.transform.SetParent(model.transform, false);
+        var wheelHandle = steeringWheel.AddComponent<TellaDor.Services.VR.VehicleMovableWheelContinousDescriptor>();
+        wheelHandle.Signal = new SteeringWheelInput().inputActionId;
+        wheelHandle.TransformToMove = steeringWheel.transform;
         Register(ModelEntity, model);
         Register(ExternalCameraPivotsEntity, new GameObject(ExternalCameraPivotsEntity));
     }

@@ -78,6 +78,7 @@ namespace VehicleDynamics
 
             container.InjectGameObject(mainVehicle.gameObject);
             foreach (var reliant in mainVehicle.GetComponentsInVehicle<IUserVehicleReliant>()) reliant.SetUserVehicle(mainVehicle);
+            foreach (var behaviour in mainVehicle.GetComponentsInVehicle<BaseUserVehicleBehaviour>()) behaviour.InitWithDependencies(mainVehicle);
 
             IsServiceReady = true;
             OnServiceReady?.Invoke(this);
@@ -110,11 +111,13 @@ namespace VehicleDynamics
             IsSpawning = true;
             OnStartSpawn?.Invoke();
             dynamics.OnStartSpawn();
+            foreach (var behaviour in mainVehicle.GetComponentsInVehicle<BaseUserVehicleBehaviour>()) behaviour.StartSpawn();
             Transform vehicleTransform = dynamics.VehicleBase.transform;
             vehicleTransform.position = position;
             vehicleTransform.rotation = rotation;
             dynamics.VehicleBase.speed = 0f;
             dynamics.OnFinishSpawn();
+            foreach (var behaviour in mainVehicle.GetComponentsInVehicle<BaseUserVehicleBehaviour>()) behaviour.EndSpawn();
             IsSpawning = false;
             OnCompletedSpawn?.Invoke();
         }
@@ -128,7 +131,11 @@ namespace VehicleDynamics
         {
             signalBus.TryUnsubscribe<SpawnRequestedSignalByTransform>(OnSpawnRequestedByTransform);
             signalBus.TryUnsubscribe<SpawnRequestedSignalByVectorQuaternion>(OnSpawnRequestedByVectorQuaternion);
-            if (mainVehicle != null) UnityEngine.Object.Destroy(mainVehicle.gameObject);
+            if (mainVehicle != null)
+            {
+                foreach (var behaviour in mainVehicle.GetComponentsInVehicle<BaseUserVehicleBehaviour>()) behaviour.Dispose();
+                UnityEngine.Object.Destroy(mainVehicle.gameObject);
+            }
             mainVehicle = null;
             vehicleFactory.Dispose();
             userVehicleFactory.Dispose();

@@ -7,7 +7,7 @@ namespace TellaDor.Vehicles
     /// <summary>
     /// The root piece of a user vehicle; the pieces hang under it.
     /// </summary>
-    public class BaseUserVehicle : MonoBehaviour, IUserVehicle, IRemoteMotorVehicle
+    public class BaseUserVehicle : MonoBehaviour, IUserVehicle, IRemoteMotorVehicle, IContainer
     {
         public int Id { get; set; }
         public IVehicle Dynamics { get; set; }
@@ -21,6 +21,16 @@ namespace TellaDor.Vehicles
         public T GetComponentInGraphicVehicle<T>()
         {
             return Model3D.GetComponentInChildren<T>(true);
+        }
+
+        public T GetVehicleComponent<T>() where T : class
+        {
+            return Dynamics?.GetInteriorComponent<T>() ?? GetComponentInVehicle<T>();
+        }
+
+        public T[] GetVehicleComponents<T>() where T : class
+        {
+            return GetComponentsInVehicle<T>();
         }
 
         public T GetComponentInVehicle<T>()

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using DG.Tweening;
 using TellaDor.Vehicles;
 using UnityEngine;
 using Zenject;
