@@ -91,4 +91,26 @@ public class PhysicEnvironmentTests
         environment.SetModifier(TModifier.DEGRADEDASPHALT, true);
         Assert.Equal("DegradedAsphalt", road.sharedMaterial.name);
     }
+
+    [Fact]
+    public void TyrePressureOffsetsTheGripOfItsGroundsAfterRevertingThePreviousOne()
+    {
+        var physic = Simulation.Start().Resolve<IPhysicEnvironmentService>();
+        Assert.Equal(1f, Asphalt().grip, 5);
+
+        physic.UpdatePhysicMaterialWithPressureTire("Critic");
+        Assert.Equal(1.6f, Asphalt().grip, 5);
+        physic.UpdatePhysicMaterialWithPressureTire("Sand");
+        Assert.Equal(1f, Asphalt().grip, 5);
+        Assert.Throws<KeyNotFoundException>(() => physic.UpdatePhysicMaterialWithPressureTire("Flat"));
+    }
+
+    [Fact]
+    public void AnUnknownWindOfTheVehicleConfigurationStopsTheLoad()
+    {
+        var sim = Simulation.Start(("WIND_DIRECTION", "UP"));
+        Assert.Contains(sim.Log, line => line.StartsWith("KeyNotFoundException"));
+        Assert.DoesNotContain("Service ready [TellaDor.Services.PhysicEnvironmentService]", sim.Log);
+        Assert.False(sim.Resolve<IPhysicEnvironmentService>().IsServiceReady);
+    }
 }
