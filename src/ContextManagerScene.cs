@@ -1,7 +1,7 @@
 using VehicleDynamics;
 using VehicleFactory;
 using Zenject;
-using static PhysicEnvironmentService;
+using static TellaDor.Services.PhysicEnvironmentService;
 
 public class ContextManagerScene
 {
