@@ -10,7 +10,7 @@ using VehicleDynamics.RoadElements.Weather;
 /// <summary>
 /// The scene's environment part, built in code: the environment installer with the environment
 /// service, Enviro sky and environment events prefabs, the physic environment service with the
-/// ground material manager (asphalt and degraded asphalt, dry and wet) and the environment
+/// ground material manager (asphalt and degraded asphalt: dry, wet and icy) and the environment
 /// setting with a default preset for each modifier.
 /// </summary>
 public static class StartEnvironment
