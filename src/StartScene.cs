@@ -58,8 +58,8 @@ public static class StartScene
         sceneContext.Installers.Add(scene.AddComponent<ProductInstaller>());
         sceneContext.Installers.Add(StartTraffic.AddTrafficInstaller(scene));
         sceneContext.Installers.Add(StartVehicle.AddDataBusInstaller(scene));
-        sceneContext.Installers.Add(StartEnvironment.AddEnvironmentInstaller(scene));
         sceneContext.Installers.Add(StartVehicle.AddVehicleInstaller(scene));
+        sceneContext.Installers.Add(StartEnvironment.AddEnvironmentInstaller(scene));
         var scenery = scene.AddComponent<Assets.platform.installers.SceneryServiceInstaller>();
         scenery.ScenesData = ScriptableObject.CreateInstance<TellaDor.Services.SceneryService.ScenesDataSetting>();
         scenery.ScenesDataVR = ScriptableObject.CreateInstance<TellaDor.Services.SceneryService.ScenesDataSetting>();

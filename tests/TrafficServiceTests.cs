@@ -27,7 +27,6 @@ public class TrafficServiceTests
             traffic.initialNotSpawningRadius = 0f;
             traffic.VehiclesIds.Add(new TrafficSetting.AIVehicleProportion { Id = VehicleFactory.TrafficVehicleInfo.Id.Focus, Proportion = 100 });
             Resources.Register("Settings/TrafficSetting", traffic);
-            Resources.Register("Settings/BasicScenerySetting", ScriptableObject.CreateInstance<TellaDor.Services.SceneryService.BasicScenerySetting>());
             Zenject.SceneContext.ExtraBindingsInstallMethod = container =>
             {
                 var scenario = new ParamDefinition { Id = "SCENARIO" };

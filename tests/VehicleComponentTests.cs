@@ -208,9 +208,7 @@ public class OffroadTests
     {
         var sim = Simulation.Start();
         var asphalt = new PhysicMaterial();
-        var scenery = ScriptableObject.CreateInstance<TellaDor.Services.SceneryService.BasicScenerySetting>();
-        scenery.allowedGrounds = new[] { asphalt };
-        Resources.Register("Settings/BasicScenerySetting", scenery);
+        sim.Resolve<TellaDor.Configuration.IConfiguration>().GetSetting<TellaDor.Services.SceneryService.BasicScenerySetting>().allowedGrounds = new[] { asphalt };
         var road = new GroundMaterial { physicMaterial = asphalt };
         var grass = new GroundMaterial { physicMaterial = new PhysicMaterial() };
 

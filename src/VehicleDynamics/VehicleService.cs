@@ -36,9 +36,10 @@ namespace VehicleDynamics
         public IUserVehicle LastVehicle => Trailers.Length > 0 ? Trailers[Trailers.Length - 1] : mainVehicle;
         public UserVehicleFactory UserVehicleFactory => userVehicleFactory;
         /// <summary>
-        /// The student's vehicle as another station sees it: none until the network brings one.
+        /// The student's vehicle as the instructor station sees it: there, the vehicle this
+        /// service spawns; other stations have none.
         /// </summary>
-        public IRemoteMotorVehicle RemoteMotorVehicle { get; private set; }
+        public IRemoteMotorVehicle RemoteMotorVehicle => SimMode.IsInstructorMode() ? mainVehicle : null;
         public VehicleDatabase.UserVehicleHelper StaticInfo => vehicleDatabase.GetById(mainVehicle.Id);
 
         public event ServiceReady OnServiceReady;
@@ -84,6 +85,7 @@ namespace VehicleDynamics
             mainVehicle.Dynamics = dynamics;
 
             foreach (var reliant in mainVehicle.GetComponentsInVehicle<IUserVehicleReliant>()) reliant.SetUserVehicle(mainVehicle);
+            foreach (var behaviour in mainVehicle.GetComponentsInVehicle<BaseUserVehicleBehaviour>()) behaviour.InitWithDependencies(mainVehicle);
 
             IsServiceReady = true;
             OnServiceReady?.Invoke(this);
@@ -116,11 +118,13 @@ namespace VehicleDynamics
             IsSpawning = true;
             OnStartSpawn?.Invoke();
             dynamics.OnStartSpawn();
+            foreach (var behaviour in mainVehicle.GetComponentsInVehicle<BaseUserVehicleBehaviour>()) behaviour.StartSpawn();
             Transform vehicleTransform = dynamics.VehicleBase.transform;
             vehicleTransform.position = position;
             vehicleTransform.rotation = rotation;
             dynamics.VehicleBase.speed = 0f;
             dynamics.OnFinishSpawn();
+            foreach (var behaviour in mainVehicle.GetComponentsInVehicle<BaseUserVehicleBehaviour>()) behaviour.EndSpawn();
             IsSpawning = false;
             OnCompletedSpawn?.Invoke();
         }
@@ -134,7 +138,11 @@ namespace VehicleDynamics
         {
             signalBus.TryUnsubscribe<SpawnRequestedSignalByTransform>(OnSpawnRequestedByTransform);
             signalBus.TryUnsubscribe<SpawnRequestedSignalByVectorQuaternion>(OnSpawnRequestedByVectorQuaternion);
-            if (mainVehicle != null) UnityEngine.Object.Destroy(mainVehicle.gameObject);
+            if (mainVehicle != null)
+            {
+                foreach (var behaviour in mainVehicle.GetComponentsInVehicle<BaseUserVehicleBehaviour>()) behaviour.Dispose();
+                UnityEngine.Object.Destroy(mainVehicle.gameObject);
+            }
             mainVehicle = null;
             vehicleFactory.Dispose();
             userVehicleFactory.Dispose();
