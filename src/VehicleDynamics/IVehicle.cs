@@ -12,6 +12,7 @@ namespace VehicleDynamics
         VehicleBase VehicleBase { get; }
         IVehicleRigidbody VehicleRigidbody { get; }
         IWheels Wheels { get; }
+        IVehicleSizeQuery VehicleSizeQuery { get; }
         T GetInteriorComponent<T>() where T : class;
     }
 }

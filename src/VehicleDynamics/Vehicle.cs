@@ -13,7 +13,7 @@ namespace VehicleDynamics
     /// to its interior components, runs the container lifecycle of its BaseVehicleComponents and
     /// answers the lookups of both models.
     /// </summary>
-    public class Vehicle : MonoBehaviour, IVehicle, IContainer, IVehicleRigidbody, IVehicleTransform, IWheels
+    public class Vehicle : MonoBehaviour, IVehicle, IContainer, IVehicleRigidbody, IVehicleTransform, IWheels, IVehicleSizeQuery
     {
         private readonly List<object> interiorComponents = new List<object>();
         private BaseVehicleComponent[] components = new BaseVehicleComponent[0];
@@ -29,6 +29,22 @@ namespace VehicleDynamics
         public VehicleBase VehicleBase { get; private set; }
         public IVehicleRigidbody VehicleRigidbody => this;
         public IWheels Wheels => this;
+        public IVehicleSizeQuery VehicleSizeQuery => this;
+
+        /// <summary>
+        /// The size of the box round the vehicle's solid colliders.
+        /// </summary>
+        public Vector3 Size
+        {
+            get
+            {
+                var colliders = Transform.GetComponentsInChildren<Collider>().Where(c => !c.isTrigger && !(c is WheelCollider)).ToArray();
+                if (colliders.Length == 0) return Vector3.zero;
+                Bounds bounds = colliders[0].bounds;
+                foreach (var collider in colliders) bounds.Encapsulate(collider.bounds);
+                return bounds.size;
+            }
+        }
         public Transform Transform => VehicleBase != null ? VehicleBase.transform : transform;
 
         /// <summary>

@@ -14,6 +14,8 @@ namespace TellaDor.Vehicles
         public GameObject Model3D { get; set; }
         public IBreakdownController BreakdownController => Dynamics?.GetInteriorComponent<IBreakdownController>();
 
+        public Perception.IVehiclePerceptionController PerceptionController => GetComponentInVehicle<Perception.IVehiclePerceptionController>();
+
         public T GetComponentInVehicle<T>()
         {
             return GetComponentInChildren<T>(true);

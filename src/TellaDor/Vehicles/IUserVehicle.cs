@@ -13,6 +13,7 @@ namespace TellaDor.Vehicles
         IVehicle Dynamics { get; }
         GameObject Model3D { get; }
         IBreakdownController BreakdownController { get; }
+        Perception.IVehiclePerceptionController PerceptionController { get; }
         T GetComponentInVehicle<T>();
         T[] GetComponentsInVehicle<T>();
         void AddChild(Transform child);

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+namespace VehicleDynamics
+{
+    public interface IVehicleSizeQuery
+    {
+        Vector3 Size { get; }
+    }
+}
