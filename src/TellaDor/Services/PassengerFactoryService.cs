@@ -1,16 +1,9 @@
 using System.Collections.Generic;
 using System.Linq;
-using Misc;
-using ProSimulator;
-using ProSimulator.Helpers;
-using ProSimulator.Objects3D;
-using ProSimulator.Services;
-using ProSimulator.Services.Scene;
 using TellaDor;
 using TellaDor.Configuration;
 using TellaDor.Services;
 using TellaDor.Services.FrameRateService;
-using TellaDor.Services.LoadManager;
 using TellaDor.Services.Passengers;
 using UnityEngine;
 using UnityEngine.Serialization;

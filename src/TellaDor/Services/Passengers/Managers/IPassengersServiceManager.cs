@@ -1,0 +1,8 @@
+namespace TellaDor.Services.Passengers.Managers
+{
+    public interface IPassengersServiceManager
+    {
+        void Init();
+        void Finish();
+    }
+}

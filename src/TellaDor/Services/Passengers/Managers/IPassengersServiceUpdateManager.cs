@@ -1,0 +1,7 @@
+namespace TellaDor.Services.Passengers.Managers
+{
+    public interface IPassengersServiceUpdateManager
+    {
+        void OnUpdate();
+    }
+}

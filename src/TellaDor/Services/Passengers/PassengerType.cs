@@ -1,0 +1,8 @@
+namespace TellaDor.Services.Passengers
+{
+    public enum PassengerType
+    {
+        Common,
+        Handicapped
+    }
+}
