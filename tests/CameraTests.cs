@@ -294,3 +294,36 @@ public class FpsMeterTests
         Assert.True(meter._enabled);
     }
 }
+
+public class CameraBehaviourActionTests
+{
+    [Fact]
+    public void FreeCameraStartsBehindAndAboveItsTargetLookingAtIt()
+    {
+        var sim = Simulation.Start();
+        var template = new GameObject("LogicCameraTemplate");
+        template.AddComponent<FsmInjector>();
+        template.AddComponent<LogicCamera>();
+        var fsm = template.AddComponent<PlayMakerFSM>().Fsm;
+        fsm.AddState("Idle");
+        fsm.Variables.Add<HutongGames.PlayMaker.FsmBool>(TellaDor.Services.AWSCamera.FreeBehaviour.ENABLE_INPUTS);
+        fsm.Variables.Add<HutongGames.PlayMaker.FsmObject>("cameraBehaviourData");
+        fsm.AddState("FREE").Actions.Add(new TellaDor.Services.AWSCamera.FreeBehaviour { cameraBehaviourData = new HutongGames.PlayMaker.FsmObject { Name = "cameraBehaviourData" } });
+        fsm.GlobalTransitions.Add(new HutongGames.PlayMaker.FsmTransition { EventName = "FREE", ToState = "FREE" });
+        EngineHost.MakeAsset(template);
+        var factory = new LogicCameraFactory(sim.Container, template, sim.Resolve<TellaDor.Services.VR.IGlobalVRService>());
+        var free = ScriptableObject.CreateInstance<TellaDor.Services.AWSCamera.FreeBehaviourData>();
+        free.Target = new GameObject("Bus");
+        free.Target.transform.position = new Vector3(3, 0, 4);
+
+        var camera = (LogicCamera)factory.Create(null, new CamParams());
+        EngineHost.RunFrames(1);
+        var cameraFsm = camera.GetComponent<PlayMakerFSM>();
+        cameraFsm.Fsm.Variables.GetFsmObject("cameraBehaviourData").Value = free;
+        cameraFsm.SendEvent("FREE");
+        EngineHost.RunFrames(3);
+
+        Assert.Equal(new Vector3(3, 7, -6), camera.transform.position);
+        Assert.Equal(Quaternion.LookRotation(new Vector3(0, -7, 10)).eulerAngles, camera.transform.rotation.eulerAngles);
+    }
+}

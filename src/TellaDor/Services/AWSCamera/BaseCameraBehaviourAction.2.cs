@@ -1,5 +1,4 @@
 using HutongGames.PlayMaker;
-using HutongGames.PlayMaker.Actions;
 using TellaDor.Services.AWSCamera;
 
 namespace TellaDor.Services.AWSCamera

@@ -17,6 +17,8 @@ namespace TellaDor.Services.AWSCamera
 		Transform targetTransform;
 
 		Pivot currentPivot;
+		Vector3 currentOffsetPosition;
+		Quaternion currentOffsetRotation;
 
 		FollowTransformBehaviourData sfData = null;
 

@@ -27,6 +27,7 @@ namespace TellaDor.Services.AWSCamera
 
 		float m_rotH;
 		float m_rotV;
+		Vector3 m_Pos;
 
 		GameObject cachedTarget;
 		GameObject cachedObject;
