@@ -1,4 +1,5 @@
 using System;
+using TellaDor.Services.Passengers;
 
 namespace Perception
 {
@@ -8,5 +9,11 @@ namespace Perception
     public interface IVehiclePerceptionController
     {
         event Action<bool> OnCeilingChanged;
+    /// The perception of the user vehicle: the owner of its sensors and their events.
+        event Action<BusStopPassengersDescriptor> OnBusStopDetected;
+        event Action<BusStopPassengersDescriptor> OnBusStopMissing;
+        event Action<BusStopPassengersDescriptor> OnBusStopNearby;
+        BusStopPassengersDescriptor GetNextBusStopEntity { get; }
+        bool HasBusStopEntities { get; }
     }
 }

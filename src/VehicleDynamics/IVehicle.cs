@@ -14,6 +14,7 @@ namespace VehicleDynamics
         IWheels Wheels { get; }
         IVehicleTransform VehicleTransform { get; }
         float TheoricalBrakingDistanceInMeters();
+        IVehicleSizeQuery VehicleSizeQuery { get; }
         T GetInteriorComponent<T>() where T : class;
     }
 }

@@ -19,6 +19,7 @@ namespace VehicleDynamics.ComponentBasedModel
         public IVehicleRigidbody VehicleRigidbody => GetVehicleComponent<IVehicleRigidbody>();
         public IWheels Wheels => GetVehicleComponent<IWheels>();
         public IVehicleTransform VehicleTransform => GetVehicleComponent<IVehicleTransform>();
+        public IVehicleSizeQuery VehicleSizeQuery => GetVehicleComponent<IVehicleSizeQuery>();
 
         /// <summary>
         /// Distance to stop from the rigidbody's speed at a full-braking deceleration of 0.8 g.
