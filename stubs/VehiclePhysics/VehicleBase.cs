@@ -13,6 +13,8 @@ namespace VehiclePhysics
         public VehicleSleepCriteria vehicleSleepCriteria = VehicleSleepCriteria.Relaxed;
         public WheelState[] wheelState = new WheelState[0];
         public float speed;
+        public float wheelRadius = 0.35f;
+        public Vector3 localAcceleration;
 
         private readonly DataBus m_data = new DataBus();
         private readonly List<VehicleBehaviour> behaviours = new List<VehicleBehaviour>();
@@ -72,5 +74,11 @@ namespace VehiclePhysics
         public int GetWheelIndex(int axle, WheelPos position = WheelPos.Default) => axle * 2 + (position == WheelPos.Right ? 1 : 0);
 
         public void NotifyCollidersChanged() { }
+
+        public float GetWheelRadius(int wheelIndex) => wheelRadius;
+
+        public virtual int GetAxleCount() => wheelCount / 2;
+
+        public bool IsGearboxShifting() => data.Get(Channel.Vehicle, VehicleData.GearboxShifting) != 0;
     }
 }

@@ -1,4 +1,4 @@
-// Stand-in for the vehicle physics package's VehicleBase.WheelState: the per-wheel values the vehicle keeps.
+// Stand-in for the vehicle physics package's VehicleBase.WheelState: the per-wheel values the vehicle keeps, with the ground contact.
 namespace VehiclePhysics
 {
     public abstract partial class VehicleBase
@@ -8,10 +8,15 @@ namespace VehiclePhysics
             public float steerAngle;
             public float angularVelocity;
             public bool grounded;
-            public float normalizedLoad;
-            public VPWheelCollider wheelCol;
-            public GroundMaterialHit lastGroundHit;
+            public WheelHit hit = new WheelHit();
             public GroundMaterial groundMaterial;
+            public bool steerable;
+            public VPWheelCollider wheelCol;
+            public float normalizedLoad;
+            public GroundMaterialHit lastGroundHit;
+            public float suspensionCompression;
+            public UnityEngine.Vector2 wheelVelocity;
+            public UnityEngine.Vector2 tireSlip;
         }
     }
 }
