@@ -1,3 +1,5 @@
+using System;
+using TellaDor.Services;
 using UnityEngine.Networking;
 
 /// <summary>
@@ -23,4 +25,10 @@ public class VehicleLightsSync : NetworkBehaviour
         public bool FrontWorkLights;
         public bool BackWorkLights;
     }
+
+#pragma warning disable 67
+    public event Action<DataBusObject> OnDipLights;
+    public event Action<DataBusObject> OnBeamLights;
+    public event Action<DataBusObject> OnFrontFogLights;
+#pragma warning restore 67
 }

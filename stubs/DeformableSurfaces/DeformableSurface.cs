@@ -1,16 +1,16 @@
-// Stand-in for the deformable surfaces package's surface component: its deformation map and settings; nothing is deformed or drawn (renderer stand-in).
+// Stand-in for the deformable surfaces package's surface: a ground whose offset map is deformed and flattened (no rendering).
+using System.Collections.Generic;
 using UnityEngine;
 
 public class DeformableSurface : MonoBehaviour
 {
+    public bool DeformEnabled { get; set; }
     public DeformableSurfaceData Data = new DeformableSurfaceData();
     public RenderTexture DeformRt;
-    public bool DeformEnabled = true;
+    public float FlattenValue { get; private set; }
 
-    /// <summary>
-    /// How deep the surface is pressed at the point, up to Data.MaxOffsetValue; the stand-in keeps it flat.
-    /// </summary>
-    public float GetCollisionOffset(Vector3 point) => 0f;
-
-    public void FlattenOffsetMap(float value) { }
+    public void Init(List<DeformableSurface> surfaces) { }
+    public void Restore() { FlattenValue = 0f; }
+    public void FlattenOffsetMap(float value) { FlattenValue = value; }
+    public float GetCollisionOffset(Vector3 point) => FlattenValue;
 }

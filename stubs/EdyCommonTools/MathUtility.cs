@@ -10,5 +10,6 @@ namespace EdyCommonTools
             planeNormal = planeNormal.normalized;
             return point - Vector3.Dot(point - planePoint, planeNormal) * planeNormal;
         }
+        public static float FastAbs(float value) => value < 0f ? -value : value;
     }
 }

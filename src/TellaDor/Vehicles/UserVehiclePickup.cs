@@ -1,11 +1,10 @@
-using UnityEngine;
-
 namespace TellaDor.Vehicles
 {
     /// <summary>
-    /// Marks a user vehicle as a pickup (it has a transfer box).
+    /// A pickup user vehicle: it has a transfer box and can have snow chains on.
     /// </summary>
-    public class UserVehiclePickup : MonoBehaviour
+    public class UserVehiclePickup : BaseUserVehicle
     {
+        public bool activeChains;
     }
 }
