@@ -13,6 +13,7 @@ namespace VehicleDynamics
         IVehicleRigidbody VehicleRigidbody { get; }
         IVehicleTransform VehicleTransform { get; }
         IWheels Wheels { get; }
+        float TheoricalBrakingDistanceInMeters();
         T GetInteriorComponent<T>() where T : class;
     }
 }

@@ -35,6 +35,8 @@ namespace VehicleDynamics
         /// </summary>
         public IRemoteMotorVehicle RemoteMotorVehicle { get; private set; }
         public VehicleDatabase.UserVehicleHelper StaticInfo => vehicleDatabase.GetById(mainVehicle.Id);
+        public IUserVehicle[] Trailers { get; } = new IUserVehicle[0];
+        public IUserVehicle LastVehicle => Trailers.Length > 0 ? Trailers[Trailers.Length - 1] : mainVehicle;
 
         public event ServiceReady OnServiceReady;
 #pragma warning disable 67
