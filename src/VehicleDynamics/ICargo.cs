@@ -1,8 +1,11 @@
+using System;
+
 namespace VehicleDynamics
 {
     public interface ICargo
     {
         float Payload { get; }
+        event Action OnLoadChanged;
         void SetLoadPercentage(float percentage);
         void IncreaseLoadPercentage(float increment);
         void SetLongitudinalPosition(Cargo.LoadPosition position);

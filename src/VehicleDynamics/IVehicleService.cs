@@ -24,6 +24,7 @@ namespace VehicleDynamics
         bool IsSpawning { get; }
         event Action OnStartSpawn;
         event Action OnCompletedSpawn;
+        event Action OnRemoteVehicle;
 
         /// <summary>
         /// Calls back once the vehicle is ready: at once if it already is.
