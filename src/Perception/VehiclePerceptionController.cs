@@ -12,6 +12,20 @@ namespace Perception
 
         public bool HasCeiling { get; private set; }
 
+        /// <summary>
+        /// Under a roof: the vehicle has a ceiling above.
+        /// </summary>
+        public bool IsRoofed => HasCeiling;
+
+#pragma warning disable 67
+        public event Action OnConeCollision;
+        public event Action OnStopTriggerEnterFromRightAngle;
+        public event Action OnStopTriggerExit;
+#pragma warning restore 67
+
+        public bool InARailway { get; private set; }
+        public bool HasPowerLineEntities { get; private set; }
+
         public void SetCeiling(bool hasCeiling)
         {
             if (HasCeiling == hasCeiling) return;

@@ -10,6 +10,7 @@ namespace VehicleDatabase
     {
         public UserVehicle UserVehicle { get; private set; }
         public HUDVehicleData HudData => UserVehicle.hudData;
+        public MotorVehicle MotorVehicle => UserVehicle.motorVehicle;
 
         public VehicleCameraSettings CameraSettings => UserVehicle.cameraSettings;
 

@@ -8,5 +8,9 @@ namespace VehicleDynamics
         void SetBrakeBusChannel(int channel);
         float Throttle();
         float ClutchPedal();
+        float Brake();
+        bool IsBraking();
+        bool IsHandbrake();
+        int RetarderPosition();
     }
 }

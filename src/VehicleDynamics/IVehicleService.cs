@@ -21,6 +21,7 @@ namespace VehicleDynamics
         /// The last vehicle of the chain: the last trailer, or the main vehicle without one.
         /// </summary>
         IUserVehicle LastVehicle { get; }
+        bool IsRemoteVehicle(UnityEngine.Transform transform);
         bool IsSpawning { get; }
         event Action OnStartSpawn;
         event Action OnCompletedSpawn;

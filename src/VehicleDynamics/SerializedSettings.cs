@@ -8,5 +8,9 @@ namespace VehicleDynamics
     [Serializable]
     public class SerializedSettings
     {
+        /// <summary>
+        /// The vehicle's speed limit, in km/h, above which the driver commits a speeding infraction.
+        /// </summary>
+        public int SpeedLimit;
     }
 }

@@ -40,6 +40,16 @@ namespace VehicleDynamics
         public event Action<CollisionData> OnVehicleCollision;
 
         /// <summary>
+        /// Every contact of the body, however light, with the collider touched.
+        /// </summary>
+        public event Action<Collider> OnVehicleRawCollision;
+
+        /// <summary>
+        /// Each trigger the body enters.
+        /// </summary>
+        public event Action<Collider> OnVehicleTrigger;
+
+        /// <summary>
         /// Sets the vehicle up around its physics controller: interior components and container
         /// components are taken from the vehicle's hierarchy.
         /// </summary>
@@ -114,6 +124,12 @@ namespace VehicleDynamics
         private void OnCollisionEnter(Collision collision)
         {
             OnVehicleCollision?.Invoke(new CollisionData(collision.collider));
+            OnVehicleRawCollision?.Invoke(collision.collider);
+        }
+
+        private void OnTriggerEnter(Collider other)
+        {
+            OnVehicleTrigger?.Invoke(other);
         }
 
         private void Update()

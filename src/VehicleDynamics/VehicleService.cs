@@ -39,6 +39,11 @@ namespace VehicleDynamics
         public IRemoteMotorVehicle RemoteMotorVehicle { get; private set; }
         public VehicleDatabase.UserVehicleHelper StaticInfo => vehicleDatabase.GetById(mainVehicle.Id);
         public IUserVehicle[] Trailers { get; } = new IUserVehicle[0];
+
+        /// <summary>
+        /// Whether the transform is part of the student's vehicle as another station sees it.
+        /// </summary>
+        public bool IsRemoteVehicle(Transform transform) => RemoteMotorVehicle != null && transform.IsChildOf(RemoteMotorVehicle.GraphicVehicle.transform);
         public IUserVehicle LastVehicle => Trailers.Length > 0 ? Trailers[Trailers.Length - 1] : mainVehicle;
 
         public event ServiceReady OnServiceReady;

@@ -14,5 +14,6 @@ namespace VehicleDatabase.DataModel
         public bool isBus;
         public VehicleCameraSettings cameraSettings;
         public HUDVehicleData hudData;
+        public MotorVehicle motorVehicle;
     }
 }
