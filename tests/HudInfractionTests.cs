@@ -43,7 +43,7 @@ public class HudInfractionTests
     {
         var sim = HudScreenTests.StartHud();
         var infractions = new Infractions();
-        sim.Container.Bind<IInfractionService>().FromInstance(infractions);
+        sim.Container.Rebind<IInfractionService>().FromInstance(infractions);
         var screen = HudScreenTests.ScreenPrefab<HSCR_InterludeScreen>("InGame");
         var panel = HudScreenTests.Child(screen, "Messages");
         var descriptor = panel.AddComponent<HDES_IG_MessagePanel>();

@@ -31,7 +31,6 @@ public class TrainingManagerTests
         SceneContext.ExtraBindingsInstallMethod = container =>
         {
             container.Bind(typeof(IGlobalLocutionService), typeof(IOutputService), typeof(ITrainingManagerGlobalService)).FromInstance(station);
-            container.BindInterfacesTo<DummyInfractionService>().AsSingle();
             container.BindInterfacesAndSelfTo<TrainingManagerSceneService>().FromComponentInNewPrefab(StartTrainingManager.CreateScenePrefab()).AsSingle();
             container.Resolve<IContextService>().SetVariableValue("ExerciseType", autoStart);
         };

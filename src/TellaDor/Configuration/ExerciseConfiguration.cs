@@ -11,6 +11,11 @@ namespace TellaDor.Configuration
         }
 
         public IExerciseTemplate ExerciseTemplate { get; private set; }
+
+        /// <summary>
+        /// The training manager exercise of the template, if the exercise is one.
+        /// </summary>
+        public global::TrainingManager.TmExercise TrainingManagerExercise => ExerciseTemplate?.TrainingManagerExercise;
         public string Id { get; set; }
         public string Title { get; set; }
         public string Description { get; set; }

@@ -6,6 +6,7 @@ namespace TellaDor.Configuration
     public interface IExerciseConfiguration
     {
         IExerciseTemplate ExerciseTemplate { get; }
+        global::TrainingManager.TmExercise TrainingManagerExercise { get; }
         string Id { get; set; }
         string Title { get; set; }
         string Description { get; set; }

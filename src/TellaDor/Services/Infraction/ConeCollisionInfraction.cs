@@ -1,7 +1,6 @@
 using UnityEngine;
 using Zenject;
 using Perception;
-using Utils;
 
 namespace TellaDor.Services.Infraction
 {

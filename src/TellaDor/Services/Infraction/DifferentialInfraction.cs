@@ -1,7 +1,6 @@
 using TellaDor.Vehicles;
 using UnityEngine;
 using Zenject;
-using TellaDor.Services.Databus;
 
 namespace TellaDor.Services.Infraction
 {

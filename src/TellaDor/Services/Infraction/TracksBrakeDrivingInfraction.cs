@@ -1,6 +1,5 @@
 using UnityEngine;
 using VehicleDynamics;
-using VehicleDynamics.Interfaces;
 using Zenject;
 
 namespace TellaDor.Services.Infraction

@@ -1,7 +1,6 @@
 using TellaDor.Vehicles;
 using UnityEngine;
 using VehicleDynamics;
-using VehicleDynamics.Interfaces;
 using Zenject;
 
 namespace TellaDor.Services.Infraction

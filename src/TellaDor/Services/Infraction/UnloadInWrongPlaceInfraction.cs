@@ -1,5 +1,5 @@
 using UnityEngine;
-using VehicleDynamics.Interfaces;
+using VehicleDynamics;
 using Zenject;
 
 namespace TellaDor.Services.Infraction

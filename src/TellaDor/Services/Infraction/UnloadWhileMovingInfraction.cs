@@ -1,5 +1,4 @@
 using UnityEngine;
-using VehicleDynamics.Interfaces;
 using Zenject;
 
 namespace TellaDor.Services.Infraction

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using Perception;
 using UnityEngine;
 using VehicleDynamics;
-using VehicleDynamics.Interfaces;
 using Zenject;
 
 namespace TellaDor.Services.Infraction

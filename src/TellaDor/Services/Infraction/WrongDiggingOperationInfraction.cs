@@ -1,5 +1,5 @@
 using UnityEngine;
-using VehicleDynamics.Interfaces;
+using VehicleDynamics;
 using VehicleDynamics.Sensor;
 using Zenject;
 

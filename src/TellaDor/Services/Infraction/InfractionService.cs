@@ -1,0 +1,107 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using TellaDor.Services.SceneryService;
+using UnityEngine;
+using Zenject;
+
+namespace TellaDor.Services.Infraction
+{
+    /// <summary>
+    /// The exercise's faults: owns the detectors below it, starts those the scenery's infraction
+    /// filter applies, records each fault with the points the exercise gives its id, counts them by
+    /// id and category, takes the points from the security or efficiency total and tells the
+    /// subscribers.
+    /// </summary>
+    public class InfractionService : MonoService, IInfractionService
+    {
+        [Inject] private IConfiguration configuration;
+        [Inject] private IContextService contextService;
+
+        private readonly List<InfractionEventData> infractions = new List<InfractionEventData>();
+        private readonly Dictionary<InfractionId, int> pointsById = new Dictionary<InfractionId, int>();
+        private InfractionMonobehaviour[] detectors = new InfractionMonobehaviour[0];
+        private Action<InfractionEventData> onAnyInfraction;
+        private Action<InfractionPointsData> onInfractionPoints;
+        private bool displayInfractions = true;
+
+        public override event ServiceReady OnServiceReady;
+#pragma warning disable 67
+        public override event ServiceInitializationFailed OnServiceFailed;
+#pragma warning restore 67
+
+        public int SecurityMaxPoints { get; set; }
+        public int EfficiencyMaxPoints { get; set; }
+        public int SecurityCurrentPoints => SecurityMaxPoints - Points(Category.Security);
+        public int EfficiencyCurrentPoints => EfficiencyMaxPoints - Points(Category.Efficiency);
+
+        /// <summary>
+        /// Loads the points of the exercise's infractions and starts the applicable detectors.
+        /// </summary>
+        public void InitializeInScene(IExerciseConfiguration exerciseConfiguration)
+        {
+            if (contextService.ExerciseInfractions != null)
+                foreach (var infraction in contextService.ExerciseInfractions)
+                    pointsById[(InfractionId)int.Parse(infraction.ID)] = int.Parse(infraction.Points);
+
+            var filter = configuration.GetSetting<BasicScenerySetting>()?.InfractionFilter;
+            detectors = GetComponentsInChildren<InfractionMonobehaviour>(true)
+                .Where(d => filter == null || filter.ApplicableInfractions.Contains(d.id)).ToArray();
+            foreach (var detector in detectors)
+            {
+                detector.OnInfraction += OnInfraction;
+                detector.Init();
+            }
+
+            IsServiceReady = true;
+            OnServiceReady?.Invoke(this);
+        }
+
+        /// <summary>
+        /// Faults stop being detected when the exercise ends.
+        /// </summary>
+        public void OnExerciseEndInScene()
+        {
+            foreach (var detector in detectors) detector.enabled = false;
+        }
+
+        public void FinalizeInScene()
+        {
+            foreach (var detector in detectors) detector.Dispose();
+            detectors = new InfractionMonobehaviour[0];
+            onAnyInfraction = null;
+            onInfractionPoints = null;
+            IsServiceReady = false;
+        }
+
+        private void OnInfraction(InfractionEventData infraction)
+        {
+            pointsById.TryGetValue(infraction.Id, out int points);
+            infraction.Points = points;
+            infractions.Add(infraction);
+            Debug.Log("Infraction " + infraction);
+            onAnyInfraction?.Invoke(infraction);
+            onInfractionPoints?.Invoke(new InfractionPointsData(SecurityCurrentPoints, EfficiencyCurrentPoints));
+        }
+
+        private int Points(Category category) => infractions.Where(i => i.Category == category).Sum(i => i.Points);
+
+        public int Count(Category category) => infractions.Count(i => i.Category == category);
+
+        public int Count(InfractionId id) => infractions.Count(i => i.Id == id);
+
+        public void SubscribeAnyInfraction(Action<InfractionEventData> callback) => onAnyInfraction += callback;
+
+        public void UnSubscribeAnyInfraction(Action<InfractionEventData> callback) => onAnyInfraction -= callback;
+
+        public void SubscribeInfractionPoints(Action<InfractionPointsData> OnInfractionPoints) => onInfractionPoints += OnInfractionPoints;
+
+        public void UnSubscribeInfractionPoints(Action<InfractionPointsData> OnInfractionPoints) => onInfractionPoints -= OnInfractionPoints;
+
+        public void SetDisplayInfractions(bool display) => displayInfractions = display;
+
+        public bool GetDisplayInfractions() => displayInfractions;
+
+        public List<InfractionEventData> GetInfractionList() => new List<InfractionEventData>(infractions);
+    }
+}
