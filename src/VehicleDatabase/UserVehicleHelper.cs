@@ -11,6 +11,7 @@ namespace VehicleDatabase
         public UserVehicle UserVehicle { get; private set; }
         public HUDVehicleData HudData => UserVehicle.hudData;
         public MotorVehicle MotorVehicle => UserVehicle.motorVehicle;
+        public HudConfigurationParameters HudConfigurationParameters => UserVehicle.hudConfigurationParameters;
 
         public VehicleCameraSettings CameraSettings => UserVehicle.cameraSettings;
 

@@ -15,5 +15,6 @@ namespace VehicleDatabase.DataModel
         public VehicleCameraSettings cameraSettings;
         public HUDVehicleData hudData;
         public MotorVehicle motorVehicle;
+        public HudConfigurationParameters hudConfigurationParameters = new HudConfigurationParameters();
     }
 }
