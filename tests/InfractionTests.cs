@@ -145,7 +145,7 @@ public class InfractionTests
     }
 
     [Fact]
-    public void LicencePointsStopAtMinus99AndUnpricedInfractionsCostNothing()
+    public void LicencePointsStopAtMinus99UnpricedInfractionsCostNothingAndNoneAfterTheScene()
     {
         var sim = Start(5, null, ("1", 60));
         var targets = sim.Resolve<IDriverTargetService>();
@@ -157,6 +157,12 @@ public class InfractionTests
         Assert.Equal(-55, targets.CurrentPoints);
         EngineHost.RunFrames(60);
         Hit(sim, new GameObject("Wall"));
+        Assert.Equal(-99, targets.CurrentPoints);
+
+        targets.FinalizeInScene();
+        EngineHost.RunFrames(60);
+        Hit(sim, new GameObject("Wall"));
+        Assert.Equal(3, sim.Resolve<IInfractionService>().Count(InfractionId.Collision));
         Assert.Equal(-99, targets.CurrentPoints);
     }
 
