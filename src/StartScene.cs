@@ -37,6 +37,7 @@ public static class StartScene
         NewPrefab("Installers/Default/ProductInstallerPrefab").AddComponent<DefaultProductInstaller>();
         NewPrefab("Installers/Empty/ProductInstallerPrefab").AddComponent<EmptyProductInstaller>();
         NewPrefab("Installers/TM/ProductInstallerPrefab").AddComponent<TrainingManagerProductInstaller>();
+        NewPrefab("Installers/LOGSIM/ProductInstallerPrefab").AddComponent<LogSimProductInstaller>();
         var agxSimulation = NewPrefab("AGXUnity.Simulation");
         agxSimulation.AddComponent<AGXUnity.Simulation>();
         agxSimulation.AddComponent<AGXLicenseManager>();
@@ -55,10 +56,10 @@ public static class StartScene
         var sceneContext = scene.AddComponent<SceneContext>();
         sceneContext.Installers.Add(scene.AddComponent<OrchestratorInstaller>());
         sceneContext.Installers.Add(scene.AddComponent<ProductInstaller>());
-        sceneContext.Installers.Add(scene.AddComponent<Assets.platform.installers.FakeTrafficInstaller>());
+        sceneContext.Installers.Add(StartTraffic.AddTrafficInstaller(scene));
         sceneContext.Installers.Add(StartVehicle.AddDataBusInstaller(scene));
-        sceneContext.Installers.Add(StartEnvironment.AddEnvironmentInstaller(scene));
         sceneContext.Installers.Add(StartVehicle.AddVehicleInstaller(scene));
+        sceneContext.Installers.Add(StartEnvironment.AddEnvironmentInstaller(scene));
         sceneContext.Installers.Add(StartInfractions.AddInfractionInstaller(scene));
         var scenery = scene.AddComponent<Assets.platform.installers.SceneryServiceInstaller>();
         scenery.ScenesData = ScriptableObject.CreateInstance<TellaDor.Services.SceneryService.ScenesDataSetting>();

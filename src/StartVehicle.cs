@@ -138,6 +138,13 @@ public static class StartVehicle
         Register(PhysicsEntity, physics);
 
         var model = new GameObject(ModelEntity);
+        model.AddComponent<VehicleLightsSync>();
+        model.AddComponent<TellaDor.Services.VR.VehicleHandlesVehicleBehaviour>();
+        var steeringWheel = new GameObject("SteeringWheel");
+        steeringWheel.transform.SetParent(model.transform, false);
+        var wheelHandle = steeringWheel.AddComponent<TellaDor.Services.VR.VehicleMovableWheelContinousDescriptor>();
+        wheelHandle.Signal = new SteeringWheelInput().inputActionId;
+        wheelHandle.TransformToMove = steeringWheel.transform;
         var externalCameraPivots = new GameObject(ExternalCameraPivotsEntity);
         StartCameras.AddVehiclePivots(model, externalCameraPivots);
         Register(ModelEntity, model);

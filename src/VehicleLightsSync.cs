@@ -3,7 +3,7 @@ using TellaDor.Services;
 using UnityEngine.Networking;
 
 /// <summary>
-/// Replicates the user vehicle's lights.
+/// Replicates the user vehicle's lights; another station receives them as light events.
 /// </summary>
 public class VehicleLightsSync : NetworkBehaviour
 {

@@ -142,6 +142,34 @@ public class MotorbikeTests
     }
 }
 
+public class ScooterTests
+{
+    [Fact]
+    public void TheCvtHoldsItsLongestRatioWhenSlowAndKeepsTheEngineAtPeakPowerAboveIt()
+    {
+        Simulation.Start();
+        var cvt = new CVT();
+        foreach (var (name, value) in new[] { ("maxRatio", 3f), ("minRatio", 0.8f) })
+            typeof(CVT).GetField(name, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(cvt, value);
+        var physics = new GameObject("Scooter");
+        var controller = physics.AddComponent<VPTwoWheelController>();
+        var vehicle = physics.AddComponent<Vehicle>();
+        vehicle.interiorObjects.Add(cvt);
+        EngineHost.RunFrame();
+        vehicle.Init(controller);
+        var ratios = controller.gearbox.forwardGearRatios;
+
+        EngineHost.RunFrame();
+        Assert.Equal(new[] { 3f }, ratios);
+        Assert.Equal(1, controller.data.Get(Channel.Input, InputData.ManualGear));
+
+        controller.speed = 20f;
+        EngineHost.RunFrame();
+        float expected = 0.35f * 6000f * 0.10471976f / (controller.speed * 2.5f * 3f);
+        Assert.Equal(expected, controller.gearbox.forwardGearRatios[0], 3);
+    }
+}
+
 public class DrivetrainAidTests
 {
     [Fact]
@@ -170,6 +198,44 @@ public class DrivetrainAidTests
         turtle.SetMode(RabbitTurtleControl.Mode.Turtle);
         Assert.Equal(RabbitTurtleControl.Mode.Rabbit, turtle.CurrentMode);
         Assert.False(controller.speedControl.speedLimiter);
+    }
+}
+
+public class OffroadTests
+{
+    [Fact]
+    public void WheelsOffTheSceneryGroundsReportOffroadByCountAndBackOnroad()
+    {
+        var sim = Simulation.Start();
+        var asphalt = new PhysicMaterial();
+        sim.Resolve<TellaDor.Configuration.IConfiguration>().GetSetting<TellaDor.Services.SceneryService.BasicScenerySetting>().allowedGrounds = new[] { asphalt };
+        var road = new GroundMaterial { physicMaterial = asphalt };
+        var grass = new GroundMaterial { physicMaterial = new PhysicMaterial() };
+
+        var physics = new GameObject("Car");
+        var controller = physics.AddComponent<VPVehicleController>();
+        var vehicle = physics.AddComponent<Vehicle>();
+        var offroad = physics.AddComponent<OffroadController>();
+        sim.Container.InjectGameObject(physics);
+        EngineHost.RunFrame();
+        foreach (var wheel in controller.wheelState) wheel.groundMaterial = road;
+        vehicle.Init(controller);
+        var reports = new System.Collections.Generic.List<int>();
+        offroad.OnOffroad += count => reports.Add(count);
+        offroad.OnOnroad += () => reports.Add(0);
+
+        EngineHost.RunFrame();
+        Assert.False(offroad.IsOffroad);
+        controller.wheelState[0].groundMaterial = grass;
+        EngineHost.RunFrame();
+        controller.wheelState[1].groundMaterial = grass;
+        EngineHost.RunFrame();
+        controller.wheelState[1].groundMaterial = null;
+        EngineHost.RunFrame();
+        controller.wheelState[0].groundMaterial = road;
+        controller.wheelState[1].groundMaterial = road;
+        EngineHost.RunFrame();
+        Assert.Equal(new[] { 1, 2, 0 }, reports);
     }
 }
 

@@ -1,4 +1,5 @@
 using System;
+using TellaDor.Services.Passengers;
 
 namespace Perception
 {
@@ -9,6 +10,12 @@ namespace Perception
     public interface IVehiclePerceptionController
     {
         event Action<bool> OnCeilingChanged;
+    /// The perception of the user vehicle: the owner of its sensors and their events.
+        event Action<BusStopPassengersDescriptor> OnBusStopDetected;
+        event Action<BusStopPassengersDescriptor> OnBusStopMissing;
+        event Action<BusStopPassengersDescriptor> OnBusStopNearby;
+        BusStopPassengersDescriptor GetNextBusStopEntity { get; }
+        bool HasBusStopEntities { get; }
         event Action OnConeCollision;
         event Action OnStopTriggerEnterFromRightAngle;
         event Action OnStopTriggerExit;

@@ -1,4 +1,5 @@
 using System;
+using TellaDor.Services.Passengers;
 using UnityEngine;
 
 namespace Perception
@@ -9,6 +10,17 @@ namespace Perception
     public class VehiclePerceptionController : MonoBehaviour, IVehiclePerceptionController
     {
         public event Action<bool> OnCeilingChanged;
+#pragma warning disable 67
+        public event Action<BusStopPassengersDescriptor> OnBusStopDetected;
+        public event Action<BusStopPassengersDescriptor> OnBusStopMissing;
+        public event Action<BusStopPassengersDescriptor> OnBusStopNearby;
+#pragma warning restore 67
+
+        /// <summary>
+        /// This piece carries no bus-stop sensor: it never perceives a stop.
+        /// </summary>
+        public BusStopPassengersDescriptor GetNextBusStopEntity => null;
+        public bool HasBusStopEntities => false;
 
         public bool HasCeiling { get; private set; }
 

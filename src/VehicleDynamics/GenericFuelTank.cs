@@ -2,7 +2,6 @@ using System;
 using UnityEngine;
 using UnityEngine.Assertions;
 using VehicleDynamics.ComponentBasedModel;
-using VehicleDynamics.Components;
 
 namespace VehicleDynamics {
     public class GenericFuelTank : BaseVehicleComponent, IFuelTank {

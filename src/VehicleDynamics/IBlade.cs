@@ -1,11 +1,19 @@
+using UnityEngine;
+
 namespace VehicleDynamics
 {
-    /// <summary>
-    /// A snow plough blade: how far it is turned and how high it clears.
-    /// </summary>
     public interface IBlade
     {
+        float TurnInput { get; set; }
+        float Turn { get; }
         float TurnPercentage { get; }
+        float TurnFromMinimum { get; }
+        float Range { get; }
+        float AffectedArea { get; }
         float AffectedHeight { get; }
+        float ThrowingDistance { get; }
+        float RemovingRate { get; }
+        float SnowRemovedAccumulated { get; }
+        Vector3 LimitPosition { get; }
     }
 }

@@ -5,5 +5,6 @@ namespace VehicleDynamics
         float NormalizedEngineVibration { get; }
         float engineTemperature { get; }
         float refrigerantTemperature { get; }
+        bool PowerTrainEnabled { get; set; }
     }
 }

@@ -11,9 +11,10 @@ namespace VehicleDynamics
     {
         VehicleBase VehicleBase { get; }
         IVehicleRigidbody VehicleRigidbody { get; }
-        IVehicleTransform VehicleTransform { get; }
         IWheels Wheels { get; }
+        IVehicleTransform VehicleTransform { get; }
         float TheoricalBrakingDistanceInMeters();
+        IVehicleSizeQuery VehicleSizeQuery { get; }
         T GetInteriorComponent<T>() where T : class;
     }
 }

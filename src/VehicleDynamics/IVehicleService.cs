@@ -11,8 +11,6 @@ namespace VehicleDynamics
     public interface IVehicleService : IService
     {
         IUserVehicle MainVehicle { get; }
-        IRemoteMotorVehicle RemoteMotorVehicle { get; }
-        VehicleDatabase.UserVehicleHelper StaticInfo { get; }
         /// <summary>
         /// The trailers hitched behind the main vehicle, in order.
         /// </summary>
@@ -21,6 +19,8 @@ namespace VehicleDynamics
         /// The last vehicle of the chain: the last trailer, or the main vehicle without one.
         /// </summary>
         IUserVehicle LastVehicle { get; }
+        IRemoteMotorVehicle RemoteMotorVehicle { get; }
+        VehicleDatabase.UserVehicleHelper StaticInfo { get; }
         bool IsRemoteVehicle(UnityEngine.Transform transform);
         bool IsSpawning { get; }
         event Action OnStartSpawn;

@@ -6,6 +6,7 @@ namespace VehicleDynamics
     {
         Transform Transform { get; }
         Vector3 Position { get; }
+        Quaternion Rotation { get; }
         Vector3 Forward { get; }
     }
 }

@@ -32,19 +32,20 @@ namespace VehicleDynamics
         public bool IsServiceReady { get; private set; }
         public bool IsSpawning { get; private set; }
         public IUserVehicle MainVehicle => mainVehicle;
+        public IUserVehicle[] Trailers { get; } = new IUserVehicle[0];
+        public IUserVehicle LastVehicle => Trailers.Length > 0 ? Trailers[Trailers.Length - 1] : mainVehicle;
         public UserVehicleFactory UserVehicleFactory => userVehicleFactory;
         /// <summary>
-        /// The student's vehicle as another station sees it: none until the network brings one.
+        /// The student's vehicle as the instructor station sees it: there, the vehicle this
+        /// service spawns; other stations have none.
         /// </summary>
-        public IRemoteMotorVehicle RemoteMotorVehicle { get; private set; }
+        public IRemoteMotorVehicle RemoteMotorVehicle => SimMode.IsInstructorMode() ? mainVehicle : null;
         public VehicleDatabase.UserVehicleHelper StaticInfo => vehicleDatabase.GetById(mainVehicle.Id);
-        public IUserVehicle[] Trailers { get; } = new IUserVehicle[0];
 
         /// <summary>
         /// Whether the transform is part of the student's vehicle as another station sees it.
         /// </summary>
         public bool IsRemoteVehicle(Transform transform) => RemoteMotorVehicle != null && transform.IsChildOf(RemoteMotorVehicle.GraphicVehicle.transform);
-        public IUserVehicle LastVehicle => Trailers.Length > 0 ? Trailers[Trailers.Length - 1] : mainVehicle;
 
         public event ServiceReady OnServiceReady;
 #pragma warning disable 67
@@ -89,6 +90,7 @@ namespace VehicleDynamics
             mainVehicle.Dynamics = dynamics;
 
             foreach (var reliant in mainVehicle.GetComponentsInVehicle<IUserVehicleReliant>()) reliant.SetUserVehicle(mainVehicle);
+            foreach (var behaviour in mainVehicle.GetComponentsInVehicle<BaseUserVehicleBehaviour>()) behaviour.InitWithDependencies(mainVehicle);
 
             IsServiceReady = true;
             OnServiceReady?.Invoke(this);
@@ -121,11 +123,13 @@ namespace VehicleDynamics
             IsSpawning = true;
             OnStartSpawn?.Invoke();
             dynamics.OnStartSpawn();
+            foreach (var behaviour in mainVehicle.GetComponentsInVehicle<BaseUserVehicleBehaviour>()) behaviour.StartSpawn();
             Transform vehicleTransform = dynamics.VehicleBase.transform;
             vehicleTransform.position = position;
             vehicleTransform.rotation = rotation;
             dynamics.VehicleBase.speed = 0f;
             dynamics.OnFinishSpawn();
+            foreach (var behaviour in mainVehicle.GetComponentsInVehicle<BaseUserVehicleBehaviour>()) behaviour.EndSpawn();
             IsSpawning = false;
             OnCompletedSpawn?.Invoke();
         }
@@ -139,7 +143,11 @@ namespace VehicleDynamics
         {
             signalBus.TryUnsubscribe<SpawnRequestedSignalByTransform>(OnSpawnRequestedByTransform);
             signalBus.TryUnsubscribe<SpawnRequestedSignalByVectorQuaternion>(OnSpawnRequestedByVectorQuaternion);
-            if (mainVehicle != null) UnityEngine.Object.Destroy(mainVehicle.gameObject);
+            if (mainVehicle != null)
+            {
+                foreach (var behaviour in mainVehicle.GetComponentsInVehicle<BaseUserVehicleBehaviour>()) behaviour.Dispose();
+                UnityEngine.Object.Destroy(mainVehicle.gameObject);
+            }
             mainVehicle = null;
             vehicleFactory.Dispose();
             userVehicleFactory.Dispose();

@@ -1,4 +1,5 @@
-// Stand-in for the vehicle physics package's common tools MathUtility: the plane projection the inclinometers use.
+// Stand-in for the vehicle physics package's common tools MathUtility: the plane projection the inclinometers use
+// and the absolute value the controllers use.
 using UnityEngine;
 
 namespace EdyCommonTools
@@ -10,6 +11,7 @@ namespace EdyCommonTools
             planeNormal = planeNormal.normalized;
             return point - Vector3.Dot(point - planePoint, planeNormal) * planeNormal;
         }
+
         public static float FastAbs(float value) => value < 0f ? -value : value;
     }
 }

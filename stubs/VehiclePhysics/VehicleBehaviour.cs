@@ -22,6 +22,7 @@ namespace VehiclePhysics
         public virtual void OnDisableVehicle() { }
         public virtual void FixedUpdateVehicle() { }
         public virtual void UpdateVehicle() { }
+        public virtual void UpdateAfterFixedUpdate() { }
 
         protected void DebugLogWarning(string message) => Debug.LogWarning(GetType().Name + ": " + message);
     }

@@ -10,10 +10,10 @@ namespace VehiclePhysics
             public bool grounded;
             public WheelHit hit = new WheelHit();
             public GroundMaterial groundMaterial;
+            public GroundMaterialHit lastGroundHit;
             public bool steerable;
             public VPWheelCollider wheelCol;
             public float normalizedLoad;
-            public GroundMaterialHit lastGroundHit;
             public float suspensionCompression;
             public UnityEngine.Vector2 wheelVelocity;
             public UnityEngine.Vector2 tireSlip;

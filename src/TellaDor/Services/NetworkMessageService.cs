@@ -67,6 +67,9 @@ namespace TellaDor.Services
             handler(new NetworkMessage { msgType = (short)type, conn = network.Connection, reader = new NetworkReader(Bytes(message)) });
         }
 
+        /// <summary>
+        /// A request with no content.
+        /// </summary>
         public void ClientSendMessageToServer(NetMessageType type)
         {
             ClientSendMessageToServer(type, new EmptyNetMessage());

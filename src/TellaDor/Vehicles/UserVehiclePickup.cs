@@ -1,7 +1,7 @@
 namespace TellaDor.Vehicles
 {
     /// <summary>
-    /// A pickup user vehicle: it has a transfer box and can have snow chains on.
+    /// A pickup user vehicle: it can have snow chains on.
     /// </summary>
     public class UserVehiclePickup : BaseUserVehicle
     {

@@ -3,9 +3,13 @@ namespace agx
 {
     public class Vec3
     {
-        private readonly double x, y, z;
+        public double x, y, z;
+
+        public Vec3() { }
 
         public Vec3(double x, double y, double z) { this.x = x; this.y = y; this.z = z; }
+
+        public void set(double x, double y, double z) { this.x = x; this.y = y; this.z = z; }
 
         public double length() => System.Math.Sqrt(x * x + y * y + z * z);
     }

@@ -1,0 +1,255 @@
+// notes/vehicles.md J2, J7 and J13: the AGX (LogSim) user vehicle built by its factory from its pieces, its
+// simple powertrain and the forklift operator's safety devices, and the AGX fork lifter.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using AGXUnity;
+using TellaDor.Services;
+using TellaDor.Vehicles;
+using UnityEngine;
+using VehicleDynamics;
+using VehicleDynamics.AGX;
+using VehicleDynamics.ComponentBasedModel;
+using VehicleDynamics.Components;
+using VehicleDynamics.Input;
+using VehicleFactory;
+using Xunit;
+using Zenject;
+
+public class LogSimTests
+{
+    private const string Plugins = "TellaDor.Services.Orchestrator.Plugins.AlgorixPlugin.IAlgorixEnablerPlugin,TellaDor.Services.Orchestrator.Plugins.IServicesLoaderPlugin";
+
+    private static Constraint Joint(Transform parent, string name, string type)
+    {
+        var go = new GameObject(name);
+        go.transform.SetParent(parent, false);
+        var joint = go.AddComponent<Constraint>();
+        joint.constraintType = type;
+        go.AddComponent<TargetSpeedController>();
+        go.AddComponent<LockController>();
+        go.AddComponent<RangeController>();
+        return joint;
+    }
+
+    private static void Set(object target, string field, object value) =>
+        target.GetType().GetField(field, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Public).SetValue(target, value);
+
+    /// <summary>The forklift's pieces, registered as the entities the piece collection names.</summary>
+    private static MotorVehiclePieceCollection ForkliftPieces(int id)
+    {
+        Resources.Register("ForkliftRoot.prefab", new GameObject("ForkliftRoot", typeof(AlgoryxUserVehicle)));
+        var chassis = new GameObject("ForkliftChassis", typeof(ConfigurableVehicle));
+        var body = new GameObject("Body", typeof(RigidBody), typeof(AlgoryxVehicleRigidbody));
+        body.transform.SetParent(chassis.transform, false);
+        var powerTrainAGX = chassis.AddComponent<PowerTrainAGX>();
+        var powerTrain = new PowerTrain
+        {
+            TorqueCurves = new List<AnimationCurve> { new AnimationCurve(new Keyframe(0f, 0.5f), new Keyframe(2f, 0.5f)) },
+            GearsRatios = new AnimationCurve(new Keyframe(0f, 2.66f), new Keyframe(1f, 2.66f))
+        };
+        Set(powerTrainAGX, "powerTrain", powerTrain);
+        powerTrainAGX.TractionAxis = new List<Constraint> { Joint(chassis.transform, "WheelLeft", "Hinge"), Joint(chassis.transform, "WheelRight", "Hinge") };
+        chassis.AddComponent<VehicleDynamics.Clutch>();
+        chassis.AddComponent<GenericIgnition>();
+        chassis.AddComponent<DeadMan>();
+        chassis.AddComponent<EmergencyStopDevice>();
+        chassis.AddComponent<LFEngineActuator>();
+        var lift = chassis.AddComponent<FFLiftAGX>();
+        lift.cons_lift = Joint(chassis.transform, "Lift", "Prismatic");
+        lift.cons_tilt = Joint(chassis.transform, "Tilt", "Hinge");
+        lift.cons_side = Joint(chassis.transform, "Side", "Prismatic");
+        lift.cons_shift = Joint(chassis.transform, "Shift", "Prismatic");
+        Resources.Register("ForkliftChassis.prefab", chassis);
+        Resources.Register("ForkliftModel.prefab", new GameObject("ForkliftModel"));
+        Resources.Register("ForkliftCameraPivot.prefab", new GameObject("ForkliftCameraPivot", typeof(CameraPivotDescritor)));
+        return new MotorVehiclePieceCollection
+        {
+            id = id,
+            rootPrefab = new VehiclePiece { name = "root", entityName = "ForkliftRoot" },
+            physicsPrefab = new VehiclePiece { name = "physics", entityName = "ForkliftChassis" },
+            model3DPrefab = new VehiclePiece { name = "model", entityName = "ForkliftModel" },
+            cameraPivotPrefab = new VehiclePiece { name = "cameraPivot", entityName = "ForkliftCameraPivot" }
+        };
+    }
+
+    private static (Simulation sim, AlgoryxUserVehicle vehicle) StartForklift()
+    {
+        var sim = Simulation.Start(("Product_Root", "LOGSIM"), ("Orchestrator_Plugins", Plugins));
+        sim.Resolve<IVehicleDatabaseService>().PiecesCollection.motorVehiclePieceCollections.Add(ForkliftPieces(42));
+        IUserVehicle created = null;
+        Assert.Null(sim.Resolve<IFactory<int, Action<IUserVehicle>, IUserVehicle>>().Create(42, vehicle => created = vehicle));
+        EngineHost.RunFrames(3);
+        return (sim, Assert.IsType<AlgoryxUserVehicle>(created));
+    }
+
+    [Fact]
+    public void TheLogSimFactoryAssemblesTheAGXVehicleFromItsPieces()
+    {
+        var (_, vehicle) = StartForklift();
+
+        Assert.Equal(42, vehicle.Id);
+        var chassis = Assert.IsType<ConfigurableVehicle>(vehicle.Dynamics);
+        Assert.Same(vehicle.transform, chassis.transform.parent);
+        var body = Assert.IsType<AlgoryxVehicleRigidbody>(chassis.VehicleRigidbody);
+        Assert.Same(body.Transform, vehicle.Model3D.transform.parent);
+        Assert.Same(vehicle.Model3D.transform, vehicle.GetComponentInVehicle<CameraPivotDescritor>().transform.parent);
+        Assert.Same(chassis.GetVehicleComponent<PowerTrainAGX>(), chassis.GetInteriorComponent<IEngineExtended>());
+    }
+
+    [Fact]
+    public void TheAGXPowertrainDrivesTheWheelsAndTheEmergencyStopCutsIt()
+    {
+        var (_, vehicle) = StartForklift();
+        var chassis = (ConfigurableVehicle)vehicle.Dynamics;
+        var powerTrain = chassis.GetVehicleComponent<PowerTrainAGX>();
+        var wheels = powerTrain.TractionAxis.Select(axis => axis.GetComponent<TargetSpeedController>()).ToArray();
+        Assert.All(wheels, wheel => Assert.True(wheel.Enable));
+
+        chassis.GetVehicleComponent<IIgnitionController>().SetKeyStatus(IgnitionState.On);
+        powerTrain.NormalizedThrotle = 1f;
+        EngineHost.RunFrames(2);
+        Assert.True(powerTrain.IsWorking());
+        Assert.Equal(1f, chassis.GetVehicleComponent<IClutch>().NormalizedClutch);
+        Assert.All(wheels, wheel => Assert.Equal(6f / 3.6f / 0.35f, wheel.Speed, 3));
+        Assert.Equal(90f, powerTrain.engineTemperature);
+
+        powerTrain.SetMode(RabbitTurtleControl.Mode.Rabbit, false);
+        EngineHost.RunFrames(1);
+        Assert.All(wheels, wheel => Assert.Equal(19f / 3.6f / 0.35f, wheel.Speed, 3));
+        powerTrain.SetMode(RabbitTurtleControl.Mode.Turtle, true);
+        EngineHost.RunFrames(1);
+        Assert.Equal(RabbitTurtleControl.Mode.Turtle, powerTrain.CurrentMode);
+        powerTrain.SetMode(RabbitTurtleControl.Mode.Rabbit, true);
+        Assert.Equal(RabbitTurtleControl.Mode.Rabbit, powerTrain.CurrentMode);
+
+        chassis.GetVehicleComponent<IDeadMan>().IsDead = true;
+        EngineHost.RunFrames(2);
+        Assert.Equal(0f, chassis.GetVehicleComponent<IClutch>().NormalizedClutch);
+        Assert.True(powerTrain.PowerTrainEnabled);
+        Assert.True(powerTrain.IsWorking());
+        chassis.GetVehicleComponent<IDeadMan>().IsDead = false;
+
+        chassis.GetVehicleComponent<IEmergencyStop>().Stopped = true;
+        EngineHost.RunFrames(2);
+        Assert.False(powerTrain.PowerTrainEnabled);
+        Assert.False(powerTrain.IsWorking());
+        Assert.Equal(0f, chassis.GetVehicleComponent<IClutch>().NormalizedClutch);
+        Assert.All(wheels, wheel => Assert.Equal(0f, wheel.Speed));
+        Assert.Equal(15f, powerTrain.engineTemperature);
+    }
+
+    [Fact]
+    public void TheForkLiftsOnlyWithTheEngineRunningAndIsLockedOtherwise()
+    {
+        var (_, vehicle) = StartForklift();
+        var chassis = (ConfigurableVehicle)vehicle.Dynamics;
+        var lift = (FFLiftAGX)chassis.GetVehicleComponent<ILifter>();
+        var liftMotor = lift.cons_lift.GetComponent<TargetSpeedController>();
+        var liftLock = lift.cons_lift.GetComponent<LockController>();
+        EngineHost.RunFrames(60);
+
+        lift.NormalizedLifterSpeedCmd = 1f;
+        EngineHost.RunFrames(2);
+        Assert.True(liftLock.Enable);
+        Assert.Equal(0f, liftMotor.Speed);
+
+        chassis.GetVehicleComponent<IIgnitionController>().SetKeyStatus(IgnitionState.On);
+        EngineHost.RunFrames(2);
+        Assert.False(liftLock.Enable);
+        Assert.True(liftMotor.Enable);
+        Assert.Equal(0.3f, liftMotor.Speed, 3);
+        Assert.True(lift.IsLiftActive);
+    }
+}
+
+public class LogSimProductTests
+{
+    private const string Plugins = "TellaDor.Services.Orchestrator.Plugins.AlgorixPlugin.IAlgorixEnablerPlugin,TellaDor.Services.Orchestrator.Plugins.IServicesLoaderPlugin";
+
+    private static Simulation StartLogSim(params (string, string)[] settings) =>
+        Simulation.Start(new[] { ("Product_Root", "LOGSIM"), ("Orchestrator_Plugins", Plugins) }.Concat(settings).ToArray());
+
+    private static GameObject Tagged(string name, Tags tag, Vector3 position)
+    {
+        var go = new GameObject(name);
+        go.transform.position = position;
+        go.AddComponent<MultiTag>().Tags.Add(tag);
+        return go;
+    }
+
+    [Fact]
+    public void TheLogSimProductRefusesTheAGXLicenceAndBindsTheTriggerCheckOnlyForExercises()
+    {
+        var sim = StartLogSim();
+        Assert.True(sim.Resolve<IOrchestrator>().OrchestratorReady);
+        Assert.Contains("AGXLicenseManager License is valid: False", sim.Log);
+        Assert.True(sim.Resolve<TellaDor.Services.Algoryx.IAlgoryxNetworkPhysicsManager>().SimulatesPhysics);
+        Assert.False(sim.Container.HasBinding<IIsInsideTrigger>());
+
+        sim.Resolve<IContextService>().SetVariableValue("ExerciseType", true);
+        var exercise = sim.Container.CreateSubContainer();
+        MonoInstaller<ProductInstaller>.InstallFromResource("Installers/LOGSIM/ProductInstallerPrefab", exercise);
+        var trigger = new GameObject("Gate").AddComponent<BoxCollider>();
+        trigger.size = new Vector3(4f, 4f, 4f);
+        Assert.True(exercise.Resolve<IIsInsideTrigger>().IsInside(new GameObject("Truck"), trigger));
+        Assert.False(exercise.Resolve<IIsInsideTrigger>().IsInside(Tagged("Far", Tags.Load_AGX, new Vector3(10f, 0f, 0f)), trigger));
+    }
+
+    [Fact]
+    public void OnTheInstructorStationTheAGXBodiesFollowAndAreKinematic()
+    {
+        var body = (RigidBody)null;
+        Zenject.SceneContext.ExtraBindingsInstallMethod = container =>
+            container.Bind<TellaDor.Services.IAWSCameraService>().FromInstance(System.Reflection.DispatchProxy.Create<TellaDor.Services.IAWSCameraService, PhysicEnvironmentTests.AbsentCamera>());
+        var sim = Simulation.Start(() => body = new GameObject("Pallet").AddComponent<RigidBody>(),
+            ("Product_Root", "LOGSIM"), ("Orchestrator_Plugins", Plugins), ("Configuration_SimulatorMode", "Instructor"));
+        Assert.False(sim.Resolve<TellaDor.Services.Algoryx.IAlgoryxNetworkPhysicsManager>().SimulatesPhysics);
+        Assert.Equal(agx.RigidBody.MotionControl.KINEMATICS, body.MotionControl);
+    }
+
+    [Fact]
+    public void DynamicLoadsJoinTheSceneAndTheirTranslationIsReported()
+    {
+        var sim = StartLogSim();
+        var manager = sim.Resolve<Tellador.DynamicObject.Services.IAGXDynamicObjectsManager>();
+        var scene = sim.Resolve<Tellador.DynamicObject.Services.ISceneObjectsService>();
+        var between = sim.Resolve<Tellador.DynamicObject.Services.ICargoIsTranslatedBetweenZonesModule>();
+        var distance = sim.Resolve<Tellador.DynamicObject.Services.ICargoIsTranslatedCheckingDistance>();
+        var zones = new List<(GameObject, GameObject, GameObject)>();
+        var moved = new List<GameObject>();
+        between.OnCargoTranslated += (cargo, from, to) => zones.Add((cargo, from, to));
+        distance.OnCargoTranslated += cargo => moved.Add(cargo);
+        GameObject Zone(string name, Vector3 position)
+        {
+            var zone = Tagged(name, Tags.LoadingArea, position);
+            zone.AddComponent<BoxCollider>().size = new Vector3(4f, 4f, 4f);
+            scene.Register(zone);
+            return zone;
+        }
+        var dock = Zone("Dock", Vector3.zero);
+        var rack = Zone("Rack", new Vector3(20f, 0f, 0f));
+        var load = Tagged("Load", Tags.Load_AGX, Vector3.zero);
+        load.AddComponent<RigidBody>();
+
+        Assert.False(manager.AddDynamicObject(new GameObject("Untagged")));
+        Assert.True(manager.AddDynamicObject(load));
+        Assert.Equal(new[] { load }, scene.GetObjects(Tags.Load_AGX));
+        EngineHost.RunFrames(2);
+
+        load.transform.position = new Vector3(0.5f, 0f, 0f);
+        EngineHost.RunFrames(2);
+        Assert.Empty(moved);
+        load.transform.position = new Vector3(10f, 0f, 0f);
+        EngineHost.RunFrames(2);
+        Assert.Equal(new[] { load }, moved);
+        Assert.Empty(zones);
+        load.transform.position = new Vector3(20f, 0f, 0f);
+        EngineHost.RunFrames(2);
+        Assert.Equal(new[] { (load, dock, rack) }, zones);
+        Assert.Single(moved);
+
+        manager.RemoveDynamicObject(load);
+        Assert.Empty(scene.GetObjects(Tags.Load_AGX));
+    }
+}
