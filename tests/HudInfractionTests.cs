@@ -45,7 +45,7 @@ public class HudInfractionTests
     {
         var sim = HudScreenTests.StartHud();
         var infractions = new Infractions();
-        sim.Container.Bind<IInfractionService>().FromInstance(infractions);
+        sim.Container.Rebind<IInfractionService>().FromInstance(infractions);
         var screen = HudScreenTests.ScreenPrefab<HSCR_InterludeScreen>("InGame");
         var panel = HudScreenTests.Child(screen, "Messages");
         var descriptor = panel.AddComponent<HDES_IG_MessagePanel>();
@@ -81,7 +81,7 @@ public class HudInfractionTests
 
     private static HDES_IG_InfractionsBar InfractionsBar(Simulation sim, Infractions infractions, bool showCounter)
     {
-        sim.Container.Bind<IInfractionService>().FromInstance(infractions);
+        sim.Container.Rebind<IInfractionService>().FromInstance(infractions);
         sim.Container.Bind<ITrainingManagerGlobalService>().FromInstance(new TrainingManagerOptions { Options = { ShowInfractionCounter = showCounter } });
         var screen = HudScreenTests.ScreenPrefab<HSCR_InterludeScreen>("InGame");
         var panel = HudScreenTests.Child(screen, "Infractions");

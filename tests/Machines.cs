@@ -68,4 +68,8 @@ public class TestVehicleInput : MonoBehaviour, IVehicleInput
     public void SetBrakeBusChannel(int channel) => brakeBusChannel = channel;
     public float Throttle() => 0f;
     public float ClutchPedal() => 0f;
+    public float Brake() => 0f;
+    public bool IsBraking() => false;
+    public bool IsHandbrake() => false;
+    public int RetarderPosition() => 0;
 }

@@ -19,6 +19,12 @@ public class PassengerTests
     public class BusStopPerception : MonoBehaviour, IVehiclePerceptionController
     {
         public event Action<bool> OnCeilingChanged { add { } remove { } }
+        public event Action OnConeCollision { add { } remove { } }
+        public event Action OnStopTriggerEnterFromRightAngle { add { } remove { } }
+        public event Action OnStopTriggerExit { add { } remove { } }
+        public bool IsRoofed => false;
+        public bool InARailway => false;
+        public bool HasPowerLineEntities => false;
         public event Action<BusStopPassengersDescriptor> OnBusStopDetected;
         public event Action<BusStopPassengersDescriptor> OnBusStopMissing;
         public event Action<BusStopPassengersDescriptor> OnBusStopNearby;

@@ -4,7 +4,8 @@ using TellaDor.Services.Passengers;
 namespace Perception
 {
     /// <summary>
-    /// What the user vehicle perceives: whether it is under a ceiling.
+    /// What the user vehicle perceives: whether it is under a ceiling or roof, on a railway or near
+    /// power lines, and when it hits a cone or passes a stop line.
     /// </summary>
     public interface IVehiclePerceptionController
     {
@@ -15,5 +16,11 @@ namespace Perception
         event Action<BusStopPassengersDescriptor> OnBusStopNearby;
         BusStopPassengersDescriptor GetNextBusStopEntity { get; }
         bool HasBusStopEntities { get; }
+        event Action OnConeCollision;
+        event Action OnStopTriggerEnterFromRightAngle;
+        event Action OnStopTriggerExit;
+        bool IsRoofed { get; }
+        bool InARailway { get; }
+        bool HasPowerLineEntities { get; }
     }
 }

@@ -10,6 +10,8 @@ namespace VehicleDatabase
     {
         public UserVehicle UserVehicle { get; private set; }
         public HUDVehicleData HudData => UserVehicle.hudData;
+        public MotorVehicle MotorVehicle => UserVehicle.motorVehicle;
+        public HudConfigurationParameters HudConfigurationParameters => UserVehicle.hudConfigurationParameters;
 
         public VehicleCameraSettings CameraSettings => UserVehicle.cameraSettings;
 

@@ -21,6 +21,7 @@ namespace VehicleDynamics
         IUserVehicle LastVehicle { get; }
         IRemoteMotorVehicle RemoteMotorVehicle { get; }
         VehicleDatabase.UserVehicleHelper StaticInfo { get; }
+        bool IsRemoteVehicle(UnityEngine.Transform transform);
         bool IsSpawning { get; }
         event Action OnStartSpawn;
         event Action OnCompletedSpawn;

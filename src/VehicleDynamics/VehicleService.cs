@@ -42,6 +42,11 @@ namespace VehicleDynamics
         public IRemoteMotorVehicle RemoteMotorVehicle => SimMode.IsInstructorMode() ? mainVehicle : null;
         public VehicleDatabase.UserVehicleHelper StaticInfo => vehicleDatabase.GetById(mainVehicle.Id);
 
+        /// <summary>
+        /// Whether the transform is part of the student's vehicle as another station sees it.
+        /// </summary>
+        public bool IsRemoteVehicle(Transform transform) => RemoteMotorVehicle != null && transform.IsChildOf(RemoteMotorVehicle.GraphicVehicle.transform);
+
         public event ServiceReady OnServiceReady;
 #pragma warning disable 67
         public event ServiceInitializationFailed OnServiceFailed;

@@ -14,5 +14,7 @@ namespace VehicleDatabase.DataModel
         public bool isBus;
         public VehicleCameraSettings cameraSettings;
         public HUDVehicleData hudData;
+        public MotorVehicle motorVehicle;
+        public HudConfigurationParameters hudConfigurationParameters = new HudConfigurationParameters();
     }
 }

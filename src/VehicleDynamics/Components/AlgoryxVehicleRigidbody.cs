@@ -16,6 +16,8 @@ namespace VehicleDynamics.Components
         private float speed;
 
         public event Action<CollisionData> OnVehicleCollision;
+        public event Action<Collider> OnVehicleRawCollision;
+        public event Action<Collider> OnVehicleTrigger;
 
         public Transform Transform => body != null ? body.transform : transform;
         public Vector3 Position => Transform.position;
@@ -53,6 +55,12 @@ namespace VehicleDynamics.Components
         private void OnCollisionEnter(Collision collision)
         {
             OnVehicleCollision?.Invoke(new CollisionData(collision.collider));
+            OnVehicleRawCollision?.Invoke(collision.collider);
+        }
+
+        private void OnTriggerEnter(Collider other)
+        {
+            OnVehicleTrigger?.Invoke(other);
         }
     }
 }
