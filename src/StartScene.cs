@@ -65,10 +65,10 @@ public static class StartScene
         scenery.ScenesData = ScriptableObject.CreateInstance<TellaDor.Services.SceneryService.ScenesDataSetting>();
         scenery.ScenesDataVR = ScriptableObject.CreateInstance<TellaDor.Services.SceneryService.ScenesDataSetting>();
         sceneContext.Installers.Add(scenery);
-        // The instructor's PI/PO cameras are ready only once the trainee's station has sent its
-        // pivots, and the replay station's wait for the replay scene service (not built yet):
-        // those stations' scenes leave the camera installer out.
-        if (ProjectContext.Instance != null && !SimMode.IsInstructorMode() && !SimMode.IsReplayMode())
+        // The replay station's cameras wait for the replay scene service (not built yet): its
+        // scene leaves the camera installer out. The instructor's PI/PO cameras are ready once
+        // the trainee's station has sent its pivots, so until then the instructor's load waits.
+        if (ProjectContext.Instance != null && !SimMode.IsReplayMode())
             sceneContext.Installers.Add(StartCameras.AddCameraInstaller(scene));
         // No launcher chooses an exercise: the scene runs one with no parameters.
         var context = ProjectContext.Instance.Container.Resolve<IContextService>();

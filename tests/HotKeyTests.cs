@@ -105,7 +105,8 @@ public class HotKeyTests
             container.Resolve<IContextService>().ValidateParameters(new Dictionary<string, string> { ["SCENARIO"] = "Quarry" });
             container.Bind(typeof(IVehicleSpawnerService), typeof(IAWSCameraService), typeof(IDeformableTerrainsOperationsService)).FromInstance(recorder);
         };
-        return Simulation.Start(("Configuration_SimulatorMode", "Instructor"));
+        // The training-manager product brings no camera service, so the recorder is the scene's.
+        return Simulation.Start(("Configuration_SimulatorMode", "Instructor"), ("Product_Root", ""), ("Product_Key", "TM"));
     }
 
     [Fact]

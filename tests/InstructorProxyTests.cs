@@ -16,7 +16,6 @@ public class InstructorProxyTests
             scenario.Values.Add(new ExerciseParamValue { Value = "Quarry", HasLoadableDumpers = dumpers });
             container.Resolve<IConfiguration>().OriginalSimParametersDB.Params.Add(scenario);
             container.Resolve<IContextService>().ValidateParameters(new Dictionary<string, string> { ["SCENARIO"] = "Quarry" });
-            container.Bind<IAWSCameraService>().FromInstance(System.Reflection.DispatchProxy.Create<IAWSCameraService, PhysicEnvironmentTests.AbsentCamera>());
         };
         var sim = Simulation.Start(settings.Append(("Configuration_SimulatorMode", "Instructor")).ToArray());
         return sim.Container.ResolveAll<ITickable>().OfType<BasicPIInputProxy>().Select(p => p.GetType()).ToList();

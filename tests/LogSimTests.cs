@@ -200,8 +200,6 @@ public class LogSimProductTests
     public void OnTheInstructorStationTheAGXBodiesFollowAndAreKinematic()
     {
         var body = (RigidBody)null;
-        Zenject.SceneContext.ExtraBindingsInstallMethod = container =>
-            container.Bind<TellaDor.Services.IAWSCameraService>().FromInstance(System.Reflection.DispatchProxy.Create<TellaDor.Services.IAWSCameraService, PhysicEnvironmentTests.AbsentCamera>());
         var sim = Simulation.Start(() => body = new GameObject("Pallet").AddComponent<RigidBody>(),
             ("Product_Root", "LOGSIM"), ("Orchestrator_Plugins", Plugins), ("Configuration_SimulatorMode", "Instructor"));
         Assert.False(sim.Resolve<TellaDor.Services.Algoryx.IAlgoryxNetworkPhysicsManager>().SimulatesPhysics);

@@ -15,13 +15,6 @@ using Action = TellaDor.Input.Actions.Action;
 
 public class PhysicEnvironmentTests
 {
-    /// <summary>The instructor station's camera service, not bound there yet: never ready.</summary>
-    public class AbsentCamera : DispatchProxy
-    {
-        protected override object Invoke(MethodInfo targetMethod, object[] args) =>
-            targetMethod.ReturnType.IsValueType && targetMethod.ReturnType != typeof(void) ? System.Activator.CreateInstance(targetMethod.ReturnType) : null;
-    }
-
     /// <summary>
     /// Starts on a scenario whose DebugEnvironment value "0" selects the full environment, as the
     /// exercise chosen before the scene names it and sets it.
@@ -36,7 +29,6 @@ public class PhysicEnvironmentTests
             var context = container.Resolve<IContextService>();
             context.ValidateParameters(new Dictionary<string, string> { ["SCENARIO"] = "Port" });
             context.CurrentExerciseConfiguration = new ExerciseConfiguration(null) { Id = "EX_01" };
-            if (SimMode.IsInstructorMode()) container.Bind<IAWSCameraService>().FromInstance(DispatchProxy.Create<IAWSCameraService, AbsentCamera>());
         };
         return Simulation.Start(settings);
     }
