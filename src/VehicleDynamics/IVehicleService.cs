@@ -21,6 +21,7 @@ namespace VehicleDynamics
         IUserVehicle LastVehicle { get; }
         IRemoteMotorVehicle RemoteMotorVehicle { get; }
         VehicleDatabase.UserVehicleHelper StaticInfo { get; }
+        VehicleDatabase.UserVehicleHelper RemoteStaticInfo { get; }
         bool IsSpawning { get; }
         event Action OnStartSpawn;
         event Action OnCompletedSpawn;

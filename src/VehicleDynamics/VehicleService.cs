@@ -41,6 +41,10 @@ namespace VehicleDynamics
         /// </summary>
         public IRemoteMotorVehicle RemoteMotorVehicle => SimMode.IsInstructorMode() ? mainVehicle : null;
         public VehicleDatabase.UserVehicleHelper StaticInfo => vehicleDatabase.GetById(mainVehicle.Id);
+        /// <summary>
+        /// The static data of the student's vehicle; null while there is none.
+        /// </summary>
+        public VehicleDatabase.UserVehicleHelper RemoteStaticInfo => RemoteMotorVehicle == null ? null : StaticInfo;
 
         public event ServiceReady OnServiceReady;
 #pragma warning disable 67
@@ -48,9 +52,7 @@ namespace VehicleDynamics
 #pragma warning restore 67
         public event Action OnStartSpawn;
         public event Action OnCompletedSpawn;
-#pragma warning disable 67
         public event Action OnRemoteVehicle;
-#pragma warning restore 67
 
         public void InitializeInScene(IExerciseConfiguration exerciseConfiguration)
         {
@@ -92,6 +94,7 @@ namespace VehicleDynamics
             var subscribers = onVehicleReady;
             onVehicleReady = null;
             subscribers?.Invoke();
+            if (RemoteMotorVehicle != null) OnRemoteVehicle?.Invoke();
         }
 
         private void OnSpawnRequestedByTransform(SpawnRequestedSignalByTransform signal)
