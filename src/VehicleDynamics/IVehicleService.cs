@@ -22,6 +22,7 @@ namespace VehicleDynamics
         IRemoteMotorVehicle RemoteMotorVehicle { get; }
         VehicleDatabase.UserVehicleHelper StaticInfo { get; }
         bool IsRemoteVehicle(UnityEngine.Transform transform);
+        VehicleDatabase.UserVehicleHelper RemoteStaticInfo { get; }
         bool IsSpawning { get; }
         event Action OnStartSpawn;
         event Action OnCompletedSpawn;

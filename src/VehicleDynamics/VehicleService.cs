@@ -41,6 +41,10 @@ namespace VehicleDynamics
         /// </summary>
         public IRemoteMotorVehicle RemoteMotorVehicle => SimMode.IsInstructorMode() ? mainVehicle : null;
         public VehicleDatabase.UserVehicleHelper StaticInfo => vehicleDatabase.GetById(mainVehicle.Id);
+        /// <summary>
+        /// The static data of the student's vehicle; null while there is none.
+        /// </summary>
+        public VehicleDatabase.UserVehicleHelper RemoteStaticInfo => RemoteMotorVehicle == null ? null : StaticInfo;
 
         /// <summary>
         /// Whether the transform is part of the student's vehicle as another station sees it.
@@ -53,9 +57,7 @@ namespace VehicleDynamics
 #pragma warning restore 67
         public event Action OnStartSpawn;
         public event Action OnCompletedSpawn;
-#pragma warning disable 67
         public event Action OnRemoteVehicle;
-#pragma warning restore 67
 
         public void InitializeInScene(IExerciseConfiguration exerciseConfiguration)
         {
@@ -97,6 +99,7 @@ namespace VehicleDynamics
             var subscribers = onVehicleReady;
             onVehicleReady = null;
             subscribers?.Invoke();
+            if (RemoteMotorVehicle != null) OnRemoteVehicle?.Invoke();
         }
 
         private void OnSpawnRequestedByTransform(SpawnRequestedSignalByTransform signal)
