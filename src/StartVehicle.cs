@@ -65,7 +65,7 @@ public static class StartVehicle
         RegisterSpawnPoints();
         AddRestrictedArea();
         var installer = scene.AddComponent<VehicleInstaller>();
-        installer.vehiclePieces = new TrailerPieceCollection
+        installer.vehiclePieces = new MotorVehiclePieceCollection
         {
             id = 1,
             rootPrefab = Piece("root", RootEntity),
@@ -74,7 +74,14 @@ public static class StartVehicle
             cargoPrefab = None("cargo"),
             behindJointPrefab = None("behindJoint"),
             lightsPrefab = None("lights"),
-            frontJointPrefab = None("frontJoint")
+            fuelTankPrefab = None("fuelTank"),
+            perceptionPrefab = None("perception"),
+            cameraPivotPrefab = None("cameraPivot"),
+            piDrivingCameraPivotPrefab = None("piDrivingCameraPivot"),
+            rearviewPivotsPrefab = None("rearviewPivots"),
+            windshieldPrefab = None("windshield"),
+            gadget0Prefab = None("gadget0"),
+            gadget1Prefab = None("gadget1")
         };
         installer.userVehiclePieces = new UserVehiclePieceCollection
         {

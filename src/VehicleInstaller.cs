@@ -11,11 +11,10 @@ using Zenject;
 public class VehicleInstaller : JALTALORMonoInstaller
 {
     /// <summary>
-    /// The pieces every vehicle has (root, physics, model...). TrailerFactory is the concrete
-    /// VehicleFactory that builds today; MotorVehicleFactory (fuel tank, fork, camera pivots)
-    /// takes its place once its pieces' classes build.
+    /// The motor vehicle's pieces: those every vehicle has (root, physics, model...) and its own
+    /// (fuel tank, perception, camera pivots, windshield, gadgets).
     /// </summary>
-    public TrailerPieceCollection vehiclePieces;
+    public MotorVehiclePieceCollection vehiclePieces;
     public UserVehiclePieceCollection userVehiclePieces;
 
     public override void InstallBindings()
@@ -23,7 +22,7 @@ public class VehicleInstaller : JALTALORMonoInstaller
         SignalBusInstaller.Install(Container);
 
         Container.Bind<VehicleFactory.VehicleFactory>()
-            .FromMethod(ctx => new TrailerFactory(vehiclePieces, new ParsedSettings(), new SerializedSettings(), ctx.Container)).AsSingle();
+            .FromMethod(ctx => new MotorVehicleFactory(vehiclePieces, new ParsedSettings(), new SerializedSettings(), ctx.Container)).AsSingle();
         Container.Bind<UserVehicleFactory>()
             .FromMethod(ctx => new UserVehicleFactory(userVehiclePieces, ctx.Container)).AsSingle();
         Container.BindInterfacesTo<VehicleService>().AsSingle();

@@ -1,0 +1,11 @@
+using UnityEngine;
+
+namespace VehicleDynamics
+{
+    /// <summary>
+    /// The snow chains gadget of a user vehicle's gadget slot.
+    /// </summary>
+    public class Chains : MonoBehaviour
+    {
+    }
+}
