@@ -8,7 +8,8 @@ using Zenject;
 
 /// <summary>
 /// Installer of the scene context: the orchestrator, its plugins and the order they come up in,
-/// taken from the Orchestrator_Plugins setting (contract type names, comma separated).
+/// taken from the Orchestrator_Plugins setting (contract type names, comma separated), and the
+/// scene's services: object creation, culling and scene audio.
 /// </summary>
 public class OrchestratorInstaller : JALTALORMonoInstaller
 {
@@ -23,6 +24,8 @@ public class OrchestratorInstaller : JALTALORMonoInstaller
         Container.BindInterfacesAndSelfTo<GameObjectCreationService>().FromNewComponentOnNewGameObject().AsSingle();
         Container.Bind<Core.CullingSystem.CullingManager>().FromNewComponentOnNewGameObject().AsSingle().NonLazy();
         Container.BindInterfacesTo<CullingService>().AsSingle();
+        Container.BindInterfacesTo<TellaDor.Services.Audio.SceneAudioService>().FromNewComponentOnNewGameObject().AsSingle();
+        Container.BindIFactory<GameObject[], GameObject, bool>().FromFactory<TellaDor.Services.Audio.LogicVehicleSoundsFactory>();
     }
 
     private static Type FindType(string name)

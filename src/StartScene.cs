@@ -43,7 +43,7 @@ public static class StartScene
         agxSimulation.AddComponent<AGXLicenseManager>();
         agxSimulation.AddComponent<SimulationSettings>();
         var vehicleDatabase = ScriptableObject.CreateInstance<VehicleDatabase.DataModel.DataModelManager>();
-        vehicleDatabase.userData.userVehicles.Add(new VehicleDatabase.DataModel.UserVehicle { id = 1, key = "Car" });
+        vehicleDatabase.userData.userVehicles.Add(new VehicleDatabase.DataModel.UserVehicle { id = 1, key = "Car", vehicleSounds = StartVehicle.Sounds() });
         Resources.Register("VehicleDatabase", vehicleDatabase);
         var vehicleDatabaseService = NewPrefab("VehicleDatabaseService");
         vehicleDatabaseService.AddComponent<VehicleFactory.VehiclePiecesCollection>();

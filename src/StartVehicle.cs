@@ -84,6 +84,20 @@ public static class StartVehicle
         return installer;
     }
 
+    /// <summary>
+    /// The user vehicle's sounds: one prefab holding its audio managers, no sound pieces.
+    /// </summary>
+    public static VehicleSounds Sounds()
+    {
+        var managers = new GameObject("VehicleAudioManagers");
+        managers.AddComponent<TellaDor.Services.Audio.Managers.PickupIgnitionAudioManager>();
+        EngineHost.MakeAsset(managers);
+        var sounds = ScriptableObject.CreateInstance<VehicleSounds>();
+        SetField(sounds, "_audioManagers", new[] { managers });
+        SetField(sounds, "_audioPieces", new GameObject[0]);
+        return sounds;
+    }
+
     private static void RegisterPrefabs()
     {
         var root = new GameObject(RootEntity);

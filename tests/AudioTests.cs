@@ -70,6 +70,28 @@ public class AudioTests
     }
 }
 
+public class SceneAudioTests
+{
+    [Fact]
+    public void TheSceneAudioServiceStartsTheVehiclesManagersWhichSoundItsEngineAsItIsDriven()
+    {
+        var sim = Simulation.Start();
+        EngineHost.RunFrames(3);
+        var sceneAudio = sim.Resolve<ISceneAudioService>();
+        Assert.True(sceneAudio.IsServiceReady);
+        var ignition = Assert.Single(UnityEngine.Object.FindObjectsOfType<PickupIgnitionAudioManager>());
+        Assert.Same(sceneAudio, ignition.transform.parent.GetComponent<SceneAudioService>());
+        var model = sim.Resolve<VehicleDynamics.IVehicleService>().MainVehicle.Model3D;
+        Assert.Equal(new[] { "Motor_On_4x4" }, AkSoundEngine.EventsOn(model));
+        Assert.True(AkSoundEngine.Rtpc("Rpm_4x4") < 0.1f);
+
+        Rewired.ReInput.SetAxis(26, 1f);
+        EngineHost.RunFrames(30);
+        Rewired.ReInput.SetAxis(26, 0f);
+        Assert.Equal(1f, AkSoundEngine.Rtpc("Rpm_4x4"));
+    }
+}
+
 public class AudioStateActionTests
 {
     [Fact]
@@ -77,6 +99,7 @@ public class AudioStateActionTests
     {
         var sim = Simulation.Start();
         EngineHost.RunFrames(3);
+        AkSoundEngine.Posted.Clear(); // the start vehicle's own engine sound
         var go = new GameObject("EngineSounds");
         go.SetActive(false);
         go.AddComponent<TellaDor.Services.FsmInjector>();
@@ -118,6 +141,7 @@ public class AudioManagerRuleTests
     {
         var sim = Simulation.Start();
         EngineHost.RunFrames(3);
+        AkSoundEngine.Posted.Clear(); // the start vehicle's own engine sound
         var scene = new SceneAudio();
         var horn = sim.Container.InstantiateComponentOnNewGameObject<HornAudioManager>("Horn", new object[] { scene });
         Assert.Same(horn, scene.Managers.Single());
@@ -142,6 +166,7 @@ public class AudioManagerRuleTests
     {
         var sim = Simulation.Start();
         EngineHost.RunFrames(3);
+        AkSoundEngine.Posted.Clear(); // the start vehicle's own engine sound
         var blinkers = sim.Container.InstantiateComponentOnNewGameObject<BlinkersAudioManager>("Blinkers", new object[] { new SceneAudio() });
         blinkers.Init();
         var model = sim.Resolve<VehicleDynamics.IVehicleService>().MainVehicle.Model3D;
@@ -186,6 +211,7 @@ public class AudioManagerRuleTests
     {
         var sim = Simulation.Start();
         EngineHost.RunFrames(3);
+        AkSoundEngine.Posted.Clear(); // the start vehicle's own engine sound
         var doors = sim.Container.InstantiateComponentOnNewGameObject<OpenBusDoorAudioManager>("Doors", new object[] { new SceneAudio() });
         doors.Init();
         var model = sim.Resolve<VehicleDynamics.IVehicleService>().MainVehicle.Model3D;
@@ -211,6 +237,7 @@ public class AudioManagerRuleTests
         var air = sim.Container.InstantiateComponentOnNewGameObject<AirBrakeAudioManager>("AirBrake", new object[] { new SceneAudio() });
         air.Init();
         EngineHost.RunFrames(1500);
+        AkSoundEngine.Posted.Clear(); // the start vehicle's own engine sound
         var model = sim.Resolve<VehicleDynamics.IVehicleService>().MainVehicle.Model3D;
 
         foreach (var brake in new[] { 0.2f, 0f, 1f, 0.05f, 1f, 0f })

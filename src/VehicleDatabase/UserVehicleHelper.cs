@@ -13,6 +13,8 @@ namespace VehicleDatabase
 
         public VehicleCameraSettings CameraSettings => UserVehicle.cameraSettings;
 
+        public VehicleSounds VehicleSounds => UserVehicle.vehicleSounds;
+
         public void Init(UserData userData, int id)
         {
             UserVehicle = userData.userVehicles.GetById(id);

@@ -4,7 +4,7 @@ using TellaDor.Vehicles;
 namespace VehicleDatabase.DataModel
 {
     /// <summary>
-    /// A vehicle the user can drive: its database id and its menu key.
+    /// A vehicle the user can drive: its database id, its menu key and its sounds.
     /// </summary>
     [Serializable]
     public class UserVehicle
@@ -14,5 +14,6 @@ namespace VehicleDatabase.DataModel
         public bool isBus;
         public VehicleCameraSettings cameraSettings;
         public HUDVehicleData hudData;
+        public VehicleSounds vehicleSounds;
     }
 }
