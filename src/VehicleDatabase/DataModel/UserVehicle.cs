@@ -4,7 +4,7 @@ using TellaDor.Vehicles;
 namespace VehicleDatabase.DataModel
 {
     /// <summary>
-    /// A vehicle the user can drive: its database id and its menu key.
+    /// A vehicle the user can drive: its database id, its menu key and its sounds.
     /// </summary>
     [Serializable]
     public class UserVehicle
@@ -16,5 +16,6 @@ namespace VehicleDatabase.DataModel
         public HUDVehicleData hudData;
         public MotorVehicle motorVehicle;
         public HudConfigurationParameters hudConfigurationParameters = new HudConfigurationParameters();
+        public VehicleSounds vehicleSounds;
     }
 }
