@@ -5,5 +5,6 @@ namespace VehicleDynamics
         float Input { get; }
         float RawForce { get; }
         UnityEngine.Vector3 ResultForce { get; }
+        void SetInput(float input);
     }
 }

@@ -1,0 +1,21 @@
+using System;
+using Rewired;
+using UnityEngine;
+
+namespace VehicleDynamics.Input
+{
+    /// <summary>
+    /// The front brake lever and the rear brake pedal: the harder of the two brakes the bike.
+    /// </summary>
+    [Serializable]
+    public class MotorcycleBrakesInput : BrakesInput
+    {
+        [ActionIdProperty(typeof(RewiredActions))]
+        public int frontBrakeAxis = 1;
+
+        protected override void SetBrake()
+        {
+            component.SetBrakesInput(Mathf.Max(inputService.GetAxis(brakeAxis), inputService.GetAxis(frontBrakeAxis)));
+        }
+    }
+}
