@@ -26,6 +26,7 @@ namespace VehiclePhysics
         public Gearbox.Settings gearbox = new Gearbox.Settings();
         public SpeedControl.Settings speedControl = new SpeedControl.Settings();
         public Differential.Settings differential = new Differential.Settings();
+        public Differential.Settings centerDifferential = new Differential.Settings();
 
         private TireFriction[] wheelTireFriction = new TireFriction[0];
         private bool engineWorking = true;

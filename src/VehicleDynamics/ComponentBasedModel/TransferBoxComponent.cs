@@ -1,7 +1,6 @@
 using System.Collections;
 using UnityEngine;
 using VehicleDynamics.Input;
-using VehicleDynamics.Services;
 using VehiclePhysics;
 using Zenject;
 

@@ -1,0 +1,7 @@
+namespace VehicleDynamics
+{
+    public interface ITransferBox
+    {
+        event System.Action OnTransferBoxEngaged;
+    }
+}
