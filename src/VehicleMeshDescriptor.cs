@@ -5,6 +5,8 @@ using UnityEngine;
 /// </summary>
 public class VehicleMeshDescriptor : MonoBehaviour
 {
+    public SkinnedMeshRenderer mainSkinnedMesh;
+
     public class Skin
     {
         public enum Id

@@ -1,0 +1,47 @@
+// The windscreen wipers of the user vehicle: the fastest held wiper button sets the sweep, gated on the ignition key.
+using Rewired;
+using TellaDor.Services;
+using TellaDor.Vehicles;
+using UnityEngine;
+using VehicleDynamics;
+using Xunit;
+
+public class WiperTests
+{
+    [Fact]
+    public void TheFastestHeldButtonPlaysTheWipersOnlyWithTheKeyOn()
+    {
+        var sim = Simulation.Start();
+        EngineHost.RunFrames(3);
+        var root = (BaseUserVehicle)sim.Resolve<IVehicleService>().MainVehicle;
+        var descriptor = root.Model3D.AddComponent<WiperDescriptor>();
+        descriptor.WiperAnimator = root.Model3D.AddComponent<Animator>();
+        var wipers = new GameObject("Wipers").AddComponent<VehicleWiperManager>();
+        sim.Container.Inject(wipers);
+        wipers.Initialize();
+        Animator played = null;
+        wipers.OnPlayWiper += animator => played = animator;
+        var bus = sim.Resolve<IDataBusService>();
+
+        ReInput.SetButton(34, true);
+        ReInput.SetButton(36, true);
+        EngineHost.RunFrame();
+        Assert.Equal(0, wipers.GetWiperStatus());
+        Assert.False(descriptor.WiperAnimator.GetBool("Animate"));
+
+        bus.Write(DataBusKey.IgnitionKey, 0);
+        EngineHost.RunFrame();
+        Assert.Equal(3, wipers.GetWiperStatus());
+        Assert.Same(descriptor.WiperAnimator, played);
+        Assert.True(descriptor.WiperAnimator.GetBool("Animate"));
+        Assert.Equal(1.5f, descriptor.WiperAnimator.speed);
+
+        ReInput.SetButton(36, false);
+        EngineHost.RunFrame();
+        Assert.Equal(0.5f, descriptor.WiperAnimator.speed);
+        ReInput.SetButton(34, false);
+        EngineHost.RunFrame();
+        Assert.Equal(0, wipers.GetWiperStatus());
+        Assert.False(descriptor.WiperAnimator.GetBool("Animate"));
+    }
+}
