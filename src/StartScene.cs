@@ -24,7 +24,7 @@ public static class StartScene
         inputSystem.AddComponent<InputMapSystem>();
         EngineHost.MakeAsset(inputSystem);
         var globalInput = project.AddComponent<GlobalInputInstaller>();
-        typeof(GlobalInputInstaller).GetField("inputSystem", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(globalInput, inputSystem);
+        Serialize(globalInput, "inputSystem", inputSystem);
         projectContext.Installers.Add(globalInput);
 
         NewPrefab("OrchestratorFsm").AddComponent<FsmInjector>().gameObject.AddComponent<PlayMakerFSM>();
@@ -88,7 +88,7 @@ public static class StartScene
     /// </summary>
     private static void Serialize(Object target, string field, object value)
     {
-        target.GetType().GetField(field, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Public).SetValue(target, value);
+        target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).SetValue(target, value);
     }
 
     private static GameObject NewPrefab(string path)
