@@ -86,7 +86,7 @@ public static class StartScene
     /// <summary>
     /// Sets a serialized field as the prefab's saved value would.
     /// </summary>
-    private static void Serialize(Object target, string field, object value)
+    internal static void Serialize(object target, string field, object value)
     {
         target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).SetValue(target, value);
     }

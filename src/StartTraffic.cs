@@ -27,10 +27,10 @@ public static class StartTraffic
         order.Add(typeof(ITrafficService));
 
         var installer = scene.AddComponent<TrafficInstaller>();
-        Serialize(installer, "_trafficService", NewPrefab("TrafficService").AddComponent<TrafficService>().gameObject);
+        StartScene.Serialize(installer, "_trafficService", NewPrefab("TrafficService").AddComponent<TrafficService>().gameObject);
         var factory = NewPrefab("TrafficVehicleFactoryService").AddComponent<TrafficVehicleFactoryService>();
         factory.Vehicles.Add(PlainCar(TrafficVehicleInfo.Id.Focus, "Focus"));
-        Serialize(installer, "_trafficVehiclesFactory", factory.gameObject);
+        StartScene.Serialize(installer, "_trafficVehiclesFactory", factory.gameObject);
         var playerFinder = NewPrefab("PlayerFinder");
         playerFinder.AddComponent<JALTALORTrafficPlayerFinder>();
         playerFinder.AddComponent<JALTALORPlayerReservePoints>();
@@ -68,9 +68,9 @@ public static class StartTraffic
         front.transform.SetParent(physics.transform);
         var back = new GameObject("BackWheel").AddComponent<WheelCollider>();
         back.transform.SetParent(physics.transform);
-        Serialize(descriptor, "_frontWheels", new System.Collections.Generic.List<WheelCollider> { front });
-        Serialize(descriptor, "_backWheels", new System.Collections.Generic.List<WheelCollider> { back });
-        Serialize(descriptor, "_collider", box);
+        StartScene.Serialize(descriptor, "_frontWheels", new System.Collections.Generic.List<WheelCollider> { front });
+        StartScene.Serialize(descriptor, "_backWheels", new System.Collections.Generic.List<WheelCollider> { back });
+        StartScene.Serialize(descriptor, "_collider", box);
 
         var model = NewPrefab(name + "Model3D");
         model.AddComponent<JALTALORTrafficVehicleGraphicsDescriptor>().ChasisRenderer = model.AddComponent<MeshRenderer>();
@@ -84,11 +84,6 @@ public static class StartTraffic
             physicsPrefab = new VehiclePiece { name = "physics", entityName = physics.name },
             model3DPrefab = new VehiclePiece { name = "model3D", entityName = model.name },
         };
-    }
-
-    private static void Serialize(Object target, string field, object value)
-    {
-        target.GetType().GetField(field, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Public).SetValue(target, value);
     }
 
     private static GameObject NewPrefab(string name)

@@ -14,19 +14,14 @@ public static class StartTrainingManager
         var service = scene.AddComponent<TrainingManagerSceneService>();
         var stepManager = scene.AddComponent<TrainingManagerStepManager>();
         var audio = scene.AddComponent<TrainingManagerAudioManager>();
-        Serialize(audio, "audioSource", scene.AddComponent<AudioSource>());
-        Serialize(service, "stepManager", stepManager);
-        Serialize(service, "audioManager", audio);
+        StartScene.Serialize(audio, "audioSource", scene.AddComponent<AudioSource>());
+        StartScene.Serialize(service, "stepManager", stepManager);
+        StartScene.Serialize(service, "audioManager", audio);
         scene.AddComponent<MojoSharp.MojoManager>();
         scene.AddComponent<MojoSharp.SmartObjects.SmartExercise>();
         scene.AddComponent<MojoSharp.SmartObjects.SmartUserVehicle>();
         scene.AddComponent<TrainingManagerScenePrefabs>();
         EngineHost.MakeAsset(scene);
         return scene;
-    }
-
-    private static void Serialize(Object target, string field, object value)
-    {
-        target.GetType().GetField(field, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(target, value);
     }
 }

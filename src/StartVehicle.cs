@@ -100,8 +100,8 @@ public static class StartVehicle
         managers.AddComponent<TellaDor.Services.Audio.Managers.PickupIgnitionAudioManager>();
         EngineHost.MakeAsset(managers);
         var sounds = ScriptableObject.CreateInstance<VehicleSounds>();
-        SetField(sounds, "_audioManagers", new[] { managers });
-        SetField(sounds, "_audioPieces", new GameObject[0]);
+        StartScene.Serialize(sounds, "_audioManagers", new[] { managers });
+        StartScene.Serialize(sounds, "_audioPieces", new GameObject[0]);
         return sounds;
     }
 
@@ -131,7 +131,7 @@ public static class StartVehicle
         var gearbox = physics.AddComponent<GenericGearBox>();
         gearbox.ForwardGearCount = 1;
         gearbox.ReverseGearCount = 1;
-        SetField(gearbox, "automaticGears", new List<GearboxAutomaticGear> { GearboxAutomaticGear.P, GearboxAutomaticGear.R, GearboxAutomaticGear.N, GearboxAutomaticGear.D });
+        StartScene.Serialize(gearbox, "automaticGears", new List<GearboxAutomaticGear> { GearboxAutomaticGear.P, GearboxAutomaticGear.R, GearboxAutomaticGear.N, GearboxAutomaticGear.D });
         physics.AddComponent<AutomaticIgnitionComponent>();
         AddFuelTank(physics);
         AddRamp(physics);
@@ -178,16 +178,16 @@ public static class StartVehicle
     private static void AddFuelTank(GameObject physics)
     {
         var fuel = ScriptableObject.CreateInstance<Fuel>();
-        SetField(fuel, "density", 0.832f);
-        SetField(fuel, "airFuelRatio", 14.5f);
-        SetField(fuel, "co2", 2.64f);
+        StartScene.Serialize(fuel, "density", 0.832f);
+        StartScene.Serialize(fuel, "airFuelRatio", 14.5f);
+        StartScene.Serialize(fuel, "co2", 2.64f);
         var tank = physics.AddComponent<GenericFuelTank>();
-        SetField(tank, "_fuel", fuel);
-        SetField(tank, "_minSpeed", 1f);
-        SetField(tank, "_capacity", 60f);
-        SetField(tank, "_quantity", 60f);
-        SetField(tank, "_fineRate", 0.5f);
-        SetField(tank, "_reserveRate", 0.1f);
+        StartScene.Serialize(tank, "_fuel", fuel);
+        StartScene.Serialize(tank, "_minSpeed", 1f);
+        StartScene.Serialize(tank, "_capacity", 60f);
+        StartScene.Serialize(tank, "_quantity", 60f);
+        StartScene.Serialize(tank, "_fineRate", 0.5f);
+        StartScene.Serialize(tank, "_reserveRate", 0.1f);
     }
 
     /// <summary>
@@ -226,11 +226,6 @@ public static class StartVehicle
             FillSensors(sensor);
             field.SetValue(owner, sensor);
         }
-    }
-
-    private static void SetField(object target, string name, object value)
-    {
-        target.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(target, value);
     }
 
     /// <summary>
