@@ -34,7 +34,7 @@ public static class StartEnvironment
         settings._enviroSky = EnviroSkyPrefab();
         settings._envEvents = Prefab("EnvEvents");
         var physic = Prefab("PhysicEnvironmentService", typeof(PhysicEnvironmentService)).GetComponent<PhysicEnvironmentService>();
-        typeof(PhysicEnvironmentService).GetField("snowManager", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(physic, new PhysicSnowManager());
+        StartScene.Serialize(physic, "snowManager", new PhysicSnowManager());
         settings.physicEnvironmentServicePrefab = physic;
         var ground = Prefab("ExtendedGroundMaterialManager", typeof(ExtendedGroundMaterialManager), typeof(DragForceManager)).GetComponent<ExtendedGroundMaterialManager>();
         ground.groundMaterials = new[] { Ground("Asphalt"), Ground("DegradedAsphalt") };

@@ -12,7 +12,7 @@ public static class StartVR
         var manager = new GameObject("LeapInteractManager");
         var line = manager.AddComponent<LineRenderer>();
         var interaction = manager.AddComponent<VRUILeapInteractionManager>();
-        typeof(VRUILeapInteractionManager).GetField("lr", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(interaction, line);
+        StartScene.Serialize(interaction, "lr", line);
         EngineHost.MakeAsset(manager);
         installer.leapInteractManager = manager;
         return installer;
