@@ -107,6 +107,7 @@ public class HudInstructorTests
         public event ServiceInitializationFailed OnServiceFailed { add { } remove { } }
         public bool TryGetValue(TelemetryId id, out float value) => Values.TryGetValue(id, out value);
         public float GetValue(TelemetryId id) => Values[id];
+        public bool ExistsTelemetryInfo() => Values.Count > 0;
     }
 
     [Fact]
@@ -139,5 +140,29 @@ public class HudInstructorTests
         Assert.True(lights.BeamLights.enabled);
         Assert.Equal(new HashSet<bool> { true, false }, seen);
         Assert.False(lights.LeftBlinker.enabled);
+    }
+
+    [Fact]
+    public void TheInstructorsGearDisplayShowsTheStudentsAutomaticModeOnceTheEngineRuns()
+    {
+        var sim = HudScreenTests.StartHud(("Configuration_SimulatorMode", "Instructor"));
+        var telemetry = new Telemetry();
+        sim.Container.Bind<ITelemetryService>().FromInstance(telemetry);
+        var prefab = HudScreenTests.ScreenPrefab<HSCR_InGamePIScreen>("Instructor");
+        var panel = HudScreenTests.Child(prefab, "Gear");
+        var d = panel.AddComponent<HDES_TP_Gear>();
+        d.Mode = HudScreenTests.Child(panel, "Mode").AddComponent<Text>();
+        d.BigGears = new AbstractHComponentDescriptor.LedGearText();
+        d.LittleGears = new AbstractHComponentDescriptor.LedGearText();
+        sim.Resolve<IGUIService>().ChangeScreen("Instructor");
+        var gear = sim.Resolve<IGUIService>().GetUIRoot().GetComponentInChildren<HDES_TP_Gear>();
+        Assert.NotNull(gear.GetComponent<HCOM_PI_TP_GearHandler>());
+
+        telemetry.Values[TelemetryId.IsAutomatic] = 1;
+        EngineHost.RunFrames(1);
+        Assert.NotEqual("A", gear.Mode.text);
+        telemetry.Values[TelemetryId.MotorStatus] = 1;
+        EngineHost.RunFrames(1);
+        Assert.Equal("A", gear.Mode.text);
     }
 }

@@ -8,10 +8,10 @@ using Xunit;
 
 public class HudPanelTests
 {
-    private static Image Lamp(GameObject panel, string name) => HudScreenTests.Child(panel, name).AddComponent<Image>();
+    internal static Image Lamp(GameObject panel, string name) => HudScreenTests.Child(panel, name).AddComponent<Image>();
 
     /// <summary>Shows a dashboard screen holding the panel the descriptor describes.</summary>
-    private static T Dashboard<T>(Simulation sim, System.Action<T, GameObject> fill) where T : AbstractHComponentDescriptor
+    internal static T Dashboard<T>(Simulation sim, System.Action<T, GameObject> fill) where T : AbstractHComponentDescriptor
     {
         var prefab = HudScreenTests.ScreenPrefab<HSCR_Empty>("Dashboard");
         var panel = HudScreenTests.Child(prefab, "Panel");

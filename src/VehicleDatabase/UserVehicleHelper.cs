@@ -14,6 +14,7 @@ namespace VehicleDatabase
         public HudConfigurationParameters HudConfigurationParameters => UserVehicle.hudConfigurationParameters;
 
         public VehicleCameraSettings CameraSettings => UserVehicle.cameraSettings;
+        public string MenuKey => UserVehicle.key;
 
         public VehicleSounds VehicleSounds => UserVehicle.vehicleSounds;
 

@@ -12,5 +12,9 @@ namespace VehicleDynamics
         /// The vehicle's speed limit, in km/h, above which the driver commits a speeding infraction.
         /// </summary>
         public int SpeedLimit;
+
+        public EngineTempSettings engineTempSettings = new EngineTempSettings();
+
+        public EnginePowerSettings enginePowerSettings = new EnginePowerSettings();
     }
 }

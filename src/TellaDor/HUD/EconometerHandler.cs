@@ -4,7 +4,6 @@ using UnityEngine;
 using TellaDor.Services;
 using VehicleDatabase;
 using VehicleDynamics;
-using VehicleDynamics.Interior;
 
 namespace TellaDor.HUD
 {

@@ -178,7 +178,7 @@ namespace TellaDor.HUD
             foreach (var image in sprites[dataBusObject.Id]) SetActive(image, IsTrue(dataBusObject.Value));
         }
 
-        protected T GetValue<T>(DataBusKey key, T defaultValue)
+        protected T GetValue<T>(DataBusKey key, T defaultValue = default)
         {
             if (databus.TryRead(key, out DataBusObject value) && value.Value != null)
                 return value.Value is T typed ? typed : (T)Convert.ChangeType(value.Value, typeof(T));

@@ -20,6 +20,11 @@ namespace TellaDor.HUD
             NeedleVelocity = needleSpeed;
         }
 
+        public NeedleHandler(float needleSpeed, TellaDor.Services.Telemetry.ITelemetryService telemetry, ICoroutineService coroutineService)
+        {
+            NeedleVelocity = needleSpeed;
+        }
+
         /// <summary>
         /// The value clamped to the needle's scale.
         /// </summary>

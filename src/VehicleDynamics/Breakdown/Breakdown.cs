@@ -6,6 +6,7 @@ namespace VehicleDynamics.Breakdown
     public class Breakdown
     {
         public Id Id { get; private set; }
+        public bool IsBrokenDown { get; set; }
 
         public Breakdown(Id id)
         {

@@ -14,6 +14,7 @@ namespace VehicleDynamics.Breakdown
         HighTracksTension,
         LowMotorOilPreassure,
         LowTransmissionOilTemperature,
-        MissingCoolingLiquidTemperatureFeedback
+        MissingCoolingLiquidTemperatureFeedback,
+        BrakeFailure
     }
 }

@@ -8,5 +8,6 @@ namespace TellaDor.Services.Telemetry
     {
         bool TryGetValue(TelemetryId id, out float value);
         float GetValue(TelemetryId id);
+        bool ExistsTelemetryInfo();
     }
 }
