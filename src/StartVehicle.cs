@@ -98,6 +98,7 @@ public static class StartVehicle
     {
         var managers = new GameObject("VehicleAudioManagers");
         managers.AddComponent<TellaDor.Services.Audio.Managers.PickupIgnitionAudioManager>();
+        managers.AddComponent<TellaDor.Services.Audio.Managers.ErrorPanelAudioManager>();
         EngineHost.MakeAsset(managers);
         var sounds = ScriptableObject.CreateInstance<VehicleSounds>();
         StartScene.Serialize(sounds, "_audioManagers", new[] { managers });

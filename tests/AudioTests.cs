@@ -89,6 +89,13 @@ public class SceneAudioTests
         EngineHost.RunFrames(30);
         Rewired.ReInput.SetAxis(26, 0f);
         Assert.Equal(1f, AkSoundEngine.Rtpc("Rpm_4x4"));
+
+        // The pilot error beeps when an engine failure is written while the engine runs.
+        var bus = sim.Resolve<IDataBusService>();
+        bus.Write(DataBusKey.Breakdown, new VehicleDynamics.Breakdown.Breakdown(VehicleDynamics.Breakdown.Id.Overheating) { IsBrokenDown = true });
+        Assert.DoesNotContain("Piloto_Error", AkSoundEngine.EventsOn(model));
+        bus.Write(DataBusKey.Breakdown, new VehicleDynamics.Breakdown.Breakdown(VehicleDynamics.Breakdown.Id.EngineFailure) { IsBrokenDown = true });
+        Assert.Contains("Piloto_Error", AkSoundEngine.EventsOn(model));
     }
 }
 

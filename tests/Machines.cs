@@ -72,4 +72,5 @@ public class TestVehicleInput : MonoBehaviour, IVehicleInput
     public bool IsBraking() => false;
     public bool IsHandbrake() => false;
     public int RetarderPosition() => 0;
+    public int KeyState() => 0;
 }

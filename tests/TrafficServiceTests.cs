@@ -12,7 +12,7 @@ public class TrafficServiceTests
     /// A town whose traffic network has two parallel lanes of 120 m, 2 m between points, and
     /// the exercise that runs in it (traffic, lanes, crossing entities as given).
     /// </summary>
-    private static Simulation StartInTown(int cars = 6, string hasTraffic = "1")
+    private static Simulation StartInTown(int cars = 6, string hasTraffic = "1", System.Action orchestratorFsm = null)
     {
         return Simulation.Start(() =>
         {
@@ -33,6 +33,7 @@ public class TrafficServiceTests
                 scenario.Values.Add(new ExerciseParamValue { Value = "Town", HasTraffic = hasTraffic, HasTrafficLanes = "1", HasCrossingEntities = "0" });
                 JALTALORMonoInstaller.Configuration.OriginalSimParametersDB.Params.Add(scenario);
                 container.Resolve<IContextService>().ValidateParameters(new System.Collections.Generic.Dictionary<string, string> { ["SCENARIO"] = "Town" });
+                orchestratorFsm?.Invoke();
             };
         });
     }
@@ -42,6 +43,31 @@ public class TrafficServiceTests
         var lane = new TSLaneInfo { laneLinkRight = right, maxSpeed = 50, totalDistance = 120f, connectors = new TSLaneConnector[0] };
         lane.points = Enumerable.Range(0, 61).Select(i => new TSPoints { point = new Vector3(x, 0, i * 2f), distanceToNextPoint = 2f }).ToArray();
         return lane;
+    }
+
+    [Fact]
+    public void RoadSpeedActionGivesTheUserLaneLimitAndNoLimitPastTheLastLane()
+    {
+        var sim = StartInTown(orchestratorFsm: () =>
+        {
+            var prefab = Resources.Load<PlayMakerFSM>("OrchestratorFsm").Fsm;
+            prefab.Variables.Add<HutongGames.PlayMaker.FsmFloat>("roadSpeed");
+            prefab.AddState("RoadSpeed").Actions.Add(new TellaDor.PlayMaker.Actions.GetRoadSpeed { modifier = 10f, maxRoadSpeed = new HutongGames.PlayMaker.FsmFloat { Name = "roadSpeed" } });
+            prefab.GlobalTransitions.Add(new HutongGames.PlayMaker.FsmTransition { EventName = "RoadSpeed", ToState = "RoadSpeed" });
+        });
+        UnityEngine.EngineHost.RunFrames(10);
+        var fsm = GameObject.Find("OrchestratorFsm(Clone)").GetComponent<PlayMakerFSM>();
+        var lane = Object.FindObjectOfType<TSMainManager>().lanes[0];
+        lane.localizedMaxSpeed = 50;
+        lane.vehicleType = TSLaneInfo.VehicleType.Light; // a lane that buses may not take
+        var finder = ((TrafficService)sim.Resolve<ITrafficService>()).PlayerFinder;
+
+        finder.laneFound = 0;
+        fsm.SendEvent("RoadSpeed");
+        Assert.Equal(60f, ((HutongGames.PlayMaker.FsmFloat)fsm.Fsm.Variables.Find("roadSpeed")).Value);
+        finder.laneFound = 2; // the lane count: one past the last lane
+        fsm.SendEvent("RoadSpeed");
+        Assert.Equal(float.PositiveInfinity, ((HutongGames.PlayMaker.FsmFloat)fsm.Fsm.Variables.Find("roadSpeed")).Value);
     }
 
     [Fact]

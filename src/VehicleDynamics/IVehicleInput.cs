@@ -12,5 +12,6 @@ namespace VehicleDynamics
         bool IsBraking();
         bool IsHandbrake();
         int RetarderPosition();
+        int KeyState();
     }
 }

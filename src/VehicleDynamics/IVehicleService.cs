@@ -15,6 +15,7 @@ namespace VehicleDynamics
         /// The trailers hitched behind the main vehicle, in order.
         /// </summary>
         IUserVehicle[] Trailers { get; }
+        bool HasTrailers { get; }
         /// <summary>
         /// The last vehicle of the chain: the last trailer, or the main vehicle without one.
         /// </summary>

@@ -16,5 +16,7 @@ namespace VehicleDynamics
         public EngineTempSettings engineTempSettings = new EngineTempSettings();
 
         public EnginePowerSettings enginePowerSettings = new EnginePowerSettings();
+
+        public RpmSettings rpmSettings = new RpmSettings();
     }
 }

@@ -33,6 +33,7 @@ namespace VehicleDynamics
         public bool IsSpawning { get; private set; }
         public IUserVehicle MainVehicle => mainVehicle;
         public IUserVehicle[] Trailers { get; } = new IUserVehicle[0];
+        public bool HasTrailers => Trailers.Length > 0;
         public IUserVehicle LastVehicle => Trailers.Length > 0 ? Trailers[Trailers.Length - 1] : mainVehicle;
         public UserVehicleFactory UserVehicleFactory => userVehicleFactory;
         /// <summary>

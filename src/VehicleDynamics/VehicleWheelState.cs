@@ -20,5 +20,6 @@ namespace VehicleDynamics
         public string wheelColName => "wheel_" + index / 2 + (index % 2 == 0 ? "_L" : "_R");
         public float angularVelocity => vehicleBase.wheelState[index].angularVelocity;
         public GroundMaterial groundMaterial => vehicleBase.wheelState[index].groundMaterial;
+        public bool grounded => vehicleBase.wheelState[index].grounded;
     }
 }

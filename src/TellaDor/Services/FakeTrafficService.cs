@@ -20,5 +20,7 @@ namespace TellaDor.Services
             position = null;
             rotation = null;
         }
+
+        public float GetUserLaneSpeed() => float.PositiveInfinity;
     }
 }

@@ -12,5 +12,10 @@ namespace TellaDor.Services
         /// is none.
         /// </summary>
         void GetPositionRelativeToUserVehicle(float distance, out Vector3? position, out Quaternion? rotation);
+
+        /// <summary>
+        /// The speed limit of the user's lane; infinity when none is known.
+        /// </summary>
+        float GetUserLaneSpeed();
     }
 }

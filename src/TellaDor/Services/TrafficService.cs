@@ -1069,9 +1069,8 @@ namespace TellaDor.Services
             if (_tsMainManager == null || _tsMainManager.lanes == null)
                 return float.PositiveInfinity;
 
-            // Returns infinity as "no limit" when the lane is unknown or a bus lane. The upper
-            // check lets laneFound equal the lane count, which then indexes past the end.
-            if (laneFound < 0 || laneFound > _tsMainManager.lanes.Length )
+            // Returns infinity as "no limit" when the lane is unknown or a bus lane.
+            if (laneFound < 0 || laneFound >= _tsMainManager.lanes.Length )
                 return float.PositiveInfinity;
 
             if (_tsMainManager.lanes != null && !((_tsMainManager.lanes[laneFound].vehicleType & TSLaneInfo.VehicleType.Bus) > 0))

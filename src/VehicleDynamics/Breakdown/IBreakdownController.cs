@@ -8,5 +8,6 @@ namespace VehicleDynamics.Breakdown
         event Action<Breakdown> OnRepaired;
         void Toogle(Id id);
         void RepairAll();
+        System.Collections.Generic.IEnumerable<Breakdown> GetBrokendowns();
     }
 }

@@ -5,5 +5,6 @@ namespace VehicleDynamics.Components
         string wheelColName { get; }
         float angularVelocity { get; }
         VehiclePhysics.GroundMaterial groundMaterial { get; }
+        bool grounded { get; }
     }
 }
