@@ -298,6 +298,36 @@ public class FpsMeterTests
 public class CameraBehaviourActionTests
 {
     [Fact]
+    public void CameraButtonsTurnTheDriverCameraTowardTheirLimitAndReleaseEasesItBack()
+    {
+        var sim = Simulation.Start();
+        var go = new GameObject("DriverCamera");
+        go.SetActive(false);
+        go.AddComponent<FsmInjector>();
+        go.AddComponent<PlayMakerFSM>().Fsm.AddState("Driving").Actions.Add(new TellaDor.Services.AWSCamera.CameraRotationByInputAction
+        {
+            gameObject = new HutongGames.PlayMaker.FsmOwnerDefault(),
+            RotationSmoothness = 10f, RotationLimitLeft = 60f, RotationLimitRight = 40f,
+            EnableBehaviour = new HutongGames.PlayMaker.FsmBool { Value = true }
+        });
+        sim.Container.InjectGameObject(go);
+        go.GetComponent<FsmInjector>().InjectFsmActions();
+        go.SetActive(true);
+        EngineHost.RunFrames(1);
+
+        Rewired.ReInput.SetButton(TellaDor.Services.ButtonActions.CAMERA_LEFT, true);
+        EngineHost.RunFrames(100);
+        Assert.Equal(300f, go.transform.localEulerAngles.y, 1);
+        Rewired.ReInput.SetButton(TellaDor.Services.ButtonActions.CAMERA_LEFT, false);
+        Rewired.ReInput.SetButton(TellaDor.Services.ButtonActions.CAMERA_RIGHT, true);
+        EngineHost.RunFrames(100);
+        Assert.Equal(40f, go.transform.localEulerAngles.y, 1);
+        Rewired.ReInput.SetButton(TellaDor.Services.ButtonActions.CAMERA_RIGHT, false);
+        EngineHost.RunFrames(100);
+        Assert.Equal(0f, go.transform.localEulerAngles.y, 1);
+    }
+
+    [Fact]
     public void FreeCameraStartsBehindAndAboveItsTargetLookingAtIt()
     {
         var sim = Simulation.Start();

@@ -27,6 +27,7 @@ namespace TellaDor.Services.AWSCamera
 		bool downPressed;
 
 		Transform cameraTransform;
+		Vector3 initialRotation;
 
 		IInputService _inputService;
 		IAWSCameraService _cameraService;

@@ -19,6 +19,7 @@ namespace TellaDor.Services.AWSCamera
 		Transform myTransform;
 		Transform target;
 		GameObject targetCalc;
+		Vector3 auxInitialTargetPosition;
 		Camera currentCamera;
 		Camera[] cameras;
 
