@@ -4,8 +4,8 @@ using UnityEngine;
 
 /// <summary>
 /// The scene's infractions part, built in code: the infraction installer with the infraction
-/// service prefab, whose children are the detectors a car's exercise has (speed limit and
-/// collisions).
+/// service prefab, whose children are the detectors a car's exercise has (speed limit,
+/// collisions, and passing a stopped vehicle: over 30 km/h within 30 m of it).
 /// </summary>
 public static class StartInfractions
 {
@@ -13,6 +13,11 @@ public static class StartInfractions
     /// The speeding fault's id in the reports, as the detector's prefab sets it.
     /// </summary>
     public const InfractionId SpeedLimitId = (InfractionId)5;
+
+    /// <summary>
+    /// The fault of passing a vehicle stopped on the road too fast, as its detector's prefab sets it.
+    /// </summary>
+    public const InfractionId SpeedLimitCrashId = (InfractionId)6;
 
     public static InfractionInstaller AddInfractionInstaller(GameObject scene)
     {
@@ -25,6 +30,9 @@ public static class StartInfractions
             new CollisionInfraction.TagInfractionId { Tag = Tags.Cone, InfractionId = InfractionId.ConeCollision, category = Category.Efficiency }
         };
         collision.TimeToLowColdDownTime = 0.1f;
+        var crash = Detector<SpeedLimitCrashInfraction>(service, SpeedLimitCrashId, "Infraction_SpeedLimitCrash");
+        StartScene.Serialize(crash, "Distance", 30f);
+        StartScene.Serialize(crash, "_maxSpeedAllowed", 30f);
         EngineHost.MakeAsset(service);
         var installer = scene.AddComponent<InfractionInstaller>();
         installer.infractionServicePrefab = service;

@@ -99,6 +99,9 @@ public static class StartVehicle
         var managers = new GameObject("VehicleAudioManagers");
         managers.AddComponent<TellaDor.Services.Audio.Managers.PickupIgnitionAudioManager>();
         managers.AddComponent<TellaDor.Services.Audio.Managers.ErrorPanelAudioManager>();
+        managers.AddComponent<TellaDor.Services.Audio.Managers.ParkingSensorAudioManager>();
+        managers.AddComponent<TellaDor.Services.Audio.Managers.ExpansionJointAudioManager>();
+        managers.AddComponent<VehiclePerceptionAudioManager>();
         EngineHost.MakeAsset(managers);
         var sounds = ScriptableObject.CreateInstance<VehicleSounds>();
         StartScene.Serialize(sounds, "_audioManagers", new[] { managers });
@@ -110,7 +113,11 @@ public static class StartVehicle
     {
         var root = new GameObject(RootEntity);
         root.AddComponent<BaseUserVehicle>();
-        root.AddComponent<Perception.VehiclePerceptionController>();
+        var perception = root.AddComponent<Perception.VehiclePerceptionController>();
+        perception.blindSpotSensor.maxDistance = 5f;
+        perception.blindSpotSensor.blindSpotAngle = new Vector2(100f, 170f);
+        perception.expansionJointSensor.maxDistance = 2f;
+        perception.brakingAreaSensor.maxDistance = 2f;
         var input = root.AddComponent<MotorVehicleInput>();
         input.steeringWheel = new SteeringWheelInput { enabled = true };
         input.ThrottleInput = new ThrotleInput { enabled = true };

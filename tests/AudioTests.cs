@@ -99,6 +99,59 @@ public class SceneAudioTests
     }
 }
 
+public class PerceptionAudioTests
+{
+    [Fact]
+    public void ReversingSoundsTheReverseWarningButNoParkingBeepWithNothingBehind()
+    {
+        var sim = Simulation.Start();
+        EngineHost.RunFrames(3);
+        var manager = Assert.Single(UnityEngine.Object.FindObjectsOfType<ParkingSensorAudioManager>()).gameObject;
+        var selector = sim.Resolve<VehicleDynamics.IVehicleService>().MainVehicle.Dynamics.GetInteriorComponent<VehicleDynamics.IGearboxExtended>();
+
+        selector.SetAutomaticMode(VehicleDynamics.GearboxAutomaticGear.R);
+        EngineHost.RunFrames(10);
+        Assert.Equal(new[] { "Reverse_On" }, AkSoundEngine.EventsOn(manager));
+        selector.SetAutomaticMode(VehicleDynamics.GearboxAutomaticGear.D);
+        EngineHost.RunFrames(2);
+        Assert.Contains(AkSoundEngine.Posted.Single(p => p.GameObject == manager).PlayingId, AkSoundEngine.Stopped);
+    }
+
+    [Fact]
+    public void TheBlindSpotWarningSoundsWhileTheTurnSignalPointsAtASideWithAVehicleInItsBlindSpot()
+    {
+        var sim = Simulation.Start();
+        EngineHost.RunFrames(3);
+        var model = sim.Resolve<VehicleDynamics.IVehicleService>().MainVehicle.Model3D;
+        PerceptionTests.Perceive(sim, Tags.VehicleStoppedOnRoad, new Vector3(-2, 0, -2));
+        AkSoundEngine.Posted.Clear();
+
+        Rewired.ReInput.SetButton((int)Inputs.BUTTON_BUTTON_SIGNAL_RIGHT, true);
+        EngineHost.RunFrames(2);
+        Assert.Empty(AkSoundEngine.EventsOn(model).Where(e => e.StartsWith("Blind")));
+        Rewired.ReInput.SetButton((int)Inputs.BUTTON_BUTTON_SIGNAL_RIGHT, false);
+        Rewired.ReInput.SetButton((int)Inputs.BUTTON_BUTTON_SIGNAL_LEFT, true);
+        EngineHost.RunFrames(2);
+        Rewired.ReInput.SetButton((int)Inputs.BUTTON_BUTTON_SIGNAL_LEFT, false);
+        EngineHost.RunFrames(2);
+        Assert.Equal(new[] { "Blind_Sensor_On", "Blind_Sensor_Off" }, AkSoundEngine.EventsOn(model).Where(e => e.StartsWith("Blind")));
+    }
+
+    [Fact]
+    public void CrossingAnExpansionJointBumpsInAndOut()
+    {
+        var sim = Simulation.Start();
+        EngineHost.RunFrames(3);
+        var model = sim.Resolve<VehicleDynamics.IVehicleService>().MainVehicle.Model3D;
+        PerceptionTests.Perceive(sim, Tags.ExpansionJoint, new Vector3(0, 0, 1));
+        PerceptionTests.SetWheelGround(sim, "ExpansionJoint");
+        EngineHost.RunFrames(2);
+        PerceptionTests.SetWheelGround(sim, null);
+        EngineHost.RunFrames(2);
+        Assert.Equal(new[] { "Joint_In", "Joint_Out" }, AkSoundEngine.EventsOn(model).Where(e => e.StartsWith("Joint")));
+    }
+}
+
 public class AudioStateActionTests
 {
     [Fact]

@@ -88,6 +88,20 @@ public class InfractionTests
     }
 
     [Fact]
+    public void PassingAVehicleStoppedOnTheRoadFasterThan30KmhIsAnInfractionButCreepingByIsNot()
+    {
+        var sim = Start();
+        var infractions = sim.Resolve<IInfractionService>();
+        EngineHost.RunFrames(3);
+        PerceptionTests.Perceive(sim, Tags.VehicleStoppedOnRoad, new Vector3(2, 0, 20));
+        EngineHost.RunFrames(20);
+        Assert.Equal(0, infractions.Count(StartInfractions.SpeedLimitCrashId));
+
+        DriveAbove(sim, 30f);
+        Assert.Equal(1, infractions.Count(StartInfractions.SpeedLimitCrashId));
+    }
+
+    [Fact]
     public void ACollisionTakesItsPointsFromTheDriversLicence()
     {
         var sim = Start(12, null, ("1", 4));

@@ -25,6 +25,13 @@ public class PassengerTests
         public bool IsRoofed => false;
         public bool InARailway => false;
         public bool HasPowerLineEntities => false;
+        public event Action<bool> OnParkingSensorActivated { add { } remove { } }
+        public event Action<bool> OnExpansionJointSensorActivated { add { } remove { } }
+        public bool IsParkingSensorActivated => false;
+        public float DistanceDetectedInParkingSensor => float.PositiveInfinity;
+        public bool IsEntityInBlindSpotOnTheLeft => false;
+        public bool IsEntityInBlindSpotOnTheRight => false;
+        public bool HasEntitiesOfTypesAround(List<Tags> tags, Vector2 angles, float maxDistance, float maxVisibleDistance, float minSeconds = 0f) => false;
         public event Action<BusStopPassengersDescriptor> OnBusStopDetected;
         public event Action<BusStopPassengersDescriptor> OnBusStopMissing;
         public event Action<BusStopPassengersDescriptor> OnBusStopNearby;

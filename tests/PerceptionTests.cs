@@ -1,11 +1,14 @@
-// Perception: what the vehicle's observer perceives (stimuli) and the sensors that read them. The
-// vehicle perception controller that owns them is not in the tree, so the tests drive them as it would.
+// Perception: what the vehicle's observer perceives (stimuli) and the sensors that read them, and the
+// user vehicle's perception controller that runs its sensors on the car.
 using System.Collections.Generic;
+using Perception;
 using Perception.Awareness;
 using Perception.Sensor;
 using Perception.Stimulus;
 using TellaDor.Services;
 using UnityEngine;
+using VehicleDynamics;
+using VehiclePhysics;
 using Xunit;
 
 public class PerceptionTests
@@ -131,5 +134,118 @@ public class PerceptionTests
         stimulus.Update();
         Assert.Equal(19f, stimulus.distance, 3);
         Assert.Equal(Vector3.forward, stimulus.direction);
+    }
+
+    /// <summary>An entity with the tag whose collider enters the car's perception trigger, placed relative to the car's body.</summary>
+    internal static GameObject Perceive(Simulation sim, Tags tag, Vector3 offset)
+    {
+        var vehicle = sim.Resolve<IVehicleService>().MainVehicle;
+        var entity = new GameObject(tag.ToString());
+        entity.AddComponent<MultiTag>().AddTag(tag);
+        entity.transform.position = vehicle.Dynamics.VehicleTransform.Transform.TransformPoint(offset);
+        ((VehiclePerceptionController)vehicle.PerceptionController).SendMessage("OnTriggerEnter", entity.AddComponent<BoxCollider>());
+        return entity;
+    }
+
+    internal static void SetWheelGround(Simulation sim, string material)
+    {
+        foreach (var wheel in sim.Resolve<IVehicleService>().MainVehicle.Dynamics.VehicleBase.wheelState)
+            wheel.lastGroundHit = new GroundMaterialHit { physicMaterial = material == null ? null : new PhysicMaterial(material) };
+    }
+
+    [Fact]
+    public void TheCarsParkingSensorSwitchesOnInReverseWithTheEngineRunningAndOffOutOfIt()
+    {
+        var sim = Simulation.Start();
+        EngineHost.RunFrames(3);
+        var vehicle = sim.Resolve<IVehicleService>().MainVehicle;
+        var perception = vehicle.PerceptionController;
+        var heard = new List<bool>();
+        perception.OnParkingSensorActivated += heard.Add;
+        var selector = vehicle.Dynamics.GetInteriorComponent<IGearboxExtended>();
+
+        selector.SetAutomaticMode(GearboxAutomaticGear.R);
+        EngineHost.RunFrames(10);
+        Assert.True(perception.IsParkingSensorActivated);
+        Assert.Equal(float.PositiveInfinity, perception.DistanceDetectedInParkingSensor);
+        selector.SetAutomaticMode(GearboxAutomaticGear.D);
+        EngineHost.RunFrames(10);
+        Assert.False(perception.IsParkingSensorActivated);
+        Assert.Equal(new[] { true, false }, heard);
+    }
+
+    [Fact]
+    public void TheCarSeesTaggedEntitiesByAngleDistanceAndTimeAndItsBlindSpotsBySide()
+    {
+        var sim = Simulation.Start();
+        EngineHost.RunFrames(3);
+        var perception = sim.Resolve<IVehicleService>().MainVehicle.PerceptionController;
+        var crusher = new List<Tags> { Tags.MineCrusher };
+        var ahead = Perceive(sim, Tags.MineCrusher, new Vector3(0, 0, 10));
+        EngineHost.RunFrames(1);
+        Assert.True(perception.HasEntitiesOfTypesAround(crusher, new Vector2(0, 180), 12, 12));
+        Assert.False(perception.HasEntitiesOfTypesAround(crusher, new Vector2(0, 180), 8, 8));
+        Assert.False(perception.HasEntitiesOfTypesAround(crusher, new Vector2(90, 180), 12, 12));
+        Assert.False(perception.HasEntitiesOfTypesAround(crusher, new Vector2(0, 180), 12, 12, 1f));
+        Assert.False(perception.HasEntitiesOfTypesAround(new List<Tags> { Tags.Cone }, new Vector2(0, 180), 12, 12));
+        EngineHost.RunFrames(60);
+        Assert.True(perception.HasEntitiesOfTypesAround(crusher, new Vector2(0, 180), 12, 12, 1f));
+        Assert.False(perception.IsEntityInBlindSpotOnTheLeft || perception.IsEntityInBlindSpotOnTheRight);
+
+        var left = Perceive(sim, Tags.VehicleStoppedOnRoad, new Vector3(-2, 0, -2));
+        EngineHost.RunFrames(1);
+        Assert.True(perception.IsEntityInBlindSpotOnTheLeft);
+        Assert.False(perception.IsEntityInBlindSpotOnTheRight);
+        ((VehiclePerceptionController)perception).SendMessage("OnTriggerExit", left.GetComponent<Collider>());
+        ((VehiclePerceptionController)perception).SendMessage("OnTriggerExit", ahead.GetComponent<Collider>());
+        EngineHost.RunFrames(1);
+        Assert.False(perception.IsEntityInBlindSpotOnTheLeft);
+        Assert.False(perception.HasEntitiesOfTypesAround(crusher, new Vector2(0, 180), 12, 12));
+    }
+
+    [Fact]
+    public void NearAnExpansionJointTheCarReportsItsWheelsGoingOnAndOffIt()
+    {
+        var sim = Simulation.Start();
+        EngineHost.RunFrames(3);
+        var perception = sim.Resolve<IVehicleService>().MainVehicle.PerceptionController;
+        var heard = new List<bool>();
+        perception.OnExpansionJointSensorActivated += heard.Add;
+        SetWheelGround(sim, "ExpansionJoint");
+        EngineHost.RunFrames(2);
+        Assert.Empty(heard);
+
+        var joint = Perceive(sim, Tags.ExpansionJoint, new Vector3(0, 0, 1));
+        EngineHost.RunFrames(2);
+        SetWheelGround(sim, "Asphalt");
+        EngineHost.RunFrames(2);
+        SetWheelGround(sim, "ExpansionJoint");
+        EngineHost.RunFrames(2);
+        Object.Destroy(joint);
+        EngineHost.RunFrames(2);
+        Assert.Equal(new[] { true, false, true, false }, heard);
+    }
+
+    [Fact]
+    public void OnAnEscapeLaneTheCarReportsDeceleratingOnceUntilItLeavesTheLane()
+    {
+        var sim = Simulation.Start();
+        EngineHost.RunFrames(3);
+        var vehicle = sim.Resolve<IVehicleService>().MainVehicle;
+        var sensor = ((VehiclePerceptionController)vehicle.PerceptionController).brakingAreaSensor;
+        var heard = new List<bool>();
+        sensor.OnVehicleDecelerating += heard.Add;
+        var lane = Perceive(sim, Tags.EscapeLane, new Vector3(0, 0, 1));
+        lane.AddComponent<RigidBodyObservable>();
+        EngineHost.RunFrames(1);
+        var body = vehicle.Dynamics.VehicleBase.GetComponent<BoxCollider>();
+
+        SetWheelGround(sim, "Escape Lane");
+        lane.SendMessage("OnTriggerEnter", body);
+        EngineHost.RunFrames(3);
+        Assert.Equal(new[] { true }, heard);
+        lane.SendMessage("OnTriggerExit", body);
+        EngineHost.RunFrames(1);
+        Assert.Equal(new[] { true, false }, heard);
     }
 }

@@ -1,11 +1,14 @@
 using System;
+using System.Collections.Generic;
+using UnityEngine;
 using TellaDor.Services.Passengers;
 
 namespace Perception
 {
     /// <summary>
     /// What the user vehicle perceives: whether it is under a ceiling or roof, on a railway or near
-    /// power lines, and when it hits a cone or passes a stop line.
+    /// power lines, and when it hits a cone or passes a stop line; what its parking, blind-spot and
+    /// expansion-joint sensors report, and the tagged entities around it.
     /// </summary>
     public interface IVehiclePerceptionController
     {
@@ -22,5 +25,12 @@ namespace Perception
         bool IsRoofed { get; }
         bool InARailway { get; }
         bool HasPowerLineEntities { get; }
+        event Action<bool> OnParkingSensorActivated;
+        event Action<bool> OnExpansionJointSensorActivated;
+        bool IsParkingSensorActivated { get; }
+        float DistanceDetectedInParkingSensor { get; }
+        bool IsEntityInBlindSpotOnTheLeft { get; }
+        bool IsEntityInBlindSpotOnTheRight { get; }
+        bool HasEntitiesOfTypesAround(List<Tags> tags, Vector2 angles, float maxDistance, float maxVisibleDistance, float minSeconds = 0f);
     }
 }

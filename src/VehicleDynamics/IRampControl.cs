@@ -6,6 +6,7 @@ namespace VehicleDynamics
         void Retract();
         bool IsFullyRetracted { get; }
         bool IsFullyExtended { get; }
+        bool IsMoving { get; }
         void Block();
         void Unblock();
     }

@@ -5,5 +5,6 @@ namespace VehicleDynamics
     public interface IVehicleSizeQuery
     {
         Vector3 Size { get; }
+        Vector3 LocalBackPosition { get; }
     }
 }

@@ -5,5 +5,6 @@ namespace VehicleDynamics
     public interface IWheels
     {
         IWheelState[] WheelStates();
+        int GetWheelIndex(int axle, WheelPosition position);
     }
 }

@@ -34,16 +34,27 @@ namespace VehicleDynamics
         /// <summary>
         /// The size of the box round the vehicle's solid colliders.
         /// </summary>
-        public Vector3 Size
+        public Vector3 Size => SolidBounds().size;
+
+        /// <summary>
+        /// The middle of the back face of that box, in the vehicle's frame.
+        /// </summary>
+        public Vector3 LocalBackPosition
         {
             get
             {
-                var colliders = Transform.GetComponentsInChildren<Collider>().Where(c => !c.isTrigger && !(c is WheelCollider)).ToArray();
-                if (colliders.Length == 0) return Vector3.zero;
-                Bounds bounds = colliders[0].bounds;
-                foreach (var collider in colliders) bounds.Encapsulate(collider.bounds);
-                return bounds.size;
+                Bounds bounds = SolidBounds();
+                return Transform.InverseTransformPoint(bounds.center) - Vector3.forward * bounds.extents.z;
             }
+        }
+
+        private Bounds SolidBounds()
+        {
+            var colliders = Transform.GetComponentsInChildren<Collider>().Where(c => !c.isTrigger && !(c is WheelCollider)).ToArray();
+            if (colliders.Length == 0) return new Bounds(Transform.position, Vector3.zero);
+            Bounds bounds = colliders[0].bounds;
+            foreach (var collider in colliders) bounds.Encapsulate(collider.bounds);
+            return bounds;
         }
         public Transform Transform => VehicleBase != null ? VehicleBase.transform : transform;
         public IVehicleTransform VehicleTransform => this;
@@ -73,7 +84,7 @@ namespace VehicleDynamics
         public void Init(VehicleBase vehicleBase)
         {
             VehicleBase = vehicleBase;
-            wheelStates = vehicleBase.wheelState.Select((w, i) => (IWheelState)new VehicleWheelState(vehicleBase, i)).ToArray();
+            wheelStates = vehicleBase.wheelState.Select((w, i) => (IWheelState)new VehicleDynamicWheelState(vehicleBase, i)).ToArray();
 
             interiorComponents.Add(this);
             interiorComponents.AddRange(GetComponentsInChildren<MonoBehaviour>(true).Where(c => c != this));
@@ -139,6 +150,8 @@ namespace VehicleDynamics
         }
 
         public IWheelState[] WheelStates() => wheelStates;
+
+        public int GetWheelIndex(int axle, WheelPosition position) => VehicleBase.GetWheelIndex(axle, (VehicleBase.WheelPos)position);
 
         private void OnCollisionEnter(Collision collision)
         {

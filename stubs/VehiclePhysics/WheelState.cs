@@ -17,6 +17,7 @@ namespace VehiclePhysics
             public float suspensionCompression;
             public UnityEngine.Vector2 wheelVelocity;
             public UnityEngine.Vector2 tireSlip;
+            public float combinedTireSlip;
         }
     }
 }

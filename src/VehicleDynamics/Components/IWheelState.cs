@@ -6,5 +6,8 @@ namespace VehicleDynamics.Components
         float angularVelocity { get; }
         VehiclePhysics.GroundMaterial groundMaterial { get; }
         bool grounded { get; }
+        VehiclePhysics.GroundMaterialHit lastGroundHit { get; }
+        float combinedTireSlip { get; }
+        float normalizedload { get; }
     }
 }

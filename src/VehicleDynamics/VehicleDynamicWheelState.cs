@@ -6,12 +6,12 @@ namespace VehicleDynamics
     /// <summary>
     /// One wheel of the physics controller seen through IWheelState.
     /// </summary>
-    public class VehicleWheelState : IWheelState
+    public class VehicleDynamicWheelState : IWheelState
     {
         private readonly VehicleBase vehicleBase;
         private readonly int index;
 
-        public VehicleWheelState(VehicleBase vehicleBase, int index)
+        public VehicleDynamicWheelState(VehicleBase vehicleBase, int index)
         {
             this.vehicleBase = vehicleBase;
             this.index = index;
@@ -21,5 +21,8 @@ namespace VehicleDynamics
         public float angularVelocity => vehicleBase.wheelState[index].angularVelocity;
         public GroundMaterial groundMaterial => vehicleBase.wheelState[index].groundMaterial;
         public bool grounded => vehicleBase.wheelState[index].grounded;
+        public GroundMaterialHit lastGroundHit => vehicleBase.wheelState[index].lastGroundHit;
+        public float combinedTireSlip => vehicleBase.wheelState[index].combinedTireSlip;
+        public float normalizedload => vehicleBase.wheelState[index].normalizedLoad;
     }
 }
