@@ -152,6 +152,30 @@ public class PerceptionAudioTests
     }
 }
 
+public class AgxCollisionAudioTests
+{
+    [Fact]
+    public void AnAGXVehicleBodyHearsItsImpactsWithTaggedBodiesFromTheCollisionsService()
+    {
+        var sim = Simulation.Start(("Product_Root", "TM"), ("Orchestrator_Plugins", "TellaDor.Services.Orchestrator.Plugins.AlgorixPlugin.IAlgorixEnablerPlugin,TellaDor.Services.Orchestrator.Plugins.IServicesLoaderPlugin"));
+        var cone = new GameObject("Cone", typeof(AGXUnity.RigidBody));
+        cone.AddComponent<MultiTag>().AddTag(Tags.Cone);
+        var coneShape = cone.AddComponent<AGXUnity.Collide.Sphere>().GetInitialized<AGXUnity.Collide.Sphere>().NativeGeometry;
+        sim.Resolve<TellaDor.Services.Algoryx.IAlgoryxCollisionsService>().RegisterDynamicRigidBody(cone.GetComponent<AGXUnity.RigidBody>(), cone.GetComponent<MultiTag>());
+        var body = new GameObject("Body", typeof(AGXUnity.RigidBody));
+        var bodyShape = body.AddComponent<AGXUnity.Collide.Sphere>().GetInitialized<AGXUnity.Collide.Sphere>().NativeGeometry;
+        var rigidbody = body.AddComponent<VehicleDynamics.Components.AlgoryxVehicleRigidbody>();
+        sim.Container.InjectGameObject(body);
+        rigidbody.Init();
+        var heard = new System.Collections.Generic.List<Tags[]>();
+        rigidbody.OnAlgoryxCollision += (contact, tags) => heard.Add(tags);
+
+        sim.Resolve<TellaDor.Services.Orchestrator.Plugins.AlgorixPlugin.IAlgorixEnablerPlugin>().AGXSimulation.Native
+            .ReportImpact(new agxCollide.GeometryContact(bodyShape, coneShape, new agx.Vec3(1, 0, 0)));
+        Assert.Equal(new[] { Tags.Cone }, Assert.Single(heard));
+    }
+}
+
 public class AudioStateActionTests
 {
     [Fact]

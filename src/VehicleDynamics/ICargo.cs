@@ -5,6 +5,7 @@ namespace VehicleDynamics
     public interface ICargo
     {
         float Payload { get; }
+        float FillLevel();
         event Action OnLoadChanged;
         void SetLoadPercentage(float percentage);
         void IncreaseLoadPercentage(float increment);

@@ -1,16 +1,29 @@
 using System;
+using System.Collections.Generic;
+using System.Linq;
+using TellaDor.Services.Algoryx;
 using UnityEngine;
 using VehicleDynamics.ComponentBasedModel;
+using Zenject;
 
 namespace VehicleDynamics.Components
 {
     /// <summary>
     /// The body of an AGX vehicle: its AGX rigid body carries the model, and its speed and pose are
-    /// the body's, measured each physics step.
+    /// the body's, measured each physics step. With the AGX collisions service, it tells of each
+    /// contact of the body with a tagged body.
     /// </summary>
-    public class AlgoryxVehicleRigidbody : BaseVehicleComponent, IVehicleRigidbody, IVehicleTransform
+    public class AlgoryxVehicleRigidbody : BaseVehicleComponent, IVehicleRigidbody, IVehicleTransform, ICollisionable
     {
         [SerializeField] private AGXUnity.RigidBody body;
+
+        [Inject(Optional = true)] private IAlgoryxCollisionsService collisionsService;
+
+        public event Action<agxCollide.GeometryContact, Tags[]> OnAlgoryxCollision;
+
+        public AGXUnity.RigidBody Rigidbody => body;
+        public GameObject GameObject => gameObject;
+        public List<Tags> CollisionWith { get; } = Enum.GetValues(typeof(Tags)).Cast<Tags>().ToList();
 
         private Vector3 lastPosition;
         private float speed;
@@ -28,6 +41,11 @@ namespace VehicleDynamics.Components
         {
             if (body == null) body = GetComponentInChildren<AGXUnity.RigidBody>(true);
             lastPosition = Position;
+            collisionsService?.AddEnterListener(this, (t, self, other, contact, tags) =>
+            {
+                OnAlgoryxCollision?.Invoke(contact, tags);
+                return agxSDK.ContactEventListener.KeepContactPolicy.KEEP_CONTACT;
+            });
         }
 
         /// <summary>

@@ -1,8 +1,7 @@
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using VirtualAssistant;
-using VirtualAssistant.Agency;
+using VehicleDynamics;
 using Zenject;
 
 namespace TellaDor.Services.Infraction
