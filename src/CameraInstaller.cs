@@ -1,5 +1,6 @@
 using TellaDor;
 using TellaDor.Configuration;
+using TellaDor.Dynadvert.Services;
 using TellaDor.Exceptions;
 using TellaDor.Services;
 using TellaDor.Services.EnvironmentService;

@@ -1,5 +1,6 @@
 using Zenject;
 using TellaDor.Services;
+using TellaDor.Dynadvert.Services;
 using UnityEngine;
 
 public class RearviewToFrameRateSubscriber : MonoBehaviour

@@ -1,5 +1,7 @@
+using TellaDor.Dynadvert.Services;
 using TellaDor.Services;
 using TellaDor.Services.AWSCamera;
+using TellaDor.Services.FrameRateService;
 using TellaDor.Vehicles;
 using UnityEngine;
 using UnityEngine.Networking;
@@ -100,6 +102,81 @@ public static class StartCameras
         installer.cameraSettings.BehaviourData.Add(follow);
         installer.cameraSettings.BehaviourData.Add(Behaviour<FreeBehaviourData>("free"));
         return installer;
+    }
+
+    /// <summary>
+    /// The user vehicle's mirrors: the model's mirror glass (left and right, on the mirror shader)
+    /// with their adjustment highlights, and the pivots prefab with the two exterior mirrors (the
+    /// high-priority set) and the interior one.
+    /// </summary>
+    public static void AddVehicleRearviews(GameObject model, GameObject rearviewPivots)
+    {
+        model.AddComponent<VehicleRearviewsDescriptor>();
+        var selection = model.AddComponent<SelectionRearviewsDescriptor>();
+        foreach (var (id, order, config, position) in new[] { ("RearViewLeft", 0, "Exterior", new Vector3(-1f, 1.1f, 0.8f)),
+            ("RearViewRight", 1, "Exterior", new Vector3(1f, 1.1f, 0.8f)), ("RearViewCenter", 2, "Interior", new Vector3(0f, 1.4f, 0.6f)) })
+        {
+            var glass = MirrorMesh(model, id + "_glass");
+            glass.sharedMaterials = new[] { new Material(Shader.Find("CustomShaders/DefaultUnlit")) };
+            selection.rearviewsObjects.Add(glass);
+            var highlight = MirrorMesh(model, "Selection_" + id);
+            highlight.gameObject.SetActive(false);
+            selection.selectionRearviews.Add(highlight);
+
+            var mirror = new GameObject(id).AddComponent<RearviewDescriptor>();
+            mirror.transform.SetParent(rearviewPivots.transform, false);
+            mirror.transform.localPosition = position;
+            mirror.transform.localRotation = Quaternion.Euler(0f, 180f, 0f);
+            mirror.IdOrder = order;
+            mirror.IdConfig = config;
+            mirror.DescriptionKey = id;
+            mirror.rearviewRenderer = glass;
+        }
+    }
+
+    private static SkinnedMeshRenderer MirrorMesh(GameObject model, string name)
+    {
+        var mesh = new GameObject(name).AddComponent<SkinnedMeshRenderer>();
+        mesh.transform.SetParent(model.transform, false);
+        return mesh;
+    }
+
+    /// <summary>
+    /// The rear-view and frame-rate installer with its prefabs (the frame-rate service with its
+    /// FPS meter, one mirror's camera, the runtime tool), and the mirrors' configuration sets:
+    /// exterior mirrors render at high priority, the interior one only while the vehicle is nearly
+    /// stopped.
+    /// </summary>
+    public static CameraInstaller AddRearviewInstaller(GameObject scene)
+    {
+        var configurations = ScriptableObject.CreateInstance<RearviewConfiguration>();
+        configurations.SetsRearviews.Add(RearviewSet("Exterior", 30, Priority.HIGH));
+        configurations.SetsRearviews.Add(RearviewSet("Interior", 50, Priority.MID_LOW));
+        Resources.Register("RearviewsConfigurations", configurations);
+
+        var installer = scene.AddComponent<CameraInstaller>();
+        var frameRate = new GameObject("FrameRateService");
+        var service = frameRate.AddComponent<FrameRateService>();
+        service.FpsCounter = frameRate.AddComponent<FPSCounter>();
+        service.FrameRateSetting = ScriptableObject.CreateInstance<FrameRateSetting>();
+        installer.frameRateService = Prefab(frameRate);
+        installer.rearviewCamera = Prefab(new GameObject("RearviewCamera"), typeof(Camera), typeof(RearviewCameras), typeof(RearviewToFrameRateSubscriber));
+        installer.rearviewRuntimeTool = Prefab(new GameObject("RearviewRuntimeTool"), typeof(RearviewRuntimeTool));
+        return installer;
+    }
+
+    private static RearviewConfiguration.Sets RearviewSet(string id, int fov, Priority priority)
+    {
+        var set = new RearviewConfiguration.Sets();
+        StartScene.Serialize(set, "_configurationId", id);
+        StartScene.Serialize(set, "_cullingMask", (LayerMask)~0);
+        StartScene.Serialize(set, "_FOV", fov);
+        StartScene.Serialize(set, "_near", 0.1f);
+        StartScene.Serialize(set, "_far", 300f);
+        StartScene.Serialize(set, "_renderPriority", priority);
+        StartScene.Serialize(set, "_cullDistances", new LogicCameraLayerCullDistances());
+        StartScene.Serialize(set, "_lowVisibilitycullDistances", new LogicCameraLayerCullDistances());
+        return set;
     }
 
     private static T Behaviour<T>(string id) where T : AbstractCameraBehaviourData

@@ -69,7 +69,13 @@ public static class StartScene
         // scene leaves the camera installer out. The instructor's PI/PO cameras are ready once
         // the trainee's station has sent its pivots, so until then the instructor's load waits.
         if (ProjectContext.Instance != null && !SimMode.IsReplayMode())
+        {
             sceneContext.Installers.Add(StartCameras.AddCameraInstaller(scene));
+            // The mirrors' frame-rate service renders through the camera service, which the TM
+            // product's scene does not have.
+            if (JALTALORMonoInstaller.Configuration.GetValue("Product_Key") != "TM")
+                sceneContext.Installers.Add(StartCameras.AddRearviewInstaller(scene));
+        }
         // No launcher chooses an exercise: the scene runs one with no parameters.
         var context = ProjectContext.Instance.Container.Resolve<IContextService>();
         if (context.CurrentExerciseConfiguration == null)

@@ -23,6 +23,7 @@ public static class StartVehicle
     public const string PhysicsEntity = "UserVehiclePhysics";
     public const string ModelEntity = "UserVehicleModel3D";
     public const string ExternalCameraPivotsEntity = "UserVehicleExternalCameraPivots";
+    public const string RearviewPivotsEntity = "UserVehicleRearviewPivots";
 
     public static DataBusInstaller AddDataBusInstaller(GameObject scene)
     {
@@ -78,7 +79,7 @@ public static class StartVehicle
             perceptionPrefab = None("perception"),
             cameraPivotPrefab = None("cameraPivot"),
             piDrivingCameraPivotPrefab = None("piDrivingCameraPivot"),
-            rearviewPivotsPrefab = None("rearviewPivots"),
+            rearviewPivotsPrefab = Piece("rearviewPivots", RearviewPivotsEntity),
             windshieldPrefab = None("windshield"),
             gadget0Prefab = None("gadget0"),
             gadget1Prefab = None("gadget1")
@@ -169,8 +170,11 @@ public static class StartVehicle
         wheelHandle.TransformToMove = steeringWheel.transform;
         var externalCameraPivots = new GameObject(ExternalCameraPivotsEntity);
         StartCameras.AddVehiclePivots(model, externalCameraPivots);
+        var rearviewPivots = new GameObject(RearviewPivotsEntity);
+        StartCameras.AddVehicleRearviews(model, rearviewPivots);
         Register(ModelEntity, model);
         Register(ExternalCameraPivotsEntity, externalCameraPivots);
+        Register(RearviewPivotsEntity, rearviewPivots);
     }
 
     /// <summary>

@@ -142,7 +142,8 @@ public class CameraServiceTests
     [Fact]
     public void SubscribedCamerasRenderFromTheServiceAndSecondaryOnesOnlyNearlyStopped()
     {
-        var sim = Simulation.Start();
+        // A lift product's scene has no frame-rate service of its own: the test's is the first.
+        var sim = Simulation.Start(("Product_Key", "Lift"));
         var frameRate = new GameObject("FrameRateService");
         var meter = frameRate.AddComponent<TellaDor.Services.FrameRateService.FPSCounter>();
         var service = sim.Container.InstantiateComponent<TellaDor.Services.FrameRateService.FrameRateService>(frameRate);

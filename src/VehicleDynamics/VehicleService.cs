@@ -36,6 +36,7 @@ namespace VehicleDynamics
         public bool HasTrailers => Trailers.Length > 0;
         public IUserVehicle LastVehicle => Trailers.Length > 0 ? Trailers[Trailers.Length - 1] : mainVehicle;
         public UserVehicleFactory UserVehicleFactory => userVehicleFactory;
+        public MotorVehicleFactory MotorVehicleFactory => vehicleFactory as MotorVehicleFactory;
         /// <summary>
         /// The student's vehicle as the instructor station sees it: there, the vehicle this
         /// service spawns; other stations have none.

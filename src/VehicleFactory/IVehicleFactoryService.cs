@@ -6,5 +6,6 @@ namespace VehicleFactory
     public interface IVehicleFactoryService
     {
         UserVehicleFactory UserVehicleFactory { get; }
+        MotorVehicleFactory MotorVehicleFactory { get; }
     }
 }

@@ -536,11 +536,11 @@ namespace TellaDor.Services
 
                 if (rearviewDescriptor.IsCullingRearview)
                 {
-                    var culling = cameraSettings.gameObject.AddComponent<TellaDor.Core.CullingSystem.CullingCamera>();
+                    var culling = cameraSettings.gameObject.AddComponent<Core.CullingSystem.CullingCamera>();
                     // Fixed per-layer culling distances, in ascending order from 15 to 300.
                     culling.cullingDistances = new float[7]
                         { 15f, 30f, 50f, 100f, 150f, 200f, 300f};
-                    culling.overrideMode = TellaDor.Core.CullingSystem.CullingCamera.OverrideDistance.Fixed;
+                    culling.overrideMode = Core.CullingSystem.CullingCamera.OverrideDistance.Fixed;
                 }
 
                 rearviewDescriptor.RearviewCamera._isVrAdjustable = rearviewDescriptor.isRearViewVRAdjustable;

@@ -2,7 +2,7 @@ using UnityEngine;
 using HutongGames.PlayMaker;
 using Zenject;
 using VehicleDynamics;
-using VehicleDynamics.Utils;
+using static VehicleDynamics.Utils;
 
 namespace TellaDor.Services.AWSCamera
 {
