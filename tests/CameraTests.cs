@@ -356,4 +356,39 @@ public class CameraBehaviourActionTests
         Assert.Equal(new Vector3(3, 7, -6), camera.transform.position);
         Assert.Equal(Quaternion.LookRotation(new Vector3(0, -7, 10)).eulerAngles, camera.transform.rotation.eulerAngles);
     }
+
+    [Fact]
+    public void TheExcavatorDriverCameraSnapsItsPitchToTheBucketThenFollowsAtTwoDegreesASecond()
+    {
+        var sim = Simulation.Start();
+        var model = sim.Resolve<VehicleDynamics.IVehicleService>().MainVehicle.Model3D;
+        var bucket = new GameObject("Bucket").transform;
+        bucket.SetParent(model.transform, false);
+        bucket.localPosition = new Vector3(0f, 3f, 2f);
+        model.AddComponent<ExcavatorDescriptor>().bucketAxis = bucket;
+        var cabin = new GameObject("Cabin");
+        cabin.transform.SetParent(model.transform, false);
+        cabin.transform.localPosition = new Vector3(0f, 4f, 0f);
+        var go = new GameObject("DriverCamera");
+        go.SetActive(false);
+        go.AddComponent<FsmInjector>();
+        var fsm = go.AddComponent<PlayMakerFSM>().Fsm;
+        fsm.HandleLateUpdate = true;
+        fsm.AddState("BucketFollow").Actions.Add(new TellaDor.Services.AWSCamera.MachineryDriverBehaviourAction
+        {
+            gameObject = new HutongGames.PlayMaker.FsmOwnerDefault(), parent = new HutongGames.PlayMaker.FsmGameObject { Value = cabin },
+            resetLocalPosition = new HutongGames.PlayMaker.FsmBool { Value = true }, resetLocalRotation = new HutongGames.PlayMaker.FsmBool { Value = true },
+            cameraBehaviourData = new HutongGames.PlayMaker.FsmObject { Value = ScriptableObject.CreateInstance<TellaDor.Services.AWSCamera.MachineryDriverBehaviourData>() }
+        });
+        sim.Container.InjectGameObject(go);
+        go.GetComponent<FsmInjector>().InjectFsmActions();
+        go.SetActive(true);
+        EngineHost.RunFrames(1);
+        Assert.Equal(45f, go.transform.localEulerAngles.x, 1);
+        Assert.Equal(0f, go.transform.localEulerAngles.y, 1);
+
+        bucket.localPosition = new Vector3(0f, 7f, 2f);
+        EngineHost.RunFrames((int)(1f / Time.deltaTime));
+        Assert.Equal(43f, go.transform.localEulerAngles.x, 0);
+    }
 }

@@ -134,4 +134,17 @@ public class RearviewTests
         Assert.Equal(ServiceExceptionManager.ExceptionCode.SERVICE_SOFTLOCKED_MIN, failure);
         Assert.Contains(sim.Log, l => l.StartsWith("RearviewService El numero de descriptores"));
     }
+
+    [Fact]
+    public void ThePositionsWindowGivesEachNamedMirrorItsXScaleOnAllAxes()
+    {
+        Simulation.Start();
+        var mirror = new GameObject("RearViewLeft_bn");
+        mirror.transform.localScale = new Vector3(1.5f, 2f, 1f);
+        var window = new GameObject("RearviewPositions").AddComponent<FENVENIA.PerformanceDebugger.Windows.RearviewPositionsWindow>();
+        EngineHost.RunFrames(1);
+
+        typeof(FENVENIA.PerformanceDebugger.Windows.BaseWindow).GetMethod("OnGUI", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).Invoke(window, null);
+        Assert.Equal(Vector3.one * 1.5f, mirror.transform.localScale);
+    }
 }

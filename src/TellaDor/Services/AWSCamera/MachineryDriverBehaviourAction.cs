@@ -28,6 +28,7 @@ namespace TellaDor.Services.AWSCamera
 		GameObject cachedObject;
 		Transform myTransform;
 		Transform _originalReferenceTransform;
+		Quaternion originalRotation;
 		MachineryDriverBehaviourData sfData = null;
 
 		Transform target;
