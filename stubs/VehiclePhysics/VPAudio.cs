@@ -1,5 +1,5 @@
 // Stand-in for the vehicle physics package's VPAudio: vehicle audio; inert. It keeps the wheel
-// skid settings (the package's defaults) that the project's audio managers read.
+// skid settings that the project's audio managers read, as the vehicle's prefab sets them.
 using UnityEngine;
 
 namespace VehiclePhysics
@@ -9,10 +9,10 @@ namespace VehiclePhysics
         [System.Serializable]
         public class Wheels
         {
-            public float skidMinSlip = 2f;
-            public float skidMaxSlip = 7f;
-            public float skidIntensity = 1f;
-            public float skidRatioChangeRate = 40f;
+            public float skidMinSlip;
+            public float skidMaxSlip;
+            public float skidIntensity;
+            public float skidRatioChangeRate;
         }
 
         public Wheels wheels = new Wheels();

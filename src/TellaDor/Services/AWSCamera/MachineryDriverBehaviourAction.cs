@@ -2,7 +2,7 @@ using UnityEngine;
 using HutongGames.PlayMaker;
 using Zenject;
 using VehicleDynamics;
-using VehicleDynamics.Utils;
+using static VehicleDynamics.Utils;
 
 namespace TellaDor.Services.AWSCamera
 {
@@ -28,6 +28,7 @@ namespace TellaDor.Services.AWSCamera
 		GameObject cachedObject;
 		Transform myTransform;
 		Transform _originalReferenceTransform;
+		Quaternion originalRotation;
 		MachineryDriverBehaviourData sfData = null;
 
 		Transform target;
