@@ -30,4 +30,21 @@ public class EnvironmentRuleTests
         Assert.Equal(TIntensity.HIGH, top);
         Assert.False(intensity.DownIntensity(TWeather.RAINY, TIntensity.LOW, out _));
     }
+
+    [Fact]
+    public void SnowShaderTakesTheGlobalSnowOrItsOwnSliderDoubled()
+    {
+        var bark = new UnityEngine.Material(UnityEngine.Shader.Find("NatureManufacture Shaders/Trees/Tree Bark Metalic Snow"));
+        bark.SetFloat("_Snow_Amount", 0.4f);
+        var snow = new AwesomeTechnologies.Shaders.NMSnowController();
+        Assert.True(snow.MatchShader("NatureManufacture Shaders/Trees/Tree Leaves Specular Snow"));
+        Assert.False(snow.MatchShader("NatureManufacture Shaders/Trees/Tree Bark"));
+        snow.CreateDefaultSettings(new[] { bark });
+
+        snow.UpdateMaterial(bark, new AwesomeTechnologies.Common.EnvironmentSettings { SnowAmount = 0.25f });
+        Assert.Equal(0.5f, bark.GetFloat("_Snow_Amount"));
+        snow.Settings.AddBooleanProperty("GlobalSnow", "Use Global Snow Value", "", false);
+        snow.UpdateMaterial(bark, new AwesomeTechnologies.Common.EnvironmentSettings { SnowAmount = 0.25f });
+        Assert.Equal(0.8f, bark.GetFloat("_Snow_Amount"), 5);
+    }
 }

@@ -86,4 +86,26 @@ public class HudWidgetTests
         Assert.Equal("E7", sim.Resolve<IContextService>().GetVariableValue<string>("ExerciseID"));
         Assert.Equal("Error", sim.Resolve<FsmFactory>().GetSimulatorFsm().GetComponent<PlayMakerFSM>().ActiveStateName);
     }
+
+    [Fact]
+    public void ANumberTextCountsUpToItsValueAfterItsDelay()
+    {
+        Simulation.Start();
+        var go = new GameObject("Score");
+        go.SetActive(false);
+        var text = go.AddComponent<Text>();
+        text.text = "42";
+        var tween = go.AddComponent<TweenUITextNumber>();
+        Machines.Set(tween, "t", text);
+        Machines.Set(tween, "delay", 0.1f);
+        Machines.Set(tween, "duration", 1f);
+        Machines.Set(tween, "tryInt", true);
+        go.SetActive(true);
+        EngineHost.RunFrames(2);
+        Assert.Equal("", text.text);
+        EngineHost.RunFrames(30);
+        Assert.InRange(int.Parse(text.text), 1, 41);
+        EngineHost.RunFrames(30);
+        Assert.Equal("42", text.text);
+    }
 }

@@ -1,5 +1,5 @@
-// Stand-in for the vehicle physics package's collider helpers: the solid (non-trigger) colliders under a transform.
-using System.Collections.Generic;
+// Stand-in for the vehicle physics package's collider helpers: the solid (non-trigger) colliders under a
+// transform, and their gizmos (inert: nothing is drawn).
 using System.Linq;
 using UnityEngine;
 
@@ -7,9 +7,13 @@ namespace EdyCommonTools
 {
     public static class ColliderUtility
     {
-        public static List<Collider> GetSolidColliders(Transform transform, bool includeInactive = true)
+        public static Collider[] GetSolidColliders(Transform transform, bool includeInactive = true)
         {
-            return transform.GetComponentsInChildren<Collider>(includeInactive).Where(c => !c.isTrigger).ToList();
+            return transform.GetComponentsInChildren<Collider>(includeInactive).Where(c => !c.isTrigger).ToArray();
+        }
+
+        public static void DrawColliderGizmos(Collider[] colliders, Color color, bool intersectionOnly, bool includeTriggers)
+        {
         }
     }
 }

@@ -1,5 +1,13 @@
-// Stand-in for the vehicle physics package's common tools GColor: chart colours.
+// Stand-in for the vehicle physics package's common tools GColor: named colours for charts and gizmos.
+using UnityEngine;
+
 namespace EdyCommonTools
 {
-    public enum GColor { yellow, cyan, red }
+    public static class GColor
+    {
+        public static Color yellow => Color.yellow;
+        public static Color cyan => Color.cyan;
+        public static Color red => Color.red;
+        public static Color green => Color.green;
+    }
 }

@@ -18,7 +18,7 @@ namespace VehiclePhysics
 
         public readonly List<Channel> channels = new List<Channel>();
 
-        public Channel NewChannel(string name, GColor color, int group)
+        public Channel NewChannel(string name, UnityEngine.Color color, int group)
         {
             var channel = new Channel { name = name };
             channels.Add(channel);
