@@ -6,7 +6,6 @@ using System;
 using System.Linq;
 using TrainingManager;
 using Zenject;
-using SubESystem;
 
 /// <summary>
 /// Editor-side controller for one placed asset. The scene object is the parent of this panel

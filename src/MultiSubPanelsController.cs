@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 using TMPro;
-using Rewired.UI.ControlMapper;
 using UnityEngine.Events;
 using Rewired;
 

@@ -6,7 +6,7 @@ using Zenject;
 
 /// <summary>
 /// The training manager editor's popup: a localized title, a message and an icon in the colour
-/// of its kind.
+/// of its kind; or a question with confirm and cancel buttons.
 /// </summary>
 public class TMRuntimeDialog : MonoBehaviour
 {
@@ -19,6 +19,8 @@ public class TMRuntimeDialog : MonoBehaviour
     public string OkTitleText;
     public Color OkColor = Color.green;
     public Sprite OkSprite;
+    public Button ConfirmButton;
+    public Button CancelButton;
 
     private ILocalizationService _localization;
 
@@ -36,4 +38,20 @@ public class TMRuntimeDialog : MonoBehaviour
         Icon.color = color;
         gameObject.SetActive(true);
     }
+
+    /// <summary>
+    /// Asks a localized question; either button closes the dialog and then runs its action.
+    /// </summary>
+    public void ShowDialog(string title, string message, string extra, System.Action confirm, System.Action cancel)
+    {
+        Title.text = _localization.Get(title);
+        Message.text = _localization.Get(message) + extra;
+        ConfirmButton.onClick.RemoveAllListeners();
+        ConfirmButton.onClick.AddListener(() => { Close(); confirm(); });
+        CancelButton.onClick.RemoveAllListeners();
+        CancelButton.onClick.AddListener(() => { Close(); cancel(); });
+        gameObject.SetActive(true);
+    }
+
+    public void Close() => gameObject.SetActive(false);
 }

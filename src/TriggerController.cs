@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System.Linq;
 using Rewired;
 using TellaDor.Services;
-using TellaDor.Systems.Tools;
 using TMPro;
 using UnityEngine;
 using UnityEngine.EventSystems;

@@ -13,11 +13,6 @@ using Xunit;
 
 public class MojoPanelTests
 {
-    private class EditorScene : ITrainingManagerEditorSceneService
-    {
-        public void StartCheckingHash(string scriptPath, TMP_InputField field) { }
-    }
-
     private static (MojoPanelController panel, TMP_InputField onEnter, TMP_InputField onExit, InfoPopupController popup) Panel(Simulation sim, TrainingManagerEditorGlobalService editor)
     {
         sim.Container.Bind<ITrainingManagerEditorGlobalService>().FromInstance(editor);

@@ -2,7 +2,6 @@ using RouteCreator;
 using UnityEngine;
 using UnityEngine.Events;
 using Zenject;
-using TellaDor.ModuleImport;
 using TMPro;
 
 namespace TrainingManager

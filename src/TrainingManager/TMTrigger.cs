@@ -22,6 +22,8 @@ namespace TrainingManager
         public Vector3 Size { get; set; }
         [XmlAttribute ("enabled")]
         public bool Enabled { get; set; }
+        [XmlAttribute ("visible")]
+        public bool Visible { get; set; }
         [XmlAttribute ("haloType")]
         public int HaloType { get; set; }
         /// <summary>

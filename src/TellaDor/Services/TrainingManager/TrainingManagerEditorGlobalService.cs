@@ -23,10 +23,22 @@ namespace TellaDor.Services.TrainingManager
             Localization = localization;
             TMRuntimeScriptsManager = new TMScriptsManager(() => exercise.TrainingManagerExercise.RuntimeScripts);
             TMUserVehicleScriptsManager = new TMScriptsManager(() => exercise.TrainingManagerExercise.UserVehicleScripts);
+            TMAssetsManager = new TMItemsManager<TMAsset>(a => a.Id, id => Tm.GetAsset(id), a => Tm.AddAsset(a), (s, d) => Tm.ModifyAsset(s, d), id => Tm.RemoveAsset(id));
+            TMLogSimAssetsManager = new TMItemsManager<TMLogSimAsset>(a => a.Id, id => Tm.GetLogSimAsset(id), a => Tm.AddLogSimAsset(a), (s, d) => Tm.ModifyLogSimAsset(s, d), id => Tm.RemoveLogSimAsset(id));
+            TMPalletsManager = new TMItemsManager<TMPallet>(p => p.Id, id => Tm.GetPallet(id), p => Tm.AddPallet(p), (s, d) => Tm.ModifyPallet(s, d), id => Tm.RemovePallet(id));
+            TMSpawnPointsManager = new TMItemsManager<TMSpawnPoint>(p => p.Id, id => Tm.GetSpawnPoint(id), p => Tm.AddSpawnPoint(p), (s, d) => Tm.ModifySpawnPoint(s, d), id => Tm.RemoveSpawnPoint(id));
+            TMTriggersManager = new TMItemsManager<TMTrigger>(t => t.Id, id => Tm.GetTrigger(id), t => Tm.AddTrigger(t), (s, d) => Tm.ModifyTrigger(s, d), id => Tm.RemoveTrigger(id));
         }
+
+        private TmExercise Tm => exercise.TrainingManagerExercise;
 
         public TMScriptsManager TMRuntimeScriptsManager { get; }
         public TMScriptsManager TMUserVehicleScriptsManager { get; }
+        public TMItemsManager<TMAsset> TMAssetsManager { get; }
+        public TMItemsManager<TMLogSimAsset> TMLogSimAssetsManager { get; }
+        public TMItemsManager<TMPallet> TMPalletsManager { get; }
+        public TMItemsManager<TMSpawnPoint> TMSpawnPointsManager { get; }
+        public TMItemsManager<TMTrigger> TMTriggersManager { get; }
 
         public IConfiguration Configuration { get; }
         public ILocalizationService Localization { get; }
@@ -86,6 +98,10 @@ namespace TellaDor.Services.TrainingManager
         }
 
         public TMText GetLocution(string alias) => locutions.GetLocution(alias);
+
+        public List<TMText> GetLocutions() => locutions.Locutions;
+
+        public void DeleteLocution(string alias) => locutions.RemoveLocution(alias);
 
         public void AddOrModifyExerciseLocution(string alias, string text)
         {

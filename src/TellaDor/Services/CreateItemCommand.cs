@@ -1,0 +1,26 @@
+using UnityEngine;
+
+namespace TellaDor.Services
+{
+    /// <summary>
+    /// The editor's request to place a new item of the prefab at a position. The editor's scene
+    /// service executes it (and keeps it to undo).
+    /// </summary>
+    public class CreateItemCommand
+    {
+        private readonly GameObject prefab;
+        private readonly TMItemType type;
+        private readonly Vector3 position;
+        private readonly ITrainingManagerEditorSceneService sceneService;
+
+        public CreateItemCommand(GameObject prefab, TMItemType type, Vector3 position, ITrainingManagerEditorSceneService sceneService)
+        {
+            this.prefab = prefab;
+            this.type = type;
+            this.position = position;
+            this.sceneService = sceneService;
+        }
+
+        public GameObject Execute() => sceneService.CreateItem(prefab, type, position);
+    }
+}
