@@ -163,4 +163,254 @@ public class TrainingManagerEditorItemTests
         Assert.Equal(new[] { "Scale halo" }, e.Scene.Calls);
         Assert.Equal(new Vector3(5, 1, 5), e.Exercise.GetTrigger(4).Size);
     }
+
+    [Fact]
+    public void APlacedAssetIsStoredMovedAndDeletedWithItsScriptsInTheExercise()
+    {
+        var e = Start();
+        var root = new GameObject("Asset_7");
+        var asset = Item<AssetController>(root);
+        Set(asset, "enableToggle", Toggle("Enabled"));
+        e.Sim.Container.Inject(asset);
+        asset.Asset = new TMAsset { Id = 7, Name = "Cone", Guid = "g7", Enabled = true, Scripts = { new TMScript { FileName = "Asset_7_OnHit" } } };
+        asset.AddItemToXML();
+        Assert.Same(asset.Asset, e.Exercise.GetAsset(7));
+        Assert.Equal(new[] { root }, e.Service.TMAssetsManager.Objects);
+
+        root.transform.position = new Vector3(4, 0, 9);
+        asset.MoveItem();
+        Assert.Equal(new Vector3(4, 0, 9), e.Exercise.GetAsset(7).Position);
+        asset.UpdateValues();
+        Assert.Equal("Cone", asset.InternVariable);
+
+        asset.DeleteItem();
+        Assert.Equal("Delete Asset_7 Asset g7", e.Scene.Calls.Last());
+        asset.DeleteItemFromXML();
+        Assert.Empty(e.Exercise.Assets);
+        Assert.Empty(e.Service.TMAssetsManager.Objects);
+        Assert.Equal(new[] { "Asset_7_OnHit" }, e.Service.ScriptsToRemove);
+    }
+
+    [Fact]
+    public void AnIndicationStandsUpOrLiesFlatAndFadesWhenDisabled()
+    {
+        var e = Start();
+        e.Service.TMAssetsManager.AddOrModify(new TMAsset { Id = 2, Size = Vector3.one, Enabled = false });
+        var root = new GameObject("Indication_2");
+        root.AddComponent<MeshRenderer>().sharedMaterial = new Material((Shader)null);
+        var indication = Item<IndicationController>(root);
+        var enabled = Toggle("Enabled");
+        var vertical = Toggle("Vertical");
+        Set(indication, "enableToggle", enabled);
+        Set(indication, "verticalToggle", vertical);
+        Set(indication, "colorDropdown", Dropdown("Green", "White"));
+        Set(indication, "colorOptionRow", new GameObject("ColorRow"));
+        Set(indication, "noPassIndicationPrefab", new GameObject("NoPass"));
+        e.Sim.Container.Inject(indication);
+        indication.InitItem();
+        // Lying flat: tipped 90 degrees; disabled: see-through.
+        Assert.Equal(90f, e.Exercise.GetAsset(2).Angle.x, 3);
+        Assert.Equal(0.25f, root.GetComponent<MeshRenderer>().material.color.a);
+        Assert.Equal(3000, root.GetComponent<MeshRenderer>().material.renderQueue);
+
+        vertical.isOn = true;
+        indication.OnVerticalTogglePressed();
+        Assert.True(e.Exercise.GetAsset(2).Vertical);
+        Assert.Equal(new Vector3(0, 3, 0), e.Exercise.GetAsset(2).Position);
+        Assert.Equal(0f, e.Exercise.GetAsset(2).Angle.x, 3);
+
+        enabled.isOn = true;
+        indication.SetEnabled();
+        Assert.Equal(1f, root.GetComponent<MeshRenderer>().material.color.a);
+    }
+
+    [Fact]
+    public void ASpawnPointMarkedInitialBecomesTheExercisesStart()
+    {
+        var e = Start();
+        e.Service.TMSpawnPointsManager.AddOrModify(new TMSpawnPoint { Id = 1, Name = "Gate" });
+        var root = new GameObject("SpawnPoint_1");
+        var spawn = Item<SpawnPointController>(root);
+        var initial = Toggle("Initial");
+        Set(spawn, "initialToggle", initial);
+        Set(spawn, "iconCanvas", new GameObject("Icon").AddComponent<Canvas>());
+        var raycaster = new GameObject("IconRaycaster").AddComponent<GraphicRaycaster>();
+        Set(spawn, "iconCanvasRaycaster", raycaster);
+        e.Sim.Container.Inject(spawn);
+        spawn.InitItem();
+        Assert.Null(e.Exercise.GetInitialSpawnPoint());
+
+        initial.isOn = true;
+        spawn.SetIsInitial();
+        Assert.Equal("Gate", e.Exercise.GetInitialSpawnPoint().Name);
+
+        // The gizmo turns the icon's clicks off until the turn is stored, upright.
+        spawn.ShowRotationGizmo();
+        Assert.False(raycaster.enabled);
+        spawn.transform.rotation = Quaternion.Euler(30, 45, 0);
+        spawn.RotateItem();
+        Assert.True(raycaster.enabled);
+        Assert.Equal((0f, 45f), (e.Exercise.GetSpawnPoint(1).Angle.x, Mathf.Round(e.Exercise.GetSpawnPoint(1).Angle.y)));
+    }
+
+    [Fact]
+    public void APalletShowsThePlaceholderOfItsTypeWithAnOutline()
+    {
+        var e = Start();
+        e.Service.TMPalletsManager.AddOrModify(new TMPallet { Id = 3, Name = "P3" });
+        var pallets = new GameObject("Pallets").AddComponent<TMLogSimPallets>();
+        foreach (var name in new[] { "Euro", "American" })
+        {
+            var placeholder = new GameObject(name);
+            placeholder.AddComponent<TMSpecialComponents>();
+            pallets.pallets.Add(new TMLogSimPallets.Pallet { palletNameUI = name, placeholderGO = placeholder });
+        }
+        var root = new GameObject("Pallet_3");
+        var pallet = Item<TMPalletController>(root);
+        var type = new GameObject("Type").AddComponent<TMP_Dropdown>();
+        Set(pallet, "typeDropdown", type);
+        Set(pallet, "logsimPallets", pallets);
+        e.Sim.Container.Inject(pallet);
+        pallet.InitItem();
+        Assert.Equal(new[] { "Euro", "American" }, type.options.Select(o => o.text));
+        Assert.Equal("Euro(Clone)", pallet.transform.GetChild(1).name);
+
+        type.value = 1;
+        pallet.SetType();
+        Assert.Equal(1, e.Exercise.GetPallet(3).Type);
+        var shown = pallet.transform.GetComponentsInChildren<TMSpecialComponents>().Where(c => c != null && c.gameObject.name.StartsWith("American"));
+        Assert.NotNull(Assert.Single(shown).GetComponent<OutlineTM>());
+    }
+
+    [Fact]
+    public void TheLocutionsPanelListsTheExercisesLocutionsAndDeletesThem()
+    {
+        var e = Start();
+        e.Service.AddOrModifyExerciseLocution("welcome", "Hello");
+        e.Service.AddOrModifyExerciseLocution("bye", "Goodbye");
+        var row = new GameObject("Row");
+        new GameObject("Alias").AddComponent<TextMeshProUGUI>().transform.SetParent(row.transform);
+        new GameObject("Text").AddComponent<TextMeshProUGUI>().transform.SetParent(row.transform);
+        new GameObject("Delete").AddComponent<Button>().transform.SetParent(row.transform);
+        var locutions = Panel<LocutionsController>("Locutions");
+        locutions.LocutionPrefab = row;
+        locutions.LocutionsContainer = new GameObject("Container").transform;
+        locutions.LocutionsDialogInstance = new GameObject("Dialog");
+        e.Sim.Container.Inject(locutions);
+        Assert.Equal(new[] { "welcome", "bye" }, Enumerable.Range(0, 2).Select(i => locutions.LocutionsContainer.GetChild(i).name));
+        Assert.Equal("Hello", locutions.LocutionsContainer.GetChild(0).GetChild(1).GetComponent<TextMeshProUGUI>().text);
+
+        locutions.OpenLocutionsDialog();
+        Assert.False(e.Maps.IsMapEnabled("Mouse"));
+        locutions.LocutionsContainer.GetChild(0).GetChild(2).GetComponent<Button>().onClick.Invoke();
+        Assert.Null(e.Service.GetLocution("welcome"));
+        Assert.Equal("bye", e.Service.GetLocutions().Single().Alias);
+    }
+
+    [Fact]
+    public void TheAddItemMenuOpensItsSubPanelsWhoseButtonsPlaceAnAssetAtTheMenu()
+    {
+        var e = Start();
+        var logSim = Panel<LogSimAssetsPanelController>("LogSimAssets", e.AddItem.transform);
+        var crate = new GameObject("Crate");
+        Set(logSim, "prefabs", new List<GameObject> { crate });
+        Set(logSim, "buttonPrefab", new GameObject("Button", typeof(Button)));
+        e.Sim.Container.Inject(logSim);
+        var menu = Panel<MultiSubPanelsController>("Objects", e.AddItem.transform);
+        menu.buttonPrefab = new GameObject("Button", typeof(Button));
+        menu.listToUse = new List<MultiSubPanelsController.SubPanel> { new MultiSubPanelsController.SubPanel { name = "locution_logsim", panel = logSim } };
+        e.Sim.Container.Inject(menu);
+        logSim.EnablePanel(false);
+        EngineHost.RunFrames(1);
+
+        // The menu's button hides the menu, shows the sub-panel and turns the camera's inputs off.
+        menu.GetPanelTransform().GetChild(0).GetComponent<Button>().onClick.Invoke();
+        Assert.False(menu.PanelEnabled());
+        Assert.True(logSim.PanelEnabled());
+        Assert.False(e.Maps.IsMapEnabled("Keyboard"));
+
+        e.AddItem.transform.position = new Vector3(10, 0, 5);
+        logSim.GetPanelTransform().GetChild(0).GetComponent<Button>().onClick.Invoke();
+        Assert.Equal("Create Crate LogSimAsset (10.00, 0.00, 5.00)", e.Scene.Calls.Single());
+        Assert.True(e.Maps.IsMapEnabled("Keyboard") && e.Maps.IsMapEnabled("Mouse"));
+
+        e.AddItem.EnablePanelRecursively(false);
+        Assert.False(e.AddItem.PanelEnabled() || logSim.PanelEnabled());
+    }
+
+    [Fact]
+    public void WhileAnItemsScriptPanelIsOpenClicksOnItemsAreIgnored()
+    {
+        var e = Start();
+        var trigger = Trigger(e, new TMTrigger { Id = 1, Size = Vector3.one });
+        trigger.EnablePanel(false);
+        var scripts = new GameObject("Scripts").AddComponent<MojoItemController>();
+        e.Sim.Container.Inject(scripts);
+
+        scripts.Open();
+        trigger.TryToShowOptionsPanel();
+        Assert.False(trigger.PanelEnabled());
+        scripts.Close();
+        Assert.True(e.Maps.IsMapEnabled("Keyboard"));
+        trigger.TryToShowOptionsPanel();
+        Assert.True(trigger.PanelEnabled());
+
+        // With an item chosen in the add-item menu, a click places it instead, unless a gizmo is on.
+        e.Scene.Selected = true;
+        e.Scene.GizmoShowing = true;
+        trigger.TryToShowOptionsPanel();
+        Assert.Empty(e.Scene.Calls);
+    }
+
+    private sealed class Route : IRouteEditor
+    {
+        public readonly List<string> Calls = new List<string>();
+        public string Name { get; set; } = "Bus line";
+        public int LoopType { get; set; }
+        public int Amount { get; set; }
+        public float Frecuency { get; set; } = 30;
+        public float Speed { get; set; } = 40;
+        public void Edit() => Calls.Add("Edit");
+        public void Delete() => Calls.Add("Delete");
+    }
+
+    [Fact]
+    public void ATrafficRoutesPanelEditsTheRouteAndDeletesItOnConfirmation()
+    {
+        var e = Start();
+        var panel = Panel<TrafficRoutePanelController>("TrafficRoute");
+        foreach (var field in new[] { "propertiesPanel", "oneEntityRepeatPanel", "manyEntitiesRepeatPanel", "quantityPanel" })
+        {
+            var sub = new GameObject(field);
+            sub.AddComponent<RectTransform>().sizeDelta = new Vector2(200, 100);
+            sub.transform.SetParent(panel.GetPanelTransform());
+            Set(panel, field, sub);
+        }
+        foreach (var field in new[] { "frequencyInputField", "speedInputField", "nameInputField" })
+            Set(panel, field, new GameObject(field).AddComponent<TMP_InputField>());
+        Set(panel, "quantityButtonText", new GameObject("Quantity").AddComponent<TextMeshProUGUI>());
+        Set(panel, "repetitionsButtonText", new GameObject("Repetitions").AddComponent<TextMeshProUGUI>());
+        e.Sim.Container.Inject(panel);
+        var route = new Route();
+
+        panel.Open(route);
+        Assert.Same(panel, e.Scene.ItemOptionsPanel);
+        Assert.Equal(("Bus line", "30", "locution_1627", "locution_1623"), (Get<TMP_InputField>(panel, "nameInputField").text, Get<TMP_InputField>(panel, "frequencyInputField").text, Get<TextMeshProUGUI>(panel, "quantityButtonText").text, Get<TextMeshProUGUI>(panel, "repetitionsButtonText").text));
+
+        panel.SetEntityMode(1);
+        Get<TMP_InputField>(panel, "speedInputField").text = "60";
+        panel.SetSpeed();
+        panel.SetRepetitions(2);
+        Assert.Equal((1, 60f, 2), (route.Amount, route.Speed, route.LoopType));
+        Assert.Equal("locution_1622", Get<TextMeshProUGUI>(panel, "repetitionsButtonText").text);
+
+        panel.ShowConfirmPopup();
+        Assert.Equal("locution_1701", e.Dialog.Message.text);
+        e.Dialog.CancelButton.onClick.Invoke();
+        Assert.Empty(route.Calls);
+        panel.ShowConfirmPopup();
+        e.Dialog.ConfirmButton.onClick.Invoke();
+        Assert.Equal(new[] { "Delete" }, route.Calls);
+        Assert.False(e.Dialog.gameObject.activeSelf);
+    }
 }
