@@ -10,6 +10,7 @@ using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Xunit;
+using Zenject;
 
 public class TrainingManagerEditorItemTests
 {
@@ -412,5 +413,61 @@ public class TrainingManagerEditorItemTests
         e.Dialog.ConfirmButton.onClick.Invoke();
         Assert.Equal(new[] { "Delete" }, route.Calls);
         Assert.False(e.Dialog.gameObject.activeSelf);
+    }
+
+    private static Simulation LoadScene(string product, System.Action scene)
+    {
+        SceneContext.ExtraBindingsInstallMethod = container =>
+        {
+            container.BindInterfacesTo<TellaDor.Services.Orchestrator.Plugins.TMLoaderPlugin>().AsSingle();
+            var addItem = Object.FindObjectOfType<AddItemController>();
+            if (addItem == null) return;
+            container.Bind<AddItemController>().FromInstance(addItem);
+            container.Bind<ITrainingManagerEditorSceneService>().FromInstance(new EditorScene());
+            container.Bind<TMRuntimeDialog>().FromInstance(addItem.gameObject.AddComponent<TMRuntimeDialog>());
+        };
+        try
+        {
+            return Simulation.Start(scene, ("Product_Key", "TM"), ("Configuration_TMBaseProduct", product), ("Configuration_Country", "Default"),
+                ("Orchestrator_Plugins", "TellaDor.Services.Orchestrator.Plugins.ITMLoaderPlugin,TellaDor.Services.Orchestrator.Plugins.IServicesLoaderPlugin"));
+        }
+        finally
+        {
+            SceneContext.ExtraBindingsInstallMethod = null;
+        }
+    }
+
+    [Fact]
+    public void TheTrainingManagerSceneHidesItsTaggedObjectsAndOffersTheLogSimItemsForALogSimBaseProduct()
+    {
+        GameObject hidden = null, agx = null;
+        AddItemController menu = null;
+        var sim = LoadScene("LogSim", () =>
+        {
+            hidden = new GameObject("Barrier");
+            hidden.AddComponent<MultiTag>().Tags.Add(Tags.DisabledInTM);
+            agx = new GameObject("AGXUnity.Simulation");
+            menu = new GameObject("AddItem").AddComponent<AddItemController>();
+            menu.AssetButton = new GameObject("Assets");
+            menu.LogSimAssetButton = new GameObject("LogSimAssets");
+            menu.PalletButton = new GameObject("Pallets");
+            menu.LogSimAssetButton.SetActive(false);
+            menu.PalletButton.SetActive(false);
+        });
+        Assert.True(sim.Resolve<IOrchestrator>().OrchestratorReady);
+        Assert.False(hidden.activeSelf || agx.activeSelf || menu.AssetButton.activeSelf);
+        Assert.True(menu.LogSimAssetButton.activeSelf && menu.PalletButton.activeSelf);
+    }
+
+    [Fact]
+    public void ABaseProductWithDeformableMeshesShowsTheNativeTerrains()
+    {
+        TellaDor.Services.DeformableTerrains.UnityTerrainWrapper terrain = null;
+        LoadScene("Machinery", () =>
+        {
+            terrain = new GameObject("Terrain", typeof(Terrain)).AddComponent<TellaDor.Services.DeformableTerrains.UnityTerrainWrapper>();
+            terrain.ShowNativeTerrain = false;
+        });
+        Assert.True(terrain.ShowNativeTerrain);
     }
 }
