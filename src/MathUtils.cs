@@ -75,4 +75,26 @@ public static class MathUtils
         if (Mathf.Abs(a - b) < resolution) return 0;
         return a < b ? -1 : 1;
     }
+
+    /// <summary>
+    /// Grows the true samples of the area [minX..maxX] x [minZ..maxZ] by grow samples in every
+    /// direction (a square), calling onGrow for each sample that becomes true; onGrow is expected
+    /// to set it. aux keeps the area as it was before growing.
+    /// </summary>
+    public static void Dilate(ref TellaDor.Services.DeformableTerrains.SampleData<bool> data, ref TellaDor.Services.DeformableTerrains.SampleData<bool> aux,
+        int minX, int minZ, int maxX, int maxZ, int grow, System.Action<int, int> onGrow)
+    {
+        for (int z = minZ; z <= maxZ; z++)
+            for (int x = minX; x <= maxX; x++)
+                aux[x, z] = data[x, z];
+
+        for (int z = minZ; z <= maxZ; z++)
+            for (int x = minX; x <= maxX; x++)
+            {
+                if (!aux[x, z]) continue;
+                for (int nz = Mathf.Max(z - grow, minZ); nz <= Mathf.Min(z + grow, maxZ); nz++)
+                    for (int nx = Mathf.Max(x - grow, minX); nx <= Mathf.Min(x + grow, maxX); nx++)
+                        if (!data[nx, nz]) onGrow(nx, nz);
+            }
+    }
 }

@@ -1,14 +1,57 @@
+using System;
+using System.Collections.Generic;
 using System.Linq;
 using TellaDor.Services;
 using UnityEngine;
 
 /// <summary>
 /// The scenery's dumpers: the sand and rock dumper zones of the scene, emptied by the user or
-/// set by the instructor to a load level.
+/// set by the instructor to a load level. It counts the tons unloaded into them (not what a
+/// load level sets), notes a change in any unload zone for the frame and reads the cargo in
+/// the user's vehicle.
 /// </summary>
 public class SceneryCargoManager : MonoBehaviour, ISceneryCargoManager
 {
-    public void SetDumpersEmptyFromUser() => SetDumpersLoadLevel(0f);
+    private UnloadZoneContainer[] _zones = new UnloadZoneContainer[0];
+    private bool _settingLevel;
+
+    public float SandUnloadedOnDumper { get; private set; }
+    public float RocksUnloadedOnDumper { get; private set; }
+    public float CargoInVehicle => FindObjectsOfType<VehicleCargoContainer>().Sum(container => container.GetCargo());
+    public bool HasAnyZoneChange { get; private set; }
+    public IEnumerable<UnloadZoneContainer> GetUnloadZoneContainers => _zones;
+
+    public event Action<float[]> OnUserClearDumpersLoad;
+
+    private void Start()
+    {
+        _zones = FindObjectsOfType<UnloadZoneContainer>();
+        foreach (var zone in _zones)
+            zone.OnCargoVariationInZone += OnCargoVariationInZone;
+    }
+
+    private void OnCargoVariationInZone(float addedTons, UnloadZone zone)
+    {
+        HasAnyZoneChange = true;
+        if (_settingLevel || addedTons <= 0)
+            return;
+        if (zone == UnloadZone.SandDumper)
+            SandUnloadedOnDumper += addedTons;
+        else if (zone == UnloadZone.RockDumper)
+            RocksUnloadedOnDumper += addedTons;
+    }
+
+    private void LateUpdate()
+    {
+        HasAnyZoneChange = false;
+    }
+
+    public void SetDumpersEmptyFromUser()
+    {
+        OnUserClearDumpersLoad?.Invoke(FindObjectsOfType<UnloadZoneContainer>().Where(IsDumper).Select(dumper => dumper.GetCargoRatio).ToArray());
+        SetDumpersLoadLevel(0f);
+    }
+
     public void SetDumpersLoadLevel0() => SetDumpersLoadLevel(0f);
     public void SetDumpersLoadLevel25() => SetDumpersLoadLevel(0.25f);
     public void SetDumpersLoadLevel50() => SetDumpersLoadLevel(0.5f);
@@ -17,8 +60,10 @@ public class SceneryCargoManager : MonoBehaviour, ISceneryCargoManager
 
     private void SetDumpersLoadLevel(float ratio)
     {
+        _settingLevel = true;
         foreach (var dumper in FindObjectsOfType<UnloadZoneContainer>().Where(IsDumper))
             dumper.SetCargoRatioFromOthers(ratio);
+        _settingLevel = false;
     }
 
     private static bool IsDumper(UnloadZoneContainer zone)

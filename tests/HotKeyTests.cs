@@ -88,6 +88,28 @@ public class HotKeyTests
         public void SetDumpersLoadLevel50() => Calls.Add("SetDumpersLoadLevel50");
         public void SetDumpersLoadLevel75() => Calls.Add("SetDumpersLoadLevel75");
         public void SetDumpersLoadLevel100() => Calls.Add("SetDumpersLoadLevel100");
+        public float SandUnloadedOnDumper => 0;
+        public float RocksUnloadedOnDumper => 0;
+        public float CargoInVehicle => 0;
+        public bool HasAnyZoneChange => false;
+        public IEnumerable<UnloadZoneContainer> GetUnloadZoneContainers => null;
+        public event Action<float[]> OnUserClearDumpersLoad { add { } remove { } }
+        public event System.Action IsVehiclePoolReady { add { } remove { } }
+        public event EventHandler<TellaDor.Services.DeformableTerrains.DeformableTerrainService.TileModifiedEventArgs> TileModifiedTerrain { add { } remove { } }
+        public event EventHandler<ParticlesData> Replay_ParticlesModify { add { } remove { } }
+        public TSTrafficAI SpawnCargoDumper(int laneindex) => null;
+        public void DisableDumper(object sender) { }
+        public void NetNotifyMeshTileModified(int zoneid, int tileindex) { }
+        public void ApplyReplayMessageDataToTerrain(int zoneID, int[] compressedData) { }
+        public void ApplyReplayMessageDataToParticles(ParticlesData data) { }
+        public void RestoreTerrainInitialStatus() { }
+        public void ResetParticlesData() { }
+        public void ParticlesPause(bool enable) { }
+        public void NotifyTileModified(int zoneid, int tileindex) { }
+        public void RegisterTerrain(TellaDor.Services.DeformableTerrains.DeformableTerrain terrain) { }
+        public void UnregisterTerrain(TellaDor.Services.DeformableTerrains.DeformableTerrain terrain) { }
+        public void RegisterTerrainModifier(TellaDor.Services.DeformableTerrains.TerrainModifier modifier) { }
+        public void UnregisterTerrainModifier(TellaDor.Services.DeformableTerrains.TerrainModifier modifier) { }
     }
 
     /// <summary>

@@ -1,5 +1,4 @@
 using TellaDor.Services.DeformableTerrains;
-using toxicFork.GUIzmo.DebugBehaviours.Memory;
 using UnityEngine;
 
 namespace Assets.platform.installers
