@@ -5,7 +5,8 @@ using UnityEngine;
 /// <summary>
 /// The scene's infractions part, built in code: the infraction installer with the infraction
 /// service prefab, whose children are the detectors a car's exercise has (speed limit,
-/// collisions, and passing a stopped vehicle: over 30 km/h within 30 m of it).
+/// collisions, and passing a stopped vehicle: over 30 km/h within 30 m of it), and on the mining
+/// scene the dumper faults.
 /// </summary>
 public static class StartInfractions
 {
@@ -18,6 +19,14 @@ public static class StartInfractions
     /// The fault of passing a vehicle stopped on the road too fast, as its detector's prefab sets it.
     /// </summary>
     public const InfractionId SpeedLimitCrashId = (InfractionId)6;
+
+    /// <summary>
+    /// The mining faults' ids: unloading into a dumper while moving, digging inclined and
+    /// sending a dumper away part-filled.
+    /// </summary>
+    public const InfractionId UnloadWhileMovingId = (InfractionId)7;
+    public const InfractionId WrongDiggingId = (InfractionId)8;
+    public const InfractionId WrongDumperFillId = (InfractionId)9;
 
     public static InfractionInstaller AddInfractionInstaller(GameObject scene)
     {
@@ -33,6 +42,13 @@ public static class StartInfractions
         var crash = Detector<SpeedLimitCrashInfraction>(service, SpeedLimitCrashId, "Infraction_SpeedLimitCrash");
         StartScene.Serialize(crash, "Distance", 30f);
         StartScene.Serialize(crash, "_maxSpeedAllowed", 30f);
+        // A product with deformable meshes runs the mining scene, with the dumper faults.
+        if (Zenject.ProjectContext.Instance != null && JALTALORMonoInstaller.Configuration.TryGetValue("Product_Has_DeformableMeshes", out string _))
+        {
+            Detector<UnloadWhileMovingInfraction>(service, UnloadWhileMovingId, "Infraction_UnloadWhileMoving");
+            StartScene.Serialize(Detector<WrongDiggingOperationInfraction>(service, WrongDiggingId, "Infraction_WrongDiggingOperation"), "inclinationForInfraction", 15f);
+            Detector<WrongDumperFillOperationInfraction>(service, WrongDumperFillId, "Infraction_WrongDumperFillOperation");
+        }
         EngineHost.MakeAsset(service);
         var installer = scene.AddComponent<InfractionInstaller>();
         installer.infractionServicePrefab = service;

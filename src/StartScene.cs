@@ -81,6 +81,10 @@ public static class StartScene
         if (context.CurrentExerciseConfiguration == null)
             context.CurrentExerciseConfiguration = new TellaDor.Configuration.ExerciseConfiguration(new TellaDor.Configuration.ExerciseTemplate());
         sceneContext.Installers.Add(StartVR.AddLeapInstaller(scene));
+        // A product with deformable meshes runs the mining scene, whose installer binds the
+        // deformable terrain service.
+        if (JALTALORMonoInstaller.Configuration.TryGetValue("Product_Has_DeformableMeshes", out string _))
+            sceneContext.Installers.Add(StartTerrain.AddDeformableTerrainInstaller(scene));
         // The instructor station's scene also holds the instructor's hot-key proxies. The project
         // context, which reads the station's mode, comes up before any scene.
         if (ProjectContext.Instance != null && SimMode.IsInstructorMode())

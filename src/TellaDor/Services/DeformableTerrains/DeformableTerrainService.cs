@@ -33,10 +33,14 @@ namespace TellaDor.Services.DeformableTerrains
         private Manager _manager;
         private SceneryCargoManager _cargoManager;
 
-        public void InitializeInScene(IExerciseConfiguration exerciseConfiguration)
+        void Awake()
         {
             _manager = GetComponentInChildren<Manager>();
             _cargoManager = GetComponentInChildren<SceneryCargoManager>();
+        }
+
+        public void InitializeInScene(IExerciseConfiguration exerciseConfiguration)
+        {
             foreach (var terrain in FindObjectsOfType<DeformableTerrain>())
                 RegisterTerrain(terrain);
             foreach (var modifier in FindObjectsOfType<TerrainModifier>())
