@@ -50,4 +50,59 @@ public class DeformableTerrainTests
         // Nine samples cut 2 m deep give two 1 m particles each.
         Assert.Equal(18, Object.FindObjectOfType<ObiEmitter>().ActiveParticles);
     }
+
+    [Fact]
+    public void APitWallSteeperThanTheSlopeThresholdSlidesOnceTheBucketLeaves()
+    {
+        DeformableTerrain terrain = null;
+        GameObject bucket = null;
+        StartMining(() =>
+        {
+            terrain = NewTerrain(Vector3.zero);
+            bucket = new GameObject("Bucket");
+            bucket.AddComponent<BoxCollider>().size = new Vector3(2, 2, 2);
+            bucket.transform.position = new Vector3(10, 4, 10);
+            bucket.AddComponent<TerrainModifier>();
+        });
+        EngineHost.RunFrames(150);
+        // The ground next to the bucket is blocked while it is there.
+        Assert.Equal(5f, terrain.GetHeight(12, 10, false), 3);
+
+        bucket.SetActive(false);
+        EngineHost.RunFrames(150);
+        float wall = terrain.GetHeight(12, 10, false), pit = terrain.GetHeight(11, 10, false);
+        Assert.True(wall < 5f && pit > 3f, wall + " " + pit);
+        Assert.Equal(5f, terrain.GetHeight(20, 20, false), 3);
+    }
+
+    [Fact]
+    public void UnloadingIntoADumperAndSendingItAwayPartFilledAreFaults()
+    {
+        UnloadZoneContainer dumper = null;
+        var sim = StartMining(() =>
+        {
+            dumper = new GameObject("Dumper").AddComponent<UnloadZoneContainer>();
+            dumper._unloadZone = UnloadZone.SandDumper;
+            dumper.zoneMaxCargo = 1000;
+        });
+        var infractions = sim.Resolve<IInfractionService>();
+        var dumpers = sim.Resolve<IDeformableTerrainsOperationsService>().GetCargoManager();
+
+        // Load levels set by the instructor are not unloading.
+        dumpers.SetDumpersLoadLevel25();
+        EngineHost.RunFrames(20);
+        Assert.Equal(0, infractions.Count(StartInfractions.UnloadWhileMovingId));
+        for (int frame = 0; frame < 20; frame++)
+        {
+            dumper.AddCargo(10, CargoType.SAND);
+            EngineHost.RunFrame();
+        }
+        Assert.Equal(1, infractions.Count(StartInfractions.UnloadWhileMovingId));
+        Assert.Equal(0.45f, dumper.GetCargoRatio, 3);
+
+        dumpers.SetDumpersEmptyFromUser();
+        Assert.Equal(1, infractions.Count(StartInfractions.WrongDumperFillId));
+        dumpers.SetDumpersEmptyFromUser();
+        Assert.Equal(1, infractions.Count(StartInfractions.WrongDumperFillId));
+    }
 }
