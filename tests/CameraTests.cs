@@ -277,6 +277,38 @@ public class DebugCameraTests
     }
 }
 
+public class DebugCameraServiceTests
+{
+    // Built but not bound (the installer binds DebugCameraServiceAGX): this older debug camera rides the
+    // vehicle's "Camera Pivot" with its own controller and keeps only its own camera.
+    [Fact]
+    public void TheOlderDebugCameraAttachesItsControllerToTheCameraPivotAndKeepsOnlyItsCamera()
+    {
+        var sim = Simulation.Start();
+        var model = sim.Resolve<VehicleDynamics.IVehicleService>().MainVehicle.Model3D;
+        var pivot = new GameObject("Camera Pivot");
+        pivot.transform.SetParent(model.transform, false);
+        var other = new GameObject("OtherCamera") { tag = "Vehicle_AGX" };
+        other.AddComponent<Camera>();
+        new GameObject("Controller").AddComponent<VehiclePhysics.VPCameraController>();
+        var go = new GameObject("DebugCameraService");
+        var controller = go.AddComponent<VehiclePhysics.VPCameraController>();
+        go.AddComponent<Camera>();
+        var service = sim.Container.InstantiateComponent<TellaDor.Services.DebugCameraService>(go);
+
+        service.InitializeInScene(null);
+        EngineHost.RunFrames(1);
+
+        Assert.True(service.IsServiceReady);
+        Assert.Same(model.transform, controller.target);
+        Assert.Same(pivot.transform, controller.driver.attachTarget);
+        Assert.False(other.activeSelf);
+        Assert.True(go.activeSelf);
+        Assert.Same(controller, Assert.Single(Object.FindObjectsOfType<VehiclePhysics.VPCameraController>()));
+        Assert.Contains("2 cameras has been destroyed by DebugCameraService", sim.Log);
+    }
+}
+
 public class FpsMeterTests
 {
     [Fact]

@@ -43,3 +43,58 @@ public class ForkTests
         Assert.Equal(Movement.UP, fork.GetMovement());
     }
 }
+
+// notes/rest.md J24: the AGX forklift's visual parts follow its physics bodies and its mast animators are
+// scrubbed to the lifter's lift and tilt; nothing in the tree runs the vehicle behaviours yet, so the
+// tests hand them the program's forklift as their container.
+public class ForkliftBehaviourTests
+{
+    private static Transform Part(GameObject parent, string name)
+    {
+        var part = new GameObject(name).transform;
+        part.SetParent(parent.transform, false);
+        return part;
+    }
+
+    [Fact]
+    public void TheVisualForkliftTakesThePoseOfItsPhysicsBodiesAndASingleForkLeavesTheOuterNails()
+    {
+        var (_, vehicle) = LogSimTests.StartForklift();
+        var map = vehicle.gameObject.AddComponent<VehicleDynamics.Descriptors.Algoryx.ForkliftPhysics2VisualMap>();
+        var parts = vehicle.Model3D.AddComponent<VehicleDynamics.Descriptors.Algoryx.AGXFrontForkPartsDescriptor>();
+        foreach (var name in new[] { "Chasis", "Back", "LeftForkNail", "RightForkNail", "ExtColumn", "IntColumn", "MidColumn" })
+        {
+            Machines.Set(map, name + "Parent", Part(vehicle.gameObject, name + "Body"));
+            Machines.Set(parts, name, Part(vehicle.Model3D, name).gameObject);
+        }
+        parts.OuterLeftForkNail = Part(vehicle.Model3D, "OuterLeftForkNail").gameObject;
+        map.Wheels.Add(Part(vehicle.gameObject, "WheelBody"));
+        parts.Wheels.Add(Part(vehicle.Model3D, "Wheel"));
+        var handler = vehicle.gameObject.AddComponent<TellaDor.Vehicles.AGXForkliftPartsHandler>();
+        handler.InitWithDependencies(vehicle);
+
+        map.LeftForkNailParent.position = new Vector3(1f, 2f, 3f);
+        map.Wheels[0].rotation = Quaternion.Euler(30f, 0f, 0f);
+        EngineHost.RunFrame();
+
+        Assert.Equal(new Vector3(1f, 2f, 3f), parts.LeftForkNail.transform.position);
+        Assert.Equal(30f, parts.Wheels[0].eulerAngles.x, 3);
+        Assert.Equal(Vector3.zero, parts.OuterLeftForkNail.transform.localPosition);
+    }
+
+    [Fact]
+    public void TheMastAnimatorsStopAndTakeTheLiftAndTheTiltMappedFromItsRange()
+    {
+        var (_, vehicle) = LogSimTests.StartForklift();
+        var descriptor = vehicle.Model3D.AddComponent<AGXForkliftDescriptor>();
+        descriptor.MastAnimatorController = vehicle.Model3D.AddComponent<Animator>();
+        descriptor.MastHydraulicsAnimatorController = new GameObject("Hydraulics").AddComponent<Animator>();
+        var behaviour = vehicle.gameObject.AddComponent<TellaDor.Vehicles.LifterVehicleBehaviour>();
+        behaviour.InitWithDependencies(vehicle);
+        EngineHost.RunFrame();
+
+        Assert.Equal(0f, descriptor.MastAnimatorController.speed);
+        Assert.Equal(0f, descriptor.MastAnimatorController.GetCurrentAnimatorStateInfo(0).normalizedTime);
+        Assert.Equal(11f / 17f, descriptor.MastHydraulicsAnimatorController.GetCurrentAnimatorStateInfo(0).normalizedTime, 4);
+    }
+}

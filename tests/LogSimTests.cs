@@ -73,7 +73,7 @@ public class LogSimTests
         };
     }
 
-    private static (Simulation sim, AlgoryxUserVehicle vehicle) StartForklift()
+    internal static (Simulation sim, AlgoryxUserVehicle vehicle) StartForklift()
     {
         var sim = Simulation.Start(("Product_Root", "LOGSIM"), ("Orchestrator_Plugins", Plugins));
         sim.Resolve<IVehicleDatabaseService>().PiecesCollection.motorVehiclePieceCollections.Add(ForkliftPieces(42));

@@ -5,5 +5,7 @@ namespace VehiclePhysics
 {
     public class VPCameraController : MonoBehaviour
     {
+        public Transform target;
+        public CameraAttachTo driver = new CameraAttachTo();
     }
 }

@@ -104,6 +104,20 @@ namespace TellaDor.Services
 
         public void OnExerciseEndInScene() { }
 
+        public void SetDrivingCamera() { }
+
+        public void SetCamera(PIVOT_TYPE pivotType) { }
+
+        public void SetCamera(PIVOT_TYPE pivotType, int position) { }
+
+        public void RequestConfiguration() { }
+
+        public Pivot NextPivot(PIVOT_TYPE pType) => null;
+
+        public void ChangeBehaviour(CAMERA_BEHAVIOUR behaviour, GameObject target, Pivot pivot) { }
+
+        public void ChangeBehaviour(ICameraBehaviourData behaviourData, GameObject target, Pivot pivot) { }
+
         public void ChangeToCameraAndPivot(int posCamera, PIVOT_TYPE pivotType) { }
 
         public void EnableCameras(bool enable) { }
