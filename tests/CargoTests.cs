@@ -140,3 +140,34 @@ public class CargoTests
         Assert.Equal((0f, 0f, 300f), (sand.GetCargo(), rock.GetCargo(), crusher.GetCargo()));
     }
 }
+
+// notes/rest.md J23: moving an AGX object with its bodies and joints; nothing in the tree calls it yet.
+public class PhysicsOperationTests
+{
+    [Fact]
+    public void AMovedObjectKeepsItsLayoutSpawnsForThreeQuartersOfASecondAndRespawnsAtItsNewInitialPose()
+    {
+        Simulation.Start();
+        var root = new GameObject("Pallet");
+        var body = new GameObject("Body", typeof(AGXUnity.RigidBody), typeof(AGXUnity.MergeSplitProperties));
+        body.transform.SetParent(root.transform, false);
+        var joint = new GameObject("Joint", typeof(AGXUnity.Constraint));
+        joint.transform.SetParent(root.transform, false);
+        joint.transform.localPosition = new Vector3(1f, 0f, 0f);
+        var operations = root.AddComponent<TellaDor.Cargo.PhysicsOperationBehaviour>();
+
+        joint.transform.localPosition = new Vector3(3f, 0f, 0f);
+        operations.Translate(new Vector3(5f, 0f, 0f), Quaternion.Euler(0f, 90f, 0f), true);
+        Assert.True(operations.IsSpawning);
+        Assert.Equal(new Vector3(1f, 0f, 0f), joint.transform.localPosition);
+        EngineHost.RunFrames(10);
+        Assert.True(body.GetComponent<AGXUnity.MergeSplitProperties>().EnableMerge);
+        EngineHost.RunFrames((int)(0.8f / Time.deltaTime));
+        Assert.False(operations.IsSpawning);
+
+        root.transform.position = Vector3.zero;
+        operations.Respawn();
+        Assert.Equal(new Vector3(5f, 0f, 0f), root.transform.position);
+        Assert.Equal(90f, root.transform.eulerAngles.y, 3);
+    }
+}
