@@ -55,7 +55,7 @@ public sealed class InputScript
     {
         if (int.TryParse(text, NumberStyles.Integer, CultureInfo.InvariantCulture, out int id)) return id;
         if (Enum.TryParse(text, out TellaDor.Input.Actions.Action action)) return (int)action;
-        var field = new[] { typeof(RewiredActions), typeof(TellaDor.Services.ButtonActions), typeof(TellaDor.Services.InputActionAxis) }
+        var field = new[] { typeof(RewiredActions), typeof(TellaDor.Services.ButtonActions), typeof(TellaDor.Services.InputActionAxis), typeof(TellaDor.Services.TellaDorInputs) }
             .SelectMany(t => t.GetFields(BindingFlags.Public | BindingFlags.Static))
             .FirstOrDefault(f => f.IsLiteral && f.FieldType == typeof(int) && f.Name == text);
         if (field == null) throw new FormatException("Unknown input action " + text);

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Linq;
 using TellaDor.Services;
 using UnityEngine;
@@ -8,6 +9,11 @@ using UnityEngine;
 /// </summary>
 public class SceneryCargoManager : MonoBehaviour, ISceneryCargoManager
 {
+    /// <summary>
+    /// The load cycles completed in the scene, oldest first.
+    /// </summary>
+    public List<LoadCycle> LoadCycles = new List<LoadCycle>();
+
     public void SetDumpersEmptyFromUser() => SetDumpersLoadLevel(0f);
     public void SetDumpersLoadLevel0() => SetDumpersLoadLevel(0f);
     public void SetDumpersLoadLevel25() => SetDumpersLoadLevel(0.25f);

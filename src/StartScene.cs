@@ -26,6 +26,7 @@ public static class StartScene
         var globalInput = project.AddComponent<GlobalInputInstaller>();
         Serialize(globalInput, "inputSystem", inputSystem);
         projectContext.Installers.Add(globalInput);
+        StartDebugger.AddToProject(project);
 
         NewPrefab("OrchestratorFsm").AddComponent<FsmInjector>().gameObject.AddComponent<PlayMakerFSM>();
         var simulatorFsm = NewPrefab(FsmFactory.SimulatorFsmResource).AddComponent<FsmInjector>().gameObject.AddComponent<PlayMakerFSM>().Fsm;
@@ -51,6 +52,7 @@ public static class StartScene
 
         StartCameras.RegisterAssets();
 
+        StartDebugger.AddToScene();
         var scene = new GameObject("SceneContext");
         scene.SetActive(false);
         var sceneContext = scene.AddComponent<SceneContext>();

@@ -1,5 +1,9 @@
-// notes/rest.md J4: the quality settings window saves a snapshot file that reads back as the settings; J9: the Babel windows without a board.
+// notes/rest.md J3: the debugger panel on keypad *, its windows opened with the scene's services, its saved layout and the F11 FPS counter; J4: the quality settings window saves a snapshot file that reads back as the settings; J9: the Babel windows without a board.
 using System.IO;
+using System.Reflection;
+using CodeStage.AdvancedFPSCounter;
+using Rewired;
+using TellaDor.Services;
 using FENVENIA.FileManager;
 using FENVENIA.PerformanceDebugger.FileManagers;
 using FENVENIA.PerformanceDebugger.Windows;
@@ -38,5 +42,96 @@ public class PerformanceDebuggerTests
         typeof(BaseWindow).GetMethod("OnGUI", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).Invoke(window, null);
 
         Assert.Equal("Babel Not Found", window._result);
+    }
+
+    private static void Press(int action)
+    {
+        ReInput.SetButton(action, true);
+        EngineHost.RunFrame();
+        ReInput.SetButton(action, false);
+        EngineHost.RunFrame();
+    }
+
+    private static void Call(object target, string method, params object[] args) =>
+        target.GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).Invoke(target, args);
+
+    private static T Field<T>(object target, string field) =>
+        (T)target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(target);
+
+    [Fact]
+    public void KeypadAsteriskShowsThePanelAndItsWindowsGetTheSceneServices()
+    {
+        var sim = Simulation.Start();
+        var manager = Object.FindObjectOfType<PerformanceDebuggerManager>();
+        Assert.False(manager.enabled);
+
+        Press(TellaDorInputs.KeyPadAsterisk);
+        Assert.True(manager.enabled);
+
+        Call(manager, "SwitchWindow", WindowsID.Id.Traffic);
+        var traffic = manager.transform.Find("Traffic").GetComponent<TrafficWindow>();
+        Assert.Equal((int)WindowsID.Id.Traffic, traffic.windowIndex);
+        Assert.Same(sim.Resolve<ITrafficService>(), Field<ITrafficService>(traffic, "trafficService"));
+
+        Press(TellaDorInputs.KeyPadAsterisk);
+        Assert.False(manager.enabled);
+        Assert.False(traffic.enabled);
+
+        Call(manager, "SwitchWindow", WindowsID.Id.Traffic);
+        EngineHost.RunFrame();
+        Assert.False(manager.IsOpen(WindowsID.Id.Traffic));
+        Assert.Null(manager.transform.Find("Traffic"));
+    }
+
+    [Fact]
+    public void SavedLayoutReopensTheWindowsButTheSaveWindow()
+    {
+        var layout = Path.Combine(FileWriterUtils.Folder, "PQPerformanceLayout.pdlt");
+        try
+        {
+            Simulation.Start();
+            var manager = Object.FindObjectOfType<PerformanceDebuggerManager>();
+            Call(manager, "SwitchWindow", WindowsID.Id.FPS);
+            Call(manager, "SwitchWindow", WindowsID.Id.Save);
+            EngineHost.RunFrame();
+            var fps = manager.transform.Find("FPS").GetComponent<FPSWindow>();
+            fps.windowPosition = new Rect(10, 20, 200, 90);
+            fps.currentColor = Color.red;
+            manager.SaveLayout();
+
+            Simulation.Start();
+            manager = Object.FindObjectOfType<PerformanceDebuggerManager>();
+            Assert.True(manager.IsOpen(WindowsID.Id.FPS));
+            Assert.False(manager.IsOpen(WindowsID.Id.Save));
+            fps = manager.transform.Find("FPS").GetComponent<FPSWindow>();
+            Assert.Equal(new Rect(10, 20, 200, 90), fps.windowPosition);
+            Assert.Equal(Color.red, fps.currentColor);
+        }
+        finally
+        {
+            File.Delete(layout);
+        }
+    }
+
+    [Fact]
+    public void F11ShowsAndHidesTheFpsCounter()
+    {
+        Simulation.Start();
+        var counter = Object.FindObjectOfType<AFPSCounter>();
+        Assert.False(counter.enabled);
+
+        Press(TellaDorInputs.F11);
+        Assert.True(counter.enabled);
+        Press(TellaDorInputs.F11);
+        Assert.False(counter.enabled);
+    }
+
+    [Fact]
+    public void EveryPanelButtonHasAWindow()
+    {
+        foreach (var category in WindowsID.AllCategories())
+            if (category != WindowsID.Category.None)
+                foreach (var id in WindowsID.GetIdsForCategory(category))
+                    Assert.True(typeof(BaseWindow).IsAssignableFrom(WindowsID.GetTypeForId(id)), id.ToString());
     }
 }

@@ -21,6 +21,10 @@ namespace VehiclePhysics
         {
             public float idleRpm = 800f;
             public float maxRpm = 2400f;
+            public float peakRpm = 1600f;
+            public float peakRpmTorque = 1500f;
+            public float frictionTorque = 100f;
+            public float inertia = 1f;
             public float peakTorque = 1500f;
             public float fuelConsumptionAtIdle = 2f;
             public float maxFuelConsumption = 60f;

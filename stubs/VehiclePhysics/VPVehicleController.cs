@@ -23,6 +23,7 @@ namespace VehiclePhysics
         public float track = 1.6f;
         public float idleFuelRate = 0.3f;
         public float maxFuelRate = 6f;
+        public Engine.Settings engine = new Engine.Settings();
         public Gearbox.Settings gearbox = new Gearbox.Settings();
         public SpeedControl.Settings speedControl = new SpeedControl.Settings();
         public Differential.Settings differential = new Differential.Settings();

@@ -187,6 +187,23 @@ namespace TellaDor.Services
         {
         }
 
+        public IEnumerator<float> SpawnTrafficEntity(TrafficVehicleInfo.Id id, int laneindex, CoroutineResult<TSTrafficAI> output)
+        {
+            yield break;
+        }
+
+        public void ReleaseTrafficEntity(TSTrafficAI entity)
+        {
+        }
+
+        /// <summary>
+        /// Like the accidents, the difficulty does not change where the entity crosses.
+        /// </summary>
+        public void SpawnCrossingEntityByDifficulty(TCrossingEntityType cType = TCrossingEntityType.pedestrian, TDifficulty diff = TDifficulty.Easy)
+        {
+            SpawnCrossingEntity(cType);
+        }
+
         public void ClearTraffic()
         {
             _trafficSpawner.RemoveAllCars();

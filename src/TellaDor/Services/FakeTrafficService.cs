@@ -1,4 +1,6 @@
+using System.Collections.Generic;
 using UnityEngine;
+using VehicleFactory;
 
 namespace TellaDor.Services
 {
@@ -22,5 +24,20 @@ namespace TellaDor.Services
         }
 
         public float GetUserLaneSpeed() => float.PositiveInfinity;
+
+        public float TrafficIntensity { get; set; }
+
+        // Nothing to spawn or release: there is no network.
+        public void SpawnCrossingEntityByDifficulty(TCrossingEntityType cType = TCrossingEntityType.pedestrian, TDifficulty diff = TDifficulty.Easy) { }
+        public void SpawnAccidentByDifficulty(TDifficulty diff) { }
+        public void SpawnBrokenCarByDifficulty(TDifficulty diff) { }
+        public void SpawnVehicleByDistance(TrafficVehicleInfo.Id vehicleId, float distance = 10f, bool isEmergencyCar = false) { }
+
+        public IEnumerator<float> SpawnTrafficEntity(TrafficVehicleInfo.Id id, int laneindex, CoroutineResult<TSTrafficAI> output)
+        {
+            yield break;
+        }
+
+        public void ReleaseTrafficEntity(TSTrafficAI entity) { }
     }
 }

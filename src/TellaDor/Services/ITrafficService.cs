@@ -1,4 +1,6 @@
+using System.Collections.Generic;
 using UnityEngine;
+using VehicleFactory;
 
 namespace TellaDor.Services
 {
@@ -17,5 +19,21 @@ namespace TellaDor.Services
         /// The speed limit of the user's lane; infinity when none is known.
         /// </summary>
         float GetUserLaneSpeed();
+
+        /// <summary>
+        /// From 0 (no traffic) to 1 (full traffic).
+        /// </summary>
+        float TrafficIntensity { get; set; }
+
+        void SpawnCrossingEntityByDifficulty(TCrossingEntityType cType = TCrossingEntityType.pedestrian, TDifficulty diff = TDifficulty.Easy);
+        void SpawnAccidentByDifficulty(TDifficulty diff);
+        void SpawnBrokenCarByDifficulty(TDifficulty diff);
+        void SpawnVehicleByDistance(TrafficVehicleInfo.Id vehicleId, float distance = 10f, bool isEmergencyCar = false);
+
+        /// <summary>
+        /// A coroutine that puts a vehicle of the id on the lane and sets it as the output's result.
+        /// </summary>
+        IEnumerator<float> SpawnTrafficEntity(TrafficVehicleInfo.Id id, int laneindex, CoroutineResult<TSTrafficAI> output);
+        void ReleaseTrafficEntity(TSTrafficAI entity);
     }
 }

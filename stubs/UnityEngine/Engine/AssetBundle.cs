@@ -18,5 +18,6 @@ namespace UnityEngine
         public bool Contains(string name) => false;
         public void Unload(bool unloadAllLoadedObjects) => DestroyNow();
         public static void UnloadAllAssetBundles(bool unloadAllObjects) { }
+        public static System.Collections.Generic.IEnumerable<AssetBundle> GetAllLoadedAssetBundles() => new AssetBundle[0];
     }
 }

@@ -4,7 +4,6 @@ using PerformanceDebugger;
 using UnityEngine;
 using UnityEngine.Rendering;
 using TellaDor.Services;
-using Utils.Extensions;
 using Zenject;
 
 namespace FENVENIA.PerformanceDebugger.Windows

@@ -1,6 +1,6 @@
 using UnityEngine;
 using Zenject;
-using TellaDor.Services;
+using TellaDor.Services.TrainingManager;
 
 
 namespace FENVENIA.PerformanceDebugger.Windows

@@ -1,0 +1,11 @@
+namespace TellaDor.Services
+{
+    /// <summary>
+    /// Applies the scene's vegetation draw distances and densities to its vegetation systems.
+    /// </summary>
+    public interface IVegetationService : IService
+    {
+        void UpdateVegetationDistances(float vegetationDistance, float treeDistance, float billboardDistance);
+        void UpdateVegetationDensity(float treeDensity, float plantDensity, float grassDensity);
+    }
+}
