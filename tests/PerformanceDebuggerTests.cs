@@ -114,6 +114,23 @@ public class PerformanceDebuggerTests
     }
 
     [Fact]
+    public void SaveWritesOnlyForAnOpenWindow()
+    {
+        var file = Path.Combine(FileWriterUtils.Folder, "save-rule-test.pdqs");
+        Simulation.Start();
+        var manager = Object.FindObjectOfType<PerformanceDebuggerManager>();
+
+        manager.Save(WindowsID.Id.QualitySettings, "save-rule-test");
+        Assert.False(File.Exists(file));
+
+        Call(manager, "SwitchWindow", WindowsID.Id.QualitySettings);
+        EngineHost.RunFrame();
+        manager.Save(WindowsID.Id.QualitySettings, "save-rule-test");
+        Assert.True(File.Exists(file));
+        File.Delete(file);
+    }
+
+    [Fact]
     public void F11ShowsAndHidesTheFpsCounter()
     {
         Simulation.Start();
