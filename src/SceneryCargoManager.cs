@@ -52,6 +52,11 @@ public class SceneryCargoManager : MonoBehaviour, ISceneryCargoManager
         SetDumpersLoadLevel(0f);
     }
 
+    /// <summary>
+    /// The load cycles completed in the scene, oldest first.
+    /// </summary>
+    public List<LoadCycle> LoadCycles = new List<LoadCycle>();
+
     public void SetDumpersLoadLevel0() => SetDumpersLoadLevel(0f);
     public void SetDumpersLoadLevel25() => SetDumpersLoadLevel(0.25f);
     public void SetDumpersLoadLevel50() => SetDumpersLoadLevel(0.5f);
