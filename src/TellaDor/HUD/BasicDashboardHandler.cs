@@ -1,8 +1,6 @@
 using System;
-using TellaDor.Pools;
 using UnityEngine;
 using VehicleDynamics;
-using VehicleDynamics.Gearbox;
 
 namespace TellaDor.HUD
 {

@@ -1,5 +1,4 @@
 using UnityEngine.UI;
-using SHCore.HUD;
 using UnityEngine;
 using TMPro;
 using VehiclePhysics;

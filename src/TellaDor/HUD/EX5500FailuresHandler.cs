@@ -1,6 +1,5 @@
 using TellaDor;
 using TellaDor.HUD;
-using TellaDor.Pooling;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;

@@ -1,7 +1,6 @@
 using TellaDor.HUD;
 using TellaDor.Utils;
 using UnityEngine;
-using TellaDor.Math;
 using UnityEngine.UI;
 
 namespace TellaDor.HUD

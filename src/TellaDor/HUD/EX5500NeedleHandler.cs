@@ -140,7 +140,7 @@ namespace TellaDor.HUD
 		{
 			// Key on with the engine stopped sweeps the needles to the simulated values; any other
 			// key state with the engine running leaves the coroutines as they are.
-			if (_keyState == VehicleDynamics.Gearbox.KeyState.ON && !_isEngineRunning)
+			if (_keyState == IgnitionStateType.Accessories && !_isEngineRunning)
 			{
 				StopNeedleCoroutines();
 				// These targets ignore the fault flags, unlike the ones in ForceDisplayIndicators.
@@ -149,7 +149,7 @@ namespace TellaDor.HUD
 				RegisterNeedle(_descIndicators.oilTempNeedleON, () => _fakeOilTempereature, _oilTemperatureNeedleSpeed);
                 RegisterNeedle(_descIndicators.oilHydraPressureNeeldleON, () => _fakeOilHydraPressure, _fakeOilHydraPressureSpeed);
             }
-			else if (_keyState == VehicleDynamics.Gearbox.KeyState.OFF)
+			else if (_keyState == IgnitionStateType.Off)
 			{
 				StopNeedleCoroutines();
 				MoveNeedleToValue(_descIndicators.coolingLiqNeedleON, () => _descIndicators.coolingLiqNeedleON.MinValue, _coolLiqNeedleSpeed);

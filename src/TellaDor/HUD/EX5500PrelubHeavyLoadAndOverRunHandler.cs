@@ -1,7 +1,6 @@
 using UnityEngine;
 
 using VehicleDynamics;
-using VehicleDynamics.Gearbox;
 
 namespace TellaDor.HUD
 {
@@ -57,13 +56,13 @@ namespace TellaDor.HUD
 		private void UpdateIdleMode(DataBusObject dataBusObject)
 		{
 			// With the key off, mode changes are ignored and the lamp keeps its forced state.
-			if (_keyState != KeyState.OFF)
+			if (_keyState != IgnitionStateType.Off)
 				SetActive(_descIndicators.overRun, (bool)dataBusObject.Value);
 		}
 
 		private void UpdateHeavyLoadMode(DataBusObject dataBusObject)
 		{
-			if (_keyState != KeyState.OFF)
+			if (_keyState != IgnitionStateType.Off)
 			{
 				if(_descIndicators.heavyLoad != null)
 					SetActive(_descIndicators.heavyLoad, (bool)dataBusObject.Value);

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using Rewired.Utils;
 using TrainingManager;
 using UnityEngine;
 using UnityEngine.UI;

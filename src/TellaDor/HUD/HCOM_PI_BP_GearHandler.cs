@@ -1,4 +1,3 @@
-using Rewired.Utils.Libraries.TinyJson;
 using TellaDor.Services.Telemetry;
 using UnityEngine;
 using UnityEngine.UI;

@@ -1,5 +1,4 @@
 using UnityEngine;
-using VehicleDynamics.Gearbox;
 
 namespace TellaDor.HUD
 {
@@ -14,7 +13,7 @@ namespace TellaDor.HUD
 		/// These fields hide any fields with the same names in the base handler, and nothing here
 		/// sets them.
 		/// </summary>
-		private int _keyState = KeyState.OFF;
+		private int _keyState = IgnitionStateType.Off;
 		private bool _isEngineRunning = false;
 		private bool _isInitialAnimation;
 		private bool _isTurtleMode;

@@ -1,6 +1,5 @@
 using System;
 using System.Linq;
-using Exercises;
 using TellaDor.Configuration;
 using TellaDor.Services;
 using UnityEngine;

@@ -4,7 +4,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using Zenject;
 using TellaDor.Services;
-using Sprache;
 using UnityEngine.U2D;
 using UnityEngine.SceneManagement;
 

@@ -1,7 +1,6 @@
 using UnityEngine;
 using Zenject;
 using TellaDor.Services;
-using TellaDor.Services.Impl;
 using UnityEngine.UI;
 using UnityEngine.Events;
 
