@@ -1,8 +1,14 @@
-// notes/hud.md J3, J4: dashboard panels brought in later: the speed display, the excavator's mode lamps.
+// notes/hud.md J3, J4, J5: dashboard panels brought in later: the speed display, the basic dashboard, the trip computer,
+// the slope panel, the licence points, the excavator's mode lamps; the instructor's on-board technology and obstacle distance.
+using System.Collections.Generic;
 using TellaDor.HUD;
 using UnityEngine;
 using TellaDor.Services;
+using TellaDor.Services.Network.Messages;
+using TellaDor.Services.Telemetry;
 using TMPro;
+using UnityEngine.Networking;
+using UnityEngine.UI;
 using Xunit;
 
 public class HudDashboardTests
@@ -60,5 +66,174 @@ public class HudDashboardTests
         EngineHost.RunFrames(110);
         bus.Write(DataBusKey.IdleMode, true);
         Assert.True(lamps.overRun.enabled);
+    }
+
+    private static AbstractHComponentDescriptor.UnitsDisplay Units(GameObject panel, string name) => new AbstractHComponentDescriptor.UnitsDisplay
+    {
+        ValueText = HudScreenTests.Child(panel, name).AddComponent<TextMeshProUGUI>(),
+        UnitsText = HudScreenTests.Child(panel, name + "Units").AddComponent<TextMeshProUGUI>()
+    };
+
+    private static AbstractHComponentDescriptor.LedGearTMPText Gear(GameObject panel, string name) => new AbstractHComponentDescriptor.LedGearTMPText
+    {
+        Gear = HudScreenTests.Child(panel, name).AddComponent<TextMeshProUGUI>(),
+        ShortGearArrow = HudPanelTests.Lamp(panel, name + "Short"),
+        LongGearArrow = HudPanelTests.Lamp(panel, name + "Long")
+    };
+
+    [Fact]
+    public void BasicDashboardShowsTheDrivenCarsSpeedAndGear()
+    {
+        var sim = HudScreenTests.StartHud();
+        var bus = sim.Resolve<IDataBusService>();
+        var dashboard = HudPanelTests.Dashboard<HDES_IG_BasicDashboard>(sim, (d, panel) =>
+        {
+            d.velocity = Units(panel, "Speed");
+            d.rpm = Units(panel, "Rpm");
+            d.gears = Gear(panel, "Auto");
+            d.littleGear = Gear(panel, "Gear");
+        });
+
+        Rewired.ReInput.SetAxis(26, 1f);
+        EngineHost.RunFrames(100);
+        Rewired.ReInput.SetAxis(26, 0f);
+
+        Assert.Equal($"<mspace=0.47em>{(int)bus.Read<float>(DataBusKey.Velocity):000}</mspace>", dashboard.velocity.ValueText.text);
+        Assert.Equal($"<mspace=0.45em>{bus.Read<int>(DataBusKey.Gear)}</mspace>", dashboard.littleGear.Gear.text);
+        Assert.Equal($"<mspace=0.47em>{(int)bus.Read<float>(DataBusKey.RPM):0000}</mspace>", dashboard.rpm.ValueText.text);
+    }
+
+    [Fact]
+    public void BasicDashboardRemovesItselfWhenTheSettingTurnsItOff()
+    {
+        var sim = HudScreenTests.StartHud(("Configuration_BasicDashboard", "0"));
+        HudPanelTests.Dashboard<HDES_IG_BasicDashboard>(sim, (d, panel) => { });
+        EngineHost.RunFrames(1);
+        Assert.Null(sim.Resolve<IGUIService>().GetUIRoot().GetComponentInChildren<HDES_IG_BasicDashboard>());
+    }
+
+    [Fact]
+    public void TripComputerShowsDistanceAndTimeWithTheKeyOnAndBlanksWithItOff()
+    {
+        var sim = HudScreenTests.StartHud();
+        var bus = sim.Resolve<IDataBusService>();
+        var trip = HudPanelTests.Dashboard<HDES_ElectricDriverDisplay>(sim, (d, panel) =>
+        {
+            d.DistanceTraveledText = HudScreenTests.Child(panel, "Distance").AddComponent<Text>();
+            d.TimeTravelText = HudScreenTests.Child(panel, "Time").AddComponent<Text>();
+        });
+        Assert.NotNull(trip.GetComponent<HCOM_ElectricDriverDisplay>());
+
+        bus.Write(DataBusKey.IgnitionKey, 0);
+        bus.Write(DataBusKey.DistanceTraveled, 12.34f);
+        bus.Write(DataBusKey.TimeTravelInSeconds, 3725f);
+        Assert.Equal("12.3", trip.DistanceTraveledText.text);
+        Assert.Equal("01:02", trip.TimeTravelText.text);
+
+        bus.Write(DataBusKey.EngineRunning, false);
+        bus.Write(DataBusKey.IgnitionKey, -1);
+        bus.Write(DataBusKey.DistanceTraveled, 13f);
+        Assert.Equal("", trip.DistanceTraveledText.text);
+    }
+
+    [Fact]
+    public void SlopePanelShowsTheRoundedGradeOnlyOnRoadsSteeperThanTheMinimum()
+    {
+        var sim = HudScreenTests.StartHud();
+        var telemetry = new HudInstructorTests.Telemetry();
+        telemetry.Values[TelemetryId.Offroad] = 0;
+        sim.Container.Bind<ITelemetryService>().FromInstance(telemetry);
+        var slope = HudPanelTests.Dashboard<HDES_IG_SlopePanel>(sim, (d, panel) =>
+        {
+            d.SlopeSign = HudScreenTests.Child(panel, "Sign");
+            d.SlopeSign.AddComponent<RectTransform>();
+            d.INFSlope = HudScreenTests.Child(panel, "Grade");
+            d.INFSlope.AddComponent<RectTransform>();
+            d.INFSlope.AddComponent<Text>();
+        });
+
+        telemetry.Values[TelemetryId.InclinometerGrade] = -7.6f;
+        EngineHost.RunFrames(1);
+        Assert.True(slope.INFSlope.activeSelf);
+        Assert.Equal("8%", slope.INFSlope.GetComponent<Text>().text);
+
+        telemetry.Values[TelemetryId.InclinometerGrade] = 0.6f;
+        EngineHost.RunFrames(1);
+        Assert.False(slope.SlopeSign.activeSelf);
+        telemetry.Values[TelemetryId.InclinometerGrade] = 7f;
+        telemetry.Values[TelemetryId.Offroad] = 1;
+        EngineHost.RunFrames(1);
+        Assert.False(slope.SlopeSign.activeSelf);
+    }
+
+    [Fact]
+    public void LicencePanelShowsThePointsLeftAfterACollision()
+    {
+        var sim = InfractionTests.Start(12, null, ("1", 4));
+        if (!sim.Container.HasBinding<IGlobalCameraService>()) sim.Container.Bind<IGlobalCameraService>().FromInstance(new HudScreenTests.Cameras());
+        var licence = HudPanelTests.Dashboard<HDES_IG_DriverLicensePanel>(sim, (d, panel) =>
+        {
+            d.licensePoints = HudScreenTests.Child(panel, "Points").AddComponent<TextMeshProUGUI>();
+            d.bars = new List<GameObject>();
+            for (int i = 0; i < 4; i++) d.bars.Add(HudScreenTests.Child(panel, "Bar" + i));
+        });
+        Assert.Equal("012/012", licence.licensePoints.text);
+
+        InfractionTests.Hit(sim, new GameObject("Wall"));
+
+        Assert.Equal("008/012", licence.licensePoints.text);
+        Assert.True(licence.bars[2].activeSelf);
+        Assert.False(licence.bars[3].activeSelf);
+    }
+
+    [Fact]
+    public void InstructorsLimiterLampShowsTheStudentsTargetSpeedWhileActive()
+    {
+        var sim = HudScreenTests.StartHud(("Configuration_SimulatorMode", "Instructor"));
+        var telemetry = new HudInstructorTests.Telemetry();
+        sim.Container.Bind<ITelemetryService>().FromInstance(telemetry);
+        var prefab = HudScreenTests.ScreenPrefab<HSCR_InGamePIScreen>("Instructor");
+        var panel = HudScreenTests.Child(prefab, "Technology");
+        var d = panel.AddComponent<HDES_TP_OnboardTechnology>();
+        d.LimiterSpeed = Units(panel, "Limit");
+        d.LimiterSpeed.ValueText.text = "<mspace=0.6em>000</mspace>";
+        d.CruiseControlSpeed = Units(panel, "Cruise");
+        d.LimiterImage = HudPanelTests.Lamp(panel, "Limiter");
+        d.CruiseControlImage = HudPanelTests.Lamp(panel, "CruiseLamp");
+        d.TempomatArtImage = HudPanelTests.Lamp(panel, "Tempomat");
+        sim.Resolve<IGUIService>().ChangeScreen("Instructor");
+        var technology = sim.Resolve<IGUIService>().GetUIRoot().GetComponentInChildren<HDES_TP_OnboardTechnology>();
+        Assert.NotNull(technology.GetComponent<HCOM_PI_OnBoardTechnology>());
+
+        telemetry.Values[TelemetryId.MotorStatus] = 1;
+        telemetry.Values[TelemetryId.TargetSpeedInKmH] = 80;
+        telemetry.Values[TelemetryId.SpeedControlDeviceMode] = (int)VehicleDynamics.SpeedControlDevice.Mode.SpeedLimiter;
+        telemetry.Values[TelemetryId.SpeedControlDeviceStatus] = (int)VehicleDynamics.SpeedControlDevice.Status.Active;
+        EngineHost.RunFrames(2);
+
+        Assert.Equal(1f, technology.LimiterImage.color.a);
+        Assert.Equal(0f, technology.CruiseControlImage.color.a);
+        Assert.Equal("<mspace=0.6em>80</mspace>", technology.LimiterSpeed.ValueText.text);
+    }
+
+    [Fact]
+    public void InstructorsObstacleDistanceMarksTheDistanceTheStudentReports()
+    {
+        var sim = HudScreenTests.StartHud(("Configuration_SimulatorMode", "Instructor"));
+        var network = sim.Resolve<INetworkService>();
+        network.Connection = new NetworkConnection();
+        var prefab = HudScreenTests.ScreenPrefab<HSCR_InGamePIScreen>("Instructor");
+        var panel = HudScreenTests.Child(prefab, "Distance");
+        var d = panel.AddComponent<HDES_PI_DistanceObstacles>();
+        d.immediateDistanceButton = HudScreenTests.Child(panel, "30").AddComponent<Button>();
+        d.easyDistanceButton = HudScreenTests.Child(panel, "100").AddComponent<Button>();
+        d.difficultDistanceButton = HudScreenTests.Child(panel, "50").AddComponent<Button>();
+        sim.Resolve<IGUIService>().ChangeScreen("Instructor");
+        var distance = sim.Resolve<IGUIService>().GetUIRoot().GetComponentInChildren<HDES_PI_DistanceObstacles>();
+
+        sim.Resolve<INetworkMessageService>().ServerSendMessageToClient(network.Connection, NetMessageType.PI_SPAWNDISTANCE, new CrossingSpawnDistanceNetMessage { distance = 50 });
+
+        Assert.False(distance.difficultDistanceButton.interactable);
+        Assert.True(distance.easyDistanceButton.interactable && distance.immediateDistanceButton.interactable);
     }
 }

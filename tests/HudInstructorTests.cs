@@ -98,7 +98,7 @@ public class HudInstructorTests
     }
 
     /// <summary>The student's telemetry as the test sets it.</summary>
-    private class Telemetry : ITelemetryService
+    internal class Telemetry : ITelemetryService
     {
         public readonly Dictionary<TelemetryId, float> Values = new Dictionary<TelemetryId, float>();
         public string ServiceName => "Telemetry";

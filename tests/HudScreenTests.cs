@@ -11,7 +11,7 @@ using Xunit;
 public class HudScreenTests
 {
     /// <summary>The screens inject the global camera service; the camera area binds it.</summary>
-    private class Cameras : IGlobalCameraService
+    internal class Cameras : IGlobalCameraService
     {
         public string ServiceName => "Cameras";
         public bool IsServiceReady => true;

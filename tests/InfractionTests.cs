@@ -19,7 +19,7 @@ public class InfractionTests
     /// Starts the program on an exercise whose infractions cost the given points, as the launcher
     /// leaves them in the context; with licence points, the exercise is a training manager one.
     /// </summary>
-    private static Simulation Start(int licencePoints = 0, List<InfractionId> applicable = null, params (string id, int points)[] points)
+    internal static Simulation Start(int licencePoints = 0, List<InfractionId> applicable = null, params (string id, int points)[] points)
     {
         SceneContext.ExtraBindingsInstallMethod = container =>
         {
@@ -56,7 +56,7 @@ public class InfractionTests
         ReInput.SetAxis(26, 0f);
     }
 
-    private static void Hit(Simulation sim, GameObject obstacle)
+    internal static void Hit(Simulation sim, GameObject obstacle)
     {
         var body = sim.Resolve<IVehicleService>().MainVehicle.Dynamics.VehicleBase;
         body.SendMessage("OnCollisionEnter", new Collision(obstacle.AddComponent<BoxCollider>(), Vector3.back, Vector3.zero));

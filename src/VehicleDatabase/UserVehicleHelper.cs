@@ -27,5 +27,8 @@ namespace VehicleDatabase
         {
             return UserVehicle.isBus;
         }
+
+        /// <summary>Whether the vehicle's load can be given a viscosity.</summary>
+        public bool AllowableLoadViscosity() => UserVehicle.allowableLoadViscosity;
     }
 }

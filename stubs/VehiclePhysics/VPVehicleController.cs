@@ -27,6 +27,7 @@ namespace VehiclePhysics
         public SpeedControl.Settings speedControl = new SpeedControl.Settings();
         public Differential.Settings differential = new Differential.Settings();
         public Differential.Settings centerDifferential = new Differential.Settings();
+        public Retarder.Settings retarder = new Retarder.Settings();
 
         private TireFriction[] wheelTireFriction = new TireFriction[0];
         private bool engineWorking = true;

@@ -3,7 +3,6 @@ using System;
 using UnityEngine;
 using UnityEngine.UI;
 using TelemetryId = TellaDor.Services.Telemetry.TelemetryId;
-using ConfigurationID = TellaDor.Configuration.ConfigurationDef_KEY;
 using TellaDor.Services;
 using TellaDor.Services.Telemetry;
 using Configuration = TellaDor.Configuration;

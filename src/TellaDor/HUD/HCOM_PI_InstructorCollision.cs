@@ -1,6 +1,7 @@
 using System;
 using TellaDor.Configuration;
 using TellaDor.Services;
+using TellaDor.Services.Network.Messages;
 using UnityEngine;
 using UnityEngine.UI;
 using Zenject;

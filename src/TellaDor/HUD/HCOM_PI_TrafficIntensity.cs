@@ -4,6 +4,7 @@ using System.Linq;
 using TellaDor.Configuration;
 using TellaDor.HUD;
 using TellaDor.Services;
+using TellaDor.Services.Network.Messages;
 using UnityEngine.UI;
 using Zenject;
 

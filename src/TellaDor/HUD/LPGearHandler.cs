@@ -1,5 +1,6 @@
 using System.Collections;
 using UnityEngine;
+using static VehiclePhysics.Gearbox;
 
 namespace TellaDor.HUD
 {

@@ -14,6 +14,8 @@ namespace TellaDor.Services
         void RegisterServerBroadcastOthers<T>(NetMessageType type) where T : BaseNetMessage, new();
         void UnRegisterClientMessageHandler(NetworkMessageID id);
         void ClientSendErrorMessage(NetError error);
+        /// <summary>The server heard a client's error.</summary>
+        event Action<NetError> onNetError;
         void ClientSendMessageToServer(NetMessageType type, BaseNetMessage message);
         void ClientSendMessageToServer(NetMessageType type);
         void UnRegisterServerMessageHandler(NetMessageType type);

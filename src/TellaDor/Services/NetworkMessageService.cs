@@ -48,12 +48,15 @@ namespace TellaDor.Services
             if (!serverHandlers.ContainsKey(type)) serverHandlers[type] = message => { };
         }
 
+        public event Action<NetError> onNetError;
+
         /// <summary>
-        /// No message kind carries errors to the server, so the error is logged.
+        /// The error is logged; when this simulator is the host, its server part hears it.
         /// </summary>
         public void ClientSendErrorMessage(NetError error)
         {
             UnityEngine.Debug.LogWarning("Network error " + error);
+            if (network.IsConnected() && network.IsHost()) onNetError?.Invoke(error);
         }
 
         public void UnRegisterClientMessageHandler(NetworkMessageID id)

@@ -12,6 +12,7 @@ namespace VehicleDatabase.DataModel
         public int id;
         public string key;
         public bool isBus;
+        public bool allowableLoadViscosity;
         public VehicleCameraSettings cameraSettings;
         public HUDVehicleData hudData;
         public MotorVehicle motorVehicle;

@@ -8,6 +8,8 @@ namespace TellaDor.Services.Network.Messages
         ENVIRONMENT,
         SPAWN,
         TRAFFIC,
-        TRAFFIC_ENTITIES
+        TRAFFIC_ENTITIES,
+        BREAKDOWN,
+        NETPHYSICS
     }
 }
