@@ -236,4 +236,40 @@ public class HudDashboardTests
         Assert.False(distance.difficultDistanceButton.interactable);
         Assert.True(distance.easyDistanceButton.interactable && distance.immediateDistanceButton.interactable);
     }
+
+    [Fact]
+    public void InstructorsTrafficIntensityShowsTheExercisesAndFallsBackToNoneOnATrafficError()
+    {
+        var sim = HudScreenTests.StartHud(("Configuration_SimulatorMode", "Instructor"));
+        var network = sim.Resolve<INetworkService>();
+        network.Connection = new NetworkConnection();
+        NetworkServer.active = true;
+        try
+        {
+            var scenario = new TellaDor.Configuration.ParamDefinition { Id = "SCENARIO" };
+            scenario.Values.Add(new TellaDor.Configuration.ExerciseParamValue { Value = "City", HasTraffic = "1" });
+            sim.Resolve<TellaDor.Configuration.IConfiguration>().OriginalSimParametersDB.Params.Add(scenario);
+            ((ContextService)sim.Resolve<IContextService>()).ValidateParameters(new Dictionary<string, string> { ["SCENARIO"] = "City", ["TRAFFIC_INTENSITY"] = "0.66" });
+            var prefab = HudScreenTests.ScreenPrefab<HSCR_InGamePIScreen>("Instructor");
+            var panel = HudScreenTests.Child(prefab, "Traffic");
+            var d = panel.AddComponent<HDES_PI_TrafficIntensity>();
+            d.noneTrafficButton = HudScreenTests.Child(panel, "None").AddComponent<Toggle>();
+            d.fewTrafficButton = HudScreenTests.Child(panel, "Few").AddComponent<Toggle>();
+            d.mediumTrafficButton = HudScreenTests.Child(panel, "Medium").AddComponent<Toggle>();
+            d.manyTrafficButton = HudScreenTests.Child(panel, "Many").AddComponent<Toggle>();
+            sim.Resolve<IGUIService>().ChangeScreen("Instructor");
+            var traffic = sim.Resolve<IGUIService>().GetUIRoot().GetComponentInChildren<HDES_PI_TrafficIntensity>();
+            Assert.True(((Toggle)traffic.mediumTrafficButton).isOn);
+            Assert.False(((Toggle)traffic.noneTrafficButton).isOn);
+
+            sim.Resolve<INetworkMessageService>().ClientSendErrorMessage(NetError.ENVIRONMENT);
+            Assert.False(((Toggle)traffic.noneTrafficButton).isOn);
+            sim.Resolve<INetworkMessageService>().ClientSendErrorMessage(NetError.TRAFFIC);
+            Assert.True(((Toggle)traffic.noneTrafficButton).isOn);
+        }
+        finally
+        {
+            NetworkServer.active = false;
+        }
+    }
 }

@@ -1,3 +1,4 @@
+using System;
 using UnityEngine;
 
 namespace TellaDor.Services
@@ -13,6 +14,7 @@ namespace TellaDor.Services
 #pragma warning disable 67
         public event ServiceReady OnServiceReady;
         public event ServiceInitializationFailed OnServiceFailed;
+        public event Action<float> OnTrafficIntensityChanged;
 #pragma warning restore 67
 
         public void GetPositionRelativeToUserVehicle(float distance, out Vector3? position, out Quaternion? rotation)

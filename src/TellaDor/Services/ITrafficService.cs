@@ -1,3 +1,4 @@
+using System;
 using UnityEngine;
 
 namespace TellaDor.Services
@@ -17,5 +18,7 @@ namespace TellaDor.Services
         /// The speed limit of the user's lane; infinity when none is known.
         /// </summary>
         float GetUserLaneSpeed();
+
+        event Action<float> OnTrafficIntensityChanged;
     }
 }
