@@ -272,4 +272,75 @@ public class HudDashboardTests
             NetworkServer.active = false;
         }
     }
+
+    [Fact]
+    public void FailureLampsShowTheBreakdownsOnTheBusWhileTheEngineRuns()
+    {
+        var sim = HudScreenTests.StartHud();
+        var bus = sim.Resolve<IDataBusService>();
+        var failures = HudPanelTests.Dashboard<HDES_BP_Breakdown>(sim, (d, panel) =>
+        {
+            d.FuelFailure = HudPanelTests.Lamp(panel, "Fuel");
+            d.MotorFailure = HudPanelTests.Lamp(panel, "Motor");
+        });
+        Assert.Equal(0f, failures.FuelFailure.color.a);
+
+        EngineHost.RunFrames(1);
+        bus.Write(DataBusKey.NoFuel, true);
+        Assert.Equal(1f, failures.FuelFailure.color.a);
+        Assert.Equal(0f, failures.MotorFailure.color.a);
+        bus.Write(DataBusKey.NoFuel, false);
+        Assert.Equal(0f, failures.FuelFailure.color.a);
+    }
+
+    [Fact]
+    public void InstructorsOilPanelRunsTheLampTestThenShowsTheLevelsAndTheStudentsOilTemperature()
+    {
+        var sim = HudScreenTests.StartHud(("Configuration_SimulatorMode", "Instructor"));
+        var telemetry = new HudInstructorTests.Telemetry();
+        sim.Container.Bind<ITelemetryService>().FromInstance(telemetry);
+        var prefab = HudScreenTests.ScreenPrefab<HSCR_InGamePIScreen>("Instructor");
+        var panel = HudScreenTests.Child(prefab, "Oil");
+        var d = panel.AddComponent<HDES_TP_PressionHeatBatteryOthers>();
+        d.HeatNeedle = new AbstractHComponentDescriptor.Needle { Pivot = HudScreenTests.Child(panel, "Heat").transform, MinValue = 0, MaxValue = 100, MinValueRotation = 90 };
+        d.BarNeedle = new AbstractHComponentDescriptor.Needle { Pivot = HudScreenTests.Child(panel, "Bar").transform, MaxValue = 10, MinValueRotation = 90 };
+        d.OilOKLevel = new Image[6];
+        for (int i = 0; i < 6; i++) d.OilOKLevel[i] = HudPanelTests.Lamp(panel, "Oil" + i);
+        sim.Resolve<IGUIService>().ChangeScreen("Instructor");
+        var oil = sim.Resolve<IGUIService>().GetUIRoot().GetComponentInChildren<HDES_TP_PressionHeatBatteryOthers>();
+        Assert.NotNull(oil.GetComponent<HCOM_PI_PressionHeatBatteryOthers>());
+
+        telemetry.Values[TelemetryId.IgnitionKey] = 0;
+        EngineHost.RunFrames(1);
+        Assert.True(oil.OilOKLevel[5].enabled);
+        EngineHost.RunFrames(110);
+        Assert.True(oil.OilOKLevel[3].enabled);
+        Assert.False(oil.OilOKLevel[4].enabled);
+
+        telemetry.Values[TelemetryId.MotorStatus] = 1;
+        telemetry.Values[TelemetryId.MotorOilTem] = 75;
+        EngineHost.RunFrames(1);
+        Assert.Equal(-45f, Mathf.DeltaAngle(0, oil.HeatNeedle.Pivot.localEulerAngles.z), 2);
+    }
+
+    [Fact]
+    public void OnlyTheActiveFirstMonitorTakesANamedBackgroundLayer()
+    {
+        var monitor = new GameObject("Monitor").AddComponent<HUDMonitor>();
+        monitor.m_ActiveBackground = HudScreenTests.Child(monitor.gameObject, "Active");
+        var background = monitor.m_ActiveBackground.AddComponent<Image>();
+        monitor.m_PassiveBackground = HudScreenTests.Child(monitor.gameObject, "Passive");
+        monitor.m_PassiveBackground.AddComponent<Image>();
+        monitor.m_Logo = HudPanelTests.Lamp(monitor.gameObject, "Logo");
+        monitor.m_LogoBackground = HudPanelTests.Lamp(monitor.gameObject, "LogoBack");
+        monitor.layerMaterials = new[] { null, new Material((Shader)null) { name = "Mat_Background_Lines" } };
+        monitor.Id = 1;
+
+        monitor.setBackground(BackgroundStates.Passive);
+        monitor.ActivateBackgroundLayers("mat_background_lines");
+        Assert.NotSame(monitor.layerMaterials[1], background.material);
+        monitor.setBackground(BackgroundStates.Active);
+        monitor.ActivateBackgroundLayers("mat_background_lines");
+        Assert.Same(monitor.layerMaterials[1], background.material);
+    }
 }
