@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using Rewired.Utils;
 using TrainingManager;
 using UnityEngine;
 using UnityEngine.UI;

@@ -1,4 +1,5 @@
 using System.Linq;
+using TellaDor.Net;
 using TellaDor.Services.Network;
 using TellaDor.Services.Network.Messages;
 using TellaDor.Services.Telemetry;

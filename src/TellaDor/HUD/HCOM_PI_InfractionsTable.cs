@@ -1,6 +1,8 @@
 using TellaDor.Configuration;
 using TellaDor.Services;
 using TellaDor.Services.Infraction;
+using TellaDor.StudentX;
+using TellaDor.StudentX.Product;
 using Zenject;
 using UnityEngine;
 using UnityEngine.UI;

@@ -1,7 +1,6 @@
 using System;
 using TellaDor.Configuration;
 using TellaDor.Services;
-using TellaDor.Services.Network.Messages;
 using UnityEngine;
 using UnityEngine.UI;
 using Zenject;

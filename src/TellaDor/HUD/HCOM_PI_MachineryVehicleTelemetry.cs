@@ -1,6 +1,9 @@
+using TellaDor.Extensions.CSharp;
 using TellaDor.Services;
+using TellaDor.Services.Localization;
 using TellaDor.Services.Telemetry;
 using TellaDor.SimulatorModes;
+using System.Ext;
 using UnityEngine;
 using UnityEngine.UI;
 using Zenject;

@@ -2,6 +2,7 @@ using Rewired;
 using Sirenix.Serialization;
 using UnityEngine;
 using UnityEngine.UI;
+using DG.Tweening;
 using TellaDor.Configuration;
 using TellaDor.ZMS;
 using Zenject;

@@ -1,4 +1,5 @@
 using System;
+using AssemblyCSharp;
 using Sirenix.Serialization;
 using UnityEngine;
 using UnityEngine.UI;

@@ -1,5 +1,6 @@
 using System;
 using System.Linq;
+using Exercises;
 using TellaDor.Configuration;
 using TellaDor.Services;
 using UnityEngine;

@@ -4,6 +4,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Zenject;
 using TellaDor.Services;
+using Sprache;
 using UnityEngine.U2D;
 using UnityEngine.SceneManagement;
 

@@ -1,6 +1,7 @@
 using UnityEngine;
 using Zenject;
 using TellaDor.Services;
+using TellaDor.Services.Impl;
 using UnityEngine.UI;
 using UnityEngine.Events;
 

@@ -8,8 +8,6 @@ namespace TellaDor.Services.Network.Messages
         ENVIRONMENT,
         SPAWN,
         TRAFFIC,
-        TRAFFIC_ENTITIES,
-        BREAKDOWN,
-        NETPHYSICS
+        TRAFFIC_ENTITIES
     }
 }
