@@ -343,4 +343,54 @@ public class HudDashboardTests
         monitor.ActivateBackgroundLayers("mat_background_lines");
         Assert.Same(monitor.layerMaterials[1], background.material);
     }
+
+    private static HDES_InfoParam Row(GameObject grid, string title) =>
+        System.Array.Find(grid.GetComponentsInChildren<HDES_InfoParam>(true), r => r.m_Title.text == title);
+
+    [Fact]
+    public void ExerciseConfirmationListsTheParametersAndHidesThoseTheScenarioOrVehicleLack()
+    {
+        var sim = HudScreenTests.StartHud();
+        var db = sim.Resolve<TellaDor.Configuration.IConfiguration>().OriginalSimParametersDB;
+        TellaDor.Configuration.ParamDefinition Param(string id, string category, string value, System.Action<TellaDor.Configuration.ExerciseParamValue> set = null)
+        {
+            var param = db.GetParamByID(id) ?? new TellaDor.Configuration.ParamDefinition { Id = id };
+            if (!db.Params.Contains(param)) db.Params.Add(param);
+            param.Category = category;
+            param.Title = id.ToLower();
+            var v = param.GetValue(value) ?? new TellaDor.Configuration.ExerciseParamValue { Value = value };
+            if (!param.Values.Contains(v)) param.Values.Add(v);
+            v.ShowValueAs = value.ToLower();
+            set?.Invoke(v);
+            return param;
+        }
+        Param("VEHICLE_TYPE", "VehicleCategory", "Car");
+        Param("SCENARIO", "PracticeCategory", "City", v => v.HasTraffic = "0");
+        Param("TRAFFIC_INTENSITY", "AmbientPresetCategory", "0.66");
+        Param("ABS", "VehicleCategory", "1");
+        var row = new GameObject("XMLParamsInfoButton");
+        var info = row.AddComponent<HDES_InfoParam>();
+        info.m_Title = HudScreenTests.Child(row, "Title").AddComponent<Text>();
+        info.m_Value = HudScreenTests.Child(row, "Value").AddComponent<Text>();
+        EngineHost.MakeAsset(row);
+        Resources.Register("XMLParamsInfoButton", row);
+        var prefab = HudScreenTests.ScreenPrefab<HSCR_ExerciseConfirmation>("Confirm");
+        var d = HudScreenTests.Child(prefab, "Params").AddComponent<HDES_ExerciseConfirm>();
+        d.gridScenaryParameters = HudScreenTests.Child(d.gameObject, "Scenary").AddComponent<VerticalLayoutGroup>();
+        d.gridVehicleParameters = HudScreenTests.Child(d.gameObject, "Vehicle").AddComponent<VerticalLayoutGroup>();
+        var data = ScriptableObject.CreateInstance<HUDExerciseConfirmScreenData>();
+        data.Params = new Dictionary<string, string> { ["VEHICLE_TYPE"] = "Car", ["SCENARIO"] = "City", ["TRAFFIC_INTENSITY"] = "0.66", ["ABS"] = "1" };
+        new GameObject("EventSystem").AddComponent<UnityEngine.EventSystems.EventSystem>();
+
+        sim.Resolve<IGUIService>().ChangeScreen("Confirm", data);
+
+        var confirm = sim.Resolve<IGUIService>().GetUIRoot().GetComponentInChildren<HDES_ExerciseConfirm>();
+        var scenary = confirm.gridScenaryParameters.gameObject;
+        Assert.Equal("city", Row(scenary, "scenario").m_Value.text);
+        Assert.Equal(2, scenary.GetComponentsInChildren<HDES_InfoParam>(true).Length);
+        Assert.Single(scenary.GetComponentsInChildren<HDES_InfoParam>());
+        var vehicle = confirm.gridVehicleParameters.gameObject;
+        Assert.Equal("car", Row(vehicle, "vehicle_type").m_Value.text);
+        Assert.Single(vehicle.GetComponentsInChildren<HDES_InfoParam>());
+    }
 }

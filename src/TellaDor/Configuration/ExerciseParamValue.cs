@@ -13,6 +13,14 @@ namespace TellaDor.Configuration
         [XmlAttribute("title")]
         public string Title { get; set; }
 
+        /// <summary>The localisation key the value is shown as.</summary>
+        [XmlAttribute("showValueAs")]
+        public string ShowValueAs { get; set; }
+
+        /// <summary>"1" for a weather that has an intensity.</summary>
+        [XmlAttribute("hasIntensity")]
+        public string HasIntensity { get; set; }
+
         [XmlAttribute("debugEnvironment")]
         public string DebugEnvironment { get; set; }
 

@@ -12,6 +12,14 @@ namespace TellaDor.Configuration
         [XmlAttribute("id")]
         public string Id { get; set; }
 
+        /// <summary>The localisation key of the parameter's name.</summary>
+        [XmlAttribute("title")]
+        public string Title { get; set; }
+
+        /// <summary>The menu group it belongs to (e.g. PracticeCategory, AmbientPresetCategory, UserCategory, or a vehicle one).</summary>
+        [XmlAttribute("category")]
+        public string Category { get; set; }
+
         [XmlElement("Value")]
         public List<ExerciseParamValue> Values { get; set; } = new List<ExerciseParamValue>();
 

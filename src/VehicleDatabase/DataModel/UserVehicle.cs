@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using TellaDor.Vehicles;
 
 namespace VehicleDatabase.DataModel
@@ -13,6 +14,12 @@ namespace VehicleDatabase.DataModel
         public string key;
         public bool isBus;
         public bool allowableLoadViscosity;
+        public bool allowableLoadType;
+        public bool longitudinalLoadPosition, lateralLoadPosition, verticalLoadPosition;
+        public bool snowThickness, windDirection, windIntensity, chains;
+        public bool abs, asr, esp, inclinometer, brakeAssistant;
+        public bool blindSpot, speedLimiter, cruiseSpeed, parkingSensor;
+        public List<string> transmissionTypes = new List<string>();
         public VehicleCameraSettings cameraSettings;
         public HUDVehicleData hudData;
         public MotorVehicle motorVehicle;
