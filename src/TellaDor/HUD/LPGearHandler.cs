@@ -1,6 +1,6 @@
 using System.Collections;
 using UnityEngine;
-using VehiclePhysics.Gearbox;
+using static VehiclePhysics.Gearbox;
 
 namespace TellaDor.HUD
 {

@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using UnityEngine;
 using VehicleFactory;
@@ -35,5 +36,7 @@ namespace TellaDor.Services
         /// </summary>
         IEnumerator<float> SpawnTrafficEntity(TrafficVehicleInfo.Id id, int laneindex, CoroutineResult<TSTrafficAI> output);
         void ReleaseTrafficEntity(TSTrafficAI entity);
+
+        event Action<float> OnTrafficIntensityChanged;
     }
 }

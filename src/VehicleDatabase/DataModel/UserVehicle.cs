@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using TellaDor.Vehicles;
 
 namespace VehicleDatabase.DataModel
@@ -12,6 +13,13 @@ namespace VehicleDatabase.DataModel
         public int id;
         public string key;
         public bool isBus;
+        public bool allowableLoadViscosity;
+        public bool allowableLoadType;
+        public bool longitudinalLoadPosition, lateralLoadPosition, verticalLoadPosition;
+        public bool snowThickness, windDirection, windIntensity, chains;
+        public bool abs, asr, esp, inclinometer, brakeAssistant;
+        public bool blindSpot, speedLimiter, cruiseSpeed, parkingSensor;
+        public List<string> transmissionTypes = new List<string>();
         public VehicleCameraSettings cameraSettings;
         public HUDVehicleData hudData;
         public MotorVehicle motorVehicle;
