@@ -393,4 +393,39 @@ public class HudDashboardTests
         Assert.Equal("car", Row(vehicle, "vehicle_type").m_Value.text);
         Assert.Single(vehicle.GetComponentsInChildren<HDES_InfoParam>());
     }
+
+    [Fact]
+    public void ParkingSensorPanelSlidesInInReverseShowingNoDistanceWithNothingBehindAndOutAfter()
+    {
+        var sim = HudScreenTests.StartHud();
+        var atlas = new UnityEngine.U2D.SpriteAtlas();
+        foreach (var name in new[] { "IG_IconParkingSensorOn", "IG_IconParkingSensorOff" })
+        {
+            var sprite = Sprite.Create(new Texture2D(4, 4), new Rect(0, 0, 4, 4), Vector2.zero);
+            sprite.name = name;
+            atlas.Add(sprite);
+        }
+        Resources.Register("HUD_IG_Atlas.spriteatlas", atlas);
+        var sensor = HudPanelTests.Dashboard<HDES_IG_ParkingSensorPanel>(sim, (d, panel) =>
+        {
+            d.ParkingSensorHeader = HudScreenTests.Child(panel, "Header");
+            d.ParkingSensorHeader.AddComponent<Animation>().AddClip(new AnimationClip(), "sliding_parkingSensor");
+            d.ParkingSensorBody = HudScreenTests.Child(panel, "Body");
+            d.ParkingSensorBody.AddComponent<Animation>().AddClip(new AnimationClip(), "slidingBody_parkingSensor");
+            d.LeftSensorImage = HudScreenTests.Child(panel, "Left").AddComponent<Image>();
+            d.RightSensorImage = HudScreenTests.Child(panel, "Right").AddComponent<Image>();
+            d.ParkingSensorText = HudScreenTests.Child(panel, "Distance").AddComponent<TextMeshProUGUI>();
+        });
+        var slide = sensor.ParkingSensorHeader.GetComponent<Animation>()["sliding_parkingSensor"];
+        var selector = sim.Resolve<VehicleDynamics.IVehicleService>().MainVehicle.Dynamics.GetInteriorComponent<VehicleDynamics.IGearboxExtended>();
+
+        selector.SetAutomaticMode(VehicleDynamics.GearboxAutomaticGear.R);
+        EngineHost.RunFrames(10);
+        Assert.Equal("<mspace=0.3em>-.-</mspace>", sensor.ParkingSensorText.text);
+        Assert.StartsWith("IG_IconParkingSensorOff", sensor.LeftSensorImage.sprite.name);
+        Assert.Equal(1f, slide.speed);
+        selector.SetAutomaticMode(VehicleDynamics.GearboxAutomaticGear.D);
+        EngineHost.RunFrames(10);
+        Assert.Equal(-1f, slide.speed);
+    }
 }

@@ -29,6 +29,9 @@ public class PassengerTests
         public event Action<bool> OnExpansionJointSensorActivated { add { } remove { } }
         public bool IsParkingSensorActivated => false;
         public float DistanceDetectedInParkingSensor => float.PositiveInfinity;
+        public bool IsParkingSensorEnabled => false;
+        public bool IsEntityInParkingSensor => false;
+        public int ParkingSensorDistanceComparer => 0;
         public bool IsEntityInBlindSpotOnTheLeft => false;
         public bool IsEntityInBlindSpotOnTheRight => false;
         public bool HasEntitiesOfTypesAround(List<Tags> tags, Vector2 angles, float maxDistance, float maxVisibleDistance, float minSeconds = 0f) => false;

@@ -29,6 +29,9 @@ namespace Perception
         event Action<bool> OnExpansionJointSensorActivated;
         bool IsParkingSensorActivated { get; }
         float DistanceDetectedInParkingSensor { get; }
+        bool IsParkingSensorEnabled { get; }
+        bool IsEntityInParkingSensor { get; }
+        int ParkingSensorDistanceComparer { get; }
         bool IsEntityInBlindSpotOnTheLeft { get; }
         bool IsEntityInBlindSpotOnTheRight { get; }
         bool HasEntitiesOfTypesAround(List<Tags> tags, Vector2 angles, float maxDistance, float maxVisibleDistance, float minSeconds = 0f);

@@ -34,6 +34,9 @@ namespace Perception
 
         public bool IsParkingSensorActivated => parkingSensor.isActivated;
         public float DistanceDetectedInParkingSensor => parkingSensor.minDistance;
+        public bool IsParkingSensorEnabled => parkingSensor.enabled;
+        public bool IsEntityInParkingSensor => parkingSensor.isEntity;
+        public int ParkingSensorDistanceComparer => parkingSensor.leftRightComparer;
         public bool IsEntityInBlindSpotOnTheLeft => blindSpotSensor.detectedOnTheLeft;
         public bool IsEntityInBlindSpotOnTheRight => blindSpotSensor.detectedOnTheRight;
 

@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.Animation (legacy): keeps its clips and which one plays, with time, speed and weight per state (engine stand-in, not the engine's code).
+// Stand-in for UnityEngine.Animation (legacy): keeps its clips (copied with the object) and which one plays, with time, speed and weight per state (engine stand-in, not the engine's code).
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
@@ -7,8 +7,8 @@ namespace UnityEngine
 {
     public sealed class Animation : Behaviour, IEnumerable
     {
-        private readonly List<AnimationState> states = new List<AnimationState>();
-        private AnimationClip clipValue;
+        [SerializeField] private List<AnimationState> states = new List<AnimationState>();
+        [SerializeField] private AnimationClip clipValue;
 
         public AnimationClip clip { get => clipValue; set { clipValue = value; if (value != null && this[value.name] == null) AddClip(value, value.name); } }
         public bool playAutomatically { get; set; } = true;
@@ -52,17 +52,18 @@ namespace UnityEngine
         public void Sample() { }
     }
 
+    [System.Serializable]
     public sealed class AnimationState
     {
-        public AnimationClip clip { get; internal set; }
-        public string name { get; set; }
+        [field: SerializeField] public AnimationClip clip { get; internal set; }
+        [field: SerializeField] public string name { get; set; }
         public bool enabled { get; set; }
         public float time { get; set; }
         public float normalizedTime { get => length == 0f ? 0f : time / length; set => time = value * length; }
         public float speed { get; set; } = 1f;
         public float normalizedSpeed { get => length == 0f ? 0f : speed / length; set => speed = value * length; }
         public float weight { get; set; } = 1f;
-        public float length { get; internal set; }
+        [field: SerializeField] public float length { get; internal set; }
         public int layer { get; set; }
         public WrapMode wrapMode { get; set; }
         public AnimationBlendMode blendMode { get; set; }
