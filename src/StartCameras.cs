@@ -160,7 +160,11 @@ public static class StartCameras
         service.FpsCounter = frameRate.AddComponent<FPSCounter>();
         service.FrameRateSetting = ScriptableObject.CreateInstance<FrameRateSetting>();
         installer.frameRateService = Prefab(frameRate);
-        installer.rearviewCamera = Prefab(new GameObject("RearviewCamera"), typeof(Camera), typeof(RearviewCameras), typeof(RearviewToFrameRateSubscriber));
+        // A lift product's scene has no frame-rate service (the installer's rule), so its mirror
+        // cameras render by themselves.
+        installer.rearviewCamera = JALTALORMonoInstaller.Configuration.GetValue("Product_Key") == "Lift"
+            ? Prefab(new GameObject("RearviewCamera"), typeof(Camera), typeof(RearviewCameras))
+            : Prefab(new GameObject("RearviewCamera"), typeof(Camera), typeof(RearviewCameras), typeof(RearviewToFrameRateSubscriber));
         installer.rearviewRuntimeTool = Prefab(new GameObject("RearviewRuntimeTool"), typeof(RearviewRuntimeTool));
         return installer;
     }

@@ -59,6 +59,17 @@ public class RearviewTests
     }
 
     [Fact]
+    public void ALiftProductsSceneHasMirrorsButNoFrameRateService()
+    {
+        var sim = Simulation.Start(("Product_Key", "Lift"));
+        EngineHost.RunFrames(5);
+
+        Assert.True(sim.Resolve<TellaDor.Services.IOrchestrator>().OrchestratorReady);
+        Assert.False(sim.Container.HasBinding<TellaDor.Services.IFrameRateService>());
+        Assert.True(sim.Resolve<IRearviewService>().IsServiceReady);
+    }
+
+    [Fact]
     public void TheCycleButtonAdjustsOneMirrorAtATimeUntilFiveSecondsWithoutInput()
     {
         var sim = Simulation.Start();
