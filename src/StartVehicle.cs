@@ -93,7 +93,8 @@ public static class StartVehicle
     }
 
     /// <summary>
-    /// The user vehicle's sounds: one prefab holding its audio managers, no sound pieces.
+    /// The user vehicle's sounds: one prefab holding its audio managers, the brake assistant's
+    /// alarm (on its own, as it removes itself from a vehicle without one), no sound pieces.
     /// </summary>
     public static VehicleSounds Sounds()
     {
@@ -104,8 +105,13 @@ public static class StartVehicle
         managers.AddComponent<TellaDor.Services.Audio.Managers.ExpansionJointAudioManager>();
         managers.AddComponent<VehiclePerceptionAudioManager>();
         EngineHost.MakeAsset(managers);
+        var brakeAssistant = new GameObject("BrakeAssistantAudioManager");
+        var alarm = brakeAssistant.AddComponent<TellaDor.Services.Audio.Managers.BrakeAssistantAudioManager>();
+        alarm.audioSourceOrange = brakeAssistant.AddComponent<AudioSource>();
+        alarm.audioSourceRed = brakeAssistant.AddComponent<AudioSource>();
+        EngineHost.MakeAsset(brakeAssistant);
         var sounds = ScriptableObject.CreateInstance<VehicleSounds>();
-        StartScene.Serialize(sounds, "_audioManagers", new[] { managers });
+        StartScene.Serialize(sounds, "_audioManagers", new[] { managers, brakeAssistant });
         StartScene.Serialize(sounds, "_audioPieces", new GameObject[0]);
         return sounds;
     }

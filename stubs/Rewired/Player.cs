@@ -1,4 +1,6 @@
-// Stand-in for Rewired's Player: reads the action values set on ReInput.
+// Stand-in for Rewired's Player: reads the action values set on ReInput; holds the custom controllers and maps a test gives it.
+using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 
 namespace Rewired
@@ -7,6 +9,7 @@ namespace Rewired
     {
         public readonly int id;
         public readonly string name;
+        public readonly ControllerHelper controllers = new ControllerHelper();
 
         internal Player(int id, string name)
         {
@@ -36,5 +39,26 @@ namespace Rewired
             return v.current != 0f ? Time.unscaledTime - v.pressedAt : 0d;
         }
 
+        public class ControllerHelper
+        {
+            public readonly List<CustomController> CustomControllers = new List<CustomController>();
+            public readonly MapHelper maps = new MapHelper();
+
+            public void AddController(CustomController controller, bool removeFromOtherPlayers) => CustomControllers.Add(controller);
+
+            public class MapHelper
+            {
+                private readonly List<ControllerMap> all = new List<ControllerMap>();
+
+                public IEnumerable<ControllerMap> GetAllMaps(ControllerType controllerType) => all.Where(m => m.controllerType == controllerType);
+
+                /// <summary>Gives the controller the map; its button values then reach the map's actions.</summary>
+                public void AddMap(CustomController controller, ControllerMap map)
+                {
+                    all.Add(map);
+                    controller.maps.Add(map);
+                }
+            }
+        }
     }
 }

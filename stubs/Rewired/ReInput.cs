@@ -33,6 +33,14 @@ namespace Rewired
 
         public static readonly PlayerHelper players = new PlayerHelper();
         public static readonly ControllerHelper controllers = new ControllerHelper();
+        public static readonly MappingHelper mapping = new MappingHelper();
+
+        /// <summary>Raised as the input sources update, at the start of each frame before any behaviour reads input.</summary>
+        public static event System.Action InputSourceUpdateEvent
+        {
+            add => EngineHost.FrameStarted += value;
+            remove => EngineHost.FrameStarted -= value;
+        }
 
         /// <summary>Sets a button action (pressed or not); it is seen from the next frame on.</summary>
         public static void SetButton(int actionId, bool pressed) => Get(actions, actionId).pending = pressed ? 1f : 0f;
@@ -82,6 +90,11 @@ namespace Rewired
             }
 
             public Player GetPlayer(int playerId) => GetPlayer("Player" + playerId);
+        }
+
+        public class MappingHelper
+        {
+            public InputAction GetAction(int actionId) => new InputAction(actionId);
         }
 
         public class ControllerHelper
