@@ -86,7 +86,8 @@ public class CameraServiceTests
         Assert.Equal(new[] { ("LogicCamera [PO]", "RearPivot"), ("LogicCamera [PO]", "DriverPivot") }, changes);
     }
 
-    private class ReplayScene : TellaDor.Services.Replay.ISceneReplayService
+    /// <summary>A replay of the given length (s) that plays where it is told and reports seeks.</summary>
+    internal class ReplayScene : TellaDor.Services.Replay.ISceneReplayService
     {
         public string ServiceName => "replay";
         public bool IsServiceReady { get; private set; }
@@ -94,6 +95,17 @@ public class CameraServiceTests
         public event ServiceInitializationFailed OnServiceFailed { add { } remove { } }
         public List<GameObject> GraphicVehicles => null;
         public void Ready() { IsServiceReady = true; OnServiceReady?.Invoke(this); }
+        public event TellaDor.Services.Replay.ReplayProgress OnReplayProgress;
+        public bool IsPlaying { get; set; }
+        public float CurrentReplayTime { get; set; }
+        public float LastReplayTime { get; set; } = 120f;
+        public float CurrentReplayNormalized => CurrentReplayTime / LastReplayTime;
+        public void StartReplay(float normalizedTime) { IsPlaying = true; CurrentReplayTime = normalizedTime * LastReplayTime; }
+        public void PauseReplay() => IsPlaying = false;
+        public void StopReplay() => IsPlaying = false;
+        public void GoToIndex(float time) { CurrentReplayTime = time; OnReplayProgress?.Invoke(CurrentReplayNormalized); }
+        public void RewindToIndex(float timeNormalized) => CurrentReplayTime = timeNormalized * LastReplayTime;
+        public float GetRealTimeCurrentPositionSlider(float timeNormalized) => timeNormalized * LastReplayTime;
     }
 
     [Fact]

@@ -1,4 +1,4 @@
-using TellaDor.Services;
+using TellaDor.Services.Replay;
 using TellaDor.Services.Infraction;
 using Zenject;
 using UnityEngine;

@@ -1,8 +1,6 @@
 using TellaDor.Configuration;
 using TellaDor.Services;
 using TellaDor.Services.Infraction;
-using TellaDor.StudentX;
-using TellaDor.StudentX.Product;
 using Zenject;
 using UnityEngine;
 using UnityEngine.UI;

@@ -9,5 +9,17 @@ namespace TellaDor.Services.Replay
     public interface ISceneReplayService : IService
     {
         List<GameObject> GraphicVehicles { get; }
+
+        event ReplayProgress OnReplayProgress;
+        bool IsPlaying { get; }
+        float CurrentReplayTime { get; }
+        float LastReplayTime { get; }
+        float CurrentReplayNormalized { get; }
+        void StartReplay(float normalizedTime);
+        void PauseReplay();
+        void StopReplay();
+        void GoToIndex(float time);
+        void RewindToIndex(float timeNormalized);
+        float GetRealTimeCurrentPositionSlider(float timeNormalized);
     }
 }
