@@ -69,6 +69,7 @@ public class CoreInstaller : MonoInstaller
         Container.BindInterfacesTo<SpecialScreenService>().FromComponentInNewPrefabResource(StartCameras.SpecialScreenServicePath).AsSingle();
         Container.Bind<RenderTexture>().WithId("passengerCamera").FromInstance(new RenderTexture(640, 360, 24));
         Container.Bind<TellaDor.Services.ProductService.IProductService>().To<TellaDor.Services.ProductService.ProductService>().AsSingle();
+        Container.Bind<TellaDor.Services.Replay.ReplayFileManager>().AsSingle();
         Container.BindInterfacesAndSelfTo<VehicleDatabaseService>().FromComponentInNewPrefabResource("VehicleDatabaseService").AsSingle();
         Container.Bind<TellaDor.Services.Locutions.IGlobalLocutionService>().To<TellaDor.Services.Locutions.GlobalLocutionService>().AsSingle();
         Container.BindInterfacesAndSelfTo<TellaDor.Services.Audio.GlobalAudioService>().FromNewComponentOnNewGameObject().AsSingle();

@@ -1,12 +1,15 @@
-// notes/hud.md: the instructor's overviews (infraction table, replay controls).
+// notes/hud.md J10, J11: the instructor's overviews (infraction table, replay controls, title, cameras, GPS, vehicle panels).
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using TellaDor.Configuration;
 using TellaDor.HUD;
 using TellaDor.Services;
 using TellaDor.Services.Infraction;
 using TellaDor.Services.Patterns;
 using TellaDor.Services.Replay;
+using TellaDor.Services.SceneryService;
+using VehicleDynamics;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -149,5 +152,119 @@ public class HudOverviewTests
         Assert.Equal(0.5f, controls.slider.normalizedValue);
         Assert.Equal("01:00 / 02:00", controls.replayTime.text);
         Assert.False(replay.IsPlaying);
+    }
+
+    [Fact]
+    public void TheInstructorsTitleNamesTheStudentsVehicleAndTheScenario()
+    {
+        var sim = HudScreenTests.StartHud(("Configuration_SimulatorMode", "Instructor"));
+        var db = sim.Resolve<IConfiguration>().OriginalSimParametersDB;
+        foreach (var (id, value) in new[] { ("VEHICLE_TYPE", "Car"), ("SCENARIO", "City") })
+        {
+            var param = db.GetParamByID(id) ?? new ParamDefinition { Id = id };
+            if (!db.Params.Contains(param)) db.Params.Add(param);
+            param.Values.RemoveAll(v => v.Value == value);
+            param.Values.Add(new ExerciseParamValue { Value = value, Title = value.ToLower() + "_title" });
+        }
+        ((ContextService)sim.Resolve<IContextService>()).ValidateParameters(new Dictionary<string, string> { ["SCENARIO"] = "City" });
+        var prefab = HudScreenTests.ScreenPrefab<HSCR_InGamePIScreen>("Instructor");
+        HudScreenTests.Child(prefab, "Title").AddComponent<HDES_PI_GeneralPanel>().Title = HudScreenTests.Child(prefab, "Text").AddComponent<Text>();
+
+        Assert.Equal("CAR_TITLE - CITY_TITLE", Shown<HDES_PI_GeneralPanel>(sim, "Instructor").Title.text);
+    }
+
+    [Fact]
+    public void WhileCloneIsOnThePOViewFollowsThePIChoiceAndAPOChoiceTurnsCloneOff()
+    {
+        var sim = HudScreenTests.StartHud(("Configuration_SimulatorMode", "Instructor"));
+        var panel = HudScreenTests.Child(HudScreenTests.ScreenPrefab<HSCR_InGamePIScreen>("Instructor"), "Cameras");
+        var d = panel.AddComponent<HDES_PI_GeneralCamera>();
+        Toggle Button(string name) { var b = HudScreenTests.Child(panel, name); b.AddComponent<HCOM_PI_CameraButton>(); return b.AddComponent<Toggle>(); }
+        (d.NextStudentCameraPISelectable, d.NextStudentCameraPOSelectable) = (Button("StudentPI"), Button("StudentPO"));
+        (d.FreeCameraPISelectable, d.FreeCameraPOSelectable) = (Button("FreePI"), Button("FreePO"));
+        (d.DrivingCameraPISelectable, d.DrivingCameraPOSelectable) = (Button("DrivingPI"), Button("DrivingPO"));
+        d.CloneCameraSelectable = Button("Clone");
+        d = Shown<HDES_PI_GeneralCamera>(sim, "Instructor");
+        void Click(Selectable s) => s.GetComponent<HCOM_PI_CameraButton>().OnPointerClick(null);
+        Assert.True(((Toggle)d.DrivingCameraPOSelectable).isOn && ((Toggle)d.CloneCameraSelectable).isOn);
+
+        Click(d.FreeCameraPISelectable);
+        Assert.True(((Toggle)d.FreeCameraPOSelectable).isOn);
+        Click(d.NextStudentCameraPOSelectable);
+        Assert.False(((Toggle)d.CloneCameraSelectable).isOn);
+        Assert.True(d.CloneCameraSelectable.interactable);
+        ((Toggle)d.FreeCameraPOSelectable).isOn = false;
+        Click(d.FreeCameraPISelectable);
+        Assert.False(((Toggle)d.FreeCameraPOSelectable).isOn);
+        ((Toggle)d.CloneCameraSelectable).isOn = true;
+        Click(d.CloneCameraSelectable);
+        Assert.False(d.CloneCameraSelectable.interactable);
+    }
+
+    [Fact]
+    public void TheGPSCameraFollowsTheStudentsVehicleAndZoomsAlongItsCurve()
+    {
+        var sim = HudScreenTests.StartHud(("Configuration_SimulatorMode", "Instructor"));
+        var minimap = ScriptableObject.CreateInstance<MinimapSetting>();
+        minimap.MinimapLayers = 1 << 9;
+        Resources.Register("Settings/Minimap", minimap);
+        var panel = HudScreenTests.Child(HudScreenTests.ScreenPrefab<HSCR_InGamePIScreen>("Instructor"), "GPS");
+        var d = panel.AddComponent<HDES_PI_GPSPanel>();
+        d.gpsRootPanel = panel.AddComponent<RectTransform>();
+        d.gpsCamera = HudScreenTests.Child(panel, "Camera").AddComponent<Camera>();
+        d.gpsCamera.gameObject.AddComponent<minimap.JALTALORSmoothFollow>();
+        d.playerIcon = HudScreenTests.Child(panel, "Icon").AddComponent<Image>();
+        (d.zoomIn, d.zoomOut) = (HudScreenTests.Child(panel, "In").AddComponent<Button>(), HudScreenTests.Child(panel, "Out").AddComponent<Button>());
+        d = Shown<HDES_PI_GPSPanel>(sim, "Instructor");
+        var vehicle = sim.Resolve<IVehicleService>().RemoteMotorVehicle.GraphicVehicle.transform;
+        Assert.Same(vehicle, d.gpsCamera.GetComponent<minimap.JALTALORSmoothFollow>().Target);
+        Assert.Equal(1 << 9, d.gpsCamera.cullingMask);
+        Assert.Equal(20f, d.gpsCamera.orthographicSize);
+
+        d.zoomOut.onClick.Invoke();
+        Assert.Equal(4f * Mathf.Pow(25f, 0.6f), d.gpsCamera.orthographicSize, 3);
+        for (int i = 0; i < 8; i++) d.zoomIn.onClick.Invoke();
+        Assert.Equal(4f, d.gpsCamera.orthographicSize, 3);
+        vehicle.rotation = Quaternion.Euler(0, 90, 0);
+        EngineHost.RunFrames(1);
+        Assert.Equal(270f, d.playerIcon.transform.eulerAngles.z, 2);
+    }
+
+    [Fact]
+    public void TheStudentsVehiclePanelsFillTheTabsAndTheFixedSlots()
+    {
+        var sim = HudScreenTests.StartHud(("Configuration_SimulatorMode", "Instructor"));
+        var hud = ScriptableObject.CreateInstance<HUDVehicleData>();
+        foreach (var (type, name, dynamic) in new[] { (HUDVehicleData.PanelType.DASHBOARD, "Dash", true), (HUDVehicleData.PanelType.INCLINOMETER, "Slope", true), (HUDVehicleData.PanelType.KEYPAD_HW, "Keypad", false) })
+        {
+            hud.Add(type);
+            var prefab = new GameObject(name);
+            prefab.AddComponent<RectTransform>();
+            EngineHost.MakeAsset(prefab);
+            Resources.Register(name, prefab);
+            (hud.Panels[type].Panel, hud.Panels[type].ShowInDynamicTelemetryPanel, hud.Panels[type].LocutionTitle) = (prefab, dynamic, name);
+        }
+        sim.Resolve<IVehicleService>().StaticInfo.UserVehicle.hudData = hud;
+        var panel = HudScreenTests.Child(HudScreenTests.ScreenPrefab<HSCR_InGamePIScreen>("Instructor"), "Panels");
+        var d = panel.AddComponent<HDES_PI_HudVehicleDataPanels>();
+        var tabs = HudScreenTests.Child(panel, "Tabs");
+        d.DynamicToggle = HudScreenTests.Child(tabs, "Tab").AddComponent<Toggle>();
+        HudScreenTests.Child(d.DynamicToggle.gameObject, "Label").AddComponent<Text>();
+        d.DynamicPanel = HudScreenTests.Child(HudScreenTests.Child(panel, "Containers"), "Container");
+        d.DynamicPanel.AddComponent<RectTransform>();
+        d.DynamicPanel.AddComponent<CanvasGroup>().alpha = 0;
+        d.StaticPanels = new[] { new HDES_PI_HudVehicleDataPanels.PanelsToInstantiate { PanelType = HUDVehicleData.PanelType.KEYPAD_HW, CanvasGroup = HudScreenTests.Child(panel, "Fixed").AddComponent<CanvasGroup>() },
+            new HDES_PI_HudVehicleDataPanels.PanelsToInstantiate { PanelType = HUDVehicleData.PanelType.DASHBOARD2, CanvasGroup = HudScreenTests.Child(panel, "Empty").AddComponent<CanvasGroup>() } };
+        d = Shown<HDES_PI_HudVehicleDataPanels>(sim, "Instructor");
+
+        var toggles = d.DynamicToggle.transform.parent.GetComponentsInChildren<Toggle>().Skip(1).ToArray();
+        Assert.Equal(new[] { "Dash", "Slope" }, System.Array.ConvertAll(toggles, t => t.GetComponentInChildren<Text>().text));
+        var containers = new[] { 1, 2 }.Select(i => d.DynamicPanel.transform.parent.GetChild(i).GetComponent<CanvasGroup>()).ToArray();
+        Assert.Equal(new[] { 1f, 0f }, System.Array.ConvertAll(containers, c => c.alpha));
+        Assert.Equal(0.42f, containers[1].transform.GetChild(0).localScale.x, 3);
+        toggles[1].isOn = true;
+        Assert.Equal(1f, containers[1].alpha);
+        Assert.Equal("Keypad(Clone)", d.StaticPanels[0].CanvasGroup.transform.GetChild(0).name);
+        Assert.Equal(0, d.StaticPanels[1].CanvasGroup.transform.childCount);
     }
 }

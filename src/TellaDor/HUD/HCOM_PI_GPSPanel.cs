@@ -1,15 +1,5 @@
-using NodeCanvas.Framework;
-using ParadoxNotion.Design;
-using Paradox.TelemetryFile.Scene;
-using Paradox.TelemetryFile.MovingObject;
-using PlayerAvatar;
 using TellaDor.Configuration;
-using TellaDor.Cameras;
-using TellaDor.Data.HUD;
 using TellaDor.SimulatorModes;
-using TellaDor.Exercises;
-using TellaDor.Replay;
-using TellaDor.Service;
 using VehicleDynamics;
 using TellaDor.Services;
 using UnityEngine;
@@ -34,7 +24,7 @@ namespace TellaDor.HUD
         protected ISimulatorModes _simulatorModes;
 
         [Zenject.Inject(Optional = true)]
-        protected TellaDor.Services.ISceneReplayService _sceneReplayService;
+        protected TellaDor.Services.Replay.ISceneReplayService _sceneReplayService;
 
         HDES_PI_GPSPanel _descriptor;
         

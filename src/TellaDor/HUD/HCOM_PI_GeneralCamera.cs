@@ -1,15 +1,5 @@
-using NodeCanvas.Framework;
-using ParadoxNotion.Design;
 using TellaDor.Configuration;
-using TellaDor.Data.HUD;
 using TellaDor.SimulatorModes;
-using Paradox.TelemetryFile.Scene;
-using Paradox.TelemetryFile.MovingObject;
-using PlayerAvatar;
-using TellaDor.Cameras;
-using TellaDor.Exercises;
-using TellaDor.Replay;
-using TellaDor.Service;
 using VehicleDynamics;
 using TellaDor.Services;
 using UnityEngine.UI;

@@ -1,25 +1,12 @@
 using System;
 using System.Collections.Generic;
-using DynV2;
-using NodeCanvas.Framework;
-using ParadoxNotion.Design;
-using Paradox.TelemetryFile.Scene;
-using Paradox.TelemetryFile.MovingObject;
-using PlayerAvatar;
-using TellaDor.Cameras;
 using TellaDor.Configuration;
-using TellaDor.Data.HUD;
-using TellaDor.Environment;
-using TellaDor.Exercises;
-using TellaDor.Replay;
-using TellaDor.Service;
 using TellaDor.SimulatorModes;
 using VehicleDynamics;
 using TellaDor.Services;
 using TellaDor.Services.Replay;
 using UnityEngine;
 using UnityEngine.UI;
-using Telemetry;
 
 namespace TellaDor.HUD
 {

@@ -1,8 +1,0 @@
-using TellaDor.Services.SceneryService;
-
-/// <summary>
-/// Minimap setting of a scenery.
-/// </summary>
-public class MinimapSetting : ScenerySetting
-{
-}
