@@ -198,7 +198,8 @@ public partial class HUDVehicleData : SerializedScriptableObject {
         INCLINOMETER,
         KEYPAD_HW,
         REARGEAR_CAMERA,
-        AIRCONDITIONING
+        AIRCONDITIONING,
+        CONTROL_PANEL
     }
     
     public enum DustCloudParent {

@@ -267,4 +267,41 @@ public class HudOverviewTests
         Assert.Equal("Keypad(Clone)", d.StaticPanels[0].CanvasGroup.transform.GetChild(0).name);
         Assert.Equal(0, d.StaticPanels[1].CanvasGroup.transform.childCount);
     }
+
+    private class Output : IOutputService
+    {
+        public void WriteValue(BabelSignal signal, float value) { }
+        public void ChangeBabelModuleParameter(Babel.WIDGETS module, int value) { }
+    }
+
+    [Fact]
+    public void TheDashboardScreenPlacesTheControlPanelsInTheGameViewAndShowsThemOnlyFromTheDrivingPivot()
+    {
+        var sim = HudScreenTests.StartHud(("Product_Dashboard_screen", "1"), ("Configuration_HasDashboardScreen", "0"),
+            ("Configuration_DashboardPosX", "5"), ("Configuration_DashboardPosY", "7"), ("Configuration_DashboardScale", "2"));
+        sim.Container.Bind<IOutputService>().FromInstance(new Output());
+        var hud = ScriptableObject.CreateInstance<HUDVehicleData>();
+        foreach (var type in new[] { HUDVehicleData.PanelType.CONTROL_PANEL, HUDVehicleData.PanelType.DASHBOARD })
+        {
+            hud.Add(type);
+            var prefab = new GameObject(type.ToString());
+            prefab.AddComponent<CanvasGroup>();
+            EngineHost.MakeAsset(prefab);
+            (hud.Panels[type].Panel, hud.Panels[type].ShowInGameScreen, hud.Panels[type].LocalPosition) = (prefab, true, new Vector3(1, 2, 3));
+        }
+        var info = sim.Resolve<IVehicleService>().StaticInfo;
+        info.UserVehicle.hudData = hud;
+        info.MotorVehicle.SerializedSettings.DashboardSettings.OffsetPosX = 0.5f;
+        HudScreenTests.ScreenPrefab<HSCR_VehicleDashboard>("Dashboard");
+
+        var screen = Shown<HSCR_VehicleDashboard>(sim, "Dashboard").transform;
+        Assert.Equal(1, screen.childCount);
+        var panel = screen.GetChild(0);
+        Assert.Equal((new Vector3(6.5f, 7, 3), new Vector3(2, 2, 1)), (panel.localPosition, panel.localScale));
+        var cameras = sim.Resolve<IAWSCameraService>();
+        cameras.SetCamera(TellaDor.Services.AWSCamera.PIVOT_TYPE.EXTERNAL);
+        Assert.Equal(0f, panel.GetComponent<CanvasGroup>().alpha);
+        cameras.SetDrivingCamera();
+        Assert.Equal(1f, panel.GetComponent<CanvasGroup>().alpha);
+    }
 }

@@ -22,6 +22,7 @@ public class TrainingManagerTests
         public void Stop() => Calls.Add("Stop");
         public void ClearLocutions() => Calls.Add("ClearLocutions");
         public void WriteValue(BabelSignal signal, float value) => Calls.Add("WriteValue " + signal + " " + value);
+        public void ChangeBabelModuleParameter(Babel.WIDGETS module, int value) { }
         public TrainingManager.Options GetOptions() => Options;
         public void Clear() => Calls.Add("Clear");
     }

@@ -18,5 +18,7 @@ namespace VehicleDynamics
         public EnginePowerSettings enginePowerSettings = new EnginePowerSettings();
 
         public RpmSettings rpmSettings = new RpmSettings();
+
+        public DashboardSettings.Settings DashboardSettings = new DashboardSettings.Settings();
     }
 }

@@ -5,6 +5,7 @@ using System.Linq;
 using TMPro;
 using UnityEngine;
 using VehicleDynamics;
+using TellaDor.Services.VR;
 using Zenject;
 
 namespace TellaDor.HUD
@@ -112,12 +113,12 @@ namespace TellaDor.HUD
         /// Panels are fully visible only from the driving pivot and fully transparent from any
         /// other camera pivot.
         /// </summary>
-        private void CameraServiceOnCameraPivotChanged(ILogicCamera camera, AWSCamera.Pivot pivot,
-            AWSCamera.PIVOT_TYPE type)
+        private void CameraServiceOnCameraPivotChanged(ILogicCamera camera, Services.AWSCamera.Pivot pivot,
+            Services.AWSCamera.PIVOT_TYPE type)
         {
             foreach (CanvasGroup dashboardCanvasGroup in _dashboardCanvasGroup)
             {
-                dashboardCanvasGroup.alpha = type.Equals(AWSCamera.PIVOT_TYPE.DRIVING)
+                dashboardCanvasGroup.alpha = type.Equals(Services.AWSCamera.PIVOT_TYPE.DRIVING)
                     ? 1
                     : 0;
             }

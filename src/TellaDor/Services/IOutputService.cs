@@ -6,5 +6,6 @@ namespace TellaDor.Services
     public interface IOutputService
     {
         void WriteValue(BabelSignal signal, float value);
+        void ChangeBabelModuleParameter(Babel.WIDGETS module, int value);
     }
 }
