@@ -30,7 +30,7 @@ using UnityEngine;
         public override void ApplyData(object data) {
             // A non-Course argument throws InvalidCastException here; null returns with courseData
             // unchanged.
-            Course toShowCourse = (Course)data;
+            Teaching.Course toShowCourse = (Teaching.Course)data;
             if (toShowCourse == null)
                 return;
             courseData.Name.text = toShowCourse.Name;

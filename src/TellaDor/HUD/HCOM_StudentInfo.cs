@@ -1,5 +1,4 @@
 using System;
-using AssemblyCSharp;
 using Sirenix.Serialization;
 using UnityEngine;
 using UnityEngine.UI;

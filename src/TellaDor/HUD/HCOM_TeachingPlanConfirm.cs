@@ -1,6 +1,5 @@
 using System;
 using System.Linq;
-using Exercises;
 using TellaDor.Configuration;
 using TellaDor.Services;
 using UnityEngine;
@@ -16,7 +15,7 @@ namespace TellaDor.HUD
     {
         private IConfiguration _configuration;
         private IContextService _contextService;
-        private TrainingManager.ITrainingManagerGlobalService _trainingManagerGlobalService;
+        private Services.TrainingManager.ITrainingManagerGlobalService _trainingManagerGlobalService;
         private ParamDB _paramDB;
 
         protected HDES_TeachingPlanConfirm _teachingPlanDescriptor;
@@ -26,7 +25,7 @@ namespace TellaDor.HUD
         [Inject]
         private void PostInject(IConfiguration configuration,
             IContextService contextService, 
-            TrainingManager.ITrainingManagerGlobalService trainingManagerGlobalService)
+            Services.TrainingManager.ITrainingManagerGlobalService trainingManagerGlobalService)
         {
             _configuration = configuration;
             _contextService = contextService;

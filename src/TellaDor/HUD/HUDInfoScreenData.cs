@@ -9,6 +9,7 @@ namespace TellaDor.HUD
 	public class HUDInfoScreenData : ScriptableObject
 	{
 		public bool background;
+		public Vector3 position;
 		public HUDExcerciseStatisticsScreenData statsScreenData;
 		public ExerciseResult exerciseResults;
 	}

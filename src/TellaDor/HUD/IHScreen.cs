@@ -9,5 +9,6 @@ namespace TellaDor.HUD
         void InitializeScreen();
         void ShowScreen(object screenData);
         void HideScreen();
+        UnityEngine.GameObject firstSelectableObject { get; set; }
     }
 }

@@ -1,0 +1,117 @@
+// notes/hud.md J12, J14, J15, J16: exercise menus, teaching plans, results, login and the session browsers.
+using System.Reflection;
+using HutongGames.PlayMaker;
+using TellaDor;
+using TellaDor.HUD;
+using TellaDor.Services;
+using TellaDor.ZMS;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+public class HudMenuTests
+{
+    private static Text Label(GameObject parent, string name) => HudScreenTests.Child(parent, name).AddComponent<Text>();
+
+    [Fact]
+    public void TheStudentInfoShowsTheLoggedInStudentWithTheirPhotoAndTokens()
+    {
+        var sim = HudScreenTests.StartHud();
+        var prefab = HudScreenTests.ScreenPrefab<HSCR_Empty>("Student");
+        var panel = HudScreenTests.Child(prefab, "Info");
+        panel.AddComponent<RectTransform>();
+        var d = panel.AddComponent<HDES_StudentInfo>();
+        foreach (var f in new[] { "studentName", "age", "gender", "CS", "CIP", "zip", "ppuTokens" })
+            typeof(HDES_StudentInfo).GetField(f).SetValue(d, Label(panel, f));
+        d.texturePhoto = HudScreenTests.Child(panel, "Photo").AddComponent<Image>();
+        d.background = HudScreenTests.Child(panel, "Background").AddComponent<Image>();
+        d.ppuGO = HudScreenTests.Child(panel, "Tokens");
+        var student = (Student)sim.Resolve<IStudent>();
+        student.Name = "Ana";
+        student.Age = 31;
+        student.Gender = 1;
+        student.Email = "ana@example.com";
+        student.Photo = System.Convert.ToBase64String(new byte[] { 0x89, (byte)'P', (byte)'N', (byte)'G', 13, 10, 26, 10, 0, 0, 0, 13, 73, 72, 68, 82, 0, 0, 0, 4, 0, 0, 0, 2 });
+        sim.Resolve<IContextService>().SetVariableValue("Tokens", "-1");
+        var data = ScriptableObject.CreateInstance<HUDInfoScreenData>();
+        data.position = new Vector3(5, 0, 0);
+
+        sim.Resolve<IGUIService>().ChangeScreen("Student", data);
+        var shown = sim.Resolve<IGUIService>().GetUIRoot().GetComponentInChildren<HDES_StudentInfo>();
+
+        Assert.NotNull(shown.GetComponent<HCOM_StudentInfo>());
+        Assert.Equal(new[] { "Ana", "31", "menu_female", "ana@example.com", "-", "-" }, new[] { shown.studentName.text, shown.age.text, shown.gender.text, shown.CIP.text, shown.CS.text, shown.zip.text });
+        Assert.False(shown.ppuGO.activeSelf);
+        Assert.False(shown.background.gameObject.activeSelf);
+        Assert.Equal(5f, shown.GetComponent<RectTransform>().localPosition.x);
+        Assert.Equal(4, shown.texturePhoto.overrideSprite.texture.width);
+        Assert.Same(student.PhotoTexture, shown.texturePhoto.overrideSprite.texture);
+    }
+
+    [Fact]
+    public void ACourseButtonShowsItsCourseAnnouncesItOnSelectAndHandsItToTheFsmOnClick()
+    {
+        var sim = HudScreenTests.StartHud();
+        var prefab = new GameObject("Course");
+        prefab.AddComponent<Button>();
+        var info = new CourseInfo { Name = Label(prefab, "Name") };
+        var action = prefab.AddComponent<HButtonCourseAction>();
+        action.fsmEvent = "gOnError";
+        typeof(HButtonCourseAction).GetField("courseData", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(action, info);
+        EngineHost.MakeAsset(prefab);
+        Resources.Register(HButtonCourseAction.ToString(), prefab);
+        var global = FsmVariables.GlobalVariables.GetFsmObject("gCourseInfo") ?? FsmVariables.GlobalVariables.Add<FsmObject>("gCourseInfo");
+        var gui = sim.Resolve<IGUIService>();
+        var announced = new System.Collections.Generic.List<string>();
+        sim.Resolve<IEventHUB>().Subscribe<CourseInfo>(c => announced.Add(c.ID));
+        var exercises = new[] { new Exercises.Exercise { ID = "E1", Name = "Start" } };
+
+        var button = (HButtonCourseAction)gui.CreateHUDElement(HButtonCourseAction.ToString(), gui.GetUIRoot());
+        button.ApplyData(new Teaching.Course { ID = "C2", Name = "Urban", Description = "City driving", Exercise = exercises });
+        button.ProcessOnSelect();
+        button.ProcessOnClick();
+
+        Assert.Equal("Urban", button.GetComponentInChildren<Text>().text);
+        Assert.Equal(new[] { "C2" }, announced);
+        var course = ((HUDTeachingPlanScreenData)global.Value).course;
+        Assert.Equal(("C2", "Urban", "City driving"), (course.ID, course.Name, course.Description));
+        Assert.Same(exercises, course.Exercise);
+        Assert.Equal("Error", sim.Resolve<FsmFactory>().GetSimulatorFsm().GetComponent<PlayMakerFSM>().ActiveStateName);
+    }
+
+    [Fact]
+    public void TheIdNumberEntryBuildsOneLinkedBoxPerConfiguredDigitAndShowsItsHelpLater()
+    {
+        var sim = HudScreenTests.StartHud(("Product_CPFDigits", "3"));
+        new GameObject("EventSystem").AddComponent<UnityEngine.EventSystems.EventSystem>();
+        var digit = new GameObject("CPFDigit");
+        var box = HudScreenTests.Child(digit, "Button");
+        box.AddComponent<Button>();
+        box.AddComponent<HFsmEventButton>();
+        box.AddComponent<HUD_E_CPFDigit>();
+        EngineHost.MakeAsset(digit);
+        Resources.Register("CPFDigit", digit);
+        var prefab = HudScreenTests.ScreenPrefab<HSCR_Empty>("Login");
+        var panel = HudScreenTests.Child(prefab, "Cpf");
+        var d = panel.AddComponent<HDES_CPFDigits>();
+        d.grid = HudScreenTests.Child(panel, "Grid").AddComponent<HorizontalLayoutGroup>();
+        HudScreenTests.Child(d.grid.gameObject, "Old");
+        d.infoHelpGroup = HudScreenTests.Child(panel, "Help");
+        d.infoHelpGroup.AddComponent<CanvasGroup>();
+        d.CPFConfirmReadEventName = "CpfRead";
+
+        sim.Resolve<IGUIService>().ChangeScreen("Login");
+        var shown = sim.Resolve<IGUIService>().GetUIRoot().GetComponentInChildren<HDES_CPFDigits>();
+        EngineHost.RunFrames(6);
+
+        var boxes = shown.grid.GetComponentsInChildren<HUD_E_CPFDigit>();
+        Assert.Equal(new[] { "Digit_1", "Digit_2", "Digit_3" }, System.Array.ConvertAll(boxes, b => b.transform.parent.name));
+        Assert.Same(boxes[1].gameObject, boxes[0].rightButton);
+        Assert.Null(boxes[2].rightButton);
+        Assert.Same(boxes[0].gameObject, UnityEngine.EventSystems.EventSystem.current.currentSelectedGameObject);
+        Assert.Equal("CpfRead", typeof(HCOM_CPFDigits).GetField("_fsmCpfReadEvent", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(shown.GetComponent<HCOM_DinamicCpfDigits>()));
+        Assert.Equal(0f, shown.infoHelpGroup.GetComponent<CanvasGroup>().alpha);
+        EngineHost.RunFrames(320);
+        Assert.Equal(1f, shown.infoHelpGroup.GetComponent<CanvasGroup>().alpha);
+    }
+}
