@@ -77,6 +77,7 @@ public class HudInfractionTests
         public TrainingManager.Options Options = new TrainingManager.Options();
         public TrainingManager.Options GetOptions() => Options;
         public void Clear() { }
+        public List<TrainingManager.TMGoal> GetObjectives() => new List<TrainingManager.TMGoal>();
     }
 
     private static HDES_IG_InfractionsBar InfractionsBar(Simulation sim, Infractions infractions, bool showCounter)

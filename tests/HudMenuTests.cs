@@ -1,9 +1,11 @@
 // notes/hud.md J12, J14, J15, J16: exercise menus, teaching plans, results, login and the session browsers.
+using System.Collections.Generic;
 using System.Reflection;
 using HutongGames.PlayMaker;
 using TellaDor;
 using TellaDor.HUD;
 using TellaDor.Services;
+using TellaDor.Services.TrainingManager;
 using TellaDor.ZMS;
 using UnityEngine;
 using UnityEngine.UI;
@@ -113,5 +115,51 @@ public class HudMenuTests
         Assert.Equal(0f, shown.infoHelpGroup.GetComponent<CanvasGroup>().alpha);
         EngineHost.RunFrames(320);
         Assert.Equal(1f, shown.infoHelpGroup.GetComponent<CanvasGroup>().alpha);
+    }
+
+    private class TrainingPlan : ITrainingManagerGlobalService
+    {
+        public TrainingManager.Options Options = new TrainingManager.Options();
+        public List<TrainingManager.TMGoal> Goals = new List<TrainingManager.TMGoal>();
+        public TrainingManager.Options GetOptions() => Options;
+        public List<TrainingManager.TMGoal> GetObjectives() => Goals;
+        public void Clear() { }
+    }
+
+    [Fact]
+    public void TheTeachingPlanConfirmationShowsTheChosenExerciseOfTheCourseAndItsGoals()
+    {
+        var sim = HudScreenTests.StartHud();
+        var plan = new TrainingPlan { Goals = { new TrainingManager.TMGoal("goal_park", 3) } };
+        sim.Container.Bind<ITrainingManagerGlobalService>().FromInstance(plan);
+        sim.Resolve<IContextService>().SetVariableValue("ExerciseID", "E2");
+        new GameObject("EventSystem").AddComponent<UnityEngine.EventSystems.EventSystem>();
+        var row = new GameObject("XMLParamsInfoButton");
+        var info = row.AddComponent<HDES_InfoParam>();
+        info.m_Title = Label(row, "Title");
+        info.m_Value = Label(row, "Value");
+        EngineHost.MakeAsset(row);
+        Resources.Register("XMLParamsInfoButton", row);
+        var prefab = HudScreenTests.ScreenPrefab<HSCR_Empty>("Plan");
+        var d = HudScreenTests.Child(prefab, "Plan").AddComponent<HDES_TeachingPlanConfirm>();
+        foreach (var f in new[] { "courseText", "exerciseText", "descriptionText" })
+            typeof(HDES_TeachingPlanConfirm).GetField(f).SetValue(d, Label(d.gameObject, f));
+        d.goalsInfo = HudScreenTests.Child(d.gameObject, "Goals");
+        d.gridGoals = HudScreenTests.Child(d.goalsInfo, "Grid").AddComponent<VerticalLayoutGroup>();
+        d.acceptSelectable = HudScreenTests.Child(d.gameObject, "Accept").AddComponent<Button>();
+        var data = ScriptableObject.CreateInstance<HUDTeachingPlanScreenData>();
+        data.course = new Teaching.Course { Name = "Urban", Exercise = new[] { new Exercises.Exercise { ID = "E1", Name = "Start" }, new Exercises.Exercise { ID = "E2", Name = "Parking", Description = "Park in reverse" } } };
+
+        sim.Resolve<IGUIService>().ChangeScreen("Plan", data);
+        var shown = sim.Resolve<IGUIService>().GetUIRoot().GetComponentInChildren<HDES_TeachingPlanConfirm>();
+
+        Assert.Equal(new[] { "Urban", "Parking", "Park in reverse" }, new[] { shown.courseText.text, shown.exerciseText.text, shown.descriptionText.text });
+        var goal = Assert.Single(shown.gridGoals.GetComponentsInChildren<HDES_InfoParam>());
+        Assert.Equal(("goal_park", "3"), (goal.m_Title.text, goal.m_Value.text));
+        Assert.Same(shown.acceptSelectable.gameObject, UnityEngine.EventSystems.EventSystem.current.currentSelectedGameObject);
+
+        plan.Options.ShowGoalsAtStart = false;
+        sim.Resolve<IGUIService>().ChangeScreen("Plan", data);
+        Assert.False(sim.Resolve<IGUIService>().GetUIRoot().GetComponentInChildren<HDES_TeachingPlanConfirm>().goalsInfo.activeSelf);
     }
 }

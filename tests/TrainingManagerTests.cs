@@ -24,6 +24,7 @@ public class TrainingManagerTests
         public void WriteValue(BabelSignal signal, float value) => Calls.Add("WriteValue " + signal + " " + value);
         public TrainingManager.Options GetOptions() => Options;
         public void Clear() => Calls.Add("Clear");
+        public List<TrainingManager.TMGoal> GetObjectives() => new List<TrainingManager.TMGoal>();
     }
 
     private static Simulation StartExercise(Station station, bool autoStart = true)

@@ -12,5 +12,15 @@ namespace TellaDor.Configuration
         public string key;
         public string value;
         public List<string> values = new List<string>();
+
+        public Param()
+        {
+        }
+
+        public Param(string key, string value)
+        {
+            this.key = key;
+            this.value = value;
+        }
     }
 }
