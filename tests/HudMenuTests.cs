@@ -162,4 +162,75 @@ public class HudMenuTests
         sim.Resolve<IGUIService>().ChangeScreen("Plan", data);
         Assert.False(sim.Resolve<IGUIService>().GetUIRoot().GetComponentInChildren<HDES_TeachingPlanConfirm>().goalsInfo.activeSelf);
     }
+
+    private class RemoteFiles : IRemoteFileService
+    {
+        public List<SessionInfo> Replays = new List<SessionInfo>();
+        public System.Action Reloaded;
+        public List<SessionInfo> GetAllRemoteReplays(string address) => address == "10.0.0.7" ? Replays : new List<SessionInfo>();
+        public void ReloadRemoteFolderInfo(string address, System.Action onReloaded) => Reloaded = onReloaded;
+        public TellaDor.Services.RemoteFile.RemoteFileDownloadPaths DownloadRemoteReplay(string address, string sessionId)
+        {
+            var paths = new TellaDor.Services.RemoteFile.RemoteFileDownloadPaths();
+            paths.AddPath(address + "/" + sessionId + "/replay_1.smkrz");
+            return paths;
+        }
+    }
+
+    private static T Row<T>(string key, System.Action<T, GameObject> fill) where T : HWidget
+    {
+        var row = new GameObject("Row");
+        var widget = row.AddComponent<T>();
+        fill(widget, row);
+        EngineHost.MakeAsset(row);
+        Resources.Register(key, row);
+        return widget;
+    }
+
+    [Fact]
+    public void TheReplayBrowserListsTheSimulatorsReplaysNewestFirstAndLoadsTheChosenOne()
+    {
+        var sim = HudScreenTests.StartHud(("Configuration_SimulatorMode", "Instructor"));
+        var files = new RemoteFiles();
+        files.Replays.Add(new SessionInfo("01/02/2026", "09:00", "Ana", "-", "-") { SessionId = "S1" });
+        files.Replays.Add(new SessionInfo("03/02/2026", "08:30", "Luis", "-", "-") { SessionId = "S2" });
+        sim.Container.Bind<IRemoteFileService>().FromInstance(files);
+        var context = sim.Resolve<IContextService>();
+        context.SetVariableValue("Remote_IP", "10.0.0.7");
+        context.SetVariableValue("Remote_Serial_Number", "SN-4");
+        Row<HFsmPIReplays>(typeof(SessionInfo).ToString(), (r, go) =>
+        {
+            foreach (var f in new[] { "dateText", "hourText", "studentNameText", "sceneText", "vehicleText" })
+                typeof(HFsmPIReplays).GetField(f).SetValue(r, Label(go, f));
+            r.loadReplayButton = HudScreenTests.Child(go, "Load").AddComponent<Button>();
+            r.backgroundImage = go.AddComponent<Image>();
+        });
+        var prefab = HudScreenTests.ScreenPrefab<HSCR_Empty>("Replays");
+        var d = HudScreenTests.Child(prefab, "List").AddComponent<HDES_SimulatorReplays>();
+        d.Grid = HudScreenTests.Child(d.gameObject, "Grid").AddComponent<VerticalLayoutGroup>();
+        d.BackButton = HudScreenTests.Child(d.gameObject, "Back").AddComponent<Button>();
+        d.UpdateButton = HudScreenTests.Child(d.gameObject, "Update").AddComponent<Button>();
+        d.SerialNumberText = Label(d.gameObject, "Serial");
+        d.SimulatorPIText = Label(d.gameObject, "Ip");
+
+        sim.Resolve<IGUIService>().ChangeScreen("Replays");
+        var shown = sim.Resolve<IGUIService>().GetUIRoot().GetComponentInChildren<HDES_SimulatorReplays>();
+        EngineHost.RunFrames(1);
+        var rows = shown.Grid.GetComponentsInChildren<HFsmPIReplays>();
+
+        Assert.Equal(("SN-4", "10.0.0.7"), (shown.SerialNumberText.text, shown.SimulatorPIText.text));
+        Assert.Equal(new[] { "Luis", "Ana" }, System.Array.ConvertAll(rows, r => r.studentNameText.text));
+        Assert.Equal(Color.white, rows[1].backgroundImage.color);
+        rows[1].loadReplayButton.onClick.Invoke();
+        Assert.Equal("10.0.0.7/S1/replay_1.smkrz", context.GetVariableValue<string>("ReplayFilePath"));
+        var fsm = sim.Resolve<FsmFactory>().GetSimulatorFsm().GetComponent<PlayMakerFSM>();
+        Assert.Equal("Connect", fsm.Fsm.LastEventName);
+
+        files.Replays.Add(new SessionInfo("04/02/2026", "10:00", "Eva", "-", "-") { SessionId = "S3" });
+        shown.UpdateButton.onClick.Invoke();
+        Assert.Equal("Update", fsm.Fsm.LastEventName);
+        files.Reloaded();
+        Assert.Equal("Continue", fsm.Fsm.LastEventName);
+        Assert.Equal(new[] { "Eva", "Luis", "Ana" }, System.Array.ConvertAll(shown.Grid.GetComponentsInChildren<HFsmPIReplays>(), r => r.studentNameText.text));
+    }
 }

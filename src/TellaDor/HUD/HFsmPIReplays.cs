@@ -82,7 +82,7 @@ namespace TellaDor.HUD
         void LoadReplay()
         {
             // Downloads from the simulator whose address the session button stored as Remote_IP.
-            RemoteFile.RemoteFileDownloadPaths remoteFilePaths = _remoteFileService.DownloadRemoteReplay(_contextService.GetVariableValue<string>("Remote_IP"), _SessionInfo.SessionId);
+            Services.RemoteFile.RemoteFileDownloadPaths remoteFilePaths = _remoteFileService.DownloadRemoteReplay(_contextService.GetVariableValue<string>("Remote_IP"), _SessionInfo.SessionId);
             // The paths are stored before the event so the FSM can read them when it handles
             // Connect.
             _contextService.SetVariableValue<string>("ReplayFilePath", remoteFilePaths.ReplayPath);
