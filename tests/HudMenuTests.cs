@@ -233,4 +233,42 @@ public class HudMenuTests
         Assert.Equal("Continue", fsm.Fsm.LastEventName);
         Assert.Equal(new[] { "Eva", "Luis", "Ana" }, System.Array.ConvertAll(shown.Grid.GetComponentsInChildren<HFsmPIReplays>(), r => r.studentNameText.text));
     }
+
+    private static GameObject InfoRow(string name)
+    {
+        var row = new GameObject(name);
+        var info = row.AddComponent<HDES_InfoParam>();
+        info.m_Title = Label(row, "Title");
+        info.m_Value = Label(row, "Value");
+        EngineHost.MakeAsset(row);
+        return row;
+    }
+
+    [Fact]
+    public void TheResultsScreenRevealsItsRowsOneByOneAndPutsTheTotalFirst()
+    {
+        var sim = HudScreenTests.StartHud();
+        new GameObject("EventSystem").AddComponent<UnityEngine.EventSystems.EventSystem>();
+        var prefab = new GameObject("Results");
+        var screen = prefab.AddComponent<ParamsScreen>();
+        var menu = HudScreenTests.Child(prefab, "Menu");
+        var bottom = HudScreenTests.Child(prefab, "Bottom");
+        var exit = HudScreenTests.Child(prefab, "Exit").AddComponent<Button>();
+        foreach (var (field, value) in new (string, object)[] { ("exitButton", exit), ("menuRoot", menu), ("bottonMenu", bottom), ("genericParamPrefab", InfoRow("Generic")), ("totalResultParamPrefab", InfoRow("Total")), ("enterParamPrefab", InfoRow("Enter")) })
+            typeof(ParamsScreen).GetField(field, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(screen, value);
+        EngineHost.MakeAsset(prefab);
+        var shown = sim.Container.InstantiatePrefab(prefab).GetComponent<ParamsScreen>();
+        string Rows(GameObject parent) => string.Join(",", System.Array.ConvertAll(parent.GetComponentsInChildren<HDES_InfoParam>(), r => r.m_Title.text + "=" + r.m_Value.text));
+
+        shown.SetParams(new[] { new KeyValuePair<string, string>("total", "80"), new KeyValuePair<string, string>("speed", null), new KeyValuePair<string, string>("signals", "2"), new KeyValuePair<string, string>("time", "05:00") });
+        var shownMenu = shown.transform.Find("Menu").gameObject;
+        EngineHost.RunFrames(1);
+        Assert.Equal("total=", Rows(shownMenu));
+        Assert.Same(shown.transform.Find("Exit").gameObject, UnityEngine.EventSystems.EventSystem.current.currentSelectedGameObject);
+        EngineHost.RunFrames(130);
+        Assert.Equal("total=,speed=-", Rows(shownMenu));
+        EngineHost.RunFrames(130);
+        Assert.Equal("total=80,speed=-,signals=2", Rows(shownMenu));
+        Assert.Equal("time=05:00", Rows(shown.transform.Find("Bottom").gameObject));
+    }
 }

@@ -6,7 +6,7 @@ namespace TellaDor.Services
 {
     /// <summary>
     /// Creates each special screen from the product's prefab the first time it is shown, places
-    /// its cameras on the requested pixel rectangle (origin and size) and hides it again. The
+    /// its cameras on the requested pixel rectangle (origin and size), hands it the values it is shown with and hides it again. The
     /// rectangle is given across all the logic screens; on a multi-display set-up, where each
     /// display is one screen wide, its x picks the display it goes to.
     /// </summary>
@@ -51,6 +51,7 @@ namespace TellaDor.Services
                 screenCamera.pixelRect = new Rect(xPos, yPos, width, height);
             }
             screen.SetActive(true);
+            screen.GetComponent<TellaDor.HUD.SpecialScreen>()?.SetParams(optionals);
         }
 
         public void HideScreen(SpecialScreenID id)
