@@ -271,4 +271,36 @@ public class HudMenuTests
         Assert.Equal("total=80,speed=-,signals=2", Rows(shownMenu));
         Assert.Equal("time=05:00", Rows(shown.transform.Find("Bottom").gameObject));
     }
+
+    [Fact]
+    public void TheVisualSummaryShowsTheAnnouncedCourseWithItsAtlasSprites()
+    {
+        var sim = HudScreenTests.StartHud();
+        var atlas = new UnityEngine.U2D.SpriteAtlas();
+        var icon = Sprite.Create(new Texture2D(4, 4), new Rect(0, 0, 4, 4), Vector2.zero);
+        icon.name = "GP_Course";
+        atlas.Add(icon);
+        Resources.Register("HUD_GP_CommonAtlas.spriteatlas", atlas);
+        var prefab = HudScreenTests.ScreenPrefab<HSCR_Empty>("Courses");
+        var summary = HudScreenTests.Child(prefab, "Summary").AddComponent<HCOM_VisualSummaryPanel>();
+        summary.DescriptionRowHeaderLabel = Label(summary.gameObject, "Header");
+        summary.ParamTitle = Label(summary.gameObject, "Title");
+        summary.ParamDescription = Label(summary.gameObject, "Description");
+        foreach (var f in new[] { "ParamSprite", "ParamMiniSprite", "HeadBackground", "TitleSeparator", "FootBackground", "CategoryImage" })
+            typeof(HCOM_VisualSummaryPanel).GetField(f).SetValue(summary, HudScreenTests.Child(summary.gameObject, f).AddComponent<Image>());
+        sim.Resolve<IGUIService>().ChangeScreen("Courses");
+        var shown = sim.Resolve<IGUIService>().GetUIRoot().GetComponentInChildren<HCOM_VisualSummaryPanel>();
+
+        var course = new CourseInfo { Name = Label(new GameObject("Course"), "Name"), Description = "City driving", Atlas = "HUD_GP_CommonAtlas.spriteatlas", Icon = "GP_Course", FootBackground = "" };
+        course.Name.text = "Urban";
+        sim.Resolve<IEventHUB>().Publish(course);
+        Assert.Null(shown.ParamSprite.sprite);
+        EngineHost.RunFrames(2);
+        sim.Resolve<IEventHUB>().Publish(course);
+
+        Assert.Equal(new[] { "URBAN", "Urban", "City driving" }, new[] { shown.DescriptionRowHeaderLabel.text, shown.ParamTitle.text, shown.ParamDescription.text });
+        Assert.Equal("GP_Course(Clone)", shown.ParamSprite.sprite.name);
+        Assert.Equal(0f, shown.ParamMiniSprite.canvasRenderer.GetAlpha());
+        Assert.Equal(0f, shown.CategoryImage.canvasRenderer.GetAlpha());
+    }
 }
