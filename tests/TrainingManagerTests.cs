@@ -25,6 +25,7 @@ public class TrainingManagerTests
         public void ChangeBabelModuleParameter(Babel.WIDGETS module, int value) { }
         public TrainingManager.Options GetOptions() => Options;
         public void Clear() => Calls.Add("Clear");
+        public List<TrainingManager.TMGoal> GetObjectives() => new List<TrainingManager.TMGoal>();
     }
 
     private static Simulation StartExercise(Station station, bool autoStart = true)
