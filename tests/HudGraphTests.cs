@@ -12,14 +12,16 @@ using Xunit;
 public class HudGraphTests
 {
     /// <summary>The instructor station's telemetry as the test sets it.</summary>
-    private class GlobalTelemetry : IGlobalTelemetryService
+    internal class GlobalTelemetry : IGlobalTelemetryService
     {
         public readonly Dictionary<TelemetryId, float> Values = new Dictionary<TelemetryId, float>();
         public event Action OnSceneTelemetryServiceReady { add { } remove { } }
         public event Action OnSceneTelemetryServiceNoReady;
         public event Action OnPlayGraph { add { } remove { } }
         public event Action OnPauseGraph { add { } remove { } }
+        public HUDVehicleData VehicleInfo { get; set; }
         public bool TryGetValue(TelemetryId id, out float value) => Values.TryGetValue(id, out value);
+        public float GetValue(TelemetryId id) => Values.TryGetValue(id, out var value) ? value : 0f;
         public bool TelemetryPaused() => false;
         public bool AmSubscribedToService() => true;
         public void Stop() => OnSceneTelemetryServiceNoReady();

@@ -1,9 +1,6 @@
-using TellaDor.Extensions.CSharp;
 using TellaDor.Services;
-using TellaDor.Services.Localization;
 using TellaDor.Services.Telemetry;
 using TellaDor.SimulatorModes;
-using System.Ext;
 using UnityEngine;
 using UnityEngine.UI;
 using Zenject;

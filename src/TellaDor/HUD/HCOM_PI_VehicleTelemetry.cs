@@ -1,6 +1,4 @@
-using Cerberus.Etc;
 using DG.Tweening;
-using ExcavatorUtils;
 using TellaDor.Services;
 using TellaDor.Services.Replay;
 using TellaDor.Services.Telemetry;

@@ -20,6 +20,11 @@ namespace TellaDor.Services
         /// </summary>
         public event LoadProgress OnLoadProgress;
 
+        /// <summary>
+        /// The return from the simulation to the menus. Nothing in the tree raises it yet.
+        /// </summary>
+        public event Action OnBackFromSimulationEvent;
+
         [Inject]
         private void Construct(IOrchestrator orchestrator)
         {
