@@ -1,4 +1,4 @@
-// notes/hud.md J10, J11: the instructor's overviews (infraction table, replay controls, title, cameras, GPS, vehicle panels).
+// notes/hud.md J6, J10, J11: the instructor's overviews (telemetry, infraction table, replay controls, title, cameras, GPS, vehicle panels).
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -9,6 +9,7 @@ using TellaDor.Services.Infraction;
 using TellaDor.Services.Patterns;
 using TellaDor.Services.Replay;
 using TellaDor.Services.SceneryService;
+using TellaDor.Services.Telemetry;
 using VehicleDynamics;
 using UnityEngine;
 using UnityEngine.UI;
@@ -303,5 +304,91 @@ public class HudOverviewTests
         Assert.Equal(0f, panel.GetComponent<CanvasGroup>().alpha);
         cameras.SetDrivingCamera();
         Assert.Equal(1f, panel.GetComponent<CanvasGroup>().alpha);
+    }
+
+    /// <summary>Gives every image, text, slider, toggle, group, object and transform field of a panel its own child, and every nested panel an instance, as the prefab would.</summary>
+    private static T Filled<T>(T target, GameObject parent)
+    {
+        foreach (var f in target.GetType().GetFields(System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.DeclaredOnly))
+        {
+            var type = f.FieldType;
+            if (type == typeof(GameObject)) f.SetValue(target, HudScreenTests.Child(parent, f.Name));
+            else if (type == typeof(Transform)) f.SetValue(target, HudScreenTests.Child(parent, f.Name).transform);
+            else if (typeof(Component).IsAssignableFrom(type)) f.SetValue(target, HudScreenTests.Child(parent, f.Name).AddComponent(type));
+            else if (type.IsClass && type.IsNested && !type.IsArray) f.SetValue(target, Filled(Activator.CreateInstance(type), HudScreenTests.Child(parent, f.Name)));
+        }
+        return target;
+    }
+
+    private static T Overview<T>(Simulation sim, string screen, Action<T> set) where T : AbstractHComponentDescriptor
+    {
+        var panel = HudScreenTests.Child(screen == "Replay" ? HudScreenTests.ScreenPrefab<HSCR_ReplayScreen>(screen) : HudScreenTests.ScreenPrefab<HSCR_InGamePIScreen>(screen), "Telemetry");
+        set(Filled(panel.AddComponent<T>(), panel));
+        return Shown<T>(sim, screen);
+    }
+
+    [Fact]
+    public void TheInstructorsCarOverviewLightsUpFromTheStudentsTelemetryWithTheVehiclesGearsAndWheel()
+    {
+        var sim = HudScreenTests.StartHud(("Configuration_SimulatorMode", "Instructor"));
+        var telemetry = new HudGraphTests.GlobalTelemetry { VehicleInfo = ScriptableObject.CreateInstance<HUDVehicleData>() };
+        foreach (var (field, value) in new[] { ("_multiplier", 2), ("_steeringWheel", 540) })
+            typeof(HUDVehicleData).GetField(field, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).SetValue(telemetry.VehicleInfo, value);
+        sim.Container.Bind<IGlobalTelemetryService>().FromInstance(telemetry);
+        var d = Overview<HDES_PI_VehicleTelemetry>(sim, "Instructor", d => d.CarPanel.Available = true);
+        var car = d.CarPanel;
+        Assert.Equal(1f, d.RootCanvas.alpha);
+        Assert.False(d.PickupPanel.TwoH.transform.parent.gameObject.activeSelf);
+
+        foreach (var (id, value) in new[] { (TelemetryId.GearShift, 3f), (TelemetryId.Indicators, 2f), (TelemetryId.HandBrake, 1f), (TelemetryId.Esp, 2f), (TelemetryId.SteerPosition, 0.5f), (TelemetryId.VelocityNormalized, 0.25f), (TelemetryId.Velocity, 12.5f) })
+            telemetry.Values[id] = value;
+        EngineHost.RunFrames(1);
+
+        Assert.Equal("2", d.GearText.text);
+        Assert.Equal((0f, 1f), (d.LeftBlinkerImage.canvasRenderer.GetAlpha(), d.RightBlinkerImage.canvasRenderer.GetAlpha()));
+        Assert.Equal((1f, 1f, 0f), (car.BasicIndicatorsImages.BrakeImage.canvasRenderer.GetAlpha(), car.BasicIndicatorsImages.BeltImage.canvasRenderer.GetAlpha(), car.BasicIndicatorsImages.WarningImage.canvasRenderer.GetAlpha()));
+        Assert.Equal((0f, 1f), (car.OnboardTechnologiesImages.ESPImage.canvasRenderer.GetAlpha(), car.OnboardTechnologiesImages.ESPRunningImage.canvasRenderer.GetAlpha()));
+        Assert.Equal("270.00º", car.BasicSliders.DegreeRotationText.text);
+        Assert.Equal((0.25f, "12.50"), (car.BasicSliders.SpeedSlider.value, car.BasicSliders.SpeedValueText.text));
+    }
+
+    [Fact]
+    public void InReplayWithoutItsTelemetryFileTheOverviewStaysDimmedAndReadsNothing()
+    {
+        var sim = HudScreenTests.StartHud(("Configuration_SimulatorMode", "Replay"));
+        var telemetry = new HudGraphTests.GlobalTelemetry();
+        telemetry.Values[TelemetryId.GearShift] = 3;
+        sim.Container.Bind<IGlobalTelemetryService>().FromInstance(telemetry);
+        var d = Overview<HDES_PI_VehicleTelemetry>(sim, "Replay", d => d.CarPanel.Available = true);
+        EngineHost.RunFrames(1);
+
+        Assert.Equal((0.5f, false), (d.RootCanvas.alpha, d.RootCanvas.interactable));
+        Assert.NotEqual("3", d.GearText.text);
+    }
+
+    [Fact]
+    public void TheInstructorsWheelLoaderOverviewMovesTheBoomAndSplitsTheBucketAngleIntoRackBackAndDump()
+    {
+        var sim = HudScreenTests.StartHud(("Configuration_SimulatorMode", "Instructor"));
+        var telemetry = new HudGraphTests.GlobalTelemetry();
+        sim.Container.Bind<IGlobalTelemetryService>().FromInstance(telemetry);
+        var d = Overview<HDES_PI_MachineryVehicleTelemetry>(sim, "Instructor", d =>
+        {
+            d.WheelLoaderPanel.Available = d.WheelLoaderPanel.wheelLoaderView.Available = true;
+            var view = d.WheelLoaderPanel.wheelLoaderView;
+            (view.BoomRotationMaxValue, view.rackBackAngle, view.maxDumpAngle) = (60f, 40f, 50f);
+        });
+        var loader = d.WheelLoaderPanel.wheelLoaderView;
+        foreach (var (id, value) in new[] { (TelemetryId.Belt, 0f), (TelemetryId.RabbitTurtle, 1f), (TelemetryId.LoadLevel, 0.756f), (TelemetryId.CargoUnloaded, 12.34f), (TelemetryId.WLBoomPosition, 0.5f), (TelemetryId.WLBucketPosition, 0.6f) })
+            telemetry.Values[id] = value;
+        EngineHost.RunFrames(1);
+
+        Assert.Equal((255f, 0f, 255f), (d.BeltImage.canvasRenderer.GetAlpha(), d.TurtleModeImage.canvasRenderer.GetAlpha(), d.RabbitImage.canvasRenderer.GetAlpha()));
+        Assert.Equal(("75 %", "12.3 t"), (d.LoadValueText.text, d.UnloadValueText.text));
+        Assert.Equal(30f, loader.BoomImage.rectTransform.localEulerAngles.z, 3);
+        Assert.Equal("25º", loader.bucketAngleText.text);
+        telemetry.Values[TelemetryId.WLBucketPosition] = 0.1f;
+        EngineHost.RunFrames(1);
+        Assert.Equal("20º", loader.bucketAngleText.text);
     }
 }
