@@ -470,4 +470,53 @@ public class TrainingManagerEditorItemTests
         });
         Assert.True(terrain.ShowNativeTerrain);
     }
+
+    private sealed class Vegetation : IVegetationService
+    {
+        public readonly List<string> Calls = new List<string>();
+        public string ServiceName => "Vegetation";
+        public bool IsServiceReady => true;
+        public event TellaDor.Services.Patterns.ServiceReady OnServiceReady { add { } remove { } }
+        public event TellaDor.Services.Patterns.ServiceInitializationFailed OnServiceFailed { add { } remove { } }
+        public void UpdateVegetationDistances(float vegetationDistance, float treeDistance, float billboardDistance) { }
+        public void UpdateVegetationDensity(float treeDensity, float plantDensity, float grassDensity) { }
+        public void AddCamera(Camera camera) => Calls.Add("Add " + camera.name);
+        public void RemoveCamera(Camera camera) => Calls.Add("Remove " + camera.name);
+    }
+
+    [Fact]
+    public void TheEditorsCameraIsBuiltFromItsTemplateStartsAndTogglesVegetationAndLayers()
+    {
+        var sim = Simulation.Start();
+        var template = new GameObject("EditorCamera");
+        template.AddComponent<FsmInjector>();
+        template.AddComponent<TellaDor.Services.SimpleLogicCamera>();
+        template.AddComponent<FlyCamera>();
+        template.AddComponent<OrthoCamera>();
+        template.AddComponent<Camera>().cullingMask = -1;
+        var fsm = template.AddComponent<PlayMakerFSM>().Fsm;
+        fsm.AddState("Idle").Transitions.Add(new HutongGames.PlayMaker.FsmTransition { EventName = "Start", ToState = "Fly" });
+        fsm.AddState("Fly");
+        EngineHost.MakeAsset(template);
+        var container = sim.Container.CreateSubContainer();
+        var vegetation = new Vegetation();
+        container.Bind<IVegetationService>().FromInstance(vegetation);
+        container.Bind<IFactory<LogicCameraSetting, CamParams, ILogicCamera>>().FromInstance(new LogicCameraFactory(container, template, sim.Resolve<TellaDor.Services.VR.IGlobalVRService>()));
+        var cameras = container.Instantiate<TrainingManagerEditorCameraService>();
+
+        cameras.InitializeInScene(new TellaDor.Configuration.ExerciseConfiguration(new TellaDor.Configuration.ExerciseTemplate()));
+        Assert.True(cameras.IsServiceReady);
+        Assert.Equal("LogicCamera [EditorCamera]", cameras.MainCamera.name);
+        cameras.Start();
+        Assert.Equal("Fly", cameras.MainCamera.GetComponent<PlayMakerFSM>().ActiveStateName);
+        cameras.UpdateCameraPosition(new Vector3(0, 50, 0));
+        Assert.Equal(new Vector3(0, 50, 0), cameras.GetCamera().transform.position);
+
+        // The vegetation starts on the camera: the first toggle takes it off, the next puts it back.
+        cameras.ToggleVegetation();
+        cameras.ToggleVegetation();
+        Assert.Equal(new[] { "Remove LogicCamera [EditorCamera]", "Add LogicCamera [EditorCamera]" }, vegetation.Calls);
+        cameras.ToggleCameraLayer("Water");
+        Assert.Equal(~(1 << LayerMask.NameToLayer("Water")), cameras.GetCamera().cullingMask);
+    }
 }
