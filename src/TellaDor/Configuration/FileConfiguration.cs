@@ -12,8 +12,8 @@ using UnityEngine;
 namespace TellaDor.Configuration
 {
     /// <summary>
-    /// Configuration read from the settings file: a Setting element per key and the exercise
-    /// parameter database.
+    /// Configuration read from the settings file: a Setting element per key, the exercise
+    /// parameter database and the product's exercise templates.
     /// </summary>
     public class FileConfiguration : IConfiguration, IConfigurationSettings
     {
@@ -22,6 +22,12 @@ namespace TellaDor.Configuration
         private readonly Dictionary<string, string> values = new Dictionary<string, string>();
 
         public ParamDB OriginalSimParametersDB { get; private set; } = new ParamDB();
+
+        /// <summary>
+        /// The product's exercise templates by id; ProductExercises lists their ids in the file's order.
+        /// </summary>
+        public Dictionary<string, ExerciseTemplate> ExerciseTemplatesDB { get; } = new Dictionary<string, ExerciseTemplate>();
+        public List<string> ProductExercises { get; } = new List<string>();
 
         public static FileConfiguration Load(string path)
         {
@@ -36,6 +42,18 @@ namespace TellaDor.Configuration
             {
                 var serializer = new XmlSerializer(typeof(ParamDB), new XmlRootAttribute("SimParameters"));
                 using (var reader = db.CreateReader()) configuration.OriginalSimParametersDB = (ParamDB)serializer.Deserialize(reader);
+            }
+            var templates = document.Root.Element("ExerciseTemplates");
+            if (templates != null)
+            {
+                var serializer = new XmlSerializer(typeof(ExerciseTemplate), new XmlRootAttribute("ExerciseTemplate"));
+                foreach (var element in templates.Elements("ExerciseTemplate"))
+                    using (var reader = element.CreateReader())
+                    {
+                        var template = (ExerciseTemplate)serializer.Deserialize(reader);
+                        configuration.ExerciseTemplatesDB[template.Id] = template;
+                        configuration.ProductExercises.Add(template.Id);
+                    }
             }
             return configuration;
         }

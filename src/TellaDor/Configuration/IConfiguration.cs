@@ -1,8 +1,8 @@
 namespace TellaDor.Configuration
 {
     /// <summary>
-    /// The simulator's settings: key/value settings, the exercise parameter database and the
-    /// setting assets.
+    /// The simulator's settings: key/value settings, the exercise parameter database, the product's
+    /// exercise templates and the setting assets.
     /// </summary>
     public interface IConfiguration
     {
@@ -11,5 +11,7 @@ namespace TellaDor.Configuration
         bool IsOtherSimulatorInstanceRunning { get; }
         T GetSetting<T>();
         ParamDB OriginalSimParametersDB { get; }
+        System.Collections.Generic.Dictionary<string, ExerciseTemplate> ExerciseTemplatesDB { get; }
+        System.Collections.Generic.List<string> ProductExercises { get; }
     }
 }
