@@ -13,10 +13,12 @@ using Xunit;
 
 public class HudInfractionTests
 {
-    /// <summary>An infraction service that reports what the test raises.</summary>
-    private class Infractions : IInfractionService
+    /// <summary>An infraction service with a stored list, raising what the test raises.</summary>
+    internal class Infractions : IInfractionService
     {
         public Action<InfractionEventData> Raise = _ => { };
+        public Action<InfractionPointsData> Points = _ => { };
+        public List<InfractionEventData> Stored = new List<InfractionEventData>();
         public string ServiceName => "Infractions";
         public bool IsServiceReady => true;
         public int SecurityMaxPoints { get; set; }
@@ -33,11 +35,11 @@ public class HudInfractionTests
         public int Count(InfractionId id) => 0;
         public void SubscribeAnyInfraction(Action<InfractionEventData> callback) => Raise += callback;
         public void UnSubscribeAnyInfraction(Action<InfractionEventData> callback) => Raise -= callback;
-        public void SubscribeInfractionPoints(Action<InfractionPointsData> OnInfractionPoints) { }
-        public void UnSubscribeInfractionPoints(Action<InfractionPointsData> OnInfractionPoints) { }
+        public void SubscribeInfractionPoints(Action<InfractionPointsData> callback) => Points += callback;
+        public void UnSubscribeInfractionPoints(Action<InfractionPointsData> callback) => Points -= callback;
         public void SetDisplayInfractions(bool display) { }
         public bool GetDisplayInfractions() => true;
-        public List<InfractionEventData> GetInfractionList() => new List<InfractionEventData>();
+        public List<InfractionEventData> GetInfractionList() => Stored;
     }
 
     [Fact]

@@ -17,34 +17,6 @@ using Xunit;
 
 public class HudOverviewTests
 {
-    /// <summary>An infraction service with a stored list, raising what the test raises.</summary>
-    private class Infractions : IInfractionService
-    {
-        public Action<InfractionEventData> Raise = _ => { };
-        public Action<InfractionPointsData> Points = _ => { };
-        public List<InfractionEventData> Stored = new List<InfractionEventData>();
-        public string ServiceName => "Infractions";
-        public bool IsServiceReady => true;
-        public int SecurityMaxPoints { get; set; } = 20;
-        public int EfficiencyMaxPoints { get; set; }
-        public int SecurityCurrentPoints => 0;
-        public int EfficiencyCurrentPoints => 0;
-        public event ServiceReady OnServiceReady { add { } remove { } }
-        public event ServiceInitializationFailed OnServiceFailed { add { } remove { } }
-        public void InitializeInScene(IExerciseConfiguration exerciseConfiguration) { }
-        public void OnExerciseEndInScene() { }
-        public void FinalizeInScene() { }
-        public int Count(Category category) => 0;
-        public int Count(InfractionId id) => 0;
-        public void SubscribeAnyInfraction(Action<InfractionEventData> callback) => Raise += callback;
-        public void UnSubscribeAnyInfraction(Action<InfractionEventData> callback) => Raise -= callback;
-        public void SubscribeInfractionPoints(Action<InfractionPointsData> callback) => Points += callback;
-        public void UnSubscribeInfractionPoints(Action<InfractionPointsData> callback) => Points -= callback;
-        public void SetDisplayInfractions(bool display) { }
-        public bool GetDisplayInfractions() => true;
-        public List<InfractionEventData> GetInfractionList() => Stored;
-    }
-
     private static HDES_PI_InfractionsTable InfractionsTable(GameObject screen)
     {
         var panel = HudScreenTests.Child(screen, "Infractions");
@@ -85,7 +57,7 @@ public class HudOverviewTests
     public void TheInstructorsInfractionTableListsTheNewestFirstAndCountsThePointsDown()
     {
         var sim = HudScreenTests.StartHud(("Configuration_SimulatorMode", "Instructor"));
-        var infractions = new Infractions();
+        var infractions = new HudInfractionTests.Infractions { SecurityMaxPoints = 20 };
         sim.Container.Rebind<IInfractionService>().FromInstance(infractions);
         InfractionsTable(HudScreenTests.ScreenPrefab<HSCR_InGamePIScreen>("Instructor"));
         var table = Shown<HDES_PI_InfractionsTable>(sim, "Instructor");
@@ -135,7 +107,7 @@ public class HudOverviewTests
         var sim = HudScreenTests.StartHud(("Configuration_SimulatorMode", "Replay"));
         var replay = new CameraServiceTests.ReplayScene { IsPlaying = true };
         sim.Container.Bind<ISceneReplayService>().FromInstance(replay);
-        var infractions = new Infractions();
+        var infractions = new HudInfractionTests.Infractions { SecurityMaxPoints = 20 };
         infractions.Stored.Add(new InfractionEventData(InfractionId.Collision, Category.Security, 1, "collision", 34f, 10));
         infractions.Stored.Add(new InfractionEventData(InfractionId.ConeCollision, Category.Efficiency, 1, "cone", 64f, 5));
         sim.Container.Rebind<IInfractionService>().FromInstance(infractions);

@@ -32,9 +32,6 @@ public class LogSimTests
         return joint;
     }
 
-    private static void Set(object target, string field, object value) =>
-        target.GetType().GetField(field, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Public).SetValue(target, value);
-
     /// <summary>The forklift's pieces, registered as the entities the piece collection names.</summary>
     private static MotorVehiclePieceCollection ForkliftPieces(int id)
     {
@@ -48,7 +45,7 @@ public class LogSimTests
             TorqueCurves = new List<AnimationCurve> { new AnimationCurve(new Keyframe(0f, 0.5f), new Keyframe(2f, 0.5f)) },
             GearsRatios = new AnimationCurve(new Keyframe(0f, 2.66f), new Keyframe(1f, 2.66f))
         };
-        Set(powerTrainAGX, "powerTrain", powerTrain);
+        Machines.Set(powerTrainAGX, "powerTrain", powerTrain);
         powerTrainAGX.TractionAxis = new List<Constraint> { Joint(chassis.transform, "WheelLeft", "Hinge"), Joint(chassis.transform, "WheelRight", "Hinge") };
         chassis.AddComponent<VehicleDynamics.Clutch>();
         chassis.AddComponent<GenericIgnition>();

@@ -33,6 +33,22 @@ public class MachineryTests
         };
     }
 
+    /// <summary>A tracked excavator with power modes: four tracks a side, a dummy wheel and the arm.</summary>
+    private static (Vehicle vehicle, VPHydraulicTrackedVehicleController controller) Excavator()
+    {
+        var settings = ScriptableObject.CreateInstance<ExcavatorBackhoeSettings>();
+        settings.hasPowerModes = true;
+        return Machines.Build<VPHydraulicTrackedVehicleController>(physics =>
+        {
+            var tracks = Tracks(physics, 9);
+            var excavator = physics.GetComponent<VPHydraulicTrackedVehicleController>();
+            (excavator.leftTrack0, excavator.leftTrack1, excavator.leftTrack2, excavator.leftTrack3) = (tracks[0], tracks[1], tracks[2], tracks[3]);
+            (excavator.rightTrack0, excavator.rightTrack1, excavator.rightTrack2, excavator.rightTrack3) = (tracks[4], tracks[5], tracks[6], tracks[7]);
+            excavator.dummyWheel = tracks[8];
+            ExcavatorArm(physics);
+        }, settings);
+    }
+
     private static VPWheelCollider[] Tracks(GameObject physics, int count) =>
         Enumerable.Range(0, count).Select(i => Machines.Wheel(physics, "Track" + i)).ToArray();
 
@@ -153,17 +169,7 @@ public class MachineryTests
     public void TheExcavatorMovesOnTracksAndItsArmStopsWhenBlocked()
     {
         Simulation.Start();
-        var settings = ScriptableObject.CreateInstance<ExcavatorBackhoeSettings>();
-        settings.hasPowerModes = true;
-        var (vehicle, controller) = Machines.Build<VPHydraulicTrackedVehicleController>(physics =>
-        {
-            var tracks = Tracks(physics, 9);
-            var excavator = physics.GetComponent<VPHydraulicTrackedVehicleController>();
-            (excavator.leftTrack0, excavator.leftTrack1, excavator.leftTrack2, excavator.leftTrack3) = (tracks[0], tracks[1], tracks[2], tracks[3]);
-            (excavator.rightTrack0, excavator.rightTrack1, excavator.rightTrack2, excavator.rightTrack3) = (tracks[4], tracks[5], tracks[6], tracks[7]);
-            excavator.dummyWheel = tracks[8];
-            ExcavatorArm(physics);
-        }, settings);
+        var (vehicle, controller) = Excavator();
         var arm = controller.GetComponent<ExcavatorLoaderControl>();
         var excavatorArm = vehicle.GetInteriorComponent<IExcavator>();
         var tracksInput = vehicle.GetInteriorComponent<ITracks>();
@@ -194,17 +200,7 @@ public class MachineryTests
     public void ExcavatorModesScaleTheArmSpeedsAndThePowerModeSetsTheFastIdle()
     {
         Simulation.Start();
-        var settings = ScriptableObject.CreateInstance<ExcavatorBackhoeSettings>();
-        settings.hasPowerModes = true;
-        var (vehicle, controller) = Machines.Build<VPHydraulicTrackedVehicleController>(physics =>
-        {
-            var tracks = Tracks(physics, 9);
-            var excavator = physics.GetComponent<VPHydraulicTrackedVehicleController>();
-            (excavator.leftTrack0, excavator.leftTrack1, excavator.leftTrack2, excavator.leftTrack3) = (tracks[0], tracks[1], tracks[2], tracks[3]);
-            (excavator.rightTrack0, excavator.rightTrack1, excavator.rightTrack2, excavator.rightTrack3) = (tracks[4], tracks[5], tracks[6], tracks[7]);
-            excavator.dummyWheel = tracks[8];
-            ExcavatorArm(physics);
-        }, settings);
+        var (vehicle, controller) = Excavator();
         var arm = controller.GetComponent<ExcavatorLoaderControl>();
         var heavyLoad = vehicle.GetInteriorComponent<IHeavyLoadMode>();
         var powerModes = vehicle.GetInteriorComponent<IHydraulicRPMControl>();

@@ -32,8 +32,16 @@ public static class Machines
         return wheel.AddComponent<VPWheelCollider>();
     }
 
-    public static void Set(object target, string field, object value) =>
-        target.GetType().GetField(field, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Public).SetValue(target, value);
+    /// <summary>Sets a field of the target by name, public or private, declared on its type or a base type.</summary>
+    public static void Set(object target, string field, object value)
+    {
+        for (var type = target.GetType(); type != null; type = type.BaseType)
+        {
+            var info = type.GetField(field, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.DeclaredOnly);
+            if (info != null) { info.SetValue(target, value); return; }
+        }
+        throw new System.ArgumentException(field);
+    }
 }
 
 /// <summary>A running engine, as the engine area's interior component reports it.</summary>

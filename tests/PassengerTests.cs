@@ -46,9 +46,6 @@ public class PassengerTests
         public void Miss(BusStopPassengersDescriptor stop) { GetNextBusStopEntity = null; OnBusStopMissing?.Invoke(stop); }
     }
 
-    private static void Set(object target, string field, object value) =>
-        target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).SetValue(target, value);
-
     /// <summary>The scene's passenger factory as the bus scene holds it: the passenger logic (with its FSM) and the models to load.</summary>
     private static Simulation StartWithPassengers(FsmState[] logicStates, params string[] models) => Simulation.Start(() =>
     {
@@ -70,8 +67,8 @@ public class PassengerTests
         fsm.Variables.Add<FsmVector3>("target");
         var scenePrefab = new GameObject("PassengerFactoryService");
         var service = scenePrefab.AddComponent<PassengerFactoryService>();
-        Set(service, "commonLogic", logic.GetComponent<Passenger>());
-        Set(service, "handicappedLogic", logic.GetComponent<Passenger>());
+        Machines.Set(service, "commonLogic", logic.GetComponent<Passenger>());
+        Machines.Set(service, "handicappedLogic", logic.GetComponent<Passenger>());
         service._passengerNames = new List<string>(models);
         Zenject.SceneContext.ExtraBindingsInstallMethod = container =>
             container.BindInterfacesAndSelfTo<PassengerFactoryService>().FromComponentInNewPrefab(scenePrefab).AsSingle();

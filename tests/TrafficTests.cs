@@ -16,9 +16,6 @@ public class TrafficTests
             targetMethod.ReturnType.IsValueType && targetMethod.ReturnType != typeof(void) ? System.Activator.CreateInstance(targetMethod.ReturnType) : null;
     }
 
-    private static void Set(object target, string field, object value) =>
-        target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).SetValue(target, value);
-
     private static T Get<T>(object target, string field) =>
         (T)target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).GetValue(target);
 
@@ -99,9 +96,9 @@ public class TrafficTests
         particles.transform.SetParent(prefab.transform);
         var mesh = new GameObject("Charge");
         mesh.transform.SetParent(prefab.transform);
-        Set(explosion, "explosionParticles", particles);
-        Set(explosion, "goBeforeExplosion", mesh);
-        Set(explosion, "explosionAudio", prefab.AddComponent<AudioSource>());
+        Machines.Set(explosion, "explosionParticles", particles);
+        Machines.Set(explosion, "goBeforeExplosion", mesh);
+        Machines.Set(explosion, "explosionAudio", prefab.AddComponent<AudioSource>());
         EngineHost.MakeAsset(prefab);
         var container = new GameObject("ExplosionEventsContainer");
         var charge = sim.Container.InstantiatePrefab(prefab).GetComponent<ArmyExplosionEvent>();
@@ -139,9 +136,9 @@ public class TrafficTests
         front.transform.SetParent(physics.transform);
         var back = new GameObject("Back").AddComponent<WheelCollider>();
         back.transform.SetParent(physics.transform);
-        Set(descriptor, "_frontWheels", new System.Collections.Generic.List<WheelCollider> { front });
-        Set(descriptor, "_backWheels", new System.Collections.Generic.List<WheelCollider> { back });
-        Set(descriptor, "_collider", box);
+        Machines.Set(descriptor, "_frontWheels", new System.Collections.Generic.List<WheelCollider> { front });
+        Machines.Set(descriptor, "_backWheels", new System.Collections.Generic.List<WheelCollider> { back });
+        Machines.Set(descriptor, "_collider", box);
         var model = new GameObject("FocusModel3D");
         model.AddComponent<JALTALORTrafficVehicleGraphicsDescriptor>();
         foreach (var prefab in new[] { root, physics, model })

@@ -26,16 +26,6 @@ public class TrainingManagerEditorItemTests
         public TmExercise Exercise => Service.Exercise.TrainingManagerExercise;
     }
 
-    private static void Set(object target, string field, object value)
-    {
-        for (var type = target.GetType(); type != null; type = type.BaseType)
-        {
-            var info = type.GetField(field, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.DeclaredOnly);
-            if (info != null) { info.SetValue(target, value); return; }
-        }
-        throw new System.ArgumentException(field);
-    }
-
     private static T Get<T>(object target, string field) => (T)target.GetType().GetField(field, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(target);
 
     /// <summary>A panel component on a canvas, with its 300 x 200 panel, not injected yet.</summary>
@@ -48,7 +38,7 @@ public class TrainingManagerEditorItemTests
         panel.AddComponent<RectTransform>().sizeDelta = new Vector2(300, 200);
         panel.transform.SetParent(go.transform);
         var controller = go.AddComponent<T>();
-        Set(controller, "panel", panel);
+        Machines.Set(controller, "panel", panel);
         return controller;
     }
 
@@ -57,8 +47,8 @@ public class TrainingManagerEditorItemTests
         var go = new GameObject(name);
         var toggle = go.AddComponent<Toggle>();
         var background = go.AddComponent<ItemToggleController>();
-        Set(background, "toggle", toggle);
-        Set(background, "background", go.AddComponent<Image>());
+        Machines.Set(background, "toggle", toggle);
+        Machines.Set(background, "background", go.AddComponent<Image>());
         return toggle;
     }
 
@@ -77,7 +67,7 @@ public class TrainingManagerEditorItemTests
         e.Dialog.CancelButton = new GameObject("Cancel").AddComponent<Button>();
         container.Bind<TMRuntimeDialog>().FromInstance(e.Dialog);
         e.Menu = new GameObject("Menu").AddComponent<TMRuntimeMenu>();
-        Set(e.Menu, "objectsPanel", new GameObject("Objects"));
+        Machines.Set(e.Menu, "objectsPanel", new GameObject("Objects"));
         container.Bind<TMRuntimeMenu>().FromInstance(e.Menu);
         e.AddItem = Panel<AddItemController>("AddItem");
         container.Bind<AddItemController>().FromInstance(e.AddItem);
@@ -91,9 +81,9 @@ public class TrainingManagerEditorItemTests
     private static T Item<T>(GameObject item) where T : ItemController
     {
         var controller = Panel<T>(item.name, item.transform);
-        Set(controller, "internVariable", new GameObject("Name").AddComponent<TMP_InputField>());
-        Set(controller, "nameDisplay", new GameObject("NameDisplay").AddComponent<TextMeshProUGUI>());
-        Set(controller, "editSubpanel", new GameObject("Edit").AddComponent<RectTransform>());
+        Machines.Set(controller, "internVariable", new GameObject("Name").AddComponent<TMP_InputField>());
+        Machines.Set(controller, "nameDisplay", new GameObject("NameDisplay").AddComponent<TextMeshProUGUI>());
+        Machines.Set(controller, "editSubpanel", new GameObject("Edit").AddComponent<RectTransform>());
         return controller;
     }
 
@@ -115,11 +105,11 @@ public class TrainingManagerEditorItemTests
         var panel = new GameObject("Panel");
         panel.AddComponent<RectTransform>().sizeDelta = new Vector2(300, 200);
         panel.transform.SetParent(root.transform);
-        Set(trigger, "panel", panel);
-        Set(trigger, "internVariable", new GameObject("Name").AddComponent<TMP_InputField>());
-        Set(trigger, "nameDisplay", new GameObject("NameDisplay").AddComponent<TextMeshProUGUI>());
-        Set(trigger, "iconCanvas", new GameObject("Icon").AddComponent<Canvas>());
-        Set(trigger, "iconCanvasRaycaster", new GameObject("IconRaycaster").AddComponent<GraphicRaycaster>());
+        Machines.Set(trigger, "panel", panel);
+        Machines.Set(trigger, "internVariable", new GameObject("Name").AddComponent<TMP_InputField>());
+        Machines.Set(trigger, "nameDisplay", new GameObject("NameDisplay").AddComponent<TextMeshProUGUI>());
+        Machines.Set(trigger, "iconCanvas", new GameObject("Icon").AddComponent<Canvas>());
+        Machines.Set(trigger, "iconCanvasRaycaster", new GameObject("IconRaycaster").AddComponent<GraphicRaycaster>());
         var halos = new List<GameObject>();
         for (int i = 0; i < 4; i++)
         {
@@ -127,10 +117,10 @@ public class TrainingManagerEditorItemTests
             halo.AddComponent<MeshRenderer>().sharedMaterial = new Material((Shader)null);
             halos.Add(halo);
         }
-        Set(trigger, "Halos", halos);
-        Set(trigger, "haloTypeDropdown", Dropdown("Cylinder", "Box", "Sphere", "Stop"));
-        Set(trigger, "enableToggle", Toggle("Enabled"));
-        Set(trigger, "visibleToggle", Toggle("Visible"));
+        Machines.Set(trigger, "Halos", halos);
+        Machines.Set(trigger, "haloTypeDropdown", Dropdown("Cylinder", "Box", "Sphere", "Stop"));
+        Machines.Set(trigger, "enableToggle", Toggle("Enabled"));
+        Machines.Set(trigger, "visibleToggle", Toggle("Visible"));
         e.Sim.Container.Inject(trigger);
         trigger.InitItem();
         return trigger;
@@ -171,7 +161,7 @@ public class TrainingManagerEditorItemTests
         var e = Start();
         var root = new GameObject("Asset_7");
         var asset = Item<AssetController>(root);
-        Set(asset, "enableToggle", Toggle("Enabled"));
+        Machines.Set(asset, "enableToggle", Toggle("Enabled"));
         e.Sim.Container.Inject(asset);
         asset.Asset = new TMAsset { Id = 7, Name = "Cone", Guid = "g7", Enabled = true, Scripts = { new TMScript { FileName = "Asset_7_OnHit" } } };
         asset.AddItemToXML();
@@ -202,11 +192,11 @@ public class TrainingManagerEditorItemTests
         var indication = Item<IndicationController>(root);
         var enabled = Toggle("Enabled");
         var vertical = Toggle("Vertical");
-        Set(indication, "enableToggle", enabled);
-        Set(indication, "verticalToggle", vertical);
-        Set(indication, "colorDropdown", Dropdown("Green", "White"));
-        Set(indication, "colorOptionRow", new GameObject("ColorRow"));
-        Set(indication, "noPassIndicationPrefab", new GameObject("NoPass"));
+        Machines.Set(indication, "enableToggle", enabled);
+        Machines.Set(indication, "verticalToggle", vertical);
+        Machines.Set(indication, "colorDropdown", Dropdown("Green", "White"));
+        Machines.Set(indication, "colorOptionRow", new GameObject("ColorRow"));
+        Machines.Set(indication, "noPassIndicationPrefab", new GameObject("NoPass"));
         e.Sim.Container.Inject(indication);
         indication.InitItem();
         // Lying flat: tipped 90 degrees; disabled: see-through.
@@ -233,10 +223,10 @@ public class TrainingManagerEditorItemTests
         var root = new GameObject("SpawnPoint_1");
         var spawn = Item<SpawnPointController>(root);
         var initial = Toggle("Initial");
-        Set(spawn, "initialToggle", initial);
-        Set(spawn, "iconCanvas", new GameObject("Icon").AddComponent<Canvas>());
+        Machines.Set(spawn, "initialToggle", initial);
+        Machines.Set(spawn, "iconCanvas", new GameObject("Icon").AddComponent<Canvas>());
         var raycaster = new GameObject("IconRaycaster").AddComponent<GraphicRaycaster>();
-        Set(spawn, "iconCanvasRaycaster", raycaster);
+        Machines.Set(spawn, "iconCanvasRaycaster", raycaster);
         e.Sim.Container.Inject(spawn);
         spawn.InitItem();
         Assert.Null(e.Exercise.GetInitialSpawnPoint());
@@ -269,8 +259,8 @@ public class TrainingManagerEditorItemTests
         var root = new GameObject("Pallet_3");
         var pallet = Item<TMPalletController>(root);
         var type = new GameObject("Type").AddComponent<TMP_Dropdown>();
-        Set(pallet, "typeDropdown", type);
-        Set(pallet, "logsimPallets", pallets);
+        Machines.Set(pallet, "typeDropdown", type);
+        Machines.Set(pallet, "logsimPallets", pallets);
         e.Sim.Container.Inject(pallet);
         pallet.InitItem();
         Assert.Equal(new[] { "Euro", "American" }, type.options.Select(o => o.text));
@@ -314,8 +304,8 @@ public class TrainingManagerEditorItemTests
         var e = Start();
         var logSim = Panel<LogSimAssetsPanelController>("LogSimAssets", e.AddItem.transform);
         var crate = new GameObject("Crate");
-        Set(logSim, "prefabs", new List<GameObject> { crate });
-        Set(logSim, "buttonPrefab", new GameObject("Button", typeof(Button)));
+        Machines.Set(logSim, "prefabs", new List<GameObject> { crate });
+        Machines.Set(logSim, "buttonPrefab", new GameObject("Button", typeof(Button)));
         e.Sim.Container.Inject(logSim);
         var menu = Panel<MultiSubPanelsController>("Objects", e.AddItem.transform);
         menu.buttonPrefab = new GameObject("Button", typeof(Button));
@@ -385,12 +375,12 @@ public class TrainingManagerEditorItemTests
             var sub = new GameObject(field);
             sub.AddComponent<RectTransform>().sizeDelta = new Vector2(200, 100);
             sub.transform.SetParent(panel.GetPanelTransform());
-            Set(panel, field, sub);
+            Machines.Set(panel, field, sub);
         }
         foreach (var field in new[] { "frequencyInputField", "speedInputField", "nameInputField" })
-            Set(panel, field, new GameObject(field).AddComponent<TMP_InputField>());
-        Set(panel, "quantityButtonText", new GameObject("Quantity").AddComponent<TextMeshProUGUI>());
-        Set(panel, "repetitionsButtonText", new GameObject("Repetitions").AddComponent<TextMeshProUGUI>());
+            Machines.Set(panel, field, new GameObject(field).AddComponent<TMP_InputField>());
+        Machines.Set(panel, "quantityButtonText", new GameObject("Quantity").AddComponent<TextMeshProUGUI>());
+        Machines.Set(panel, "repetitionsButtonText", new GameObject("Repetitions").AddComponent<TextMeshProUGUI>());
         e.Sim.Container.Inject(panel);
         var route = new Route();
 
