@@ -1,4 +1,4 @@
-// The host's input script: timed button, axis and key values, applied to the input stand-in at the start of the frame whose time reaches them.
+// The host's input script: timed button, axis and key values and clicks on IMGUI controls by label, applied to the input and IMGUI stand-ins at the start of the frame whose time reaches them.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -14,7 +14,7 @@ public sealed class InputScript
     private readonly List<(float time, System.Action apply)> steps = new List<(float, System.Action)>();
     private int next;
 
-    /// <summary>Lines: "time button action 0|1", "time axis action value", "time key key 0|1"; '#' starts a comment.</summary>
+    /// <summary>Lines: "time button action 0|1", "time axis action value", "time key key 0|1", "time click label" (the rest of the line); '#' starts a comment.</summary>
     public static InputScript Load(string path)
     {
         var script = new InputScript();
@@ -25,6 +25,12 @@ public sealed class InputScript
             var line = raw.Split('#')[0].Trim();
             if (line.Length == 0) continue;
             var parts = line.Split((char[])null, StringSplitOptions.RemoveEmptyEntries);
+            if (parts.Length > 2 && parts[1] == "click")
+            {
+                var label = line.Substring(line.IndexOf("click", parts[0].Length, StringComparison.Ordinal) + 5).Trim();
+                script.steps.Add((float.Parse(parts[0], CultureInfo.InvariantCulture), () => GUIHost.Click(label)));
+                continue;
+            }
             if (parts.Length != 4) throw new FormatException(path + ":" + number + ": expected <time> <button|axis|key> <id-or-name> <value>");
             float time = float.Parse(parts[0], CultureInfo.InvariantCulture);
             float value = float.Parse(parts[3], CultureInfo.InvariantCulture);
@@ -38,7 +44,10 @@ public sealed class InputScript
             }
             script.steps.Add((time, apply));
         }
-        script.steps.Sort((a, b) => a.time.CompareTo(b.time));
+        // Stable, so clicks given the same time keep their order, one to each OnGUI pass.
+        var ordered = script.steps.OrderBy(s => s.time).ToList();
+        script.steps.Clear();
+        script.steps.AddRange(ordered);
         return script;
     }
 

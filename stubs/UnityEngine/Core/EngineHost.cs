@@ -51,6 +51,7 @@ namespace UnityEngine
             SceneManagement.SceneManager.Reset(sceneName);
             Resources.Clear();
             PlayerPrefs.DeleteAll();
+            GUIHost.Reset();
             Application.dataPath = dataPath ?? FindDataPath();
         }
 
@@ -127,6 +128,9 @@ namespace UnityEngine
             StepCoroutines(Coroutine.Phase.Update);
             foreach (var mb in Live()) if (mb.started && mb.isActiveAndEnabled) Messages.Send(mb, "LateUpdate");
             BeforeFrame?.Invoke();
+            GUIHost.BeginPass();
+            foreach (var mb in Live()) if (mb.started && mb.isActiveAndEnabled && Messages.Has(mb, "OnGUI")) Messages.Send(mb, "OnGUI");
+            GUIHost.EndPass();
             StepCoroutines(Coroutine.Phase.EndOfFrame);
 
             foreach (var entry in destroyQueue.ToArray())

@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.GUILayout: automatic-layout controls draw nothing, report no click and hand back the values they were given (engine stand-in, not the engine's code).
+// Stand-in for UnityEngine.GUILayout: automatic-layout controls record their texts for the pass (GUIHost, a horizontal group on one line) and report the click the host gave their label; values are handed back as given (engine stand-in, not the engine's code).
 namespace UnityEngine
 {
     public class GUILayout
@@ -12,44 +12,44 @@ namespace UnityEngine
         public static GUILayoutOption ExpandWidth(bool expand) => new GUILayoutOption("ExpandWidth", expand ? 1 : 0);
         public static GUILayoutOption ExpandHeight(bool expand) => new GUILayoutOption("ExpandHeight", expand ? 1 : 0);
 
-        public static void Label(string text, params GUILayoutOption[] options) { }
-        public static void Label(string text, GUIStyle style, params GUILayoutOption[] options) { }
-        public static void Label(GUIContent content, params GUILayoutOption[] options) { }
-        public static void Label(GUIContent content, GUIStyle style, params GUILayoutOption[] options) { }
+        public static void Label(string text, params GUILayoutOption[] options) => GUIHost.Draw(text);
+        public static void Label(string text, GUIStyle style, params GUILayoutOption[] options) => GUIHost.Draw(text);
+        public static void Label(GUIContent content, params GUILayoutOption[] options) => GUIHost.Draw(content?.text);
+        public static void Label(GUIContent content, GUIStyle style, params GUILayoutOption[] options) => GUIHost.Draw(content?.text);
         public static void Label(Texture image, params GUILayoutOption[] options) { }
-        public static void Box(string text, params GUILayoutOption[] options) { }
-        public static void Box(string text, GUIStyle style, params GUILayoutOption[] options) { }
-        public static void Box(GUIContent content, params GUILayoutOption[] options) { }
+        public static void Box(string text, params GUILayoutOption[] options) => GUIHost.Draw(text);
+        public static void Box(string text, GUIStyle style, params GUILayoutOption[] options) => GUIHost.Draw(text);
+        public static void Box(GUIContent content, params GUILayoutOption[] options) => GUIHost.Draw(content?.text);
         public static void Box(Texture image, params GUILayoutOption[] options) { }
-        public static bool Button(string text, params GUILayoutOption[] options) => false;
-        public static bool Button(string text, GUIStyle style, params GUILayoutOption[] options) => false;
-        public static bool Button(GUIContent content, params GUILayoutOption[] options) => false;
-        public static bool Button(GUIContent content, GUIStyle style, params GUILayoutOption[] options) => false;
+        public static bool Button(string text, params GUILayoutOption[] options) => GUIHost.Button(text);
+        public static bool Button(string text, GUIStyle style, params GUILayoutOption[] options) => GUIHost.Button(text);
+        public static bool Button(GUIContent content, params GUILayoutOption[] options) => GUIHost.Button(content?.text);
+        public static bool Button(GUIContent content, GUIStyle style, params GUILayoutOption[] options) => GUIHost.Button(content?.text);
         public static bool Button(Texture image, params GUILayoutOption[] options) => false;
-        public static bool RepeatButton(string text, params GUILayoutOption[] options) => false;
-        public static bool Toggle(bool value, string text, params GUILayoutOption[] options) => value;
-        public static bool Toggle(bool value, string text, GUIStyle style, params GUILayoutOption[] options) => value;
-        public static bool Toggle(bool value, GUIContent content, params GUILayoutOption[] options) => value;
-        public static string TextField(string text, params GUILayoutOption[] options) => text;
-        public static string TextField(string text, int maxLength, params GUILayoutOption[] options) => text;
-        public static string TextField(string text, GUIStyle style, params GUILayoutOption[] options) => text;
-        public static string TextArea(string text, params GUILayoutOption[] options) => text;
-        public static string TextArea(string text, GUIStyle style, params GUILayoutOption[] options) => text;
+        public static bool RepeatButton(string text, params GUILayoutOption[] options) => GUIHost.Button(text);
+        public static bool Toggle(bool value, string text, params GUILayoutOption[] options) => GUIHost.Toggle(value, text);
+        public static bool Toggle(bool value, string text, GUIStyle style, params GUILayoutOption[] options) => GUIHost.Toggle(value, text);
+        public static bool Toggle(bool value, GUIContent content, params GUILayoutOption[] options) => GUIHost.Toggle(value, content?.text);
+        public static string TextField(string text, params GUILayoutOption[] options) => GUIHost.Field(text);
+        public static string TextField(string text, int maxLength, params GUILayoutOption[] options) => GUIHost.Field(text);
+        public static string TextField(string text, GUIStyle style, params GUILayoutOption[] options) => GUIHost.Field(text);
+        public static string TextArea(string text, params GUILayoutOption[] options) => GUIHost.Field(text);
+        public static string TextArea(string text, GUIStyle style, params GUILayoutOption[] options) => GUIHost.Field(text);
         public static string PasswordField(string password, char maskChar, params GUILayoutOption[] options) => password;
-        public static float HorizontalSlider(float value, float leftValue, float rightValue, params GUILayoutOption[] options) => value;
-        public static float HorizontalSlider(float value, float leftValue, float rightValue, GUIStyle slider, GUIStyle thumb, params GUILayoutOption[] options) => value;
-        public static float VerticalSlider(float value, float leftValue, float rightValue, params GUILayoutOption[] options) => value;
-        public static float HorizontalScrollbar(float value, float size, float leftValue, float rightValue, params GUILayoutOption[] options) => value;
-        public static int Toolbar(int selected, string[] texts, params GUILayoutOption[] options) => selected;
-        public static int Toolbar(int selected, GUIContent[] contents, params GUILayoutOption[] options) => selected;
-        public static int SelectionGrid(int selected, string[] texts, int xCount, params GUILayoutOption[] options) => selected;
+        public static float HorizontalSlider(float value, float leftValue, float rightValue, params GUILayoutOption[] options) => GUIHost.Slider(value);
+        public static float HorizontalSlider(float value, float leftValue, float rightValue, GUIStyle slider, GUIStyle thumb, params GUILayoutOption[] options) => GUIHost.Slider(value);
+        public static float VerticalSlider(float value, float leftValue, float rightValue, params GUILayoutOption[] options) => GUIHost.Slider(value);
+        public static float HorizontalScrollbar(float value, float size, float leftValue, float rightValue, params GUILayoutOption[] options) => GUIHost.Slider(value);
+        public static int Toolbar(int selected, string[] texts, params GUILayoutOption[] options) => GUIHost.Choice(selected, texts);
+        public static int Toolbar(int selected, GUIContent[] contents, params GUILayoutOption[] options) => GUIHost.Choice(selected, System.Array.ConvertAll(contents, c => c?.text));
+        public static int SelectionGrid(int selected, string[] texts, int xCount, params GUILayoutOption[] options) => GUIHost.Choice(selected, texts);
 
         public static void Space(float pixels) { }
         public static void FlexibleSpace() { }
-        public static void BeginHorizontal(params GUILayoutOption[] options) { }
-        public static void BeginHorizontal(GUIStyle style, params GUILayoutOption[] options) { }
-        public static void BeginHorizontal(string text, GUIStyle style, params GUILayoutOption[] options) { }
-        public static void EndHorizontal() { }
+        public static void BeginHorizontal(params GUILayoutOption[] options) => GUIHost.BeginRow();
+        public static void BeginHorizontal(GUIStyle style, params GUILayoutOption[] options) => GUIHost.BeginRow();
+        public static void BeginHorizontal(string text, GUIStyle style, params GUILayoutOption[] options) => GUIHost.BeginRow();
+        public static void EndHorizontal() => GUIHost.EndRow();
         public static void BeginVertical(params GUILayoutOption[] options) { }
         public static void BeginVertical(GUIStyle style, params GUILayoutOption[] options) { }
         public static void BeginVertical(string text, GUIStyle style, params GUILayoutOption[] options) { }
