@@ -74,6 +74,7 @@ public static class StartCameras
 
         var template = new GameObject("LogicCamera");
         template.AddComponent<FsmInjector>();
+        var rig = template.AddComponent<PlayMakerFSM>().Fsm;
         template.AddComponent<LogicCamera>();
         template.AddComponent<Perception.CameraPerceptionController>();
         new GameObject("Environment").AddComponent<Camera>().transform.SetParent(template.transform, false);
@@ -101,7 +102,45 @@ public static class StartCameras
         follow.HeightDamping = 2f;
         installer.cameraSettings.BehaviourData.Add(follow);
         installer.cameraSettings.BehaviourData.Add(Behaviour<FreeBehaviourData>("free"));
+        AddBehaviourStates(rig, installer.cameraSettings.BehaviourData);
         return installer;
+    }
+
+    /// <summary>
+    /// The logic camera's FSM: an idle start state, then a state for each behaviour, entered by the
+    /// event of the behaviour's name, with the actions that move the camera in it (the driver
+    /// turns the view with the camera buttons; parent and block keep the camera where its pivot
+    /// puts it). The actions read the behaviour data from the FSM's variable.
+    /// </summary>
+    private static void AddBehaviourStates(HutongGames.PlayMaker.Fsm rig, System.Collections.Generic.IEnumerable<AbstractCameraBehaviourData> behaviours)
+    {
+        rig.Name = "LogicCamera";
+        rig.HandleLateUpdate = true;
+        rig.Variables.Add<HutongGames.PlayMaker.FsmObject>(LogicCamera.BehaviourDataVariable);
+        rig.Variables.Add<HutongGames.PlayMaker.FsmBool>(FreeBehaviour.ENABLE_INPUTS);
+        rig.AddState(CAMERA_BEHAVIOUR.NONE.ToString());
+        foreach (var behaviour in behaviours)
+        {
+            var name = behaviour.Behaviour.ToString();
+            var state = rig.AddState(name);
+            rig.GlobalTransitions.Add(new HutongGames.PlayMaker.FsmTransition { EventName = name, ToState = name });
+            var data = new HutongGames.PlayMaker.FsmObject { Name = LogicCamera.BehaviourDataVariable };
+            switch (behaviour.Behaviour)
+            {
+                case CAMERA_BEHAVIOUR.SIM_DRIVER:
+                    state.Actions.Add(new CameraRotationByInputAction { RotationSmoothness = 4f, RotationLimitLeft = 60f, RotationLimitRight = 60f, EnableBehaviour = new HutongGames.PlayMaker.FsmBool { Value = true } });
+                    break;
+                case CAMERA_BEHAVIOUR.VR:
+                    state.Actions.Add(new VRCameraBehaviourAction { cameraBehaviourData = data });
+                    break;
+                case CAMERA_BEHAVIOUR.SMOOTH_FOLLOW:
+                    state.Actions.Add(new SmoothFollowBehaviour { cameraBehaviourData = data });
+                    break;
+                case CAMERA_BEHAVIOUR.FREE:
+                    state.Actions.Add(new FreeBehaviour { cameraBehaviourData = data });
+                    break;
+            }
+        }
     }
 
     /// <summary>

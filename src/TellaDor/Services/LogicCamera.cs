@@ -19,7 +19,21 @@ namespace TellaDor.Services
         public Camera[] GlobalCameras { get; private set; } = new Camera[0];
         public Camera[] VehicleCameras { get; private set; } = new Camera[0];
         public ICameraBehaviourData CurrentBehaviour { get; private set; }
-        public bool EnableFreeCameraInputEvents { get; set; }
+
+        /// <summary>
+        /// The free camera moves by input only while the rig's FSM bool says so.
+        /// </summary>
+        public bool EnableFreeCameraInputEvents
+        {
+            get => enableFreeCameraInputEvents;
+            set
+            {
+                enableFreeCameraInputEvents = value;
+                var inputs = GetComponent<PlayMakerFSM>()?.Fsm.GetFsmBool(FreeBehaviour.ENABLE_INPUTS);
+                if (inputs != null)
+                    inputs.Value = value;
+            }
+        }
         public bool EnableBehaviourUpdates { get; set; } = true;
         public BreathalyzerLevel BreathalyzerLevel { get; private set; }
         public TirednessLevel TirednessLevel { get; private set; }
@@ -38,9 +52,38 @@ namespace TellaDor.Services
                 ApplySetting(setting);
         }
 
+        /// <summary>
+        /// The FSM variable the behaviour actions read their data from.
+        /// </summary>
+        public const string BehaviourDataVariable = "cameraBehaviourData";
+
+        private bool enableFreeCameraInputEvents;
+        private bool behaviourEntered;
+
+        /// <summary>
+        /// The rig's FSM enters the behaviour's state (named after it), whose actions then move the
+        /// camera; a rig without an FSM only keeps the behaviour.
+        /// </summary>
         public void ChangeBehaviour(ICameraBehaviourData behaviour)
         {
             CurrentBehaviour = behaviour;
+            var rig = GetComponent<PlayMakerFSM>();
+            if (rig == null)
+                return;
+            rig.FsmVariables.GetFsmObject(BehaviourDataVariable).Value = behaviour as UnityEngine.Object;
+            rig.SendEvent(behaviour.Behaviour.ToString());
+            behaviourEntered = true;
+        }
+
+        /// <summary>
+        /// The pose the behaviour's actions gave the camera, once they have run.
+        /// </summary>
+        private void LateUpdate()
+        {
+            if (!behaviourEntered)
+                return;
+            behaviourEntered = false;
+            Debug.Log($"{name} behaviour [{CurrentBehaviour.Behaviour}] at {transform.position} rotation {transform.eulerAngles}");
         }
 
         /// <summary>
