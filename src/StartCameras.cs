@@ -161,10 +161,11 @@ public static class StartCameras
         service.FrameRateSetting = ScriptableObject.CreateInstance<FrameRateSetting>();
         installer.frameRateService = Prefab(frameRate);
         // A lift product's scene has no frame-rate service (the installer's rule), so its mirror
-        // cameras render by themselves.
+        // cameras render by themselves. Each carries the sky's post-processing, which the rear-view
+        // service turns off under the full environment.
         installer.rearviewCamera = JALTALORMonoInstaller.Configuration.GetValue("Product_Key") == "Lift"
-            ? Prefab(new GameObject("RearviewCamera"), typeof(Camera), typeof(RearviewCameras))
-            : Prefab(new GameObject("RearviewCamera"), typeof(Camera), typeof(RearviewCameras), typeof(RearviewToFrameRateSubscriber));
+            ? Prefab(new GameObject("RearviewCamera"), typeof(Camera), typeof(RearviewCameras), typeof(EnviroPostProcessing))
+            : Prefab(new GameObject("RearviewCamera"), typeof(Camera), typeof(RearviewCameras), typeof(RearviewToFrameRateSubscriber), typeof(EnviroPostProcessing));
         installer.rearviewRuntimeTool = Prefab(new GameObject("RearviewRuntimeTool"), typeof(RearviewRuntimeTool));
         return installer;
     }

@@ -23,11 +23,11 @@ public static class StartEnvironment
     {
         RegisterSetting();
         AddRoad();
+        AddStreetLights();
         var installer = scene.AddComponent<EnvironmentInstaller>();
         var settings = installer.environmentSettings;
-        // The scene's own choice is the debug environment: the full one's Enviro bridge needs the
-        // scene camera service, which this scene does not bind yet. A scenario whose
-        // DebugEnvironment value is "0" selects the full environment (the installer's rule).
+        // The scene's own choice is the debug environment. An exercise whose scenario has the
+        // DebugEnvironment value "0" selects the full environment (the installer's rule).
         settings.environmentType = EnvironmentInstaller.Settings.EnvironmentType.DebugUnity;
         settings.environmentService = Prefab("EnvironmentService", typeof(EnvironmentService));
         settings.debugEnvironmentService = Prefab("DebugEnvironmentService", typeof(DebugEnvironmentService));
@@ -52,6 +52,19 @@ public static class StartEnvironment
         scenery.allowedGrounds = new[] { new PhysicMaterial("Asphalt") };
         Resources.Register(SceneryPath, scenery);
         new GameObject("Road").AddComponent<BoxCollider>().sharedMaterial = new PhysicMaterial("Asphalt");
+    }
+
+    /// <summary>
+    /// The circuit's street lights: one light set, lit at any daytime but day.
+    /// </summary>
+    private static void AddStreetLights()
+    {
+        var streetLights = new GameObject("StreetLights");
+        var lamp = new GameObject("Lamp");
+        lamp.transform.SetParent(streetLights.transform, false);
+        var set = lamp.AddComponent<LightSetController>();
+        StartScene.Serialize(set, "lightControllers", new[] { new LightSetController.LightController(lamp.AddComponent<Light>()) });
+        StartScene.Serialize(streetLights.AddComponent<LightSetControllerByEnvironment>(), "lightSetController", new[] { set });
     }
 
     private static void RegisterSetting()

@@ -78,10 +78,8 @@ public static class StartScene
             if (JALTALORMonoInstaller.Configuration.GetValue("Product_Key") != "TM")
                 sceneContext.Installers.Add(StartCameras.AddRearviewInstaller(scene));
         }
-        // No launcher chooses an exercise: the scene runs one with no parameters.
-        var context = ProjectContext.Instance.Container.Resolve<IContextService>();
-        if (context.CurrentExerciseConfiguration == null)
-            context.CurrentExerciseConfiguration = new TellaDor.Configuration.ExerciseConfiguration(new TellaDor.Configuration.ExerciseTemplate());
+        // No launcher chooses an exercise: the start runs the one the settings name.
+        StartExercise.Choose(sceneContext);
         sceneContext.Installers.Add(StartVR.AddLeapInstaller(scene));
         // A product with deformable meshes runs the mining scene, whose installer binds the
         // deformable terrain service.

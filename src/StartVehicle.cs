@@ -247,15 +247,18 @@ public static class StartVehicle
     }
 
     /// <summary>
-    /// The circuit's spawn points (zones 1 and 2, each with one point open to instructor and
-    /// student for every vehicle the exercise may name) for right-hand traffic, the default
-    /// circulation direction.
+    /// The circuit's spawn points (zones 1 to 8, as the instructor's SPAWNAT keys and the
+    /// exercise's SPAWN_POINT name them, each with one point open to instructor and student for
+    /// every vehicle the exercise may name) for right-hand traffic, the default circulation
+    /// direction.
     /// </summary>
     private static void RegisterSpawnPoints()
     {
         var spawnPoints = new GameObject("SpawnPoints");
         AddSpawnZone(spawnPoints, 1, new Vector3(0f, 0f, 0f), Quaternion.identity);
         AddSpawnZone(spawnPoints, 2, new Vector3(200f, 0f, 50f), Quaternion.Euler(0f, 90f, 0f));
+        for (int index = 3; index <= 8; index++)
+            AddSpawnZone(spawnPoints, index, new Vector3(-200f * (index - 2), 0f, -100f), Quaternion.Euler(0f, 270f, 0f));
         EngineHost.MakeAsset(spawnPoints);
 
         var spawnPointSetting = ScriptableObject.CreateInstance<SpawnPointSetting>();

@@ -123,7 +123,7 @@ public class HotKeyTests
         {
             var scenario = new ParamDefinition { Id = "SCENARIO" };
             scenario.Values.Add(new ExerciseParamValue { Value = "Quarry", HasLoadableDumpers = "1" });
-            container.Resolve<IConfiguration>().OriginalSimParametersDB.Params.Add(scenario);
+            container.Resolve<IConfiguration>().OriginalSimParametersDB.Params.Insert(0, scenario);
             container.Resolve<IContextService>().ValidateParameters(new Dictionary<string, string> { ["SCENARIO"] = "Quarry" });
             container.Bind(typeof(IVehicleSpawnerService), typeof(IAWSCameraService), typeof(IDeformableTerrainsOperationsService)).FromInstance(recorder);
         };

@@ -248,7 +248,7 @@ public class HudDashboardTests
         {
             var scenario = new TellaDor.Configuration.ParamDefinition { Id = "SCENARIO" };
             scenario.Values.Add(new TellaDor.Configuration.ExerciseParamValue { Value = "City", HasTraffic = "1" });
-            sim.Resolve<TellaDor.Configuration.IConfiguration>().OriginalSimParametersDB.Params.Add(scenario);
+            sim.Resolve<TellaDor.Configuration.IConfiguration>().OriginalSimParametersDB.Params.Insert(0, scenario);
             ((ContextService)sim.Resolve<IContextService>()).ValidateParameters(new Dictionary<string, string> { ["SCENARIO"] = "City", ["TRAFFIC_INTENSITY"] = "0.66" });
             var prefab = HudScreenTests.ScreenPrefab<HSCR_InGamePIScreen>("Instructor");
             var panel = HudScreenTests.Child(prefab, "Traffic");

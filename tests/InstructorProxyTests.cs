@@ -14,7 +14,7 @@ public class InstructorProxyTests
         {
             var scenario = new ParamDefinition { Id = "SCENARIO" };
             scenario.Values.Add(new ExerciseParamValue { Value = "Quarry", HasLoadableDumpers = dumpers });
-            container.Resolve<IConfiguration>().OriginalSimParametersDB.Params.Add(scenario);
+            container.Resolve<IConfiguration>().OriginalSimParametersDB.Params.Insert(0, scenario);
             container.Resolve<IContextService>().ValidateParameters(new Dictionary<string, string> { ["SCENARIO"] = "Quarry" });
         };
         var sim = Simulation.Start(settings.Append(("Configuration_SimulatorMode", "Instructor")).ToArray());

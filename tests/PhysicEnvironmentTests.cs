@@ -25,7 +25,7 @@ public class PhysicEnvironmentTests
         {
             var scenario = new ParamDefinition { Id = "SCENARIO" };
             scenario.Values.Add(new ExerciseParamValue { Value = "Port", DebugEnvironment = "0", HasLoadableDumpers = "0" });
-            container.Resolve<IConfiguration>().OriginalSimParametersDB.Params.Add(scenario);
+            container.Resolve<IConfiguration>().OriginalSimParametersDB.Params.Insert(0, scenario);
             var context = container.Resolve<IContextService>();
             context.ValidateParameters(new Dictionary<string, string> { ["SCENARIO"] = "Port" });
             context.CurrentExerciseConfiguration = new ExerciseConfiguration(null) { Id = "EX_01" };

@@ -31,7 +31,7 @@ public class TrafficServiceTests
             {
                 var scenario = new ParamDefinition { Id = "SCENARIO" };
                 scenario.Values.Add(new ExerciseParamValue { Value = "Town", HasTraffic = hasTraffic, HasTrafficLanes = "1", HasCrossingEntities = "0" });
-                JALTALORMonoInstaller.Configuration.OriginalSimParametersDB.Params.Add(scenario);
+                JALTALORMonoInstaller.Configuration.OriginalSimParametersDB.Params.Insert(0, scenario);
                 container.Resolve<IContextService>().ValidateParameters(new System.Collections.Generic.Dictionary<string, string> { ["SCENARIO"] = "Town" });
                 orchestratorFsm?.Invoke();
             };

@@ -128,7 +128,10 @@ public class SpawnTests
     [Fact]
     public void AVehicleNoSpawnPointAllowsSpawnsAtTheFirstPoint()
     {
-        var sim = Simulation.Start(("VEHICLE_TYPE", "Truck"));
+        // The exercise names the vehicle (the shipped exercise's Car would win over the setting).
+        Zenject.SceneContext.ExtraBindingsInstallMethod = container =>
+            container.Resolve<IContextService>().ValidateParameters(new System.Collections.Generic.Dictionary<string, string> { ["VEHICLE_TYPE"] = "Truck" });
+        var sim = Simulation.Start();
         sim.Resolve<IVehicleSpawnerService>().RequestSpawnAt(2);
         Assert.Contains("No spawnpoint for: Truck PI: False Student: True. Random Spawning", sim.Log);
         Assert.Equal(Vector3.zero, sim.Resolve<IVehicleService>().MainVehicle.Dynamics.VehicleBase.transform.position);

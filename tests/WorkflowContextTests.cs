@@ -34,7 +34,7 @@ public class WorkflowContextTests
         context.OnExerciseParametersValidated += () => validated++;
 
         context.ValidateParameters(new Dictionary<string, string>());
-        Assert.False(context.ExerciseParametersAreValid());
+        Assert.Equal("Car", context.OriginalExerciseParameteres["VEHICLE_TYPE"]);
         context.ValidateParameters(new Dictionary<string, string> { ["SCENARIO"] = "City" });
         context.ModifiedExerciseParameteres["SCENARIO"] = "Port";
 
