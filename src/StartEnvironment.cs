@@ -55,7 +55,8 @@ public static class StartEnvironment
     }
 
     /// <summary>
-    /// The circuit's street lights: one light set, lit at any daytime but day.
+    /// The circuit's street lights: one light set, off until the environment lights it at any
+    /// daytime but day.
     /// </summary>
     private static void AddStreetLights()
     {
@@ -63,7 +64,9 @@ public static class StartEnvironment
         var lamp = new GameObject("Lamp");
         lamp.transform.SetParent(streetLights.transform, false);
         var set = lamp.AddComponent<LightSetController>();
-        StartScene.Serialize(set, "lightControllers", new[] { new LightSetController.LightController(lamp.AddComponent<Light>()) });
+        var light = lamp.AddComponent<Light>();
+        light.enabled = false;
+        StartScene.Serialize(set, "lightControllers", new[] { new LightSetController.LightController(light) });
         StartScene.Serialize(streetLights.AddComponent<LightSetControllerByEnvironment>(), "lightSetController", new[] { set });
     }
 
@@ -88,6 +91,20 @@ public static class StartEnvironment
         };
         foreach (var preset in presets)
             setting.Setting[preset.Key] = new EnvironmentModifier { ModifierEnvironment = (ModifierEnvironment)ScriptableObject.CreateInstance(preset.Value) };
+        // What the daytime and wind presets hold: each daytime's hour and artificial light, the
+        // wind's strength by intensity and its heading by direction (north, south, east, west).
+        var daytime = (DaytimeModifier)setting.Setting[EnvironmentParams.TModifiers.DAYTIME].ModifierEnvironment;
+        foreach (var (time, hour, light) in new[] { (EnvironmentParams.TDaytime.DAWN, 7f, 0.5f), (EnvironmentParams.TDaytime.DAY, 12f, 0f), (EnvironmentParams.TDaytime.DUSK, 19f, 0.5f), (EnvironmentParams.TDaytime.NIGHT, 23f, 1f) })
+        {
+            daytime.Dictionary[time].DaytimeHour = hour;
+            daytime.Dictionary[time].ArtificialLight = light;
+        }
+        var wind = (WindModifier)setting.Setting[EnvironmentParams.TModifiers.WIND].ModifierEnvironment;
+        for (int intensity = 0; intensity < wind.SetsModifier.Count; intensity++)
+        {
+            StartScene.Serialize(wind.SetsModifier[intensity], "_intensityWind", intensity / 3f);
+            StartScene.Serialize(wind.SetsModifier[intensity], "_directionWind", new List<Vector3> { new Vector3(0f, 0f, 0f), new Vector3(0f, 180f, 0f), new Vector3(0f, 90f, 0f), new Vector3(0f, 270f, 0f) });
+        }
         Resources.Register(SettingPath, setting);
     }
 

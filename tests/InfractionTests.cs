@@ -47,7 +47,7 @@ public class InfractionTests
         }
     }
 
-    private static void DriveAbove(Simulation sim, float kmh)
+    internal static void DriveAbove(Simulation sim, float kmh)
     {
         var vehicle = sim.Resolve<IVehicleService>().MainVehicle.Dynamics.VehicleRigidbody;
         ReInput.SetAxis(26, 1f);
