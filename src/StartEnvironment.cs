@@ -31,6 +31,7 @@ public static class StartEnvironment
         settings.environmentType = EnvironmentInstaller.Settings.EnvironmentType.DebugUnity;
         settings.environmentService = Prefab("EnvironmentService", typeof(EnvironmentService));
         settings.debugEnvironmentService = Prefab("DebugEnvironmentService", typeof(DebugEnvironmentService));
+        settings.tmEnvironmentService = Prefab("TMEnvironmentService", typeof(TMEnvironmentService));
         settings._enviroSky = EnviroSkyPrefab();
         settings._envEvents = Prefab("EnvEvents");
         var physic = Prefab("PhysicEnvironmentService", typeof(PhysicEnvironmentService)).GetComponent<PhysicEnvironmentService>();

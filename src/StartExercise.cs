@@ -18,7 +18,8 @@ public static class StartExercise
     public const string ExerciseSetting = "Configuration_Exercise";
 
     /// <summary>
-    /// The error group and code of an exercise template that the configuration does not hold.
+    /// The error code, in the group of exercise start errors, of a template that the
+    /// configuration does not hold.
     /// </summary>
     public const int TemplateNotFoundCode = 2;
 

@@ -70,6 +70,15 @@ public class ExerciseStartTests
     }
 
     [Fact]
+    public void TheTrainingManagerRunsItsOwnFullEnvironment()
+    {
+        var sim = StartOn("RainyDusk", ("Configuration_SimulatorMode", "TrainingManager"));
+
+        Assert.IsType<TMEnvironmentService>(sim.Resolve<IEnvironmentService>());
+        Assert.Equal(TWeather.RAINY, sim.Resolve<IEnvironmentService>().EnvironmentConfig.CurrentWeather);
+    }
+
+    [Fact]
     public void TheEnvironmentsModifiersAndBridgesSetTheShadersAndTheSky()
     {
         StartOn("RainyDusk");
