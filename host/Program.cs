@@ -11,6 +11,7 @@ public static class Program
         int frames = 100;
         string config = null;
         string input = null;
+        bool realtime = false;
         for (int i = 0; i < args.Length; i++)
         {
             switch (args[i])
@@ -18,8 +19,9 @@ public static class Program
                 case "--frames": frames = int.Parse(args[++i]); break;
                 case "--config": config = System.IO.Path.GetFullPath(args[++i]); break;
                 case "--input": input = args[++i]; break;
+                case "--realtime": realtime = true; break;
                 case "--help":
-                    Console.WriteLine("host [--frames N] [--config settings.xml] [--input script.txt]");
+                    Console.WriteLine("host [--frames N] [--config settings.xml] [--input script.txt] [--realtime]");
                     return 0;
                 default:
                     Console.Error.WriteLine("Unknown option " + args[i]);
@@ -31,9 +33,25 @@ public static class Program
         Rewired.ReInput.Reset();
         if (input != null) InputScript.Load(input).Attach();
         var scene = StartScene.Create(config);
-        EngineHost.RunFrames(frames);
+        if (realtime) RunInRealTime(frames);
+        else EngineHost.RunFrames(frames);
         var orchestrator = scene.Container.Resolve<IOrchestrator>();
         Console.WriteLine("Ran " + frames + " frames; orchestrator ready: " + orchestrator.OrchestratorReady);
         return 0;
+    }
+
+    /// <summary>
+    /// Each frame starts no sooner than its time on the clock, so that two stations (two runs of
+    /// the program) meet.
+    /// </summary>
+    private static void RunInRealTime(int frames)
+    {
+        var clock = System.Diagnostics.Stopwatch.StartNew();
+        for (int i = 0; i < frames; i++)
+        {
+            int wait = (int)(i * EngineHost.FrameTime * 1000 - clock.ElapsedMilliseconds);
+            if (wait > 0) System.Threading.Thread.Sleep(wait);
+            EngineHost.RunFrame();
+        }
     }
 }

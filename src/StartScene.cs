@@ -91,6 +91,7 @@ public static class StartScene
         // context, which reads the station's mode, comes up before any scene.
         if (ProjectContext.Instance != null && SimMode.IsInstructorMode())
             sceneContext.Installers.Add(scene.AddComponent<PIInputProxyInstaller>());
+        StartNetwork.Start();
         scene.SetActive(true);
         return sceneContext;
     }

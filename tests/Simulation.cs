@@ -30,6 +30,8 @@ public sealed class Simulation
         scene?.Invoke();
         Application.logMessageReceived += (text, stack, type) => sim.Log.Add(text);
         var shipped = System.Xml.Linq.XDocument.Load(Application.dataPath + "/configuration/settings.xml");
+        // A trainee listens on a port of the system's choosing, and an instructor finds no trainee there.
+        settings = settings.Prepend(("Configuration_NetworkPort", "0")).ToArray();
         foreach (var (key, value) in settings)
         {
             Extensions.Remove(shipped.Root.Elements("Setting").Where(e => (string)e.Attribute("key") == key));

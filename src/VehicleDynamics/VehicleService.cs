@@ -136,6 +136,7 @@ namespace VehicleDynamics
             dynamics.OnFinishSpawn();
             foreach (var behaviour in mainVehicle.GetComponentsInVehicle<BaseUserVehicleBehaviour>()) behaviour.EndSpawn();
             IsSpawning = false;
+            Debug.Log("User vehicle spawned at " + position);
             OnCompletedSpawn?.Invoke();
         }
 

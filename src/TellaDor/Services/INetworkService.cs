@@ -9,5 +9,8 @@ namespace TellaDor.Services
         bool IsConnected();
         bool IsHost();
         GameObject GetRegisteredGameObject(NetworkHash128 assetId);
+        void SetSimulationAddress(string address, int port);
+        void StartHost();
+        void StartClient();
     }
 }

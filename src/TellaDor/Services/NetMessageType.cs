@@ -17,9 +17,7 @@ namespace TellaDor.Services
         ENVIRONMENT_CONFIGURATION,
         ENVIRONMENT_INITIALPRESET,
         VEHICLE_CAMERA_PIVOTS,
-        PI_USERSPAWNREQUEST,
         PI_USERSPAWNRESPONSE,
-        PI_SPAWNREQUEST,
         PI_SPAWNRESPONSE,
         PI_SPAWNDISTANCE,
         PI_EVENT,
@@ -29,7 +27,13 @@ namespace TellaDor.Services
         DEFORMABLEMESH_INITIALSTATUS,
         REPAIR_FAILURES,
         REPAIR_FAILURE,
-        CLIENT_SEND_INITIALCONFIGURATION,
-        CLIENT_SEND_ENVIRONMENT
+        INFRACTION,
+        INFRACTION_POINTS,
+        // A client sends its request or change under the first name; the server takes it, or
+        // passes it on to the other stations, under the second.
+        PI_USERSPAWNREQUEST = PI_USERSPAWNRESPONSE,
+        PI_SPAWNREQUEST = PI_SPAWNRESPONSE,
+        CLIENT_SEND_INITIALCONFIGURATION = ENVIRONMENT_INITIALPRESET,
+        CLIENT_SEND_ENVIRONMENT = ENVIRONMENT_CONFIGURATION
     }
 }

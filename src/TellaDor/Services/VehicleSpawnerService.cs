@@ -170,7 +170,12 @@ namespace TellaDor.Services {
     /// </summary>
     public void RequestSpawnAt(int index)
     {
-      _signalBus.Fire( new SpawnRequestedSignalByTransform(_spawnPointService.GetSpawnPointByIndex(index).transform));
+      Transform spawnPoint = _spawnPointService.GetSpawnPointByIndex(index).transform;
+      // The instructor's vehicle follows the student's, so the student's station places it.
+      if (simMode.IsInstructorMode())
+        NetRequestSpawnAt(spawnPoint.position, spawnPoint.rotation);
+      else
+        _signalBus.Fire( new SpawnRequestedSignalByTransform(spawnPoint));
     }
 
     /// <summary>

@@ -51,6 +51,8 @@ namespace UnityEngine
             SceneManagement.SceneManager.Reset(sceneName);
             Resources.Clear();
             PlayerPrefs.DeleteAll();
+            Networking.NetworkServer.Shutdown();
+            Networking.NetworkClient.ShutdownAll();
             Application.dataPath = dataPath ?? FindDataPath();
         }
 

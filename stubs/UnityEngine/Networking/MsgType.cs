@@ -11,6 +11,7 @@ namespace UnityEngine.Networking
         public const short LocalPlayerTransform = 6;
         public const short SyncEvent = 7;
         public const short UpdateVars = 8;
+        public const short ObjectSpawnScene = 10;
         public const short Connect = 32;
         public const short Disconnect = 33;
         public const short Error = 34;

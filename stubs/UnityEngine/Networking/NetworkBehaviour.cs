@@ -1,4 +1,4 @@
-// Stand-in for UNET's UnityEngine.Networking.NetworkBehaviour: the overridable network callbacks and state of its NetworkIdentity; nothing is sent (engine networking stand-in, not the engine's code).
+// Stand-in for UNET's UnityEngine.Networking.NetworkBehaviour: the overridable network callbacks and state of its NetworkIdentity; the server sends a behaviour's state (OnSerialize) while a dirty bit is set (engine networking stand-in, not the engine's code).
 namespace UnityEngine.Networking
 {
     [RequireComponent(typeof(NetworkIdentity))]
@@ -17,6 +17,7 @@ namespace UnityEngine.Networking
         public NetworkConnection connectionToClient => netIdentity?.connectionToClient;
         public short playerControllerId => -1;
         protected uint syncVarDirtyBits => dirtyBits;
+        internal uint DirtyBits => dirtyBits;
 
         public void SetDirtyBit(uint dirtyBit) => dirtyBits |= dirtyBit;
         public void ClearAllDirtyBits() => dirtyBits = 0;

@@ -1,5 +1,6 @@
-// Stand-in for UNET's UnityEngine.Networking.NetworkIdentity: an object's network id; no network session runs, so it is neither server nor client (engine networking stand-in, not the engine's code).
+// Stand-in for UNET's UnityEngine.Networking.NetworkIdentity: an object's network id. A scene object (one with a scene id) is spawned by an active server as it comes into the scene; on a client it takes the id the server gave its copy (engine networking stand-in, not the engine's code).
 using System.Collections.Generic;
+using System.Linq;
 
 namespace UnityEngine.Networking
 {
@@ -12,9 +13,12 @@ namespace UnityEngine.Networking
         [SerializeField] private bool m_ServerOnly;
         [SerializeField] private bool m_LocalPlayerAuthority;
         [SerializeField] private NetworkHash128 m_AssetId;
+        [SerializeField] private uint m_SceneId;
 
         public NetworkInstanceId netId { get; private set; }
         public NetworkHash128 assetId { get => m_AssetId; set => m_AssetId = value; }
+        /// <summary>Names the object alike on every station; 0 for an object that is not a scene object.</summary>
+        public uint sceneId => m_SceneId;
         public bool serverOnly { get => m_ServerOnly; set => m_ServerOnly = value; }
         public bool localPlayerAuthority { get => m_LocalPlayerAuthority; set => m_LocalPlayerAuthority = value; }
         public bool isServer => NetworkServer.active && !netId.IsEmpty();
@@ -27,6 +31,25 @@ namespace UnityEngine.Networking
 
         internal static NetworkIdentity Find(NetworkInstanceId id) =>
             spawned.TryGetValue(id.Value, out var identity) && identity != null ? identity : null;
+
+        internal static NetworkIdentity[] Spawned() => spawned.Values.Where(identity => identity != null).ToArray();
+
+        public void ForceSceneId(int newSceneId) => m_SceneId = (uint)newSceneId;
+
+        private void Awake()
+        {
+            if (m_SceneId == 0) return;
+            if (NetworkServer.active) NetworkServer.Spawn(gameObject);
+            else ClientScene.SpawnSceneObject(this);
+        }
+
+        /// <summary>A client's copy takes the id that the server gave its object; the server keeps the authority.</summary>
+        internal void Adopt(NetworkInstanceId id)
+        {
+            netId = id;
+            spawned[id.Value] = this;
+            hasAuthority = false;
+        }
 
         /// <summary>Gives the object a network id, as spawning does.</summary>
         internal void AssignId()

@@ -746,15 +746,15 @@ namespace TellaDor.Services.EnvironmentService
 
         private void InitNet()
         {
-            // The server answers initial-preset requests with its current configuration. Only the
-            // instructor registers a handler for incoming configurations and asks for the initial
-            // one.
+            // The server answers initial-preset requests with its current configuration. Every
+            // station applies the configurations it receives; only the instructor asks for the
+            // initial one.
             _netService.RegisterServerMessageHandler(NetMessageType.ENVIRONMENT_INITIALPRESET, SetInitialEnvironment);
             _netService.RegisterServerBroadcastOthers<EnvironmentConfigurationNetMessage>(NetMessageType.ENVIRONMENT_CONFIGURATION);
+            _networkMessageId =
+                _netService.RegisterClientMessageHandler<EnvironmentConfigurationNetMessage>(NetMessageType.ENVIRONMENT_CONFIGURATION, NetEnvironmentConfiguration);
             if (_simMode.IsInstructorMode())
             {
-                _networkMessageId =
-                    _netService.RegisterClientMessageHandler<EnvironmentConfigurationNetMessage>(NetMessageType.ENVIRONMENT_CONFIGURATION, NetEnvironmentConfiguration);
                 _netService.ClientSendMessageToServer(NetMessageType.CLIENT_SEND_INITIALCONFIGURATION, new EnvironmentConfigurationNetMessage());
             }
             // Every validation failure and every configuration change is sent to the server.
@@ -766,12 +766,8 @@ namespace TellaDor.Services.EnvironmentService
 
         private void NetDispose()
         {
-            if (_simMode.IsInstructorMode())
-            {
-                // _networkMessageId is only set in instructor mode, and only after InitNet has
-                // run. It is unregistered under the same condition.
-                _netService.UnRegisterClientMessageHandler(_networkMessageId);
-            }
+            // _networkMessageId is only set after InitNet has run.
+            _netService.UnRegisterClientMessageHandler(_networkMessageId);
             this.OnValidateFail -= NetModifierNotAvailable;
             this.OnEnvConfiguration -= OnConfigChanged;
         }

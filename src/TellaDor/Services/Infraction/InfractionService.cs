@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using TellaDor.Services.Network.Messages;
 using TellaDor.Services.SceneryService;
 using UnityEngine;
 using Zenject;
@@ -11,12 +12,14 @@ namespace TellaDor.Services.Infraction
     /// The exercise's faults: owns the detectors below it, starts those the scenery's infraction
     /// filter applies, records each fault with the points the exercise gives its id, counts them by
     /// id and category, takes the points from the security or efficiency total and tells the
-    /// subscribers.
+    /// subscribers. Each fault and the points left go to the other stations, whose services record
+    /// and tell them the same way: the instructor's, which detects none, hears the trainee's.
     /// </summary>
     public class InfractionService : MonoService, IInfractionService
     {
         [Inject] private IConfiguration configuration;
         [Inject] private IContextService contextService;
+        [Inject] private INetworkMessageService netMessages;
 
         private readonly List<InfractionEventData> infractions = new List<InfractionEventData>();
         private readonly Dictionary<InfractionId, int> pointsById = new Dictionary<InfractionId, int>();
@@ -24,6 +27,8 @@ namespace TellaDor.Services.Infraction
         private Action<InfractionEventData> onAnyInfraction;
         private Action<InfractionPointsData> onInfractionPoints;
         private bool displayInfractions = true;
+        private NetworkMessageID infractionMessageId;
+        private NetworkMessageID pointsMessageId;
 
         public override event ServiceReady OnServiceReady;
 #pragma warning disable 67
@@ -44,14 +49,16 @@ namespace TellaDor.Services.Infraction
                 foreach (var infraction in contextService.ExerciseInfractions)
                     pointsById[(InfractionId)int.Parse(infraction.ID)] = int.Parse(infraction.Points);
 
+            // The instructor's station detects nothing: its faults are the trainee's.
             var filter = configuration.GetSetting<BasicScenerySetting>()?.InfractionFilter;
             detectors = GetComponentsInChildren<InfractionMonobehaviour>(true)
-                .Where(d => filter == null || filter.ApplicableInfractions.Contains(d.id)).ToArray();
+                .Where(d => !SimMode.IsInstructorMode() && (filter == null || filter.ApplicableInfractions.Contains(d.id))).ToArray();
             foreach (var detector in detectors)
             {
                 detector.OnInfraction += OnInfraction;
                 detector.Init();
             }
+            InitNet();
 
             IsServiceReady = true;
             OnServiceReady?.Invoke(this);
@@ -71,17 +78,50 @@ namespace TellaDor.Services.Infraction
             detectors = new InfractionMonobehaviour[0];
             onAnyInfraction = null;
             onInfractionPoints = null;
+            netMessages.UnRegisterClientMessageHandler(infractionMessageId);
+            netMessages.UnRegisterClientMessageHandler(pointsMessageId);
             IsServiceReady = false;
+        }
+
+        private void InitNet()
+        {
+            netMessages.RegisterServerBroadcastOthers<InfractionNetMessage>(NetMessageType.INFRACTION);
+            netMessages.RegisterServerBroadcastOthers<InfractionPointsNetMessage>(NetMessageType.INFRACTION_POINTS);
+            infractionMessageId = netMessages.RegisterClientMessageHandler<InfractionNetMessage>(NetMessageType.INFRACTION, OnNetInfraction);
+            pointsMessageId = netMessages.RegisterClientMessageHandler<InfractionPointsNetMessage>(NetMessageType.INFRACTION_POINTS, OnNetInfractionPoints);
         }
 
         private void OnInfraction(InfractionEventData infraction)
         {
             pointsById.TryGetValue(infraction.Id, out int points);
             infraction.Points = points;
+            Record(infraction);
+            onInfractionPoints?.Invoke(new InfractionPointsData(SecurityCurrentPoints, EfficiencyCurrentPoints));
+
+            var message = new InfractionNetMessage();
+            message.AddData((int)infraction.Id, (int)infraction.Category, infraction.LocutionKey, infraction.Time, infraction.Points);
+            netMessages.ClientSendMessageToServer(NetMessageType.INFRACTION, message);
+            netMessages.ClientSendMessageToServer(NetMessageType.INFRACTION_POINTS, new InfractionPointsNetMessage(SecurityCurrentPoints, EfficiencyCurrentPoints));
+        }
+
+        private void Record(InfractionEventData infraction)
+        {
             infractions.Add(infraction);
             Debug.Log("Infraction " + infraction);
             onAnyInfraction?.Invoke(infraction);
-            onInfractionPoints?.Invoke(new InfractionPointsData(SecurityCurrentPoints, EfficiencyCurrentPoints));
+        }
+
+        private void OnNetInfraction(BaseNetMessage message)
+        {
+            var data = ((InfractionNetMessage)message).Data;
+            var id = (InfractionId)data.infractionId;
+            Record(new InfractionEventData(id, (Category)data.categoryId, Count(id) + 1, data.locution, data.time, data.points));
+        }
+
+        private void OnNetInfractionPoints(BaseNetMessage message)
+        {
+            var points = (InfractionPointsNetMessage)message;
+            onInfractionPoints?.Invoke(new InfractionPointsData(points.SecurityPoints, points.EfficiencyPoints));
         }
 
         private int Points(Category category) => infractions.Where(i => i.Category == category).Sum(i => i.Points);
