@@ -26,7 +26,8 @@ public class NetworkJoinTests
         var client = new NetworkClient();
         foreach (var (type, handler) in handlers) client.RegisterHandler((short)type, handler);
         // The trainee answers in its frames, so the client connects beside them.
-        var connecting = Task.Run(() => client.Connect("127.0.0.1", NetworkServer.listenPort));
+        var address = JALTALORMonoInstaller.Configuration.GetValue(StartNetwork.AddressKey);
+        var connecting = Task.Run(() => client.Connect(address, NetworkServer.listenPort));
         RunUntil(() => connecting.IsCompleted);
         Assert.True(client.isConnected);
         return client;
