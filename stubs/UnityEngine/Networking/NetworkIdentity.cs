@@ -18,7 +18,7 @@ namespace UnityEngine.Networking
         public NetworkInstanceId netId { get; private set; }
         public NetworkHash128 assetId { get => m_AssetId; set => m_AssetId = value; }
         /// <summary>Names the object alike on every station; 0 for an object that is not a scene object.</summary>
-        public uint sceneId => m_SceneId;
+        internal uint sceneId => m_SceneId;
         public bool serverOnly { get => m_ServerOnly; set => m_ServerOnly = value; }
         public bool localPlayerAuthority { get => m_LocalPlayerAuthority; set => m_LocalPlayerAuthority = value; }
         public bool isServer => NetworkServer.active && !netId.IsEmpty();
