@@ -11,6 +11,7 @@ public static class Program
         int frames = 100;
         string config = null;
         string input = null;
+        string sceneName = "Main";
         for (int i = 0; i < args.Length; i++)
         {
             switch (args[i])
@@ -18,8 +19,9 @@ public static class Program
                 case "--frames": frames = int.Parse(args[++i]); break;
                 case "--config": config = System.IO.Path.GetFullPath(args[++i]); break;
                 case "--input": input = args[++i]; break;
+                case "--scene": sceneName = args[++i]; break;
                 case "--help":
-                    Console.WriteLine("host [--frames N] [--config settings.xml] [--input script.txt]");
+                    Console.WriteLine("host [--frames N] [--config settings.xml] [--input script.txt] [--scene name]");
                     return 0;
                 default:
                     Console.Error.WriteLine("Unknown option " + args[i]);
@@ -27,7 +29,7 @@ public static class Program
             }
         }
 
-        EngineHost.Reset();
+        EngineHost.Reset(sceneName);
         Rewired.ReInput.Reset();
         if (input != null) InputScript.Load(input).Attach();
         var scene = StartScene.Create(config);

@@ -59,8 +59,7 @@ public class CameraInstaller : JALTALORMonoInstaller
             }
         }
         
-        // The bound type is always RearviewService; the chosen serviceImpl is not used here.
-        Container.BindInterfacesTo<RearviewService>().AsSingle();
+        Container.BindInterfacesTo(serviceImpl).AsSingle();
         
         // Each RearviewDescriptor gets its own camera prefab instance.
         Container.Bind<RearviewCameras>().To<RearviewCameras>().
@@ -82,7 +81,7 @@ public class CameraInstaller : JALTALORMonoInstaller
 
             if (ObjectUtil.IsNotNull(param.DebugEnvironment))
             {
-                // "0" selects Unity; any other non-null value selects Unreal.
+                // "0" selects Unity; any other non-null value selects DebugUnity.
                 environmentType = param.DebugEnvironment.Equals("0") ? 
                     Settings.EnvironmentType.Unity :
                     Settings.EnvironmentType.DebugUnity;

@@ -1,6 +1,8 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
+using System.Reflection.Emit;
 using TellaDor.Services;
 using TellaDor.Services.Orchestrator.Plugins;
 using UnityEngine;
@@ -28,9 +30,16 @@ public class OrchestratorInstaller : JALTALORMonoInstaller
         Container.BindIFactory<GameObject[], GameObject, bool>().FromFactory<TellaDor.Services.Audio.LogicVehicleSoundsFactory>();
     }
 
+    /// <summary>
+    /// The contract type of that name. An unknown name stands as an empty contract of that name,
+    /// which no plugin implements, so the orchestrator reports the plugin as not found.
+    /// </summary>
     private static Type FindType(string name)
     {
         return AppDomain.CurrentDomain.GetAssemblies().Select(a => a.GetType(name)).FirstOrDefault(t => t != null)
-            ?? throw new ArgumentException("Unknown orchestrator plugin contract [" + name + "]");
+            ?? UnknownContracts.DefineType(name, TypeAttributes.Public | TypeAttributes.Interface | TypeAttributes.Abstract).CreateType();
     }
+
+    private static readonly ModuleBuilder UnknownContracts = AssemblyBuilder
+        .DefineDynamicAssembly(new AssemblyName("UnknownPluginContracts"), AssemblyBuilderAccess.Run).DefineDynamicModule("UnknownPluginContracts");
 }

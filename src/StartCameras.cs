@@ -13,18 +13,22 @@ using UnityEngine.Networking;
 /// </summary>
 public static class StartCameras
 {
-    public const string ScreensConfigurationPath = "Settings/ScreensConfiguration";
     public const string SpecialScreenServicePath = "SpecialScreenService";
 
     /// <summary>
-    /// One screen on display 0, as a desktop station has it; no override of the logic camera
-    /// settings; the special-screen service prefab.
+    /// The screen layouts shipped in `configuration/screens.xml` (one, two and three screens); no
+    /// override of the logic camera settings; the special-screen service prefab.
     /// </summary>
     public static void RegisterAssets()
     {
-        var screens = ScriptableObject.CreateInstance<ScreensConfiguration>();
-        screens.screens.Add(new ScreenConfiguration { displayIndex = 0, resolution = new Vector2(1920, 1080), screenPosition = ScreenConfiguration.ScreenPosition.Main });
-        Resources.Register(ScreensConfigurationPath, screens);
+        foreach (var layout in System.Xml.Linq.XDocument.Load(Application.dataPath + "/configuration/screens.xml").Root.Elements("ScreensConfiguration"))
+        {
+            var screens = ScriptableObject.CreateInstance<ScreensConfiguration>();
+            foreach (var screen in layout.Elements("Screen"))
+                screens.screens.Add(new ScreenConfiguration { displayIndex = (int)screen.Attribute("display"), resolution = new Vector2((float)screen.Attribute("width"), (float)screen.Attribute("height")),
+                    screenPosition = System.Enum.Parse<ScreenConfiguration.ScreenPosition>((string)screen.Attribute("position")) });
+            Resources.Register((string)layout.Attribute("path"), screens);
+        }
         Resources.Register("Settings/LogicCamerasConfigurableSetting", ScriptableObject.CreateInstance<LogicCamerasConfigurableSetting>());
 
         var specialScreens = new GameObject(SpecialScreenServicePath);
@@ -56,17 +60,23 @@ public static class StartCameras
     }
 
     /// <summary>
-    /// The camera installer in its standard mode: the camera services' prefabs, a logic camera
-    /// template with one environment camera, and a setting and behaviour for each camera the
-    /// services create.
+    /// The camera installer in the mode that `Configuration_CameraInstallMode` names (`Standard`
+    /// when unset; `Debug` binds the debug camera service, whose prefab holds the camera it keeps,
+    /// tagged `Vehicle_AGX`): the camera services' prefabs, a logic camera template with one
+    /// environment camera, and a setting and behaviour for each camera the services create.
     /// </summary>
     public static AWSCameraInstallerAGX AddCameraInstaller(GameObject scene)
     {
         var installer = scene.AddComponent<AWSCameraInstallerAGX>();
+        JALTALORMonoInstaller.Configuration.TryGetValue("Configuration_CameraInstallMode", out string mode);
+        var debugCamera = new GameObject("DebugCamera") { tag = "Vehicle_AGX" }.AddComponent<Camera>();
+        var debugCameraService = new GameObject("DebugCameraService").AddComponent<DebugCameraServiceAGX>();
+        debugCamera.transform.SetParent(debugCameraService.transform, false);
+        debugCameraService.cameraList = new System.Collections.Generic.List<Camera> { debugCamera };
         installer.installSettings = new AWSCameraInstallerAGX.InstallSettings
         {
-            mode = AWSCameraInstallerAGX.InstallSettings.InstallMode.Standard,
-            debugCameraService = Prefab(new GameObject("DebugCameraService"), typeof(DebugCameraServiceAGX))
+            mode = string.IsNullOrEmpty(mode) ? AWSCameraInstallerAGX.InstallSettings.InstallMode.Standard : System.Enum.Parse<AWSCameraInstallerAGX.InstallSettings.InstallMode>(mode),
+            debugCameraService = Prefab(debugCameraService.gameObject)
         };
         installer.cameraService = Prefab(new GameObject("AWSCameraService"), typeof(AWSCameraService), typeof(AWSCameraConfigurator));
         installer.piCameraService = Prefab(new GameObject("AWSPIPOCameraService"), typeof(AWSPIPOCameraService), typeof(AWSCameraConfigurator));

@@ -43,7 +43,7 @@ public static class StartInfractions
         StartScene.Serialize(crash, "Distance", 30f);
         StartScene.Serialize(crash, "_maxSpeedAllowed", 30f);
         // A product with deformable meshes runs the mining scene, with the dumper faults.
-        if (Zenject.ProjectContext.Instance != null && JALTALORMonoInstaller.Configuration.TryGetValue("Product_Has_DeformableMeshes", out string _))
+        if (Zenject.ProjectContext.Instance != null && JALTALORMonoInstaller.Configuration.TryGetValue("Product_Has_DeformableMeshes", out bool deformableMeshes) && deformableMeshes)
         {
             Detector<UnloadWhileMovingInfraction>(service, UnloadWhileMovingId, "Infraction_UnloadWhileMoving");
             StartScene.Serialize(Detector<WrongDiggingOperationInfraction>(service, WrongDiggingId, "Infraction_WrongDiggingOperation"), "inclinationForInfraction", 15f);

@@ -51,6 +51,7 @@ public static class StartScene
         Serialize(vehicleDatabaseService.AddComponent<VehicleDatabaseService>(), "dataModelManager", vehicleDatabase);
 
         StartCameras.RegisterAssets();
+        StartVR.RegisterAssets();
 
         StartDebugger.AddToScene();
         var scene = new GameObject("SceneContext");
@@ -73,6 +74,7 @@ public static class StartScene
         if (ProjectContext.Instance != null && !SimMode.IsReplayMode())
         {
             sceneContext.Installers.Add(StartCameras.AddCameraInstaller(scene));
+            sceneContext.Installers.Add(StartVR.AddSceneVRInstaller(scene));
             // The mirrors' frame-rate service renders through the camera service, which the TM
             // product's scene does not have.
             if (JALTALORMonoInstaller.Configuration.GetValue("Product_Key") != "TM")
@@ -85,7 +87,7 @@ public static class StartScene
         sceneContext.Installers.Add(StartVR.AddLeapInstaller(scene));
         // A product with deformable meshes runs the mining scene, whose installer binds the
         // deformable terrain service.
-        if (JALTALORMonoInstaller.Configuration.TryGetValue("Product_Has_DeformableMeshes", out string _))
+        if (JALTALORMonoInstaller.Configuration.TryGetValue("Product_Has_DeformableMeshes", out bool deformableMeshes) && deformableMeshes)
             sceneContext.Installers.Add(StartTerrain.AddDeformableTerrainInstaller(scene));
         // The instructor station's scene also holds the instructor's hot-key proxies. The project
         // context, which reads the station's mode, comes up before any scene.

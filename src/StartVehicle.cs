@@ -248,8 +248,8 @@ public static class StartVehicle
 
     /// <summary>
     /// The circuit's spawn points (zones 1 and 2, each with one point open to instructor and
-    /// student for every vehicle the exercise may name) for right-hand traffic, the default
-    /// circulation direction.
+    /// student for every vehicle the exercise may name) for right- and left-hand traffic, and the
+    /// circulation direction of each country.
     /// </summary>
     private static void RegisterSpawnPoints()
     {
@@ -267,12 +267,17 @@ public static class StartVehicle
         var packages = (List<SpawnPointSetting.SpawnPointPackageSetting>)typeof(SpawnPointSetting)
             .GetField("_spawnPointSettings", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(spawnPointSetting);
         packages.Add(package);
+        packages.Add(new SpawnPointSetting.SpawnPointPackageSetting { CirculationDirectionType = EnvironmentParams.TCirculationDirection.LEFT, SpawnPointPrefab = spawnPoints });
         Resources.Register("Settings/SpawnPoint", spawnPointSetting);
 
         var circulation = ScriptableObject.CreateInstance<CirculationDirectionSetting>();
         circulation.CirculationDirectionType = EnvironmentParams.TCirculationDirection.RIGHT;
+        var leftHand = ScriptableObject.CreateInstance<CirculationDirectionSetting>();
+        leftHand.CirculationDirectionType = EnvironmentParams.TCirculationDirection.LEFT;
         var localizationData = ScriptableObject.CreateInstance<LocalizationDataSetting>();
-        localizationData.GetDataModifier(LocalizationParams.TLocalization.DEFAULT).SpawnPointSetting = circulation;
+        // Each country's driving side (New Zealand drives on the left); the circuit's spawn points serve both.
+        foreach (LocalizationParams.TLocalization country in System.Enum.GetValues(typeof(LocalizationParams.TLocalization)))
+            localizationData.GetDataModifier(country).SpawnPointSetting = country == LocalizationParams.TLocalization.NZ ? leftHand : circulation;
         Resources.Register("Settings/LocalizationData", localizationData);
     }
 

@@ -1,7 +1,6 @@
 // VR: the global VR service and its cockpit calibration, and the Leap fingertip interaction manager.
 using System.IO;
 using System.Linq;
-using TellaDor.Services.Patterns;
 using TellaDor.Services.VR;
 using UnityEngine;
 using UnityEngine.XR;
@@ -55,24 +54,10 @@ public class VRTests
         public Status CurrentStatus() => Status.NORMAL;
     }
 
-    /// <summary>The scene's VR service, which needs the camera service that the scene does not bind yet.</summary>
-    private class SceneVR : ISceneVRService
-    {
-        public GameObject FingerIndexRef { get; set; }
-        public string ServiceName => "SceneVR";
-        public bool IsServiceReady => true;
-        public event ServiceReady OnServiceReady { add { } remove { } }
-        public event ServiceInitializationFailed OnServiceFailed { add { } remove { } }
-        public void InitializeInScene(TellaDor.Configuration.IExerciseConfiguration exerciseConfiguration) { }
-        public void OnExerciseEndInScene() { }
-        public void FinalizeInScene() { }
-    }
-
     [Fact]
     public void TheLeapInstallerMakesTheInteractionManagerThatDrawsTheFingertipRay()
     {
         var sim = Simulation.Start(("Configuration_Uses_LeapMotion", "1"));
-        sim.Container.Bind<ISceneVRService>().FromInstance(new SceneVR());
         var factory = sim.Resolve<VRUILeapInteractionManager.VRUILeapInteractionManagerFactory>();
         var manager = factory.Create(new IVRLeapInteractable[] { new Interactable() });
 

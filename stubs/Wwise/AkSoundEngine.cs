@@ -1,4 +1,4 @@
-// Stands in for the Wwise sound engine (AkSoundEngine): plays no sound, keeps what is loaded, posted, stopped and set so it can be read back.
+// Stands in for the Wwise sound engine (AkSoundEngine): plays no sound, keeps what is loaded, posted, stopped and set so it can be read back, and writes each posted event, switch change and RTPC change to the log (the sound device's output).
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
@@ -60,6 +60,7 @@ public static class AkSoundEngine
         if (LoadedBanks.Count == 0) return 0;
         var posting = new Posting { EventName = in_pszEventName, GameObject = in_gameObjectID, PlayingId = ++lastPlayingId };
         Posted.Add(posting);
+        Debug.Log("[Wwise] Event " + in_pszEventName + " on " + Name(in_gameObjectID));
         return posting.PlayingId;
     }
 
@@ -88,6 +89,8 @@ public static class AkSoundEngine
 
     public static AKRESULT SetSwitch(string in_pszSwitchGroup, string in_pszSwitchState, GameObject in_gameObjectID)
     {
+        if (!Switches.TryGetValue((in_gameObjectID, in_pszSwitchGroup), out var old) || old != in_pszSwitchState)
+            Debug.Log("[Wwise] Switch " + in_pszSwitchGroup + " = " + in_pszSwitchState + " on " + Name(in_gameObjectID));
         Switches[(in_gameObjectID, in_pszSwitchGroup)] = in_pszSwitchState;
         return AKRESULT.AK_Success;
     }
@@ -96,6 +99,8 @@ public static class AkSoundEngine
 
     public static AKRESULT SetRTPCValue(string in_pszRtpcName, float in_value, GameObject in_gameObjectID)
     {
+        if (!RtpcValues.TryGetValue((in_gameObjectID, in_pszRtpcName), out var old) || old != in_value)
+            Debug.Log("[Wwise] RTPC " + in_pszRtpcName + " = " + in_value.ToString(System.Globalization.CultureInfo.InvariantCulture) + " on " + Name(in_gameObjectID));
         RtpcValues[(in_gameObjectID, in_pszRtpcName)] = in_value;
         return AKRESULT.AK_Success;
     }
@@ -105,6 +110,8 @@ public static class AkSoundEngine
         AuxSends[in_gameObjectID] = in_aAuxSendValues;
         return AKRESULT.AK_Success;
     }
+
+    private static string Name(GameObject go) => go == null ? "(global)" : go.name;
 
     public static AKRESULT Suspend()
     {

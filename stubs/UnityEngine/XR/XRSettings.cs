@@ -13,8 +13,12 @@ namespace UnityEngine.XR
         public static int eyeTextureWidth => 0;
         public static int eyeTextureHeight => 0;
 
-        /// <summary>No device can be loaded in the stand-in: the loaded device name stays empty ("None" and "" mean none).</summary>
-        public static void LoadDeviceByName(string deviceName) => loadedDeviceName = "";
+        /// <summary>No device can be loaded in the stand-in: the loaded device name stays empty ("None" and "" mean none), and the log says so as the engine's XR does.</summary>
+        public static void LoadDeviceByName(string deviceName)
+        {
+            loadedDeviceName = "";
+            Debug.LogWarning("XR: device [" + deviceName + "] not loaded: no headset present");
+        }
         public static void LoadDeviceByName(string[] prioritizedDeviceNameList) => loadedDeviceName = "";
     }
 }
