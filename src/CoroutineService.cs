@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using MovementEffects;
 using TellaDor.Services;
+using TellaDor.Utils;
 using UnityEngine;
 
 /// <summary>
@@ -22,7 +23,8 @@ public class CoroutineService : MonoBehaviour, ICoroutineService {
     public void GlobalInitialization() {
         DontDestroyOnLoad(Timing.Instance);
         IsServiceReady = true;
-        OnServiceReady?.Invoke(this);
+        // Throws if no handler subscribed to OnServiceReady before this call.
+        OnServiceReady(this);
     }
     
     /// <summary>

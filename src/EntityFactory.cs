@@ -1,3 +1,4 @@
+using TellaDor.Services.SceneryService;
 using TellaDor.Services;
 using UnityEngine;
 using Zenject;
@@ -128,7 +129,7 @@ public class EntityFactory : MonoBehaviour, IAbstractEntityFactory
         {
             entitiesCache.Add(go.name,go);
         }
-        else if (go != null)
+        else
         {
             PrintAssetAlreadyInCache(go.name, go);
         }

@@ -57,7 +57,7 @@ public class GameObjectCreationService : MonoService, IGameObjectCreationService
 		}
 
 		RegisterNetMessages();
-        OnServiceReady?.Invoke(this);
+        OnServiceReady(this);
 	}
 
 	public void FinalizeInScene()
@@ -65,6 +65,7 @@ public class GameObjectCreationService : MonoService, IGameObjectCreationService
         pool.Destroy();
 
         spawnCallback.Clear();
+        spawnCallback = null;
         NetFinalize();
 	}
 
@@ -263,6 +264,7 @@ public class GameObjectCreationService : MonoService, IGameObjectCreationService
 			NetworkServer.Destroy(spawnedIdentities[i].gameObject);
 		}
 		spawnedIdentities.Clear();
+		spawnedIdentities = null;
     }
 
 	public void OnExerciseEndInScene()

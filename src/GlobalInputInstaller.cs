@@ -2,6 +2,7 @@ using System;
 using Rewired;
 using TellaDor.Exceptions;
 using TellaDor.Services;
+using TellaDor.Utils;
 using UnityEngine;
 using Zenject;
 using IMapper = TellaDor.Services.IMapper;

@@ -50,6 +50,8 @@ public static class StartInfractions
             Detector<WrongDumperFillOperationInfraction>(service, WrongDumperFillId, "Infraction_WrongDumperFillOperation");
         }
         EngineHost.MakeAsset(service);
+        // The detectors are off until the service starts them, as it turns them off at the exercise's end.
+        foreach (var detector in service.GetComponentsInChildren<InfractionMonobehaviour>(true)) detector.enabled = false;
         var installer = scene.AddComponent<InfractionInstaller>();
         installer.infractionServicePrefab = service;
         return installer;

@@ -114,7 +114,7 @@ public class PivotTests
         Assert.True(handler.IsPivotInRemote(remote));
         Assert.Same(local, handler.GetPivotInPosition(0, TellaDor.Services.AWSCamera.PIVOT_SOURCE.LOCAL, external));
         Assert.Null(handler.GetPivotInPosition(1, TellaDor.Services.AWSCamera.PIVOT_SOURCE.LOCAL, external));
-        Assert.Null(handler.GetCurrentPIPivot(TellaDor.Services.AWSCamera.PIVOT_SOURCE.LOCAL, external));
+        Assert.Throws<System.NullReferenceException>(() => handler.GetCurrentPIPivot(TellaDor.Services.AWSCamera.PIVOT_SOURCE.LOCAL, external));
 
         handler.Dispose();
         sim.Resolve<IGameObjectCreationService>().Create(PivotObject("Late", (TellaDor.Services.AWSCamera.PIVOT_TYPE.DRIVING, true)));

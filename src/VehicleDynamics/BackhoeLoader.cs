@@ -11,7 +11,9 @@ namespace VehicleDynamics {
     /// </summary>
     public class BackhoeLoader : IBackhoeLoader {
 
-        public enum SeatPositionType { front, back }
+        // Up and Down are the seat input's names: the button held turns the seat up to the back
+        // arm, released it is down at the front, where the loader starts.
+        public enum SeatPositionType { front, back, Up = back, Down = front }
 
         private SeatPositionType seatPosition;
 

@@ -1,4 +1,5 @@
 using TellaDor.HUD;
+using TellaDor.Utils;
 using System;
 using System.Collections;
 using System.Collections.Generic;

@@ -1,3 +1,4 @@
+using VehicleDynamics;
 using Breakdown = VehicleDynamics.Breakdown;
 
 namespace TellaDor.HUD

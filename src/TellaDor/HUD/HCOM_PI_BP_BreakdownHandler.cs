@@ -1,4 +1,5 @@
 using TellaDor.Services.Telemetry;
+using VehicleDynamics;
 using Breakdown = VehicleDynamics.Breakdown;
 
 namespace TellaDor.HUD

@@ -1,4 +1,5 @@
 using TellaDor.Services.Telemetry;
+using Sirenix.OdinInspector;
 using UnityEngine;
 
 namespace TellaDor.HUD

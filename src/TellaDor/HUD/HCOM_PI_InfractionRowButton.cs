@@ -1,3 +1,4 @@
+using TellaDor.Services;
 using TellaDor.Services.Replay;
 using TellaDor.Services.Infraction;
 using Zenject;

@@ -2,6 +2,7 @@ using UnityEngine;
 using Zenject;
 using System.Collections;
 using Sirenix.OdinInspector;
+using TellaDor.Services;
 using TellaDor.Services.Replay;
 
 namespace TellaDor.HUD

@@ -1,4 +1,5 @@
 using TellaDor.Services;
+using TellaDor.UI;
 using UnityEngine;
 using UnityEngine.UI;
 using VehicleDynamics;

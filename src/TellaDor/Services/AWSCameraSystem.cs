@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using Zenject;
 using TellaDor.Exceptions;
+using Sirenix.OdinInspector;
 using TellaDor.Services.AWSCamera;
 
 namespace TellaDor.Services

@@ -3,10 +3,12 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using Zenject;
+using Sirenix.OdinInspector;
 
 using TellaDor.Exceptions;
 using TellaDor.Services.ProductService;
 using TellaDor.Services.AWSCamera;
+using TellaDor.Utils;
 using VehicleFactory;
 using VehicleDynamics;
 using TellaDor.Configuration;

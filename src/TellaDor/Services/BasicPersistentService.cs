@@ -37,7 +37,8 @@ namespace TellaDor.Services
         public void WriteTrace(IPersistent data)
         {
             Debug.Log("writting line: "+ data.PersistentRepresentation);
-            file?.WriteLine(data.PersistentRepresentation);
+            // Throws if Initialize failed to open the file, since file stays null then.
+            file.WriteLine(data.PersistentRepresentation);
         }
 
         /// <summary>

@@ -25,7 +25,7 @@ namespace VehicleDynamics.Input
 
         private BackhoeLoader.SeatPositionType CheckPosition()
         {
-            return inputService.GetButton(changeSeatPosID) ? BackhoeLoader.SeatPositionType.back : BackhoeLoader.SeatPositionType.front;
+            return inputService.GetButton(changeSeatPosID) ? BackhoeLoader.SeatPositionType.Up : BackhoeLoader.SeatPositionType.Down;
         }
     }
 }

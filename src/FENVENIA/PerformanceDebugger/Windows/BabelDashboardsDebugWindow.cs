@@ -1,5 +1,6 @@
 using System;
 using System.Reflection;
+using Babel;
 using UnityEngine;
 using Debug = UnityEngine.Debug;
 

@@ -1,5 +1,6 @@
 using UnityEngine;
 using Zenject;
+using TellaDor.Services;
 using TellaDor.Services.TrainingManager;
 
 

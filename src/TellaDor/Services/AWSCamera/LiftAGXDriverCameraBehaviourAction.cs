@@ -3,13 +3,11 @@ namespace TellaDor.Services.AWSCamera
     using UnityEngine;
 
     using HutongGames.PlayMaker;
-    //using TellaDor.Services.Orchestrator.Game;
     using VehicleDynamics;
     using VehicleDynamics.Descriptors.Algoryx;
     using Zenject;
     using VehicleDynamics.Descriptors;
     using VehicleDynamics.AGX;
-    //using TellaDor.Services.Cameras;
 
     public partial class LiftAGXDriverCameraBehaviourAction : BaseCameraBehaviourAction
     {

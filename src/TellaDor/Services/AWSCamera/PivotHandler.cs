@@ -196,7 +196,7 @@ namespace TellaDor.Services.AWSCamera
 		{
 			Dictionary<PIVOT_TYPE, LinkedListNode<Pivot>> dic = source == PIVOT_SOURCE.REMOTE ? currentRemotePivotsInPIMonitorByType : currentLocalPivotsInPIMonitorByType;
 			// Throws when the type was never registered; the value is null before the first cycle.
-			return dic[pivotType]?.Value;
+			return dic[pivotType].Value;
 		}
 
 		public Pivot GetPivotInPosition (int posCamera, PIVOT_SOURCE pivotSource, PIVOT_TYPE pivotType)

@@ -1,4 +1,5 @@
 using System;
+using Sirenix.Serialization;
 
 namespace TellaDor.Services.EnvironmentService
 {

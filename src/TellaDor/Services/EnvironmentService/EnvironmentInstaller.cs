@@ -1,4 +1,5 @@
 using System;
+using DG.Tweening;
 using System.Linq;
 using UnityEngine;
 using TellaDor.Services;

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using AwesomeTechnologies.VegetationStudio;
 using Zenject;
 using UnityEngine;
 using TellaDor.Services.Network.Messages;

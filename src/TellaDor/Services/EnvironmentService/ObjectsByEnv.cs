@@ -1,5 +1,6 @@
 using Assets.tellador.CommonTools.Utils;
 using TellaDor.Services;
+using TellaDor.Utils;
 using UnityEngine;
 using Zenject;
 

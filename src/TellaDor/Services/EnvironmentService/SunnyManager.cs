@@ -1,3 +1,4 @@
+using AwesomeTechnologies.VegetationStudio;
 
 namespace TellaDor.Services.EnvironmentService
 {

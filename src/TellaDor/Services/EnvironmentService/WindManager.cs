@@ -1,3 +1,4 @@
+using AwesomeTechnologies.VegetationStudio;
 using UnityEngine;
 
 namespace TellaDor.Services.EnvironmentService

@@ -275,7 +275,7 @@ namespace TellaDor.Services.Infraction
         private void Update()
         {
             // The edge filter turns the pulse held by _isInfringing into one OnHigh per hit.
-            flankedCollisionSignalEdge?.Update(_isInfringing);
+            flankedCollisionSignalEdge.Update(_isInfringing);
         }
 
         private void OnEnable()

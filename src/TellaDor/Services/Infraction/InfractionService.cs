@@ -50,6 +50,7 @@ namespace TellaDor.Services.Infraction
             foreach (var detector in detectors)
             {
                 detector.OnInfraction += OnInfraction;
+                detector.enabled = true;
                 detector.Init();
             }
 

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using DG.Tweening;
 using TellaDor.Vehicles;
 using UnityEngine;
 using Zenject;

@@ -1,4 +1,5 @@
 using UnityEngine;
+using UnityEngine.UI;
 using Assets.Shaders;
 
 namespace Assets.configuration.scenes.Scripts

@@ -33,7 +33,7 @@ namespace TellaDor.Services.Network.Messages
 				for (int i = 0; i < length; i++)
 				{
 					// The field order and widths here must match Deserialize exactly: Int16 id,
-					// three sbyte deltas, three byte rotations, then a byte scale.
+					// three byte deltas, three byte rotations, then a byte scale.
 					writer.Write(Data.transformsData[i].Id);
 					writer.Write(Data.transformsData[i].deltaPosition.x);
 					writer.Write(Data.transformsData[i].deltaPosition.y);
@@ -49,7 +49,7 @@ namespace TellaDor.Services.Network.Messages
 				writer.Write((Int16)length);
 				for (int i = 0; i < length; i++)
 				{
-					// Corrector positions are full floats, unlike the sbyte deltas above, while
+					// Corrector positions are full floats, unlike the byte deltas above, while
 					// rotation and scale stay as bytes.
 					writer.Write(Data.positionCorrector[i].Id);
 					writer.Write(Data.positionCorrector[i].position.x);
