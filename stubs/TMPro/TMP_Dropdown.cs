@@ -1,94 +1,10 @@
-// Stand-in for TMPro.TMP_Dropdown: options, value (kept within the options) with onValueChanged, and the caption showing the chosen option are real; no list is drawn (TextMeshPro stand-in, not the package's code).
-using System;
-using System.Collections.Generic;
-using UnityEngine;
-using UnityEngine.Events;
-using UnityEngine.EventSystems;
+// Stand-in for TMPro.TMP_Dropdown: the shared dropdown stand-in (UnityEngine.UI.DropdownStandIn) with a TextMeshPro caption (TextMeshPro stand-in, not the package's code).
 using UnityEngine.UI;
 
 namespace TMPro
 {
-    public class TMP_Dropdown : Selectable, IPointerClickHandler, ISubmitHandler, ICancelHandler
+    public class TMP_Dropdown : DropdownStandIn<TMP_Text>
     {
-        [Serializable]
-        public class OptionData
-        {
-            [SerializeField] private string m_Text;
-            [SerializeField] private Sprite m_Image;
-            public OptionData() { }
-            public OptionData(string text) { m_Text = text; }
-            public OptionData(Sprite image) { m_Image = image; }
-            public OptionData(string text, Sprite image) { m_Text = text; m_Image = image; }
-            public string text { get => m_Text; set => m_Text = value; }
-            public Sprite image { get => m_Image; set => m_Image = value; }
-        }
-
-        [Serializable]
-        public class OptionDataList
-        {
-            [SerializeField] private List<OptionData> m_Options = new List<OptionData>();
-            public List<OptionData> options { get => m_Options; set => m_Options = value; }
-        }
-
-        [Serializable]
-        public class DropdownEvent : UnityEvent<int> { }
-
-        [SerializeField] private RectTransform m_Template;
-        [SerializeField] private TMP_Text m_CaptionText;
-        [SerializeField] private Image m_CaptionImage;
-        [SerializeField] private TMP_Text m_ItemText;
-        [SerializeField] private Image m_ItemImage;
-        [SerializeField] private int m_Value;
-        [SerializeField] private OptionDataList m_Options = new OptionDataList();
-        [SerializeField] private DropdownEvent m_OnValueChanged = new DropdownEvent();
-
-        public RectTransform template { get => m_Template; set => m_Template = value; }
-        public TMP_Text captionText { get => m_CaptionText; set { m_CaptionText = value; RefreshShownValue(); } }
-        public Image captionImage { get => m_CaptionImage; set { m_CaptionImage = value; RefreshShownValue(); } }
-        public TMP_Text itemText { get => m_ItemText; set => m_ItemText = value; }
-        public Image itemImage { get => m_ItemImage; set => m_ItemImage = value; }
-        public List<OptionData> options { get => m_Options.options; set { m_Options.options = value; RefreshShownValue(); } }
-        public DropdownEvent onValueChanged { get => m_OnValueChanged; set => m_OnValueChanged = value; }
-        public bool IsExpanded { get; private set; }
-
-        public int value { get => m_Value; set => Set(value, true); }
-        public void SetValueWithoutNotify(int input) => Set(input, false);
-
-        private void Set(int input, bool sendCallback)
-        {
-            if (input == m_Value || options.Count == 0) return;
-            m_Value = Mathf.Clamp(input, 0, options.Count - 1);
-            RefreshShownValue();
-            if (sendCallback) m_OnValueChanged.Invoke(m_Value);
-        }
-
-        protected override void Start()
-        {
-            base.Start();
-            RefreshShownValue();
-        }
-
-        public void RefreshShownValue()
-        {
-            var data = options.Count > 0 ? options[Mathf.Clamp(m_Value, 0, options.Count - 1)] : new OptionData();
-            if (m_CaptionText != null) m_CaptionText.text = data.text ?? "";
-            if (m_CaptionImage != null)
-            {
-                m_CaptionImage.sprite = data.image;
-                m_CaptionImage.enabled = data.image != null;
-            }
-        }
-
-        public void AddOptions(List<OptionData> options) { this.options.AddRange(options); RefreshShownValue(); }
-        public void AddOptions(List<string> options) { foreach (var o in options) this.options.Add(new OptionData(o)); RefreshShownValue(); }
-        public void AddOptions(List<Sprite> options) { foreach (var o in options) this.options.Add(new OptionData(o)); RefreshShownValue(); }
-        public void ClearOptions() { options.Clear(); m_Value = 0; RefreshShownValue(); }
-
-        public void Show() { if (IsActive() && IsInteractable()) IsExpanded = true; }
-        public void Hide() => IsExpanded = false;
-
-        public virtual void OnPointerClick(PointerEventData eventData) => Show();
-        public virtual void OnSubmit(BaseEventData eventData) => Show();
-        public virtual void OnCancel(BaseEventData eventData) => Hide();
+        protected override void SetCaption(TMP_Text caption, string text) => caption.text = text;
     }
 }

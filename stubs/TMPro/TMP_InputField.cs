@@ -1,4 +1,4 @@
-// Stand-in for TMPro.TMP_InputField: the text (cut to the character limit) with onValueChanged, focus, onSelect/onDeselect and onEndEdit are real; no keys are read (TextMeshPro stand-in, not the package's code).
+// Stand-in for TMPro.TMP_InputField: the shared input field stand-in (UnityEngine.UI.InputFieldStandIn) with a TextMeshPro text, and the onSelect, onDeselect and onSubmit events (TextMeshPro stand-in, not the package's code).
 using System;
 using UnityEngine;
 using UnityEngine.Events;
@@ -7,90 +7,36 @@ using UnityEngine.UI;
 
 namespace TMPro
 {
-    public class TMP_InputField : Selectable, ISubmitHandler
+    public class TMP_InputField : InputFieldStandIn<TMP_Text>
     {
-        public enum ContentType { Standard, Autocorrected, IntegerNumber, DecimalNumber, Alphanumeric, Name, EmailAddress, Password, Pin, Custom }
-        public enum LineType { SingleLine, MultiLineSubmit, MultiLineNewline }
-
-        [Serializable] public class SubmitEvent : UnityEvent<string> { }
-        [Serializable] public class OnChangeEvent : UnityEvent<string> { }
         [Serializable] public class SelectionEvent : UnityEvent<string> { }
 
-        [SerializeField] protected TMP_Text m_TextComponent;
-        [SerializeField] protected Graphic m_Placeholder;
-        [SerializeField] private ContentType m_ContentType;
-        [SerializeField] private LineType m_LineType;
-        [SerializeField] private int m_CharacterLimit;
-        [SerializeField] private bool m_ReadOnly;
-        [SerializeField] protected string m_Text = string.Empty;
-        [SerializeField] private SubmitEvent m_OnEndEdit = new SubmitEvent();
         [SerializeField] private SubmitEvent m_OnSubmit = new SubmitEvent();
         [SerializeField] private SelectionEvent m_OnSelect = new SelectionEvent();
         [SerializeField] private SelectionEvent m_OnDeselect = new SelectionEvent();
-        [SerializeField] private OnChangeEvent m_OnValueChanged = new OnChangeEvent();
 
-        public TMP_Text textComponent { get => m_TextComponent; set => m_TextComponent = value; }
-        public Graphic placeholder { get => m_Placeholder; set => m_Placeholder = value; }
-        public ContentType contentType { get => m_ContentType; set => m_ContentType = value; }
-        public LineType lineType { get => m_LineType; set => m_LineType = value; }
-        public bool multiLine => m_LineType != LineType.SingleLine;
-        public int characterLimit { get => m_CharacterLimit; set { m_CharacterLimit = Math.Max(0, value); SetText(m_Text, true); } }
-        public bool readOnly { get => m_ReadOnly; set => m_ReadOnly = value; }
-        public SubmitEvent onEndEdit { get => m_OnEndEdit; set => m_OnEndEdit = value; }
         public SubmitEvent onSubmit { get => m_OnSubmit; set => m_OnSubmit = value; }
         public SelectionEvent onSelect { get => m_OnSelect; set => m_OnSelect = value; }
         public SelectionEvent onDeselect { get => m_OnDeselect; set => m_OnDeselect = value; }
-        public OnChangeEvent onValueChanged { get => m_OnValueChanged; set => m_OnValueChanged = value; }
-        public bool isFocused { get; private set; }
-        public int caretPosition { get; set; }
         public int stringPosition { get => caretPosition; set => caretPosition = value; }
 
-        public string text { get => m_Text; set => SetText(value, true); }
-        public void SetTextWithoutNotify(string input) => SetText(input, false);
+        protected override void Show(TMP_Text textComponent, string text) => textComponent.text = text;
 
-        private void SetText(string value, bool sendCallback)
-        {
-            value ??= string.Empty;
-            if (m_CharacterLimit > 0 && value.Length > m_CharacterLimit) value = value.Substring(0, m_CharacterLimit);
-            if (value == m_Text) return;
-            m_Text = value;
-            if (m_TextComponent != null) m_TextComponent.text = value;
-            if (m_Placeholder != null) m_Placeholder.enabled = value.Length == 0;
-            caretPosition = Math.Min(caretPosition, value.Length);
-            if (sendCallback) m_OnValueChanged.Invoke(value);
-        }
-
-        public void ActivateInputField()
-        {
-            if (!IsActive() || !IsInteractable()) return;
-            isFocused = true;
-        }
-
-        public void DeactivateInputField(bool clearSelection = false)
-        {
-            if (!isFocused) return;
-            isFocused = false;
-            m_OnEndEdit.Invoke(m_Text);
-        }
-
-        public void MoveTextEnd(bool shift) => caretPosition = m_Text.Length;
-        public void MoveTextStart(bool shift) => caretPosition = 0;
+        public void DeactivateInputField(bool clearSelection) => DeactivateInputField();
 
         public override void OnSelect(BaseEventData eventData)
         {
             base.OnSelect(eventData);
             m_OnSelect.Invoke(m_Text);
-            ActivateInputField();
         }
 
         public override void OnDeselect(BaseEventData eventData)
         {
-            DeactivateInputField();
-            m_OnDeselect.Invoke(m_Text);
             base.OnDeselect(eventData);
+            m_OnDeselect.Invoke(m_Text);
         }
 
-        public virtual void OnSubmit(BaseEventData eventData)
+        public override void OnSubmit(BaseEventData eventData)
         {
             if (!IsActive() || !IsInteractable()) return;
             m_OnSubmit.Invoke(m_Text);

@@ -1,13 +1,13 @@
 namespace TellaDor.Services.Network.Messages
 {
-    /// <summary>
-    /// Errors that a client reports to the server.
-    /// </summary>
-    public enum NetError
-    {
-        ENVIRONMENT,
-        SPAWN,
-        TRAFFIC,
-        TRAFFIC_ENTITIES
-    }
+	/// <summary>
+	/// Errors that a client reports to the server.
+	/// </summary>
+	public enum NetError
+	{
+		ENVIRONMENT,
+		SPAWN,
+		TRAFFIC,
+		TRAFFIC_ENTITIES
+	}
 }

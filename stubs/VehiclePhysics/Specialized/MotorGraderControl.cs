@@ -1,3 +1,4 @@
+// Stand-in for the vehicle physics package's MotorGraderControl: the motor grader's hydraulics fed by data bus channel 3: each element moves at its rate within its limits.
 using System;
 using UnityEngine;
 

@@ -1,3 +1,4 @@
+// Stand-in for the vehicle physics package's DumperControl: the dump body's cylinder: its position follows the input at the extend and contract rates and turns the body up to maxAngle.
 using UnityEngine;
 
 namespace VehiclePhysics.Specialized

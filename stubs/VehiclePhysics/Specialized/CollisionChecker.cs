@@ -1,3 +1,4 @@
+// Stand-in for the vehicle physics package's CollisionChecker: the collision watcher of a machine part: it keeps the first contact's point and normal (zero once the contact ends) and raises OnCollision.
 using System;
 using UnityEngine;
 

@@ -1,3 +1,4 @@
+// Stand-in for the vehicle physics package's ExcavatorControl: the hydraulics of a backhoe with a sideshifting boom: swing, boom, stick, bucket and sideshift positions follow their inputs.
 using UnityEngine;
 
 namespace VehiclePhysics.Specialized

@@ -1,3 +1,4 @@
+// Stand-in for the vehicle physics package's StabilizersControl: the left and right stabilizer legs: each input lowers or raises its leg.
 using System;
 using UnityEngine;
 

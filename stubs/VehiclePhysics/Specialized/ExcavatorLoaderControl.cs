@@ -1,3 +1,4 @@
+// Stand-in for the vehicle physics package's ExcavatorLoaderControl: the hydraulics of an excavator arm (swing, boom, arm, rear and front buckets): each joint's position follows its input.
 using UnityEngine;
 
 namespace VehiclePhysics.Specialized

@@ -1,3 +1,4 @@
+// Stand-in for the vehicle physics package's WheelLoaderControl: the hydraulic boom and bucket of a loader arm: positions follow the inputs and turn the joints between their limits.
 using UnityEngine;
 
 namespace VehiclePhysics.Specialized

@@ -1,3 +1,4 @@
+// Stand-in for the vehicle physics package's MotorGraderVisualElements: the motor grader's visual parts whose poses the grader reports.
 using UnityEngine;
 
 namespace VehiclePhysics.Specialized
