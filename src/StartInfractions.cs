@@ -50,8 +50,8 @@ public static class StartInfractions
             Detector<WrongDumperFillOperationInfraction>(service, WrongDumperFillId, "Infraction_WrongDumperFillOperation");
         }
         EngineHost.MakeAsset(service);
-        // The detectors are off until the service starts them, as it turns them off at the exercise's end.
-        foreach (var detector in service.GetComponentsInChildren<InfractionMonobehaviour>(true)) detector.enabled = false;
+        // The detectors are inactive until the service starts those that the scenery applies.
+        foreach (var detector in service.GetComponentsInChildren<InfractionMonobehaviour>(true)) detector.gameObject.SetActive(false);
         var installer = scene.AddComponent<InfractionInstaller>();
         installer.infractionServicePrefab = service;
         return installer;

@@ -50,7 +50,7 @@ namespace TellaDor.Services.Infraction
             foreach (var detector in detectors)
             {
                 detector.OnInfraction += OnInfraction;
-                detector.enabled = true;
+                detector.gameObject.SetActive(true);
                 detector.Init();
             }
 
