@@ -98,7 +98,12 @@ public class TSLaneInfo {
 		user_BRT_Bus,
 		Cyclist,
 		user_Cyclist,
-		Railway
+		Railway,
+		// The lane kinds that the traffic services test as flags of a lane's mask; set apart from
+		// the numbered types above, so saved lanes keep their meaning.
+		StandardCar = 1 << 21,
+		buses = 1 << 22,
+		motorbike = 1 << 23
 	};
 
 	public enum LaneTypeInfo {

@@ -810,7 +810,7 @@ namespace TellaDor.Services
                 // flag. Otherwise, or when no lane data exists, the result is PositiveInfinity,
                 // meaning no limit.
                 if (_trafficNetworkManager.lanes != null &&
-                    ((_trafficNetworkManager.lanes[me].vehicleType & TSLaneInfo.VehicleType.Light) <= 0))
+                    ((_trafficNetworkManager.lanes[me].vehicleType & TSLaneInfo.VehicleType.StandardCar) <= 0))
                     Result = _trafficNetworkManager.lanes[me].maxSpeed;
                 else
                     Result = Single.PositiveInfinity;
@@ -845,7 +845,7 @@ namespace TellaDor.Services
                     // The same lane-type test as GetUserLaneSpeed. When it doesn't apply, the
                     // result defaults to true.
                     if (_trafficNetworkManager.lanes != null &&
-                        ((_trafficNetworkManager.lanes[lane].vehicleType & TSLaneInfo.VehicleType.Light) <= 0))
+                        ((_trafficNetworkManager.lanes[lane].vehicleType & TSLaneInfo.VehicleType.StandardCar) <= 0))
                         res = _trafficNetworkManager.lanes[lane].oppositeDirectionInfraction;
                     else
                         res = true;

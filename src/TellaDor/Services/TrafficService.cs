@@ -1073,7 +1073,7 @@ namespace TellaDor.Services
             if (laneFound < 0 || laneFound >= _tsMainManager.lanes.Length )
                 return float.PositiveInfinity;
 
-            if (_tsMainManager.lanes != null && !((_tsMainManager.lanes[laneFound].vehicleType & TSLaneInfo.VehicleType.Bus) > 0))
+            if (_tsMainManager.lanes != null && !((_tsMainManager.lanes[laneFound].vehicleType & TSLaneInfo.VehicleType.buses) > 0))
                 return _tsMainManager.lanes[laneFound].localizedMaxSpeed;
 
             return float.PositiveInfinity;
@@ -1102,7 +1102,7 @@ namespace TellaDor.Services
                 else
                 {
                     if (_tsMainManager.lanes != null && !(
-                            (_tsMainManager.lanes[lane].vehicleType & TSLaneInfo.VehicleType.Bus) > 0))
+                            (_tsMainManager.lanes[lane].vehicleType & TSLaneInfo.VehicleType.buses) > 0))
                         res = _tsMainManager.lanes[lane].oppositeDirectionInfraction;
                     else
                         res = true;
@@ -2102,7 +2102,7 @@ namespace TellaDor.Services
 		{
 			distance = this.GetDistanceByDifficulty(TDifficulty.Easy);
 			GetPositionAndRotationInFrontOf(distance, out _targetposition,  out _targetrotation, out _pointindex, out _laneindex, -1);
-			if ((_targetposition != null && _targetrotation != null) && (_laneindex != null && _pointindex != null && _tsMainManager.lanes[(int)_laneindex].vehicleType != TSLaneInfo.VehicleType.Cyclist))
+			if ((_targetposition != null && _targetrotation != null) && (_laneindex != null && _pointindex != null && _tsMainManager.lanes[(int)_laneindex].vehicleType != TSLaneInfo.VehicleType.motorbike))
 			{
 				EnableOvertakingVehicle(_overtakingVehicle);
 			}
@@ -2114,7 +2114,7 @@ namespace TellaDor.Services
 		{
 			distance = this.GetDistanceByDifficulty(TDifficulty.Easy);
 			GetPositionAndRotationInFrontOf(distance, out _targetposition,  out _targetrotation, out _pointindex, out _laneindex, -1);
-			if ((_targetposition != null && _targetrotation != null) && (_laneindex != null && _pointindex != null && _tsMainManager.lanes[(int)_laneindex].vehicleType != TSLaneInfo.VehicleType.Cyclist))
+			if ((_targetposition != null && _targetrotation != null) && (_laneindex != null && _pointindex != null && _tsMainManager.lanes[(int)_laneindex].vehicleType != TSLaneInfo.VehicleType.motorbike))
 			{
 				_trafficVehicleFactoryService.Create(TrafficVehicleInfo.Id.Mixta3CX, OnSlowVehicleSpawn);
 			}
@@ -2250,7 +2250,7 @@ namespace TellaDor.Services
 
 					if ((_targetposition != null && _targetrotation != null) && (_pointindex != null &&
 					     _playerFinder.CurrentDistanceToPoint <= 36f &&
-					     _tsMainManager.lanes[lane].vehicleType != TSLaneInfo.VehicleType.Cyclist))
+					     _tsMainManager.lanes[lane].vehicleType != TSLaneInfo.VehicleType.motorbike))
 					{
 						int nextCarIndex = this.TrafficSpawner.GetNextCarFarIndexNotPedestrian();
 						EnableJamVehicle(this.TrafficSpawner.trafficCars[nextCarIndex].gameObject);
