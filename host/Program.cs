@@ -13,6 +13,7 @@ public static class Program
         string input = null;
         bool screen = false;
         bool realtime = false;
+        string sceneName = "Main";
         for (int i = 0; i < args.Length; i++)
         {
             switch (args[i])
@@ -22,8 +23,9 @@ public static class Program
                 case "--input": input = args[++i]; break;
                 case "--screen": screen = true; break;
                 case "--realtime": realtime = true; break;
+                case "--scene": sceneName = args[++i]; break;
                 case "--help":
-                    Console.WriteLine("host [--frames N] [--config settings.xml] [--input script.txt] [--screen] [--realtime]");
+                    Console.WriteLine("host [--frames N] [--config settings.xml] [--input script.txt] [--screen] [--realtime] [--scene name]");
                     return 0;
                 default:
                     Console.Error.WriteLine("Unknown option " + args[i]);
@@ -31,7 +33,7 @@ public static class Program
             }
         }
 
-        EngineHost.Reset();
+        EngineHost.Reset(sceneName);
         Rewired.ReInput.Reset();
         if (input != null) InputScript.Load(input).Attach();
         var scene = StartScene.Create(config);

@@ -56,6 +56,7 @@ namespace TellaDor.Services.Infraction
             foreach (var detector in detectors)
             {
                 detector.OnInfraction += OnInfraction;
+                detector.gameObject.SetActive(true);
                 detector.Init();
             }
             InitNet();
