@@ -1,4 +1,4 @@
-// The host's input script: timed button, axis and key values, applied to the input stand-in at the start of the frame whose time reaches them.
+// The host's input script: timed button, axis and key values, applied to the input stand-in at the start of the frame whose time reaches them, and pointer clicks on named UI objects.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -14,7 +14,7 @@ public sealed class InputScript
     private readonly List<(float time, System.Action apply)> steps = new List<(float, System.Action)>();
     private int next;
 
-    /// <summary>Lines: "time button action 0|1", "time axis action value", "time key key 0|1"; '#' starts a comment.</summary>
+    /// <summary>Lines: "time button action 0|1", "time axis action value", "time key key 0|1", "time click object position"; '#' starts a comment.</summary>
     public static InputScript Load(string path)
     {
         var script = new InputScript();
@@ -25,7 +25,7 @@ public sealed class InputScript
             var line = raw.Split('#')[0].Trim();
             if (line.Length == 0) continue;
             var parts = line.Split((char[])null, StringSplitOptions.RemoveEmptyEntries);
-            if (parts.Length != 4) throw new FormatException(path + ":" + number + ": expected <time> <button|axis|key> <id-or-name> <value>");
+            if (parts.Length != 4) throw new FormatException(path + ":" + number + ": expected <time> <button|axis|key|click> <id-or-name> <value>");
             float time = float.Parse(parts[0], CultureInfo.InvariantCulture);
             float value = float.Parse(parts[3], CultureInfo.InvariantCulture);
             System.Action apply;
@@ -34,6 +34,7 @@ public sealed class InputScript
                 case "button": { int id = ActionId(parts[2]); apply = () => ReInput.SetButton(id, value != 0f); break; }
                 case "axis": { int id = ActionId(parts[2]); apply = () => ReInput.SetAxis(id, value); break; }
                 case "key": { var key = Key(parts[2]); apply = () => ReInput.SetKey(key, value != 0f); break; }
+                case "click": { string name = parts[2]; apply = () => Click(name, value); break; }
                 default: throw new FormatException(path + ":" + number + ": unknown kind " + parts[1]);
             }
             script.steps.Add((time, apply));
@@ -60,6 +61,26 @@ public sealed class InputScript
             .FirstOrDefault(f => f.IsLiteral && f.FieldType == typeof(int) && f.Name == text);
         if (field == null) throw new FormatException("Unknown input action " + text);
         return (int)field.GetRawConstantValue();
+    }
+
+    /// <summary>
+    /// The mouse's left button pressed and released on the active UI object of that name: a
+    /// slider is dragged to the position (0 to 1) in between.
+    /// </summary>
+    private static void Click(string name, float position)
+    {
+        var target = GameObject.Find(name);
+        if (target == null)
+        {
+            Debug.LogWarning("Input script: no active object " + name + " to click");
+            return;
+        }
+        var pointer = new UnityEngine.EventSystems.PointerEventData(UnityEngine.EventSystems.EventSystem.current) { button = UnityEngine.EventSystems.PointerEventData.InputButton.Left };
+        foreach (var handler in target.GetComponents<UnityEngine.EventSystems.IPointerDownHandler>()) handler.OnPointerDown(pointer);
+        var slider = target.GetComponent<UnityEngine.UI.Slider>();
+        if (slider != null) slider.normalizedValue = position;
+        foreach (var handler in target.GetComponents<UnityEngine.EventSystems.IPointerUpHandler>()) handler.OnPointerUp(pointer);
+        foreach (var handler in target.GetComponents<UnityEngine.EventSystems.IPointerClickHandler>()) handler.OnPointerClick(pointer);
     }
 
     private static WindowsKeyboardKeyCode Key(string text)

@@ -34,6 +34,7 @@ public static class Program
         EngineHost.RunFrames(frames);
         var orchestrator = scene.Container.Resolve<IOrchestrator>();
         Console.WriteLine("Ran " + frames + " frames; orchestrator ready: " + orchestrator.OrchestratorReady);
+        EngineHost.Quit();
         return 0;
     }
 }

@@ -30,10 +30,11 @@ public static class GameObjectExtensions
     }
 
     /// <summary>
-    /// The object is played back from a replay (it carries a ReplayIdentity).
+    /// The object is recorded and played back by the replay (its identity is registered on it).
     /// </summary>
     public static bool IsReplayObject(this GameObject go)
     {
-        return go.GetComponent("ReplayIdentity") != null;
+        var identity = go.GetComponent<TellaDor.Services.Registry.RegistrableIdentity>();
+        return identity != null && identity.IsRegistredOnType(TellaDor.Services.Registry.RegistryType.Replay);
     }
 }

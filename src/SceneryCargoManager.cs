@@ -15,8 +15,8 @@ public class SceneryCargoManager : MonoBehaviour, ISceneryCargoManager
     private UnloadZoneContainer[] _zones = new UnloadZoneContainer[0];
     private bool _settingLevel;
 
-    public float SandUnloadedOnDumper { get; private set; }
-    public float RocksUnloadedOnDumper { get; private set; }
+    public float SandUnloadedOnDumper { get; internal set; }
+    public float RocksUnloadedOnDumper { get; internal set; }
     public float CargoInVehicle => FindObjectsOfType<VehicleCargoContainer>().Sum(container => container.GetCargo());
     public bool HasAnyZoneChange { get; private set; }
     public IEnumerable<UnloadZoneContainer> GetUnloadZoneContainers => _zones;

@@ -63,14 +63,15 @@ public static class StartScene
         sceneContext.Installers.Add(StartVehicle.AddVehicleInstaller(scene));
         sceneContext.Installers.Add(StartEnvironment.AddEnvironmentInstaller(scene));
         sceneContext.Installers.Add(StartInfractions.AddInfractionInstaller(scene));
+        sceneContext.Installers.Add(StartReplay.AddReplayInstaller(scene));
         var scenery = scene.AddComponent<Assets.platform.installers.SceneryServiceInstaller>();
         scenery.ScenesData = ScriptableObject.CreateInstance<TellaDor.Services.SceneryService.ScenesDataSetting>();
         scenery.ScenesDataVR = ScriptableObject.CreateInstance<TellaDor.Services.SceneryService.ScenesDataSetting>();
         sceneContext.Installers.Add(scenery);
-        // The replay station's cameras wait for the replay scene service (not built yet): its
-        // scene leaves the camera installer out. The instructor's PI/PO cameras are ready once
-        // the trainee's station has sent its pivots, so until then the instructor's load waits.
-        if (ProjectContext.Instance != null && !SimMode.IsReplayMode())
+        // The replay station's cameras follow the replay, so a replay station without a replay
+        // has none. The instructor's PI/PO cameras are ready once the trainee's station has sent
+        // its pivots, so until then the instructor's load waits.
+        if (ProjectContext.Instance != null && (!SimMode.IsReplayMode() || StartReplay.ReplayFilePath() != null))
         {
             sceneContext.Installers.Add(StartCameras.AddCameraInstaller(scene));
             // The mirrors' frame-rate service renders through the camera service, which the TM

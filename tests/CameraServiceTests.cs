@@ -106,6 +106,10 @@ public class CameraServiceTests
         public void GoToIndex(float time) { CurrentReplayTime = time; OnReplayProgress?.Invoke(CurrentReplayNormalized); }
         public void RewindToIndex(float timeNormalized) => CurrentReplayTime = timeNormalized * LastReplayTime;
         public float GetRealTimeCurrentPositionSlider(float timeNormalized) => timeNormalized * LastReplayTime;
+        public GameObject GetReplayObjectById(int id) => null;
+        public void InitializeInScene(IExerciseConfiguration exerciseConfiguration) { }
+        public void OnExerciseEndInScene() { }
+        public void FinalizeInScene() { }
     }
 
     [Fact]
@@ -122,7 +126,7 @@ public class CameraServiceTests
         Assert.False(created || service.IsServiceReady);
 
         var replayed = new GameObject("ReplayedVehicle");
-        replayed.AddComponent<TellaDor.Services.Replay.ReplayIdentity>();
+        Machines.Set(replayed.AddComponent<TellaDor.Services.Registry.RegistrableIdentity>(), "registryTypes", new List<TellaDor.Services.Registry.RegistryType> { TellaDor.Services.Registry.RegistryType.Replay });
         StartCameras.AddVehiclePivots(replayed, new GameObject("Unused"));
         sim.Resolve<IGameObjectCreationService>().Create(replayed);
         replay.Ready();

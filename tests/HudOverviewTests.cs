@@ -82,7 +82,7 @@ public class HudOverviewTests
     {
         var sim = HudScreenTests.StartHud(("Configuration_SimulatorMode", "Replay"));
         var replay = new CameraServiceTests.ReplayScene();
-        sim.Container.Bind<ISceneReplayService>().FromInstance(replay);
+        sim.Container.Rebind<ISceneReplayService>().FromInstance(replay);
         ReplayControls(HudScreenTests.ScreenPrefab<HSCR_ReplayScreen>("Replay"));
         var controls = Shown<HDES_Replay>(sim, "Replay");
         Assert.Equal("00:00 / 02:00", controls.replayTime.text);
@@ -106,7 +106,7 @@ public class HudOverviewTests
     {
         var sim = HudScreenTests.StartHud(("Configuration_SimulatorMode", "Replay"));
         var replay = new CameraServiceTests.ReplayScene { IsPlaying = true };
-        sim.Container.Bind<ISceneReplayService>().FromInstance(replay);
+        sim.Container.Rebind<ISceneReplayService>().FromInstance(replay);
         var infractions = new HudInfractionTests.Infractions { SecurityMaxPoints = 20 };
         infractions.Stored.Add(new InfractionEventData(InfractionId.Collision, Category.Security, 1, "collision", 34f, 10));
         infractions.Stored.Add(new InfractionEventData(InfractionId.ConeCollision, Category.Efficiency, 1, "cone", 64f, 5));

@@ -70,8 +70,8 @@ public class ReplayFileTests
             writer.Write(packed.ToArray());
         }
         var temp = Directory.CreateTempSubdirectory().FullName;
-        var previous = Environment.GetEnvironmentVariable("Temp");
-        Environment.SetEnvironmentVariable("Temp", temp);
+        var previous = Environment.GetEnvironmentVariable("TMPDIR");
+        Environment.SetEnvironmentVariable("TMPDIR", temp);
         try
         {
             Assert.True(new ReplayFileManager().ReadHeaderAndClose(path, out var session));
@@ -80,7 +80,7 @@ public class ReplayFileTests
         }
         finally
         {
-            Environment.SetEnvironmentVariable("Temp", previous);
+            Environment.SetEnvironmentVariable("TMPDIR", previous);
         }
     }
 

@@ -1,4 +1,4 @@
-// Stand-in for the native LZMA plugin's lzma class: decodes LZMA-alone files (5 property bytes, 8 size bytes, then the stream) with the SharpCompress package (plugin stand-in, not the plugin's code).
+// Stand-in for the native LZMA plugin's lzma class: encodes and decodes LZMA-alone files (5 property bytes, 8 size bytes, then the stream) with the SharpCompress package (plugin stand-in, not the plugin's code).
 using System;
 using System.IO;
 using SharpCompress.Compressors.LZMA;
@@ -17,6 +17,28 @@ public static class lzma
             using var decoder = LzmaStream.Create(properties, input, input.Length - 13, BitConverter.ToInt64(size, 0), false);
             using var output = File.Create(outFile);
             decoder.CopyTo(output);
+            return 1;
+        }
+        catch (Exception)
+        {
+            return 2;
+        }
+    }
+
+    /// <summary>Encodes inFile into outFile; 1 means success.</summary>
+    public static int LzmaUtilEncode(string inFile, string outFile)
+    {
+        try
+        {
+            var plain = File.ReadAllBytes(inFile);
+            var packed = new MemoryStream();
+            var encoder = LzmaStream.Create(new LzmaEncoderProperties(), false, packed);
+            encoder.Write(plain, 0, plain.Length);
+            encoder.Dispose();
+            using var output = File.Create(outFile);
+            output.Write(encoder.Properties, 0, encoder.Properties.Length);
+            output.Write(BitConverter.GetBytes((long)plain.Length), 0, 8);
+            packed.WriteTo(output);
             return 1;
         }
         catch (Exception)

@@ -95,6 +95,14 @@ namespace UnityEngine
             for (int i = 0; i < count; i++) RunFrame();
         }
 
+        /// <summary>Closes the player as the engine does when it quits: Application.quitting, OnApplicationQuit to each live behaviour, then every scene's objects are destroyed (OnDisable, OnDestroy).</summary>
+        public static void Quit()
+        {
+            Application.Quit();
+            foreach (var mb in Live()) Messages.Send(mb, "OnApplicationQuit");
+            foreach (var root in SceneManagement.SceneManager.AllRoots()) if (root) root.DestroyNow();
+        }
+
         public static void RunFrame()
         {
             Time.frameCount++;

@@ -37,9 +37,16 @@ namespace UnityEngine
         public Transform GetChild(int index) => children[index];
         public IEnumerator GetEnumerator() => children.ToArray().GetEnumerator();
 
-        public Vector3 localPosition { get => localPositionValue; set { localPositionValue = value; hasChanged = true; } }
-        public Quaternion localRotation { get => localRotationValue; set { localRotationValue = value; hasChanged = true; } }
-        public Vector3 localScale { get => localScaleValue; set { localScaleValue = value; hasChanged = true; } }
+        public Vector3 localPosition { get => localPositionValue; set { localPositionValue = value; MarkChanged(); } }
+        public Quaternion localRotation { get => localRotationValue; set { localRotationValue = value; MarkChanged(); } }
+        public Vector3 localScale { get => localScaleValue; set { localScaleValue = value; MarkChanged(); } }
+
+        /// <summary>A change of this transform changes the world pose of its children too, so their flag is set as well.</summary>
+        private void MarkChanged()
+        {
+            hasChanged = true;
+            foreach (var child in children) child.MarkChanged();
+        }
         public Vector3 localEulerAngles { get => localRotation.eulerAngles; set => localRotation = Quaternion.Euler(value); }
 
         public Vector3 position

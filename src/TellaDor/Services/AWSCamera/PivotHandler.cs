@@ -74,6 +74,11 @@ namespace TellaDor.Services.AWSCamera
 			// list.
 			if (allPivots.Contains(pivot))
 				return;
+			// Pivots whose objects were destroyed (the replay deletes the scene objects it replays)
+			// are dropped first, so cycling never lands on them.
+			if (allPivots.RemoveAll(p => p == null) > 0)
+				foreach (var list in localPivotsByType.Values.Concat(remotePivotsByType.Values))
+					foreach (var destroyed in list.Where(p => p == null).ToList()) list.Remove(destroyed);
 
 			Debug.Log(string.Format("{0} Remote {1}", pivot, isRemote));
 			allPivots.Add(pivot);

@@ -13,7 +13,7 @@ namespace TellaDor.Services.Infraction
 
         public override void InstallBindings()
         {
-            Container.BindInterfacesTo<InfractionService>().FromComponentInNewPrefab(infractionServicePrefab).AsSingle();
+            Container.BindInterfacesAndSelfTo<InfractionService>().FromComponentInNewPrefab(infractionServicePrefab).AsSingle();
             Container.BindInterfacesAndSelfTo<DriverTargetService>().AsSingle();
         }
     }

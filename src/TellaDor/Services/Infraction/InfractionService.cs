@@ -78,10 +78,27 @@ namespace TellaDor.Services.Infraction
         {
             pointsById.TryGetValue(infraction.Id, out int points);
             infraction.Points = points;
+            AddInfraction(infraction);
+            SetInfractionPoints(new InfractionPointsData(SecurityCurrentPoints, EfficiencyCurrentPoints));
+        }
+
+        /// <summary>
+        /// Records a fault with the points it costs and tells the subscribers; a replay hands over
+        /// the recorded faults this way.
+        /// </summary>
+        public void AddInfraction(InfractionEventData infraction)
+        {
             infractions.Add(infraction);
             Debug.Log("Infraction " + infraction);
             onAnyInfraction?.Invoke(infraction);
-            onInfractionPoints?.Invoke(new InfractionPointsData(SecurityCurrentPoints, EfficiencyCurrentPoints));
+        }
+
+        /// <summary>
+        /// Tells the points subscribers the points left; a replay plays the recorded ones this way.
+        /// </summary>
+        public void SetInfractionPoints(InfractionPointsData points)
+        {
+            onInfractionPoints?.Invoke(points);
         }
 
         private int Points(Category category) => infractions.Where(i => i.Category == category).Sum(i => i.Points);

@@ -6,7 +6,7 @@ namespace TellaDor.Services.Replay
     /// <summary>
     /// The replay played in the scene and the objects it spawned.
     /// </summary>
-    public interface ISceneReplayService : IService
+    public interface ISceneReplayService : ISceneService
     {
         List<GameObject> GraphicVehicles { get; }
 
@@ -21,5 +21,9 @@ namespace TellaDor.Services.Replay
         void GoToIndex(float time);
         void RewindToIndex(float timeNormalized);
         float GetRealTimeCurrentPositionSlider(float timeNormalized);
+        /// <summary>
+        /// The replayed object that had this instance id when it was recorded.
+        /// </summary>
+        GameObject GetReplayObjectById(int id);
     }
 }

@@ -34,7 +34,7 @@ namespace TellaDor.Services.Replay
 			// instead. The 1 checked below is the decoder's success code.
 			if (file.Contains("smkrz"))
 			{
-				var temp = Environment.GetEnvironmentVariable("Temp");
+				var temp = Path.GetTempPath();
 				var replayFileIndex = file.LastIndexOf("\\");
 				if (replayFileIndex == -1) replayFileIndex = file.LastIndexOf("/");
 				temp += file.Substring(replayFileIndex, file.Length - replayFileIndex-1);

@@ -1,0 +1,14 @@
+using TellaDor.Services.Replay.DataTypes;
+
+namespace TellaDor.Services.Replay
+{
+    /// <summary>
+    /// Would play back the user vehicle's windshield glass (broken, mud, rain, wiper traces); the windshield component (WindshieldComponent) is not built: it needs the glass shader helpers; VehicleGlassSync holds only its network struct, so it has nothing to write back.
+    /// </summary>
+    public class ReplayUserVehicleGlassPlayer : ReplayBasePlayer<ReplayUserVehicleGlassData>
+    {
+        protected override void DoDestroy()
+        {
+        }
+    }
+}
