@@ -42,6 +42,7 @@ public static class Program
         var orchestrator = scene.Container.Resolve<IOrchestrator>();
         Console.WriteLine("Ran " + frames + " frames; orchestrator ready: " + orchestrator.OrchestratorReady);
         if (screen) ImguiDump.Print();
+        EngineHost.Quit();
         return 0;
     }
 

@@ -96,8 +96,8 @@ namespace TellaDor.Services.Infraction
         {
             pointsById.TryGetValue(infraction.Id, out int points);
             infraction.Points = points;
-            Record(infraction);
-            onInfractionPoints?.Invoke(new InfractionPointsData(SecurityCurrentPoints, EfficiencyCurrentPoints));
+            AddInfraction(infraction);
+            SetInfractionPoints(new InfractionPointsData(SecurityCurrentPoints, EfficiencyCurrentPoints));
 
             var message = new InfractionNetMessage();
             message.AddData((int)infraction.Id, (int)infraction.Category, infraction.LocutionKey, infraction.Time, infraction.Points);
@@ -105,7 +105,11 @@ namespace TellaDor.Services.Infraction
             netMessages.ClientSendMessageToServer(NetMessageType.INFRACTION_POINTS, new InfractionPointsNetMessage(SecurityCurrentPoints, EfficiencyCurrentPoints));
         }
 
-        private void Record(InfractionEventData infraction)
+        /// <summary>
+        /// Records a fault with the points it costs and tells the subscribers; a replay and the
+        /// instructor's station hand over the recorded or received faults this way.
+        /// </summary>
+        public void AddInfraction(InfractionEventData infraction)
         {
             infractions.Add(infraction);
             Debug.Log("Infraction " + infraction);
@@ -116,13 +120,21 @@ namespace TellaDor.Services.Infraction
         {
             var data = ((InfractionNetMessage)message).Data;
             var id = (InfractionId)data.infractionId;
-            Record(new InfractionEventData(id, (Category)data.categoryId, Count(id) + 1, data.locution, data.time, data.points));
+            AddInfraction(new InfractionEventData(id, (Category)data.categoryId, Count(id) + 1, data.locution, data.time, data.points));
         }
 
         private void OnNetInfractionPoints(BaseNetMessage message)
         {
             var points = (InfractionPointsNetMessage)message;
-            onInfractionPoints?.Invoke(new InfractionPointsData(points.SecurityPoints, points.EfficiencyPoints));
+            SetInfractionPoints(new InfractionPointsData(points.SecurityPoints, points.EfficiencyPoints));
+        }
+
+        /// <summary>
+        /// Tells the points subscribers the points left; a replay plays the recorded ones this way.
+        /// </summary>
+        public void SetInfractionPoints(InfractionPointsData points)
+        {
+            onInfractionPoints?.Invoke(points);
         }
 
         private int Points(Category category) => infractions.Where(i => i.Category == category).Sum(i => i.Points);
