@@ -11,6 +11,7 @@ public static class Program
         int frames = 100;
         string config = null;
         string input = null;
+        bool screen = false;
         for (int i = 0; i < args.Length; i++)
         {
             switch (args[i])
@@ -18,8 +19,9 @@ public static class Program
                 case "--frames": frames = int.Parse(args[++i]); break;
                 case "--config": config = System.IO.Path.GetFullPath(args[++i]); break;
                 case "--input": input = args[++i]; break;
+                case "--screen": screen = true; break;
                 case "--help":
-                    Console.WriteLine("host [--frames N] [--config settings.xml] [--input script.txt]");
+                    Console.WriteLine("host [--frames N] [--config settings.xml] [--input script.txt] [--screen]");
                     return 0;
                 default:
                     Console.Error.WriteLine("Unknown option " + args[i]);
@@ -34,6 +36,7 @@ public static class Program
         EngineHost.RunFrames(frames);
         var orchestrator = scene.Container.Resolve<IOrchestrator>();
         Console.WriteLine("Ran " + frames + " frames; orchestrator ready: " + orchestrator.OrchestratorReady);
+        if (screen) foreach (var line in ScreenPrint.Lines()) Console.WriteLine(line);
         return 0;
     }
 }

@@ -54,6 +54,8 @@ public class CoreInstaller : MonoInstaller
         Container.Bind<ProductExecutionFlowFactory>().AsSingle();
         Container.Install<FileInstaller>();
         Container.Install<HUDInstaller>();
+        Container.BindInterfacesAndSelfTo<TellaDor.Services.TrainingManager.TrainingManagerGlobalService>().AsSingle();
+        Container.BindInterfacesAndSelfTo<TellaDor.Services.Telemetry.GlobalTelemetryService>().AsSingle();
         Container.BindInterfacesAndSelfTo<CoroutineService>().FromNewComponentOnNewGameObject().AsSingle();
         Container.BindInterfacesAndSelfTo<BundleService>().FromNewComponentOnNewGameObject().AsSingle();
         // Bound by its own interface only: it loads scenes on request and has nothing for the

@@ -44,7 +44,7 @@ public static class StartScene
         agxSimulation.AddComponent<AGXLicenseManager>();
         agxSimulation.AddComponent<SimulationSettings>();
         var vehicleDatabase = ScriptableObject.CreateInstance<VehicleDatabase.DataModel.DataModelManager>();
-        vehicleDatabase.userData.userVehicles.Add(new VehicleDatabase.DataModel.UserVehicle { id = 1, key = "Car", motorVehicle = new VehicleDatabase.DataModel.MotorVehicle { SerializedSettings = { SpeedLimit = 50 } }, vehicleSounds = StartVehicle.Sounds() });
+        vehicleDatabase.userData.userVehicles.Add(new VehicleDatabase.DataModel.UserVehicle { id = 1, key = "Car", motorVehicle = new VehicleDatabase.DataModel.MotorVehicle { SerializedSettings = { SpeedLimit = 50 } }, vehicleSounds = StartVehicle.Sounds(), hudData = StartHud.HudData(StartHud.Family.RoadVehicle) });
         Resources.Register("VehicleDatabase", vehicleDatabase);
         var vehicleDatabaseService = NewPrefab("VehicleDatabaseService");
         vehicleDatabaseService.AddComponent<VehicleFactory.VehiclePiecesCollection>();
@@ -63,6 +63,7 @@ public static class StartScene
         sceneContext.Installers.Add(StartVehicle.AddVehicleInstaller(scene));
         sceneContext.Installers.Add(StartEnvironment.AddEnvironmentInstaller(scene));
         sceneContext.Installers.Add(StartInfractions.AddInfractionInstaller(scene));
+        sceneContext.Installers.Add(StartHud.AddHudInstaller(scene));
         var scenery = scene.AddComponent<Assets.platform.installers.SceneryServiceInstaller>();
         scenery.ScenesData = ScriptableObject.CreateInstance<TellaDor.Services.SceneryService.ScenesDataSetting>();
         scenery.ScenesDataVR = ScriptableObject.CreateInstance<TellaDor.Services.SceneryService.ScenesDataSetting>();

@@ -142,7 +142,7 @@ public class HudDashboardTests
         var sim = HudScreenTests.StartHud();
         var telemetry = new HudInstructorTests.Telemetry();
         telemetry.Values[TelemetryId.Offroad] = 0;
-        sim.Container.Bind<ITelemetryService>().FromInstance(telemetry);
+        sim.Container.Rebind<ITelemetryService>().FromInstance(telemetry);
         var slope = HudPanelTests.Dashboard<HDES_IG_SlopePanel>(sim, (d, panel) =>
         {
             d.SlopeSign = HudScreenTests.Child(panel, "Sign");

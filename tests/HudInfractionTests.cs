@@ -74,18 +74,10 @@ public class HudInfractionTests
         Assert.Equal(0, layout.childCount);
     }
 
-    private class TrainingManagerOptions : ITrainingManagerGlobalService
-    {
-        public TrainingManager.Options Options = new TrainingManager.Options();
-        public TrainingManager.Options GetOptions() => Options;
-        public void Clear() { }
-        public List<TrainingManager.TMGoal> GetObjectives() => new List<TrainingManager.TMGoal>();
-    }
-
     private static HDES_IG_InfractionsBar InfractionsBar(Simulation sim, Infractions infractions, bool showCounter)
     {
         sim.Container.Rebind<IInfractionService>().FromInstance(infractions);
-        sim.Container.Bind<ITrainingManagerGlobalService>().FromInstance(new TrainingManagerOptions { Options = { ShowInfractionCounter = showCounter } });
+        sim.Resolve<IContextService>().CurrentExerciseConfiguration.TrainingManagerExercise.Options.ShowInfractionCounter = showCounter;
         var screen = HudScreenTests.ScreenPrefab<HSCR_InterludeScreen>("InGame");
         var panel = HudScreenTests.Child(screen, "Infractions");
         var d = panel.AddComponent<HDES_IG_InfractionsBar>();
@@ -95,7 +87,7 @@ public class HudInfractionTests
         d.counterInfraction = HudScreenTests.Child(panel, "Security").AddComponent<Text>();
         d.counterError = HudScreenTests.Child(panel, "Efficiency").AddComponent<Text>();
         sim.Resolve<IGUIService>().ChangeScreen("InGame");
-        return sim.Resolve<IGUIService>().GetUIRoot().GetComponentInChildren<HDES_IG_InfractionsBar>(true);
+        return sim.Resolve<IGUIService>().GetUIRoot().transform.Find("InGame").GetComponentInChildren<HDES_IG_InfractionsBar>(true);
     }
 
     [Fact]

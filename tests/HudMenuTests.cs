@@ -117,21 +117,12 @@ public class HudMenuTests
         Assert.Equal(1f, shown.infoHelpGroup.GetComponent<CanvasGroup>().alpha);
     }
 
-    private class TrainingPlan : ITrainingManagerGlobalService
-    {
-        public TrainingManager.Options Options = new TrainingManager.Options();
-        public List<TrainingManager.TMGoal> Goals = new List<TrainingManager.TMGoal>();
-        public TrainingManager.Options GetOptions() => Options;
-        public List<TrainingManager.TMGoal> GetObjectives() => Goals;
-        public void Clear() { }
-    }
-
     [Fact]
     public void TheTeachingPlanConfirmationShowsTheChosenExerciseOfTheCourseAndItsGoals()
     {
         var sim = HudScreenTests.StartHud();
-        var plan = new TrainingPlan { Goals = { new TrainingManager.TMGoal("goal_park", 3) } };
-        sim.Container.Bind<ITrainingManagerGlobalService>().FromInstance(plan);
+        var plan = sim.Resolve<IContextService>().CurrentExerciseConfiguration.TrainingManagerExercise;
+        plan.AddGoal(new TrainingManager.TMGoal("goal_park", 3));
         sim.Resolve<IContextService>().SetVariableValue("ExerciseID", "E2");
         new GameObject("EventSystem").AddComponent<UnityEngine.EventSystems.EventSystem>();
         var row = new GameObject("XMLParamsInfoButton");

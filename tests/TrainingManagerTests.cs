@@ -26,6 +26,7 @@ public class TrainingManagerTests
         public TrainingManager.Options GetOptions() => Options;
         public void Clear() => Calls.Add("Clear");
         public List<TrainingManager.TMGoal> GetObjectives() => new List<TrainingManager.TMGoal>();
+        public bool GetDisplayObjectives() => true;
     }
 
     private static Simulation StartExercise(Station station, bool autoStart = true)

@@ -1,51 +1,25 @@
 using System;
-using System.Collections;
-using System.Collections.Generic;
 using UnityEngine;
-using UnityEngine.UI;
 using VehicleDynamics;
 using Zenject;
 
 namespace TellaDor.HUD
 {
     /// <summary>
-    /// Base of the instrument panels driven by the vehicle data bus. Each lamp image is bound to
-    /// a bus key (InitDict); the panel follows the ignition key (-1 off, 0 on, 1 start) and the
-    /// engine state, runs a lamp test when the key is turned on, and lights every lamp whose key
-    /// reads true while the key is on.
+    /// Base of the instrument panels driven by the vehicle data bus: the lamps, the ignition key
+    /// and the engine state of InstrumentPanelHandler read off the bus, pushed to the panel as
+    /// the bus values change; a lamp is on when its key reads true or a number other than zero.
     /// </summary>
-    public abstract class GenericPanelHandler : AbstractHComponent
+    public abstract class GenericPanelHandler : InstrumentPanelHandler<DataBusKey>
     {
-        /// <summary>
-        /// How long every lamp stays lit after the key is turned on.
-        /// </summary>
-        public const float InitialAnimationSeconds = 2f;
-
         [Inject]
         protected IDataBusService databus;
-        [Inject]
-        protected ICoroutineService coroutineService;
         [InjectOptional]
         protected IVehicleService iac;
         [InjectOptional]
         protected IVehicleDatabaseService vehicledb;
 
-        protected bool Initialized;
-        protected Dictionary<DataBusKey, List<Image>> sprites = new Dictionary<DataBusKey, List<Image>>();
-        private bool panelInitialized;
         private bool subscribed;
-        private Coroutine initialAnimation;
-
-        protected virtual bool IsEngineRunning { get; set; }
-        protected virtual int KeyState { get; set; } = -1;
-        protected virtual bool IsInitialAnimation { get; set; }
-
-        public override void InitializeComponent(IHScreen screen, IHComponentDescriptor descriptor)
-        {
-            base.InitializeComponent(screen, descriptor);
-            InitDict();
-            panelInitialized = true;
-        }
 
         /// <summary>
         /// A panel whose base initialisation ran subscribes to the bus and takes the bus's
@@ -78,20 +52,6 @@ namespace TellaDor.HUD
             UnsubscribeToBus();
         }
 
-        protected virtual void Update()
-        {
-        }
-
-        protected virtual void InitDict()
-        {
-        }
-
-        protected void AddSprite(DataBusKey key, Image image)
-        {
-            if (!sprites.TryGetValue(key, out List<Image> images)) sprites[key] = images = new List<Image>();
-            images.Add(image);
-        }
-
         protected virtual void SubscribeToBus()
         {
             databus.SubscribeOnChangeValue(DataBusKey.IgnitionKey, OnIgnitionKey);
@@ -116,66 +76,30 @@ namespace TellaDor.HUD
             else DisplayIndicators(false);
         }
 
-        /// <summary>
-        /// Turning the key on from off runs the lamp test; turning it off darkens every lamp and
-        /// cancels a running test.
-        /// </summary>
         protected virtual void OnIgnitionKey(DataBusObject dataBusObject)
         {
-            int previous = KeyState;
-            KeyState = Convert.ToInt32(dataBusObject.Value);
-            if (KeyState < 0 && previous >= 0)
-            {
-                if (initialAnimation != null) StopCoroutine(initialAnimation);
-                IsInitialAnimation = false;
-                ForceDisplayIndicators(false);
-            }
-            else if (KeyState >= 0 && previous < 0)
-            {
-                initialAnimation = StartCoroutine(InitialAnimation());
-            }
+            OnIgnitionKey(Convert.ToInt32(dataBusObject.Value));
         }
 
         protected virtual void OnEngineRunning(DataBusObject dataBusObject)
         {
-            IsEngineRunning = (bool)dataBusObject.Value;
+            OnEngineRunning((bool)dataBusObject.Value);
         }
 
-        private IEnumerator InitialAnimation()
+        protected override bool TryReadLamp(DataBusKey key, out bool on)
         {
-            IsInitialAnimation = true;
-            ForceDisplayIndicators(true);
-            yield return new WaitForSeconds(InitialAnimationSeconds);
-            DisplayIndicators(false);
-            IsInitialAnimation = false;
+            on = false;
+            if (!databus.TryRead(key, out DataBusObject value)) return false;
+            on = IsTrue(value.Value);
+            return true;
         }
 
         /// <summary>
-        /// Each bound lamp shows its key's value, or the given state when the bus has none.
-        /// </summary>
-        protected virtual void DisplayIndicators(bool state)
-        {
-            foreach (var sprite in sprites)
-                foreach (var image in sprite.Value) SetActive(image, databus.TryRead(sprite.Key, out DataBusObject value) ? IsTrue(value.Value) : state);
-        }
-
-        /// <summary>
-        /// Every bound lamp lit (or dark) whatever its key says: the lamp test.
-        /// </summary>
-        protected virtual void ForceDisplayIndicators(bool state)
-        {
-            foreach (var sprite in sprites)
-                foreach (var image in sprite.Value) SetActive(image, state);
-        }
-
-        /// <summary>
-        /// The lamps bound to a key follow it while the key is on and the lamp test is over.
+        /// The lamps bound to the key follow its value.
         /// </summary>
         protected virtual void ApplyOnPanel(DataBusObject dataBusObject)
         {
-            if (IsInitialAnimation || KeyState < 0) return;
-            if (!sprites.ContainsKey(dataBusObject.Id)) return;
-            foreach (var image in sprites[dataBusObject.Id]) SetActive(image, IsTrue(dataBusObject.Value));
+            ApplyLamps(dataBusObject.Id, IsTrue(dataBusObject.Value));
         }
 
         protected T GetValue<T>(DataBusKey key, T defaultValue = default)
@@ -202,16 +126,6 @@ namespace TellaDor.HUD
         {
             if (value is bool b) return b;
             return value is IConvertible && Convert.ToDouble(value) != 0;
-        }
-
-        protected void SetActive(Graphic graphic, bool state)
-        {
-            if (graphic != null) graphic.enabled = state;
-        }
-
-        protected void SetActive(GameObject gameObject, bool state)
-        {
-            if (gameObject != null) gameObject.SetActive(state);
         }
     }
 }

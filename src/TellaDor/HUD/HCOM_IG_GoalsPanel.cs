@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using Rewired.Utils;
 using TrainingManager;
 using UnityEngine;
 using UnityEngine.UI;
@@ -14,7 +13,7 @@ namespace TellaDor.HUD
     /// </summary>
     public class HCOM_IG_GoalsPanel : AbstractHComponent
     {
-        [Inject] private Services.ITrainingManagerSceneService _tmSceneService;
+        [Inject] private Services.TrainingManager.ITrainingManagerSceneService _tmSceneService;
 
         [Inject] private Services.TrainingManager.ITrainingManagerGlobalService _tmGlobalService;
 

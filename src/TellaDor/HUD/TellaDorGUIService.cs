@@ -15,7 +15,14 @@ namespace TellaDor.HUD
     {
         protected readonly Dictionary<string, ProxyScreen> screenRegistry = new Dictionary<string, ProxyScreen>();
         private readonly HashSet<ProxyScreen> initializedScreens = new HashSet<ProxyScreen>();
-        private readonly List<(GameObject instance, Func<string, bool> callback, PopUpData data)> popups = new List<(GameObject, Func<string, bool>, PopUpData)>();
+        private readonly List<Popup> popups = new List<Popup>();
+
+        private class Popup
+        {
+            public GameObject instance;
+            public Func<string, bool> callback;
+            public PopUpData data;
+        }
 
         [Inject]
         protected DiContainer container;
@@ -99,6 +106,7 @@ namespace TellaDor.HUD
                 }
             }
             CurrentScreenName = screenName;
+            Debug.Log("[GUI] Screen " + screenName);
             if (!screenRegistry.TryGetValue(screenName, out ProxyScreen proxy)) return;
             proxy.gameObject.SetActive(true);
             var screen = proxy.GetComponent<IHScreen>();
@@ -131,7 +139,8 @@ namespace TellaDor.HUD
         /// <summary>
         /// Opens the popup prefab of that key over the screens (ALL closes the open ones first,
         /// LAST stacks it on them); its buttons' signals go to the callback. A key with no prefab
-        /// still counts as an open popup.
+        /// still counts as an open popup. A popup whose data says so hides the current screen
+        /// while it is open, and closes by itself after its closeAt seconds.
         /// </summary>
         public void ShowPopup(PopUpData data, string popupPrefabKey, Func<string, bool> callback, POPUP_CLOSE_MODE closeMode)
         {
@@ -139,13 +148,21 @@ namespace TellaDor.HUD
             if (closeMode == POPUP_CLOSE_MODE.ALL)
                 while (popups.Count > 0) CloseLastPopup();
             LastPopup = data;
-            GameObject instance = null;
+            var popup = new Popup { callback = callback, data = data };
             if (Resources.Load(popupPrefabKey) != null)
             {
-                instance = SceneContainer.InstantiatePrefabResource(popupPrefabKey, transform);
-                instance.GetComponent<COM_Popup>()?.Show(data, callback);
+                popup.instance = SceneContainer.InstantiatePrefabResource(popupPrefabKey, transform);
+                popup.instance.GetComponent<COM_Popup>()?.Show(data, callback);
             }
-            popups.Add((instance, callback, data));
+            popups.Add(popup);
+            ShowCurrentScreen();
+            if (data.autoClose) StartCoroutine(CloseAfter(popup, data.closeAt));
+        }
+
+        private System.Collections.IEnumerator CloseAfter(Popup popup, float seconds)
+        {
+            yield return new WaitForSeconds(seconds);
+            if (popups.Contains(popup)) Close(popup);
         }
 
         public void EvaluatePopupSignal(string signal)
@@ -155,13 +172,25 @@ namespace TellaDor.HUD
 
         public void CloseLastPopup()
         {
-            if (popups.Count > 0)
-            {
-                var popup = popups[popups.Count - 1].instance;
-                popups.RemoveAt(popups.Count - 1);
-                if (popup != null) Destroy(popup);
-            }
+            if (popups.Count > 0) Close(popups[popups.Count - 1]);
+            else LastPopup = null;
+        }
+
+        private void Close(Popup popup)
+        {
+            popups.Remove(popup);
+            if (popup.instance != null) Destroy(popup.instance);
             LastPopup = popups.Count == 0 ? null : popups[popups.Count - 1].data;
+            ShowCurrentScreen();
+        }
+
+        /// <summary>
+        /// The current screen shows unless an open popup hides it.
+        /// </summary>
+        private void ShowCurrentScreen()
+        {
+            if (CurrentScreenName != null && screenRegistry.TryGetValue(CurrentScreenName, out ProxyScreen proxy))
+                proxy.gameObject.SetActive(!popups.Exists(p => p.data.hideScreenOnShow));
         }
 
         /// <summary>

@@ -162,6 +162,7 @@ namespace TellaDor.Services
             // advance the sequence twice.
             plugin.OnPluginInitialized -= OnPluginInitialized;
             plugin.OnPluginError -= OnError;
+            LoadProgress(progressMessage.message, (float)_currentPlugin / pluginConfiguration.Count);
             if (_currentPlugin < pluginConfiguration.Count) InitializeNextPlugin();
             else OnServicesInitialized();
         }

@@ -24,12 +24,22 @@ namespace UnityEngine
         public virtual void Reset() { }
     }
 
+    /// <summary>Counts from the first time it is polled and starts over once it has waited, so one instance can be yielded again.</summary>
     public sealed class WaitForSecondsRealtime : CustomYieldInstruction
     {
-        private readonly float until;
+        private float until = -1f;
         public float waitTime { get; set; }
-        public WaitForSecondsRealtime(float time) { waitTime = time; until = Time.realtimeSinceStartup + time; }
-        public override bool keepWaiting => Time.realtimeSinceStartup < until;
+        public WaitForSecondsRealtime(float time) { waitTime = time; }
+        public override bool keepWaiting
+        {
+            get
+            {
+                if (until < 0f) until = Time.realtimeSinceStartup + waitTime;
+                bool wait = Time.realtimeSinceStartup < until;
+                if (!wait) until = -1f;
+                return wait;
+            }
+        }
     }
 
     public sealed class WaitUntil : CustomYieldInstruction

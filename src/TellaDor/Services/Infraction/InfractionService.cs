@@ -10,13 +10,14 @@ namespace TellaDor.Services.Infraction
     /// <summary>
     /// The exercise's faults: owns the detectors below it, starts those the scenery's infraction
     /// filter applies, records each fault with the points the exercise gives its id, counts them by
-    /// id and category, takes the points from the security or efficiency total and tells the
-    /// subscribers.
+    /// id and category, takes the points from the security or efficiency total, writes it to the
+    /// data bus (Infraction) and tells the subscribers.
     /// </summary>
     public class InfractionService : MonoService, IInfractionService
     {
         [Inject] private IConfiguration configuration;
         [Inject] private IContextService contextService;
+        [InjectOptional] private IDataBusService dataBus;
 
         private readonly List<InfractionEventData> infractions = new List<InfractionEventData>();
         private readonly Dictionary<InfractionId, int> pointsById = new Dictionary<InfractionId, int>();
@@ -80,6 +81,7 @@ namespace TellaDor.Services.Infraction
             infraction.Points = points;
             infractions.Add(infraction);
             Debug.Log("Infraction " + infraction);
+            dataBus?.Write(DataBusKey.Infraction, infraction);
             onAnyInfraction?.Invoke(infraction);
             onInfractionPoints?.Invoke(new InfractionPointsData(SecurityCurrentPoints, EfficiencyCurrentPoints));
         }

@@ -10,6 +10,10 @@ namespace TellaDor.Services.TrainingManager
         /// The goals of the exercise being played.
         /// </summary>
         System.Collections.Generic.List<global::TrainingManager.TMGoal> GetObjectives();
+        /// <summary>
+        /// Whether the goals are on show.
+        /// </summary>
+        bool GetDisplayObjectives();
         void Clear();
     }
 }
