@@ -1,9 +1,14 @@
-// notes/hud.md J1, J9, J10, J20: HUD screens built by the GUI service, their components, messages and progress.
+// notes/hud.md J1, J2, J8, J9, J10, J20: HUD screens built by the GUI service, their components, messages and progress;
+// the program's own screens: loading, in-game, lift dashboard and instructor.
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using TellaDor.HUD;
 using TellaDor.Services;
 using TellaDor.Services.Patterns;
+using TellaDor.Services.Telemetry;
+using TellaDor.Services.TrainingManager;
+using VehicleDynamics;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -63,6 +68,11 @@ public class HudScreenTests
         return StartHud(("Configuration_Language", language));
     }
 
+    /// <summary>The program's screen of that name, as the GUI service created it.</summary>
+    internal static GameObject Screen(Simulation sim, string name) => sim.Resolve<IGUIService>().GetUIRoot().transform.Find(name).gameObject;
+
+    private static string CurrentScreen(Simulation sim) => sim.Resolve<PseudoSimescarGUIService>().CurrentScreenName;
+
     [Fact]
     public void ChangingScreenBuildsTheComponentsOfItsDescriptors()
     {
@@ -80,20 +90,124 @@ public class HudScreenTests
         Assert.NotNull(panel);
         Assert.Equal(0, panel.GetComponent<CanvasGroup>().alpha);
         Assert.Contains("Handler doesn't exists for descriptor [TellaDor.HUD.HDES_Replay]", sim.Log);
-        Assert.Equal("TestScreen", sim.Resolve<PseudoSimescarGUIService>().CurrentScreenName);
+        Assert.Equal("TestScreen", CurrentScreen(sim));
+    }
+
+    [Fact]
+    public void WhileTheSceneLoadsTheLoadingScreenShowsItsProgressThenTheInGameScreenFollows()
+    {
+        var sim = StartHud();
+
+        var loading = Screen(sim, global::StartHud.LoadingScreen).GetComponent<HSCR_LoadingSimulatorScreen>();
+        Assert.False(loading.gameObject.activeSelf);
+        Assert.Equal(1f, loading.progressBar.size);
+        Assert.StartsWith("Initializing ", loading.labelInformation.text);
+        Assert.Equal(global::StartHud.InGameScreen, CurrentScreen(sim));
+        Assert.True(sim.Log.IndexOf("[GUI] Screen " + global::StartHud.LoadingScreen) < sim.Log.IndexOf("[GUI] Screen " + global::StartHud.InGameScreen));
+    }
+
+    /// <summary>The exercise's clock started again as for an exercise of that many seconds.</summary>
+    private static ExerciseTimeManager LimitExercise(Simulation sim, int seconds)
+    {
+        var exercise = sim.Resolve<IContextService>().CurrentExerciseConfiguration;
+        exercise.ExerciseTemplate.ExerciseTime = seconds;
+        var clock = sim.Resolve<ExerciseTimeManager>();
+        clock.InitializeInScene(exercise);
+        return clock;
+    }
+
+    private static float Seconds(string timer)
+    {
+        var shown = System.TimeSpan.ParseExact(System.Text.RegularExpressions.Regex.Replace(timer, "<[^>]*>", ""), @"mm\:ss", CultureInfo.InvariantCulture);
+        return (float)shown.TotalSeconds;
+    }
+
+    [Fact]
+    public void TheInGameScreenShowsTheCarsSpeedGearAndLampsTheSpeedingFaultAndTheTimeLeft()
+    {
+        var sim = StartHud();
+        var clock = LimitExercise(sim, 60);
+        var bus = sim.Resolve<IDataBusService>();
+        var screen = Screen(sim, global::StartHud.InGameScreen);
+        var dashboard = screen.GetComponentInChildren<HDES_IG_BasicDashboard>();
+        var lights = screen.GetComponentInChildren<HDES_TP_Lights>();
+        Assert.Equal("RoadVehicleDashboard(Clone)", dashboard.transform.parent.name);
+
+        bus.Write(DataBusKey.IgnitionKey, 0);
+        Assert.True(lights.BeamLights.enabled);
+        Rewired.ReInput.SetAxis(26, 1f);
+        EngineHost.RunFrames(300);
+
+        Assert.Equal($"<mspace=0.47em>{(int)bus.Read<float>(DataBusKey.Velocity):000}</mspace>", dashboard.velocity.ValueText.text);
+        Assert.Equal($"<mspace=0.45em>{bus.Read<int>(DataBusKey.Gear)}</mspace>", dashboard.littleGear.Gear.text);
+        Assert.False(lights.BeamLights.enabled);
+        var bar = screen.GetComponentInChildren<HDES_IG_InfractionsBar>();
+        Assert.Equal("x1", bar.counterInfraction.text);
+        Assert.Equal(1f, bar.infractionBars[0].canvasRenderer.GetAlpha());
+        Assert.Equal("Infraction_SpeedLimit", screen.GetComponentInChildren<HDES_IG_MessagePanelPrefab>().message.text);
+        Assert.InRange(Seconds(screen.GetComponentInChildren<HDES_IG_Timer>().TimerText.text), clock.GetTime() - 1f, clock.GetTime() + 1f);
+        Assert.InRange(clock.GetTime(), 50f, 55f);
+    }
+
+    [Fact]
+    public void WhenTheExerciseTimeRunsOutTheExerciseIsCompletedAndTheTimerStopsAtZero()
+    {
+        var sim = StartHud();
+        LimitExercise(sim, 2);
+        var timer = Screen(sim, global::StartHud.InGameScreen).GetComponentInChildren<HDES_IG_Timer>();
+
+        EngineHost.RunFrames(250);
+
+        Assert.Contains("Exercise time over (2 s)", sim.Log);
+        Assert.Equal("<mspace=0.35em>00:00</mspace>", timer.TimerText.text);
+    }
+
+    /// <summary>The training manager of the exercise scene, with the count of each goal's objective.</summary>
+    private class Objectives : ITrainingManagerSceneService
+    {
+        public readonly MojoSharp.Context.Objective Park = new MojoSharp.Context.Objective("goal_park", 3) { CurrentValue = 1 };
+        public string ServiceName => "TM";
+        public bool IsServiceReady => true;
+        public event ServiceReady OnServiceReady { add { } remove { } }
+        public event ServiceInitializationFailed OnServiceFailed { add { } remove { } }
+        public event System.Action OnExerciseEnded { add { } remove { } }
+        public string ParsingErrors { get; set; }
+        public void InitializeInScene(TellaDor.Configuration.IExerciseConfiguration exercise) { }
+        public void OnExerciseEndInScene() { }
+        public void FinalizeInScene() { }
+        public T GetStep<T>() where T : BaseTrainingManagerStep => null;
+        public void EndExercise() { }
+        public MojoSharp.Context.Objective GetObjective(TrainingManager.TMGoal goal) => Park;
+    }
+
+    [Fact]
+    public void AnExerciseWithGoalsShowsThemWithTheirCountsOnTheInGameScreen()
+    {
+        var objectives = new Objectives();
+        Zenject.SceneContext.ExtraBindingsInstallMethod = container =>
+        {
+            container.Bind<ITrainingManagerSceneService>().FromInstance(objectives);
+            container.Resolve<IContextService>().CurrentExerciseConfiguration.TrainingManagerExercise.AddGoal(new TrainingManager.TMGoal("goal_park", 3));
+        };
+        var sim = StartHud();
+
+        var goals = Screen(sim, global::StartHud.InGameScreen).GetComponentInChildren<HDES_IG_GoalsPanel>();
+        Assert.Equal(("goal_park", "1/3"), (goals.goals[0].goalName.text, goals.goals[0].goalValue.text));
+        Assert.False(goals.goals[1].gameObject.activeSelf);
+        objectives.Park.CurrentValue = 2;
+        EngineHost.RunFrames(1);
+        Assert.Equal("2/3", goals.goals[0].goalValue.text);
     }
 
     [Fact]
     public void AMessageGoesToTheCurrentScreensIndicationPanelAndHidesLater()
     {
         var sim = StartInLabelsLanguage();
-        IndicationsPanel(ScreenPrefab<HSCR_InterludeScreen>("Interlude"));
         var gui = sim.Resolve<IGUIService>();
-        gui.ChangeScreen("Interlude");
 
         gui.ShowMessage(new IndicationMessageData("menu_start", "", null, 1f));
 
-        var body = gui.GetUIRoot().GetComponentInChildren<HDES_IG_IndicationsPanel>();
+        var body = Screen(sim, global::StartHud.InGameScreen).GetComponentInChildren<HDES_IG_IndicationsPanel>();
         Assert.Equal("Empezar ejercicio", body.indicationText.text);
         Assert.Equal(1, body.indicationBody.alpha);
         EngineHost.RunFrames(60);
@@ -101,21 +215,77 @@ public class HudScreenTests
     }
 
     [Fact]
-    public void TheLoadingScreenNamesTheBundleBeingLoaded()
+    public void AnAutoClosingPopupHidesTheScreenUntilItClosesByItself()
     {
         var sim = StartHud();
-        var prefab = ScreenPrefab<HSCR_LoadingSimulatorScreen>("LoadingScreen");
-        var loading = prefab.GetComponent<HSCR_LoadingSimulatorScreen>();
-        loading.progressBar = Child(prefab, "Progress").AddComponent<Scrollbar>();
-        loading.labelInformation = Child(prefab, "Label").AddComponent<Text>();
-        var data = ScriptableObject.CreateInstance<GlobalOrchestratorScreenData>();
-        data.GlobalOrchestrator = sim.Resolve<GlobalOrchestratorFromList>();
-        var gui = sim.Resolve<IGUIService>();
-        gui.ChangeScreen("LoadingScreen", data);
+        var gui = sim.Resolve<PseudoSimescarGUIService>();
+        var screen = Screen(sim, global::StartHud.InGameScreen);
+        var data = ScriptableObject.CreateInstance<PopUpData>();
+        data.message = "Locution_1572";
+        data.autoClose = true;
+        data.closeAt = 1f;
+        data.hideScreenOnShow = true;
+        var signals = new System.Collections.Generic.List<string>();
 
-        sim.Resolve<IBundleService>().LoadAsset("Cone.prefab", _ => { });
+        gui.ShowPopup(data, PseudoSimescarGUIService.POPUP_DEFAULT_SMALL, s => { signals.Add(s); return true; }, POPUP_CLOSE_MODE.LAST);
+        Assert.False(screen.activeSelf);
+        EngineHost.RunFrames(55);
 
-        var shown = gui.GetUIRoot().GetComponentInChildren<HSCR_LoadingSimulatorScreen>();
-        Assert.Equal("Bundle : Cone.prefab", shown.labelInformation.text);
+        Assert.True(screen.activeSelf);
+        Assert.Null(gui.LastPopup);
+        gui.EvaluatePopupSignal("OK");
+        Assert.Empty(signals);
+    }
+
+    [Theory]
+    [InlineData(global::StartHud.Family.Machinery, typeof(HCOM_MachineryFailuresHandler))]
+    [InlineData(global::StartHud.Family.Forklift, typeof(LPGearHandler))]
+    public void AMachineOrForkliftGetsItsFamilysPanelsOnTheInGameScreen(global::StartHud.Family family, System.Type panel)
+    {
+        Zenject.SceneContext.ExtraBindingsInstallMethod = container =>
+            Resources.Load<VehicleDatabase.DataModel.DataModelManager>("VehicleDatabase").userData.userVehicles[0].hudData = global::StartHud.HudData(family);
+        var sim = StartHud();
+
+        var dashboard = Screen(sim, global::StartHud.InGameScreen).transform.Find(family + "Dashboard(Clone)");
+        Assert.NotNull(dashboard.GetComponentInChildren(panel));
+        Assert.DoesNotContain(sim.Log, l => l.StartsWith("Handler doesn't exists"));
+    }
+
+    [Fact]
+    public void ALiftProductShowsTheLiftDashboardWithTheCarsPanelHungFromItsPivot()
+    {
+        var sim = StartHud(("Product_Key", "Lift"));
+        Rewired.ReInput.SetAxis(26, 1f);
+        EngineHost.RunFrames(50);
+
+        Assert.Equal(global::StartHud.LiftDashboard, CurrentScreen(sim));
+        var dashboard = Screen(sim, global::StartHud.LiftDashboard).GetComponentInChildren<HDES_IG_BasicDashboard>();
+        var speed = (int)sim.Resolve<IDataBusService>().Read<float>(DataBusKey.Velocity);
+        Assert.True(speed > 0);
+        Assert.Equal($"<mspace=0.47em>{speed:000}</mspace>", dashboard.velocity.ValueText.text);
+        Assert.Same(sim.Resolve<IVehicleService>().MainVehicle.Dynamics.VehicleTransform.Transform, GameObject.Find("DashboardPivotVR(Clone)").transform.parent);
+    }
+
+    [Fact]
+    public void TheInstructorScreenShowsTheStudentsVehicleAndDashboardOnceTheStationIsReady()
+    {
+        var sim = StartHud(("Configuration_SimulatorMode", "Instructor"));
+        Assert.Equal(global::StartHud.LoadingScreen, CurrentScreen(sim));
+        // What the two stations' joining gives: the student's telemetry and the trainee's camera pivots.
+        var telemetry = new HudInstructorTests.Telemetry();
+        telemetry.Values[TelemetryId.Velocity] = 42.4f;
+        telemetry.Values[TelemetryId.IgnitionKey] = 0;
+        telemetry.Values[TelemetryId.MotorStatus] = 1;
+        telemetry.Values[TelemetryId.GearShift] = 3;
+        sim.Container.Bind<ITelemetryService>().FromInstance(telemetry);
+        Machines.Set(sim.Resolve<TellaDor.Services.IAWSPIPOCameraService>(), "externalCamerasRegistered", true);
+        EngineHost.RunFrames(2);
+
+        Assert.Equal(global::StartHud.InstructorScreen, CurrentScreen(sim));
+        var screen = Screen(sim, global::StartHud.InstructorScreen);
+        Assert.Equal("CAR", screen.GetComponentInChildren<HDES_PI_GeneralPanel>().Title.text);
+        Assert.Equal("42", screen.GetComponentInChildren<HDES_GP_SpeedNumbers>().speedNumbers.text);
+        Assert.Equal("3", screen.GetComponentInChildren<HDES_PI_GearText>().GearText.text);
+        Assert.NotNull(screen.GetComponentInChildren<HCOM_PI_InfractionsTable>());
     }
 }
