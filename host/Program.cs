@@ -41,7 +41,11 @@ public static class Program
         else EngineHost.RunFrames(frames);
         var orchestrator = scene.Container.Resolve<IOrchestrator>();
         Console.WriteLine("Ran " + frames + " frames; orchestrator ready: " + orchestrator.OrchestratorReady);
-        if (screen) ImguiDump.Print();
+        if (screen)
+        {
+            foreach (var line in ScreenPrint.Lines()) Console.WriteLine(line);
+            ImguiDump.Print();
+        }
         EngineHost.Quit();
         return 0;
     }

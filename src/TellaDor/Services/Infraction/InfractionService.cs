@@ -11,15 +11,17 @@ namespace TellaDor.Services.Infraction
     /// <summary>
     /// The exercise's faults: owns the detectors below it, starts those the scenery's infraction
     /// filter applies, records each fault with the points the exercise gives its id, counts them by
-    /// id and category, takes the points from the security or efficiency total and tells the
-    /// subscribers. Each fault and the points left go to the other stations, whose services record
-    /// and tell them the same way: the instructor's, which detects none, hears the trainee's.
+    /// id and category, takes the points from the security or efficiency total, writes it to the
+    /// data bus (Infraction) and tells the subscribers. Each fault and the points left go to the
+    /// other stations, whose services record and tell them the same way: the instructor's, which
+    /// detects none, hears the trainee's.
     /// </summary>
     public class InfractionService : MonoService, IInfractionService
     {
         [Inject] private IConfiguration configuration;
         [Inject] private IContextService contextService;
         [Inject] private INetworkMessageService netMessages;
+        [InjectOptional] private IDataBusService dataBus;
 
         private readonly List<InfractionEventData> infractions = new List<InfractionEventData>();
         private readonly Dictionary<InfractionId, int> pointsById = new Dictionary<InfractionId, int>();
@@ -113,6 +115,7 @@ namespace TellaDor.Services.Infraction
         {
             infractions.Add(infraction);
             Debug.Log("Infraction " + infraction);
+            dataBus?.Write(DataBusKey.Infraction, infraction);
             onAnyInfraction?.Invoke(infraction);
         }
 
