@@ -23,14 +23,15 @@ public static class StartEnvironment
     {
         RegisterSetting();
         AddRoad();
+        AddStreetLights();
         var installer = scene.AddComponent<EnvironmentInstaller>();
         var settings = installer.environmentSettings;
-        // The scene's own choice is the debug environment: the full one's Enviro bridge needs the
-        // scene camera service, which this scene does not bind yet. A scenario whose
-        // DebugEnvironment value is "0" selects the full environment (the installer's rule).
+        // The scene's own choice is the debug environment. An exercise whose scenario has the
+        // DebugEnvironment value "0" selects the full environment (the installer's rule).
         settings.environmentType = EnvironmentInstaller.Settings.EnvironmentType.DebugUnity;
         settings.environmentService = Prefab("EnvironmentService", typeof(EnvironmentService));
         settings.debugEnvironmentService = Prefab("DebugEnvironmentService", typeof(DebugEnvironmentService));
+        settings.tmEnvironmentService = Prefab("TMEnvironmentService", typeof(TMEnvironmentService));
         settings._enviroSky = EnviroSkyPrefab();
         settings._envEvents = Prefab("EnvEvents");
         var physic = Prefab("PhysicEnvironmentService", typeof(PhysicEnvironmentService)).GetComponent<PhysicEnvironmentService>();
@@ -54,6 +55,22 @@ public static class StartEnvironment
         new GameObject("Road").AddComponent<BoxCollider>().sharedMaterial = new PhysicMaterial("Asphalt");
     }
 
+    /// <summary>
+    /// The circuit's street lights: one light set, off until the environment lights it at any
+    /// daytime but day.
+    /// </summary>
+    private static void AddStreetLights()
+    {
+        var streetLights = new GameObject("StreetLights");
+        var lamp = new GameObject("Lamp");
+        lamp.transform.SetParent(streetLights.transform, false);
+        var set = lamp.AddComponent<LightSetController>();
+        var light = lamp.AddComponent<Light>();
+        light.enabled = false;
+        StartScene.Serialize(set, "lightControllers", new[] { new LightSetController.LightController(light) });
+        StartScene.Serialize(streetLights.AddComponent<LightSetControllerByEnvironment>(), "lightSetController", new[] { set });
+    }
+
     private static void RegisterSetting()
     {
         var setting = ScriptableObject.CreateInstance<EnvironmentSetting>();
@@ -75,6 +92,20 @@ public static class StartEnvironment
         };
         foreach (var preset in presets)
             setting.Setting[preset.Key] = new EnvironmentModifier { ModifierEnvironment = (ModifierEnvironment)ScriptableObject.CreateInstance(preset.Value) };
+        // What the daytime and wind presets hold: each daytime's hour and artificial light, the
+        // wind's strength by intensity and its heading by direction (north, south, east, west).
+        var daytime = (DaytimeModifier)setting.Setting[EnvironmentParams.TModifiers.DAYTIME].ModifierEnvironment;
+        foreach (var (time, hour, light) in new[] { (EnvironmentParams.TDaytime.DAWN, 7f, 0.5f), (EnvironmentParams.TDaytime.DAY, 12f, 0f), (EnvironmentParams.TDaytime.DUSK, 19f, 0.5f), (EnvironmentParams.TDaytime.NIGHT, 23f, 1f) })
+        {
+            daytime.Dictionary[time].DaytimeHour = hour;
+            daytime.Dictionary[time].ArtificialLight = light;
+        }
+        var wind = (WindModifier)setting.Setting[EnvironmentParams.TModifiers.WIND].ModifierEnvironment;
+        for (int intensity = 0; intensity < wind.SetsModifier.Count; intensity++)
+        {
+            StartScene.Serialize(wind.SetsModifier[intensity], "_intensityWind", intensity / 3f);
+            StartScene.Serialize(wind.SetsModifier[intensity], "_directionWind", new List<Vector3> { new Vector3(0f, 0f, 0f), new Vector3(0f, 180f, 0f), new Vector3(0f, 90f, 0f), new Vector3(0f, 270f, 0f) });
+        }
         Resources.Register(SettingPath, setting);
     }
 

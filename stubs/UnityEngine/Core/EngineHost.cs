@@ -52,6 +52,8 @@ namespace UnityEngine
             Resources.Clear();
             PlayerPrefs.DeleteAll();
             GUIHost.Reset();
+            Networking.NetworkServer.Shutdown();
+            Networking.NetworkClient.ShutdownAll();
             Application.dataPath = dataPath ?? FindDataPath();
         }
 
