@@ -1,4 +1,4 @@
-// The host's input script: timed button, axis and key values and clicks on IMGUI controls by label, applied to the input and IMGUI stand-ins at the start of the frame whose time reaches them.
+// The host's input script: timed button, axis and key values (the mouse's buttons Mouse0-Mouse6 among the keys) and clicks on IMGUI controls by label (or on objects by name), applied to the input and IMGUI stand-ins at the start of the frame whose time reaches them.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -14,7 +14,7 @@ public sealed class InputScript
     private readonly List<(float time, System.Action apply)> steps = new List<(float, System.Action)>();
     private int next;
 
-    /// <summary>Lines: "time button action 0|1", "time axis action value", "time key key 0|1", "time click label" (the rest of the line); '#' starts a comment.</summary>
+    /// <summary>Lines: "time button action 0|1", "time axis action value", "time key key 0|1" (a Rewired keyboard key, or Mouse0-Mouse6), "time click label" (the rest of the line); '#' starts a comment.</summary>
     public static InputScript Load(string path)
     {
         var script = new InputScript();
@@ -39,6 +39,7 @@ public sealed class InputScript
             {
                 case "button": { int id = ActionId(parts[2]); apply = () => ReInput.SetButton(id, value != 0f); break; }
                 case "axis": { int id = ActionId(parts[2]); apply = () => ReInput.SetAxis(id, value); break; }
+                case "key" when IsMouseButton(parts[2]): { var button = (KeyCode)Enum.Parse(typeof(KeyCode), parts[2]); apply = () => UnityEngine.Input.SetKey(button, value != 0f); break; }
                 case "key": { var key = Key(parts[2]); apply = () => ReInput.SetKey(key, value != 0f); break; }
                 default: throw new FormatException(path + ":" + number + ": unknown kind " + parts[1]);
             }
@@ -70,6 +71,9 @@ public sealed class InputScript
         if (field == null) throw new FormatException("Unknown input action " + text);
         return (int)field.GetRawConstantValue();
     }
+
+    /// <summary>The mouse's buttons (Mouse0 the left one), which the engine's own input reads.</summary>
+    private static bool IsMouseButton(string text) => text.StartsWith("Mouse", StringComparison.Ordinal) && Enum.TryParse(text, out KeyCode _);
 
     private static WindowsKeyboardKeyCode Key(string text)
     {

@@ -4,12 +4,14 @@ using UnityEngine;
 using UnityEngine.UI;
 
 /// <summary>
-/// A panel of buttons, one for each asset prefab it offers; a button adds its asset to the scene.
+/// A panel of buttons, one for each prefab it offers; a button adds an item of the panel's kind
+/// (an asset unless set otherwise) from that prefab to the scene.
 /// </summary>
 public class AssetsPanelController : PanelController
 {
     [SerializeField] private List<GameObject> prefabs = new List<GameObject>();
     [SerializeField] private GameObject buttonPrefab;
+    [SerializeField] private TMItemType itemType = TMItemType.Asset;
 
     private void Start()
     {
@@ -22,10 +24,10 @@ public class AssetsPanelController : PanelController
     }
 
     /// <summary>
-    /// New assets are placed at the add-item controller's current position.
+    /// New items are placed at the add-item controller's current position.
     /// </summary>
     protected virtual void AddItem(GameObject prefab)
     {
-        _tmSceneService.Execute(new CreateItemCommand(prefab, TMItemType.Asset, _addItemController.transform.position, _tmSceneService));
+        _tmSceneService.Execute(new CreateItemCommand(prefab, itemType, _addItemController.transform.position, _tmSceneService));
     }
 }

@@ -80,6 +80,7 @@ public static class StartScene
         }
         // No launcher chooses an exercise: the start runs the one the settings name.
         StartExercise.Choose(sceneContext);
+        StartTrainingManager.AddToScene(scene, sceneContext);
         sceneContext.Installers.Add(StartVR.AddLeapInstaller(scene));
         // A product with deformable meshes runs the mining scene, whose installer binds the
         // deformable terrain service.

@@ -409,7 +409,6 @@ public class TrainingManagerEditorItemTests
     {
         SceneContext.ExtraBindingsInstallMethod = container =>
         {
-            container.BindInterfacesTo<TellaDor.Services.Orchestrator.Plugins.TMLoaderPlugin>().AsSingle();
             var addItem = Object.FindObjectOfType<AddItemController>();
             if (addItem == null) return;
             container.Bind<AddItemController>().FromInstance(addItem);

@@ -21,6 +21,10 @@ namespace TellaDor.Services
             this.sceneService = sceneService;
         }
 
+        public GameObject Prefab => prefab;
+
+        public TMItemType Type => type;
+
         public GameObject Execute() => sceneService.CreateItem(prefab, type, position);
     }
 }

@@ -1,5 +1,6 @@
-// The IMGUI stand-in's own pass state, called by the frame loop, the host and the tests; it stands in for the engine's mouse and screen: a click on a control by its label in the next OnGUI pass, and the texts the controls draw in each pass (engine stand-in, not the engine's code).
+// The IMGUI stand-in's own pass state, called by the frame loop, the host and the tests; it stands in for the engine's mouse and screen: a click on a control by its label in the next OnGUI pass (or, when no IMGUI control of the pass has that label, on the active object of that name, as the event system's pointer click), and the texts the controls draw in each pass (engine stand-in, not the engine's code).
 using System.Collections.Generic;
+using System.Linq;
 
 namespace UnityEngine
 {
@@ -15,7 +16,7 @@ namespace UnityEngine
         /// <summary>The lines drawn by the last complete OnGUI pass: window titles, then their controls indented, a horizontal group on one line.</summary>
         public static IReadOnlyList<string> LastPass { get; private set; } = new List<string>();
 
-        /// <summary>Clicks the control with this label in the next OnGUI pass that has no click yet; a pass whose controls have no such label drops it.</summary>
+        /// <summary>Clicks the control with this label in the next OnGUI pass that has no click yet; a pass whose controls have no such label gives it to the objects under the IMGUI layer (PointerClick).</summary>
         public static void Click(string label) => clicks.Enqueue(label);
 
         internal static void Reset()
@@ -35,8 +36,28 @@ namespace UnityEngine
 
         internal static void EndPass()
         {
+            var untaken = click;
             click = null;
             LastPass = lines;
+            if (untaken != null) PointerClick(untaken);
+        }
+
+        /// <summary>
+        /// The event system's left click on the first active object of that name (a UI button or
+        /// toggle, or an object in the scene): the click handlers of the nearest object up its
+        /// hierarchy that has enabled ones get it. No such object: the click is dropped.
+        /// </summary>
+        private static void PointerClick(string name)
+        {
+            var target = Object.FindObjectsOfType<Transform>().FirstOrDefault(t => t.gameObject.activeInHierarchy && t.name == name);
+            for (var t = target; t != null; t = t.parent)
+            {
+                var handlers = t.GetComponents<EventSystems.IPointerClickHandler>().Where(h => h is Behaviour b && b.isActiveAndEnabled).ToList();
+                if (handlers.Count == 0) continue;
+                var data = new EventSystems.PointerEventData(EventSystems.EventSystem.current) { button = EventSystems.PointerEventData.InputButton.Left };
+                foreach (var handler in handlers) handler.OnPointerClick(data);
+                return;
+            }
         }
 
         /// <summary>True once, for the first control of the pass whose label is the one clicked.</summary>

@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.Events.UnityEvent: working AddListener, RemoveListener and Invoke (engine stand-in, not the engine's code).
+// Stand-in for UnityEngine.Events.UnityEvent: working AddListener, RemoveListener and Invoke (persistent calls first) (engine stand-in, not the engine's code).
 using System;
 
 namespace UnityEngine.Events
@@ -10,6 +10,7 @@ namespace UnityEngine.Events
         public void RemoveListener(UnityAction call) => Remove(call);
         public void Invoke()
         {
+            InvokePersistent(System.Array.Empty<object>());
             foreach (UnityAction call in Snapshot()) call();
         }
     }

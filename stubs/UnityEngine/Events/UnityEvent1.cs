@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.Events.UnityEvent<T0>: working AddListener, RemoveListener and Invoke (engine stand-in, not the engine's code).
+// Stand-in for UnityEngine.Events.UnityEvent<T0>: working AddListener, RemoveListener and Invoke (persistent calls first) (engine stand-in, not the engine's code).
 using System;
 
 namespace UnityEngine.Events
@@ -10,6 +10,7 @@ namespace UnityEngine.Events
         public void RemoveListener(UnityAction<T0> call) => Remove(call);
         public void Invoke(T0 arg0)
         {
+            InvokePersistent(new object[] { arg0 });
             foreach (UnityAction<T0> call in Snapshot()) call(arg0);
         }
     }
