@@ -405,47 +405,26 @@ public class TrainingManagerEditorItemTests
         Assert.False(e.Dialog.gameObject.activeSelf);
     }
 
-    private static Simulation LoadScene(string product, System.Action scene)
-    {
-        SceneContext.ExtraBindingsInstallMethod = container =>
-        {
-            var addItem = Object.FindObjectOfType<AddItemController>();
-            if (addItem == null) return;
-            container.Bind<AddItemController>().FromInstance(addItem);
-            container.Bind<ITrainingManagerEditorSceneService>().FromInstance(new EditorScene());
-            container.Bind<TMRuntimeDialog>().FromInstance(addItem.gameObject.AddComponent<TMRuntimeDialog>());
-        };
-        try
-        {
-            return Simulation.Start(scene, ("Product_Key", "TM"), ("Configuration_TMBaseProduct", product), ("Configuration_Country", "Default"),
-                ("Orchestrator_Plugins", "TellaDor.Services.Orchestrator.Plugins.ITMLoaderPlugin,TellaDor.Services.Orchestrator.Plugins.IServicesLoaderPlugin"));
-        }
-        finally
-        {
-            SceneContext.ExtraBindingsInstallMethod = null;
-        }
-    }
+    /// <summary>The TM product's scene (its editor in TrainingManager mode) on the base product, with the objects that scene() builds.</summary>
+    private static Simulation LoadScene(string product, System.Action scene, string mode = "Simulation") =>
+        Simulation.Start(scene, ("Product_Key", "TM"), ("Configuration_SimulatorMode", mode), ("Configuration_TMBaseProduct", product), ("Configuration_Country", "Default"),
+            ("Orchestrator_Plugins", "TellaDor.Services.Orchestrator.Plugins.ITMLoaderPlugin,TellaDor.Services.Orchestrator.Plugins.IServicesLoaderPlugin"));
 
     [Fact]
     public void TheTrainingManagerSceneHidesItsTaggedObjectsAndOffersTheLogSimItemsForALogSimBaseProduct()
     {
         GameObject hidden = null, agx = null;
-        AddItemController menu = null;
         var sim = LoadScene("LogSim", () =>
         {
             hidden = new GameObject("Barrier");
             hidden.AddComponent<MultiTag>().Tags.Add(Tags.DisabledInTM);
             agx = new GameObject("AGXUnity.Simulation");
-            menu = new GameObject("AddItem").AddComponent<AddItemController>();
-            menu.AssetButton = new GameObject("Assets");
-            menu.LogSimAssetButton = new GameObject("LogSimAssets");
-            menu.PalletButton = new GameObject("Pallets");
-            menu.LogSimAssetButton.SetActive(false);
-            menu.PalletButton.SetActive(false);
-        });
+        }, "TrainingManager");
         Assert.True(sim.Resolve<IOrchestrator>().OrchestratorReady);
+        var menu = sim.Resolve<AddItemController>();
         Assert.False(hidden.activeSelf || agx.activeSelf || menu.AssetButton.activeSelf);
         Assert.True(menu.LogSimAssetButton.activeSelf && menu.PalletButton.activeSelf);
+        Assert.Equal("TM loader plugin [LogSim]: hid Barrier, AGXUnity.Simulation, ExerciseProps, Assets; add-item menu offers LogSimAssets, Pallets", sim.Log.Single(l => l.StartsWith("TM loader")));
     }
 
     [Fact]

@@ -1,44 +1,19 @@
-// Training manager: the exercise scene's mediator, its steps and the exercise's start and end.
-using System;
-using System.Collections.Generic;
-using MojoSharp.SmartObjects;
+// Training manager: the exercise scene's mediator, as the start binds it for an exercise with a training manager exercise, and the exercise's start and end.
+using System.Linq;
 using TellaDor.Services;
 using TellaDor.Services.Infraction;
-using TellaDor.Services.Locutions;
 using TellaDor.Services.TrainingManager;
-using UnityEngine;
 using Xunit;
 using Zenject;
 
 public class TrainingManagerTests
 {
-    /// <summary>The station services the training manager talks to, which the scene does not bind yet.</summary>
-    private class Station : IGlobalLocutionService, IOutputService, ITrainingManagerGlobalService
+    private static Simulation StartExercise(string exercise, bool autoStart = true)
     {
-        public readonly List<string> Calls = new List<string>();
-        public TrainingManager.Options Options = new TrainingManager.Options();
-        public event Action OnSpeakStarted { add { } remove { } }
-        public event Action OnSpeakCompleted { add { } remove { } }
-        public void Stop() => Calls.Add("Stop");
-        public void ClearLocutions() => Calls.Add("ClearLocutions");
-        public void WriteValue(BabelSignal signal, float value) => Calls.Add("WriteValue " + signal + " " + value);
-        public void ChangeBabelModuleParameter(Babel.WIDGETS module, int value) { }
-        public TrainingManager.Options GetOptions() => Options;
-        public void Clear() => Calls.Add("Clear");
-        public List<TrainingManager.TMGoal> GetObjectives() => new List<TrainingManager.TMGoal>();
-    }
-
-    private static Simulation StartExercise(Station station, bool autoStart = true)
-    {
-        SceneContext.ExtraBindingsInstallMethod = container =>
-        {
-            container.Bind(typeof(IGlobalLocutionService), typeof(IOutputService), typeof(ITrainingManagerGlobalService)).FromInstance(station);
-            container.BindInterfacesAndSelfTo<TrainingManagerSceneService>().FromComponentInNewPrefab(StartTrainingManager.CreateScenePrefab()).AsSingle();
-            container.Resolve<IContextService>().SetVariableValue("ExerciseType", autoStart);
-        };
+        if (!autoStart) SceneContext.ExtraBindingsInstallMethod = container => container.Resolve<IContextService>().SetVariableValue("ExerciseType", false);
         try
         {
-            return Simulation.Start(("Product_Key", "TM"));
+            return Simulation.Start(("Configuration_Exercise", exercise));
         }
         finally
         {
@@ -47,14 +22,15 @@ public class TrainingManagerTests
     }
 
     [Fact]
-    public void TheTrainingManagerStartsTheExerciseWhenTheSceneIsLoadedAndResetsTheQuizAtItsEnd()
+    public void AnExerciseWithATrainingManagerExerciseStartsOnceLoadedAndResetsTheQuizOutputsAtItsEnd()
     {
-        var station = new Station();
-        var sim = StartExercise(station);
+        var sim = StartExercise("ConeSlalom");
         var service = sim.Resolve<TrainingManagerSceneService>();
         Assert.True(service.IsServiceReady);
         Assert.Same(service, sim.Resolve<ITrainingManagerSceneService>());
         Assert.True(service.SmartExercise.ExerciseUpdateExecute);
+        Assert.False(sim.Resolve<IInfractionService>().GetDisplayInfractions());
+        Assert.Contains("Training manager exercise started: running, infraction popups off, goals reach_finish x1", sim.Log);
 
         bool ended = false;
         service.OnExerciseEnded += () => ended = true;
@@ -62,16 +38,29 @@ public class TrainingManagerTests
         Assert.True(ended);
 
         service.OnExerciseEndInScene();
-        Assert.Equal(new[] { "WriteValue SetQuizMode 0", "WriteValue SetQuizTime 0", "Stop" }, station.Calls);
+        Assert.Equal(new[] { "Output [SetQuizMode] = 0 not written: no Babel board", "Output [SetQuizTime] = 0 not written: no Babel board" }, sim.Log.Where(l => l.StartsWith("Output")));
         Assert.True(MojoSharp.Machine.VirtualMachine.exerciseFinished);
         Assert.False(service.SmartExercise.ExerciseUpdateExecute);
         MojoSharp.Machine.VirtualMachine.exerciseFinished = false;
     }
 
     [Fact]
+    public void AnExerciseWhoseTrainingManagerPartOnlyPricesFaultsIsNoTrainingManagerExercise()
+    {
+        var template = new TellaDor.Configuration.ExerciseTemplate();
+        template.TrainingManagerExercise.TotalLicensePoints = 12;
+        template.TrainingManagerExercise.AddInfraction(new TrainingManager.TMInfraction("5", 3));
+        Assert.False(StartTrainingManager.HasTrainingManagerExercise(new TellaDor.Configuration.ExerciseConfiguration(template)));
+        template.TrainingManagerExercise.Routes.UserVehicle.Points.Add(UnityEngine.Vector3.zero);
+        Assert.True(StartTrainingManager.HasTrainingManagerExercise(new TellaDor.Configuration.ExerciseConfiguration(template)));
+
+        Assert.False(Simulation.Start().Container.HasBinding<ITrainingManagerSceneService>());
+    }
+
+    [Fact]
     public void AnExerciseThatIsNotAutoStartedWaitsAndItsReportVariablesAreKeptByKey()
     {
-        var sim = StartExercise(new Station(), autoStart: false);
+        var sim = StartExercise("ConeSlalom", autoStart: false);
         var service = sim.Resolve<TrainingManagerSceneService>();
         Assert.False(service.SmartExercise.ExerciseUpdateExecute);
         Assert.Null(service.GetStep<BaseTrainingManagerStepProbe>());

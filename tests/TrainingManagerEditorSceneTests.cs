@@ -1,0 +1,116 @@
+// Training manager editor as the program builds it (TrainingManager mode, TM product): its scene service placing, moving and deleting items, its route panels and its outside-edited scripts.
+using System.Linq;
+using TellaDor.Services;
+using TellaDor.Services.TrainingManager;
+using TMPro;
+using UnityEngine;
+using Xunit;
+
+public class TrainingManagerEditorSceneTests
+{
+    private static Simulation Editor() => Simulation.Start(("Product_Key", "TM"), ("Configuration_SimulatorMode", "TrainingManager"),
+        ("Configuration_TMBaseProduct", "Machinery"), ("Configuration_Country", "Default"),
+        ("Orchestrator_Plugins", "TellaDor.Services.Orchestrator.Plugins.ITMLoaderPlugin,TellaDor.Services.Orchestrator.Plugins.IServicesLoaderPlugin"));
+
+    /// <summary>Clicks the objects of these names, one a frame, as the input script's click lines do.</summary>
+    private static void Click(params string[] names)
+    {
+        foreach (var name in names)
+        {
+            GUIHost.Click(name);
+            EngineHost.RunFrames(1);
+        }
+    }
+
+    /// <summary>The mouse's left button goes down (or up) at the next frame's start.</summary>
+    private static void Mouse(bool down)
+    {
+        void Set()
+        {
+            Input.SetKey(KeyCode.Mouse0, down);
+            EngineHost.FrameStarted -= Set;
+        }
+        EngineHost.FrameStarted += Set;
+        EngineHost.RunFrames(1);
+    }
+
+    private static string[] EditorLog(Simulation sim) => sim.Log.Where(l => l.StartsWith("Training manager editor: ")).Select(l => l.Substring(25)).ToArray();
+
+    [Fact]
+    public void TheEditorPlacesItemsFromItsMenuDeletesOneAndPlacesNoneWhereNoGroundIsUnderThePointer()
+    {
+        var sim = Editor();
+        var exercise = sim.Resolve<TrainingManagerEditorGlobalService>().Exercise.TrainingManagerExercise;
+
+        Click("Assets", "Cone", "Indication");
+        Input.mousePosition = new Vector3(960, 540, 0);
+        Mouse(true);
+        Mouse(false);
+        Click("Close", "Cone_1", "Delete");
+
+        Assert.Equal(new[] { "Indication_2" }, exercise.Assets.Select(a => a.Name));
+        Assert.Null(GameObject.Find("Cone_1"));
+        Assert.Equal(new[] { "new exercise", "placed Cone_1 (Asset) at (0.00, 0.00, 0.00)", "placed Indication_2 (Asset) at (0.00, 0.00, 0.00)",
+            "no ground under the pointer at (960.00, 540.00): Indication not placed", "deleted Cone_1 (Asset)" }, EditorLog(sim));
+    }
+
+    [Fact]
+    public void ItemsAreNumberedByKindAndTheGizmosPoseIsStoredWhenTheMouseButtonIsReleased()
+    {
+        var sim = Editor();
+        var exercise = sim.Resolve<TrainingManagerEditorGlobalService>().Exercise.TrainingManagerExercise;
+        Click("Assets", "Cone", "Cone", "Close", "Add", "SpawnPoints", "SpawnPoint", "Close", "Cone_1", "Delete", "Add", "Assets", "Cone", "Close");
+        Assert.Equal(new[] { "Cone_2", "Cone_3" }, exercise.Assets.Select(a => a.Name));
+        Assert.Equal("SpawnPoint_1", exercise.SpawnPoints.Single().Name);
+
+        var service = sim.Resolve<ITrainingManagerEditorSceneService>();
+        Click("SpawnPoint_1", "Move");
+        Assert.True(service.GizmoShowing);
+        GameObject.Find("SpawnPoint_1").transform.position = new Vector3(5, 0, 8);
+        Mouse(true);
+        Assert.Equal(Vector3.zero, exercise.SpawnPoints[0].Position);
+        Mouse(false);
+        Assert.False(service.GizmoShowing);
+        Assert.Equal(new Vector3(5, 0, 8), exercise.SpawnPoints[0].Position);
+
+        // With nothing chosen to place, a click in the scene closes the open item panel.
+        Assert.Same(GameObject.Find("SpawnPoint_1").GetComponent<SpawnPointController>(), service.ItemOptionsPanel);
+        Mouse(true);
+        Mouse(false);
+        Assert.Null(service.ItemOptionsPanel);
+        Assert.False(GameObject.Find("SpawnPoint_1").GetComponent<SpawnPointController>().PanelEnabled());
+    }
+
+    [Fact]
+    public void TheUserRoutesPanelSetsWhatTheVehicleDoesAtItsEndAndDeletingItEmptiesIt()
+    {
+        var sim = Editor();
+        var route = sim.Resolve<TrainingManagerEditorGlobalService>().Exercise.TrainingManagerExercise.Routes.UserVehicle;
+        route.Points.Add(new Vector3(0, 0, 50));
+        Click("UserRoute", "Stay", "EditRoute");
+        Assert.Equal(1, route.LoopType);
+        Assert.True(route.EditionStatus);
+
+        Click("DeleteRoute", "Cancel");
+        Assert.Single(route.Points);
+        Click("DeleteRoute", "Ok");
+        Assert.Empty(route.Points);
+        Assert.False(route.EditionStatus);
+    }
+
+    [Fact]
+    public void AScriptOpenedOutsideIsReadBackIntoItsFieldWhenItsFileChanges()
+    {
+        var sim = Editor();
+        var path = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "tm-script-" + System.Guid.NewGuid() + ".ms");
+        System.IO.File.WriteAllText(path, "OnHit() {}");
+        var field = new GameObject("Script").AddComponent<TMP_InputField>();
+        field.text = "OnHit() {}";
+        sim.Resolve<ITrainingManagerEditorSceneService>().StartCheckingHash(path, field);
+
+        System.IO.File.WriteAllText(path, "OnHit() { Stop(); }");
+        EngineHost.RunFrames(60);
+        Assert.Equal("OnHit() { Stop(); }", field.text);
+        System.IO.File.Delete(path);
+    }
+}
