@@ -4,7 +4,7 @@ namespace TellaDor.Services
 {
     /// <summary>
     /// The editor's request to place a new item of the prefab at a position. The editor's scene
-    /// service executes it (and keeps it to undo).
+    /// service executes it, and a click in the scene then places the same prefab again.
     /// </summary>
     public class CreateItemCommand
     {
