@@ -57,7 +57,7 @@ public static class StartHud
 
     /// <summary>
     /// Shows the loading screen as soon as the orchestrator starts the load and the station's
-    /// screen once it is ready.
+    /// screen once the load is complete.
     /// </summary>
     public class Screens
     {
@@ -75,7 +75,10 @@ public static class StartHud
                 data.GlobalOrchestrator = globalOrchestrator;
                 gui.ChangeScreen(LoadingScreen, data);
             };
-            orchestrator.Ready += _ => ShowStationScreen();
+            // The station's screen comes once the load is complete, after the scene's own
+            // load-complete listeners (which subscribe as the scene initializes, before Ready):
+            // the training manager's exercise has started, so its goals exist.
+            orchestrator.Ready += _ => orchestrator.OnLoadComplete += ShowStationScreen;
         }
 
         private void ShowStationScreen()

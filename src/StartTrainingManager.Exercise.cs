@@ -38,6 +38,13 @@ public static partial class StartTrainingManager
         {
             var container = sceneContext.Container;
             var service = container.Resolve<TrainingManagerSceneService>();
+            // The exercise's goals are declared to its script context, as its scripts would (the
+            // script library stand-in runs none), so the goals panel finds their objectives.
+            service.OnServiceReady += _ =>
+            {
+                foreach (var goal in container.Resolve<ITrainingManagerGlobalService>().GetObjectives())
+                    service.DeclareObjective(goal);
+            };
             // Heard after the scene service's own handler, which starts the exercise.
             service.OnServiceReady += _ => container.Resolve<IOrchestrator>().OnLoadComplete += () => ReportStart(container, service);
         };
