@@ -43,15 +43,19 @@ public static class StartEnvironment
     }
 
     /// <summary>
-    /// The scenery's road: an asphalt collider, whose material (like the scenery's allowed
-    /// grounds) comes from the scenery bundle as a copy of the ground manager's.
+    /// The scenery's road: an asphalt collider on the ground layer, its top at ground level under
+    /// the whole circuit, whose material (like the scenery's allowed grounds) comes from the
+    /// scenery bundle as a copy of the ground manager's.
     /// </summary>
     private static void AddRoad()
     {
         var scenery = ScriptableObject.CreateInstance<BasicScenerySetting>();
         scenery.allowedGrounds = new[] { new PhysicMaterial("Asphalt") };
         Resources.Register(SceneryPath, scenery);
-        new GameObject("Road").AddComponent<BoxCollider>().sharedMaterial = new PhysicMaterial("Asphalt");
+        var road = new GameObject("Road") { layer = LayerMask.NameToLayer("P_Ground") }.AddComponent<BoxCollider>();
+        road.sharedMaterial = new PhysicMaterial("Asphalt");
+        road.center = new Vector3(0f, -0.5f, 1000f);
+        road.size = new Vector3(3000f, 1f, 3000f);
     }
 
     private static void RegisterSetting()

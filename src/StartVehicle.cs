@@ -134,11 +134,16 @@ public static class StartVehicle
 
         var physics = new GameObject(PhysicsEntity);
         physics.AddComponent<Rigidbody>();
-        physics.AddComponent<BoxCollider>();
+        var bodyCollider = physics.AddComponent<BoxCollider>();
+        bodyCollider.center = new Vector3(0f, 0.75f, 0f);
+        bodyCollider.size = new Vector3(1.8f, 1.5f, 4.5f);
         var areaSensor = new GameObject("AreaSensor");
         areaSensor.transform.SetParent(physics.transform, false);
         areaSensor.layer = LayerMask.NameToLayer("P_UserVehicle");
-        areaSensor.AddComponent<BoxCollider>().isTrigger = true;
+        var areaCollider = areaSensor.AddComponent<BoxCollider>();
+        areaCollider.isTrigger = true;
+        areaCollider.center = bodyCollider.center;
+        areaCollider.size = bodyCollider.size;
         var controller = physics.AddComponent<VPVehicleController>();
         physics.AddComponent<Vehicle>();
         physics.AddComponent<VehicleBrakes>();

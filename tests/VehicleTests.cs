@@ -158,21 +158,18 @@ public class SpawnTests
         var sim = Simulation.Start();
         var body = sim.Resolve<IVehicleService>().MainVehicle.Dynamics.VehicleBase.transform;
         var context = sim.Resolve<IContextService>();
-        sim.Resolve<IVehicleSpawnerService>().RequestSpawnAt(2);
-        body.position = new Vector3(10f, 0f, -5f);
-        var area = GameObject.Find("RestrictedArea");
-        var solid = body.GetComponent<BoxCollider>();
+        body.position = new Vector3(10f, 0f, 470f);
+        EngineHost.RunFrame();
+        Assert.Null(((TellaDor.HUD.TellaDorGUIService)sim.Resolve<IGUIService>()).LastPopup);
 
-        area.SendMessage("OnTriggerEnter", solid);
-        Assert.Equal(new Vector3(10f, 0f, -5f), body.position);
-
-        area.SendMessage("OnTriggerEnter", body.Find("AreaSensor").GetComponent<BoxCollider>());
+        body.position = new Vector3(10f, 0f, 477f);
+        EngineHost.RunFrame();
         var popup = ((TellaDor.HUD.TellaDorGUIService)sim.Resolve<IGUIService>()).LastPopup;
         Assert.Equal("Locution_0074", popup.title);
         Assert.Equal("Locution_1572", popup.message);
         Assert.Equal(4f, popup.closeAt);
-        Assert.Equal(Vector3.zero, body.position);
-        Assert.Equal("1", context.ModifiedExerciseParameteres["SPAWN_POINT"]);
+        Assert.Equal(new Vector3(200f, 0f, 50f), body.position);
+        Assert.Equal("2", context.ModifiedExerciseParameteres["SPAWN_POINT"]);
     }
 }
 

@@ -52,6 +52,7 @@ namespace UnityEngine
             Resources.Clear();
             PlayerPrefs.DeleteAll();
             GUIHost.Reset();
+            Physics.ResetTriggers();
             Application.dataPath = dataPath ?? FindDataPath();
         }
 
@@ -119,6 +120,7 @@ namespace UnityEngine
                 Time.inFixedTimeStep = true;
                 Time.fixedTime += Time.fixedDeltaTime;
                 foreach (var mb in Live()) if (mb.started && mb.isActiveAndEnabled) Messages.Send(mb, "FixedUpdate");
+                Physics.StepTriggers();
                 Time.inFixedTimeStep = false;
                 StepCoroutines(Coroutine.Phase.Fixed);
             }
