@@ -120,11 +120,6 @@ public static class StartVehicle
     {
         var root = new GameObject(RootEntity);
         root.AddComponent<BaseUserVehicle>();
-        var perception = root.AddComponent<Perception.VehiclePerceptionController>();
-        perception.blindSpotSensor.maxDistance = 5f;
-        perception.blindSpotSensor.blindSpotAngle = new Vector2(100f, 170f);
-        perception.expansionJointSensor.maxDistance = 2f;
-        perception.brakingAreaSensor.maxDistance = 2f;
         var input = root.AddComponent<MotorVehicleInput>();
         input.steeringWheel = new SteeringWheelInput { enabled = true };
         input.ThrottleInput = new ThrotleInput { enabled = true };
@@ -156,6 +151,7 @@ public static class StartVehicle
         AddFuelTank(physics);
         AddRamp(physics);
         AddSensors(physics);
+        StartPerception.AddPerception(physics);
         for (int axle = 0; axle < 2; axle++)
             foreach (var side in new[] { "L", "R" })
             {

@@ -103,17 +103,33 @@ public class PerceptionTests
         Assert.False(road.isBridge);
     }
 
-    [Fact]
-    public void TheCeilingSensorReportsOpenSkyWhenNothingIsAbove()
+    /// <summary>A tunnel's roof (tagged as a ceiling zone) 4 m above the car.</summary>
+    internal static GameObject Tunnel(Simulation sim)
     {
-        Simulation.Start();
-        var sensor = new CeilingSensor();
-        var reports = new List<bool>();
-        sensor.Init(new GameObject("Vehicle"), Vector3.up);
-        sensor.onCeilingChanged += reports.Add;
-        sensor.OnEnable();
-        Assert.Equal(new[] { false }, reports);
-        Assert.True(sensor.IsOut);
+        var roof = new GameObject("TunnelRoof") { tag = "T_Tunel" };
+        roof.transform.position = sim.Resolve<IVehicleService>().MainVehicle.Dynamics.VehicleTransform.Transform.position + new Vector3(0, 4, 0);
+        roof.AddComponent<BoxCollider>().size = new Vector3(12, 1, 40);
+        return roof;
+    }
+
+    [Fact]
+    public void UnderATunnelsRoofTheCarReportsACeilingAndOpenSkyOnceItIsGone()
+    {
+        var sim = Simulation.Start();
+        var perception = sim.Resolve<IVehicleService>().MainVehicle.PerceptionController;
+        var heard = new List<bool>();
+        perception.OnCeilingChanged += heard.Add;
+        new GameObject("Bridge").AddComponent<BoxCollider>().transform.position = new Vector3(0, 8, 0);
+        EngineHost.RunFrames(320);
+        Assert.False(perception.IsRoofed);
+
+        var roof = Tunnel(sim);
+        EngineHost.RunFrames(320);
+        Assert.True(perception.IsRoofed);
+        Object.Destroy(roof);
+        EngineHost.RunFrames(320);
+        Assert.False(perception.IsRoofed);
+        Assert.Equal(new[] { true, false }, heard);
     }
 
     [Fact]

@@ -74,10 +74,11 @@ public class PhysicEnvironmentTests
         Assert.Equal(0.6f, Asphalt().grip, 5);
         Assert.Equal(0.1f, Asphalt().drag, 5);
 
-        var perception = Object.FindObjectOfType<Perception.VehiclePerceptionController>();
-        perception.SetCeiling(true);
+        var roof = PerceptionTests.Tunnel(sim);
+        EngineHost.RunFrames(320);
         Assert.Equal(1f, Asphalt().grip, 5);
-        perception.SetCeiling(false);
+        Object.Destroy(roof);
+        EngineHost.RunFrames(320);
         Assert.Equal(0.6f, Asphalt().grip, 5);
 
         environment.SetModifier(TModifier.DEGRADEDASPHALT, true);

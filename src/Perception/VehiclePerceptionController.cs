@@ -12,9 +12,10 @@ using Zenject;
 namespace Perception
 {
     /// <summary>
-    /// The user vehicle's perception piece: it tells when the vehicle goes under a ceiling and out again,
-    /// sees the tagged entities whose colliders enter its trigger (a sight stimulus each, measured
-    /// from the vehicle's body) and runs its sensors on them each frame.
+    /// The user vehicle's perception piece: it sees the tagged entities whose colliders enter its
+    /// trigger (a sight stimulus each, measured from the vehicle's body; a bus stop also as a
+    /// bus-stop stimulus) and runs its sensors on them each frame; its ceiling sensor tells when
+    /// the vehicle goes under a ceiling and out again.
     /// </summary>
     public class VehiclePerceptionController : MonoBehaviour, IVehiclePerceptionController, IAwareness
     {
@@ -22,12 +23,19 @@ namespace Perception
         public BlindSpotSensor blindSpotSensor = new BlindSpotSensor();
         public ExpansionJointSensor expansionJointSensor = new ExpansionJointSensor();
         public BrakingAreaSensor brakingAreaSensor = new BrakingAreaSensor();
+        public CeilingSensor ceilingSensor = new CeilingSensor();
+        public ConeSensor coneSensor = new ConeSensor();
+        public PowerLineSensor powerLineSensor = new PowerLineSensor();
+        public BusStopSensor busStopSensor = new BusStopSensor();
+        public LaneDepartureWarningSensor laneDepartureWarningSensor = new LaneDepartureWarningSensor();
 
         [Inject]
         private IVehicleService vehicleService;
 
         private readonly List<SightStimulus> entitiesDetected = new List<SightStimulus>();
+        private readonly List<BusStopStimulus> busStopsDetected = new List<BusStopStimulus>();
         private bool sensorsReady;
+        private bool blindLeft, blindRight, parkingEntity;
 
         public event Action<bool> OnParkingSensorActivated;
         public event Action<bool> OnExpansionJointSensorActivated;
@@ -53,6 +61,18 @@ namespace Perception
             expansionJointSensor.Init(entitiesDetected, vehicleService);
             expansionJointSensor.OnActivation += active => OnExpansionJointSensorActivated?.Invoke(active);
             brakingAreaSensor.Init(entitiesDetected, vehicleService);
+            // The ceiling is looked for straight above this piece, which sits on the roof.
+            ceilingSensor.Init(gameObject, Vector3.zero);
+            ceilingSensor.onCeilingChanged += SetCeiling;
+            ceilingSensor.OnEnable();
+            coneSensor.Init(entitiesDetected);
+            coneSensor.ConeCollision += () => OnConeCollision?.Invoke();
+            powerLineSensor.Init(entitiesDetected);
+            busStopSensor.Init(busStopsDetected, vehicleService);
+            busStopSensor.OnBusStopDetected += busStop => OnBusStopDetected?.Invoke(busStop);
+            busStopSensor.OnBusStopMissing += busStop => OnBusStopMissing?.Invoke(busStop);
+            busStopSensor.OnBusStopNearby += busStop => OnBusStopNearby?.Invoke(busStop);
+            laneDepartureWarningSensor.Init(vehicleService);
             sensorsReady = true;
         }
 
@@ -61,10 +81,36 @@ namespace Perception
             if (!sensorsReady) return;
             foreach (var entity in entitiesDetected) entity.Update();
             entitiesDetected.RemoveAll(entity => entity.ShouldBeForgotten());
+            foreach (var busStop in busStopsDetected) busStop.Update();
+            busStopsDetected.RemoveAll(busStop => busStop.ShouldBeForgotten());
             parkingSensor.Update();
             blindSpotSensor.Update();
             expansionJointSensor.Update();
             brakingAreaSensor.Update();
+            ceilingSensor.Update();
+            coneSensor.Update();
+            powerLineSensor.Update();
+            busStopSensor.Update();
+            laneDepartureWarningSensor.Update();
+            LogChanges();
+        }
+
+        /// <summary>
+        /// Logs each side's blind spot and the parking sensor's nearest entity as they come and go.
+        /// </summary>
+        private void LogChanges()
+        {
+            if (blindLeft != blindSpotSensor.detectedOnTheLeft || blindRight != blindSpotSensor.detectedOnTheRight)
+            {
+                blindLeft = blindSpotSensor.detectedOnTheLeft;
+                blindRight = blindSpotSensor.detectedOnTheRight;
+                Debug.Log("Perception blind spot left: " + blindLeft + ", right: " + blindRight);
+            }
+            if (parkingEntity != (parkingSensor.isActivated && parkingSensor.isEntity))
+            {
+                parkingEntity = !parkingEntity;
+                Debug.Log(parkingEntity ? "Perception parking sensor: entity at " + parkingSensor.minDistance.ToString("0.00") + " m" : "Perception parking sensor: clear");
+            }
         }
 
         private void OnDestroy()
@@ -72,17 +118,25 @@ namespace Perception
             if (!sensorsReady) return;
             expansionJointSensor.FinalizeInScene();
             brakingAreaSensor.FinalizeInScene();
+            ceilingSensor.FinalizeInScene();
+            coneSensor.FinalizeInScene();
+            powerLineSensor.FinalizeInScene();
+            busStopSensor.FinalizeInScene();
+            laneDepartureWarningSensor.FinalizeInScene();
         }
 
         private void OnTriggerEnter(Collider other)
         {
-            if (other.GetComponentInParent<MultiTag>() == null || entitiesDetected.Any(entity => entity.IsSameSource(other.transform))) return;
+            var multiTag = other.GetComponentInParent<MultiTag>();
+            if (multiTag == null || entitiesDetected.Any(entity => entity.IsSameSource(other.transform))) return;
             entitiesDetected.Add(new SightStimulus(other.transform, this));
+            if (multiTag.ContainsTag(Tags.BusStop)) busStopsDetected.Add(new BusStopStimulus(other.transform, this));
         }
 
         private void OnTriggerExit(Collider other)
         {
             entitiesDetected.RemoveAll(entity => entity.IsSameSource(other.transform));
+            busStopsDetected.RemoveAll(busStop => busStop.IsSameSource(other.transform));
         }
 
         /// <summary>
@@ -98,17 +152,12 @@ namespace Perception
                 && Time.timeSinceLevelLoad - entity.detectedTimeStamp >= minSeconds);
         }
         public event Action<bool> OnCeilingChanged;
-#pragma warning disable 67
         public event Action<BusStopPassengersDescriptor> OnBusStopDetected;
         public event Action<BusStopPassengersDescriptor> OnBusStopMissing;
         public event Action<BusStopPassengersDescriptor> OnBusStopNearby;
-#pragma warning restore 67
 
-        /// <summary>
-        /// This piece carries no bus-stop sensor: it never perceives a stop.
-        /// </summary>
-        public BusStopPassengersDescriptor GetNextBusStopEntity => null;
-        public bool HasBusStopEntities => false;
+        public BusStopPassengersDescriptor GetNextBusStopEntity => busStopSensor.GetNextBusStop();
+        public bool HasBusStopEntities => sensorsReady && busStopSensor.BusStopDetected;
 
         public bool HasCeiling { get; private set; }
 
@@ -117,16 +166,16 @@ namespace Perception
         /// </summary>
         public bool IsRoofed => HasCeiling;
 
-#pragma warning disable 67
         public event Action OnConeCollision;
+#pragma warning disable 67
         public event Action OnStopTriggerEnterFromRightAngle;
         public event Action OnStopTriggerExit;
 #pragma warning restore 67
 
         public bool InARailway { get; private set; }
-        public bool HasPowerLineEntities { get; private set; }
+        public bool HasPowerLineEntities => sensorsReady && powerLineSensor.PowerLineDetected;
 
-        public void SetCeiling(bool hasCeiling)
+        private void SetCeiling(bool hasCeiling)
         {
             if (HasCeiling == hasCeiling) return;
             HasCeiling = hasCeiling;
