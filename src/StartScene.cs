@@ -78,6 +78,7 @@ public static class StartScene
             if (JALTALORMonoInstaller.Configuration.GetValue("Product_Key") != "TM")
                 sceneContext.Installers.Add(StartCameras.AddRearviewInstaller(scene));
         }
+        StartCulling.AddCulling(scene);
         // No launcher chooses an exercise: the scene runs one with no parameters.
         var context = ProjectContext.Instance.Container.Resolve<IContextService>();
         if (context.CurrentExerciseConfiguration == null)

@@ -8,6 +8,9 @@ using Xunit;
 
 public class CullingTests
 {
+    /// <summary>Where the tests' own cameras and objects stand: out of the driving camera's sight.</summary>
+    private static readonly Vector3 Away = new Vector3(5000, 0, 0);
+
     private static Camera NewCamera(Vector3 at, params float[] fixedDistances)
     {
         var go = new GameObject("Camera");
@@ -52,24 +55,42 @@ public class CullingTests
         Renderer renderer = null;
         var sim = Simulation.Start(() =>
         {
-            camera = NewCamera(Vector3.zero, 0, 10, 20, 30, 40, 50, 60);
-            renderer = NewSphere(new Vector3(0, 0, 15), LodLevel.MidNear);
+            camera = NewCamera(Away, 0, 10, 20, 30, 40, 50, 60);
+            renderer = NewSphere(Away + new Vector3(0, 0, 15), LodLevel.MidNear);
         });
         EngineHost.RunFrames(5);
         Assert.True(sim.Resolve<ICullingService>().IsServiceReady);
         Assert.True(renderer.enabled);
 
-        camera.transform.position = new Vector3(0, 0, -30);
+        camera.transform.position = Away + new Vector3(0, 0, -30);
         EngineHost.RunFrames(3);
         Assert.False(renderer.enabled);
 
-        camera.transform.position = Vector3.zero;
+        camera.transform.position = Away;
         EngineHost.RunFrames(3);
         Assert.True(renderer.enabled);
 
         camera.transform.rotation = Quaternion.Euler(0, 180, 0);
         EngineHost.RunFrames(3);
         Assert.False(renderer.enabled);
+    }
+
+    [Fact]
+    public void TheRoadsideSceneryShowsOnlyWhileTheDrivingCameraSeesItWithin100Metres()
+    {
+        var sim = Simulation.Start();
+        var body = sim.Resolve<VehicleDynamics.IVehicleService>().MainVehicle.Dynamics.VehicleBase.transform;
+        var house = GameObject.Find("House1").GetComponent<Renderer>();
+        EngineHost.RunFrames(3);
+        Assert.False(house.enabled);
+
+        body.position = new Vector3(0, 0, 80);
+        EngineHost.RunFrames(3);
+        Assert.True(house.enabled);
+        body.position = new Vector3(0, 0, 200);
+        EngineHost.RunFrames(3);
+        Assert.False(house.enabled);
+        Assert.Contains("[Culling System] House1 renderers on", sim.Log);
     }
 
     [Fact]
@@ -81,8 +102,8 @@ public class CullingTests
         RendererVolumeBehaviour behaviour = null;
         Simulation.Start(() =>
         {
-            camera = NewCamera(Vector3.zero);
-            volume = NewVolume(new Vector3(0, 0, 20), out renderer, out behaviour);
+            camera = NewCamera(Away);
+            volume = NewVolume(Away + new Vector3(0, 0, 20), out renderer, out behaviour);
         });
         EngineHost.RunFrames(3);
         Assert.True(renderer.enabled);
@@ -127,8 +148,8 @@ public class CullingTests
         Renderer renderer = null;
         var sim = Simulation.Start(() =>
         {
-            camera = NewCamera(Vector3.zero);
-            var volume = NewVolume(new Vector3(0, 0, 20), out renderer, out _);
+            camera = NewCamera(Away);
+            var volume = NewVolume(Away + new Vector3(0, 0, 20), out renderer, out _);
             volume.Occludable = true;
             volume.OccludableDistance = 10;
         });
@@ -139,7 +160,7 @@ public class CullingTests
         EngineHost.RunFrames(150);
         Assert.False(renderer.enabled);
 
-        camera.transform.position = new Vector3(0, 0, 12);
+        camera.transform.position = Away + new Vector3(0, 0, 12);
         EngineHost.RunFrames(150);
         Assert.True(renderer.enabled);
     }

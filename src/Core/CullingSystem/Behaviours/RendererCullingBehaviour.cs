@@ -117,6 +117,7 @@ namespace Core.CullingSystem.Behaviours
         
         private void DoEnable(bool enable)
         {
+            Debug.Log("[Culling System] " + name + " renderers " + (enable ? "on" : "off"));
             foreach (Renderer renderer in renderers)
             {
                 renderer.enabled = enable;
