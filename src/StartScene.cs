@@ -44,13 +44,14 @@ public static class StartScene
         agxSimulation.AddComponent<AGXLicenseManager>();
         agxSimulation.AddComponent<SimulationSettings>();
         var vehicleDatabase = ScriptableObject.CreateInstance<VehicleDatabase.DataModel.DataModelManager>();
-        vehicleDatabase.userData.userVehicles.Add(new VehicleDatabase.DataModel.UserVehicle { id = 1, key = "Car", motorVehicle = new VehicleDatabase.DataModel.MotorVehicle { SerializedSettings = { SpeedLimit = 50 } }, vehicleSounds = StartVehicle.Sounds() });
+        vehicleDatabase.userData.userVehicles.Add(new VehicleDatabase.DataModel.UserVehicle { id = 1, key = "Car", motorVehicle = new VehicleDatabase.DataModel.MotorVehicle { SerializedSettings = { SpeedLimit = 50 } }, vehicleSounds = StartVehicle.Sounds(), hudData = StartHud.HudData(StartHud.Family.RoadVehicle) });
         Resources.Register("VehicleDatabase", vehicleDatabase);
         var vehicleDatabaseService = NewPrefab("VehicleDatabaseService");
         vehicleDatabaseService.AddComponent<VehicleFactory.VehiclePiecesCollection>();
         Serialize(vehicleDatabaseService.AddComponent<VehicleDatabaseService>(), "dataModelManager", vehicleDatabase);
 
         StartCameras.RegisterAssets();
+        StartVR.RegisterAssets();
 
         StartDebugger.AddToScene();
         var scene = new GameObject("SceneContext");
@@ -63,35 +64,37 @@ public static class StartScene
         sceneContext.Installers.Add(StartVehicle.AddVehicleInstaller(scene));
         sceneContext.Installers.Add(StartEnvironment.AddEnvironmentInstaller(scene));
         sceneContext.Installers.Add(StartInfractions.AddInfractionInstaller(scene));
+        sceneContext.Installers.Add(StartReplay.AddReplayInstaller(scene));
+        sceneContext.Installers.Add(StartHud.AddHudInstaller(scene));
         var scenery = scene.AddComponent<Assets.platform.installers.SceneryServiceInstaller>();
         scenery.ScenesData = ScriptableObject.CreateInstance<TellaDor.Services.SceneryService.ScenesDataSetting>();
         scenery.ScenesDataVR = ScriptableObject.CreateInstance<TellaDor.Services.SceneryService.ScenesDataSetting>();
         sceneContext.Installers.Add(scenery);
-        // The replay station's cameras wait for the replay scene service (not built yet): its
-        // scene leaves the camera installer out. The instructor's PI/PO cameras are ready once
-        // the trainee's station has sent its pivots, so until then the instructor's load waits.
-        if (ProjectContext.Instance != null && !SimMode.IsReplayMode())
+        // The replay station's cameras follow the replay, so a replay station without a replay
+        // has none. The instructor's PI/PO cameras are ready once the trainee's station has sent
+        // its pivots, so until then the instructor's load waits.
+        if (ProjectContext.Instance != null && (!SimMode.IsReplayMode() || StartReplay.ReplayFilePath() != null))
         {
             sceneContext.Installers.Add(StartCameras.AddCameraInstaller(scene));
+            sceneContext.Installers.Add(StartVR.AddSceneVRInstaller(scene));
             // The mirrors' frame-rate service renders through the camera service, which the TM
             // product's scene does not have.
             if (JALTALORMonoInstaller.Configuration.GetValue("Product_Key") != "TM")
                 sceneContext.Installers.Add(StartCameras.AddRearviewInstaller(scene));
         }
         StartCulling.AddCulling(scene);
-        // No launcher chooses an exercise: the scene runs one with no parameters.
-        var context = ProjectContext.Instance.Container.Resolve<IContextService>();
-        if (context.CurrentExerciseConfiguration == null)
-            context.CurrentExerciseConfiguration = new TellaDor.Configuration.ExerciseConfiguration(new TellaDor.Configuration.ExerciseTemplate());
+        // No launcher chooses an exercise: the start runs the one the settings name.
+        StartExercise.Choose(sceneContext);
         sceneContext.Installers.Add(StartVR.AddLeapInstaller(scene));
         // A product with deformable meshes runs the mining scene, whose installer binds the
         // deformable terrain service.
-        if (JALTALORMonoInstaller.Configuration.TryGetValue("Product_Has_DeformableMeshes", out string _))
+        if (JALTALORMonoInstaller.Configuration.TryGetValue("Product_Has_DeformableMeshes", out bool deformableMeshes) && deformableMeshes)
             sceneContext.Installers.Add(StartTerrain.AddDeformableTerrainInstaller(scene));
         // The instructor station's scene also holds the instructor's hot-key proxies. The project
         // context, which reads the station's mode, comes up before any scene.
         if (ProjectContext.Instance != null && SimMode.IsInstructorMode())
             sceneContext.Installers.Add(scene.AddComponent<PIInputProxyInstaller>());
+        StartNetwork.Start();
         scene.SetActive(true);
         return sceneContext;
     }

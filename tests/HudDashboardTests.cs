@@ -142,7 +142,7 @@ public class HudDashboardTests
         var sim = HudScreenTests.StartHud();
         var telemetry = new HudInstructorTests.Telemetry();
         telemetry.Values[TelemetryId.Offroad] = 0;
-        sim.Container.Bind<ITelemetryService>().FromInstance(telemetry);
+        sim.Container.Rebind<ITelemetryService>().FromInstance(telemetry);
         var slope = HudPanelTests.Dashboard<HDES_IG_SlopePanel>(sim, (d, panel) =>
         {
             d.SlopeSign = HudScreenTests.Child(panel, "Sign");
@@ -248,7 +248,7 @@ public class HudDashboardTests
         {
             var scenario = new TellaDor.Configuration.ParamDefinition { Id = "SCENARIO" };
             scenario.Values.Add(new TellaDor.Configuration.ExerciseParamValue { Value = "City", HasTraffic = "1" });
-            sim.Resolve<TellaDor.Configuration.IConfiguration>().OriginalSimParametersDB.Params.Add(scenario);
+            sim.Resolve<TellaDor.Configuration.IConfiguration>().OriginalSimParametersDB.Params.Insert(0, scenario);
             ((ContextService)sim.Resolve<IContextService>()).ValidateParameters(new Dictionary<string, string> { ["SCENARIO"] = "City", ["TRAFFIC_INTENSITY"] = "0.66" });
             var prefab = HudScreenTests.ScreenPrefab<HSCR_InGamePIScreen>("Instructor");
             var panel = HudScreenTests.Child(prefab, "Traffic");
