@@ -23,6 +23,14 @@ public class LogicTrafficLight : MonoBehaviour
     private GraphicTrafficLight _graphic;
     private TSTrafficLight.LightType _light = TSTrafficLight.LightType.Green;
 
+    /// <summary>
+    /// The light starts green, for its whole green time.
+    /// </summary>
+    private void Awake()
+    {
+        currentTime = _greenTime;
+    }
+
     public void InitializeTrafficLight(GraphicTrafficLight graphic)
     {
         _graphic = graphic;

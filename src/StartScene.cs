@@ -59,6 +59,9 @@ public static class StartScene
         var sceneContext = scene.AddComponent<SceneContext>();
         sceneContext.Installers.Add(scene.AddComponent<OrchestratorInstaller>());
         sceneContext.Installers.Add(scene.AddComponent<ProductInstaller>());
+        // No launcher chooses an exercise: the start runs the one the settings name (its
+        // scenario decides the traffic).
+        StartExercise.Choose(sceneContext);
         sceneContext.Installers.Add(StartTraffic.AddTrafficInstaller(scene));
         sceneContext.Installers.Add(StartVehicle.AddDataBusInstaller(scene));
         sceneContext.Installers.Add(StartVehicle.AddVehicleInstaller(scene));
@@ -83,8 +86,6 @@ public static class StartScene
                 sceneContext.Installers.Add(StartCameras.AddRearviewInstaller(scene));
         }
         StartCulling.AddCulling(scene);
-        // No launcher chooses an exercise: the start runs the one the settings name.
-        StartExercise.Choose(sceneContext);
         sceneContext.Installers.Add(StartVR.AddLeapInstaller(scene));
         // A product with deformable meshes runs the mining scene, whose installer binds the
         // deformable terrain service.

@@ -1,4 +1,7 @@
+using System.Collections.Generic;
+using System.Linq;
 using Assets.platform.installers;
+using TellaDor.Configuration;
 using TellaDor.Services;
 using UnityEngine;
 using VehicleDynamics;
@@ -8,7 +11,8 @@ using Zenject;
 /// <summary>
 /// The road traffic of the start scene. A scene that holds a traffic network gets the traffic
 /// installer with what its prefab would hold: the traffic service, the traffic vehicle factory
-/// with a plain car's pieces, the user vehicle's encapsulating collider and the player finder.
+/// with plain cars' pieces, the user vehicle's encapsulating collider and the player finder. An
+/// exercise whose scenario has traffic gets the town's network and traffic setting built first.
 /// Any other scene gets the fake traffic.
 /// </summary>
 public static class StartTraffic
@@ -18,6 +22,8 @@ public static class StartTraffic
         var order = ServicesInitializationList.SceneInitializationOrder;
         order.Remove(typeof(IVehicleService));
         order.Remove(typeof(ITrafficService));
+        if (Object.FindObjectOfType<TSMainManager>() == null && ScenarioHasTraffic())
+            AddTown();
         if (Object.FindObjectOfType<TSMainManager>() == null)
             return scene.AddComponent<FakeTrafficInstaller>();
 
@@ -30,6 +36,9 @@ public static class StartTraffic
         StartScene.Serialize(installer, "_trafficService", NewPrefab("TrafficService").AddComponent<TrafficService>().gameObject);
         var factory = NewPrefab("TrafficVehicleFactoryService").AddComponent<TrafficVehicleFactoryService>();
         factory.Vehicles.Add(PlainCar(TrafficVehicleInfo.Id.Focus, "Focus"));
+        factory.Vehicles.Add(PlainCar(TrafficVehicleInfo.Id.Golf, "Golf"));
+        factory.Vehicles.Add(PlainCar(TrafficVehicleInfo.Id.CRV, "CRV"));
+        factory.Vehicles.Add(PlainCar(TrafficVehicleInfo.Id.Ambulance, "Ambulance"));
         StartScene.Serialize(installer, "_trafficVehiclesFactory", factory.gameObject);
         var playerFinder = NewPrefab("PlayerFinder");
         playerFinder.AddComponent<JALTALORTrafficPlayerFinder>();
@@ -50,6 +59,9 @@ public static class StartTraffic
     {
         var root = NewPrefab(name + "Root");
         root.AddComponent<Rigidbody>();
+        root.AddComponent<MultiTag>();
+        root.AddComponent<TrafficVehicleType>().VehicleInfo = id;
+        root.AddComponent<TrafficParticleEmmiter>();
         var body = root.AddComponent<JALTALORTrafficSimpleCar>();
         body.FrontWheels = new WheelCollider[1];
         body.BackWheels = new WheelCollider[1];
@@ -61,7 +73,9 @@ public static class StartTraffic
         root.AddComponent<JALTALORTrafficNavigator>();
 
         var physics = NewPrefab(name + "Physics");
+        physics.layer = LayerMask.NameToLayer("P_Traffic");
         var box = physics.AddComponent<BoxCollider>();
+        box.center = new Vector3(0f, 0.75f, 0f);
         box.size = new Vector3(2f, 1.5f, 4.5f);
         var descriptor = physics.AddComponent<JALTALORTrafficVehiclePhysicsDescriptor>();
         var front = new GameObject("FrontWheel").AddComponent<WheelCollider>();
@@ -84,6 +98,157 @@ public static class StartTraffic
             physicsPrefab = new VehiclePiece { name = "physics", entityName = physics.name },
             model3DPrefab = new VehiclePiece { name = "model3D", entityName = model.name },
         };
+    }
+
+    /// <summary>
+    /// Whether the chosen exercise's scenario has traffic (its value in the parameter database).
+    /// </summary>
+    private static bool ScenarioHasTraffic()
+    {
+        if (ProjectContext.Instance == null) return false;
+        var project = ProjectContext.Instance.Container;
+        if (!project.Resolve<IContextService>().OriginalExerciseParameteres.TryGetValue("SCENARIO", out string scenario)) return false;
+        var value = project.Resolve<IConfiguration>().OriginalSimParametersDB.GetParamByID("SCENARIO")?.Values.FirstOrDefault(v => v.Value == scenario);
+        return value != null && value.HasTraffic == "1";
+    }
+
+    /// <summary>
+    /// The town the traffic runs in: its lane network along the road and the traffic setting
+    /// with the cars, the crossing entities, the hazards and the roadside charges it holds.
+    /// </summary>
+    private static void AddTown()
+    {
+        var network = new GameObject("TrafficNetwork");
+        var manager = network.AddComponent<TSMainManager>();
+        // Traffic cars of any type take the side lanes; the user's lanes take none, only the
+        // user's vehicle type may drive them.
+        var anyType = (TSLaneInfo.VehicleType)(-1);
+        var userOnly = (TSLaneInfo.VehicleType)(1 << (int)TSLaneInfo.VehicleType.user_Light);
+        var userLane = Lane(new Vector3(0f, 0f, -100f), new Vector3(0f, 0f, 200f), userOnly);
+        userLane.laneLinkRight = 0;
+        userLane.laneLinkLeft = 1;
+        manager.lanes = new[]
+        {
+            Lane(new Vector3(3.5f, 0f, -100f), new Vector3(3.5f, 0f, 460f), anyType),
+            Lane(new Vector3(-3.5f, 0f, 460f), new Vector3(-3.5f, 0f, -100f), anyType),
+            userLane,
+            Lane(new Vector3(0f, 0f, 210f), new Vector3(0f, 0f, 460f), userOnly),
+        };
+        // At z 200 a junction: the user's lane goes on straight through it under its traffic
+        // light; the cross street's two approaches have theirs.
+        var crossing = Lane(new Vector3(0f, 0f, 200f), new Vector3(0f, 0f, 210f), userOnly);
+        userLane.connectors = new[] { new TSLaneConnector { points = crossing.points, nextLane = 3, totalDistance = crossing.totalDistance, direction = TSLaneConnector.Direction.Straight, connectorReservedByTrafficLight = true } };
+        var junction = new GameObject("Junction");
+        junction.transform.SetParent(network.transform, false);
+        userLane.trafficLight = TrafficLight(junction, 0, new Vector3(3f, 0f, 198f));
+        TrafficLight(junction, 1, new Vector3(-8f, 0f, 203f));
+        TrafficLight(junction, 2, new Vector3(8f, 0f, 207f));
+
+        var traffic = ScriptableObject.CreateInstance<TrafficSetting>();
+        traffic.totalAmountOfCars = 8;
+        traffic.amount = 8;
+        // Cars stand on the road and stay while within 500 m of the user, the length of the town.
+        traffic.respawnAltitude = 0f;
+        traffic.maxDistance = 500f;
+        traffic.VehiclesIds.Add(new TrafficSetting.AIVehicleProportion { Id = TrafficVehicleInfo.Id.Focus, Proportion = 100 });
+        traffic.EmergencyCars.Add(new TrafficSetting.EmergencyCar { Id = TrafficVehicleInfo.Id.Ambulance });
+        traffic.CrossingEntities.Add(CrossingEntity("Pedestrian", TCrossingEntityType.pedestrian, 5f));
+        traffic.CrossingEntities.Add(CrossingEntity("Dog", TCrossingEntityType.animal, 10f));
+        traffic.CrashPrefab = StoppedVehicle("Accident");
+        traffic.BrokenCarPrefab = StoppedVehicle("BrokenCar");
+        traffic.ArmyExplosionEntities.Add(RoadsideCharge());
+        Resources.Register("Settings/TrafficSetting", traffic);
+    }
+
+    /// <summary>
+    /// A lane from one end to the other with a point every 2 m.
+    /// </summary>
+    private static TSLaneInfo Lane(Vector3 from, Vector3 to, TSLaneInfo.VehicleType vehicleType)
+    {
+        var length = Vector3.Distance(from, to);
+        int count = Mathf.RoundToInt(length / 2f) + 1;
+        var points = new TSPoints[count];
+        for (int i = 0; i < count; i++)
+            points[i] = new TSPoints { point = Vector3.Lerp(from, to, i / (float)(count - 1)), distanceToNextPoint = i < count - 1 ? length / (count - 1) : 0f };
+        return new TSLaneInfo { points = points, connectors = new TSLaneConnector[0], totalDistance = length, maxSpeed = 50, vehicleType = vehicleType };
+    }
+
+    /// <summary>
+    /// A traffic light of the junction: its network light, its lamps (red, yellow, green, the
+    /// order of the light's states), its barrier and its logic, which runs the cycle.
+    /// </summary>
+    private static TSTrafficLight TrafficLight(GameObject junction, int id, Vector3 position)
+    {
+        var light = new GameObject("TrafficLight" + id);
+        light.transform.SetParent(junction.transform, false);
+        light.transform.position = position;
+        var networkLight = light.AddComponent<TSTrafficLight>();
+        var halo = new GameObject("Halo");
+        halo.transform.SetParent(light.transform, false);
+        foreach (var lamp in new[] { "Red", "Yellow", "Green" })
+            new GameObject(lamp).transform.SetParent(halo.transform, false);
+        var graphic = light.AddComponent<GraphicTrafficLight>();
+        graphic._id = id;
+        graphic._Halo = halo;
+        var barrier = new GameObject("Barrier");
+        barrier.transform.SetParent(light.transform, false);
+        var logic = light.AddComponent<LogicTrafficLight>();
+        logic._id = id;
+        logic.tsTrafficLight = networkLight;
+        logic.greenLight = halo.transform.Find("Green").gameObject;
+        logic.barrier = barrier;
+        return networkLight;
+    }
+
+    /// <summary>
+    /// Someone who crosses the road at a walking (or running) speed.
+    /// </summary>
+    private static GameObject CrossingEntity(string name, TCrossingEntityType type, float kmhSpeed)
+    {
+        var entity = NewPrefab(name);
+        entity.AddComponent<Rigidbody>().isKinematic = true;
+        entity.AddComponent<CapsuleCollider>();
+        entity.AddComponent<MultiTag>();
+        var movement = entity.AddComponent<CrossingEntityMovement>();
+        movement.Type = type;
+        movement.kmhSpeed = kmhSpeed;
+        return entity;
+    }
+
+    /// <summary>
+    /// A car left stopped on the road (broken down, or in an accident), as the perception tags it.
+    /// </summary>
+    private static GameObject StoppedVehicle(string name)
+    {
+        var vehicle = NewPrefab(name);
+        vehicle.layer = LayerMask.NameToLayer("P_Traffic");
+        var box = vehicle.AddComponent<BoxCollider>();
+        box.center = new Vector3(0f, 0.75f, 0f);
+        box.size = new Vector3(2f, 1.5f, 4.5f);
+        vehicle.AddComponent<MultiTag>().AddTag(Tags.VehicleStoppedOnRoad);
+        return vehicle;
+    }
+
+    /// <summary>
+    /// A roadside charge by a suspicious vehicle: it blows up when the user's vehicle drives onto
+    /// it (its trigger), with its particles and sound, and the charge's mesh goes.
+    /// </summary>
+    private static GameObject RoadsideCharge()
+    {
+        var charge = NewPrefab("SuspiciousVehicleCharge");
+        var trigger = charge.AddComponent<BoxCollider>();
+        trigger.isTrigger = true;
+        trigger.size = new Vector3(4f, 2f, 6f);
+        var explosion = charge.AddComponent<ArmyExplosionEvent>();
+        explosion.Event = TArmyExplosionEvents.suspiciousVehicle;
+        var particles = new GameObject("Explosion").AddComponent<ParticleSystem>();
+        particles.transform.SetParent(charge.transform, false);
+        var mesh = new GameObject("SuspiciousVehicle");
+        mesh.transform.SetParent(charge.transform, false);
+        StartScene.Serialize(explosion, "explosionParticles", particles);
+        StartScene.Serialize(explosion, "goBeforeExplosion", mesh);
+        StartScene.Serialize(explosion, "explosionAudio", charge.AddComponent<AudioSource>());
+        return charge;
     }
 
     private static GameObject NewPrefab(string name)

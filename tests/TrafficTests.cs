@@ -76,6 +76,7 @@ public class TrafficTests
         var pool = new GameObject("EntitiesPool");
         var entity = sim.Container.InstantiatePrefab(prefab).GetComponent<CrossingEntityMovement>();
         entity.transform.position = Vector3.zero;
+        CrossingEntityMovement.Autodestroy_time = 15f;
 
         entity.Active(pool);
         EngineHost.RunFrames(50);

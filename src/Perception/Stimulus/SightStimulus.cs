@@ -112,6 +112,8 @@ namespace Perception.Stimulus
 
 				minDistance = isVisible ? hit.distance : distance;
 			}
+			else
+				minDistance = distance;
 		}
 
 		public override bool ShouldBeForgotten()

@@ -187,13 +187,42 @@ namespace TellaDor.Services
         {
         }
 
+        /// <summary>
+        /// A car of the id on demand, at the start of the lane: one released before is taken
+        /// again, else the factory builds one, which then belongs to the on-demand pool.
+        /// </summary>
         public IEnumerator<float> SpawnTrafficEntity(TrafficVehicleInfo.Id id, int laneindex, CoroutineResult<TSTrafficAI> output)
         {
-            yield break;
+            if (!_onDemandPool.TryGetValue(id, out var pool)) _onDemandPool[id] = pool = new List<TSTrafficAI>();
+            TSTrafficAI vehicle = pool.FirstOrDefault(item => !item.gameObject.activeInHierarchy);
+            if (vehicle == null)
+                _trafficVehicleFactoryService.Create(id, go =>
+                {
+                    vehicle = go.GetComponent<TSTrafficAI>();
+                    pool.Add(vehicle);
+                });
+            while (vehicle == null)
+                yield return CoroutineUtils.WaitForTheNextFrame();
+
+            var lane = _trafficNetworkManager.lanes[laneindex];
+            TrafficSpawner.AddCarAtPositionWithRotation(vehicle, lane.StartingPoint, Quaternion.LookRotation((lane.points[1].point - lane.StartingPoint).normalized), laneindex, 0);
+            output.result = vehicle;
         }
 
+        /// <summary>
+        /// An on-demand car is hidden and parked for the next demand; any other goes back to the
+        /// spawner.
+        /// </summary>
         public void ReleaseTrafficEntity(TSTrafficAI entity)
         {
+            if (_onDemandPool.Values.Any(pool => pool.Contains(entity)))
+            {
+                entity.gameObject.SetActive(false);
+                entity.transform.position = _basicScenerySetting.unusedAssetsPosition;
+                return;
+            }
+
+            TrafficSpawner.RemoveCar(entity);
         }
 
         /// <summary>
@@ -917,6 +946,7 @@ namespace TellaDor.Services
         [Inject] private IGlobalSceneryService _globalSceneryService;
         [Inject] private IConfiguration _configuration;
         [Inject] private ITrafficVehicleFactoryService _trafficVehicleFactoryService;
+        private readonly Dictionary<TrafficVehicleInfo.Id, List<TSTrafficAI>> _onDemandPool = new Dictionary<TrafficVehicleInfo.Id, List<TSTrafficAI>>();
         [Inject] private DiContainer _container;
         [Inject] private ColliderFactory _encapsuleColliderFactory;
         [Inject] private PlayerFinderFactory _playerFinderFactory;
