@@ -120,11 +120,6 @@ public static class StartVehicle
     {
         var root = new GameObject(RootEntity);
         root.AddComponent<BaseUserVehicle>();
-        var perception = root.AddComponent<Perception.VehiclePerceptionController>();
-        perception.blindSpotSensor.maxDistance = 5f;
-        perception.blindSpotSensor.blindSpotAngle = new Vector2(100f, 170f);
-        perception.expansionJointSensor.maxDistance = 2f;
-        perception.brakingAreaSensor.maxDistance = 2f;
         var input = root.AddComponent<MotorVehicleInput>();
         input.steeringWheel = new SteeringWheelInput { enabled = true };
         input.ThrottleInput = new ThrotleInput { enabled = true };
@@ -134,11 +129,16 @@ public static class StartVehicle
 
         var physics = new GameObject(PhysicsEntity);
         physics.AddComponent<Rigidbody>();
-        physics.AddComponent<BoxCollider>();
+        var bodyCollider = physics.AddComponent<BoxCollider>();
+        bodyCollider.center = new Vector3(0f, 0.75f, 0f);
+        bodyCollider.size = new Vector3(1.8f, 1.5f, 4.5f);
         var areaSensor = new GameObject("AreaSensor");
         areaSensor.transform.SetParent(physics.transform, false);
         areaSensor.layer = LayerMask.NameToLayer("P_UserVehicle");
-        areaSensor.AddComponent<BoxCollider>().isTrigger = true;
+        var areaCollider = areaSensor.AddComponent<BoxCollider>();
+        areaCollider.isTrigger = true;
+        areaCollider.center = bodyCollider.center;
+        areaCollider.size = bodyCollider.size;
         var controller = physics.AddComponent<VPVehicleController>();
         physics.AddComponent<Vehicle>();
         physics.AddComponent<VehicleBrakes>();
@@ -151,6 +151,7 @@ public static class StartVehicle
         AddFuelTank(physics);
         AddRamp(physics);
         AddSensors(physics);
+        StartPerception.AddPerception(physics);
         for (int axle = 0; axle < 2; axle++)
             foreach (var side in new[] { "L", "R" })
             {

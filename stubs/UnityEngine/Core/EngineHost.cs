@@ -52,6 +52,7 @@ namespace UnityEngine
             Resources.Clear();
             PlayerPrefs.DeleteAll();
             GUIHost.Reset();
+            Physics.ResetTriggers();
             Networking.NetworkServer.Shutdown();
             Networking.NetworkClient.ShutdownAll();
             Application.dataPath = dataPath ?? FindDataPath();
@@ -129,6 +130,7 @@ namespace UnityEngine
                 Time.inFixedTimeStep = true;
                 Time.fixedTime += Time.fixedDeltaTime;
                 foreach (var mb in Live()) if (mb.started && mb.isActiveAndEnabled) Messages.Send(mb, "FixedUpdate");
+                Physics.StepTriggers();
                 Time.inFixedTimeStep = false;
                 StepCoroutines(Coroutine.Phase.Fixed);
             }
