@@ -46,12 +46,15 @@ public class TrainingManagerEditorSceneTests
         Input.mousePosition = new Vector3(960, 540, 0);
         Mouse(true);
         Mouse(false);
+        Input.mousePosition = new Vector3(960, 2000, 0);
+        Mouse(true);
+        Mouse(false);
         Click("Close", "Cone_1", "Delete");
 
-        Assert.Equal(new[] { "Indication_2" }, exercise.Assets.Select(a => a.Name));
+        Assert.Equal(new[] { "Indication_2", "Indication_3" }, exercise.Assets.Select(a => a.Name));
         Assert.Null(GameObject.Find("Cone_1"));
         Assert.Equal(new[] { "new exercise", "placed Cone_1 (Asset) at (0.00, 0.00, 0.00)", "placed Indication_2 (Asset) at (0.00, 0.00, 0.00)",
-            "no ground under the pointer at (960.00, 540.00): Indication not placed", "deleted Cone_1 (Asset)" }, EditorLog(sim));
+            "placed Indication_3 (Asset) at (0.00, 1.50, -1.50)", "no ground under the pointer at (960.00, 2000.00): Indication not placed", "deleted Cone_1 (Asset)" }, EditorLog(sim));
     }
 
     [Fact]
