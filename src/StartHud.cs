@@ -46,10 +46,10 @@ public static class StartHud
         public override void InstallBindings()
         {
             RegisterScreens();
-            // The trainee's telemetry is its own vehicle's data bus; the instructor's comes from
-            // the trainee.
-            if (SimMode.IsSimulationMode() || SimMode.IsTrainingManagerMode())
-                Container.BindInterfacesAndSelfTo<TelemetryService>().AsSingle();
+            // The telemetry is the station's user vehicle's data bus: on the instructor's station
+            // its copy of the trainee's vehicle, as no message of the tree carries the trainee's
+            // telemetry; in a replay, the replayed bus.
+            Container.BindInterfacesAndSelfTo<TelemetryService>().AsSingle();
             Container.BindInterfacesAndSelfTo<ExerciseTimeManager>().AsSingle();
             Container.Bind<Screens>().AsSingle().NonLazy();
         }

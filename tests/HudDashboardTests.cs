@@ -191,7 +191,7 @@ public class HudDashboardTests
     {
         var sim = HudScreenTests.StartHud(("Configuration_SimulatorMode", "Instructor"));
         var telemetry = new HudInstructorTests.Telemetry();
-        sim.Container.Bind<ITelemetryService>().FromInstance(telemetry);
+        sim.Container.Rebind<ITelemetryService>().FromInstance(telemetry);
         var prefab = HudScreenTests.ScreenPrefab<HSCR_InGamePIScreen>("Instructor");
         var panel = HudScreenTests.Child(prefab, "Technology");
         var d = panel.AddComponent<HDES_TP_OnboardTechnology>();
@@ -298,7 +298,7 @@ public class HudDashboardTests
     {
         var sim = HudScreenTests.StartHud(("Configuration_SimulatorMode", "Instructor"));
         var telemetry = new HudInstructorTests.Telemetry();
-        sim.Container.Bind<ITelemetryService>().FromInstance(telemetry);
+        sim.Container.Rebind<ITelemetryService>().FromInstance(telemetry);
         var prefab = HudScreenTests.ScreenPrefab<HSCR_InGamePIScreen>("Instructor");
         var panel = HudScreenTests.Child(prefab, "Oil");
         var d = panel.AddComponent<HDES_TP_PressionHeatBatteryOthers>();

@@ -115,7 +115,7 @@ public class HudInstructorTests
     {
         var sim = HudScreenTests.StartHud(("Configuration_SimulatorMode", "Instructor"));
         var telemetry = new Telemetry();
-        sim.Container.Bind<ITelemetryService>().FromInstance(telemetry);
+        sim.Container.Rebind<ITelemetryService>().FromInstance(telemetry);
         var prefab = HudScreenTests.ScreenPrefab<HSCR_InGamePIScreen>("Instructor");
         var panel = HudScreenTests.Child(prefab, "Lights");
         var d = panel.AddComponent<HDES_TP_Lights>();
@@ -147,7 +147,7 @@ public class HudInstructorTests
     {
         var sim = HudScreenTests.StartHud(("Configuration_SimulatorMode", "Instructor"));
         var telemetry = new Telemetry();
-        sim.Container.Bind<ITelemetryService>().FromInstance(telemetry);
+        sim.Container.Rebind<ITelemetryService>().FromInstance(telemetry);
         var prefab = HudScreenTests.ScreenPrefab<HSCR_InGamePIScreen>("Instructor");
         var panel = HudScreenTests.Child(prefab, "Gear");
         var d = panel.AddComponent<HDES_TP_Gear>();

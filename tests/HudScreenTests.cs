@@ -277,7 +277,7 @@ public class HudScreenTests
         telemetry.Values[TelemetryId.IgnitionKey] = 0;
         telemetry.Values[TelemetryId.MotorStatus] = 1;
         telemetry.Values[TelemetryId.GearShift] = 3;
-        sim.Container.Bind<ITelemetryService>().FromInstance(telemetry);
+        sim.Container.Rebind<ITelemetryService>().FromInstance(telemetry);
         Machines.Set(sim.Resolve<TellaDor.Services.IAWSPIPOCameraService>(), "externalCamerasRegistered", true);
         EngineHost.RunFrames(2);
 
