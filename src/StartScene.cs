@@ -43,12 +43,7 @@ public static class StartScene
         agxSimulation.AddComponent<AGXUnity.Simulation>();
         agxSimulation.AddComponent<AGXLicenseManager>();
         agxSimulation.AddComponent<SimulationSettings>();
-        var vehicleDatabase = ScriptableObject.CreateInstance<VehicleDatabase.DataModel.DataModelManager>();
-        vehicleDatabase.userData.userVehicles.Add(new VehicleDatabase.DataModel.UserVehicle { id = 1, key = "Car", motorVehicle = new VehicleDatabase.DataModel.MotorVehicle { SerializedSettings = { SpeedLimit = 50 } }, vehicleSounds = StartVehicle.Sounds() });
-        Resources.Register("VehicleDatabase", vehicleDatabase);
-        var vehicleDatabaseService = NewPrefab("VehicleDatabaseService");
-        vehicleDatabaseService.AddComponent<VehicleFactory.VehiclePiecesCollection>();
-        Serialize(vehicleDatabaseService.AddComponent<VehicleDatabaseService>(), "dataModelManager", vehicleDatabase);
+        StartVehicle.AddVehicleDatabase(NewPrefab("VehicleDatabaseService"));
 
         StartCameras.RegisterAssets();
 

@@ -12,12 +12,13 @@ using VehicleFactory;
 using VehiclePhysics;
 
 /// <summary>
-/// The scene's vehicle part, built in code: the data bus installer with its live service
-/// prefab, and the vehicle installer with the user vehicle's piece collections, whose prefabs
-/// are registered as entities (prefab named as the entity) for the object creation service to
-/// load.
+/// The scene's vehicle part, built in code: the vehicle database with one user vehicle of each
+/// family and their piece collections, whose prefabs are registered as entities (prefab named as
+/// the entity) for the object creation service to load; the data bus installer with its live
+/// service prefab, and the vehicle installer. The families other than the car are built in the
+/// StartVehicle.Family files.
 /// </summary>
-public static class StartVehicle
+public static partial class StartVehicle
 {
     public const string RootEntity = "UserVehicleRoot";
     public const string PhysicsEntity = "UserVehiclePhysics";
@@ -60,17 +61,33 @@ public static class StartVehicle
         return text.AddComponent<Text>();
     }
 
-    public static VehicleInstaller AddVehicleInstaller(GameObject scene)
+    /// <summary>
+    /// The vehicle database service prefab: the database asset with the user vehicles, and the
+    /// piece collections beside it, one for each vehicle.
+    /// </summary>
+    public static void AddVehicleDatabase(GameObject service)
     {
+        var database = ScriptableObject.CreateInstance<VehicleDatabase.DataModel.DataModelManager>();
+        var pieces = service.AddComponent<VehiclePiecesCollection>();
         RegisterPrefabs();
-        RegisterSpawnPoints();
-        AddRestrictedArea();
-        var installer = scene.AddComponent<VehicleInstaller>();
-        installer.vehiclePieces = new MotorVehiclePieceCollection
+        database.userData.userVehicles.Add(new VehicleDatabase.DataModel.UserVehicle { id = 1, key = "Car", motorVehicle = new VehicleDatabase.DataModel.MotorVehicle { SerializedSettings = { SpeedLimit = 50 } }, vehicleSounds = Sounds() });
+        pieces.motorVehiclePieceCollections.Add(Pieces(1, RootEntity, PhysicsEntity));
+        AddForklift(database, pieces);
+        Resources.Register("VehicleDatabase", database);
+        StartScene.Serialize(service.AddComponent<VehicleDatabaseService>(), "dataModelManager", database);
+    }
+
+    /// <summary>
+    /// A driven vehicle's pieces: its own root and physics, the shared model with its camera and
+    /// mirror pivots, nothing else.
+    /// </summary>
+    private static MotorVehiclePieceCollection Pieces(int id, string root, string physics)
+    {
+        return new MotorVehiclePieceCollection
         {
-            id = 1,
-            rootPrefab = Piece("root", RootEntity),
-            physicsPrefab = Piece("physics", PhysicsEntity),
+            id = id,
+            rootPrefab = Piece("root", root),
+            physicsPrefab = Piece("physics", physics),
             model3DPrefab = Piece("model3D", ModelEntity),
             cargoPrefab = None("cargo"),
             behindJointPrefab = None("behindJoint"),
@@ -84,6 +101,13 @@ public static class StartVehicle
             gadget0Prefab = None("gadget0"),
             gadget1Prefab = None("gadget1")
         };
+    }
+
+    public static VehicleInstaller AddVehicleInstaller(GameObject scene)
+    {
+        RegisterSpawnPoints();
+        AddRestrictedArea();
+        var installer = scene.AddComponent<VehicleInstaller>();
         installer.userVehiclePieces = new UserVehiclePieceCollection
         {
             id = 1,
@@ -120,11 +144,7 @@ public static class StartVehicle
     {
         var root = new GameObject(RootEntity);
         root.AddComponent<BaseUserVehicle>();
-        var perception = root.AddComponent<Perception.VehiclePerceptionController>();
-        perception.blindSpotSensor.maxDistance = 5f;
-        perception.blindSpotSensor.blindSpotAngle = new Vector2(100f, 170f);
-        perception.expansionJointSensor.maxDistance = 2f;
-        perception.brakingAreaSensor.maxDistance = 2f;
+        AddPerception(root);
         var input = root.AddComponent<MotorVehicleInput>();
         input.steeringWheel = new SteeringWheelInput { enabled = true };
         input.ThrottleInput = new ThrotleInput { enabled = true };
@@ -188,6 +208,19 @@ public static class StartVehicle
         Register(ModelEntity, model);
         Register(ExternalCameraPivotsEntity, externalCameraPivots);
         Register(RearviewPivotsEntity, rearviewPivots);
+    }
+
+    /// <summary>
+    /// The root's perception: blind spots 5 m away, 100-170 degrees either side; expansion joints
+    /// and braking areas within 2 m.
+    /// </summary>
+    private static void AddPerception(GameObject root)
+    {
+        var perception = root.AddComponent<Perception.VehiclePerceptionController>();
+        perception.blindSpotSensor.maxDistance = 5f;
+        perception.blindSpotSensor.blindSpotAngle = new Vector2(100f, 170f);
+        perception.expansionJointSensor.maxDistance = 2f;
+        perception.brakingAreaSensor.maxDistance = 2f;
     }
 
     /// <summary>
@@ -304,6 +337,28 @@ public static class StartVehicle
         descriptor.instructorCanSpawn = true;
         descriptor.studentCanSpawn = true;
         descriptor.vehicles.Add(new SpawnPointDescriptor.SpawnVehicle { name = "Car", canSpawn = true });
+    }
+
+    /// <summary>
+    /// A prefab registered as the entity: an asset from the start, so that its parts wake only in
+    /// its instances.
+    /// </summary>
+    private static GameObject Prefab(string entityName)
+    {
+        var prefab = new GameObject(entityName);
+        Register(entityName, prefab);
+        return prefab;
+    }
+
+    /// <summary>
+    /// A child part of a prefab at its local position.
+    /// </summary>
+    private static GameObject Part(GameObject parent, string name, Vector3 position)
+    {
+        var part = new GameObject(name);
+        part.transform.SetParent(parent.transform, false);
+        part.transform.localPosition = position;
+        return part;
     }
 
     /// <summary>

@@ -1,4 +1,4 @@
-// notes/vehicles.md J2, J7 and J13: the AGX (LogSim) user vehicle built by its factory from its pieces, its
+// notes/vehicles.md J2, J7 and J13: the AGX (LogSim) user vehicle built by the product's factory from the start's pieces, its
 // simple powertrain and the forklift operator's safety devices, and the AGX fork lifter.
 using System;
 using System.Collections.Generic;
@@ -20,64 +20,12 @@ public class LogSimTests
 {
     private const string Plugins = "TellaDor.Services.Orchestrator.Plugins.AlgorixPlugin.IAlgorixEnablerPlugin,TellaDor.Services.Orchestrator.Plugins.IServicesLoaderPlugin";
 
-    private static Constraint Joint(Transform parent, string name, string type)
-    {
-        var go = new GameObject(name);
-        go.transform.SetParent(parent, false);
-        var joint = go.AddComponent<Constraint>();
-        joint.constraintType = type;
-        go.AddComponent<TargetSpeedController>();
-        go.AddComponent<LockController>();
-        go.AddComponent<RangeController>();
-        return joint;
-    }
-
-    /// <summary>The forklift's pieces, registered as the entities the piece collection names.</summary>
-    private static MotorVehiclePieceCollection ForkliftPieces(int id)
-    {
-        Resources.Register("ForkliftRoot.prefab", new GameObject("ForkliftRoot", typeof(AlgoryxUserVehicle)));
-        var chassis = new GameObject("ForkliftChassis", typeof(ConfigurableVehicle));
-        var body = new GameObject("Body", typeof(RigidBody), typeof(AlgoryxVehicleRigidbody));
-        body.transform.SetParent(chassis.transform, false);
-        var powerTrainAGX = chassis.AddComponent<PowerTrainAGX>();
-        var powerTrain = new PowerTrain
-        {
-            TorqueCurves = new List<AnimationCurve> { new AnimationCurve(new Keyframe(0f, 0.5f), new Keyframe(2f, 0.5f)) },
-            GearsRatios = new AnimationCurve(new Keyframe(0f, 2.66f), new Keyframe(1f, 2.66f))
-        };
-        Machines.Set(powerTrainAGX, "powerTrain", powerTrain);
-        powerTrainAGX.TractionAxis = new List<Constraint> { Joint(chassis.transform, "WheelLeft", "Hinge"), Joint(chassis.transform, "WheelRight", "Hinge") };
-        chassis.AddComponent<VehicleDynamics.Clutch>();
-        chassis.AddComponent<GenericIgnition>();
-        chassis.AddComponent<DeadMan>();
-        chassis.AddComponent<EmergencyStopDevice>();
-        chassis.AddComponent<LFEngineActuator>();
-        var lift = chassis.AddComponent<FFLiftAGX>();
-        lift.cons_lift = Joint(chassis.transform, "Lift", "Prismatic");
-        lift.cons_tilt = Joint(chassis.transform, "Tilt", "Hinge");
-        lift.cons_side = Joint(chassis.transform, "Side", "Prismatic");
-        lift.cons_shift = Joint(chassis.transform, "Shift", "Prismatic");
-        Resources.Register("ForkliftChassis.prefab", chassis);
-        Resources.Register("ForkliftModel.prefab", new GameObject("ForkliftModel"));
-        Resources.Register("ForkliftCameraPivot.prefab", new GameObject("ForkliftCameraPivot", typeof(CameraPivotDescritor)));
-        return new MotorVehiclePieceCollection
-        {
-            id = id,
-            rootPrefab = new VehiclePiece { name = "root", entityName = "ForkliftRoot" },
-            physicsPrefab = new VehiclePiece { name = "physics", entityName = "ForkliftChassis" },
-            model3DPrefab = new VehiclePiece { name = "model", entityName = "ForkliftModel" },
-            cameraPivotPrefab = new VehiclePiece { name = "cameraPivot", entityName = "ForkliftCameraPivot" }
-        };
-    }
-
+    /// <summary>The LogSim product with the forklift as the exercise vehicle, assembled by the product's factory.</summary>
     internal static (Simulation sim, AlgoryxUserVehicle vehicle) StartForklift()
     {
-        var sim = Simulation.Start(("Product_Root", "LOGSIM"), ("Orchestrator_Plugins", Plugins));
-        sim.Resolve<IVehicleDatabaseService>().PiecesCollection.motorVehiclePieceCollections.Add(ForkliftPieces(42));
-        IUserVehicle created = null;
-        Assert.Null(sim.Resolve<IFactory<int, Action<IUserVehicle>, IUserVehicle>>().Create(42, vehicle => created = vehicle));
+        var sim = Simulation.Start(("Product_Root", "LOGSIM"), ("Orchestrator_Plugins", Plugins), ("VEHICLE_TYPE", "Forklift"));
         EngineHost.RunFrames(3);
-        return (sim, Assert.IsType<AlgoryxUserVehicle>(created));
+        return (sim, Assert.IsType<AlgoryxUserVehicle>(sim.Resolve<IVehicleService>().MainVehicle));
     }
 
     [Fact]
@@ -85,7 +33,7 @@ public class LogSimTests
     {
         var (_, vehicle) = StartForklift();
 
-        Assert.Equal(42, vehicle.Id);
+        Assert.Equal(StartVehicle.ForkliftId, vehicle.Id);
         var chassis = Assert.IsType<ConfigurableVehicle>(vehicle.Dynamics);
         Assert.Same(vehicle.transform, chassis.transform.parent);
         var body = Assert.IsType<AlgoryxVehicleRigidbody>(chassis.VehicleRigidbody);
@@ -104,6 +52,7 @@ public class LogSimTests
         Assert.All(wheels, wheel => Assert.True(wheel.Enable));
 
         chassis.GetVehicleComponent<IIgnitionController>().SetKeyStatus(IgnitionState.On);
+        chassis.GetVehicleComponent<IGearboxExtended>().SetAutomaticMode(GearboxAutomaticGear.D);
         powerTrain.NormalizedThrotle = 1f;
         EngineHost.RunFrames(2);
         Assert.True(powerTrain.IsWorking());
@@ -155,7 +104,7 @@ public class LogSimTests
         EngineHost.RunFrames(2);
         Assert.False(liftLock.Enable);
         Assert.True(liftMotor.Enable);
-        Assert.Equal(0.3f, liftMotor.Speed, 3);
+        Assert.Equal(0.32f, liftMotor.Speed, 3);
         Assert.True(lift.IsLiftActive);
     }
 }
@@ -165,7 +114,7 @@ public class LogSimProductTests
     private const string Plugins = "TellaDor.Services.Orchestrator.Plugins.AlgorixPlugin.IAlgorixEnablerPlugin,TellaDor.Services.Orchestrator.Plugins.IServicesLoaderPlugin";
 
     private static Simulation StartLogSim(params (string, string)[] settings) =>
-        Simulation.Start(new[] { ("Product_Root", "LOGSIM"), ("Orchestrator_Plugins", Plugins) }.Concat(settings).ToArray());
+        Simulation.Start(new[] { ("Product_Root", "LOGSIM"), ("Orchestrator_Plugins", Plugins), ("VEHICLE_TYPE", "Forklift") }.Concat(settings).ToArray());
 
     private static GameObject Tagged(string name, Tags tag, Vector3 position)
     {
@@ -198,7 +147,7 @@ public class LogSimProductTests
     {
         var body = (RigidBody)null;
         var sim = Simulation.Start(() => body = new GameObject("Pallet").AddComponent<RigidBody>(),
-            ("Product_Root", "LOGSIM"), ("Orchestrator_Plugins", Plugins), ("Configuration_SimulatorMode", "Instructor"));
+            ("Product_Root", "LOGSIM"), ("Orchestrator_Plugins", Plugins), ("VEHICLE_TYPE", "Forklift"), ("Configuration_SimulatorMode", "Instructor"));
         Assert.False(sim.Resolve<TellaDor.Services.Algoryx.IAlgoryxNetworkPhysicsManager>().SimulatesPhysics);
         Assert.Equal(agx.RigidBody.MotionControl.KINEMATICS, body.MotionControl);
     }

@@ -126,12 +126,12 @@ public class SpawnTests
     }
 
     [Fact]
-    public void AVehicleNoSpawnPointAllowsSpawnsAtTheFirstPoint()
+    public void AVehicleTypeThatTheDatabaseDoesNotListFailsTheVehicleServiceAndTheLoad()
     {
-        var sim = Simulation.Start(("VEHICLE_TYPE", "Truck"));
-        sim.Resolve<IVehicleSpawnerService>().RequestSpawnAt(2);
-        Assert.Contains("No spawnpoint for: Truck PI: False Student: True. Random Spawning", sim.Log);
-        Assert.Equal(Vector3.zero, sim.Resolve<IVehicleService>().MainVehicle.Dynamics.VehicleBase.transform.position);
+        var sim = Simulation.Start(("VEHICLE_TYPE", "Tank"));
+        Assert.Contains("TellaDor.Services.OrchestratorFromList No vehicle [Tank] in the vehicle database", sim.Log);
+        Assert.False(sim.Resolve<IOrchestrator>().OrchestratorReady);
+        Assert.Null(sim.Resolve<IVehicleService>().MainVehicle);
     }
 
     [Fact]

@@ -10,22 +10,27 @@ using Zenject;
 namespace VehicleDynamics
 {
     /// <summary>
-    /// Spawns the user's vehicle when the scene initializes: the factories load its pieces, the
-    /// root, physics and model are put together, the dynamics are set up around the physics
-    /// controller, the vehicle is injected and handed to its IUserVehicleReliant parts. Spawn
-    /// signals then move it to the requested pose.
+    /// Spawns the user's vehicle when the scene initializes: the vehicle database gives the pieces
+    /// of the vehicle the exercise names (VEHICLE_TYPE), the factories load them, the root,
+    /// physics and model are put together, the dynamics are set up around the physics controller,
+    /// the vehicle is injected and handed to its IUserVehicleReliant parts. A product with its
+    /// own user vehicle factory (LogSim's AGX vehicles) has it assembled there. Spawn signals
+    /// then move it to the requested pose.
     /// </summary>
     public class VehicleService : IVehicleService, IVehicleFactoryService, ISceneService
     {
         [Inject] private IGameObjectCreationService creationService = null;
-        [Inject] private VehicleFactory.VehicleFactory vehicleFactory = null;
         [Inject] private VehicleFactory.UserVehicleFactory userVehicleFactory = null;
         [Inject] private SignalBus signalBus = null;
         [Inject] private DiContainer container = null;
         [Inject] private IVehicleDatabaseService vehicleDatabase = null;
+        [Inject] private IVehicleConfigurationParserService parser = null;
+        [InjectOptional] private IFactory<int, Action<IUserVehicle>, IUserVehicle> productVehicleFactory = null;
 
+        private VehicleFactory.VehicleFactory vehicleFactory;
+        private BaseUserVehicle productVehicle;
         private BaseUserVehicle mainVehicle;
-        private Vehicle dynamics;
+        private IVehicle dynamics;
         private Action onVehicleReady;
 
         public string ServiceName => GetType().ToString();
@@ -61,12 +66,32 @@ namespace VehicleDynamics
         public event Action OnCompletedSpawn;
         public event Action OnRemoteVehicle;
 
+        /// <summary>
+        /// A VEHICLE_TYPE that the database does not list, or whose vehicle has no pieces, fails
+        /// the service.
+        /// </summary>
         public void InitializeInScene(IExerciseConfiguration exerciseConfiguration)
         {
+            string menuKey = parser.UserVehicle.MenuKey;
+            var staticInfo = vehicleDatabase.GetByMenuKey(menuKey);
+            var pieces = staticInfo == null ? null : vehicleDatabase.PiecesCollection.GetMotorVehiclePieceCollection(staticInfo.UserVehicle.id);
+            if (pieces == null)
+            {
+                OnServiceFailed?.Invoke(this, ServiceError.INVALID_STATE, ServiceErrorCode.InitializationFail, string.Format("No vehicle [{0}] in the vehicle database", menuKey));
+                return;
+            }
             signalBus.Subscribe<SpawnRequestedSignalByTransform>(OnSpawnRequestedByTransform);
             signalBus.Subscribe<SpawnRequestedSignalByVectorQuaternion>(OnSpawnRequestedByVectorQuaternion);
+            vehicleFactory = new MotorVehicleFactory(pieces, new ParsedSettings(), staticInfo.MotorVehicle.SerializedSettings, container);
             vehicleFactory.Setup(creationService, OnFactoryLoaded);
             userVehicleFactory.Setup(creationService, OnFactoryLoaded);
+            productVehicleFactory?.Create(pieces.id, OnProductVehicle);
+        }
+
+        private void OnProductVehicle(IUserVehicle vehicle)
+        {
+            productVehicle = (BaseUserVehicle)vehicle;
+            OnFactoryLoaded();
         }
 
         public void SubscribeVehicleReady(Action onReady)
@@ -78,20 +103,30 @@ namespace VehicleDynamics
         private void OnFactoryLoaded()
         {
             if (mainVehicle != null || !vehicleFactory.IsReady() || !userVehicleFactory.IsReady()) return;
+            if (productVehicleFactory != null)
+            {
+                // The product's factory has assembled and set the vehicle up.
+                if (productVehicle == null) return;
+                mainVehicle = productVehicle;
+                container.InjectGameObject(mainVehicle.gameObject);
+            }
+            else
+            {
+                mainVehicle = vehicleFactory.InstantiateRoot();
+                mainVehicle.Id = vehicleFactory.Id;
+                VPPIntegration physics = vehicleFactory.InstantiatePhysics();
+                TransformUtils.AddChildAndResetItsLocalPositionAndRotation(mainVehicle.transform, physics.transform);
+                GameObject model = vehicleFactory.InstantiateGraphics();
+                TransformUtils.AddChildAndResetItsLocalPositionAndRotation(physics.transform, model.transform);
+                mainVehicle.Model3D = model;
 
-            mainVehicle = vehicleFactory.InstantiateRoot();
-            mainVehicle.Id = vehicleFactory.Id;
-            VPPIntegration physics = vehicleFactory.InstantiatePhysics();
-            TransformUtils.AddChildAndResetItsLocalPositionAndRotation(mainVehicle.transform, physics.transform);
-            GameObject model = vehicleFactory.InstantiateGraphics();
-            TransformUtils.AddChildAndResetItsLocalPositionAndRotation(physics.transform, model.transform);
-            mainVehicle.Model3D = model;
-
-            // The vehicle's parts get their services before the vehicle sets them up.
-            container.InjectGameObject(mainVehicle.gameObject);
-            dynamics = physics.GetComponent<Vehicle>();
-            dynamics.Init(physics.vehicle);
-            mainVehicle.Dynamics = dynamics;
+                // The vehicle's parts get their services before the vehicle sets them up.
+                container.InjectGameObject(mainVehicle.gameObject);
+                var vehicle = physics.GetComponent<Vehicle>();
+                vehicle.Init(physics.vehicle);
+                mainVehicle.Dynamics = vehicle;
+            }
+            dynamics = mainVehicle.Dynamics;
 
             foreach (var reliant in mainVehicle.GetComponentsInVehicle<IUserVehicleReliant>()) reliant.SetUserVehicle(mainVehicle);
             foreach (var behaviour in mainVehicle.GetComponentsInVehicle<BaseUserVehicleBehaviour>()) behaviour.InitWithDependencies(mainVehicle);
@@ -127,13 +162,15 @@ namespace VehicleDynamics
             }
             IsSpawning = true;
             OnStartSpawn?.Invoke();
-            dynamics.OnStartSpawn();
+            if (dynamics is Vehicle vehicle) vehicle.OnStartSpawn();
+            else (dynamics as ComponentBasedModel.ConfigurableVehicle)?.OnStartSpawn();
             foreach (var behaviour in mainVehicle.GetComponentsInVehicle<BaseUserVehicleBehaviour>()) behaviour.StartSpawn();
-            Transform vehicleTransform = dynamics.VehicleBase.transform;
+            Transform vehicleTransform = dynamics.VehicleTransform.Transform;
             vehicleTransform.position = position;
             vehicleTransform.rotation = rotation;
-            dynamics.VehicleBase.speed = 0f;
-            dynamics.OnFinishSpawn();
+            if (dynamics.VehicleBase != null) dynamics.VehicleBase.speed = 0f;
+            if (dynamics is Vehicle spawned) spawned.OnFinishSpawn();
+            else (dynamics as ComponentBasedModel.ConfigurableVehicle)?.OnFinishSpawn();
             foreach (var behaviour in mainVehicle.GetComponentsInVehicle<BaseUserVehicleBehaviour>()) behaviour.EndSpawn();
             IsSpawning = false;
             OnCompletedSpawn?.Invoke();
@@ -154,7 +191,8 @@ namespace VehicleDynamics
                 UnityEngine.Object.Destroy(mainVehicle.gameObject);
             }
             mainVehicle = null;
-            vehicleFactory.Dispose();
+            productVehicle = null;
+            vehicleFactory?.Dispose();
             userVehicleFactory.Dispose();
         }
     }

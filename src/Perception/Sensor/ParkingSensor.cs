@@ -112,7 +112,7 @@ namespace Perception.Sensor
             gearbox = motorVehicle.GetInteriorComponent<IGearbox>();
             engine = motorVehicle.GetInteriorComponent<IEngine>();
             
-            lastVehicle = interiorComponent.GetComponentInVehicle<VehicleBase>().transform;
+            lastVehicle = interiorComponent.Dynamics.VehicleTransform.Transform;
             // The box is sized once, when the vehicle becomes ready. Later changes to distance or
             // the offset do not resize it.
             CalculateLocalBackPointAndSize(interiorComponent.Dynamics.VehicleSizeQuery);

@@ -11,9 +11,10 @@ namespace VehicleDynamics.Components
     /// <summary>
     /// The body of an AGX vehicle: its AGX rigid body carries the model, and its speed and pose are
     /// the body's, measured each physics step. With the AGX collisions service, it tells of each
-    /// contact of the body with a tagged body.
+    /// contact of the body with a tagged body. Its size is the box round the body's solid
+    /// colliders.
     /// </summary>
-    public class AlgoryxVehicleRigidbody : BaseVehicleComponent, IVehicleRigidbody, IVehicleTransform, ICollisionable
+    public class AlgoryxVehicleRigidbody : BaseVehicleComponent, IVehicleRigidbody, IVehicleTransform, IVehicleSizeQuery, ICollisionable
     {
         [SerializeField] private AGXUnity.RigidBody body;
 
@@ -59,6 +60,29 @@ namespace VehicleDynamics.Components
         }
 
         public float SpeedInMeterPerSecond() => speed;
+
+        public Vector3 Size => SolidBounds().size;
+
+        /// <summary>
+        /// The middle of the back face of the box round the solid colliders, in the body's frame.
+        /// </summary>
+        public Vector3 LocalBackPosition
+        {
+            get
+            {
+                Bounds bounds = SolidBounds();
+                return Transform.InverseTransformPoint(bounds.center) - Vector3.forward * bounds.extents.z;
+            }
+        }
+
+        private Bounds SolidBounds()
+        {
+            var colliders = Transform.GetComponentsInChildren<Collider>().Where(c => !c.isTrigger).ToArray();
+            if (colliders.Length == 0) return new Bounds(Transform.position, Vector3.zero);
+            Bounds bounds = colliders[0].bounds;
+            foreach (var collider in colliders) bounds.Encapsulate(collider.bounds);
+            return bounds;
+        }
 
         public float SpeedInKilometersPerHour() => speed * 3.6f;
 
