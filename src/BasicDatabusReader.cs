@@ -55,18 +55,18 @@ public class BasicDatabusReader : MonoBehaviour
                     massLoaded.text = string.Format("Mass Loaded {0:0.00} Kg", variable);
                 }
 
-                // Gear must be a boxed int: 0 is rear, 1 neutral, 2 direct. Any other value leaves
-                // the previous text.
+                // Gear must be a boxed int, the signed gear: below 0 is rear, 0 neutral, above 0
+                // direct.
                 if (databus.TryRead(DataBusKey.Gear, out readerObject))
                     switch ((int) readerObject.Value)
                     {
-                        case 0:
+                        case < 0:
                             gear.text = string.Format("Gear Rear");
                             break;
-                        case 1:
+                        case 0:
                             gear.text = string.Format("Gear Neutral");
                             break;
-                        case 2:
+                        case > 0:
                             gear.text = string.Format("Gear Direct");
                             break;
                     }

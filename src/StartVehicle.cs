@@ -107,6 +107,7 @@ public static partial class StartVehicle
     {
         RegisterSpawnPoints();
         AddRestrictedArea();
+        new GameObject("VehicleLog").AddComponent<VehicleLog>();
         var installer = scene.AddComponent<VehicleInstaller>();
         installer.userVehiclePieces = new UserVehiclePieceCollection
         {
@@ -150,6 +151,7 @@ public static partial class StartVehicle
         input.ThrottleInput = new ThrotleInput { enabled = true };
         input.brakes = new BrakesInput { enabled = true };
         input.ignition = new VehicleKeyInput { enabled = true };
+        input.gearInput = AutomaticSelector();
         Register(RootEntity, root);
 
         var physics = new GameObject(PhysicsEntity);
@@ -160,13 +162,14 @@ public static partial class StartVehicle
         areaSensor.layer = LayerMask.NameToLayer("P_UserVehicle");
         areaSensor.AddComponent<BoxCollider>().isTrigger = true;
         var controller = physics.AddComponent<VPVehicleController>();
-        physics.AddComponent<Vehicle>();
+        controller.gearbox.type = Gearbox.Type.Automatic;
+        controller.engine.maxRpm = controller.maxRpm;
+        controller.engine.peakTorque = 250f;
+        physics.AddComponent<Vehicle>().interiorObjects.Add(new GearboxController());
         physics.AddComponent<VehicleBrakes>();
         physics.AddComponent<VehicleEngine>();
-        var gearbox = physics.AddComponent<GenericGearBox>();
-        gearbox.ForwardGearCount = 1;
-        gearbox.ReverseGearCount = 1;
-        StartScene.Serialize(gearbox, "automaticGears", new List<GearboxAutomaticGear> { GearboxAutomaticGear.P, GearboxAutomaticGear.R, GearboxAutomaticGear.N, GearboxAutomaticGear.D });
+        physics.AddComponent<VehicleInput>();
+        physics.AddComponent<VehicleDynamics.Breakdown.BreakdownController>().breakdowns.AddRange(new[] { VehicleDynamics.Breakdown.Id.Puncture, VehicleDynamics.Breakdown.Id.EngineFailure });
         physics.AddComponent<AutomaticIgnitionComponent>();
         AddFuelTank(physics);
         AddRamp(physics);
@@ -221,6 +224,34 @@ public static partial class StartVehicle
         perception.blindSpotSensor.blindSpotAngle = new Vector2(100f, 170f);
         perception.expansionJointSensor.maxDistance = 2f;
         perception.brakingAreaSensor.maxDistance = 2f;
+    }
+
+    /// <summary>
+    /// The automatic selector: a button for each of P, R, N and D (442, 441, 54, 440) and the
+    /// shift buttons (94 up, 95 down) moving through P, R, N, D and M.
+    /// </summary>
+    private static GearInput AutomaticSelector()
+    {
+        return new GearInput
+        {
+            enabled = true,
+            gearStick = new List<BaseInputModule.SeveralInputToValue>(),
+            gearShift = new BaseInputModule.InputToValue[0],
+            preselectorShiftUnit = new List<BaseInputModule.InputToValue>(),
+            automaticStick = new List<BaseInputModule.InputToValue>
+            {
+                new BaseInputModule.InputToValue("P", (int)GearboxAutomaticGear.P, 442),
+                new BaseInputModule.InputToValue("R", (int)GearboxAutomaticGear.R, 441),
+                new BaseInputModule.InputToValue("N", (int)GearboxAutomaticGear.N, 54),
+                new BaseInputModule.InputToValue("D", (int)GearboxAutomaticGear.D, 440)
+            },
+            automaticShiftUnit = new List<BaseInputModule.InputToValue>
+            {
+                new BaseInputModule.InputToValue("Up", 1, 94),
+                new BaseInputModule.InputToValue("Down", -1, 95)
+            },
+            secuencialGearShiftAutomaticMode = new List<BaseInputModule.InputToValue>()
+        };
     }
 
     /// <summary>

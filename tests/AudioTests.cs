@@ -82,7 +82,9 @@ public class SceneAudioTests
         var ignition = Assert.Single(UnityEngine.Object.FindObjectsOfType<PickupIgnitionAudioManager>());
         Assert.Same(sceneAudio, ignition.transform.parent.GetComponent<SceneAudioService>());
         var model = sim.Resolve<VehicleDynamics.IVehicleService>().MainVehicle.Model3D;
-        Assert.Equal(new[] { "Motor_On_4x4" }, AkSoundEngine.EventsOn(model));
+        Assert.Empty(AkSoundEngine.EventsOn(model));
+        sim.StartDriving();
+        Assert.Equal(new[] { "Motor_In_4x4", "Motor_On_4x4" }, AkSoundEngine.EventsOn(model));
         Assert.True(AkSoundEngine.Rtpc("Rpm_4x4") < 0.1f);
 
         Rewired.ReInput.SetAxis(26, 1f);
@@ -107,12 +109,13 @@ public class PerceptionAudioTests
         var sim = Simulation.Start();
         EngineHost.RunFrames(3);
         var manager = Assert.Single(UnityEngine.Object.FindObjectsOfType<ParkingSensorAudioManager>()).gameObject;
-        var selector = sim.Resolve<VehicleDynamics.IVehicleService>().MainVehicle.Dynamics.GetInteriorComponent<VehicleDynamics.IGearboxExtended>();
+        var selector = sim.Resolve<VehicleDynamics.IVehicleService>().MainVehicle.Dynamics.GetInteriorComponent<VehicleDynamics.IGearbox>();
+        sim.StartDriving();
 
-        selector.SetAutomaticMode(VehicleDynamics.GearboxAutomaticGear.R);
+        selector.SetAutomaticMode((int)VehicleDynamics.GearboxAutomaticGear.R);
         EngineHost.RunFrames(10);
         Assert.Equal(new[] { "Reverse_On" }, AkSoundEngine.EventsOn(manager));
-        selector.SetAutomaticMode(VehicleDynamics.GearboxAutomaticGear.D);
+        selector.SetAutomaticMode((int)VehicleDynamics.GearboxAutomaticGear.D);
         EngineHost.RunFrames(2);
         Assert.Contains(AkSoundEngine.Posted.Single(p => p.GameObject == manager).PlayingId, AkSoundEngine.Stopped);
     }

@@ -172,6 +172,7 @@ public class CameraServiceTests
         Assert.True(main.Renders >= 9);
         Assert.True(secondary.Renders >= 9);
 
+        sim.StartDriving();
         Rewired.ReInput.SetAxis(26, 1f);
         EngineHost.RunFrames(100);
         Assert.True(sim.Resolve<IVehicleService>().MainVehicle.Dynamics.VehicleRigidbody.SpeedInKilometersPerHour() > 5f);

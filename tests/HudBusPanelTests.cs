@@ -42,7 +42,7 @@ public class HudBusPanelTests
         });
         Assert.NotNull(lights.GetComponent<LPLightsHandler>());
 
-        bus.Write(DataBusKey.IgnitionKey, 0);
+        sim.KeyOn();
         EngineHost.RunFrames(110);
         Assert.False(lights.FrontLights.enabled);
         bus.Write(DataBusKey.FrontWorkLights, true);
@@ -80,9 +80,9 @@ public class HudBusPanelTests
             d.heatingSlider = HudScreenTests.Child(panel, "Bar").AddComponent<Slider>();
             d.heatingSlider.maxValue = 120;
         });
+        sim.KeyOn();
         bus.Write(DataBusKey.EngineRunning, false);
         bus.Write(DataBusKey.EngineTemperature, 80f);
-        bus.Write(DataBusKey.IgnitionKey, 0);
 
         bus.Write(DataBusKey.EngineRunning, true);
         Assert.Equal(80f, heating.heatingSlider.value);
@@ -104,7 +104,7 @@ public class HudBusPanelTests
             d.Tachometer = new LedLoaderTachometer { NumbersUnit = Digits("U"), NumbersTen = Digits("T"), NumbersHundred = Digits("H"), NumbersUnitThousand = Digits("K") };
         });
         var tacho = rpm.Tachometer;
-        bus.Write(DataBusKey.IgnitionKey, 0);
+        sim.KeyOn();
         Assert.True(tacho.NumbersHundred[7].enabled);
         EngineHost.RunFrames(150);
 

@@ -27,6 +27,7 @@ public class HudDashboardTests
         var bus = sim.Resolve<IDataBusService>();
         var display = SpeedDisplay(sim);
 
+        sim.StartDriving();
         Rewired.ReInput.SetAxis(26, 1f);
         EngineHost.RunFrames(100);
         Rewired.ReInput.SetAxis(26, 0f);
@@ -62,7 +63,7 @@ public class HudDashboardTests
         Assert.False(lamps.overRun.enabled);
         Assert.True(lamps.prelub.enabled);
 
-        bus.Write(DataBusKey.IgnitionKey, 0);
+        sim.KeyOn();
         EngineHost.RunFrames(110);
         bus.Write(DataBusKey.IdleMode, true);
         Assert.True(lamps.overRun.enabled);
@@ -94,6 +95,7 @@ public class HudDashboardTests
             d.littleGear = Gear(panel, "Gear");
         });
 
+        sim.StartDriving();
         Rewired.ReInput.SetAxis(26, 1f);
         EngineHost.RunFrames(100);
         Rewired.ReInput.SetAxis(26, 0f);
@@ -124,7 +126,7 @@ public class HudDashboardTests
         });
         Assert.NotNull(trip.GetComponent<HCOM_ElectricDriverDisplay>());
 
-        bus.Write(DataBusKey.IgnitionKey, 0);
+        sim.KeyOn();
         bus.Write(DataBusKey.DistanceTraveled, 12.34f);
         bus.Write(DataBusKey.TimeTravelInSeconds, 3725f);
         Assert.Equal("12.3", trip.DistanceTraveledText.text);
@@ -285,7 +287,7 @@ public class HudDashboardTests
         });
         Assert.Equal(0f, failures.FuelFailure.color.a);
 
-        EngineHost.RunFrames(1);
+        sim.StartDriving();
         bus.Write(DataBusKey.NoFuel, true);
         Assert.Equal(1f, failures.FuelFailure.color.a);
         Assert.Equal(0f, failures.MotorFailure.color.a);
@@ -417,14 +419,15 @@ public class HudDashboardTests
             d.ParkingSensorText = HudScreenTests.Child(panel, "Distance").AddComponent<TextMeshProUGUI>();
         });
         var slide = sensor.ParkingSensorHeader.GetComponent<Animation>()["sliding_parkingSensor"];
-        var selector = sim.Resolve<VehicleDynamics.IVehicleService>().MainVehicle.Dynamics.GetInteriorComponent<VehicleDynamics.IGearboxExtended>();
+        var selector = sim.Resolve<VehicleDynamics.IVehicleService>().MainVehicle.Dynamics.GetInteriorComponent<VehicleDynamics.IGearbox>();
+        sim.StartDriving();
 
-        selector.SetAutomaticMode(VehicleDynamics.GearboxAutomaticGear.R);
+        selector.SetAutomaticMode((int)VehicleDynamics.GearboxAutomaticGear.R);
         EngineHost.RunFrames(10);
         Assert.Equal("<mspace=0.3em>-.-</mspace>", sensor.ParkingSensorText.text);
         Assert.StartsWith("IG_IconParkingSensorOff", sensor.LeftSensorImage.sprite.name);
         Assert.Equal(1f, slide.speed);
-        selector.SetAutomaticMode(VehicleDynamics.GearboxAutomaticGear.D);
+        selector.SetAutomaticMode((int)VehicleDynamics.GearboxAutomaticGear.D);
         EngineHost.RunFrames(10);
         Assert.Equal(-1f, slide.speed);
     }

@@ -47,7 +47,7 @@ public class HudPanelTests
         Assert.NotNull(lights.GetComponent<HCOM_LightsHandler>());
         Assert.False(lights.BeamLights.enabled);
 
-        bus.Write(DataBusKey.IgnitionKey, 0);
+        sim.KeyOn();
         Assert.True(lights.BeamLights.enabled && lights.LeftBlinker.enabled);
         EngineHost.RunFrames(110);
         Assert.False(lights.BeamLights.enabled);
@@ -75,7 +75,7 @@ public class HudPanelTests
             d.RightBlinker = Lamp(panel, "Right");
         });
         Assert.NotNull(lights.GetComponent<EH5000LightsHandler>());
-        bus.Write(DataBusKey.IgnitionKey, 0);
+        sim.KeyOn();
         EngineHost.RunFrames(110);
 
         bus.Write(DataBusKey.BeamLights, true);
@@ -131,10 +131,10 @@ public class HudPanelTests
             d.gasolineImages = new AbstractHComponentDescriptor.ImagesArray { totalImages = new[] { Lamp(panel, "1"), Lamp(panel, "2"), Lamp(panel, "3"), Lamp(panel, "4") } });
         int Lit() => System.Array.FindAll(gauge.gasolineImages.totalImages, i => i.color == Color.white).Length;
 
-        bus.Write(DataBusKey.EngineRunning, false);
         bus.Write(DataBusKey.FillRate, 0.5f);
         Assert.Equal(0, Lit());
-        bus.Write(DataBusKey.EngineRunning, true);
+        sim.StartDriving();
+        bus.Write(DataBusKey.FillRate, 0.5f);
         Assert.Equal(2, Lit());
         bus.Write(DataBusKey.FillRate, 0.75f);
         Assert.Equal(3, Lit());
@@ -154,7 +154,7 @@ public class HudPanelTests
         });
         bus.Write(DataBusKey.CargoInVehicle, 123456f);
 
-        bus.Write(DataBusKey.IgnitionKey, 0);
+        sim.KeyOn();
         Assert.Equal("888", load.load.text);
         Assert.Equal("8.888", load.unloadedTon.text);
         EngineHost.RunFrames(110);

@@ -50,6 +50,7 @@ public class InfractionTests
     private static void DriveAbove(Simulation sim, float kmh)
     {
         var vehicle = sim.Resolve<IVehicleService>().MainVehicle.Dynamics.VehicleRigidbody;
+        sim.StartDriving();
         ReInput.SetAxis(26, 1f);
         for (int frame = 0; frame < 3000 && vehicle.SpeedInKilometersPerHour() <= kmh; frame++) EngineHost.RunFrames(1);
         EngineHost.RunFrames(10);

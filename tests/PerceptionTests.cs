@@ -162,13 +162,14 @@ public class PerceptionTests
         var perception = vehicle.PerceptionController;
         var heard = new List<bool>();
         perception.OnParkingSensorActivated += heard.Add;
-        var selector = vehicle.Dynamics.GetInteriorComponent<IGearboxExtended>();
+        var selector = vehicle.Dynamics.GetInteriorComponent<IGearbox>();
+        sim.StartDriving();
 
-        selector.SetAutomaticMode(GearboxAutomaticGear.R);
+        selector.SetAutomaticMode((int)GearboxAutomaticGear.R);
         EngineHost.RunFrames(10);
         Assert.True(perception.IsParkingSensorActivated);
         Assert.Equal(float.PositiveInfinity, perception.DistanceDetectedInParkingSensor);
-        selector.SetAutomaticMode(GearboxAutomaticGear.D);
+        selector.SetAutomaticMode((int)GearboxAutomaticGear.D);
         EngineHost.RunFrames(10);
         Assert.False(perception.IsParkingSensorActivated);
         Assert.Equal(new[] { true, false }, heard);

@@ -46,6 +46,7 @@ public class PlayMakerActionTests
         var sim = Simulation.Start();
         var fsm = GameObject.Find("OrchestratorFsm(Clone)").GetComponent<PlayMakerFSM>();
 
+        sim.StartDriving();
         ReInput.SetAxis(26, 1f);
         EngineHost.RunFrames(20);
         var speed = ((FsmFloat)fsm.Fsm.Variables.Find("speed")).Value;
@@ -100,14 +101,18 @@ public class PlayMakerActionRuleTests
         OrchestratorFsm(("Watch", new FsmStateAction[] { new OnGearChanged { Transition = new FsmEvent("Shifted") } }), ("Shifted", new FsmStateAction[0]));
         var sim = Simulation.Start();
         var fsm = GameObject.Find("OrchestratorFsm(Clone)").GetComponent<PlayMakerFSM>();
-        var data = sim.Resolve<IVehicleService>().MainVehicle.Dynamics.VehicleBase.data;
 
-        data.Set(VehiclePhysics.Channel.Input, VehiclePhysics.InputData.Key, -1);
-        data.Set(VehiclePhysics.Channel.Input, VehiclePhysics.InputData.ManualGear, 2);
+        ReInput.SetButton(441, true);
         EngineHost.RunFrames(5);
+        ReInput.SetButton(441, false);
         Assert.Equal("Watch", fsm.ActiveStateName);
 
-        data.Set(VehiclePhysics.Channel.Input, VehiclePhysics.InputData.Key, 1);
+        ReInput.SetAxis(0, 1f);
+        ReInput.SetButton(442, true);
+        EngineHost.RunFrames(2);
+        ReInput.SetButton(442, false);
+        ReInput.SetAxis(0, 0f);
+        sim.StartDriving();
         EngineHost.RunFrames(3);
         Assert.Equal("Shifted", fsm.ActiveStateName);
     }

@@ -42,5 +42,24 @@ public sealed class Simulation
         return sim;
     }
 
+    /// <summary>Turns the user vehicle's key to its first position (on) through the driver's input.</summary>
+    public void KeyOn()
+    {
+        Rewired.ReInput.SetButton(30, true);
+        EngineHost.RunFrames(2);
+    }
+
+    /// <summary>Starts the user vehicle's engine with its key (start, then back to on) and selects D: the car ready to drive.</summary>
+    public void StartDriving()
+    {
+        Rewired.ReInput.SetButton(30, true);
+        Rewired.ReInput.SetButton(31, true);
+        EngineHost.RunFrames(3);
+        Rewired.ReInput.SetButton(31, false);
+        Rewired.ReInput.SetButton(440, true);
+        EngineHost.RunFrames(2);
+        Rewired.ReInput.SetButton(440, false);
+    }
+
     public static string Data(string file) => Path.GetFullPath(Path.Combine(System.AppContext.BaseDirectory, "data", file));
 }

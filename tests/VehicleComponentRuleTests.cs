@@ -109,6 +109,7 @@ public class IgnitionRuleTests
 
         ignition.SetKeyStatus(IgnitionState.Ignite);
         Assert.Equal((int)IgnitionState.Ignite, Bus(controller));
+        EngineHost.RunFrame();
         ignition.SetBlocked(true);
         Assert.Equal(IgnitionState.Off, ignition.Status);
         EngineHost.RunFrame();

@@ -44,7 +44,7 @@ public class VehicleComponentTests
     {
         var (sim, vehicle, controller) = Spawn();
         var ignition = vehicle.GetInteriorComponent<IIgnitionController>();
-        var selector = vehicle.GetInteriorComponent<IGearboxExtended>();
+        var selector = vehicle.GetInteriorComponent<IGearbox>();
         Assert.Equal(GearboxAutomaticGear.P, selector.GetAutomaticMode());
 
         ReInput.SetButton(30, true);
@@ -56,7 +56,7 @@ public class VehicleComponentTests
         Assert.Equal((int)IgnitionState.Ignite, controller.data.Get(Channel.Simulation, VehiclePhysics.Simulation.IGNITION));
 
         ReInput.SetButton(31, false);
-        selector.SetAutomaticMode(GearboxAutomaticGear.D);
+        selector.SetAutomaticMode((int)GearboxAutomaticGear.D);
         EngineHost.RunFrames(2);
         ReInput.SetButton(31, true);
         EngineHost.RunFrames(2);
@@ -72,6 +72,7 @@ public class VehicleComponentTests
         int reserves = 0;
         tank.OnReserve += () => reserves++;
 
+        sim.StartDriving();
         ReInput.SetAxis(26, 1f);
         EngineHost.RunFrames(100);
         Assert.True(tank.Quantity < 60f);
@@ -184,8 +185,11 @@ public class DrivetrainAidTests
         vehicle.Init(controller);
         EngineHost.RunFrame();
 
-        turtle.SetMode(RabbitTurtleControl.Mode.Turtle);
+        controller.data.Set(Channel.Input, InputData.Key, 1);
+        controller.data.Set(Channel.Input, InputData.ManualGear, 1);
         controller.data.Set(Channel.Input, InputData.Throttle, 10000);
+        EngineHost.RunFrame();
+        turtle.SetMode(RabbitTurtleControl.Mode.Turtle);
         EngineHost.RunFrames(300);
         Assert.Equal(25f, controller.speed * 3.6f, 3);
 
@@ -294,6 +298,7 @@ public class SensorTests
         var sensors = vehicle.GetInteriorComponent<VehicleDynamics.Sensor.ISensorController>();
         Assert.True(sensors.IsReady);
 
+        sim.StartDriving();
         ReInput.SetAxis(26, 1f);
         EngineHost.RunFrames(100);
         Assert.Equal(vehicle.SpeedInKilometersPerHour(), sensors.SpeedInKmPerHour, 1);

@@ -26,6 +26,7 @@ public class VehiclePhysicsIntegrationTests
         body.AddComponent<VPLiquidCargo>();
         var cargo = body.GetComponent<VPLiquidCargo>();
         body.AddComponent<MoveLiquidCargo>();
+        sim.StartDriving();
         ReInput.SetAxis(26, 1f);
         Input.SetKey(KeyCode.Keypad8, true);
         EngineHost.RunFrames(10);

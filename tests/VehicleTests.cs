@@ -29,16 +29,28 @@ public class VehicleTests
         Assert.NotNull(vehicle.GetInteriorComponent<IVehicleBrakes>());
         Assert.True(root.GetComponent<MotorVehicleInput>().enabled);
 
+        var dataBus = sim.Resolve<IDataBusService>();
+        ReInput.SetAxis(26, 1f);
+        EngineHost.RunFrames(30);
+        Assert.Equal(0f, dataBus.Read<float>(DataBusKey.Velocity));
+        Assert.Equal(-1, dataBus.Read<int>(DataBusKey.IgnitionKey));
+        Assert.False(dataBus.Read<bool>(DataBusKey.EngineRunning));
+
+        ReInput.SetAxis(26, 0f);
+        sim.StartDriving();
+        Assert.Equal(0, dataBus.Read<int>(DataBusKey.IgnitionKey));
+        Assert.True(dataBus.Read<bool>(DataBusKey.EngineRunning));
         ReInput.SetAxis(26, 1f);
         ReInput.SetAxis(28, -0.5f);
         EngineHost.RunFrames(30);
         Assert.Equal(10000, controller.data.Get(Channel.Input, InputData.Throttle));
         Assert.Equal(-5000, controller.data.Get(Channel.Input, InputData.Steer));
-        var dataBus = sim.Resolve<IDataBusService>();
         float velocity = dataBus.Read<float>(DataBusKey.Velocity);
         Assert.True(velocity > 0f);
         Assert.Equal(vehicle.SpeedInKilometersPerHour(), velocity);
         Assert.True(controller.transform.position.z > 0f);
+        Assert.True(controller.transform.position.x < 0f);
+        Assert.True(dataBus.Read<float>(DataBusKey.FillRate) < 1f);
 
         ReInput.SetAxis(26, 0f);
         ReInput.SetAxis(0, 1f);
@@ -61,6 +73,9 @@ public class DataBusTests
     {
         var sim = Simulation.Start();
         var dashboard = GameObject.Find("BasicDashboard").GetComponent<BasicDatabusReader>();
+        EngineHost.RunFrames(2);
+        Assert.Equal("Gear Neutral", dashboard.gear.text);
+        sim.StartDriving();
         ReInput.SetAxis(26, 1f);
         EngineHost.RunFrames(20);
         ReInput.SetAxis(26, 0f);
@@ -69,11 +84,15 @@ public class DataBusTests
         Assert.IsType<LiveDataBusService>(dataBus);
         Assert.Equal(string.Format("Velocity {0:0.00} Km/h", dataBus.Read<float>(DataBusKey.Velocity)), dashboard.velocity.text);
         Assert.NotEqual("Velocity 0.00 Km/h", dashboard.velocity.text);
-
-        sim.Resolve<IVehicleService>().MainVehicle.Dynamics.VehicleBase.data.Set(Channel.Input, InputData.ManualGear, 1);
-        EngineHost.RunFrames(2);
         Assert.Equal(1, dataBus.Read<int>(DataBusKey.Gear));
-        Assert.Equal("Gear Neutral", dashboard.gear.text);
+        Assert.Equal("Gear Direct", dashboard.gear.text);
+
+        ReInput.SetAxis(0, 1f);
+        EngineHost.RunFrames(60);
+        ReInput.SetButton(441, true);
+        EngineHost.RunFrames(3);
+        Assert.Equal(-1, dataBus.Read<int>(DataBusKey.Gear));
+        Assert.Equal("Gear Rear", dashboard.gear.text);
     }
 }
 

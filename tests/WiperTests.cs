@@ -29,7 +29,7 @@ public class WiperTests
         Assert.Equal(0, wipers.GetWiperStatus());
         Assert.False(descriptor.WiperAnimator.GetBool("Animate"));
 
-        bus.Write(DataBusKey.IgnitionKey, 0);
+        sim.KeyOn();
         EngineHost.RunFrame();
         Assert.Equal(3, wipers.GetWiperStatus());
         Assert.Same(descriptor.WiperAnimator, played);

@@ -10,7 +10,7 @@ namespace VehicleDynamics {
 			Rabbit
 		}
 
-		public Mode      CurrentMode { get; private set; }
+		public Mode      CurrentMode { get; private set; } = Mode.Rabbit;
 
 		private VPVehicleController vehicleController;
 

@@ -26,6 +26,8 @@ namespace VehicleDynamics
         /// </summary>
         public List<object> interiorObjects = new List<object>();
 
+        [Zenject.InjectOptional] private TellaDor.Services.ICoroutineService coroutineService = null;
+
         public VehicleBase VehicleBase { get; private set; }
         public IVehicleRigidbody VehicleRigidbody => this;
         public IWheels Wheels => this;
@@ -89,6 +91,7 @@ namespace VehicleDynamics
             interiorComponents.Add(this);
             interiorComponents.AddRange(GetComponentsInChildren<MonoBehaviour>(true).Where(c => c != this));
             interiorComponents.AddRange(interiorObjects);
+            foreach (var gearbox in interiorObjects.OfType<GearboxController>()) gearbox.ResolveDependencies(coroutineService);
             AddMachinery(vehicleBase);
             // Container components get the vehicle through their own lifecycle below.
             var interior = interiorComponents.Where(c => !(c is BaseVehicleComponent)).ToArray();

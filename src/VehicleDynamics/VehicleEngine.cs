@@ -5,8 +5,8 @@ namespace VehicleDynamics
 {
     /// <summary>
     /// The vehicle's engine as the physics controller reports it on the vehicle data (rpm, load
-    /// and fuel rate ×1000, working flag); fuel blocking and the fuel ratio go to its engine
-    /// block.
+    /// and fuel rate ×1000, working and stalled flags), its torque and power from its engine
+    /// block's torque curve; fuel blocking and the fuel ratio go to that block.
     /// </summary>
     public class VehicleEngine : MonoBehaviour, IEngine, IVehiclePhysicsReliant
     {
@@ -31,11 +31,17 @@ namespace VehicleDynamics
 
         public float Rpm() => Get(VehicleData.EngineRpm) / 1000f;
 
-        public float Torque() => 0f;
+        /// <summary>
+        /// The engine block's torque (N·m) at the reported rpm and load.
+        /// </summary>
+        public float Torque() => engine.CalculateTorque(Rpm(), EngineLoad());
 
-        public float Power() => 0f;
+        /// <summary>
+        /// The power (kW) of that torque at that rpm.
+        /// </summary>
+        public float Power() => Torque() * Rpm() * Mathf.PI / 30f / 1000f;
 
-        public bool IsStalled() => false;
+        public bool IsStalled() => Get(VehicleData.EngineStalled) != 0;
 
         public bool IsWorking() => Get(VehicleData.EngineWorking) != 0;
 

@@ -1,4 +1,4 @@
-// Stand-in for the vehicle physics package's VPVehicleController: a plain longitudinal model fed by data bus channel 0 that writes speed, rpm and gear to channel 1.
+// Stand-in for the vehicle physics package's VPVehicleController: a plain longitudinal and yaw model fed by data bus channel 0 (and the simulator's ignition on channel 3) that writes speed, rpm, gear and engine state to channel 1.
 using System;
 using UnityEngine;
 
@@ -16,6 +16,7 @@ namespace VehiclePhysics
         public float maxSpeed = 50f;
         public float acceleration = 3f;
         public float deceleration = 8f;
+        public float retarderDeceleration = 3f;
         public float idleRpm = 800f;
         public float maxRpm = 6000f;
         public float maxSteerAngle = 35f;
@@ -27,56 +28,83 @@ namespace VehiclePhysics
         public Gearbox.Settings gearbox = new Gearbox.Settings();
         public SpeedControl.Settings speedControl = new SpeedControl.Settings();
         public Differential.Settings differential = new Differential.Settings();
-        public Differential.Settings centerDifferential = new Differential.Settings();
+        public Differential.Settings centerDifferential = new Differential.Settings { gearRatio = 1f };
         public Retarder.Settings retarder = new Retarder.Settings();
 
         private TireFriction[] wheelTireFriction = new TireFriction[0];
-        private bool engineWorking = true;
+        private bool engineWorking;
+        private bool engineStalled;
+        private int ignition;
         private float rpm;
         private readonly Gearbox m_gearbox = new Gearbox();
         private readonly Engine m_engine = new Engine();
         private float load;
         private int gear;
+        private Gearbox.AutomaticGear mode = Gearbox.AutomaticGear.P;
 
         public override int GetAxleCount() => axles.Length;
 
         public override object GetInternalObject(Type type) => type == typeof(Gearbox) ? m_gearbox : type == typeof(Engine) ? m_engine : null;
 
+        /// <summary>
+        /// An automatic gearbox starts in P (the selector input says so too), the engine stopped.
+        /// </summary>
         protected override void OnInitialize()
         {
             m_gearbox.settings = gearbox;
+            m_engine.settings = engine;
             wheelState = new WheelState[axles.Length * 2];
             wheelTireFriction = new TireFriction[wheelState.Length];
             var wheelColliders = GetComponentsInChildren<VPWheelCollider>(true);
             for (int i = 0; i < wheelState.Length; i++)
                 wheelState[i] = new WheelState { wheelCol = i < wheelColliders.Length ? wheelColliders[i] : null };
+            data.Set(Channel.Input, InputData.AutomaticGear, (int)mode);
         }
 
         public void SetWheelTireFriction(int wheelIndex, TireFriction friction) => wheelTireFriction[wheelIndex] = friction;
 
         public TireFriction GetWheelTireFriction(int wheelIndex) => wheelTireFriction[wheelIndex];
 
+        /// <summary>
+        /// The engine starts when the key turns to start (ignition 4, Ignite, or input key 1) and
+        /// stops when it turns to off (ignition 0 or input key -1), without fuel, or when a manual
+        /// gearbox in gear with the clutch up stops it at walking pace. It drives only in a gear:
+        /// P and N give no drive and P holds the vehicle. The clutch pedal takes the drive away,
+        /// the centre differential's ratio multiplies the drive and divides the top speed, the
+        /// retarder's level brakes it. The steering turns the body about the rear axle.
+        /// </summary>
         protected override void DoUpdateBlocks()
         {
             int[] input = data.Get(Channel.Input);
             float steer = Mathf.Clamp(input[InputData.Steer] / 10000f, -1f, 1f);
             float throttle = Mathf.Clamp01(input[InputData.Throttle] / 10000f);
             float brake = Mathf.Clamp01(Mathf.Max(input[InputData.Brake], input[InputData.Handbrake]) / 10000f);
-            int key = input[InputData.Key];
-            if (key > 0) engineWorking = true;
-            else if (key < 0) engineWorking = false;
+            float clutch = Mathf.Clamp01(input[InputData.Clutch] / 10000f);
+            UpdateIgnition(input[InputData.Key], data.Get(Channel.Simulation, Simulation.IGNITION));
             if (m_engine.fuelFlowBlocked || m_engine.fuelRatio <= 0f) engineWorking = false;
-            load = engineWorking ? throttle : 0f;
 
-            UpdateGearbox(input);
-            float direction = gear < 0 ? -1f : 1f;
-            float drive = engineWorking ? throttle * acceleration * direction : 0f;
+            UpdateGearbox(input, brake);
             float dt = Time.fixedDeltaTime;
-            float braking = brake * deceleration * dt;
-            float limit = speedControl.speedLimiter ? Mathf.Min(maxSpeed, speedControl.speedLimit) : maxSpeed;
+            float ratio = Mathf.Max(centerDifferential.gearRatio, 0.1f);
+            if (engineWorking && gearbox.type == Gearbox.Type.Manual && gear != 0 && clutch < 0.5f && throttle < 0.1f && Mathf.Abs(speed) < 0.5f)
+            {
+                engineWorking = false;
+                engineStalled = true;
+            }
+            load = engineWorking ? throttle : 0f;
+            m_engine.ignitionInput = engineWorking ? 1 : 0;
+            m_engine.throttleInput = load;
+
+            float direction = gear < 0 ? -1f : gear > 0 ? 1f : 0f;
+            float drive = engineWorking ? throttle * acceleration * direction * ratio * (1f - clutch) : 0f;
+            float retard = retarder.levels > 0 ? Mathf.Clamp01(input[InputData.FastRetarder] / (float)retarder.levels) * retarderDeceleration : 0f;
+            if (mode == Gearbox.AutomaticGear.P && gearbox.type == Gearbox.Type.Automatic) brake = 1f;
+            float braking = (brake * deceleration + retard) * dt;
+            float limit = maxSpeed / ratio;
+            if (speedControl.speedLimiter) limit = Mathf.Min(limit, speedControl.speedLimit);
             speed = Mathf.Clamp(speed + drive * dt, -limit, limit);
             speed = Mathf.Abs(speed) <= braking ? 0f : speed - Mathf.Sign(speed) * braking;
-            rpm = engineWorking ? Mathf.Lerp(idleRpm, maxRpm, Mathf.Max(throttle, Mathf.Abs(speed) / maxSpeed)) : 0f;
+            rpm = engineWorking ? Mathf.Lerp(idleRpm, maxRpm, Mathf.Max(throttle, gear != 0 ? Mathf.Abs(speed) / limit : 0f)) : 0f;
 
             for (int i = 0; i < wheelState.Length; i++)
             {
@@ -88,26 +116,55 @@ namespace VehiclePhysics
                 float z = axles.Length > 1 ? wheelbase * (0.5f - (float)(i / 2) / (axles.Length - 1)) : 0f;
                 wheelState[i].hit.point = transform.TransformPoint(new Vector3(i % 2 == 0 ? -track / 2f : track / 2f, -wheelRadius, z));
             }
+            float yaw = speed * Mathf.Tan(steer * maxSteerAngle * Mathf.Deg2Rad) / wheelbase * Mathf.Rad2Deg * dt;
+            transform.rotation = transform.rotation * Quaternion.Euler(0f, yaw, 0f);
             transform.position += transform.forward * speed * dt;
         }
 
         /// <summary>
-        /// Manual: the requested gear, or a ±1 shift request (consumed). Automatic: the selector
-        /// mode (M takes the shift requests, D is first gear, R reverse, P and N neutral).
+        /// The key's changes start and stop the engine: a starting key clears a stall.
         /// </summary>
-        private void UpdateGearbox(int[] input)
+        private void UpdateIgnition(int key, int simulationIgnition)
+        {
+            const int off = 0, ignite = 4;
+            if (simulationIgnition != ignition)
+            {
+                ignition = simulationIgnition;
+                if (ignition == ignite) SetEngine(true);
+                else if (ignition == off) SetEngine(false);
+            }
+            if (key > 0) SetEngine(true);
+            else if (key < 0) SetEngine(false);
+        }
+
+        private void SetEngine(bool on)
+        {
+            engineWorking = on && !m_engine.fuelFlowBlocked && m_engine.fuelRatio > 0f;
+            if (on) engineStalled = false;
+        }
+
+        /// <summary>
+        /// Manual: the requested gear, or a ±1 shift request (consumed). Automatic: the selector
+        /// mode, where P is taken only stopped with the brakes on if the settings ask so; M takes
+        /// the shift requests, D shifts up with the speed, R is reverse, P and N neutral.
+        /// </summary>
+        private void UpdateGearbox(int[] input, float brake)
         {
             var settings = m_gearbox.settings;
             int shift = Math.Sign(input[InputData.GearShift]);
             input[InputData.GearShift] = 0;
-            var mode = (Gearbox.AutomaticGear)input[InputData.AutomaticGear];
+            var requested = (Gearbox.AutomaticGear)input[InputData.AutomaticGear];
+            if (requested != Gearbox.AutomaticGear.P || !settings.parkRequiresStopAndBrakes || (Mathf.Abs(speed) < 0.1f && brake > 0f))
+                mode = requested;
+            int forwardGears = settings.forwardGearRatios.Length;
             if (settings.type == Gearbox.Type.Manual)
             {
-                if (shift != 0) input[InputData.ManualGear] = Mathf.Clamp(gear + shift, -settings.reverseGearRatios.Length, settings.forwardGearRatios.Length);
+                if (shift != 0) input[InputData.ManualGear] = Mathf.Clamp(gear + shift, -settings.reverseGearRatios.Length, forwardGears);
                 gear = input[InputData.ManualGear];
             }
-            else if (mode == Gearbox.AutomaticGear.M) gear = Mathf.Clamp(Math.Max(gear, 1) + shift, 1, settings.forwardGearRatios.Length);
-            else gear = mode == Gearbox.AutomaticGear.D ? 1 : mode == Gearbox.AutomaticGear.R ? -1 : 0;
+            else if (mode == Gearbox.AutomaticGear.M) gear = Mathf.Clamp(Math.Max(gear, 1) + shift, 1, forwardGears);
+            else if (mode == Gearbox.AutomaticGear.D) gear = Mathf.Clamp(1 + (int)(Mathf.Abs(speed) * forwardGears / maxSpeed), 1, forwardGears);
+            else gear = mode == Gearbox.AutomaticGear.R ? -1 : 0;
             data.Set(Channel.Vehicle, VehicleData.GearboxMode, (int)mode);
         }
 
@@ -117,6 +174,7 @@ namespace VehiclePhysics
             output[VehicleData.Speed] = (int)(speed * 1000f);
             output[VehicleData.EngineRpm] = (int)(rpm * 1000f);
             output[VehicleData.EngineWorking] = engineWorking ? 1 : 0;
+            output[VehicleData.EngineStalled] = engineStalled ? 1 : 0;
             output[VehicleData.EngineLoad] = (int)(load * 1000f);
             output[VehicleData.EngineFuelRate] = engineWorking ? (int)(Mathf.Lerp(idleFuelRate, maxFuelRate, load) * 1000f) : 0;
             output[VehicleData.GearboxGear] = gear;

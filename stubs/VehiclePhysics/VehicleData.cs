@@ -5,6 +5,7 @@ namespace VehiclePhysics
     {
         public const int Speed = 0;
         public const int EngineRpm = 1;
+        public const int EngineStalled = 2;
         public const int EngineWorking = 3;
         public const int EngineLoad = 4;
         public const int EngineFuelRate = 5;

@@ -7,7 +7,10 @@ namespace TellaDor.Services
 {
     /// <summary>
     /// The data bus of a live exercise: once the user's vehicle is ready, every frame it writes the
-    /// vehicle's speed, engine, gear and pedal values for the HUD, audio and sensors to read.
+    /// vehicle's speed, engine, gear and pedal values for the HUD, audio and sensors to read, its
+    /// key position (-1 off, 0 on, 1 start) and fuel level (0-1), and a fork lifter's lift (m),
+    /// tilt (degrees) and load (kg). A vehicle without a physics controller (AGX) gives its
+    /// speed, engine and gear through its components.
     /// </summary>
     public class LiveDataBusService : MonoService, IDataBusService, ISceneService
     {
@@ -15,6 +18,11 @@ namespace TellaDor.Services
 
         private readonly DataBusValues values = new DataBusValues();
         private IVehicle vehicle;
+        private IEngine engine;
+        private IGearbox gearbox;
+        private IIgnitionController ignition;
+        private IFuelTank fuelTank;
+        private ILifterAGX lifter;
 
         public override event ServiceReady OnServiceReady;
         public override event ServiceInitializationFailed OnServiceFailed;
@@ -40,14 +48,34 @@ namespace TellaDor.Services
         private void OnVehicleReady()
         {
             vehicle = vehicleService.MainVehicle.Dynamics;
+            engine = vehicle.GetInteriorComponent<IEngine>();
+            gearbox = vehicle.GetInteriorComponent<IGearbox>();
+            ignition = vehicle.GetInteriorComponent<IIgnitionController>();
+            fuelTank = vehicle.GetInteriorComponent<IFuelTank>();
+            lifter = vehicle.GetInteriorComponent<ILifterAGX>();
         }
 
         private void Update()
         {
-            if (vehicle == null || vehicle.VehicleBase == null) return;
+            if (vehicle == null) return;
+            Write(DataBusKey.Velocity, vehicle.VehicleRigidbody.SpeedInKilometersPerHour());
+            if (ignition != null) Write(DataBusKey.IgnitionKey, ignition.KeyStatus == IgnitionState.Off ? -1 : ignition.KeyStatus == IgnitionState.Ignite ? 1 : 0);
+            if (fuelTank != null) Write(DataBusKey.FillRate, fuelTank.FillRate);
+            if (lifter != null)
+            {
+                Write(DataBusKey.Lift, lifter.LiftValue);
+                Write(DataBusKey.Tilt, lifter.TiltValue);
+                Write(DataBusKey.MassLoaded, lifter.MassLoaded);
+            }
+            if (vehicle.VehicleBase == null)
+            {
+                if (engine != null) Write(DataBusKey.RPM, engine.Rpm());
+                if (engine != null) Write(DataBusKey.EngineRunning, engine.IsWorking());
+                if (gearbox != null) Write(DataBusKey.Gear, gearbox.Gear());
+                return;
+            }
             int[] input = vehicle.VehicleBase.data.Get(Channel.Input);
             int[] output = vehicle.VehicleBase.data.Get(Channel.Vehicle);
-            Write(DataBusKey.Velocity, vehicle.VehicleRigidbody.SpeedInKilometersPerHour());
             Write(DataBusKey.RPM, output[VehicleData.EngineRpm] / 1000f);
             Write(DataBusKey.Gear, output[VehicleData.GearboxGear]);
             Write(DataBusKey.EngineRunning, output[VehicleData.EngineWorking] != 0);

@@ -15,7 +15,10 @@ namespace VehicleDynamics.ComponentBasedModel
         private BaseVehicleComponent[] components = new BaseVehicleComponent[0];
         private bool initialized;
 
-        public VehicleBase VehicleBase => null;
+        /// <summary>
+        /// The physics controller among its parts; none on a vehicle without one (AGX).
+        /// </summary>
+        public VehicleBase VehicleBase { get; private set; }
         public IVehicleRigidbody VehicleRigidbody => GetVehicleComponent<IVehicleRigidbody>();
         public IWheels Wheels => GetVehicleComponent<IWheels>();
         public IVehicleTransform VehicleTransform => GetVehicleComponent<IVehicleTransform>();
@@ -32,6 +35,7 @@ namespace VehicleDynamics.ComponentBasedModel
 
         public void Init()
         {
+            VehicleBase = GetComponentInChildren<VehicleBase>(true);
             components = GetComponentsInChildren<BaseVehicleComponent>(true);
             foreach (var component in components) component.Init();
             foreach (var component in components) component.InjectDependencies(this);
