@@ -72,6 +72,8 @@ public static partial class StartVehicle
         RegisterPrefabs();
         database.userData.userVehicles.Add(new VehicleDatabase.DataModel.UserVehicle { id = 1, key = "Car", motorVehicle = new VehicleDatabase.DataModel.MotorVehicle { SerializedSettings = { SpeedLimit = 50 } }, vehicleSounds = Sounds() });
         pieces.motorVehiclePieceCollections.Add(Pieces(1, RootEntity, PhysicsEntity));
+        VehicleLog.AddProbe(AidsState);
+        VehicleLog.AddProbe(SpeedControlState);
         AddForklift(database, pieces);
         Resources.Register("VehicleDatabase", database);
         StartScene.Serialize(service.AddComponent<VehicleDatabaseService>(), "dataModelManager", database);
@@ -152,6 +154,8 @@ public static partial class StartVehicle
         input.brakes = new BrakesInput { enabled = true };
         input.ignition = new VehicleKeyInput { enabled = true };
         input.gearInput = AutomaticSelector();
+        input.aidsInput = new AidsInput { enabled = true };
+        input.speedControl = new SpeedControlInput { enabled = true };
         Register(RootEntity, root);
 
         var physics = new GameObject(PhysicsEntity);
@@ -171,6 +175,8 @@ public static partial class StartVehicle
         physics.AddComponent<VehicleInput>();
         physics.AddComponent<VehicleDynamics.Breakdown.BreakdownController>().breakdowns.AddRange(new[] { VehicleDynamics.Breakdown.Id.Puncture, VehicleDynamics.Breakdown.Id.EngineFailure });
         physics.AddComponent<AutomaticIgnitionComponent>();
+        physics.AddComponent<Aids>();
+        physics.AddComponent<SpeedControlDevice>();
         AddFuelTank(physics);
         AddRamp(physics);
         AddSensors(physics);
@@ -225,6 +231,20 @@ public static partial class StartVehicle
         perception.expansionJointSensor.maxDistance = 2f;
         perception.brakingAreaSensor.maxDistance = 2f;
     }
+
+    private static string AidsState(IUserVehicle vehicle)
+    {
+        var aids = vehicle.Dynamics.GetInteriorComponent<Aids>();
+        return aids == null ? null : string.Format("ABS {0} ASR {1} ESP {2} differential lock {3}", OnOff(aids.IsAbsActive), OnOff(aids.IsAsrActive), OnOff(aids.IsEspActive), OnOff(aids.IsDifferentialLockActive));
+    }
+
+    private static string SpeedControlState(IUserVehicle vehicle)
+    {
+        var device = vehicle.Dynamics.GetInteriorComponent<SpeedControlDevice>();
+        return device == null ? null : string.Format("speed control {0} {1} {2:0} km/h", device.CurrentMode, device.CurrentStatus, device.TargetSpeedInKmH);
+    }
+
+    private static string OnOff(bool on) => on ? "on" : "off";
 
     /// <summary>
     /// The automatic selector: a button for each of P, R, N and D (442, 441, 54, 440) and the

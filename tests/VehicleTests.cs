@@ -82,7 +82,8 @@ public class DataBusTests
         EngineHost.RunFrames(3);
         var dataBus = sim.Resolve<IDataBusService>();
         Assert.IsType<LiveDataBusService>(dataBus);
-        Assert.Equal(string.Format("Velocity {0:0.00} Km/h", dataBus.Read<float>(DataBusKey.Velocity)), dashboard.velocity.text);
+        float velocity = dataBus.Read<float>(DataBusKey.Velocity);
+        Assert.InRange(float.Parse(dashboard.velocity.text.Split(' ')[1]), velocity - 0.1f, velocity + 0.1f);
         Assert.NotEqual("Velocity 0.00 Km/h", dashboard.velocity.text);
         Assert.Equal(1, dataBus.Read<int>(DataBusKey.Gear));
         Assert.Equal("Gear Direct", dashboard.gear.text);

@@ -12,7 +12,7 @@ namespace VehicleDynamics
     /// <summary>
     /// Spawns the user's vehicle when the scene initializes: the vehicle database gives the pieces
     /// of the vehicle the exercise names (VEHICLE_TYPE), the factories load them, the root,
-    /// physics and model are put together, the dynamics are set up around the physics controller,
+    /// physics, model and cargo are put together, the dynamics are set up around the physics controller,
     /// the vehicle is injected and handed to its IUserVehicleReliant parts. A product with its
     /// own user vehicle factory (LogSim's AGX vehicles) has it assembled there. Spawn signals
     /// then move it to the requested pose.
@@ -119,6 +119,8 @@ namespace VehicleDynamics
                 GameObject model = vehicleFactory.InstantiateGraphics();
                 TransformUtils.AddChildAndResetItsLocalPositionAndRotation(physics.transform, model.transform);
                 mainVehicle.Model3D = model;
+                CargoManager cargo = vehicleFactory.InstantiateCargo();
+                if (cargo != null) TransformUtils.AddChildAndResetItsLocalPositionAndRotation(physics.transform, cargo.transform);
 
                 // The vehicle's parts get their services before the vehicle sets them up.
                 container.InjectGameObject(mainVehicle.gameObject);

@@ -17,6 +17,7 @@ namespace VehiclePhysics
         public float acceleration = 3f;
         public float deceleration = 8f;
         public float retarderDeceleration = 3f;
+        public float rollingDeceleration = 0.2f;
         public float idleRpm = 800f;
         public float maxRpm = 6000f;
         public float maxSteerAngle = 35f;
@@ -71,7 +72,8 @@ namespace VehiclePhysics
         /// gearbox in gear with the clutch up stops it at walking pace. It drives only in a gear:
         /// P and N give no drive and P holds the vehicle. The clutch pedal takes the drive away,
         /// the centre differential's ratio multiplies the drive and divides the top speed, the
-        /// retarder's level brakes it. The steering turns the body about the rear axle.
+        /// retarder's level brakes it, cruise control opens the throttle up to its speed; it rolls
+        /// to a stop without drive. The steering turns the body about the rear axle.
         /// </summary>
         protected override void DoUpdateBlocks()
         {
@@ -91,6 +93,7 @@ namespace VehiclePhysics
                 engineWorking = false;
                 engineStalled = true;
             }
+            if (speedControl.cruiseControl && gear > 0) throttle = Mathf.Max(throttle, Mathf.Clamp01((speedControl.cruiseSpeed - speed) * 0.5f));
             load = engineWorking ? throttle : 0f;
             m_engine.ignitionInput = engineWorking ? 1 : 0;
             m_engine.throttleInput = load;
@@ -99,7 +102,7 @@ namespace VehiclePhysics
             float drive = engineWorking ? throttle * acceleration * direction * ratio * (1f - clutch) : 0f;
             float retard = retarder.levels > 0 ? Mathf.Clamp01(input[InputData.FastRetarder] / (float)retarder.levels) * retarderDeceleration : 0f;
             if (mode == Gearbox.AutomaticGear.P && gearbox.type == Gearbox.Type.Automatic) brake = 1f;
-            float braking = (brake * deceleration + retard) * dt;
+            float braking = (brake * deceleration + retard + (drive == 0f ? rollingDeceleration : 0f)) * dt;
             float limit = maxSpeed / ratio;
             if (speedControl.speedLimiter) limit = Mathf.Min(limit, speedControl.speedLimit);
             speed = Mathf.Clamp(speed + drive * dt, -limit, limit);
