@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using System.Reflection;
 using TellaDor.Services;
 using TellaDor.Services.EnvironmentService;
@@ -25,6 +26,13 @@ public static partial class StartVehicle
     public const string ModelEntity = "UserVehicleModel3D";
     public const string ExternalCameraPivotsEntity = "UserVehicleExternalCameraPivots";
     public const string RearviewPivotsEntity = "UserVehicleRearviewPivots";
+
+    /// <summary>
+    /// The vehicles of the road circuit's spawn points, and the machines, which spawn only at the
+    /// first (the works area).
+    /// </summary>
+    private static readonly string[] RoadVehicles = { "Car", "Truck", "Bus", "Motorbike", "Scooter", "SnowPlough", "Forklift" };
+    private static readonly string[] Machines = { "Excavator", "WheelLoader", "Dumper", "Bulldozer", "MotorGrader", "BackhoeLoader", "HaulTruck" };
 
     public static DataBusInstaller AddDataBusInstaller(GameObject scene)
     {
@@ -74,6 +82,7 @@ public static partial class StartVehicle
         pieces.motorVehiclePieceCollections.Add(Pieces(1, RootEntity, PhysicsEntity));
         VehicleLog.AddProbe(AidsState);
         VehicleLog.AddProbe(SpeedControlState);
+        AddTruck(database, pieces);
         AddForklift(database, pieces);
         Resources.Register("VehicleDatabase", database);
         StartScene.Serialize(service.AddComponent<VehicleDatabaseService>(), "dataModelManager", database);
@@ -145,48 +154,78 @@ public static partial class StartVehicle
 
     private static void RegisterPrefabs()
     {
-        var root = new GameObject(RootEntity);
+        var root = Prefab(RootEntity);
         root.AddComponent<BaseUserVehicle>();
         AddPerception(root);
+        var input = RoadInput(root);
+        input.aidsInput = new AidsInput { enabled = true };
+        input.speedControl = new SpeedControlInput { enabled = true };
+
+        var physics = Prefab(PhysicsEntity);
+        var controller = RoadPhysics(physics, 2);
+        controller.engine.maxRpm = controller.maxRpm;
+        controller.engine.peakTorque = 250f;
+        physics.GetComponent<VehicleDynamics.Breakdown.BreakdownController>().breakdowns.AddRange(new[] { VehicleDynamics.Breakdown.Id.Puncture, VehicleDynamics.Breakdown.Id.EngineFailure });
+        physics.AddComponent<Aids>();
+        physics.AddComponent<SpeedControlDevice>();
+        AddRamp(physics);
+        AddSensors(physics);
+
+        var model = Prefab(ModelEntity);
+        model.AddComponent<VehicleLightsSync>();
+        model.AddComponent<TellaDor.Services.VR.VehicleHandlesVehicleBehaviour>();
+        var steeringWheel = Part(model, "SteeringWheel", Vector3.zero);
+        var wheelHandle = steeringWheel.AddComponent<TellaDor.Services.VR.VehicleMovableWheelContinousDescriptor>();
+        wheelHandle.Signal = new SteeringWheelInput().inputActionId;
+        wheelHandle.TransformToMove = steeringWheel.transform;
+        AddWipers(model);
+        var externalCameraPivots = Prefab(ExternalCameraPivotsEntity);
+        StartCameras.AddVehiclePivots(model, externalCameraPivots);
+        var rearviewPivots = Prefab(RearviewPivotsEntity);
+        StartCameras.AddVehicleRearviews(model, rearviewPivots);
+    }
+
+    /// <summary>
+    /// The road vehicle's driver input: steering wheel, throttle, brakes, key and the automatic
+    /// selector.
+    /// </summary>
+    private static MotorVehicleInput RoadInput(GameObject root)
+    {
         var input = root.AddComponent<MotorVehicleInput>();
         input.steeringWheel = new SteeringWheelInput { enabled = true };
         input.ThrottleInput = new ThrotleInput { enabled = true };
         input.brakes = new BrakesInput { enabled = true };
         input.ignition = new VehicleKeyInput { enabled = true };
         input.gearInput = AutomaticSelector();
-        input.aidsInput = new AidsInput { enabled = true };
-        input.speedControl = new SpeedControlInput { enabled = true };
-        Register(RootEntity, root);
+        return input;
+    }
 
-        var physics = new GameObject(PhysicsEntity);
+    /// <summary>
+    /// A road vehicle's physics piece: its body (rigidbody, solid collider and the trigger the
+    /// areas sense), the physics controller with an automatic gearbox and a wheel collider each
+    /// side of each axle, the vehicle with its gearbox controller, brakes, engine, pedals,
+    /// breakdowns, automatic ignition and a 60 L tank, and the integration of its physics.
+    /// </summary>
+    private static VPVehicleController RoadPhysics(GameObject physics, int axles)
+    {
         physics.AddComponent<Rigidbody>();
         physics.AddComponent<BoxCollider>();
-        var areaSensor = new GameObject("AreaSensor");
-        areaSensor.transform.SetParent(physics.transform, false);
+        var areaSensor = Part(physics, "AreaSensor", Vector3.zero);
         areaSensor.layer = LayerMask.NameToLayer("P_UserVehicle");
         areaSensor.AddComponent<BoxCollider>().isTrigger = true;
         var controller = physics.AddComponent<VPVehicleController>();
+        controller.axles = Enumerable.Range(0, axles).Select(axle => new VPVehicleController.Axle { brakeCircuit = axle == 0 ? Brakes.BrakeCircuit.Front : Brakes.BrakeCircuit.Rear }).ToArray();
         controller.gearbox.type = Gearbox.Type.Automatic;
-        controller.engine.maxRpm = controller.maxRpm;
-        controller.engine.peakTorque = 250f;
         physics.AddComponent<Vehicle>().interiorObjects.Add(new GearboxController());
         physics.AddComponent<VehicleBrakes>();
         physics.AddComponent<VehicleEngine>();
         physics.AddComponent<VehicleInput>();
-        physics.AddComponent<VehicleDynamics.Breakdown.BreakdownController>().breakdowns.AddRange(new[] { VehicleDynamics.Breakdown.Id.Puncture, VehicleDynamics.Breakdown.Id.EngineFailure });
+        physics.AddComponent<VehicleDynamics.Breakdown.BreakdownController>();
         physics.AddComponent<AutomaticIgnitionComponent>();
-        physics.AddComponent<Aids>();
-        physics.AddComponent<SpeedControlDevice>();
         AddFuelTank(physics);
-        AddRamp(physics);
-        AddSensors(physics);
-        for (int axle = 0; axle < 2; axle++)
+        for (int axle = 0; axle < axles; axle++)
             foreach (var side in new[] { "L", "R" })
-            {
-                var wheel = new GameObject("wheel_" + axle + "_" + side);
-                wheel.transform.SetParent(physics.transform, false);
-                wheel.AddComponent<VPWheelCollider>();
-            }
+                Part(physics, "wheel_" + axle + "_" + side, Vector3.zero).AddComponent<VPWheelCollider>();
         var integration = physics.AddComponent<VPPIntegration>();
         integration.vehicle = controller;
         integration.cameraTarget = physics.GetComponent<Rigidbody>();
@@ -200,23 +239,19 @@ public static partial class StartVehicle
             defaultLayer = "P_UserVehicle",
             otherLayers = new ColliderLayerChangerManager.ColliderLayerChanger[0]
         };
-        Register(PhysicsEntity, physics);
+        return controller;
+    }
 
-        var model = new GameObject(ModelEntity);
-        model.AddComponent<VehicleLightsSync>();
-        model.AddComponent<TellaDor.Services.VR.VehicleHandlesVehicleBehaviour>();
-        var steeringWheel = new GameObject("SteeringWheel");
-        steeringWheel.transform.SetParent(model.transform, false);
-        var wheelHandle = steeringWheel.AddComponent<TellaDor.Services.VR.VehicleMovableWheelContinousDescriptor>();
-        wheelHandle.Signal = new SteeringWheelInput().inputActionId;
-        wheelHandle.TransformToMove = steeringWheel.transform;
-        var externalCameraPivots = new GameObject(ExternalCameraPivotsEntity);
-        StartCameras.AddVehiclePivots(model, externalCameraPivots);
-        var rearviewPivots = new GameObject(RearviewPivotsEntity);
-        StartCameras.AddVehicleRearviews(model, rearviewPivots);
-        Register(ModelEntity, model);
-        Register(ExternalCameraPivotsEntity, externalCameraPivots);
-        Register(RearviewPivotsEntity, rearviewPivots);
+    /// <summary>
+    /// The model's windscreen wipers: one arm with its dummy, swept by the wipers' animator.
+    /// </summary>
+    private static void AddWipers(GameObject model)
+    {
+        var wipers = Part(model, "Wipers", new Vector3(0f, 1.2f, 1f)).AddComponent<WiperDescriptor>();
+        var dummy = new GameObject("WiperDummy");
+        EngineHost.MakeAsset(dummy);
+        wipers.wipers.Add(new WiperDescriptor.Wiper { wiper = Part(wipers.gameObject, "WiperArm", Vector3.zero), wiperDummy = dummy });
+        wipers.WiperAnimator = wipers.gameObject.AddComponent<Animator>();
     }
 
     /// <summary>
@@ -332,14 +367,14 @@ public static partial class StartVehicle
 
     /// <summary>
     /// The circuit's spawn points (zones 1 and 2, each with one point open to instructor and
-    /// student for every vehicle the exercise may name) for right-hand traffic, the default
-    /// circulation direction.
+    /// student: zone 1 for every vehicle the exercise may name, zone 2 for the road vehicles)
+    /// for right-hand traffic, the default circulation direction.
     /// </summary>
     private static void RegisterSpawnPoints()
     {
         var spawnPoints = new GameObject("SpawnPoints");
-        AddSpawnZone(spawnPoints, 1, new Vector3(0f, 0f, 0f), Quaternion.identity);
-        AddSpawnZone(spawnPoints, 2, new Vector3(200f, 0f, 50f), Quaternion.Euler(0f, 90f, 0f));
+        AddSpawnZone(spawnPoints, 1, new Vector3(0f, 0f, 0f), Quaternion.identity, RoadVehicles.Concat(Machines).ToArray());
+        AddSpawnZone(spawnPoints, 2, new Vector3(200f, 0f, 50f), Quaternion.Euler(0f, 90f, 0f), RoadVehicles);
         EngineHost.MakeAsset(spawnPoints);
 
         var spawnPointSetting = ScriptableObject.CreateInstance<SpawnPointSetting>();
@@ -375,7 +410,7 @@ public static partial class StartVehicle
         area.AddComponent<RigidBodyObservable>();
     }
 
-    private static void AddSpawnZone(GameObject spawnPoints, int index, Vector3 position, Quaternion rotation)
+    private static void AddSpawnZone(GameObject spawnPoints, int index, Vector3 position, Quaternion rotation, string[] vehicles)
     {
         var zone = new GameObject("SpawnZone" + index);
         zone.transform.SetParent(spawnPoints.transform, false);
@@ -387,7 +422,7 @@ public static partial class StartVehicle
         var descriptor = point.AddComponent<SpawnPointDescriptor>();
         descriptor.instructorCanSpawn = true;
         descriptor.studentCanSpawn = true;
-        descriptor.vehicles.Add(new SpawnPointDescriptor.SpawnVehicle { name = "Car", canSpawn = true });
+        foreach (var vehicle in vehicles) descriptor.vehicles.Add(new SpawnPointDescriptor.SpawnVehicle { name = vehicle, canSpawn = true });
     }
 
     /// <summary>

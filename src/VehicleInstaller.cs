@@ -5,8 +5,8 @@ using Zenject;
 
 /// <summary>
 /// Installer of the user's vehicle: the signal bus for its spawn signals, the factory over the
-/// user vehicle's pieces, the vehicle service that spawns it, and the spawn points and
-/// spawner that place it.
+/// user vehicle's pieces, the vehicle service that spawns it, the spawn points and spawner that
+/// place it, and the manager of its wipers.
 /// </summary>
 public class VehicleInstaller : JALTALORMonoInstaller
 {
@@ -26,5 +26,6 @@ public class VehicleInstaller : JALTALORMonoInstaller
         Container.Bind<IVehicleConfigurationParserService>().To<VehicleConfigurationParserService>().AsSingle();
         Container.BindInterfacesTo<SpawnPointService>().FromNewComponentOnNewGameObject().AsSingle();
         if (!Container.HasBinding<IVehicleSpawnerService>()) Container.BindInterfacesTo<VehicleSpawnerService>().AsSingle();
+        Container.BindInterfacesTo<VehicleWiperManager>().FromNewComponentOnNewGameObject().AsSingle();
     }
 }

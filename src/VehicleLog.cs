@@ -11,7 +11,8 @@ using Zenject;
 /// What the driver would see and hear of the user's vehicle, written to the log by the start: once
 /// it is ready, its key, physics controller and parts; then each second of simulation in which
 /// something changed, its speed, engine, key and gear and the state of its parts (the probes
-/// that its family adds), and each change of its ignition and breakdowns as it happens.
+/// that its family adds), and each change of its ignition, transfer box and breakdowns as it
+/// happens.
 /// </summary>
 public class VehicleLog : MonoBehaviour
 {
@@ -54,6 +55,8 @@ public class VehicleLog : MonoBehaviour
         Debug.Log(string.Format("[Vehicle] {0} (id {1}) ready on {2}: {3}", vehicleService.StaticInfo.MenuKey, vehicle.Id, controller, string.Join(", ", parts)));
         var ignition = dynamics.GetInteriorComponent<IIgnitionController>();
         if (ignition != null) ignition.OnStatusChanged += status => Debug.Log(string.Format("[Vehicle] {0:0.00} s ignition {1}", Time.time, status));
+        var transferBox = dynamics.GetInteriorComponent<ITransferBox>();
+        if (transferBox != null) transferBox.OnTransferBoxEngaged += () => Debug.Log(string.Format("[Vehicle] {0:0.00} s transfer box engaged", Time.time));
         var breakdowns = vehicle.BreakdownController;
         if (breakdowns != null)
         {

@@ -14,11 +14,9 @@ public class WiperTests
         var sim = Simulation.Start();
         EngineHost.RunFrames(3);
         var root = (BaseUserVehicle)sim.Resolve<IVehicleService>().MainVehicle;
-        var descriptor = root.Model3D.AddComponent<WiperDescriptor>();
-        descriptor.WiperAnimator = root.Model3D.AddComponent<Animator>();
-        var wipers = new GameObject("Wipers").AddComponent<VehicleWiperManager>();
-        sim.Container.Inject(wipers);
-        wipers.Initialize();
+        var descriptor = root.GetComponentInVehicle<WiperDescriptor>();
+        var wipers = (VehicleWiperManager)sim.Resolve<IVehicleWiperManager>();
+        Assert.NotNull(descriptor.wipers[0].wiper.transform.Find("WiperDummy(Clone)"));
         Animator played = null;
         wipers.OnPlayWiper += animator => played = animator;
         var bus = sim.Resolve<IDataBusService>();

@@ -95,8 +95,9 @@ namespace VehicleDynamics
             AddMachinery(vehicleBase);
             // Container components get the vehicle through their own lifecycle below.
             var interior = interiorComponents.Where(c => !(c is BaseVehicleComponent)).ToArray();
-            foreach (var reliant in interior.OfType<IVehicleReliant>()) reliant.SetVehicle(this);
+            // The parts on the physics (gearbox, engine) are set up first: the others read them.
             foreach (var reliant in interior.OfType<IVehiclePhysicsReliant>()) reliant.SetVehiclePhysics(vehicleBase);
+            foreach (var reliant in interior.OfType<IVehicleReliant>()) reliant.SetVehicle(this);
             foreach (var reliant in interior.OfType<IInternalObjectReliant>()) reliant.GetInternalObject();
             AddPart(BackhoeLoader.CreateIfBackhoeLoader(this));
 

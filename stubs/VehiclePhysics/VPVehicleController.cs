@@ -39,13 +39,14 @@ namespace VehiclePhysics
         private float rpm;
         private readonly Gearbox m_gearbox = new Gearbox();
         private readonly Engine m_engine = new Engine();
+        private readonly Retarder m_retarder = new Retarder();
         private float load;
         private int gear;
         private Gearbox.AutomaticGear mode = Gearbox.AutomaticGear.P;
 
         public override int GetAxleCount() => axles.Length;
 
-        public override object GetInternalObject(Type type) => type == typeof(Gearbox) ? m_gearbox : type == typeof(Engine) ? m_engine : null;
+        public override object GetInternalObject(Type type) => type == typeof(Gearbox) ? m_gearbox : type == typeof(Engine) ? m_engine : type == typeof(Retarder) ? m_retarder : null;
 
         /// <summary>
         /// An automatic gearbox starts in P (the selector input says so too), the engine stopped.
@@ -54,6 +55,7 @@ namespace VehiclePhysics
         {
             m_gearbox.settings = gearbox;
             m_engine.settings = engine;
+            m_retarder.settings = retarder;
             wheelState = new WheelState[axles.Length * 2];
             wheelTireFriction = new TireFriction[wheelState.Length];
             var wheelColliders = GetComponentsInChildren<VPWheelCollider>(true);
