@@ -83,6 +83,7 @@ public static partial class StartVehicle
         VehicleLog.AddProbe(AidsState);
         VehicleLog.AddProbe(SpeedControlState);
         AddTruck(database, pieces);
+        AddMachinery(database, pieces);
         AddForklift(database, pieces);
         Resources.Register("VehicleDatabase", database);
         StartScene.Serialize(service.AddComponent<VehicleDatabaseService>(), "dataModelManager", database);
@@ -258,13 +259,14 @@ public static partial class StartVehicle
     /// The root's perception: blind spots 5 m away, 100-170 degrees either side; expansion joints
     /// and braking areas within 2 m.
     /// </summary>
-    private static void AddPerception(GameObject root)
+    private static Perception.VehiclePerceptionController AddPerception(GameObject root)
     {
         var perception = root.AddComponent<Perception.VehiclePerceptionController>();
         perception.blindSpotSensor.maxDistance = 5f;
         perception.blindSpotSensor.blindSpotAngle = new Vector2(100f, 170f);
         perception.expansionJointSensor.maxDistance = 2f;
         perception.brakingAreaSensor.maxDistance = 2f;
+        return perception;
     }
 
     private static string AidsState(IUserVehicle vehicle)

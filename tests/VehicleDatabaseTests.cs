@@ -12,9 +12,9 @@ public class VehicleDatabaseTests
     {
         var sim = Simulation.Start();
         var database = Resources.Load<DataModelManager>("VehicleDatabase");
-        database.userData.userVehicles.Add(new UserVehicle { id = 7, key = "TRUCK" });
-        database.userData.userVehicles.Add(new UserVehicle { id = 8, key = "PROTOTYPE" });
-        database.userData.userVehicles.Add(new UserVehicle { id = 9, key = "BUS" });
+        database.userData.userVehicles.Add(new UserVehicle { id = 107, key = "TRUCK" });
+        database.userData.userVehicles.Add(new UserVehicle { id = 108, key = "PROTOTYPE" });
+        database.userData.userVehicles.Add(new UserVehicle { id = 109, key = "BUS" });
         var vehicleType = new ParamDefinition { Id = "VEHICLE_TYPE" };
         vehicleType.Values.Add(new ExerciseParamValue { Value = "BUS" });
         vehicleType.Values.Add(new ExerciseParamValue { Value = "TRUCK" });
@@ -23,11 +23,11 @@ public class VehicleDatabaseTests
 
         vehicles.GlobalInitialization();
 
-        Assert.Equal(new[] { 7, 9 }, vehicles.UserVehicles.ConvertAll(v => v.UserVehicle.id));
-        Assert.Equal(9, vehicles.GetByMenuKey("BUS").UserVehicle.id);
+        Assert.Equal(new[] { 107, 109 }, vehicles.UserVehicles.ConvertAll(v => v.UserVehicle.id));
+        Assert.Equal(109, vehicles.GetByMenuKey("BUS").UserVehicle.id);
         Assert.Null(vehicles.GetByMenuKey("PROTOTYPE"));
-        Assert.Null(vehicles.GetById(8));
-        Assert.Equal("PROTOTYPE", vehicles.GetMenuKeyFromId(8));
+        Assert.Null(vehicles.GetById(108));
+        Assert.Equal("PROTOTYPE", vehicles.GetMenuKeyFromId(108));
         Assert.NotNull(vehicles.PiecesCollection);
     }
 }

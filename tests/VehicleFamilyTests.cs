@@ -58,4 +58,33 @@ public class VehicleFamilyTests
         Assert.Equal(2.5f, controller.centerDifferential.gearRatio);
         Assert.Contains(sim.Log, line => line.EndsWith("transfer box engaged"));
     }
+
+    /// <summary>The machine's parts as the vehicle log shows them: its last line's part after the state.</summary>
+    private static string Parts(Simulation sim) => sim.Log.Last(line => line.StartsWith("[Vehicle] ") && line.Contains(" | ")).Split(" | ", 2)[1];
+
+    [Theory]
+    [InlineData("Excavator", "axis", 252)]
+    [InlineData("WheelLoader", "axis", 252)]
+    [InlineData("Dumper", "axis", 254)]
+    [InlineData("Bulldozer", "axis", 252)]
+    [InlineData("MotorGrader", "axis", 546)]
+    [InlineData("BackhoeLoader", "button", 272)]
+    [InlineData("HaulTruck", "button", 507)]
+    public void AMachinesHydraulicControlMovesItsJointOnlyWithTheEngineStarted(string machine, string kind, int control)
+    {
+        var (sim, _) = Start(machine);
+        void Control(bool on) { if (kind == "axis") ReInput.SetAxis(control, on ? 1f : 0f); else ReInput.SetButton(control, on); }
+        string before = Parts(sim);
+        Control(true);
+        EngineHost.RunFrames(100);
+        Control(false);
+        Assert.Equal(before, Parts(sim));
+
+        ReInput.SetButton(498, true);
+        ReInput.SetButton(32, true);
+        sim.StartDriving();
+        Control(true);
+        EngineHost.RunFrames(100);
+        Assert.NotEqual(before, Parts(sim));
+    }
 }

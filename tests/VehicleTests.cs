@@ -146,6 +146,15 @@ public class SpawnTests
     }
 
     [Fact]
+    public void AVehicleNoSpawnPointAllowsSpawnsAtTheFirstPoint()
+    {
+        var sim = Simulation.Start(("VEHICLE_TYPE", "Excavator"));
+        sim.Resolve<IVehicleSpawnerService>().RequestSpawnAt(2);
+        Assert.Contains("No spawnpoint for: Excavator PI: False Student: True. Random Spawning", sim.Log);
+        Assert.Equal(Vector3.zero, sim.Resolve<IVehicleService>().MainVehicle.Dynamics.VehicleBase.transform.position);
+    }
+
+    [Fact]
     public void AVehicleTypeThatTheDatabaseDoesNotListFailsTheVehicleServiceAndTheLoad()
     {
         var sim = Simulation.Start(("VEHICLE_TYPE", "Tank"));

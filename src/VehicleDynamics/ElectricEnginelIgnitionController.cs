@@ -79,6 +79,7 @@ namespace VehicleDynamics
 
         private void SetBus(IgnitionState newStatus) {
             vehicleBase.data.Set(Channel.Simulation, Simulation.IGNITION, (int)newStatus);
+            vehicleBase.data.Set(Channel.Input, InputData.Key, (int)newStatus);
         }
 
         /// <summary>

@@ -1,7 +1,8 @@
 // Stand-in for the vehicle physics package's Engine block: its specifications, settings and fuel supply, and
-// no solver: it works while the ignition input is positive and it has fuel (the VPVehicleController
-// stand-in also stops its engine without fuel); then its rpm is the target rpm (automatic rpm) or follows
-// the throttle from idle to the rpm limit, and its load, torque, power and fuel rate follow the throttle.
+// no solver: it starts with a positive ignition input and fuel flowing and works until the input drops or
+// the fuel runs out (a blocked fuel flow only keeps it from starting); then its rpm is the target rpm
+// (automatic rpm) or follows the throttle from idle to the rpm limit, and its load, torque, power and fuel
+// rate follow the throttle.
 using System;
 using UnityEngine;
 
@@ -50,7 +51,21 @@ namespace VehiclePhysics
         public bool autoRpms;
         public float targetRpms;
 
-        public bool sensorWorking => ignitionInput > 0 && fuelRatio > 0f && !fuelFlowBlocked;
+        private bool running;
+
+        /// <summary>
+        /// Starts with a positive ignition input and fuel flowing; runs on until the ignition input
+        /// drops or the fuel runs out (a blocked fuel flow only keeps it from starting).
+        /// </summary>
+        public bool sensorWorking
+        {
+            get
+            {
+                if (ignitionInput <= 0 || fuelRatio <= 0f) running = false;
+                else if (!running && !fuelFlowBlocked) running = true;
+                return running;
+            }
+        }
         public bool sensorStalled => false;
         public bool sensorStarting => false;
         public float sensorRpm => sensorWorking ? (autoRpms ? targetRpms : Mathf.Lerp(settings.idleRpm, RpmLimit, Mathf.Clamp01(throttleInput))) : 0f;

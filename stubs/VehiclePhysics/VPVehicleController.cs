@@ -69,9 +69,10 @@ namespace VehiclePhysics
         public TireFriction GetWheelTireFriction(int wheelIndex) => wheelTireFriction[wheelIndex];
 
         /// <summary>
-        /// The engine starts when the key turns to start (ignition 4, Ignite, or input key 1) and
-        /// stops when it turns to off (ignition 0 or input key -1), without fuel, or when a manual
-        /// gearbox in gear with the clutch up stops it at walking pace. It drives only in a gear:
+        /// The engine starts when the key turns to start (ignition 4, Ignite, or input key 1) with
+        /// the fuel flowing, and stops when it turns to off (ignition 0 or input key -1), without
+        /// fuel, or when a manual gearbox in gear with the clutch up stops it at walking pace (a
+        /// blocked fuel flow only keeps it from starting). It drives only in a gear:
         /// P and N give no drive and P holds the vehicle. The clutch pedal takes the drive away,
         /// the centre differential's ratio multiplies the drive and divides the top speed, the
         /// retarder's level brakes it, cruise control opens the throttle up to its speed; it rolls
@@ -85,7 +86,7 @@ namespace VehiclePhysics
             float brake = Mathf.Clamp01(Mathf.Max(input[InputData.Brake], input[InputData.Handbrake]) / 10000f);
             float clutch = Mathf.Clamp01(input[InputData.Clutch] / 10000f);
             UpdateIgnition(input[InputData.Key], data.Get(Channel.Simulation, Simulation.IGNITION));
-            if (m_engine.fuelFlowBlocked || m_engine.fuelRatio <= 0f) engineWorking = false;
+            if (m_engine.fuelRatio <= 0f) engineWorking = false;
 
             UpdateGearbox(input, brake);
             float dt = Time.fixedDeltaTime;

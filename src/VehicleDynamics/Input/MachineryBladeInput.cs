@@ -1,4 +1,5 @@
 using System;
+using Rewired;
 
 namespace VehicleDynamics.Input
 {
@@ -8,5 +9,16 @@ namespace VehicleDynamics.Input
     [Serializable]
     public class MachineryBladeInput : VehicleComponentInput<IMachineryBlade>
     {
+        [ActionIdProperty(typeof(RewiredActions))]
+        public int liftId = 252;
+        [ActionIdProperty(typeof(RewiredActions))]
+        public int tiltId = 253;
+
+        public override void Update()
+        {
+            if (component == null) return;
+            component.SetLiftInput(inputService.GetAxis(liftId));
+            component.SetTiltInput(inputService.GetAxis(tiltId));
+        }
     }
 }
