@@ -84,6 +84,7 @@ public static partial class StartVehicle
         VehicleLog.AddProbe(SpeedControlState);
         AddTruck(database, pieces);
         AddMachinery(database, pieces);
+        AddTwoWheelers(database, pieces);
         AddForklift(database, pieces);
         Resources.Register("VehicleDatabase", database);
         StartScene.Serialize(service.AddComponent<VehicleDatabaseService>(), "dataModelManager", database);
@@ -207,22 +208,29 @@ public static partial class StartVehicle
     /// side of each axle, the vehicle with its gearbox controller, brakes, engine, pedals,
     /// breakdowns, automatic ignition and a 60 L tank, and the integration of its physics.
     /// </summary>
-    private static VPVehicleController RoadPhysics(GameObject physics, int axles)
+    private static VPVehicleController RoadPhysics(GameObject physics, int axles) => RoadPhysics<VPVehicleController>(physics, axles, true);
+
+    /// <summary>
+    /// The same with a physics controller of its own, and with a manual gearbox and no ignition
+    /// when not automatic (the vehicle adds them).
+    /// </summary>
+    private static T RoadPhysics<T>(GameObject physics, int axles, bool automatic) where T : VPVehicleController
     {
         physics.AddComponent<Rigidbody>();
         physics.AddComponent<BoxCollider>();
         var areaSensor = Part(physics, "AreaSensor", Vector3.zero);
         areaSensor.layer = LayerMask.NameToLayer("P_UserVehicle");
         areaSensor.AddComponent<BoxCollider>().isTrigger = true;
-        var controller = physics.AddComponent<VPVehicleController>();
+        var controller = physics.AddComponent<T>();
         controller.axles = Enumerable.Range(0, axles).Select(axle => new VPVehicleController.Axle { brakeCircuit = axle == 0 ? Brakes.BrakeCircuit.Front : Brakes.BrakeCircuit.Rear }).ToArray();
-        controller.gearbox.type = Gearbox.Type.Automatic;
-        physics.AddComponent<Vehicle>().interiorObjects.Add(new GearboxController());
+        controller.gearbox.type = automatic ? Gearbox.Type.Automatic : Gearbox.Type.Manual;
+        var vehicle = physics.AddComponent<Vehicle>();
+        if (automatic) vehicle.interiorObjects.Add(new GearboxController());
         physics.AddComponent<VehicleBrakes>();
         physics.AddComponent<VehicleEngine>();
         physics.AddComponent<VehicleInput>();
         physics.AddComponent<VehicleDynamics.Breakdown.BreakdownController>();
-        physics.AddComponent<AutomaticIgnitionComponent>();
+        if (automatic) physics.AddComponent<AutomaticIgnitionComponent>();
         AddFuelTank(physics);
         for (int axle = 0; axle < axles; axle++)
             foreach (var side in new[] { "L", "R" })

@@ -87,4 +87,31 @@ public class VehicleFamilyTests
         EngineHost.RunFrames(100);
         Assert.NotEqual(before, Parts(sim));
     }
+
+    [Theory]
+    [InlineData("Motorbike")]
+    [InlineData("Scooter")]
+    public void ATwoWheelerStartsWithItsKeyAndItsLeanInputSteersIt(string type)
+    {
+        var (sim, bike) = Start(type);
+        var controller = bike.Dynamics.VehicleBase;
+        ReInput.SetAxis(26, 1f);
+        ReInput.SetAxis(StartVehicle.LeanAxis, 0.6f);
+        EngineHost.RunFrames(30);
+        Assert.Equal(0f, controller.speed);
+        Assert.Equal(Vector3.zero, controller.transform.position);
+
+        ReInput.SetAxis(26, 0f);
+        ReInput.SetAxis(0, 1f);
+        sim.StartDriving();
+        ReInput.SetAxis(0, 0f);
+        ReInput.SetAxis(27, 1f);
+        Press(StartVehicle.GearUpButton);
+        ReInput.SetAxis(27, 0f);
+        ReInput.SetAxis(26, 1f);
+        EngineHost.RunFrames(100);
+        Assert.True(controller.speed > 0f);
+        Assert.True(controller.data.Get(Channel.Input, InputData.Steer) > 0);
+        Assert.InRange(controller.transform.eulerAngles.y, 1f, 180f);
+    }
 }

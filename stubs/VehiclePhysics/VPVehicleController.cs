@@ -34,7 +34,6 @@ namespace VehiclePhysics
 
         private TireFriction[] wheelTireFriction = new TireFriction[0];
         private bool engineWorking;
-        private bool engineStalled;
         private int ignition;
         private float rpm;
         private readonly Gearbox m_gearbox = new Gearbox();
@@ -70,9 +69,9 @@ namespace VehiclePhysics
 
         /// <summary>
         /// The engine starts when the key turns to start (ignition 4, Ignite, or input key 1) with
-        /// the fuel flowing, and stops when it turns to off (ignition 0 or input key -1), without
-        /// fuel, or when a manual gearbox in gear with the clutch up stops it at walking pace (a
-        /// blocked fuel flow only keeps it from starting). It drives only in a gear:
+        /// the fuel flowing, and stops when it turns to off (ignition 0 or input key -1) or without
+        /// fuel (a blocked fuel flow only keeps it from starting); it never stalls. It drives only
+        /// in a gear:
         /// P and N give no drive and P holds the vehicle. The clutch pedal takes the drive away,
         /// the centre differential's ratio multiplies the drive and divides the top speed, the
         /// retarder's level brakes it, cruise control opens the throttle up to its speed; it rolls
@@ -91,11 +90,6 @@ namespace VehiclePhysics
             UpdateGearbox(input, brake);
             float dt = Time.fixedDeltaTime;
             float ratio = Mathf.Max(centerDifferential.gearRatio, 0.1f);
-            if (engineWorking && gearbox.type == Gearbox.Type.Manual && gear != 0 && clutch < 0.5f && throttle < 0.1f && Mathf.Abs(speed) < 0.5f)
-            {
-                engineWorking = false;
-                engineStalled = true;
-            }
             if (speedControl.cruiseControl && gear > 0) throttle = Mathf.Max(throttle, Mathf.Clamp01((speedControl.cruiseSpeed - speed) * 0.5f));
             load = engineWorking ? throttle : 0f;
             m_engine.ignitionInput = engineWorking ? 1 : 0;
@@ -128,7 +122,7 @@ namespace VehiclePhysics
         }
 
         /// <summary>
-        /// The key's changes start and stop the engine: a starting key clears a stall.
+        /// The key's changes start and stop the engine.
         /// </summary>
         private void UpdateIgnition(int key, int simulationIgnition)
         {
@@ -145,8 +139,7 @@ namespace VehiclePhysics
 
         private void SetEngine(bool on)
         {
-            engineWorking = on && !m_engine.fuelFlowBlocked && m_engine.fuelRatio > 0f;
-            if (on) engineStalled = false;
+            engineWorking = on && (engineWorking || !m_engine.fuelFlowBlocked && m_engine.fuelRatio > 0f);
         }
 
         /// <summary>
@@ -180,7 +173,7 @@ namespace VehiclePhysics
             output[VehicleData.Speed] = (int)(speed * 1000f);
             output[VehicleData.EngineRpm] = (int)(rpm * 1000f);
             output[VehicleData.EngineWorking] = engineWorking ? 1 : 0;
-            output[VehicleData.EngineStalled] = engineStalled ? 1 : 0;
+            output[VehicleData.EngineStalled] = 0;
             output[VehicleData.EngineLoad] = (int)(load * 1000f);
             output[VehicleData.EngineFuelRate] = engineWorking ? (int)(Mathf.Lerp(idleFuelRate, maxFuelRate, load) * 1000f) : 0;
             output[VehicleData.GearboxGear] = gear;
