@@ -83,6 +83,7 @@ public static partial class StartVehicle
         VehicleLog.AddProbe(AidsState);
         VehicleLog.AddProbe(SpeedControlState);
         AddTruck(database, pieces);
+        AddBus(database, pieces);
         AddMachinery(database, pieces);
         AddTwoWheelers(database, pieces);
         AddForklift(database, pieces);

@@ -114,4 +114,19 @@ public class VehicleFamilyTests
         Assert.True(controller.data.Get(Channel.Input, InputData.Steer) > 0);
         Assert.InRange(controller.transform.eulerAngles.y, 1f, 180f);
     }
+
+    [Fact]
+    public void TheBusDoorsOpenWithTheirButtonsAndItsPassengersLoadIt()
+    {
+        var (sim, bus) = Start("Bus");
+        var dataBus = sim.Resolve<TellaDor.Services.IDataBusService>();
+        Press(122);
+        Press(123);
+        Press(156);
+        EngineHost.RunFrames(2);
+        Assert.True(dataBus.Read<bool>(TellaDor.Services.DataBusKey.BusFrontDoor));
+        Assert.True(dataBus.Read<bool>(TellaDor.Services.DataBusKey.BusBackDoors));
+        Assert.Equal(0.5f, bus.Dynamics.GetInteriorComponent<ICargo>().FillLevel());
+        Assert.Contains("Bus_Open_Door", AkSoundEngine.EventsOn(bus.Model3D));
+    }
 }

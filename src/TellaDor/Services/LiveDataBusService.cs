@@ -8,8 +8,8 @@ namespace TellaDor.Services
     /// <summary>
     /// The data bus of a live exercise: once the user's vehicle is ready, every frame it writes the
     /// vehicle's speed, engine, gear and pedal values for the HUD, audio and sensors to read, its
-    /// key position (-1 off, 0 on, 1 start) and fuel level (0-1), and a fork lifter's lift (m),
-    /// tilt (degrees) and load (kg). A vehicle without a physics controller (AGX) gives its
+    /// key position (-1 off, 0 on, 1 start) and fuel level (0-1), a bus's doors (front, back
+    /// open) and a fork lifter's lift (m), tilt (degrees) and load (kg). A vehicle without a physics controller (AGX) gives its
     /// speed, engine and gear through its components.
     /// </summary>
     public class LiveDataBusService : MonoService, IDataBusService, ISceneService
@@ -23,6 +23,7 @@ namespace TellaDor.Services
         private IIgnitionController ignition;
         private IFuelTank fuelTank;
         private ILifterAGX lifter;
+        private IDoorCollection doors;
 
         public override event ServiceReady OnServiceReady;
         public override event ServiceInitializationFailed OnServiceFailed;
@@ -53,6 +54,7 @@ namespace TellaDor.Services
             ignition = vehicle.GetInteriorComponent<IIgnitionController>();
             fuelTank = vehicle.GetInteriorComponent<IFuelTank>();
             lifter = vehicle.GetInteriorComponent<ILifterAGX>();
+            doors = vehicle.GetInteriorComponent<IDoorCollection>();
         }
 
         private void Update()
@@ -61,6 +63,11 @@ namespace TellaDor.Services
             Write(DataBusKey.Velocity, vehicle.VehicleRigidbody.SpeedInKilometersPerHour());
             if (ignition != null) Write(DataBusKey.IgnitionKey, ignition.KeyStatus == IgnitionState.Off ? -1 : ignition.KeyStatus == IgnitionState.Ignite ? 1 : 0);
             if (fuelTank != null) Write(DataBusKey.FillRate, fuelTank.FillRate);
+            if (doors != null)
+            {
+                Write(DataBusKey.BusFrontDoor, doors.IsOpen(0));
+                Write(DataBusKey.BusBackDoors, doors.IsSecondaryDoorsOpen());
+            }
             if (lifter != null)
             {
                 Write(DataBusKey.Lift, lifter.LiftValue);
