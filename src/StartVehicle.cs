@@ -84,6 +84,7 @@ public static partial class StartVehicle
         VehicleLog.AddProbe(SpeedControlState);
         AddTruck(database, pieces);
         AddBus(database, pieces);
+        AddSnowPlough(database, pieces);
         AddMachinery(database, pieces);
         AddTwoWheelers(database, pieces);
         AddForklift(database, pieces);

@@ -129,4 +129,22 @@ public class VehicleFamilyTests
         Assert.Equal(0.5f, bus.Dynamics.GetInteriorComponent<ICargo>().FillLevel());
         Assert.Contains("Bus_Open_Door", AkSoundEngine.EventsOn(bus.Model3D));
     }
+
+    [Fact]
+    public void TheSnowPloughLiftsAndTurnsItsBladesAndSpreadsSalt()
+    {
+        var (sim, plough) = Start("SnowPlough");
+        var snowPlow = plough.Dynamics.GetInteriorComponent<ISnowPlow>();
+        ReInput.SetAxis(650, 1f);
+        ReInput.SetAxis(651, 1f);
+        ReInput.SetButton(654, true);
+        ReInput.SetAxis(655, 0.5f);
+        EngineHost.RunFrames(50);
+        Assert.True(snowPlow.Lift > 0f);
+        Assert.True(snowPlow.LeftBlade.Turn > 0f);
+        Assert.Equal(1f, snowPlow.SaltSpreader.SpreadRate);
+        ReInput.SetButton(653, true);
+        EngineHost.RunFrames(2);
+        Assert.Equal(0f, snowPlow.Lift);
+    }
 }
