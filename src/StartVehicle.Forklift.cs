@@ -11,9 +11,11 @@ using VehicleFactory;
 
 /// <summary>
 /// The forklift, an AGX (LogSim) vehicle: the LogSim product's user vehicle factory assembles it
-/// from these pieces: the AGX root with its perception, the chassis (a configurable vehicle holding its AGX body, its
+/// from these pieces: the AGX root with its perception and the operator's controls (key, throttle,
+/// direction, dead man pedal, emergency stop, fork levers), the chassis (a configurable vehicle holding its AGX body, its
 /// simple powertrain on two traction hinges, the direction selector (R, N, D; in N), clutch, ignition, dead man, emergency stop, engine
-/// actuator and the frontal fork lifter on its four joints), the shared model and a camera pivot.
+/// actuator and the frontal fork lifter on its four joints), its model (visual parts following
+/// the physics parts, mast animators following the lift and tilt) and a camera pivot.
 /// </summary>
 public static partial class StartVehicle
 {
@@ -24,6 +26,15 @@ public static partial class StartVehicle
         var root = Prefab("ForkliftRoot");
         root.AddComponent<AlgoryxUserVehicle>();
         AddPerception(root);
+        StartScene.Serialize(root.AddComponent<ConfigurableInput>(), "inputModules", new BaseInputModule[]
+        {
+            new PowerEngineOnComponentInput { enabled = true },
+            new ThrotleComponentInput { enabled = true },
+            new GearComponentInput { enabled = true },
+            new DeadManComponentInput { enabled = true },
+            new EmergencyStopInput { enabled = true },
+            new ForkComponentInput { enabled = true }
+        });
 
         var chassis = Prefab("ForkliftChassis");
         var body = Part(chassis, "Body", Vector3.zero);
@@ -35,6 +46,7 @@ public static partial class StartVehicle
         var torque = new AnimationCurve(new Keyframe(0f, 0.5f), new Keyframe(2f, 0.5f));
         StartScene.Serialize(powerTrainAGX, "powerTrain", new PowerTrain
         {
+            IgnitionEnabled = true,
             TorqueCurves = new List<AnimationCurve> { torque, torque, torque },
             GearsRatios = new AnimationCurve(new Keyframe(0f, -2.66f), new Keyframe(1f, 0f), new Keyframe(2f, 2.66f))
         });
@@ -56,12 +68,60 @@ public static partial class StartVehicle
         lift.cons_shift = Joint(chassis, "Shift", "Prismatic");
 
         Prefab("ForkliftCameraPivot").AddComponent<CameraPivotDescritor>();
+        ForkliftModel(chassis);
 
         database.userData.userVehicles.Add(new VehicleDatabase.DataModel.UserVehicle { id = ForkliftId, key = "Forklift", motorVehicle = new VehicleDatabase.DataModel.MotorVehicle(), vehicleSounds = Sounds() });
         var forklift = Pieces(ForkliftId, "ForkliftRoot", "ForkliftChassis");
         forklift.cameraPivotPrefab = Piece("cameraPivot", "ForkliftCameraPivot");
+        forklift.model3DPrefab = Piece("model3D", "ForkliftModel");
         pieces.motorVehiclePieceCollections.Add(forklift);
+        VehicleLog.AddProbe(ForkliftState);
     }
+
+    /// <summary>
+    /// The forklift's model: the driver's camera pivots, its visual parts (chassis, back, mast
+    /// columns, tines, wheels) that follow the chassis' physics parts, and the mast and hydraulics
+    /// animators that follow the lift and tilt.
+    /// </summary>
+    private static void ForkliftModel(GameObject chassis)
+    {
+        var model = Prefab("ForkliftModel");
+        var externalPivots = new GameObject("ForkliftExternalCameraPivots");
+        EngineHost.MakeAsset(externalPivots);
+        StartCameras.AddVehiclePivots(model, externalPivots);
+        var parts = model.AddComponent<VehicleDynamics.Descriptors.Algoryx.AGXFrontForkPartsDescriptor>();
+        var map = chassis.AddComponent<VehicleDynamics.Descriptors.Algoryx.ForkliftPhysics2VisualMap>();
+        (parts.Chasis, map.ChasisParent) = (Part(model, "Chasis", Vector3.zero), chassis.transform);
+        (parts.Back, map.BackParent) = (Part(model, "Back", Vector3.zero), Part(chassis, "BackBody", new Vector3(0f, 0f, -1f)).transform);
+        (parts.ExtColumn, map.ExtColumnParent) = (Part(model, "ExtColumn", Vector3.zero), chassis.transform.Find("Lift"));
+        (parts.IntColumn, map.IntColumnParent) = (Part(model, "IntColumn", Vector3.zero), chassis.transform.Find("Lift"));
+        (parts.MidColumn, map.MidColumnParent) = (Part(model, "MidColumn", Vector3.zero), chassis.transform.Find("Lift"));
+        (parts.LeftForkNail, map.LeftForkNailParent) = (Part(model, "LeftForkNail", Vector3.zero), chassis.transform.Find("Shift"));
+        (parts.RightForkNail, map.RightForkNailParent) = (Part(model, "RightForkNail", Vector3.zero), chassis.transform.Find("Shift"));
+        foreach (var wheel in new[] { "WheelLeft", "WheelRight" })
+        {
+            parts.Wheels.Add(Part(model, wheel, Vector3.zero).transform);
+            map.Wheels.Add(chassis.transform.Find(wheel));
+        }
+        var mast = model.AddComponent<AGXForkliftDescriptor>();
+        mast.MastAnimatorController = Part(model, "Mast", Vector3.zero).AddComponent<Animator>();
+        mast.MastHydraulicsAnimatorController = Part(model, "MastHydraulics", Vector3.zero).AddComponent<Animator>();
+        model.AddComponent<AGXForkliftPartsHandler>();
+        model.AddComponent<LifterVehicleBehaviour>();
+    }
+
+    private static string ForkliftState(IUserVehicle vehicle)
+    {
+        var lifter = vehicle.Dynamics.GetInteriorComponent<ILifterAGX>();
+        var powerTrain = vehicle.Dynamics.GetInteriorComponent<PowerTrainAGX>();
+        if (lifter == null || powerTrain == null) return null;
+        var lift = vehicle.Dynamics.GetInteriorComponent<FFLiftAGX>();
+        return string.Format("lift command {0:0.00} (lift motor {1:0.00} m/s{2}), tilt command {3:0.00}, wheels {4:0.00} rad/s, dead man {5}, emergency stop {6}",
+            lifter.NormalizedLifterSpeedCmd, lift.cons_lift.GetComponent<TargetSpeedController>().Speed, lift.cons_lift.GetComponent<LockController>().Enable ? ", locked" : "",
+            lifter.NormalizedTiltSpeedCmd, WheelSpeed(powerTrain), OnOff(vehicle.Dynamics.GetInteriorComponent<IDeadMan>().IsDead), OnOff(vehicle.Dynamics.GetInteriorComponent<IEmergencyStop>().Stopped));
+    }
+
+    private static float WheelSpeed(PowerTrainAGX powerTrain) => powerTrain.TractionAxis[0].GetComponent<TargetSpeedController>().Speed;
 
     /// <summary>
     /// An AGX joint with its motor, lock and range controllers.

@@ -57,21 +57,11 @@ public class ForkliftBehaviourTests
     }
 
     [Fact]
-    public void TheVisualForkliftTakesThePoseOfItsPhysicsBodiesAndASingleForkLeavesTheOuterNails()
+    public void TheVisualForkliftTakesThePoseOfItsPhysicsBodies()
     {
         var (_, vehicle) = LogSimTests.StartForklift();
-        var map = vehicle.gameObject.AddComponent<VehicleDynamics.Descriptors.Algoryx.ForkliftPhysics2VisualMap>();
-        var parts = vehicle.Model3D.AddComponent<VehicleDynamics.Descriptors.Algoryx.AGXFrontForkPartsDescriptor>();
-        foreach (var name in new[] { "Chasis", "Back", "LeftForkNail", "RightForkNail", "ExtColumn", "IntColumn", "MidColumn" })
-        {
-            Machines.Set(map, name + "Parent", Part(vehicle.gameObject, name + "Body"));
-            Machines.Set(parts, name, Part(vehicle.Model3D, name).gameObject);
-        }
-        parts.OuterLeftForkNail = Part(vehicle.Model3D, "OuterLeftForkNail").gameObject;
-        map.Wheels.Add(Part(vehicle.gameObject, "WheelBody"));
-        parts.Wheels.Add(Part(vehicle.Model3D, "Wheel"));
-        var handler = vehicle.gameObject.AddComponent<TellaDor.Vehicles.AGXForkliftPartsHandler>();
-        handler.InitWithDependencies(vehicle);
+        var map = vehicle.GetComponentInVehicle<VehicleDynamics.Descriptors.Algoryx.ForkliftPhysics2VisualMap>();
+        var parts = vehicle.GetComponentInVehicle<VehicleDynamics.Descriptors.Algoryx.AGXFrontForkPartsDescriptor>();
 
         map.LeftForkNailParent.position = new Vector3(1f, 2f, 3f);
         map.Wheels[0].rotation = Quaternion.Euler(30f, 0f, 0f);
@@ -79,18 +69,14 @@ public class ForkliftBehaviourTests
 
         Assert.Equal(new Vector3(1f, 2f, 3f), parts.LeftForkNail.transform.position);
         Assert.Equal(30f, parts.Wheels[0].eulerAngles.x, 3);
-        Assert.Equal(Vector3.zero, parts.OuterLeftForkNail.transform.localPosition);
+        Assert.Null(parts.OuterLeftForkNail);
     }
 
     [Fact]
     public void TheMastAnimatorsStopAndTakeTheLiftAndTheTiltMappedFromItsRange()
     {
         var (_, vehicle) = LogSimTests.StartForklift();
-        var descriptor = vehicle.Model3D.AddComponent<AGXForkliftDescriptor>();
-        descriptor.MastAnimatorController = vehicle.Model3D.AddComponent<Animator>();
-        descriptor.MastHydraulicsAnimatorController = new GameObject("Hydraulics").AddComponent<Animator>();
-        var behaviour = vehicle.gameObject.AddComponent<TellaDor.Vehicles.LifterVehicleBehaviour>();
-        behaviour.InitWithDependencies(vehicle);
+        var descriptor = vehicle.GetComponentInVehicle<AGXForkliftDescriptor>();
         EngineHost.RunFrame();
 
         Assert.Equal(0f, descriptor.MastAnimatorController.speed);

@@ -51,9 +51,9 @@ public class LogSimTests
         var wheels = powerTrain.TractionAxis.Select(axis => axis.GetComponent<TargetSpeedController>()).ToArray();
         Assert.All(wheels, wheel => Assert.True(wheel.Enable));
 
-        chassis.GetVehicleComponent<IIgnitionController>().SetKeyStatus(IgnitionState.On);
-        chassis.GetVehicleComponent<IGearboxExtended>().SetAutomaticMode(GearboxAutomaticGear.D);
-        powerTrain.NormalizedThrotle = 1f;
+        Rewired.ReInput.SetButton(30, true);
+        Rewired.ReInput.SetButton(440, true);
+        Rewired.ReInput.SetAxis(26, 1f);
         EngineHost.RunFrames(2);
         Assert.True(powerTrain.IsWorking());
         Assert.Equal(1f, chassis.GetVehicleComponent<IClutch>().NormalizedClutch);
@@ -69,14 +69,14 @@ public class LogSimTests
         powerTrain.SetMode(RabbitTurtleControl.Mode.Rabbit, true);
         Assert.Equal(RabbitTurtleControl.Mode.Rabbit, powerTrain.CurrentMode);
 
-        chassis.GetVehicleComponent<IDeadMan>().IsDead = true;
+        Rewired.ReInput.SetButton(450, true);
         EngineHost.RunFrames(2);
         Assert.Equal(0f, chassis.GetVehicleComponent<IClutch>().NormalizedClutch);
         Assert.True(powerTrain.PowerTrainEnabled);
         Assert.True(powerTrain.IsWorking());
-        chassis.GetVehicleComponent<IDeadMan>().IsDead = false;
+        Rewired.ReInput.SetButton(450, false);
 
-        chassis.GetVehicleComponent<IEmergencyStop>().Stopped = true;
+        Rewired.ReInput.SetButton(452, true);
         EngineHost.RunFrames(2);
         Assert.False(powerTrain.PowerTrainEnabled);
         Assert.False(powerTrain.IsWorking());
@@ -95,12 +95,12 @@ public class LogSimTests
         var liftLock = lift.cons_lift.GetComponent<LockController>();
         EngineHost.RunFrames(60);
 
-        lift.NormalizedLifterSpeedCmd = 1f;
+        Rewired.ReInput.SetAxis(305, 1f);
         EngineHost.RunFrames(2);
         Assert.True(liftLock.Enable);
         Assert.Equal(0f, liftMotor.Speed);
 
-        chassis.GetVehicleComponent<IIgnitionController>().SetKeyStatus(IgnitionState.On);
+        Rewired.ReInput.SetButton(30, true);
         EngineHost.RunFrames(2);
         Assert.False(liftLock.Enable);
         Assert.True(liftMotor.Enable);
