@@ -45,17 +45,9 @@ public class ForkTests
 }
 
 // notes/rest.md J24: the AGX forklift's visual parts follow its physics bodies and its mast animators are
-// scrubbed to the lifter's lift and tilt; nothing in the tree runs the vehicle behaviours yet, so the
-// tests hand them the program's forklift as their container.
+// scrubbed to the lifter's lift and tilt, as the vehicle service runs the forklift's behaviours.
 public class ForkliftBehaviourTests
 {
-    private static Transform Part(GameObject parent, string name)
-    {
-        var part = new GameObject(name).transform;
-        part.SetParent(parent.transform, false);
-        return part;
-    }
-
     [Fact]
     public void TheVisualForkliftTakesThePoseOfItsPhysicsBodies()
     {
