@@ -164,6 +164,7 @@ public static partial class StartVehicle
         var input = RoadInput(root);
         input.aidsInput = new AidsInput { enabled = true };
         input.speedControl = new SpeedControlInput { enabled = true };
+        AddBreakdownInput(root);
 
         var physics = Prefab(PhysicsEntity);
         var controller = RoadPhysics(physics, 2);
