@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using System.Reflection;
 using TellaDor.Services;
 using TellaDor.Services.EnvironmentService;
@@ -12,18 +13,26 @@ using VehicleFactory;
 using VehiclePhysics;
 
 /// <summary>
-/// The scene's vehicle part, built in code: the data bus installer with its live service
-/// prefab, and the vehicle installer with the user vehicle's piece collections, whose prefabs
-/// are registered as entities (prefab named as the entity) for the object creation service to
-/// load.
+/// The scene's vehicle part, built in code: the vehicle database with one user vehicle of each
+/// family and their piece collections, whose prefabs are registered as entities (prefab named as
+/// the entity) for the object creation service to load; the data bus installer with its live
+/// service prefab, and the vehicle installer. The families other than the car are built in the
+/// StartVehicle.Family files.
 /// </summary>
-public static class StartVehicle
+public static partial class StartVehicle
 {
     public const string RootEntity = "UserVehicleRoot";
     public const string PhysicsEntity = "UserVehiclePhysics";
     public const string ModelEntity = "UserVehicleModel3D";
     public const string ExternalCameraPivotsEntity = "UserVehicleExternalCameraPivots";
     public const string RearviewPivotsEntity = "UserVehicleRearviewPivots";
+
+    /// <summary>
+    /// The vehicles of the road circuit's spawn points, and the machines, which spawn only at the
+    /// first (the works area).
+    /// </summary>
+    private static readonly string[] RoadVehicles = { "Car", "Truck", "Bus", "Motorbike", "Scooter", "SnowPlough", "Forklift" };
+    private static readonly string[] Machines = { "Excavator", "WheelLoader", "Dumper", "Bulldozer", "MotorGrader", "BackhoeLoader", "HaulTruck" };
 
     public static DataBusInstaller AddDataBusInstaller(GameObject scene)
     {
@@ -60,17 +69,40 @@ public static class StartVehicle
         return text.AddComponent<Text>();
     }
 
-    public static VehicleInstaller AddVehicleInstaller(GameObject scene)
+    /// <summary>
+    /// The vehicle database service prefab: the database asset with the user vehicles, and the
+    /// piece collections beside it, one for each vehicle.
+    /// </summary>
+    public static void AddVehicleDatabase(GameObject service)
     {
+        var database = ScriptableObject.CreateInstance<VehicleDatabase.DataModel.DataModelManager>();
+        var pieces = service.AddComponent<VehiclePiecesCollection>();
         RegisterPrefabs();
-        RegisterSpawnPoints();
-        AddRestrictedArea();
-        var installer = scene.AddComponent<VehicleInstaller>();
-        installer.vehiclePieces = new MotorVehiclePieceCollection
+        database.userData.userVehicles.Add(new VehicleDatabase.DataModel.UserVehicle { id = 1, key = "Car", motorVehicle = new VehicleDatabase.DataModel.MotorVehicle { SerializedSettings = { SpeedLimit = 50 } }, vehicleSounds = Sounds(), hudData = StartHud.HudData(StartHud.Family.RoadVehicle) });
+        pieces.motorVehiclePieceCollections.Add(Pieces(1, RootEntity, PhysicsEntity));
+        VehicleLog.AddProbe(AidsState);
+        VehicleLog.AddProbe(SpeedControlState);
+        AddTruck(database, pieces);
+        AddBus(database, pieces);
+        AddSnowPlough(database, pieces);
+        AddMachinery(database, pieces);
+        AddTwoWheelers(database, pieces);
+        AddForklift(database, pieces);
+        Resources.Register("VehicleDatabase", database);
+        StartScene.Serialize(service.AddComponent<VehicleDatabaseService>(), "dataModelManager", database);
+    }
+
+    /// <summary>
+    /// A driven vehicle's pieces: its own root and physics, the shared model with its camera and
+    /// mirror pivots, nothing else.
+    /// </summary>
+    private static MotorVehiclePieceCollection Pieces(int id, string root, string physics)
+    {
+        return new MotorVehiclePieceCollection
         {
-            id = 1,
-            rootPrefab = Piece("root", RootEntity),
-            physicsPrefab = Piece("physics", PhysicsEntity),
+            id = id,
+            rootPrefab = Piece("root", root),
+            physicsPrefab = Piece("physics", physics),
             model3DPrefab = Piece("model3D", ModelEntity),
             cargoPrefab = None("cargo"),
             behindJointPrefab = None("behindJoint"),
@@ -84,6 +116,14 @@ public static class StartVehicle
             gadget0Prefab = None("gadget0"),
             gadget1Prefab = None("gadget1")
         };
+    }
+
+    public static VehicleInstaller AddVehicleInstaller(GameObject scene)
+    {
+        RegisterSpawnPoints();
+        AddRestrictedArea();
+        new GameObject("VehicleLog").AddComponent<VehicleLog>();
+        var installer = scene.AddComponent<VehicleInstaller>();
         installer.userVehiclePieces = new UserVehiclePieceCollection
         {
             id = 1,
@@ -118,47 +158,91 @@ public static class StartVehicle
 
     private static void RegisterPrefabs()
     {
-        var root = new GameObject(RootEntity);
+        var root = Prefab(RootEntity);
         root.AddComponent<BaseUserVehicle>();
+        var input = RoadInput(root);
+        input.aidsInput = new AidsInput { enabled = true };
+        input.speedControl = new SpeedControlInput { enabled = true };
+        AddBreakdownInput(root);
+
+        var physics = Prefab(PhysicsEntity);
+        var controller = RoadPhysics(physics, 2);
+        StartPerception.AddPerception(physics);
+        controller.engine.maxRpm = controller.maxRpm;
+        controller.engine.peakTorque = 250f;
+        physics.GetComponent<VehicleDynamics.Breakdown.BreakdownController>().breakdowns.AddRange(new[] { VehicleDynamics.Breakdown.Id.Puncture, VehicleDynamics.Breakdown.Id.EngineFailure });
+        physics.AddComponent<Aids>();
+        physics.AddComponent<SpeedControlDevice>();
+        AddRamp(physics);
+        AddSensors(physics);
+
+        var model = Prefab(ModelEntity);
+        model.AddComponent<VehicleLightsSync>();
+        model.AddComponent<TellaDor.Services.VR.VehicleHandlesVehicleBehaviour>();
+        var steeringWheel = Part(model, "SteeringWheel", Vector3.zero);
+        var wheelHandle = steeringWheel.AddComponent<TellaDor.Services.VR.VehicleMovableWheelContinousDescriptor>();
+        wheelHandle.Signal = new SteeringWheelInput().inputActionId;
+        wheelHandle.TransformToMove = steeringWheel.transform;
+        AddWipers(model);
+        var externalCameraPivots = Prefab(ExternalCameraPivotsEntity);
+        StartCameras.AddVehiclePivots(model, externalCameraPivots);
+        var rearviewPivots = Prefab(RearviewPivotsEntity);
+        StartCameras.AddVehicleRearviews(model, rearviewPivots);
+    }
+
+    /// <summary>
+    /// The road vehicle's driver input: steering wheel, throttle, brakes, key and the automatic
+    /// selector.
+    /// </summary>
+    private static MotorVehicleInput RoadInput(GameObject root)
+    {
         var input = root.AddComponent<MotorVehicleInput>();
         input.steeringWheel = new SteeringWheelInput { enabled = true };
         input.ThrottleInput = new ThrotleInput { enabled = true };
         input.brakes = new BrakesInput { enabled = true };
         input.ignition = new VehicleKeyInput { enabled = true };
-        Register(RootEntity, root);
+        input.gearInput = AutomaticSelector();
+        return input;
+    }
 
-        var physics = new GameObject(PhysicsEntity);
+    /// <summary>
+    /// A road vehicle's physics piece: its body (rigidbody, solid collider and the trigger the
+    /// areas sense), the physics controller with an automatic gearbox and a wheel collider each
+    /// side of each axle, the vehicle with its gearbox controller, brakes, engine, pedals,
+    /// breakdowns, automatic ignition and a 60 L tank, and the integration of its physics.
+    /// </summary>
+    private static VPVehicleController RoadPhysics(GameObject physics, int axles) => RoadPhysics<VPVehicleController>(physics, axles, true);
+
+    /// <summary>
+    /// The same with a physics controller of its own, and with a manual gearbox and no ignition
+    /// when not automatic (the vehicle adds them).
+    /// </summary>
+    private static T RoadPhysics<T>(GameObject physics, int axles, bool automatic) where T : VPVehicleController
+    {
         physics.AddComponent<Rigidbody>();
         var bodyCollider = physics.AddComponent<BoxCollider>();
         bodyCollider.center = new Vector3(0f, 0.75f, 0f);
         bodyCollider.size = new Vector3(1.8f, 1.5f, 4.5f);
-        var areaSensor = new GameObject("AreaSensor");
-        areaSensor.transform.SetParent(physics.transform, false);
+        var areaSensor = Part(physics, "AreaSensor", Vector3.zero);
         areaSensor.layer = LayerMask.NameToLayer("P_UserVehicle");
         var areaCollider = areaSensor.AddComponent<BoxCollider>();
         areaCollider.isTrigger = true;
         areaCollider.center = bodyCollider.center;
         areaCollider.size = bodyCollider.size;
-        var controller = physics.AddComponent<VPVehicleController>();
-        physics.AddComponent<Vehicle>();
+        var controller = physics.AddComponent<T>();
+        controller.axles = Enumerable.Range(0, axles).Select(axle => new VPVehicleController.Axle { brakeCircuit = axle == 0 ? Brakes.BrakeCircuit.Front : Brakes.BrakeCircuit.Rear }).ToArray();
+        controller.gearbox.type = automatic ? Gearbox.Type.Automatic : Gearbox.Type.Manual;
+        var vehicle = physics.AddComponent<Vehicle>();
+        if (automatic) vehicle.interiorObjects.Add(new GearboxController());
         physics.AddComponent<VehicleBrakes>();
         physics.AddComponent<VehicleEngine>();
-        var gearbox = physics.AddComponent<GenericGearBox>();
-        gearbox.ForwardGearCount = 1;
-        gearbox.ReverseGearCount = 1;
-        StartScene.Serialize(gearbox, "automaticGears", new List<GearboxAutomaticGear> { GearboxAutomaticGear.P, GearboxAutomaticGear.R, GearboxAutomaticGear.N, GearboxAutomaticGear.D });
-        physics.AddComponent<AutomaticIgnitionComponent>();
+        physics.AddComponent<VehicleInput>();
+        physics.AddComponent<VehicleDynamics.Breakdown.BreakdownController>();
+        if (automatic) physics.AddComponent<AutomaticIgnitionComponent>();
         AddFuelTank(physics);
-        AddRamp(physics);
-        AddSensors(physics);
-        StartPerception.AddPerception(physics);
-        for (int axle = 0; axle < 2; axle++)
+        for (int axle = 0; axle < axles; axle++)
             foreach (var side in new[] { "L", "R" })
-            {
-                var wheel = new GameObject("wheel_" + axle + "_" + side);
-                wheel.transform.SetParent(physics.transform, false);
-                wheel.AddComponent<VPWheelCollider>();
-            }
+                Part(physics, "wheel_" + axle + "_" + side, Vector3.zero).AddComponent<VPWheelCollider>();
         var integration = physics.AddComponent<VPPIntegration>();
         integration.vehicle = controller;
         integration.cameraTarget = physics.GetComponent<Rigidbody>();
@@ -172,23 +256,61 @@ public static class StartVehicle
             defaultLayer = "P_UserVehicle",
             otherLayers = new ColliderLayerChangerManager.ColliderLayerChanger[0]
         };
-        Register(PhysicsEntity, physics);
+        return controller;
+    }
 
-        var model = new GameObject(ModelEntity);
-        model.AddComponent<VehicleLightsSync>();
-        model.AddComponent<TellaDor.Services.VR.VehicleHandlesVehicleBehaviour>();
-        var steeringWheel = new GameObject("SteeringWheel");
-        steeringWheel.transform.SetParent(model.transform, false);
-        var wheelHandle = steeringWheel.AddComponent<TellaDor.Services.VR.VehicleMovableWheelContinousDescriptor>();
-        wheelHandle.Signal = new SteeringWheelInput().inputActionId;
-        wheelHandle.TransformToMove = steeringWheel.transform;
-        var externalCameraPivots = new GameObject(ExternalCameraPivotsEntity);
-        StartCameras.AddVehiclePivots(model, externalCameraPivots);
-        var rearviewPivots = new GameObject(RearviewPivotsEntity);
-        StartCameras.AddVehicleRearviews(model, rearviewPivots);
-        Register(ModelEntity, model);
-        Register(ExternalCameraPivotsEntity, externalCameraPivots);
-        Register(RearviewPivotsEntity, rearviewPivots);
+    /// <summary>
+    /// The model's windscreen wipers: one arm with its dummy, swept by the wipers' animator.
+    /// </summary>
+    private static void AddWipers(GameObject model)
+    {
+        var wipers = Part(model, "Wipers", new Vector3(0f, 1.2f, 1f)).AddComponent<WiperDescriptor>();
+        var dummy = new GameObject("WiperDummy");
+        EngineHost.MakeAsset(dummy);
+        wipers.wipers.Add(new WiperDescriptor.Wiper { wiper = Part(wipers.gameObject, "WiperArm", Vector3.zero), wiperDummy = dummy });
+        wipers.WiperAnimator = wipers.gameObject.AddComponent<Animator>();
+    }
+
+    private static string AidsState(IUserVehicle vehicle)
+    {
+        var aids = vehicle.Dynamics.GetInteriorComponent<Aids>();
+        return aids == null ? null : string.Format("ABS {0} ASR {1} ESP {2} differential lock {3}", OnOff(aids.IsAbsActive), OnOff(aids.IsAsrActive), OnOff(aids.IsEspActive), OnOff(aids.IsDifferentialLockActive));
+    }
+
+    private static string SpeedControlState(IUserVehicle vehicle)
+    {
+        var device = vehicle.Dynamics.GetInteriorComponent<SpeedControlDevice>();
+        return device == null ? null : string.Format("speed control {0} {1} {2:0} km/h", device.CurrentMode, device.CurrentStatus, device.TargetSpeedInKmH);
+    }
+
+    private static string OnOff(bool on) => on ? "on" : "off";
+
+    /// <summary>
+    /// The automatic selector: a button for each of P, R, N and D (442, 441, 54, 440) and the
+    /// shift buttons (94 up, 95 down) moving through P, R, N, D and M.
+    /// </summary>
+    private static GearInput AutomaticSelector()
+    {
+        return new GearInput
+        {
+            enabled = true,
+            gearStick = new List<BaseInputModule.SeveralInputToValue>(),
+            gearShift = new BaseInputModule.InputToValue[0],
+            preselectorShiftUnit = new List<BaseInputModule.InputToValue>(),
+            automaticStick = new List<BaseInputModule.InputToValue>
+            {
+                new BaseInputModule.InputToValue("P", (int)GearboxAutomaticGear.P, 442),
+                new BaseInputModule.InputToValue("R", (int)GearboxAutomaticGear.R, 441),
+                new BaseInputModule.InputToValue("N", (int)GearboxAutomaticGear.N, 54),
+                new BaseInputModule.InputToValue("D", (int)GearboxAutomaticGear.D, 440)
+            },
+            automaticShiftUnit = new List<BaseInputModule.InputToValue>
+            {
+                new BaseInputModule.InputToValue("Up", 1, 94),
+                new BaseInputModule.InputToValue("Down", -1, 95)
+            },
+            secuencialGearShiftAutomaticMode = new List<BaseInputModule.InputToValue>()
+        };
     }
 
     /// <summary>
@@ -249,17 +371,17 @@ public static class StartVehicle
 
     /// <summary>
     /// The circuit's spawn points (zones 1 to 8, as the instructor's SPAWNAT keys and the
-    /// exercise's SPAWN_POINT name them, each with one point open to instructor and student for
-    /// every vehicle the exercise may name) for right- and left-hand traffic, and the
-    /// circulation direction of each country.
+    /// exercise's SPAWN_POINT name them, each with one point open to instructor and student:
+    /// zone 1 for every vehicle the exercise may name, the others for the road vehicles) for
+    /// right- and left-hand traffic, and the circulation direction of each country.
     /// </summary>
     private static void RegisterSpawnPoints()
     {
         var spawnPoints = new GameObject("SpawnPoints");
-        AddSpawnZone(spawnPoints, 1, new Vector3(0f, 0f, 0f), Quaternion.identity);
-        AddSpawnZone(spawnPoints, 2, new Vector3(200f, 0f, 50f), Quaternion.Euler(0f, 90f, 0f));
+        AddSpawnZone(spawnPoints, 1, new Vector3(0f, 0f, 0f), Quaternion.identity, RoadVehicles.Concat(Machines).ToArray());
+        AddSpawnZone(spawnPoints, 2, new Vector3(200f, 0f, 50f), Quaternion.Euler(0f, 90f, 0f), RoadVehicles);
         for (int index = 3; index <= 8; index++)
-            AddSpawnZone(spawnPoints, index, new Vector3(-200f * (index - 2), 0f, -100f), Quaternion.Euler(0f, 270f, 0f));
+            AddSpawnZone(spawnPoints, index, new Vector3(-200f * (index - 2), 0f, -100f), Quaternion.Euler(0f, 270f, 0f), RoadVehicles);
         EngineHost.MakeAsset(spawnPoints);
 
         var spawnPointSetting = ScriptableObject.CreateInstance<SpawnPointSetting>();
@@ -300,7 +422,7 @@ public static class StartVehicle
         area.AddComponent<RigidBodyObservable>();
     }
 
-    private static void AddSpawnZone(GameObject spawnPoints, int index, Vector3 position, Quaternion rotation)
+    private static void AddSpawnZone(GameObject spawnPoints, int index, Vector3 position, Quaternion rotation, string[] vehicles)
     {
         var zone = new GameObject("SpawnZone" + index);
         zone.transform.SetParent(spawnPoints.transform, false);
@@ -312,7 +434,29 @@ public static class StartVehicle
         var descriptor = point.AddComponent<SpawnPointDescriptor>();
         descriptor.instructorCanSpawn = true;
         descriptor.studentCanSpawn = true;
-        descriptor.vehicles.Add(new SpawnPointDescriptor.SpawnVehicle { name = "Car", canSpawn = true });
+        foreach (var vehicle in vehicles) descriptor.vehicles.Add(new SpawnPointDescriptor.SpawnVehicle { name = vehicle, canSpawn = true });
+    }
+
+    /// <summary>
+    /// A prefab registered as the entity: an asset from the start, so that its parts wake only in
+    /// its instances.
+    /// </summary>
+    private static GameObject Prefab(string entityName)
+    {
+        var prefab = new GameObject(entityName);
+        Register(entityName, prefab);
+        return prefab;
+    }
+
+    /// <summary>
+    /// A child part of a prefab at its local position.
+    /// </summary>
+    private static GameObject Part(GameObject parent, string name, Vector3 position)
+    {
+        var part = new GameObject(name);
+        part.transform.SetParent(parent.transform, false);
+        part.transform.localPosition = position;
+        return part;
     }
 
     /// <summary>

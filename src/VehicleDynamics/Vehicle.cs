@@ -26,6 +26,8 @@ namespace VehicleDynamics
         /// </summary>
         public List<object> interiorObjects = new List<object>();
 
+        [Zenject.InjectOptional] private TellaDor.Services.ICoroutineService coroutineService = null;
+
         public VehicleBase VehicleBase { get; private set; }
         public IVehicleRigidbody VehicleRigidbody => this;
         public IWheels Wheels => this;
@@ -89,11 +91,13 @@ namespace VehicleDynamics
             interiorComponents.Add(this);
             interiorComponents.AddRange(GetComponentsInChildren<MonoBehaviour>(true).Where(c => c != this));
             interiorComponents.AddRange(interiorObjects);
+            foreach (var gearbox in interiorObjects.OfType<GearboxController>()) gearbox.ResolveDependencies(coroutineService);
             AddMachinery(vehicleBase);
             // Container components get the vehicle through their own lifecycle below.
             var interior = interiorComponents.Where(c => !(c is BaseVehicleComponent)).ToArray();
-            foreach (var reliant in interior.OfType<IVehicleReliant>()) reliant.SetVehicle(this);
+            // The parts on the physics (gearbox, engine) are set up first: the others read them.
             foreach (var reliant in interior.OfType<IVehiclePhysicsReliant>()) reliant.SetVehiclePhysics(vehicleBase);
+            foreach (var reliant in interior.OfType<IVehicleReliant>()) reliant.SetVehicle(this);
             foreach (var reliant in interior.OfType<IInternalObjectReliant>()) reliant.GetInternalObject();
             AddPart(BackhoeLoader.CreateIfBackhoeLoader(this));
 
