@@ -70,17 +70,23 @@ public static partial class StartVehicle
     }
 
     /// <summary>
-    /// A machine's physics piece: body and area trigger, the physics controller, the vehicle with
-    /// the ignition that blockers hold, engine, brakes, pedals, breakdowns, tank and the
-    /// integration of its physics, whose miscellaneous transforms give the arm's directions.
+    /// A machine's physics piece: body standing on the ground and area trigger of its box, the
+    /// physics controller, the vehicle with the ignition that blockers hold, engine, brakes,
+    /// pedals, breakdowns, tank and the integration of its physics, whose miscellaneous
+    /// transforms give the arm's directions.
     /// </summary>
     private static T MachinePhysics<T>(GameObject physics, params Transform[] directions) where T : VehicleBase
     {
         physics.AddComponent<Rigidbody>();
-        physics.AddComponent<BoxCollider>();
+        var bodyCollider = physics.AddComponent<BoxCollider>();
+        bodyCollider.center = new Vector3(0f, 1.5f, 0f);
+        bodyCollider.size = new Vector3(3f, 3f, 6f);
         var areaSensor = Part(physics, "AreaSensor", Vector3.zero);
         areaSensor.layer = LayerMask.NameToLayer("P_UserVehicle");
-        areaSensor.AddComponent<BoxCollider>().isTrigger = true;
+        var areaCollider = areaSensor.AddComponent<BoxCollider>();
+        areaCollider.isTrigger = true;
+        areaCollider.center = bodyCollider.center;
+        areaCollider.size = bodyCollider.size;
         var controller = physics.AddComponent<T>();
         physics.AddComponent<Vehicle>().interiorObjects.Add(new MultiBlockableIgnitionController());
         physics.AddComponent<VehicleEngine>().maxRpm = 2000f;

@@ -25,6 +25,7 @@ public class DebuggerScreenTests
     {
         var sim = Simulation.Start();
         var model = sim.Resolve<IVehicleService>().MainVehicle.Model3D.transform;
+        sim.StartDriving();
         ReInput.SetAxis(26, 1f);
         var manager = ShowPanel();
 

@@ -133,7 +133,7 @@ public class HudScreenTests
         var lights = screen.GetComponentInChildren<HDES_TP_Lights>();
         Assert.Equal("RoadVehicleDashboard(Clone)", dashboard.transform.parent.name);
 
-        bus.Write(DataBusKey.IgnitionKey, 0);
+        sim.StartDriving();
         Assert.True(lights.BeamLights.enabled);
         Rewired.ReInput.SetAxis(26, 1f);
         EngineHost.RunFrames(300);
@@ -255,6 +255,7 @@ public class HudScreenTests
     public void ALiftProductShowsTheLiftDashboardWithTheCarsPanelHungFromItsPivot()
     {
         var sim = StartHud(("Product_Key", "Lift"));
+        sim.StartDriving();
         Rewired.ReInput.SetAxis(26, 1f);
         EngineHost.RunFrames(50);
 

@@ -17,6 +17,7 @@ public class HudTelemetryTests
         bool gone = false;
         global.OnSceneTelemetryServiceNoReady += () => gone = true;
 
+        sim.StartDriving();
         Rewired.ReInput.SetAxis(26, 1f);
         EngineHost.RunFrames(50);
         bus.Write(DataBusKey.RightBlinkerLights, true);
@@ -25,7 +26,7 @@ public class HudTelemetryTests
         Assert.Equal(bus.Read<float>(DataBusKey.RPM), telemetry.GetValue(TelemetryId.MotorRotation));
         Assert.Equal((float)TelemetryEntry.EMotorStatus.MotorStarted, telemetry.GetValue(TelemetryId.MotorStatus));
         Assert.Equal(2f, telemetry.GetValue(TelemetryId.Indicators));
-        Assert.False(telemetry.TryGetValue(TelemetryId.FillRate, out _));
+        Assert.False(telemetry.TryGetValue(TelemetryId.Retarder, out _));
         Assert.True(global.AmSubscribedToService());
         Assert.Equal(telemetry.GetValue(TelemetryId.Velocity), global.GetValue(TelemetryId.Velocity));
         Assert.Same(sim.Resolve<VehicleDynamics.IVehicleService>().StaticInfo.HudData, global.VehicleInfo);

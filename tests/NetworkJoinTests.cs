@@ -90,6 +90,7 @@ public class NetworkJoinTests
         Join((NetMessageType.INFRACTION, m => infraction = m.ReadMessage<InfractionNetMessage>()),
             (NetMessageType.INFRACTION_POINTS, m => points = m.ReadMessage<InfractionPointsNetMessage>()));
 
+        sim.StartDriving();
         ReInput.SetAxis(26, 1f);
         RunUntil(() => points != null);
 

@@ -19,6 +19,7 @@ public class ReplayTests
     private static (string path, Vector3 end) RecordDrive(int frames)
     {
         var sim = Simulation.Start(("Configuration_ReplayPath", Directory.CreateTempSubdirectory().FullName));
+        sim.StartDriving();
         Rewired.ReInput.SetAxis(26, 1f);
         EngineHost.RunFrames(frames - 1);
         var end = Object.FindObjectsOfType<RegistrableIdentity>().Single(i => i.GUID == StartVehicle.ModelEntity).transform.position;

@@ -39,6 +39,7 @@ public class TownTrafficTests
     public void PassingTheBrokenDownCarAheadAbove30KmhIsAFault()
     {
         var sim = StartInTown();
+        sim.StartDriving();
         Rewired.ReInput.SetAxis(26, 1f);
         EngineHost.RunFrames(150);
         var infractions = sim.Resolve<IInfractionService>();

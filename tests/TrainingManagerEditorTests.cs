@@ -131,13 +131,13 @@ public class TrainingManagerEditorTests
         Set("titleText", Text("Title", null, "Parking"));
         Set("descriptionText", Text("Description", null, "Park the truck"));
         var groups = new SummaryPanelController.ToggleSummaryDictionary();
-        foreach (var (param, title) in new[] { ("VEHICLE_TYPE", "Vehicle"), ("RAIN", "Rain") })
+        foreach (var (param, title) in new[] { ("SPAWN_POINT", "Spawn point"), ("RAIN", "Rain") })
         {
             var group = new GameObject(param).AddComponent<ToggleGroupController>();
             group.ParamToPopulate = param;
             group.TitleText = Text("Title", group.transform, title);
             group.OnToggleValueChanged = new ToggleGroupEvent();
-            group.Options.Add(Option(param == "RAIN" ? "Heavy" : "Car", group.transform));
+            group.Options.Add(Option(param == "RAIN" ? "Heavy" : "1", group.transform));
             groups.Add(group, Text(param + "Summary"));
         }
         Set("ToggleGroupDict", groups);
@@ -175,7 +175,7 @@ public class TrainingManagerEditorTests
 
         // Only the groups whose parameter the product's first exercise has are summed up.
         Assert.Equal(("Parking", "2 locution_1579"), (Get(summary, "summaryTitleText"), Get(summary, "summaryTimerText")));
-        Assert.Equal("<color=#007DBA>VEHICLE: <color=#424242>Car.", groups.Values.First().text);
+        Assert.Equal("<color=#007DBA>SPAWN POINT: <color=#424242>1.", groups.Values.First().text);
         Assert.False(groups.Values.Last().gameObject.activeSelf);
         Assert.Equal("<color=#007DBA>AIDS: <color=#424242>ABS, ESP.", Get(summary, "advancedConfigText"));
         abs.isOn = false;

@@ -34,7 +34,7 @@ public class WorkflowContextTests
         context.OnExerciseParametersValidated += () => validated++;
 
         context.ValidateParameters(new Dictionary<string, string>());
-        Assert.Equal("Car", context.OriginalExerciseParameteres["VEHICLE_TYPE"]);
+        Assert.Equal("1", context.OriginalExerciseParameteres["SPAWN_POINT"]);
         context.ValidateParameters(new Dictionary<string, string> { ["SCENARIO"] = "City" });
         context.ModifiedExerciseParameteres["SCENARIO"] = "Port";
 
