@@ -38,8 +38,11 @@ public static partial class StartVehicle
         var root = Prefab(key + "Root");
         root.AddComponent<BaseUserVehicle>();
         var physics = Prefab(key + "Physics");
-        StartPerception.AddPerception(physics).parkingSensor.enabled = false;
+        var perception = StartPerception.AddPerception(physics);
+        perception.parkingSensor.enabled = false;
         build(root, physics);
+        // The lane departure sensor reads a wheeled controller's front axle: tracked machines have none.
+        perception.laneDepartureWarningSensor.enabled = physics.GetComponent<VPVehicleController>() != null;
         database.userData.userVehicles.Add(new VehicleDatabase.DataModel.UserVehicle { id = id, key = key, motorVehicle = new VehicleDatabase.DataModel.MotorVehicle { SerializedSettings = { SpeedLimit = 20 } }, vehicleSounds = MachinerySounds(sounds), hudData = StartHud.HudData(StartHud.Family.Machinery) });
         pieces.motorVehiclePieceCollections.Add(Pieces(id, key + "Root", key + "Physics"));
     }

@@ -99,20 +99,22 @@ public class PlayMakerActionRuleTests
     public void GearChangeIsSentOnlyWhileTheEngineRuns()
     {
         OrchestratorFsm(("Watch", new FsmStateAction[] { new OnGearChanged { Transition = new FsmEvent("Shifted") } }), ("Shifted", new FsmStateAction[0]));
-        var sim = Simulation.Start();
+        // A manual gearbox: the motorbike's (an automatic one's gear changes are never sent).
+        var sim = Simulation.Start(("VEHICLE_TYPE", "Motorbike"));
         var fsm = GameObject.Find("OrchestratorFsm(Clone)").GetComponent<PlayMakerFSM>();
 
-        ReInput.SetButton(441, true);
+        ReInput.SetAxis(27, 1f);
+        ReInput.SetButton(643, true);
         EngineHost.RunFrames(5);
-        ReInput.SetButton(441, false);
+        ReInput.SetButton(643, false);
+        EngineHost.RunFrames(2);
+        Assert.Equal(1, sim.Resolve<IDataBusService>().Read<int>(DataBusKey.Gear));
         Assert.Equal("Watch", fsm.ActiveStateName);
 
-        ReInput.SetAxis(0, 1f);
-        ReInput.SetButton(442, true);
-        EngineHost.RunFrames(2);
-        ReInput.SetButton(442, false);
-        ReInput.SetAxis(0, 0f);
-        sim.StartDriving();
+        sim.KeyOn();
+        ReInput.SetButton(31, true);
+        EngineHost.RunFrames(3);
+        ReInput.SetButton(31, false);
         EngineHost.RunFrames(3);
         Assert.Equal("Shifted", fsm.ActiveStateName);
     }

@@ -72,7 +72,7 @@ namespace Perception
             busStopSensor.OnBusStopDetected += busStop => OnBusStopDetected?.Invoke(busStop);
             busStopSensor.OnBusStopMissing += busStop => OnBusStopMissing?.Invoke(busStop);
             busStopSensor.OnBusStopNearby += busStop => OnBusStopNearby?.Invoke(busStop);
-            laneDepartureWarningSensor.Init(vehicleService);
+            if (laneDepartureWarningSensor.enabled) laneDepartureWarningSensor.Init(vehicleService);
             sensorsReady = true;
         }
 

@@ -63,6 +63,11 @@ namespace TellaDor.Services
             Write(DataBusKey.Velocity, vehicle.VehicleRigidbody.SpeedInKilometersPerHour());
             if (ignition != null) Write(DataBusKey.IgnitionKey, ignition.KeyStatus == IgnitionState.Off ? -1 : ignition.KeyStatus == IgnitionState.Ignite ? 1 : 0);
             if (fuelTank != null) Write(DataBusKey.FillRate, fuelTank.FillRate);
+            if (gearbox != null)
+            {
+                Write(DataBusKey.IsAutomatic, gearbox.IsAutomatic());
+                Write(DataBusKey.AutomaticGear, (int)gearbox.GetAutomaticMode());
+            }
             if (doors != null)
             {
                 Write(DataBusKey.BusFrontDoor, doors.IsOpen(0));
