@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 
 /// <summary>
-/// Adds and removes that report whether the collection changed.
+/// Adds and removes that report whether the collection changed, and a random pick.
 /// </summary>
 public static class CollectionExtensions
 {
@@ -31,5 +31,13 @@ public static class CollectionExtensions
     public static bool RemoveWithCheck<TKey, TValue>(this IDictionary<TKey, TValue> dictionary, TKey key)
     {
         return dictionary.Remove(key);
+    }
+
+    /// <summary>
+    /// One of the items, each as likely; the list must hold one.
+    /// </summary>
+    public static T RandomPick<T>(this IList<T> list)
+    {
+        return list[UnityEngine.Random.Range(0, list.Count)];
     }
 }

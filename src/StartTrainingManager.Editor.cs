@@ -145,7 +145,7 @@ public static partial class StartTrainingManager
     /// The exercise objects panel holds a button for each of the exercise's routes, which opens
     /// the route's panel.
     /// </summary>
-    private static void ListRoutes(Editor editor, Routes routes)
+    private static void ListRoutes(Editor editor, TellaDor.Services.TrainingManager.Routes routes)
     {
         Button(routes.UserVehicle.Name, editor.ExerciseObjects, () => OpenRoute(editor.UserRoute, routes.UserVehicle));
         foreach (var route in routes.TrafficRoutes)

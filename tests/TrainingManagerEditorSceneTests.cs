@@ -89,7 +89,7 @@ public class TrainingManagerEditorSceneTests
     {
         var sim = Editor();
         var route = sim.Resolve<TrainingManagerEditorGlobalService>().Exercise.TrainingManagerExercise.Routes.UserVehicle;
-        route.Points.Add(new Vector3(0, 0, 50));
+        route.Points.Add(new RouteCreator.RoutePoint { position = new Vector3(0, 0, 50) });
         Click("UserRoute", "Stay", "EditRoute");
         Assert.Equal(1, route.LoopType);
         Assert.True(route.EditionStatus);

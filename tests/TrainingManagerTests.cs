@@ -51,7 +51,7 @@ public class TrainingManagerTests
         template.TrainingManagerExercise.TotalLicensePoints = 12;
         template.TrainingManagerExercise.AddInfraction(new TrainingManager.TMInfraction("5", 3));
         Assert.False(StartTrainingManager.HasTrainingManagerExercise(new TellaDor.Configuration.ExerciseConfiguration(template)));
-        template.TrainingManagerExercise.Routes.UserVehicle.Points.Add(UnityEngine.Vector3.zero);
+        template.TrainingManagerExercise.Routes.UserVehicle.Points.Add(new RouteCreator.RoutePoint());
         Assert.True(StartTrainingManager.HasTrainingManagerExercise(new TellaDor.Configuration.ExerciseConfiguration(template)));
 
         Assert.False(Simulation.Start().Container.HasBinding<ITrainingManagerSceneService>());

@@ -188,10 +188,19 @@ namespace TellaDor.Services
         }
 
         /// <summary>
-        /// A car of the id on demand, at the start of the lane: one released before is taken
-        /// again, else the factory builds one, which then belongs to the on-demand pool.
+        /// A car of the id on demand, at the start of the lane.
         /// </summary>
         public IEnumerator<float> SpawnTrafficEntity(TrafficVehicleInfo.Id id, int laneindex, CoroutineResult<TSTrafficAI> output)
+        {
+            var lane = _trafficNetworkManager.lanes[laneindex];
+            return SpawnTrafficEntity(id, lane.StartingPoint, Quaternion.LookRotation((lane.points[1].point - lane.StartingPoint).normalized), laneindex, 0, output);
+        }
+
+        /// <summary>
+        /// A car of the id on demand, at the pose on the lane's point: one released before is
+        /// taken again, else the factory builds one, which then belongs to the on-demand pool.
+        /// </summary>
+        public IEnumerator<float> SpawnTrafficEntity(TrafficVehicleInfo.Id id, Vector3 pos, Quaternion rot, int laneindex, int pointIndex, CoroutineResult<TSTrafficAI> output)
         {
             if (!_onDemandPool.TryGetValue(id, out var pool)) _onDemandPool[id] = pool = new List<TSTrafficAI>();
             TSTrafficAI vehicle = pool.FirstOrDefault(item => !item.gameObject.activeInHierarchy);
@@ -204,8 +213,7 @@ namespace TellaDor.Services
             while (vehicle == null)
                 yield return CoroutineUtils.WaitForTheNextFrame();
 
-            var lane = _trafficNetworkManager.lanes[laneindex];
-            TrafficSpawner.AddCarAtPositionWithRotation(vehicle, lane.StartingPoint, Quaternion.LookRotation((lane.points[1].point - lane.StartingPoint).normalized), laneindex, 0);
+            TrafficSpawner.AddCarAtPositionWithRotation(vehicle, pos, rot, laneindex, pointIndex);
             output.result = vehicle;
         }
 

@@ -40,6 +40,13 @@ namespace TellaDor.Services
             yield break;
         }
 
+        public IEnumerator<float> SpawnTrafficEntity(TrafficVehicleInfo.Id id, Vector3 pos, Quaternion rot, int laneindex, int pointIndex, CoroutineResult<TSTrafficAI> output)
+        {
+            yield break;
+        }
+
         public void ReleaseTrafficEntity(TSTrafficAI entity) { }
+
+        public TSMainManager TsMainManager => null;
     }
 }

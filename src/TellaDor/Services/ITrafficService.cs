@@ -35,7 +35,18 @@ namespace TellaDor.Services
         /// A coroutine that puts a vehicle of the id on the lane and sets it as the output's result.
         /// </summary>
         IEnumerator<float> SpawnTrafficEntity(TrafficVehicleInfo.Id id, int laneindex, CoroutineResult<TSTrafficAI> output);
+
+        /// <summary>
+        /// A coroutine that puts a vehicle of the id at the pose, on the lane's point, and sets it
+        /// as the output's result.
+        /// </summary>
+        IEnumerator<float> SpawnTrafficEntity(TrafficVehicleInfo.Id id, Vector3 pos, Quaternion rot, int laneindex, int pointIndex, CoroutineResult<TSTrafficAI> output);
         void ReleaseTrafficEntity(TSTrafficAI entity);
+
+        /// <summary>
+        /// The scene's traffic network: its lanes.
+        /// </summary>
+        TSMainManager TsMainManager { get; }
 
         event Action<float> OnTrafficIntensityChanged;
     }

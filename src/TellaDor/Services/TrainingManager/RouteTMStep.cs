@@ -1,34 +1,15 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Audio;
-using Visibility;
-using VibrationService.New;
-using BrilenoDataProcess.Visitors.Context.TM;
-using HomeBrew;
 using MojoSharp.SmartObjects;
 using MojoSharp.Machine;
-using MojoSharp.VariableTypes;
-using MojoSharp.Components;
-using MojoSharp.Components.ExpressionConverter;
 using RouteCreator;
-using Services.Infraction;
 using TellaDor;
-using TellaDor.D2D;
-using TellaDor.D2D.Services;
-using TellaDor.D2D.Services.Exercise;
-using TellaDor.D2D.Services.Loader;
-using TellaDor.Helpers;
-using TellaDor.Manual.UI.PopUp;
 using TellaDor.Services;
 using TellaDor.Services.Locutions;
-using TellaDor.Services.TrafficService;
 using TellaDor.Services.TrainingManager;
-using TrafficService.Configuration;
 using UnityEngine;
 using Zenject;
-using ResetBehaviour = Vehicle.ResetBehaviour;
-using UnityUtilities;
 
 namespace TellaDor.Services.TrainingManager
 {

@@ -8,11 +8,8 @@ namespace TellaDor.Services.TrainingManager
     /// The routes section of an exercise document: the user vehicle's route and the traffic routes.
     /// </summary>
     [System.Serializable]
-    public class Routes
+    public class Routes : RouteCreator.Routes
     {
-        private Route userVehicle = new Route { Name = "UserRoute" };
-        private List<Route> trafficRoutes = new List<Route>();
-
         [XmlElement("userVehicle")]
         public Route UserVehicle
         {
