@@ -1,4 +1,4 @@
-// The host's input script: timed button, axis and key values (the mouse's buttons Mouse0-Mouse6 among the keys), clicks on IMGUI controls by label (or on objects by name) and pointer presses on named UI objects, applied to the input, IMGUI and UI stand-ins at the start of the frame whose time reaches them.
+// The host's input script: timed button, axis and key values (the mouse's buttons Mouse0-Mouse6 among the keys), clicks on IMGUI controls by label (or on objects by name), pointer presses on named UI objects and the pointer's position, applied to the input, IMGUI and UI stand-ins at the start of the frame whose time reaches them.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -14,7 +14,7 @@ public sealed class InputScript
     private readonly List<(float time, System.Action apply)> steps = new List<(float, System.Action)>();
     private int next;
 
-    /// <summary>Lines: "time button action 0|1", "time axis action value", "time key key 0|1" (a Rewired keyboard key, or Mouse0-Mouse6), "time click label" (the rest of the line), "time press object position"; '#' starts a comment.</summary>
+    /// <summary>Lines: "time button action 0|1", "time axis action value", "time key key 0|1" (a Rewired keyboard key, or Mouse0-Mouse6), "time click label" (the rest of the line), "time press object position", "time mouse x y" (the pointer's screen position, in pixels from the bottom left); '#' starts a comment.</summary>
     public static InputScript Load(string path)
     {
         var script = new InputScript();
@@ -31,7 +31,7 @@ public sealed class InputScript
                 script.steps.Add((float.Parse(parts[0], CultureInfo.InvariantCulture), () => GUIHost.Click(label)));
                 continue;
             }
-            if (parts.Length != 4) throw new FormatException(path + ":" + number + ": expected <time> <button|axis|key|press> <id-or-name> <value>");
+            if (parts.Length != 4) throw new FormatException(path + ":" + number + ": expected <time> <button|axis|key|press> <id-or-name> <value> or <time> mouse <x> <y>");
             float time = float.Parse(parts[0], CultureInfo.InvariantCulture);
             float value = float.Parse(parts[3], CultureInfo.InvariantCulture);
             System.Action apply;
@@ -42,6 +42,7 @@ public sealed class InputScript
                 case "key" when IsMouseButton(parts[2]): { var button = (KeyCode)Enum.Parse(typeof(KeyCode), parts[2]); apply = () => UnityEngine.Input.SetKey(button, value != 0f); break; }
                 case "key": { var key = Key(parts[2]); apply = () => ReInput.SetKey(key, value != 0f); break; }
                 case "press": { string name = parts[2]; apply = () => Press(name, value); break; }
+                case "mouse": { float x = float.Parse(parts[2], CultureInfo.InvariantCulture); apply = () => UnityEngine.Input.mousePosition = new Vector3(x, value, 0f); break; }
                 default: throw new FormatException(path + ":" + number + ": unknown kind " + parts[1]);
             }
             script.steps.Add((time, apply));
