@@ -191,7 +191,8 @@ namespace VehicleDynamics
             if (mainVehicle != null)
             {
                 foreach (var behaviour in mainVehicle.GetComponentsInVehicle<BaseUserVehicleBehaviour>()) behaviour.Dispose();
-                UnityEngine.Object.Destroy(mainVehicle.gameObject);
+                // At once, while it is still the main vehicle: its parts let go of it as they go.
+                UnityEngine.Object.DestroyImmediate(mainVehicle.gameObject);
             }
             mainVehicle = null;
             productVehicle = null;
