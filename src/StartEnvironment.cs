@@ -23,6 +23,7 @@ public static class StartEnvironment
     {
         RegisterSetting();
         AddRoad();
+        StartGrounds.AddGrounds();
         AddStreetLights();
         var installer = scene.AddComponent<EnvironmentInstaller>();
         var settings = installer.environmentSettings;
@@ -38,7 +39,7 @@ public static class StartEnvironment
         StartScene.Serialize(physic, "snowManager", new PhysicSnowManager());
         settings.physicEnvironmentServicePrefab = physic;
         var ground = Prefab("ExtendedGroundMaterialManager", typeof(ExtendedGroundMaterialManager), typeof(DragForceManager)).GetComponent<ExtendedGroundMaterialManager>();
-        ground.groundMaterials = new[] { Ground("Asphalt"), Ground("DegradedAsphalt") };
+        ground.groundMaterials = new[] { Ground("Asphalt"), Ground("DegradedAsphalt"), Ground(StartGrounds.Gravel, ExtendedGroundMaterial.GroundCategory.Trail), Ground(StartGrounds.ExpansionJoint) };
         settings.extendedGroundManagerPrefab = ground;
         return installer;
     }
@@ -51,7 +52,7 @@ public static class StartEnvironment
     private static void AddRoad()
     {
         var scenery = ScriptableObject.CreateInstance<BasicScenerySetting>();
-        scenery.allowedGrounds = new[] { new PhysicMaterial("Asphalt") };
+        scenery.allowedGrounds = new[] { new PhysicMaterial("Asphalt"), new PhysicMaterial(StartGrounds.ExpansionJoint) };
         Resources.Register(SceneryPath, scenery);
         var road = new GameObject("Road") { layer = LayerMask.NameToLayer("P_Ground") }.AddComponent<BoxCollider>();
         road.sharedMaterial = new PhysicMaterial("Asphalt");
@@ -137,13 +138,13 @@ public static class StartEnvironment
         return sky;
     }
 
-    private static ExtendedGroundMaterial Ground(string name)
+    private static ExtendedGroundMaterial Ground(string name, ExtendedGroundMaterial.GroundCategory category = ExtendedGroundMaterial.GroundCategory.Road)
     {
         return new ExtendedGroundMaterial
         {
             name = name,
-            physicMaterial = new PhysicMaterial(name),
-            groundCategory = ExtendedGroundMaterial.GroundCategory.Road,
+            physicMaterial = StartGrounds.Material(name),
+            groundCategory = category,
             weathers = new List<WeatherGroundMaterialData>
             {
                 new WeatherGroundMaterialData { weather = WeatherGroundMaterialData.Weather.Dry, grip = 1f },

@@ -39,7 +39,7 @@ public static partial class StartVehicle
 
         Prefab("BusPassengersLoad").AddComponent<CargoManager>().settings.capacity = 6000f;
 
-        var sounds = Sounds();
+        var sounds = Sounds(SkidAndWheelsAudio);
         var managers = (GameObject[])typeof(VehicleSounds).GetField("_audioManagers", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(sounds);
         managers[0].AddComponent<BusAudioManager>();
         managers[0].AddComponent<OpenBusDoorAudioManager>();

@@ -79,7 +79,7 @@ public static partial class StartVehicle
         leanControl.frontWheel = new MotorcycleLeanWorkarround.WheelTurn { index = 0, maxAngle = 30f };
         leanControl.rearWheel = new MotorcycleLeanWorkarround.WheelTurn { index = 1, maxAngle = 7f };
 
-        database.userData.userVehicles.Add(new VehicleDatabase.DataModel.UserVehicle { id = id, key = key, motorVehicle = new VehicleDatabase.DataModel.MotorVehicle { SerializedSettings = { SpeedLimit = 50 } }, vehicleSounds = Sounds(), hudData = StartHud.HudData(StartHud.Family.RoadVehicle) });
+        database.userData.userVehicles.Add(new VehicleDatabase.DataModel.UserVehicle { id = id, key = key, motorVehicle = new VehicleDatabase.DataModel.MotorVehicle { SerializedSettings = { SpeedLimit = 50 } }, vehicleSounds = Sounds(SkidAndWheelsAudio), hudData = StartHud.HudData(StartHud.Family.RoadVehicle) });
         pieces.motorVehiclePieceCollections.Add(Pieces(id, key + "Root", key + "Physics"));
     }
 

@@ -43,7 +43,7 @@ public static partial class StartVehicle
         StartScene.Serialize(spreader, "maxSpread", 2f);
         StartScene.Serialize(spreader, "maxSpreadInput", 1f);
 
-        database.userData.userVehicles.Add(new VehicleDatabase.DataModel.UserVehicle { id = SnowPloughId, key = "SnowPlough", snowThickness = true, motorVehicle = new VehicleDatabase.DataModel.MotorVehicle { SerializedSettings = { SpeedLimit = 50 } }, vehicleSounds = Sounds(), hudData = StartHud.HudData(StartHud.Family.RoadVehicle) });
+        database.userData.userVehicles.Add(new VehicleDatabase.DataModel.UserVehicle { id = SnowPloughId, key = "SnowPlough", snowThickness = true, motorVehicle = new VehicleDatabase.DataModel.MotorVehicle { SerializedSettings = { SpeedLimit = 50 } }, vehicleSounds = Sounds(SkidAndWheelsAudio), hudData = StartHud.HudData(StartHud.Family.RoadVehicle) });
         pieces.motorVehiclePieceCollections.Add(Pieces(SnowPloughId, "SnowPloughRoot", "SnowPloughPhysics"));
         VehicleLog.AddProbe(SnowPloughState);
     }

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using TellaDor.Services.Audio.Managers;
 using TellaDor.Vehicles;
 using UnityEngine;
 using VehicleDynamics;
@@ -95,11 +96,22 @@ public static partial class StartVehicle
         var cargo = Prefab("TruckCargo").AddComponent<CargoManager>();
         cargo.settings.capacity = 10000f;
 
-        database.userData.userVehicles.Add(new VehicleDatabase.DataModel.UserVehicle { id = TruckId, key = "Truck", motorVehicle = new VehicleDatabase.DataModel.MotorVehicle { SerializedSettings = { SpeedLimit = 80 } }, vehicleSounds = Sounds(), hudData = StartHud.HudData(StartHud.Family.RoadVehicle) });
+        database.userData.userVehicles.Add(new VehicleDatabase.DataModel.UserVehicle { id = TruckId, key = "Truck", motorVehicle = new VehicleDatabase.DataModel.MotorVehicle { SerializedSettings = { SpeedLimit = 80 } }, vehicleSounds = Sounds(PickupTerrainsAudio), hudData = StartHud.HudData(StartHud.Family.RoadVehicle) });
         var truck = Pieces(TruckId, "TruckRoot", "TruckPhysics");
         truck.cargoPrefab = Piece("cargo", "TruckCargo");
         pieces.motorVehiclePieceCollections.Add(truck);
         VehicleLog.AddProbe(TruckState);
+    }
+
+    /// <summary>
+    /// The off-road truck's wheel sounds: skid, rolling on asphalt or earth, for the grounds the
+    /// scene has.
+    /// </summary>
+    private static void PickupTerrainsAudio(GameObject managers)
+    {
+        var audio = managers.AddComponent<PickupTerrainsAudioManager>();
+        audio._asphaltMaterial = StartGrounds.Material(StartGrounds.Asphalt);
+        audio._gravelMaterial = StartGrounds.Material(StartGrounds.Gravel);
     }
 
     /// <summary>

@@ -78,7 +78,7 @@ public static partial class StartVehicle
         var database = ScriptableObject.CreateInstance<VehicleDatabase.DataModel.DataModelManager>();
         var pieces = service.AddComponent<VehiclePiecesCollection>();
         RegisterPrefabs();
-        database.userData.userVehicles.Add(new VehicleDatabase.DataModel.UserVehicle { id = 1, key = "Car", motorVehicle = new VehicleDatabase.DataModel.MotorVehicle { SerializedSettings = { SpeedLimit = 50 } }, vehicleSounds = Sounds(), hudData = StartHud.HudData(StartHud.Family.RoadVehicle) });
+        database.userData.userVehicles.Add(new VehicleDatabase.DataModel.UserVehicle { id = 1, key = "Car", motorVehicle = new VehicleDatabase.DataModel.MotorVehicle { SerializedSettings = { SpeedLimit = 50 } }, vehicleSounds = Sounds(SkidAndWheelsAudio), hudData = StartHud.HudData(StartHud.Family.RoadVehicle) });
         pieces.motorVehiclePieceCollections.Add(Pieces(1, RootEntity, PhysicsEntity));
         VehicleLog.AddProbe(AidsState);
         VehicleLog.AddProbe(SpeedControlState);
@@ -133,12 +133,14 @@ public static partial class StartVehicle
     }
 
     /// <summary>
-    /// The user vehicle's sounds: one prefab holding its audio managers, the brake assistant's
-    /// alarm (on its own, as it removes itself from a vehicle without one), no sound pieces.
+    /// The user vehicle's sounds: one prefab holding its audio managers (with those that its family
+    /// adds), the brake assistant's alarm (on its own, as it removes itself from a vehicle without
+    /// one), no sound pieces.
     /// </summary>
-    public static VehicleSounds Sounds()
+    public static VehicleSounds Sounds(System.Action<GameObject> familyManagers = null)
     {
         var managers = new GameObject("VehicleAudioManagers");
+        familyManagers?.Invoke(managers);
         managers.AddComponent<TellaDor.Services.Audio.Managers.PickupIgnitionAudioManager>();
         managers.AddComponent<TellaDor.Services.Audio.Managers.ErrorPanelAudioManager>();
         managers.AddComponent<TellaDor.Services.Audio.Managers.ParkingSensorAudioManager>();
@@ -154,6 +156,16 @@ public static partial class StartVehicle
         StartScene.Serialize(sounds, "_audioManagers", new[] { managers, brakeAssistant });
         StartScene.Serialize(sounds, "_audioPieces", new GameObject[0]);
         return sounds;
+    }
+
+    /// <summary>
+    /// The road and skid sounds of the wheels' ground, for the grounds the scene has.
+    /// </summary>
+    private static void SkidAndWheelsAudio(GameObject managers)
+    {
+        var audio = managers.AddComponent<TellaDor.Services.Audio.Managers.SkidAndWheelsAudioManager>();
+        audio._asphaltMaterial = StartGrounds.Material(StartGrounds.Asphalt);
+        audio._gravelMaterial = StartGrounds.Material(StartGrounds.Gravel);
     }
 
     private static void RegisterPrefabs()
@@ -239,6 +251,8 @@ public static partial class StartVehicle
         physics.AddComponent<VehicleInput>();
         physics.AddComponent<VehicleDynamics.Breakdown.BreakdownController>();
         if (automatic) physics.AddComponent<AutomaticIgnitionComponent>();
+        // The skid sound's settings: slip (m/s) from 0 to 10 makes a wheel's share of it.
+        physics.AddComponent<VPAudio>().wheels = new VPAudio.Wheels { skidMinSlip = 0f, skidMaxSlip = 10f, skidIntensity = 1f, skidRatioChangeRate = 5f };
         AddFuelTank(physics);
         for (int axle = 0; axle < axles; axle++)
             foreach (var side in new[] { "L", "R" })

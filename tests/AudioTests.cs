@@ -82,9 +82,9 @@ public class SceneAudioTests
         var ignition = Assert.Single(UnityEngine.Object.FindObjectsOfType<PickupIgnitionAudioManager>());
         Assert.Same(sceneAudio, ignition.transform.parent.GetComponent<SceneAudioService>());
         var model = sim.Resolve<VehicleDynamics.IVehicleService>().MainVehicle.Model3D;
-        Assert.Empty(AkSoundEngine.EventsOn(model));
+        Assert.DoesNotContain(AkSoundEngine.EventsOn(model), e => e.StartsWith("Motor"));
         sim.StartDriving();
-        Assert.Equal(new[] { "Motor_In_4x4", "Motor_On_4x4" }, AkSoundEngine.EventsOn(model));
+        Assert.Equal(new[] { "Motor_In_4x4", "Motor_On_4x4" }, AkSoundEngine.EventsOn(model).Where(e => e.StartsWith("Motor")));
         Assert.True(AkSoundEngine.Rtpc("Rpm_4x4") < 0.1f);
 
         Rewired.ReInput.SetAxis(26, 1f);
@@ -149,7 +149,7 @@ public class PerceptionAudioTests
         PerceptionTests.Perceive(sim, Tags.ExpansionJoint, new Vector3(0, 0, 1));
         PerceptionTests.SetWheelGround(sim, "ExpansionJoint");
         EngineHost.RunFrames(2);
-        PerceptionTests.SetWheelGround(sim, null);
+        PerceptionTests.SetWheelGround(sim, "Asphalt");
         EngineHost.RunFrames(2);
         Assert.Equal(new[] { "Joint_In", "Joint_Out" }, AkSoundEngine.EventsOn(model).Where(e => e.StartsWith("Joint")));
     }
@@ -186,7 +186,8 @@ public class AudioStateActionTests
     {
         var sim = Simulation.Start();
         EngineHost.RunFrames(3);
-        AkSoundEngine.Posted.Clear(); // the start vehicle's own engine sound
+        AkSoundEngine.Posted.Clear(); // the start vehicle's own engine and road sounds
+        AkSoundEngine.Stopped.Clear();
         var go = new GameObject("EngineSounds");
         go.SetActive(false);
         go.AddComponent<TellaDor.Services.FsmInjector>();
@@ -228,7 +229,8 @@ public class AudioManagerRuleTests
     {
         var sim = Simulation.Start();
         EngineHost.RunFrames(3);
-        AkSoundEngine.Posted.Clear(); // the start vehicle's own engine sound
+        AkSoundEngine.Posted.Clear(); // the start vehicle's own engine and road sounds
+        AkSoundEngine.Stopped.Clear();
         var scene = new SceneAudio();
         var horn = sim.Container.InstantiateComponentOnNewGameObject<HornAudioManager>("Horn", new object[] { scene });
         Assert.Same(horn, scene.Managers.Single());
@@ -253,7 +255,8 @@ public class AudioManagerRuleTests
     {
         var sim = Simulation.Start();
         EngineHost.RunFrames(3);
-        AkSoundEngine.Posted.Clear(); // the start vehicle's own engine sound
+        AkSoundEngine.Posted.Clear(); // the start vehicle's own engine and road sounds
+        AkSoundEngine.Stopped.Clear();
         var blinkers = sim.Container.InstantiateComponentOnNewGameObject<BlinkersAudioManager>("Blinkers", new object[] { new SceneAudio() });
         blinkers.Init();
         var model = sim.Resolve<VehicleDynamics.IVehicleService>().MainVehicle.Model3D;
@@ -298,7 +301,8 @@ public class AudioManagerRuleTests
     {
         var sim = Simulation.Start();
         EngineHost.RunFrames(3);
-        AkSoundEngine.Posted.Clear(); // the start vehicle's own engine sound
+        AkSoundEngine.Posted.Clear(); // the start vehicle's own engine and road sounds
+        AkSoundEngine.Stopped.Clear();
         var doors = sim.Container.InstantiateComponentOnNewGameObject<OpenBusDoorAudioManager>("Doors", new object[] { new SceneAudio() });
         doors.Init();
         var model = sim.Resolve<VehicleDynamics.IVehicleService>().MainVehicle.Model3D;
@@ -324,7 +328,8 @@ public class AudioManagerRuleTests
         var air = sim.Container.InstantiateComponentOnNewGameObject<AirBrakeAudioManager>("AirBrake", new object[] { new SceneAudio() });
         air.Init();
         EngineHost.RunFrames(1500);
-        AkSoundEngine.Posted.Clear(); // the start vehicle's own engine sound
+        AkSoundEngine.Posted.Clear(); // the start vehicle's own engine and road sounds
+        AkSoundEngine.Stopped.Clear();
         var model = sim.Resolve<VehicleDynamics.IVehicleService>().MainVehicle.Model3D;
 
         foreach (var brake in new[] { 0.2f, 0f, 1f, 0.05f, 1f, 0f })

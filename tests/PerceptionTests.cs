@@ -163,10 +163,15 @@ public class PerceptionTests
         return entity;
     }
 
+    /// <summary>A ground of that material under the whole car, a centimetre above the road, which its wheels find in the next step.</summary>
     internal static void SetWheelGround(Simulation sim, string material)
     {
-        foreach (var wheel in sim.Resolve<IVehicleService>().MainVehicle.Dynamics.VehicleBase.wheelState)
-            wheel.lastGroundHit = new GroundMaterialHit { physicMaterial = material == null ? null : new PhysicMaterial(material) };
+        var body = sim.Resolve<IVehicleService>().MainVehicle.Dynamics.VehicleTransform.Transform;
+        var ground = GameObject.Find("WheelGround") ?? new GameObject("WheelGround") { layer = LayerMask.NameToLayer("P_Ground") };
+        var box = ground.GetComponent<BoxCollider>() ?? ground.AddComponent<BoxCollider>();
+        box.sharedMaterial = StartGrounds.Material(material);
+        box.center = body.position + new Vector3(0, -0.04f, 0);
+        box.size = new Vector3(4, 0.1f, 8);
     }
 
     [Fact]

@@ -211,33 +211,39 @@ public class OffroadTests
     public void WheelsOffTheSceneryGroundsReportOffroadByCountAndBackOnroad()
     {
         var sim = Simulation.Start();
-        var asphalt = new PhysicMaterial();
-        sim.Resolve<TellaDor.Configuration.IConfiguration>().GetSetting<TellaDor.Services.SceneryService.BasicScenerySetting>().allowedGrounds = new[] { asphalt };
-        var road = new GroundMaterial { physicMaterial = asphalt };
-        var grass = new GroundMaterial { physicMaterial = new PhysicMaterial() };
-
         var physics = new GameObject("Car");
         var controller = physics.AddComponent<VPVehicleController>();
         var vehicle = physics.AddComponent<Vehicle>();
         var offroad = physics.AddComponent<OffroadController>();
         sim.Container.InjectGameObject(physics);
         EngineHost.RunFrame();
-        foreach (var wheel in controller.wheelState) wheel.groundMaterial = road;
         vehicle.Init(controller);
         var reports = new System.Collections.Generic.List<int>();
         offroad.OnOffroad += count => reports.Add(count);
         offroad.OnOnroad += () => reports.Add(0);
+        GameObject Gravel(float x)
+        {
+            var gravel = new GameObject("Gravel") { layer = LayerMask.NameToLayer("P_Ground") };
+            var box = gravel.AddComponent<BoxCollider>();
+            box.sharedMaterial = StartGrounds.Material(StartGrounds.Gravel);
+            box.center = new Vector3(x, -0.04f, 1.3f);
+            box.size = new Vector3(0.5f, 0.1f, 0.5f);
+            return gravel;
+        }
 
         EngineHost.RunFrame();
         Assert.False(offroad.IsOffroad);
-        controller.wheelState[0].groundMaterial = grass;
+        var left = Gravel(-0.8f);
         EngineHost.RunFrame();
-        controller.wheelState[1].groundMaterial = grass;
+        var right = Gravel(0.8f);
         EngineHost.RunFrame();
-        controller.wheelState[1].groundMaterial = null;
+        physics.transform.position = Vector3.up * 2;
         EngineHost.RunFrame();
-        controller.wheelState[0].groundMaterial = road;
-        controller.wheelState[1].groundMaterial = road;
+        Assert.False(controller.wheelState[1].grounded);
+        physics.transform.position = Vector3.zero;
+        Object.Destroy(left);
+        Object.Destroy(right);
+        EngineHost.RunFrame();
         EngineHost.RunFrame();
         Assert.Equal(new[] { 1, 2, 0 }, reports);
     }
@@ -317,6 +323,8 @@ public class SensorTests
         Assert.Equal(10f, sensors.BrakePressure);
 
         var body = vehicle.VehicleBase.transform;
+        // Lifted off the road, whose contacts are level, the wheels' contact points follow the body.
+        body.position += Vector3.up * 2f;
         body.rotation = Quaternion.Euler(-10f, 0f, 0f);
         EngineHost.RunFrames(2);
         var inclinometer = vehicle.GetComponent<InclinometerController>();

@@ -86,7 +86,10 @@ namespace VehicleDynamics
         public void Init(VehicleBase vehicleBase)
         {
             VehicleBase = vehicleBase;
-            wheelStates = vehicleBase.wheelState.Select((w, i) => (IWheelState)new VehicleDynamicWheelState(vehicleBase, i)).ToArray();
+            // The package's wheel states become the project's, which its parts read through IWheelState.
+            for (int i = 0; i < vehicleBase.wheelState.Length; i++)
+                if (vehicleBase.wheelState[i] != null) vehicleBase.wheelState[i] = new VehicleDynamicWheelState(vehicleBase.wheelState[i], i);
+            wheelStates = vehicleBase.wheelState.Cast<IWheelState>().ToArray();
 
             interiorComponents.Add(this);
             interiorComponents.AddRange(GetComponentsInChildren<MonoBehaviour>(true).Where(c => c != this));

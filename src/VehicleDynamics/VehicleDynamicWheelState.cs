@@ -4,25 +4,29 @@ using VehicleDynamics.Components;
 namespace VehicleDynamics
 {
     /// <summary>
-    /// One wheel of the physics controller seen through IWheelState.
+    /// One wheel of the physics controller: the package's wheel state, seen also through
+    /// IWheelState.
     /// </summary>
-    public class VehicleDynamicWheelState : IWheelState
+    public class VehicleDynamicWheelState : VehicleBase.WheelState, IWheelState
     {
-        private readonly VehicleBase vehicleBase;
         private readonly int index;
 
-        public VehicleDynamicWheelState(VehicleBase vehicleBase, int index)
+        /// <summary>
+        /// Takes the place of the package's state of the wheel at that index, with its collider.
+        /// </summary>
+        public VehicleDynamicWheelState(VehicleBase.WheelState state, int index)
         {
-            this.vehicleBase = vehicleBase;
             this.index = index;
+            wheelCol = state.wheelCol;
+            steerable = state.steerable;
         }
 
         public string wheelColName => "wheel_" + index / 2 + (index % 2 == 0 ? "_L" : "_R");
-        public float angularVelocity => vehicleBase.wheelState[index].angularVelocity;
-        public GroundMaterial groundMaterial => vehicleBase.wheelState[index].groundMaterial;
-        public bool grounded => vehicleBase.wheelState[index].grounded;
-        public GroundMaterialHit lastGroundHit => vehicleBase.wheelState[index].lastGroundHit;
-        public float combinedTireSlip => vehicleBase.wheelState[index].combinedTireSlip;
-        public float normalizedload => vehicleBase.wheelState[index].normalizedLoad;
+        float IWheelState.angularVelocity => angularVelocity;
+        GroundMaterial IWheelState.groundMaterial => groundMaterial;
+        bool IWheelState.grounded => grounded;
+        GroundMaterialHit IWheelState.lastGroundHit => lastGroundHit;
+        float IWheelState.combinedTireSlip => combinedTireSlip;
+        public float normalizedload => normalizedLoad;
     }
 }

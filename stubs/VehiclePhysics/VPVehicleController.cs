@@ -1,4 +1,4 @@
-// Stand-in for the vehicle physics package's VPVehicleController: a plain longitudinal and yaw model fed by data bus channel 0 (and the simulator's ignition on channel 3) that writes speed, rpm, gear and engine state to channel 1.
+// Stand-in for the vehicle physics package's VPVehicleController: a plain longitudinal and yaw model fed by data bus channel 0 (and the simulator's ignition on channel 3) that writes speed, rpm, gear and engine state to channel 1; each wheel finds its ground below it.
 using System;
 using UnityEngine;
 
@@ -42,6 +42,13 @@ namespace VehiclePhysics
         private float load;
         private int gear;
         private Gearbox.AutomaticGear mode = Gearbox.AutomaticGear.P;
+        private GroundMaterialManagerBase groundMaterialManager;
+        private float lastSpeed;
+
+        /// <summary>
+        /// How far below its centre a wheel reaches for the ground: its radius and the suspension's travel.
+        /// </summary>
+        private const float SuspensionTravel = 0.3f;
 
         public override int GetAxleCount() => axles.Length;
 
@@ -106,19 +113,66 @@ namespace VehiclePhysics
             speed = Mathf.Abs(speed) <= braking ? 0f : speed - Mathf.Sign(speed) * braking;
             rpm = engineWorking ? Mathf.Lerp(idleRpm, maxRpm, Mathf.Max(throttle, gear != 0 ? Mathf.Abs(speed) / limit : 0f)) : 0f;
 
+            float yawRate = speed * Mathf.Tan(steer * maxSteerAngle * Mathf.Deg2Rad) / wheelbase;
+            float asked = new Vector2((speed - lastSpeed) / dt, speed * yawRate).magnitude;
+            lastSpeed = speed;
+            int groundLayers = GroundLayers();
+            if (groundMaterialManager == null) groundMaterialManager = FindObjectOfType<GroundMaterialManagerBase>();
             for (int i = 0; i < wheelState.Length; i++)
             {
                 wheelState[i].steerAngle = i < 2 ? steer * maxSteerAngle : 0f;
                 wheelState[i].angularVelocity = speed / 0.35f;
-                wheelState[i].grounded = true;
-                wheelState[i].suspensionCompression = 0.5f;
                 wheelState[i].normalizedLoad = 1f;
+                float x = i % 2 == 0 ? -track / 2f : track / 2f;
                 float z = axles.Length > 1 ? wheelbase * (0.5f - (float)(i / 2) / (axles.Length - 1)) : 0f;
-                wheelState[i].hit.point = transform.TransformPoint(new Vector3(i % 2 == 0 ? -track / 2f : track / 2f, -wheelRadius, z));
+                UpdateGround(wheelState[i], transform.TransformPoint(new Vector3(x, wheelRadius, z)), groundLayers);
+                if (!wheelState[i].grounded) wheelState[i].hit.point = transform.TransformPoint(new Vector3(x, -wheelRadius, z));
+                // The tyre slides, at the vehicle's speed, when the acceleration asked of it (along
+                // and across) is more than its ground's grip holds.
+                float grip = wheelState[i].groundMaterial != null ? wheelState[i].groundMaterial.grip : 1f;
+                wheelState[i].combinedTireSlip = wheelState[i].grounded && asked > grip * -Physics.gravity.y ? Mathf.Abs(speed) : 0f;
             }
-            float yaw = speed * Mathf.Tan(steer * maxSteerAngle * Mathf.Deg2Rad) / wheelbase * Mathf.Rad2Deg * dt;
+            float yaw = yawRate * Mathf.Rad2Deg * dt;
             transform.rotation = transform.rotation * Quaternion.Euler(0f, yaw, 0f);
             transform.position += transform.forward * speed * dt;
+        }
+
+        /// <summary>
+        /// The wheel touches the nearest solid collider within its reach straight below its centre
+        /// (not the vehicle's own, nor a deformable surface on the water layer): its contact, its
+        /// physic material and the ground material that the scene's ground material manager gives
+        /// it. Off the ground it has neither.
+        /// </summary>
+        private void UpdateGround(WheelState wheel, Vector3 centre, int groundLayers)
+        {
+            wheel.grounded = Physics.Raycast(centre, -transform.up, out RaycastHit ground, wheelRadius + SuspensionTravel, groundLayers, QueryTriggerInteraction.Ignore);
+            if (!wheel.grounded)
+            {
+                wheel.suspensionCompression = 0f;
+                wheel.hit.collider = null;
+                wheel.lastGroundHit = default;
+                wheel.groundMaterial = null;
+                return;
+            }
+            wheel.suspensionCompression = 0.5f;
+            wheel.hit.point = ground.point;
+            wheel.hit.normal = ground.normal;
+            wheel.hit.collider = ground.collider;
+            var groundHit = new GroundMaterialHit { physicMaterial = ground.collider.sharedMaterial };
+            if (groundMaterialManager != null && wheel.groundMaterial != null) groundMaterialManager.GetGroundMaterialCached(this, groundHit, ref wheel.lastGroundHit, ref wheel.groundMaterial);
+            else
+            {
+                wheel.lastGroundHit = groundHit;
+                wheel.groundMaterial = groundMaterialManager != null ? groundMaterialManager.GetGroundMaterial(this, groundHit) : null;
+            }
+        }
+
+        private int GroundLayers()
+        {
+            int own = 0;
+            foreach (var collider in GetComponentsInChildren<Collider>())
+                if (!collider.isTrigger) own |= 1 << collider.gameObject.layer;
+            return Physics.DefaultRaycastLayers & ~own & ~(1 << LayerMask.NameToLayer("Water"));
         }
 
         /// <summary>

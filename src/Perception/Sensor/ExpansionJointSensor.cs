@@ -234,7 +234,7 @@ namespace Perception.Sensor
                 var dynamics = vehicleService.MainVehicle.Dynamics;
                 if (dynamics != null)
                 {
-                    foreach (VehiclePhysics.VehicleBase.WheelState wheel in dynamics.VehicleBase.wheelState)
+                    foreach (VehiclePhysics.VehicleBase.WheelState wheel in dynamics.Wheels.WheelStates())
                     {
                         CheckWheelContact(wheel, ref isEntering, ref isExiting);
                     }
