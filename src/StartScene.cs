@@ -62,6 +62,7 @@ public static class StartScene
         sceneContext.Installers.Add(StartVehicle.AddVehicleInstaller(scene));
         sceneContext.Installers.Add(StartEnvironment.AddEnvironmentInstaller(scene));
         sceneContext.Installers.Add(StartInfractions.AddInfractionInstaller(scene));
+        StartPassengers.AddToScene(scene, sceneContext);
         sceneContext.Installers.Add(StartReplay.AddReplayInstaller(scene));
         sceneContext.Installers.Add(StartHud.AddHudInstaller(scene));
         var scenery = scene.AddComponent<Assets.platform.installers.SceneryServiceInstaller>();

@@ -211,3 +211,53 @@ public class PassengerTests
         Assert.Contains("Bus stop with undefined positions for unboard passengers", sim.Log);
     }
 }
+
+public class BusStopTests
+{
+    private static void Drive(float throttle, int frames)
+    {
+        Rewired.ReInput.SetAxis(0, 0f);
+        Rewired.ReInput.SetAxis(26, throttle);
+        EngineHost.RunFrames(frames);
+        Rewired.ReInput.SetAxis(26, 0f);
+        Rewired.ReInput.SetAxis(0, 1f);
+        EngineHost.RunFrames(120);
+    }
+
+    private static void ToggleMainDoor()
+    {
+        Rewired.ReInput.SetButton(122, true);
+        EngineHost.RunFrames(2);
+        Rewired.ReInput.SetButton(122, false);
+        EngineHost.RunFrames(2);
+    }
+
+    [Fact]
+    public void TheBusTakesOnTheWaitingPassengersAtItsStopWithADoorOpenAndTheyGetOffAtTheNext()
+    {
+        var sim = Simulation.Start(("VEHICLE_TYPE", "Bus"));
+        EngineHost.RunFrames(3);
+        var bus = sim.Resolve<IVehicleService>().MainVehicle;
+        var load = bus.Dynamics.GetInteriorComponent<ICargo>();
+        var stops = UnityEngine.Object.FindObjectsOfType<BusStopPassengersDescriptor>();
+        Assert.Equal(2, stops.Length);
+        Assert.All(stops, stop => Assert.All(stop.boardPassengers, place => Assert.NotNull(place.GetComponentInChildren<PassengerDescriptor>())));
+        Assert.Contains("Bus stop selected: BusStop1", sim.Log);
+        sim.StartDriving();
+        Drive(1f, 465);
+        Assert.Equal(0f, load.FillLevel());
+        ToggleMainDoor();
+        Assert.Contains("Bus stop [BusStop1]: 2 passengers boarded, 0 alighted, 2 on board", sim.Log);
+        Assert.Equal(2 * BusPassengers.PassengerMass / load.Payload, load.FillLevel(), 4);
+
+        ToggleMainDoor();
+        Drive(0.5f, 925);
+        Assert.Contains("Bus stop nearby: BusStop2", sim.Log);
+        Assert.True(bus.GetComponentInVehicle<IBusPassengers>().AnyStopRequest());
+        ToggleMainDoor();
+        Assert.Contains("Bus stop [BusStop2]: 2 passengers boarded, 2 alighted, 2 on board", sim.Log);
+        var stop2 = System.Array.Find(stops, stop => stop.name == "BusStop2");
+        Assert.All(stop2.unboardPassengers, place => Assert.NotNull(place.GetComponentInChildren<PassengerDescriptor>()));
+        Assert.False(bus.GetComponentInVehicle<IBusPassengers>().AnyStopRequest());
+    }
+}
