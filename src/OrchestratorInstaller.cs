@@ -11,7 +11,8 @@ using Zenject;
 /// <summary>
 /// Installer of the scene context: the orchestrator, its plugins and the order they come up in,
 /// taken from the Orchestrator_Plugins setting (contract type names, comma separated), and the
-/// scene's services: object creation, culling and scene audio.
+/// scene's services: object creation, culling (and the scene's legacy culling of its deformable
+/// surfaces, where it has one) and scene audio.
 /// </summary>
 public class OrchestratorInstaller : JALTALORMonoInstaller
 {
@@ -25,6 +26,7 @@ public class OrchestratorInstaller : JALTALORMonoInstaller
         Container.Bind<GlobalOrchestratorFromList>().AsSingle();
         Container.BindInterfacesAndSelfTo<GameObjectCreationService>().FromNewComponentOnNewGameObject().AsSingle();
         Container.Bind<Core.CullingSystem.CullingManager>().FromNewComponentOnNewGameObject().AsSingle().NonLazy();
+        Container.Bind<Legacy.Culling.CullingManager>().FromComponentInHierarchy().AsSingle();
         Container.BindInterfacesTo<CullingService>().AsSingle();
         Container.BindInterfacesTo<TellaDor.Services.Audio.SceneAudioService>().FromNewComponentOnNewGameObject().AsSingle();
         Container.BindIFactory<GameObject[], GameObject, bool>().FromFactory<TellaDor.Services.Audio.LogicVehicleSoundsFactory>();

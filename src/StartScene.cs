@@ -61,6 +61,7 @@ public static class StartScene
         sceneContext.Installers.Add(StartVehicle.AddDataBusInstaller(scene));
         sceneContext.Installers.Add(StartVehicle.AddVehicleInstaller(scene));
         sceneContext.Installers.Add(StartEnvironment.AddEnvironmentInstaller(scene));
+        StartSnow.AddToScene(scene);
         sceneContext.Installers.Add(StartInfractions.AddInfractionInstaller(scene));
         StartPassengers.AddToScene(scene, sceneContext);
         sceneContext.Installers.Add(StartReplay.AddReplayInstaller(scene));

@@ -4,8 +4,8 @@ namespace VehicleDynamics
 {
     /// <summary>
     /// The snow plough: a hydraulic lift carrying a left and a right blade, and the salt spreader.
-    /// Each frame it moves the lift, hands the blades the snow above their edge and the vehicle's
-    /// speed, and runs the spreader.
+    /// Each frame it moves the lift (raising the plough), hands the blades the snow above their
+    /// edge and the vehicle's speed, and runs the spreader.
     /// </summary>
     public class SnowPlow : MonoBehaviour, ISnowPlow, IVehicleReliant
     {
@@ -17,6 +17,7 @@ namespace VehicleDynamics
         [SerializeField] private Vector2 liftLimits = new Vector2(0f, 0.5f);
 
         private Vehicle vehicle;
+        private Vector3 loweredPosition;
         private float liftInput;
         private float snowHeight;
         private bool hydraulicFailure;
@@ -48,6 +49,7 @@ namespace VehicleDynamics
         {
             saltSpreader.Init();
             Lift = liftLimits.x;
+            loweredPosition = transform.localPosition;
         }
 
         private void Update()
@@ -70,6 +72,8 @@ namespace VehicleDynamics
             Range = liftLimits.y - liftLimits.x;
             LiftFromMinimum = Lift - liftLimits.x;
             LiftPercentage = Mathf.InverseLerp(liftLimits.x, liftLimits.y, Lift);
+            // The lift raises the plough, with its blades, above where it rests lowered.
+            transform.localPosition = loweredPosition + Vector3.up * LiftFromMinimum;
         }
     }
 }
