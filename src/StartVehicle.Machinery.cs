@@ -15,7 +15,8 @@ using VehiclePhysics.Specialized;
 /// bulldozer with blade and ripper, the motor grader, the backhoe loader and the diesel-electric
 /// haul truck. Each has the key with the seat belt that must be fastened to start (the ignition
 /// that blockers hold) and the machinery input's modules of its tools; the wheeled ones also the
-/// road driver input for steering, pedals and selector. A machine has no parking sensor.
+/// road driver input for steering, pedals and selector. A machine has no parking sensor. The
+/// wheel loader's bucket cuts the deformable terrain of a mining scene.
 /// </summary>
 public static partial class StartVehicle
 {
@@ -165,6 +166,9 @@ public static partial class StartVehicle
         var loader = physics.AddComponent<WheelLoaderControl>();
         loader.boomJoint = Part(physics, "Boom", new Vector3(0f, 1f, 2f)).transform;
         loader.bucketJoint = Part(loader.boomJoint.gameObject, "Bucket", new Vector3(0f, 0f, 2f)).transform;
+        // The bucket cuts the deformable terrain it reaches into.
+        loader.bucketJoint.gameObject.AddComponent<BoxCollider>().size = new Vector3(2.4f, 0.6f, 0.8f);
+        loader.bucketJoint.gameObject.AddComponent<TellaDor.Services.DeformableTerrains.TerrainModifier>();
         WheeledMachine(root, physics);
     }
 
@@ -268,6 +272,8 @@ public static partial class StartVehicle
         if (body is VPHydraulicTrackedVehicleController tracked) parts.Add(string.Format("tracks {0:0.0}/{1:0.0}", tracked.leftTrackInput, tracked.rightTrackInput));
         var seat = vehicle.Dynamics.GetInteriorComponent<VehicleDynamics.BackhoeLoader>();
         if (seat != null) parts.Add("seat " + seat.SeatPosition);
+        var soil = Object.FindObjectOfType<TellaDor.Services.DeformableTerrains.Manager>();
+        if (soil != null) parts.Add("dug soil particles " + soil.GetNActiveParticles());
         return parts.Count == 0 ? null : string.Join(", ", parts);
     }
 }

@@ -106,3 +106,24 @@ public class DeformableTerrainTests
         Assert.Equal(1, infractions.Count(StartInfractions.WrongDumperFillId));
     }
 }
+
+public class SoilBankTests
+{
+    [Fact]
+    public void TheWheelLoadersLoweredBucketDigsATrenchThroughTheWorksAreasSoilBank()
+    {
+        var sim = Simulation.Start(("VEHICLE_TYPE", "WheelLoader"), ("Product_Has_DeformableMeshes", "true"));
+        EngineHost.RunFrames(3);
+        var bank = Object.FindObjectOfType<DeformableTerrain>();
+        Assert.True(bank.IsInitialized);
+        Assert.Equal(StartTerrain.BankHeight, bank.GetHeight(16, 5, false), 3);
+        Rewired.ReInput.SetButton(32, true);
+        sim.StartDriving();
+        Rewired.ReInput.SetAxis(26, 0.4f);
+        EngineHost.RunFrames(650);
+
+        Assert.True(bank.GetHeight(16, 5, false) < StartTerrain.BankHeight - 1f);
+        Assert.Equal(StartTerrain.BankHeight, bank.GetHeight(4, 5, false), 3);
+        Assert.True(Object.FindObjectOfType<Manager>().GetNActiveParticles() > 0);
+    }
+}
