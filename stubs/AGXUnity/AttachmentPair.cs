@@ -6,6 +6,5 @@ namespace AGXUnity
     public class AttachmentPair
     {
         public GameObject ReferenceObject;
-        public GameObject ConnectedObject;
     }
 }

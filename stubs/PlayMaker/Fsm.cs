@@ -2,7 +2,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Reflection;
 using UnityEngine;
 
 namespace HutongGames.PlayMaker
@@ -24,9 +23,7 @@ namespace HutongGames.PlayMaker
         private bool started;
         private int transitionDepth;
 
-        public MonoBehaviour Owner => owner;
         public GameObject GameObject => owner != null ? owner.gameObject : null;
-        public bool Started => started;
         public FsmState ActiveState => States.FirstOrDefault(s => s.Name == ActiveStateName);
 
         public FsmState AddState(string name)

@@ -1,13 +1,10 @@
 // Stand-in for PlayMaker's FsmStateAction: the base of the actions a state runs (stand-in, not the vendor's code).
-using UnityEngine;
-
 namespace HutongGames.PlayMaker
 {
     public abstract class FsmStateAction
     {
         public Fsm Fsm { get; internal set; }
         public FsmState State { get; internal set; }
-        public GameObject Owner => Fsm?.GameObject;
         public bool Finished { get; internal set; }
 
         public virtual void Awake() { }

@@ -7,7 +7,6 @@ public class PlayMakerFSM : MonoBehaviour
     [SerializeField] private Fsm fsm = new Fsm();
 
     public Fsm Fsm => fsm;
-    public string FsmName { get => fsm.Name; set => fsm.Name = value; }
     public FsmVariables FsmVariables => fsm.Variables;
     public string ActiveStateName => fsm.ActiveStateName;
 

@@ -5,8 +5,6 @@ namespace Rewired
 {
     public class Keyboard
     {
-        public bool GetKey(WindowsKeyboardKeyCode key) => ReInput.Key(key).current != 0f;
         public bool GetKeyDown(WindowsKeyboardKeyCode key) { var v = ReInput.Key(key); return v.current != 0f && v.previous == 0f; }
-        public bool GetKeyUp(WindowsKeyboardKeyCode key) { var v = ReInput.Key(key); return v.current == 0f && v.previous != 0f; }
     }
 }

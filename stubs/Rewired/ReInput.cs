@@ -29,8 +29,6 @@ namespace Rewired
         private static readonly Dictionary<WindowsKeyboardKeyCode, Value> keys = new Dictionary<WindowsKeyboardKeyCode, Value>();
         private static readonly Dictionary<string, Player> playersByName = new Dictionary<string, Player>();
 
-        public static bool isReady => true;
-
         public static readonly PlayerHelper players = new PlayerHelper();
         public static readonly ControllerHelper controllers = new ControllerHelper();
         public static readonly MappingHelper mapping = new MappingHelper();

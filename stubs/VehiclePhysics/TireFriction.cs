@@ -14,7 +14,6 @@ namespace VehiclePhysics
             public UnityEngine.Vector2 peak = new UnityEngine.Vector2(1.5f, 1.0f);
         }
 
-        public float gripMultiplier = 1.0f;
         public Model model = Model.Parametric;
         public Settings settings = new Settings();
     }

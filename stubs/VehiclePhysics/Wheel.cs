@@ -4,7 +4,6 @@ namespace VehiclePhysics
 {
     public class Wheel : Block
     {
-        public float driveTorque;
         public float brakeTorque;
         public TireFriction tireFriction;
         public float radius = 0.5f;

@@ -52,12 +52,6 @@ namespace Zenject
         }
 
         public IEnumerable<Type> ConcretesFor(Type contract) => ToTypes.Count == 0 ? new[] { contract } : (IEnumerable<Type>)ToTypes;
-        public Type FirstConcrete => ToTypes.Count > 0 ? ToTypes[0] : Contracts.FirstOrDefault();
-
-        public void AddArgs(object[] args)
-        {
-            foreach (var a in args) if (a != null) Args.Add(new TypeValuePair(a.GetType(), a));
-        }
 
         public void AddCondition(Func<InjectContext, bool> condition)
         {
@@ -80,46 +74,25 @@ namespace Zenject
 
         public ConcreteIdBinder<TContract> To<TConcrete>() => To(typeof(TConcrete));
         public ConcreteIdBinder<TContract> To(params Type[] concreteTypes) => Set(i => i.ToTypes = concreteTypes.ToList());
-        public ConcreteIdBinder<TContract> ToSelf() => Set(i => i.ToTypes.Clear());
         public ConcreteIdBinder<TContract> WithId(object id) => Set(i => i.Id = id);
 
-        public ConcreteIdBinder<TContract> FromNew() => From(FromKinds.New);
         public ConcreteIdBinder<TContract> FromInstance(TContract instance) => From(FromKinds.Instance, i => i.Instance = instance);
         public ConcreteIdBinder<TContract> FromMethod(Func<InjectContext, TContract> method) => From(FromKinds.Method, i => i.Method = ctx => method(ctx));
-        public ConcreteIdBinder<TContract> FromMethod(Func<TContract> method) => From(FromKinds.Method, i => i.Method = ctx => method());
-        public ConcreteIdBinder<TContract> FromFactory<TFactory>() where TFactory : IFactory => From(FromKinds.CustomFactory, i => i.FactoryType = typeof(TFactory));
         public ConcreteIdBinder<TContract> FromResolve() => From(FromKinds.Resolve, i => i.ResolveId = null);
-        public ConcreteIdBinder<TContract> FromResolve(object subIdentifier) => From(FromKinds.Resolve, i => i.ResolveId = subIdentifier);
-        public ConcreteIdBinder<TContract> FromResolveGetter<TObj>(Func<TObj, TContract> getter) =>
-            From(FromKinds.ResolveGetter, i => { i.GetterSource = typeof(TObj); i.Getter = o => getter((TObj)o); });
         public ConcreteIdBinder<TContract> FromComponentInNewPrefab(Object prefab) => From(FromKinds.ComponentInNewPrefab, i => i.Prefab = prefab);
         public ConcreteIdBinder<TContract> FromComponentInNewPrefabResource(string resourcePath) => From(FromKinds.ComponentInNewPrefabResource, i => i.ResourcePath = resourcePath);
         public ConcreteIdBinder<TContract> FromNewComponentOnNewGameObject() => From(FromKinds.NewComponentOnNewGameObject);
-        public ConcreteIdBinder<TContract> FromNewComponentOnNewPrefab(Object prefab) => From(FromKinds.NewComponentOnNewPrefab, i => i.Prefab = prefab);
-        public ConcreteIdBinder<TContract> FromNewComponentOn(GameObject gameObject) => From(FromKinds.NewComponentOn, i => i.Target = gameObject);
-        public ConcreteIdBinder<TContract> FromComponentOn(GameObject gameObject) => From(FromKinds.ComponentOn, i => i.Target = gameObject);
-        public ConcreteIdBinder<TContract> FromComponentInHierarchy() => From(FromKinds.ComponentInHierarchy);
-        public ConcreteIdBinder<TContract> FromComponentsInHierarchy() => From(FromKinds.ComponentsInHierarchy);
-        public ConcreteIdBinder<TContract> FromScriptableObjectResource(string resourcePath) => From(FromKinds.ScriptableObjectResource, i => i.ResourcePath = resourcePath);
-        public ConcreteIdBinder<TContract> FromNewScriptableObjectResource(string resourcePath) => From(FromKinds.NewScriptableObjectResource, i => i.ResourcePath = resourcePath);
 
         public ConcreteIdBinder<TContract> WithGameObjectName(string name) => Set(i => i.GameObjectName = name);
         public ConcreteIdBinder<TContract> UnderTransformGroup(string groupName) => Set(i => i.GroupName = groupName);
-        public ConcreteIdBinder<TContract> UnderTransform(Transform parent) => Set(i => i.Parent = parent);
-        public ConcreteIdBinder<TContract> WithArguments(params object[] args) => Set(i => i.AddArgs(args));
 
         public ConcreteIdBinder<TContract> AsSingle() => Set(i => i.Scope = ScopeTypes.Singleton);
         public ConcreteIdBinder<TContract> AsCached() => Set(i => i.Scope = ScopeTypes.Cached);
         public ConcreteIdBinder<TContract> AsTransient() => Set(i => i.Scope = ScopeTypes.Transient);
         public ConcreteIdBinder<TContract> NonLazy() => Set(i => i.NonLazy = true);
-        public ConcreteIdBinder<TContract> Lazy() => Set(i => i.NonLazy = false);
 
         public ConcreteIdBinder<TContract> WhenInjectedInto<T>() => WhenInjectedInto(typeof(T));
         public ConcreteIdBinder<TContract> WhenInjectedInto(params Type[] targets) => Set(i => i.AddCondition(BindInfo.InjectedInto(targets)));
-        public ConcreteIdBinder<TContract> When(Func<InjectContext, bool> condition) => Set(i => i.AddCondition(condition));
-
-        /// <summary>Drops this binding when the container already had one for the same contracts and id.</summary>
-        public ConcreteIdBinder<TContract> IfNotBound() => Set(i => i.Owner.DropIfAlreadyBound(i));
     }
 
     /// <summary>The chain after BindFactory / BindIFactory: From* choose how values are built, When*/WithId apply to the factory itself.</summary>
@@ -132,21 +105,11 @@ namespace Zenject
         private FactoryBinder<TValue> SetInner(Action<BindInfo> change) { change(Inner); return this; }
         private FactoryBinder<TValue> SetOuter(Action<BindInfo> change) { change(Outer); return this; }
 
-        public FactoryBinder<TValue> To<TConcrete>() where TConcrete : TValue => SetInner(i => i.ToTypes = new List<Type> { typeof(TConcrete) });
-        public FactoryBinder<TValue> FromNew() => SetInner(i => i.Kind = FromKinds.New);
         public FactoryBinder<TValue> FromComponentInNewPrefab(Object prefab) => SetInner(i => { i.Kind = FromKinds.ComponentInNewPrefab; i.Prefab = prefab; });
-        public FactoryBinder<TValue> FromComponentInNewPrefabResource(string path) => SetInner(i => { i.Kind = FromKinds.ComponentInNewPrefabResource; i.ResourcePath = path; });
-        public FactoryBinder<TValue> FromNewComponentOnNewGameObject() => SetInner(i => i.Kind = FromKinds.NewComponentOnNewGameObject);
         public FactoryBinder<TValue> FromFactory<TCustomFactory>() where TCustomFactory : IFactory =>
             SetInner(i => { i.Kind = FromKinds.CustomFactory; i.FactoryType = typeof(TCustomFactory); });
-        public FactoryBinder<TValue> WithGameObjectName(string name) => SetInner(i => i.GameObjectName = name);
-        public FactoryBinder<TValue> UnderTransformGroup(string groupName) => SetInner(i => i.GroupName = groupName);
-        public FactoryBinder<TValue> UnderTransform(Transform parent) => SetInner(i => i.Parent = parent);
 
-        public FactoryBinder<TValue> WithId(object id) => SetOuter(i => i.Id = id);
-        public FactoryBinder<TValue> NonLazy() => SetOuter(i => i.NonLazy = true);
         public FactoryBinder<TValue> WhenInjectedInto<T>() => WhenInjectedInto(typeof(T));
         public FactoryBinder<TValue> WhenInjectedInto(params Type[] targets) => SetOuter(i => i.AddCondition(BindInfo.InjectedInto(targets)));
-        public FactoryBinder<TValue> When(Func<InjectContext, bool> condition) => SetOuter(i => i.AddCondition(condition));
     }
 }

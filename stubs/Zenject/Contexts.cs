@@ -24,8 +24,6 @@ namespace Zenject
         public bool HasInstalled { get; private set; }
         public bool HasResolved { get; private set; }
 
-        public void AddNormalInstaller(InstallerBase installer) => normalInstallers.Add(installer);
-
         /// <summary>
         /// The lifecycle both contexts share: PreInstall; bind the context, ZenjectSceneLoader and extra bindings; each installer
         /// injected then installed (plain, ScriptableObject, Mono, prefab); PostInstall; PreResolve; inject the context's
@@ -73,7 +71,6 @@ namespace Zenject
         private DiContainer container;
 
         public override DiContainer Container => container;
-        public static bool HasInstance => instance != null;
 
         /// <summary>Made on first access from the prefab registered under Resources "ProjectContext" (or an empty one), kept across scenes.</summary>
         public static ProjectContext Instance
@@ -84,8 +81,6 @@ namespace Zenject
                 return instance;
             }
         }
-
-        public void EnsureIsInitialized() { }
 
         private static void Create()
         {

@@ -31,8 +31,6 @@ namespace Zenject
             Bind<DiContainer>().FromInstance(this);
         }
 
-        public DiContainer[] ParentContainers => parents.ToArray();
-
         /// <summary>Where new GameObjects go when no parent is given (the ProjectContext's transform for the project container; null = scene root).</summary>
         public Transform DefaultParent { get; set; }
 
@@ -61,11 +59,6 @@ namespace Zenject
         public ConcreteIdBinder<object> BindInterfacesAndSelfTo(Type type) => Bind(NotNull(type).GetInterfaces().Concat(new[] { type }).ToArray()).To(type);
         public ConcreteIdBinder<TContract> BindInstance<TContract>(TContract instance) => Bind<TContract>().FromInstance(instance);
 
-        public void BindInstances(params object[] instances)
-        {
-            foreach (var instance in instances) Bind(instance.GetType()).FromInstance(instance);
-        }
-
         public ConcreteIdBinder<TContract> Rebind<TContract>()
         {
             Unbind<TContract>();
@@ -80,24 +73,12 @@ namespace Zenject
         public bool HasBindingId(Type contractType, object identifier) => HasBinding(new InjectContext(this, contractType, identifier));
         public bool HasBinding(InjectContext context) => SearchOrder(context.SourceType).Any(c => c.Matches(context, context.MemberType).Count > 0);
 
-        internal void DropIfAlreadyBound(BindInfo info)
-        {
-            bool bound = info.Contracts.Any(c => bindings.TryGetValue(c, out var list) && list.Any(o => o != info && Equals(o.Id, info.Id)));
-            if (!bound) return;
-            foreach (var contract in info.Contracts) if (bindings.TryGetValue(contract, out var list)) list.Remove(info);
-            allBindings.Remove(info);
-        }
-
         private bool IsBound(BindInfo info) => info.Contracts.Any(c => bindings.TryGetValue(c, out var list) && list.Contains(info));
 
         public FactoryBinder<TValue> BindFactory<TValue, TFactory>() where TFactory : Factory<TValue> =>
             BindFactoryCore<TValue>(typeof(TFactory), typeof(TFactory));
         public FactoryBinder<TValue> BindFactory<TParam1, TValue, TFactory>() where TFactory : Factory<TParam1, TValue> =>
             BindFactoryCore<TValue>(typeof(TFactory), typeof(TFactory));
-        public FactoryBinder<TValue> BindFactory<TParam1, TParam2, TValue, TFactory>() where TFactory : Factory<TParam1, TParam2, TValue> =>
-            BindFactoryCore<TValue>(typeof(TFactory), typeof(TFactory));
-        public FactoryBinder<TValue> BindIFactory<TValue>() => BindFactoryCore<TValue>(typeof(IFactory<TValue>), typeof(Factory<TValue>));
-        public FactoryBinder<TValue> BindIFactory<TParam1, TValue>() => BindFactoryCore<TValue>(typeof(IFactory<TParam1, TValue>), typeof(Factory<TParam1, TValue>));
         public FactoryBinder<TValue> BindIFactory<TParam1, TParam2, TValue>() =>
             BindFactoryCore<TValue>(typeof(IFactory<TParam1, TParam2, TValue>), typeof(Factory<TParam1, TParam2, TValue>));
 
@@ -123,7 +104,6 @@ namespace Zenject
         public object ResolveId(Type contractType, object identifier) => Resolve(new InjectContext(this, contractType, identifier));
         public TContract TryResolve<TContract>() where TContract : class => (TContract)TryResolve(typeof(TContract));
         public object TryResolve(Type contractType) => Resolve(new InjectContext(this, contractType, null, true));
-        public TContract TryResolveId<TContract>(object identifier) where TContract : class => (TContract)Resolve(new InjectContext(this, typeof(TContract), identifier, true));
         public List<TContract> ResolveAll<TContract>() => ResolveAll(typeof(TContract)).Cast<TContract>().ToList();
         public IList ResolveAll(Type contractType) => ResolveAll(new InjectContext(this, contractType, null, true));
         public IList ResolveAll(InjectContext context) => (IList)MakeCollection(typeof(List<>).MakeGenericType(context.MemberType), context.MemberType, ResolveAllCore(context));
@@ -335,9 +315,7 @@ namespace Zenject
         public GameObject InstantiatePrefab(Object prefab) => InstantiatePrefab(prefab, null);
         public GameObject InstantiatePrefab(Object prefab, Transform parentTransform) =>
             PrefabCore(prefab, parentTransform, null, new List<TypeValuePair>(), null, null, out _, null);
-        public T InstantiatePrefabForComponent<T>(Object prefab) => InstantiatePrefabForComponent<T>(prefab, null, null);
         public T InstantiatePrefabForComponent<T>(Object prefab, Transform parentTransform) => InstantiatePrefabForComponent<T>(prefab, parentTransform, null);
-        public T InstantiatePrefabForComponent<T>(Object prefab, IEnumerable<object> extraArgs) => InstantiatePrefabForComponent<T>(prefab, null, extraArgs);
         public T InstantiatePrefabForComponent<T>(Object prefab, Transform parentTransform, IEnumerable<object> extraArgs)
         {
             PrefabCore(prefab, parentTransform, go => go.GetComponentsInChildren(typeof(T), true).FirstOrDefault(), ToPairs(extraArgs), null, null, out var target, null);
@@ -345,10 +323,6 @@ namespace Zenject
         }
         public GameObject InstantiatePrefabResource(string resourcePath) => InstantiatePrefabResource(resourcePath, null);
         public GameObject InstantiatePrefabResource(string resourcePath, Transform parentTransform) => InstantiatePrefab(LoadPrefab(resourcePath), parentTransform);
-        public T InstantiatePrefabResourceForComponent<T>(string resourcePath) => InstantiatePrefabForComponent<T>(LoadPrefab(resourcePath), null, null);
-        public T InstantiatePrefabResourceForComponent<T>(string resourcePath, Transform parentTransform) => InstantiatePrefabForComponent<T>(LoadPrefab(resourcePath), parentTransform, null);
-        public T InstantiatePrefabResourceForComponent<T>(string resourcePath, Transform parentTransform, IEnumerable<object> extraArgs) =>
-            InstantiatePrefabForComponent<T>(LoadPrefab(resourcePath), parentTransform, extraArgs);
 
         private object InstantiateCore(Type concrete, List<TypeValuePair> args, InjectContext parent, Action<object> onCreated, BindInfo info)
         {

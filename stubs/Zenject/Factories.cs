@@ -4,10 +4,7 @@ using System;
 namespace Zenject
 {
     public interface IFactory { }
-    public interface IFactory<TValue> : IFactory { TValue Create(); }
-    public interface IFactory<TParam1, TValue> : IFactory { TValue Create(TParam1 param); }
     public interface IFactory<TParam1, TParam2, TValue> : IFactory { TValue Create(TParam1 param1, TParam2 param2); }
-    public interface IFactory<TParam1, TParam2, TParam3, TValue> : IFactory { TValue Create(TParam1 param1, TParam2 param2, TParam3 param3); }
 
     /// <summary>Base of the factories bound with BindFactory / BindIFactory: the container hands it the binding that says how values are built.</summary>
     public abstract class FactoryBase
@@ -28,12 +25,12 @@ namespace Zenject
         }
     }
 
-    public class Factory<TValue> : FactoryBase, IFactory<TValue>
+    public class Factory<TValue> : FactoryBase
     {
         public virtual TValue Create() => (TValue)CreateInternal();
     }
 
-    public class Factory<TParam1, TValue> : FactoryBase, IFactory<TParam1, TValue>
+    public class Factory<TParam1, TValue> : FactoryBase
     {
         public virtual TValue Create(TParam1 param) => (TValue)CreateInternal(new TypeValuePair(typeof(TParam1), param));
     }
@@ -42,11 +39,5 @@ namespace Zenject
     {
         public virtual TValue Create(TParam1 param1, TParam2 param2) =>
             (TValue)CreateInternal(new TypeValuePair(typeof(TParam1), param1), new TypeValuePair(typeof(TParam2), param2));
-    }
-
-    public class Factory<TParam1, TParam2, TParam3, TValue> : FactoryBase, IFactory<TParam1, TParam2, TParam3, TValue>
-    {
-        public virtual TValue Create(TParam1 param1, TParam2 param2, TParam3 param3) =>
-            (TValue)CreateInternal(new TypeValuePair(typeof(TParam1), param1), new TypeValuePair(typeof(TParam2), param2), new TypeValuePair(typeof(TParam3), param3));
     }
 }

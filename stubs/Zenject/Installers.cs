@@ -19,11 +19,6 @@ namespace Zenject
 
     public abstract class Installer : InstallerBase { }
 
-    public abstract class Installer<TDerived> : InstallerBase where TDerived : Installer<TDerived>
-    {
-        public static void Install(DiContainer container) => container.Instantiate<TDerived>().InstallBindings();
-    }
-
     public class MonoInstaller : MonoBehaviour, IInstaller
     {
         [Inject] private DiContainer container = null;

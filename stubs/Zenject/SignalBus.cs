@@ -1,7 +1,6 @@
 // Stand-in for Zenject's SignalBus: synchronous signals by type, declared or not (own code, not Zenject's).
 using System;
 using System.Collections.Generic;
-using System.Linq;
 
 namespace Zenject
 {
@@ -20,12 +19,7 @@ namespace Zenject
             parent = parentBus;
         }
 
-        public void DeclareSignal<TSignal>() => declared.Add(typeof(TSignal));
-        public void DeclareSignal(Type signalType) => declared.Add(signalType);
-
-        public void Fire<TSignal>() => Fire(Activator.CreateInstance<TSignal>());
         public void Fire<TSignal>(TSignal signal) => Fire(typeof(TSignal), signal);
-        public void Fire(object signal) => Fire(signal.GetType(), signal);
 
         private void Fire(Type type, object signal)
         {
@@ -35,11 +29,7 @@ namespace Zenject
         }
 
         public void Subscribe<TSignal>(Action<TSignal> callback) => Add(typeof(TSignal), callback, s => callback((TSignal)s));
-        public void Subscribe<TSignal>(Action callback) => Add(typeof(TSignal), callback, s => callback());
-        public void Unsubscribe<TSignal>(Action<TSignal> callback) => Remove(typeof(TSignal), callback, true);
-        public void Unsubscribe<TSignal>(Action callback) => Remove(typeof(TSignal), callback, true);
         public void TryUnsubscribe<TSignal>(Action<TSignal> callback) => Remove(typeof(TSignal), callback, false);
-        public void TryUnsubscribe<TSignal>(Action callback) => Remove(typeof(TSignal), callback, false);
 
         private void Add(Type type, object key, Action<object> handler)
         {

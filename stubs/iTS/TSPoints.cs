@@ -10,6 +10,4 @@ public class TSPoints
 	public int reservationID;
 	public TSTrafficAI carwhoReserved;
 	public TSConnectorOtherPoints[] otherConnectorsPoints = new TSConnectorOtherPoints[0];
-	public bool forcedStop;
-	public bool userForcedStop;
 }

@@ -43,9 +43,4 @@ public class TSTrafficAI : MonoBehaviour
 		fullStop = false;
 		brakeSpeeds.Clear();
 	}
-
-	protected void RaiseAIUpdate(float steering, float brake, float throttle, bool isUpSideDown) => OnUpdateAI?.Invoke(steering, brake, throttle, isUpSideDown);
-	protected void RaiseCarSpeed(float speed) => UpdateCarSpeed?.Invoke(speed);
-	protected void RaiseTurnLeft(bool turning) => OnTurnLeft?.Invoke(turning);
-	protected void RaiseTurnRight(bool turning) => OnTurnRight?.Invoke(turning);
 }

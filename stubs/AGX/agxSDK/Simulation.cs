@@ -42,21 +42,5 @@ namespace agxSDK
                 if (listener.Wants(ContactEventListener.ActivationMask.IMPACT, contact.geometry(0), contact.geometry(1)))
                     listener.impact(timeStamp, contact);
         }
-
-        /// <summary>A contact that goes on: the listeners that ask for contacts get it.</summary>
-        public void ReportContact(agxCollide.GeometryContact contact)
-        {
-            foreach (var listener in listeners.ToArray())
-                if (listener.Wants(ContactEventListener.ActivationMask.CONTACT, contact.geometry(0), contact.geometry(1)))
-                    listener.contact(timeStamp, contact);
-        }
-
-        /// <summary>Two geometries no longer touch: the listeners that ask for separations get it.</summary>
-        public void ReportSeparation(agxCollide.GeometryPair pair)
-        {
-            foreach (var listener in listeners.ToArray())
-                if (listener.Wants(ContactEventListener.ActivationMask.SEPARATION, pair.first, pair.second))
-                    listener.separation(timeStamp, pair);
-        }
     }
 }

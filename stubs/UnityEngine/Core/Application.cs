@@ -3,9 +3,6 @@ using System;
 
 namespace UnityEngine
 {
-    public enum RuntimePlatform { WindowsPlayer = 2, WindowsEditor = 7, LinuxPlayer = 13, LinuxEditor = 16 }
-    public enum SystemLanguage { English = 10, Spanish = 34, Portuguese = 28, French = 14, German = 15, Unknown = 42 }
-
     public static class Application
     {
         public delegate void LogCallback(string condition, string stackTrace, LogType type);
@@ -14,20 +11,8 @@ namespace UnityEngine
 
         public static string dataPath { get => dataPathValue; internal set => dataPathValue = value; }
         public static string streamingAssetsPath => dataPath + "/StreamingAssets";
-        public static string persistentDataPath => dataPath + "/../Temp/persistent";
-        public static string temporaryCachePath => dataPath + "/../Temp/cache";
         public static bool isPlaying => true;
-        public static bool isEditor => false;
-        public static bool isFocused => true;
-        public static bool isBatchMode => true;
-        public static RuntimePlatform platform => RuntimePlatform.LinuxPlayer;
-        public static string productName { get; set; } = "Simulator";
-        public static string companyName { get; set; } = "";
         public static string version { get; set; } = "1.0";
-        public static string unityVersion => "2019.4.0f1";
-        public static SystemLanguage systemLanguage => SystemLanguage.Spanish;
-        public static int targetFrameRate { get; set; } = -1;
-        public static bool runInBackground { get; set; }
         public static bool IsQuitting { get; private set; }
 
         public static event LogCallback logMessageReceived;
@@ -42,7 +27,6 @@ namespace UnityEngine
             quitting?.Invoke();
         }
 
-        public static void OpenURL(string url) { }
         public static bool CanStreamedLevelBeLoaded(string levelName) => !string.IsNullOrEmpty(levelName);
     }
 }

@@ -2,7 +2,6 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
-using System.Linq;
 
 namespace UnityEngine
 {
@@ -90,9 +89,6 @@ namespace UnityEngine
 
         internal static void CancelInvoke(MonoBehaviour target, string method) =>
             invokes.RemoveAll(i => i.target == (object)target && (method == null || i.method == method));
-
-        internal static bool IsInvoking(MonoBehaviour target, string method) =>
-            invokes.Any(i => i.target == (object)target && (method == null || i.method == method));
 
         public static void RunFrames(int count)
         {

@@ -54,7 +54,6 @@ namespace UnityEngine
             return copy;
         }
         public static Object Instantiate(Object original) => Cloner.Clone(original, null, false);
-        public static Object Instantiate(Object original, Transform parent) => Cloner.Clone(original, parent, false);
         public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) => Cloner.Clone(original, null, false, true, position, rotation);
 
         public static void Destroy(Object obj) => Destroy(obj, 0f);
@@ -87,9 +86,7 @@ namespace UnityEngine
         public static T FindObjectOfType<T>(bool includeInactive) where T : Object => FindObjectsOfType<T>(includeInactive).FirstOrDefault();
         public static T[] FindObjectsOfType<T>() where T : Object => FindObjectsOfType<T>(false);
         public static T[] FindObjectsOfType<T>(bool includeInactive) where T : Object => FindAll(typeof(T), includeInactive).Cast<T>().ToArray();
-        public static Object FindObjectOfType(Type type) => FindAll(type, false).FirstOrDefault();
         public static Object[] FindObjectsOfType(Type type) => FindAll(type, false).ToArray();
-        public static Object[] FindObjectsOfType(Type type, bool includeInactive) => FindAll(type, includeInactive).ToArray();
 
         private static IEnumerable<Object> FindAll(Type type, bool includeInactive)
         {

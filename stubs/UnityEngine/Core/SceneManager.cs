@@ -11,16 +11,10 @@ namespace UnityEngine.SceneManagement
     {
         internal SceneData data;
         public string name => data?.name;
-        public string path => data == null ? null : "Assets/Scenes/" + data.name + ".unity";
-        public int buildIndex => data?.buildIndex ?? -1;
         public bool isLoaded => data != null && data.loaded;
-        public int rootCount => data?.roots.Count ?? 0;
-        public bool IsValid() => data != null;
         public GameObject[] GetRootGameObjects() => data == null ? new GameObject[0] : data.roots.Where(g => g).ToArray();
         public override bool Equals(object obj) => obj is Scene s && s.data == data;
         public override int GetHashCode() => data?.GetHashCode() ?? 0;
-        public static bool operator ==(Scene a, Scene b) => a.data == b.data;
-        public static bool operator !=(Scene a, Scene b) => a.data != b.data;
     }
 
     internal class SceneData
@@ -102,7 +96,6 @@ namespace UnityEngine.SceneManagement
         }
 
         public static void LoadScene(string sceneName) => LoadScene(sceneName, LoadSceneMode.Single);
-        public static void LoadScene(int sceneBuildIndex) => LoadScene("Scene" + sceneBuildIndex, LoadSceneMode.Single);
 
         public static void LoadScene(string sceneName, LoadSceneMode mode)
         {
@@ -115,23 +108,12 @@ namespace UnityEngine.SceneManagement
             sceneLoaded?.Invoke(new Scene { data = scene }, mode);
         }
 
-        public static AsyncOperation LoadSceneAsync(string sceneName) => LoadSceneAsync(sceneName, LoadSceneMode.Single);
         public static AsyncOperation LoadSceneAsync(string sceneName, LoadSceneMode mode)
         {
             var op = new AsyncOperation();
             EngineHost.NextFrame(() => { LoadScene(sceneName, mode); op.Complete(); });
             return op;
         }
-
-        public static AsyncOperation UnloadSceneAsync(string sceneName)
-        {
-            var op = new AsyncOperation();
-            var scene = scenes.FirstOrDefault(s => s.name == sceneName);
-            EngineHost.NextFrame(() => { if (scene != null) Unload(scene); op.Complete(); });
-            return op;
-        }
-
-        public static AsyncOperation UnloadSceneAsync(Scene scene) => UnloadSceneAsync(scene.name);
 
         private static void Unload(SceneData s)
         {

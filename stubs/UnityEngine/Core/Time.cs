@@ -5,9 +5,7 @@ namespace UnityEngine
     {
         public static float deltaTime { get; internal set; }
         public static float unscaledDeltaTime { get; internal set; }
-        public static float smoothDeltaTime => deltaTime;
         public static float fixedDeltaTime { get; set; } = 0.02f;
-        public static float fixedUnscaledDeltaTime => fixedDeltaTime;
         public static float maximumDeltaTime { get; set; } = 0.3333333f;
         public static float timeScale { get; set; } = 1f;
         public static float time { get; internal set; }
@@ -17,6 +15,5 @@ namespace UnityEngine
         public static float timeSinceLevelLoad { get; internal set; }
         public static int frameCount { get; internal set; }
         public static bool inFixedTimeStep { get; internal set; }
-        public static int captureFramerate { get; set; }
     }
 }

@@ -12,10 +12,6 @@ namespace UnityEngine
         }
 
         public Object LoadAsset(string name) => null;
-        public T LoadAsset<T>(string name) where T : Object => null;
-        public Object[] LoadAllAssets() => new Object[0];
-        public string[] GetAllAssetNames() => new string[0];
-        public bool Contains(string name) => false;
         public void Unload(bool unloadAllLoadedObjects) => DestroyNow();
         public static void UnloadAllAssetBundles(bool unloadAllObjects) { }
         public static System.Collections.Generic.IEnumerable<AssetBundle> GetAllLoadedAssetBundles() => new AssetBundle[0];

@@ -8,10 +8,6 @@ namespace UnityEngine
         private static AudioConfiguration config = new AudioConfiguration { speakerMode = AudioSpeakerMode.Stereo, sampleRate = 48000, dspBufferSize = 1024, numRealVoices = 32, numVirtualVoices = 512 };
 
         public static event AudioConfigurationChangeHandler OnAudioConfigurationChanged;
-        public static AudioSpeakerMode speakerMode { get => config.speakerMode; set => config.speakerMode = value; }
-        public static AudioSpeakerMode driverCapabilities => AudioSpeakerMode.Mode7point1;
-        public static int outputSampleRate => config.sampleRate;
-        public static double dspTime => Time.realtimeSinceStartup;
 
         public static AudioConfiguration GetConfiguration() => config;
 

@@ -11,10 +11,7 @@ namespace UnityEngine
 
         public Camera() { cameras.Add(this); }
 
-        public static Camera main => cameras.FirstOrDefault(c => c && c.isActiveAndEnabled && c.CompareTag("MainCamera"));
-        public static Camera current => null;
         public static Camera[] allCameras => cameras.Where(c => c && c.isActiveAndEnabled).ToArray();
-        public static int allCamerasCount => allCameras.Length;
 
         [field: SerializeField] public float fieldOfView { get; set; } = 60f;
         [field: SerializeField] public float nearClipPlane { get; set; } = 0.3f;
@@ -24,41 +21,15 @@ namespace UnityEngine
         [field: SerializeField] public float depth { get; set; }
         [field: SerializeField] public float aspect { get; set; } = 16f / 9f;
         [field: SerializeField] public int cullingMask { get; set; } = -1;
-        [field: SerializeField] public int eventMask { get; set; } = -1;
-        [field: SerializeField] public CameraClearFlags clearFlags { get; set; } = CameraClearFlags.Skybox;
-        [field: SerializeField] public Color backgroundColor { get; set; } = new Color(0.19f, 0.3f, 0.47f, 0f);
         [field: SerializeField] public Rect rect { get; set; } = new Rect(0f, 0f, 1f, 1f);
         public Rect pixelRect { get => new Rect(rect.x * Screen.width, rect.y * Screen.height, rect.width * Screen.width, rect.height * Screen.height); set => rect = new Rect(value.x / Screen.width, value.y / Screen.height, value.width / Screen.width, value.height / Screen.height); }
-        public int pixelWidth => (int)pixelRect.width;
-        public int pixelHeight => (int)pixelRect.height;
         [field: SerializeField] public RenderTexture targetTexture { get; set; }
         [field: SerializeField] public int targetDisplay { get; set; }
-        [field: SerializeField] public RenderingPath renderingPath { get; set; } = RenderingPath.UsePlayerSettings;
-        [field: SerializeField] public DepthTextureMode depthTextureMode { get; set; }
-        [field: SerializeField] public bool allowHDR { get; set; } = true;
-        [field: SerializeField] public bool allowMSAA { get; set; } = true;
-        [field: SerializeField] public bool useOcclusionCulling { get; set; } = true;
-        [field: SerializeField] public bool layerCullSpherical { get; set; }
         [field: SerializeField] public StereoTargetEyeMask stereoTargetEye { get; set; } = StereoTargetEyeMask.Both;
-        public bool stereoEnabled => false;
-        [field: SerializeField] public float stereoSeparation { get; set; } = 0.022f;
         public float[] layerCullDistances { get => (float[])cullDistances.Clone(); set => cullDistances = (float[])value.Clone(); }
-        public Matrix4x4 worldToCameraMatrix => Matrix4x4.Scale(new Vector3(1f, 1f, -1f)) * transform.worldToLocalMatrix;
-        public Matrix4x4 cameraToWorldMatrix => worldToCameraMatrix.inverse;
-        [field: SerializeField] public Matrix4x4 projectionMatrix { get; set; }
-        public Vector3 velocity => Vector3.zero;
 
         /// <summary>Renders nothing; the camera's scripts get OnPreRender and OnPostRender as a manual render sends them.</summary>
         public void Render() { SendMessage("OnPreRender", null, SendMessageOptions.DontRequireReceiver); SendMessage("OnPostRender", null, SendMessageOptions.DontRequireReceiver); }
-        public void ResetProjectionMatrix() { }
-        public void ResetAspect() => aspect = Screen.height == 0 ? 1f : (float)Screen.width / Screen.height;
-        public void CopyFrom(Camera other)
-        {
-            fieldOfView = other.fieldOfView; nearClipPlane = other.nearClipPlane; farClipPlane = other.farClipPlane;
-            orthographic = other.orthographic; orthographicSize = other.orthographicSize; depth = other.depth;
-            cullingMask = other.cullingMask; clearFlags = other.clearFlags; backgroundColor = other.backgroundColor;
-            rect = other.rect; targetTexture = other.targetTexture; aspect = other.aspect;
-        }
 
         /// <summary>Viewport point: x, y in 0..1 across the view, z the distance along the view direction.</summary>
         public Vector3 WorldToViewportPoint(Vector3 position)
@@ -85,7 +56,6 @@ namespace UnityEngine
         }
 
         public Vector3 WorldToScreenPoint(Vector3 position) => ViewportToScreenPoint(WorldToViewportPoint(position));
-        public Vector3 ScreenToWorldPoint(Vector3 position) => ViewportToWorldPoint(ScreenToViewportPoint(position));
         public Vector3 ViewportToScreenPoint(Vector3 p) => new Vector3(pixelRect.x + p.x * pixelRect.width, pixelRect.y + p.y * pixelRect.height, p.z);
         public Vector3 ScreenToViewportPoint(Vector3 p) => new Vector3(pixelRect.width == 0 ? 0 : (p.x - pixelRect.x) / pixelRect.width, pixelRect.height == 0 ? 0 : (p.y - pixelRect.y) / pixelRect.height, p.z);
         public Ray ViewportPointToRay(Vector3 position)
@@ -105,7 +75,4 @@ namespace UnityEngine
     public enum CameraClearFlags { Skybox = 1, Color = 2, SolidColor = 2, Depth = 3, Nothing = 4 }
     public enum RenderingPath { UsePlayerSettings = -1, VertexLit = 0, Forward = 1, DeferredLighting = 2, DeferredShading = 3 }
     public enum StereoTargetEyeMask { None = 0, Left = 1, Right = 2, Both = 3 }
-
-    [System.Flags]
-    public enum DepthTextureMode { None = 0, Depth = 1, DepthNormals = 2, MotionVectors = 4 }
 }

@@ -4,12 +4,9 @@ namespace UnityEngine
     public sealed class CanvasRenderer : Component
     {
         private Color color = Color.white;
-        public bool cull { get; set; }
-        public int absoluteDepth => 0;
         public void SetColor(Color color) => this.color = color;
         public Color GetColor() => color;
         public void SetAlpha(float alpha) => color.a = alpha;
         public float GetAlpha() => color.a;
-        public void Clear() { }
     }
 }

@@ -19,24 +19,10 @@ namespace UnityEngine
         public Collider collider { get; }
         public Vector3 relativeVelocity { get; }
         public Vector3 impulse { get; }
-        public Rigidbody rigidbody => collider == null ? null : collider.attachedRigidbody;
-        public Transform transform => collider == null ? null : collider.transform;
         public GameObject gameObject => collider == null ? null : collider.gameObject;
         public int contactCount => contactList.Count;
         public ContactPoint[] contacts => contactList.ToArray();
         public ContactPoint GetContact(int index) => contactList[index];
-        public int GetContacts(ContactPoint[] contacts)
-        {
-            int n = System.Math.Min(contacts.Length, contactList.Count);
-            for (int i = 0; i < n; i++) contacts[i] = contactList[i];
-            return n;
-        }
-        public int GetContacts(List<ContactPoint> contacts)
-        {
-            contacts.Clear();
-            contacts.AddRange(contactList);
-            return contactList.Count;
-        }
     }
 
     public struct ContactPoint

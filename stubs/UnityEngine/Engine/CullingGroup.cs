@@ -26,13 +26,8 @@ namespace UnityEngine
 
         public void SetBoundingSpheres(BoundingSphere[] array) { spheres = array ?? new BoundingSphere[0]; count = spheres.Length; states = new byte[spheres.Length]; }
         public void SetBoundingSphereCount(int count) => this.count = Math.Min(count, spheres.Length);
-        public void EraseSwapBack(int index) { if (index < count) { spheres[index] = spheres[count - 1]; count--; } }
         public void SetBoundingDistances(float[] distances) => this.distances = (float[])(distances ?? new float[0]).Clone();
         public void SetDistanceReferencePoint(Transform transform) => distanceReferenceTransform = transform;
-        public void SetDistanceReferencePoint(Vector3 point) { distanceReferenceTransform = null; distanceReferencePoint = point; }
-        public bool IsVisible(int index) => (states[index] & 0x80) != 0;
-        public int GetDistance(int index) => states[index] & 0x7f;
-        public int QueryIndices(bool visible, int[] result, int firstIndex) => 0;
         public void Dispose() { EngineHost.BeforeFrame -= Cull; onStateChanged = null; spheres = new BoundingSphere[0]; count = 0; }
 
         private void Cull()
@@ -71,7 +66,6 @@ namespace UnityEngine
     {
         public Vector3 position;
         public float radius;
-        public BoundingSphere(Vector3 pos, float rad) { position = pos; radius = rad; }
         public BoundingSphere(Vector4 packedSphere) { position = new Vector3(packedSphere.x, packedSphere.y, packedSphere.z); radius = packedSphere.w; }
     }
 
@@ -81,10 +75,6 @@ namespace UnityEngine
         internal byte m_PrevState, m_ThisState;
         public int index => m_Index;
         public bool isVisible => (m_ThisState & 0x80) != 0;
-        public bool wasVisible => (m_PrevState & 0x80) != 0;
-        public bool hasBecomeVisible => isVisible && !wasVisible;
-        public bool hasBecomeInvisible => !isVisible && wasVisible;
         public int currentDistance => m_ThisState & 0x7f;
-        public int previousDistance => m_PrevState & 0x7f;
     }
 }

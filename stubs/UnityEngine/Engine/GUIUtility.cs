@@ -4,25 +4,11 @@ namespace UnityEngine
     public class GUIUtility
     {
         public static string systemCopyBuffer { get; set; } = "";
-        public static int hotControl { get; set; }
-        public static int keyboardControl { get; set; }
 
         public static void ScaleAroundPivot(Vector2 scale, Vector2 pivotPoint)
         {
             var pivot = new Vector3(pivotPoint.x, pivotPoint.y, 0f);
             GUI.matrix = Matrix4x4.TRS(pivot, Quaternion.identity, new Vector3(scale.x, scale.y, 1f)) * Matrix4x4.TRS(-pivot, Quaternion.identity, Vector3.one) * GUI.matrix;
         }
-
-        public static void RotateAroundPivot(float angle, Vector2 pivotPoint)
-        {
-            var pivot = new Vector3(pivotPoint.x, pivotPoint.y, 0f);
-            GUI.matrix = Matrix4x4.TRS(pivot, Quaternion.Euler(0f, 0f, angle), Vector3.one) * Matrix4x4.TRS(-pivot, Quaternion.identity, Vector3.one) * GUI.matrix;
-        }
-
-        public static Vector2 GUIToScreenPoint(Vector2 guiPoint) => guiPoint;
-        public static Vector2 ScreenToGUIPoint(Vector2 screenPoint) => screenPoint;
-        public static int GetControlID(FocusType focus) => 0;
     }
-
-    public enum FocusType { Passive = 2, Keyboard = 1 }
 }

@@ -3,7 +3,5 @@ namespace UnityEngine
 {
     public interface ISerializationCallbackReceiver
     {
-        void OnBeforeSerialize();
-        void OnAfterDeserialize();
     }
 }

@@ -12,10 +12,6 @@ namespace UnityEngine
             return true;
         }
 
-        public static byte[] EncodeToPNG(this Texture2D tex) => new byte[0];
-        public static byte[] EncodeToJPG(this Texture2D tex) => new byte[0];
-        public static byte[] EncodeToJPG(this Texture2D tex, int quality) => new byte[0];
-
         internal static bool TryReadSize(byte[] d, out int width, out int height)
         {
             width = height = 0;

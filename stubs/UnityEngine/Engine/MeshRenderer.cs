@@ -3,14 +3,5 @@ namespace UnityEngine
 {
     public class MeshRenderer : Renderer
     {
-        [field: SerializeField] public Mesh additionalVertexStreams { get; set; }
-        public override Bounds bounds
-        {
-            get
-            {
-                var mesh = GetComponent<MeshFilter>()?.sharedMesh;
-                return mesh == null ? base.bounds : new Bounds(transform.TransformPoint(mesh.bounds.center), Vector3.Scale(mesh.bounds.size, transform.lossyScale));
-            }
-        }
     }
 }

@@ -15,7 +15,6 @@ namespace UnityEngine
         public static ShadowQuality shadows { get; set; } = ShadowQuality.All;
         public static ShadowResolution shadowResolution { get; set; } = ShadowResolution.High;
         public static ShadowProjection shadowProjection { get; set; } = ShadowProjection.StableFit;
-        public static ShadowmaskMode shadowmaskMode { get; set; } = ShadowmaskMode.DistanceShadowmask;
         public static float shadowDistance { get; set; } = 150f;
         public static float shadowNearPlaneOffset { get; set; } = 3f;
         public static int shadowCascades { get; set; } = 4;
@@ -29,19 +28,10 @@ namespace UnityEngine
         public static float lodBias { get; set; } = 2f;
         public static int maximumLODLevel { get; set; }
         public static bool realtimeReflectionProbes { get; set; } = true;
-        public static bool softParticles { get; set; } = true;
-        public static bool billboardsFaceCameraPosition { get; set; } = true;
-        public static int masterTextureLimit { get; set; }
-        public static int particleRaycastBudget { get; set; } = 4096;
-        public static SkinWeights skinWeights { get; set; } = SkinWeights.FourBones;
-        public static ColorSpace activeColorSpace => ColorSpace.Linear;
     }
 
     public enum ShadowQuality { Disable, HardOnly, All }
     public enum ShadowResolution { Low, Medium, High, VeryHigh }
     public enum ShadowProjection { CloseFit, StableFit }
-    public enum ShadowmaskMode { Shadowmask, DistanceShadowmask }
     public enum AnisotropicFiltering { Disable, Enable, ForceEnable }
-    public enum SkinWeights { None = 0, OneBone = 1, TwoBones = 2, FourBones = 4, Unlimited = 255 }
-    public enum ColorSpace { Uninitialized = -1, Gamma = 0, Linear = 1 }
 }

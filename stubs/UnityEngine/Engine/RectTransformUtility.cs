@@ -16,19 +16,5 @@ namespace UnityEngine
             float minY = Mathf.Min(corners[0].y, corners[2].y), maxY = Mathf.Max(corners[0].y, corners[2].y);
             return screenPoint.x >= minX && screenPoint.x <= maxX && screenPoint.y >= minY && screenPoint.y <= maxY;
         }
-
-        public static bool ScreenPointToLocalPointInRectangle(RectTransform rect, Vector2 screenPoint, Camera cam, out Vector2 localPoint)
-        {
-            var world = cam != null ? cam.ScreenToWorldPoint(new Vector3(screenPoint.x, screenPoint.y, 0f)) : new Vector3(screenPoint.x, screenPoint.y, 0f);
-            var local = rect.InverseTransformPoint(world);
-            localPoint = new Vector2(local.x, local.y);
-            return true;
-        }
-
-        public static Vector2 WorldToScreenPoint(Camera cam, Vector3 worldPoint)
-        {
-            var p = cam != null ? cam.WorldToScreenPoint(worldPoint) : worldPoint;
-            return new Vector2(p.x, p.y);
-        }
     }
 }

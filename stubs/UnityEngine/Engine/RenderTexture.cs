@@ -11,33 +11,20 @@ namespace UnityEngine
             this.depth = depth;
             this.format = format;
         }
-        public RenderTexture(int width, int height, int depth, RenderTextureFormat format, RenderTextureReadWrite readWrite) : this(width, height, depth, format) { }
-        public RenderTexture(RenderTexture source) : this(source.width, source.height, source.depth, source.format) { }
 
         public static RenderTexture active { get; set; }
         public int depth { get; set; }
         public RenderTextureFormat format { get; set; }
-        public int antiAliasing { get; set; } = 1;
-        public bool useMipMap { get; set; }
-        public bool autoGenerateMips { get; set; } = true;
-        public bool enableRandomWrite { get; set; }
-        public int volumeDepth { get; set; }
-        public Rendering.TextureDimension dimension { get; set; } = Rendering.TextureDimension.Tex2D;
-        public bool IsCreated() => created;
 
         private bool created;
         public bool Create() { created = true; return true; }
         public void Release() => created = false;
         public void DiscardContents() { }
-        public void MarkRestoreExpected() { }
 
-        public static RenderTexture GetTemporary(int width, int height) => GetTemporary(width, height, 0);
         public static RenderTexture GetTemporary(int width, int height, int depthBuffer) => GetTemporary(width, height, depthBuffer, RenderTextureFormat.Default);
         public static RenderTexture GetTemporary(int width, int height, int depthBuffer, RenderTextureFormat format) => new RenderTexture(width, height, depthBuffer, format);
-        public static RenderTexture GetTemporary(int width, int height, int depthBuffer, RenderTextureFormat format, RenderTextureReadWrite readWrite) => new RenderTexture(width, height, depthBuffer, format);
         public static void ReleaseTemporary(RenderTexture temp) { if (temp != null) temp.Release(); }
     }
 
     public enum RenderTextureFormat { ARGB32 = 0, Depth = 1, ARGBHalf = 2, Shadowmap = 3, RGB565 = 4, ARGB4444 = 5, ARGB1555 = 6, Default = 7, ARGBFloat = 11, RFloat = 14, RHalf = 15, R8 = 16, DefaultHDR = 9 }
-    public enum RenderTextureReadWrite { Default, Linear, sRGB }
 }

@@ -10,22 +10,7 @@ namespace UnityEngine
         private MaterialPropertyBlock block;
 
         [field: SerializeField] public bool enabled { get; set; } = true;
-        public bool isVisible => enabled && gameObject.activeInHierarchy;
         [field: SerializeField] public ShadowCastingMode shadowCastingMode { get; set; } = ShadowCastingMode.On;
-        [field: SerializeField] public bool receiveShadows { get; set; } = true;
-        [field: SerializeField] public int sortingOrder { get; set; }
-        [field: SerializeField] public int sortingLayerID { get; set; }
-        [field: SerializeField] public string sortingLayerName { get; set; } = "Default";
-        [field: SerializeField] public uint renderingLayerMask { get; set; } = 1;
-        [field: SerializeField] public int lightmapIndex { get; set; } = -1;
-        [field: SerializeField] public Vector4 lightmapScaleOffset { get; set; }
-        [field: SerializeField] public bool allowOcclusionWhenDynamic { get; set; } = true;
-        [field: SerializeField] public bool forceRenderingOff { get; set; }
-        [field: SerializeField] public MotionVectorGenerationMode motionVectorGenerationMode { get; set; }
-        [field: SerializeField] public LightProbeUsage lightProbeUsage { get; set; }
-        [field: SerializeField] public ReflectionProbeUsage reflectionProbeUsage { get; set; }
-        public virtual Bounds bounds => new Bounds(transform.position, Vector3.zero);
-        public Matrix4x4 localToWorldMatrix => transform.localToWorldMatrix;
 
         public Material sharedMaterial
         {
@@ -47,7 +32,6 @@ namespace UnityEngine
                 if (materialsValue[i] != null) materialsValue[i] = new Material(materialsValue[i]) { name = materialsValue[i].name + " (Instance)" };
         }
 
-        public bool HasPropertyBlock() => block != null && !block.isEmpty;
         public void SetPropertyBlock(MaterialPropertyBlock properties) => SetPropertyBlock(properties, 0);
         public void SetPropertyBlock(MaterialPropertyBlock properties, int materialIndex)
         {
@@ -60,6 +44,4 @@ namespace UnityEngine
             if (block != null) foreach (var kv in block.values) properties.values[kv.Key] = kv.Value;
         }
     }
-
-    public enum MotionVectorGenerationMode { Camera, Object, ForceNoMotion }
 }

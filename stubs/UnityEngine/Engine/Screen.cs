@@ -7,14 +7,9 @@ namespace UnityEngine
 
         public static int width => current.width;
         public static int height => current.height;
-        public static float dpi => 96f;
         public static Resolution currentResolution => current;
         public static Resolution[] resolutions => new[] { current };
         public static bool fullScreen { get; set; } = true;
-        public static FullScreenMode fullScreenMode { get; set; } = FullScreenMode.FullScreenWindow;
-        public static int sleepTimeout { get; set; }
-        public static ScreenOrientation orientation { get; set; } = ScreenOrientation.LandscapeLeft;
-        public static Rect safeArea => new Rect(0f, 0f, width, height);
 
         public static void SetResolution(int width, int height, bool fullscreen) => SetResolution(width, height, fullscreen, 0);
         public static void SetResolution(int width, int height, bool fullscreen, int preferredRefreshRate)
@@ -22,13 +17,5 @@ namespace UnityEngine
             current = new Resolution { width = width, height = height, refreshRate = preferredRefreshRate == 0 ? current.refreshRate : preferredRefreshRate };
             fullScreen = fullscreen;
         }
-        public static void SetResolution(int width, int height, FullScreenMode mode, int preferredRefreshRate = 0)
-        {
-            SetResolution(width, height, mode != FullScreenMode.Windowed, preferredRefreshRate);
-            fullScreenMode = mode;
-        }
     }
-
-    public enum FullScreenMode { ExclusiveFullScreen, FullScreenWindow, MaximizedWindow, Windowed }
-    public enum ScreenOrientation { Unknown, Portrait, PortraitUpsideDown, LandscapeLeft, LandscapeRight, AutoRotation }
 }

@@ -3,19 +3,9 @@ namespace UnityEngine
 {
     public static class SystemInfo
     {
-        public static string deviceName => System.Environment.MachineName;
-        public static string deviceUniqueIdentifier => "";
-        public static string deviceModel => "";
-        public static DeviceType deviceType => DeviceType.Desktop;
-        public static string operatingSystem => System.Runtime.InteropServices.RuntimeInformation.OSDescription;
-        public static OperatingSystemFamily operatingSystemFamily => OperatingSystemFamily.Linux;
-        public static string processorType => "";
-        public static int processorCount => System.Environment.ProcessorCount;
-        public static int processorFrequency => 0;
         public static int systemMemorySize => (int)(System.GC.GetGCMemoryInfo().TotalAvailableMemoryBytes / (1024 * 1024));
         public static int graphicsMemorySize => 0;
         public static string graphicsDeviceName => "Null Device";
-        public static string graphicsDeviceVendor => "";
         public static string graphicsDeviceVersion => "NULL 1.0 [1.0]";
         public static Rendering.GraphicsDeviceType graphicsDeviceType => Rendering.GraphicsDeviceType.Null;
         public static int graphicsShaderLevel => 0;
@@ -28,14 +18,8 @@ namespace UnityEngine
         public static bool supports2DArrayTextures => false;
         public static bool supports3DTextures => false;
         public static bool supports3DRenderTextures => false;
-        public static bool supportsAsyncGPUReadback => false;
         public static int supportedRenderTargetCount => 1;
         public static bool usesReversedZBuffer => false;
         public static Rendering.CopyTextureSupport copyTextureSupport => Rendering.CopyTextureSupport.None;
-        public static bool SupportsRenderTextureFormat(RenderTextureFormat format) => true;
-        public static bool SupportsTextureFormat(TextureFormat format) => true;
     }
-
-    public enum DeviceType { Unknown, Handheld, Console, Desktop }
-    public enum OperatingSystemFamily { Other, MacOSX, Windows, Linux }
 }

@@ -14,17 +14,6 @@ namespace UnityEngine
         }
 
         public TextureFormat format { get; private set; }
-        public int mipmapCount => 1;
-        public bool isReadable => true;
-        public static Texture2D whiteTexture { get; } = Filled(Color.white);
-        public static Texture2D blackTexture { get; } = Filled(Color.black);
-
-        private static Texture2D Filled(Color c)
-        {
-            var t = new Texture2D(4, 4);
-            for (int i = 0; i < t.pixels.Length; i++) t.pixels[i] = c;
-            return t;
-        }
 
         private void Allocate(int w, int h)
         {
@@ -38,18 +27,8 @@ namespace UnityEngine
         public void SetPixel(int x, int y, Color color) { if (x >= 0 && y >= 0 && x < width && y < height) pixels[y * width + x] = color; }
         public Color[] GetPixels() => (Color[])pixels.Clone();
         public void SetPixels(Color[] colors) { for (int i = 0; i < pixels.Length && i < colors.Length; i++) pixels[i] = colors[i]; }
-        public Color32[] GetPixels32()
-        {
-            var result = new Color32[pixels.Length];
-            for (int i = 0; i < pixels.Length; i++) result[i] = pixels[i];
-            return result;
-        }
-        public void SetPixels32(Color32[] colors) { for (int i = 0; i < pixels.Length && i < colors.Length; i++) pixels[i] = colors[i]; }
         public void Apply() { }
-        public void Apply(bool updateMipmaps) { }
-        public void Apply(bool updateMipmaps, bool makeNoLongerReadable) { }
         public bool Resize(int width, int height) { Allocate(width, height); return true; }
-        public bool Resize(int width, int height, TextureFormat format, bool hasMipMap) { this.format = format; return Resize(width, height); }
 
         /// <summary>Copies pixels from the active render target; the stand-in renders nothing, so the area reads as clear.</summary>
         public void ReadPixels(Rect source, int destX, int destY) => ReadPixels(source, destX, destY, true);

@@ -18,10 +18,6 @@ namespace UnityEngine
 
         public string url { get; }
         public string error { get; }
-        public bool isDone => true;
-        public float progress => 1f;
-        public byte[] bytes => data ?? new byte[0];
-        public string text => data == null ? "" : System.Text.Encoding.UTF8.GetString(data);
         public override bool keepWaiting => false;
 
         public Texture2D texture
@@ -34,7 +30,6 @@ namespace UnityEngine
             }
         }
 
-        public void LoadImageIntoTexture(Texture2D tex) { if (data != null) tex.LoadImage(data); }
         public void Dispose() { }
     }
 }

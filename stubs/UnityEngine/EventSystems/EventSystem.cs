@@ -16,14 +16,9 @@ namespace UnityEngine.EventSystems
         }
 
         [SerializeField] private GameObject m_FirstSelected;
-        public GameObject firstSelectedGameObject { get => m_FirstSelected; set => m_FirstSelected = value; }
         public GameObject currentSelectedGameObject => selected;
         public GameObject lastSelectedGameObject { get; private set; }
         public bool alreadySelecting => selecting;
-        [field: SerializeField] public bool sendNavigationEvents { get; set; } = true;
-        [field: SerializeField] public int pixelDragThreshold { get; set; } = 10;
-        public BaseInputModule currentInputModule => GetComponent<BaseInputModule>();
-        public bool isFocused => true;
 
         protected override void OnEnable()
         {
@@ -69,10 +64,5 @@ namespace UnityEngine.EventSystems
                 selecting = false;
             }
         }
-
-        public bool IsPointerOverGameObject() => false;
-        public bool IsPointerOverGameObject(int pointerId) => false;
-        public void RaycastAll(PointerEventData eventData, List<RaycastResult> raycastResults) => raycastResults.Clear();
-        public void UpdateModules() { }
     }
 }

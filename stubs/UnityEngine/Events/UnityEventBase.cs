@@ -49,14 +49,5 @@ namespace UnityEngine.Events
         }
 
         public void RemoveAllListeners() => Listeners.Clear();
-        public int GetPersistentEventCount() => PersistentCalls.Count;
-        public string GetPersistentMethodName(int index) => PersistentCalls[index].methodName;
-        public Object GetPersistentTarget(int index) => PersistentCalls[index].target;
-        public void SetPersistentListenerState(int index, UnityEventCallState state) { }
-
-        /// <summary>Count of runtime listeners (stand-in query).</summary>
-        internal int ListenerCount => Listeners.Count;
     }
-
-    public enum UnityEventCallState { Off, EditorAndRuntime, RuntimeOnly }
 }

@@ -6,13 +6,7 @@ namespace UnityEditor.Events
 {
     public static class UnityEventTools
     {
-        public static void AddPersistentListener(UnityEvent unityEvent, UnityAction call) => Add(unityEvent, call, UnityEventBase.CallMode.Void, 0);
-
-        public static void AddPersistentListener<T0>(UnityEvent<T0> unityEvent, UnityAction<T0> call) => Add(unityEvent, call, UnityEventBase.CallMode.EventDefined, 0);
-
         public static void AddVoidPersistentListener(UnityEventBase unityEvent, UnityAction call) => Add(unityEvent, call, UnityEventBase.CallMode.Void, 0);
-
-        public static void AddIntPersistentListener(UnityEventBase unityEvent, UnityAction<int> call, int argument) => Add(unityEvent, call, UnityEventBase.CallMode.Int, argument);
 
         private static void Add(UnityEventBase unityEvent, Delegate call, UnityEventBase.CallMode mode, int argument)
         {

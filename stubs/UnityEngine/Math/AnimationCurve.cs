@@ -43,7 +43,6 @@ namespace UnityEngine
         }
 
         public int length => m_Keys.Count;
-        public Keyframe this[int index] => m_Keys[index];
 
         public float Evaluate(float time)
         {
@@ -101,17 +100,6 @@ namespace UnityEngine
             return index;
         }
 
-        // A key already at the target time keeps the moved key at its old time.
-        public int MoveKey(int index, Keyframe key)
-        {
-            Keyframe old = m_Keys[index];
-            m_Keys.RemoveAt(index);
-            int result = AddKey(key);
-            if (result >= 0) return result;
-            key.time = old.time;
-            return AddKey(key);
-        }
-
         public void RemoveKey(int index) => m_Keys.RemoveAt(index);
 
         public static AnimationCurve Linear(float timeStart, float valueStart, float timeEnd, float valueEnd)
@@ -119,11 +107,5 @@ namespace UnityEngine
             float slope = timeEnd != timeStart ? (valueEnd - valueStart) / (timeEnd - timeStart) : 0f;
             return new AnimationCurve(new Keyframe(timeStart, valueStart, 0f, slope), new Keyframe(timeEnd, valueEnd, slope, 0f));
         }
-
-        public static AnimationCurve EaseInOut(float timeStart, float valueStart, float timeEnd, float valueEnd) =>
-            new AnimationCurve(new Keyframe(timeStart, valueStart), new Keyframe(timeEnd, valueEnd));
-
-        public static AnimationCurve Constant(float timeStart, float timeEnd, float value) =>
-            new AnimationCurve(new Keyframe(timeStart, value), new Keyframe(timeEnd, value));
     }
 }

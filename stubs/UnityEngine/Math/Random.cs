@@ -19,8 +19,6 @@ namespace UnityEngine
             if ((s0 | s1 | s2 | s3) == 0) s0 = 1;
         }
 
-        public static int seed { get => s_Seed; set => InitState(value); }
-
         static uint Mix(ref uint x)
         {
             x = unchecked(x + 0x9E3779B9u);
@@ -52,43 +50,6 @@ namespace UnityEngine
             return (int)(maxExclusive > minInclusive ? minInclusive + offset : minInclusive - offset);
         }
 
-        public static Vector3 insideUnitSphere
-        {
-            get
-            {
-                while (true)
-                {
-                    var p = new Vector3(Range(-1f, 1f), Range(-1f, 1f), Range(-1f, 1f));
-                    if (p.sqrMagnitude <= 1f) return p;
-                }
-            }
-        }
-
-        public static Vector2 insideUnitCircle
-        {
-            get
-            {
-                while (true)
-                {
-                    var p = new Vector2(Range(-1f, 1f), Range(-1f, 1f));
-                    if (p.sqrMagnitude <= 1f) return p;
-                }
-            }
-        }
-
-        public static Vector3 onUnitSphere
-        {
-            get
-            {
-                while (true)
-                {
-                    Vector3 p = insideUnitSphere;
-                    float sqr = p.sqrMagnitude;
-                    if (sqr > 1e-4f) return p / (float)Math.Sqrt(sqr);
-                }
-            }
-        }
-
         // Uniformly distributed unit quaternion.
         public static Quaternion rotation
         {
@@ -100,7 +61,5 @@ namespace UnityEngine
                     (float)(b * Math.Sin(u3)), (float)(b * Math.Cos(u3))));
             }
         }
-
-        public static Quaternion rotationUniform => rotation;
     }
 }

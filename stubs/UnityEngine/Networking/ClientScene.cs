@@ -12,7 +12,6 @@ namespace UnityEngine.Networking
         internal static NetworkClient localClient;
 
         public static NetworkConnection readyConnection => null;
-        public static bool ready => false;
         public static readonly Dictionary<NetworkHash128, GameObject> prefabs = new Dictionary<NetworkHash128, GameObject>();
         public static void RegisterPrefab(GameObject prefab) => prefabs[prefab.GetComponent<NetworkIdentity>().assetId] = prefab;
         public static GameObject FindLocalObject(NetworkInstanceId netId) { var id = NetworkIdentity.Find(netId); return id == null ? null : id.gameObject; }

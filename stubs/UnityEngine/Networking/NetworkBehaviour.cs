@@ -10,12 +10,8 @@ namespace UnityEngine.Networking
         public bool localPlayerAuthority => netIdentity != null && netIdentity.localPlayerAuthority;
         public bool isServer => netIdentity != null && netIdentity.isServer;
         public bool isClient => netIdentity != null && netIdentity.isClient;
-        public bool isLocalPlayer => netIdentity != null && netIdentity.isLocalPlayer;
         public bool hasAuthority => netIdentity != null && netIdentity.hasAuthority;
         public NetworkInstanceId netId => netIdentity != null ? netIdentity.netId : default;
-        public NetworkConnection connectionToServer => netIdentity?.connectionToServer;
-        public NetworkConnection connectionToClient => netIdentity?.connectionToClient;
-        public short playerControllerId => -1;
         protected uint syncVarDirtyBits => dirtyBits;
         internal uint DirtyBits => dirtyBits;
 
@@ -24,14 +20,8 @@ namespace UnityEngine.Networking
 
         public virtual bool OnSerialize(NetworkWriter writer, bool initialState) => false;
         public virtual void OnDeserialize(NetworkReader reader, bool initialState) { }
-        public virtual void OnNetworkDestroy() { }
         public virtual void OnStartServer() { }
-        public virtual void OnStartClient() { }
-        public virtual void OnStartLocalPlayer() { }
         public virtual void OnStartAuthority() { }
-        public virtual void OnStopAuthority() { }
-        public virtual bool OnCheckObserver(NetworkConnection conn) => true;
-        public virtual void PreStartClient() { }
         public virtual int GetNetworkChannel() => Channels.DefaultReliable;
         public virtual float GetNetworkSendInterval() => 0.1f;
     }

@@ -63,7 +63,6 @@ namespace UnityEngine.Networking
         public bool Send(short msgType, MessageBase msg) => connection != null && connection.Send(msgType, msg);
 
         public void RegisterHandler(short msgType, NetworkMessageDelegate handler) => handlers[msgType] = handler;
-        public void UnregisterHandler(short msgType) => handlers.Remove(msgType);
 
         /// <summary>Closes every client's connection.</summary>
         public static void ShutdownAll()

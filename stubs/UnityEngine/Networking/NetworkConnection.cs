@@ -45,9 +45,6 @@ namespace UnityEngine.Networking
             return SendWriter(writer, Channels.DefaultReliable);
         }
 
-        public bool SendByChannel(short msgType, MessageBase msg, int channelId) => Send(msgType, msg);
-        public bool SendUnreliable(short msgType, MessageBase msg) => Send(msgType, msg);
-
         /// <summary>Sends a message the writer holds whole (StartMessage to FinishMessage).</summary>
         public bool SendWriter(NetworkWriter writer, int channelId)
         {

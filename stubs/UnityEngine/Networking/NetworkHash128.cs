@@ -5,8 +5,6 @@ namespace UnityEngine.Networking
     public struct NetworkHash128
     {
         [SerializeField] private string m_Text;
-        public bool IsValid() => !string.IsNullOrEmpty(m_Text);
-        public void Reset() => m_Text = null;
         public static NetworkHash128 Parse(string text) => new NetworkHash128 { m_Text = text };
         public override string ToString() => m_Text ?? "";
     }

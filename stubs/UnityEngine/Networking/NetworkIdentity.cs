@@ -10,7 +10,6 @@ namespace UnityEngine.Networking
         private static readonly Dictionary<uint, NetworkIdentity> spawned = new Dictionary<uint, NetworkIdentity>();
         private static uint nextId;
 
-        [SerializeField] private bool m_ServerOnly;
         [SerializeField] private bool m_LocalPlayerAuthority;
         [SerializeField] private NetworkHash128 m_AssetId;
         [SerializeField] private uint m_SceneId;
@@ -19,14 +18,10 @@ namespace UnityEngine.Networking
         public NetworkHash128 assetId { get => m_AssetId; set => m_AssetId = value; }
         /// <summary>Names the object alike on every station; 0 for an object that is not a scene object.</summary>
         internal uint sceneId => m_SceneId;
-        public bool serverOnly { get => m_ServerOnly; set => m_ServerOnly = value; }
         public bool localPlayerAuthority { get => m_LocalPlayerAuthority; set => m_LocalPlayerAuthority = value; }
         public bool isServer => NetworkServer.active && !netId.IsEmpty();
         public bool isClient => NetworkClient.active;
         public bool hasAuthority { get; private set; }
-        public bool isLocalPlayer => false;
-        public NetworkConnection connectionToServer => null;
-        public NetworkConnection connectionToClient { get; private set; }
         public NetworkConnection clientAuthorityOwner { get; private set; }
 
         internal static NetworkIdentity Find(NetworkInstanceId id) =>
@@ -71,13 +66,6 @@ namespace UnityEngine.Networking
         {
             if (!isServer || !m_LocalPlayerAuthority || clientAuthorityOwner != null) return false;
             clientAuthorityOwner = conn;
-            return true;
-        }
-
-        public bool RemoveClientAuthority(NetworkConnection conn)
-        {
-            if (!isServer || clientAuthorityOwner != conn) return false;
-            clientAuthorityOwner = null;
             return true;
         }
 

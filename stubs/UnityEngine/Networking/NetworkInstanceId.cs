@@ -8,12 +8,9 @@ namespace UnityEngine.Networking
         public NetworkInstanceId(uint value) { m_Value = value; }
         public uint Value => m_Value;
         public bool IsEmpty() => m_Value == 0;
-        public static NetworkInstanceId Invalid => new NetworkInstanceId(uint.MaxValue);
         public bool Equals(NetworkInstanceId other) => m_Value == other.m_Value;
         public override bool Equals(object obj) => obj is NetworkInstanceId other && Equals(other);
         public override int GetHashCode() => (int)m_Value;
-        public static bool operator ==(NetworkInstanceId a, NetworkInstanceId b) => a.m_Value == b.m_Value;
-        public static bool operator !=(NetworkInstanceId a, NetworkInstanceId b) => a.m_Value != b.m_Value;
         public override string ToString() => m_Value.ToString();
     }
 }

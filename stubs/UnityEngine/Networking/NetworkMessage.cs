@@ -8,9 +8,7 @@ namespace UnityEngine.Networking
         public short msgType;
         public NetworkConnection conn;
         public NetworkReader reader;
-        public int channelId;
 
         public TMsg ReadMessage<TMsg>() where TMsg : MessageBase, new() => reader.ReadMessage<TMsg>();
-        public void ReadMessage<TMsg>(TMsg msg) where TMsg : MessageBase => msg.Deserialize(reader);
     }
 }

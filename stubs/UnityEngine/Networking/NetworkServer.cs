@@ -120,10 +120,6 @@ namespace UnityEngine.Networking
             Object.Destroy(obj);
         }
 
-        public static void UnSpawn(GameObject obj) => obj?.GetComponent<NetworkIdentity>()?.ClearId();
-        public static bool SendToAll(short msgType, MessageBase msg) => false;
-        public static bool SendToClient(int connectionId, short msgType, MessageBase msg) => false;
-
         /// <summary>
         /// Each frame, the network behaviours of the spawned objects whose state changed (a dirty
         /// bit set) send it to the clients, at most once a send interval each.

@@ -1,5 +1,4 @@
 // Stand-in for UNET's UnityEngine.Networking.NetworkWriter: writes values to a little-endian byte buffer that NetworkReader reads back (engine networking stand-in, not the engine's code).
-using System;
 using System.IO;
 using System.Text;
 
@@ -19,9 +18,7 @@ namespace UnityEngine.Networking
             w = new BinaryWriter(stream, Encoding.UTF8, true);
         }
 
-        public short Position => (short)stream.Position;
         public byte[] ToArray() => stream.ToArray();
-        public byte[] AsArray() => stream.ToArray();
         public void SeekZero() { stream.SetLength(0); stream.Position = 0; }
 
         public void StartMessage(short msgType)
@@ -45,17 +42,11 @@ namespace UnityEngine.Networking
 
         public void Write(bool value) => w.Write(value);
         public void Write(byte value) => w.Write(value);
-        public void Write(sbyte value) => w.Write(value);
-        public void Write(char value) => w.Write((ushort)value);
         public void Write(short value) => w.Write(value);
         public void Write(ushort value) => w.Write(value);
         public void Write(int value) => w.Write(value);
-        public void Write(uint value) => w.Write(value);
-        public void Write(long value) => w.Write(value);
-        public void Write(ulong value) => w.Write(value);
         public void Write(float value) => w.Write(value);
         public void Write(double value) => w.Write(value);
-        public void Write(decimal value) => w.Write(value);
         public void Write(string value)
         {
             if (value == null) { w.Write((ushort)0); return; }
@@ -63,30 +54,12 @@ namespace UnityEngine.Networking
             w.Write((ushort)bytes.Length);
             w.Write(bytes);
         }
-        public void Write(Vector2 value) { w.Write(value.x); w.Write(value.y); }
         public void Write(Vector3 value) { w.Write(value.x); w.Write(value.y); w.Write(value.z); }
-        public void Write(Vector4 value) { w.Write(value.x); w.Write(value.y); w.Write(value.z); w.Write(value.w); }
         public void Write(Quaternion value) { w.Write(value.x); w.Write(value.y); w.Write(value.z); w.Write(value.w); }
         public void Write(Color value) { w.Write(value.r); w.Write(value.g); w.Write(value.b); w.Write(value.a); }
-        public void Write(Color32 value) { w.Write(value.r); w.Write(value.g); w.Write(value.b); w.Write(value.a); }
-        public void Write(Rect value) { w.Write(value.xMin); w.Write(value.yMin); w.Write(value.width); w.Write(value.height); }
-        public void Write(Matrix4x4 value) { for (int i = 0; i < 16; i++) w.Write(value[i]); }
         public void Write(NetworkInstanceId value) => WritePackedUInt32(value.Value);
         public void Write(NetworkHash128 value) => Write(value.ToString());
         public void Write(NetworkIdentity value) => WritePackedUInt32(value == null ? 0u : value.netId.Value);
-        public void Write(GameObject value) => Write(value == null ? null : value.GetComponent<NetworkIdentity>());
-        public void Write(Transform value) => Write(value == null ? null : value.gameObject);
-        public void Write(MessageBase msg) => msg.Serialize(this);
-        public void Write(byte[] buffer, int count) => w.Write(buffer, 0, count);
-        public void Write(byte[] buffer, int offset, int count) => w.Write(buffer, offset, count);
-
-        public void WriteBytesAndSize(byte[] buffer, int count)
-        {
-            if (buffer == null || count == 0) { w.Write((ushort)0); return; }
-            w.Write((ushort)count);
-            w.Write(buffer, 0, count);
-        }
-        public void WriteBytesFull(byte[] buffer) => WriteBytesAndSize(buffer, buffer == null ? 0 : buffer.Length);
 
         /// <summary>Seven bits a byte, high bit set while more follow.</summary>
         public void WritePackedUInt32(uint value) => WritePackedUInt64(value);

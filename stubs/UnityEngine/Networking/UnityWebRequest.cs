@@ -19,10 +19,6 @@ namespace UnityEngine.Networking
         public string error { get; private set; }
         public long responseCode { get; private set; }
         public ulong downloadedBytes { get; private set; }
-        public float downloadProgress => isDone ? 1f : 0f;
-        public int timeout { get; set; }
-
-        public static UnityWebRequest Get(string uri) => new UnityWebRequest(uri, kHttpVerbGET) { downloadHandler = new DownloadHandlerBuffer() };
 
         public UnityWebRequestAsyncOperation SendWebRequest()
         {
@@ -50,7 +46,6 @@ namespace UnityEngine.Networking
             return op;
         }
 
-        public void Abort() { }
         public void Dispose() { }
     }
 

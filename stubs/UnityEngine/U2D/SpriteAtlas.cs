@@ -7,9 +7,6 @@ namespace UnityEngine.U2D
     {
         private readonly List<Sprite> sprites = new List<Sprite>();
 
-        public int spriteCount => sprites.Count;
-        public string tag => name;
-
         /// <summary>Adds a sprite to the atlas (stand-in: what the packer would have put in it).</summary>
         public void Add(Sprite sprite) { if (sprite != null) sprites.Add(sprite); }
 
@@ -25,19 +22,5 @@ namespace UnityEngine.U2D
                 }
             return null;
         }
-
-        public int GetSprites(Sprite[] result)
-        {
-            int n = System.Math.Min(result.Length, sprites.Count);
-            for (int i = 0; i < n; i++) result[i] = sprites[i];
-            return n;
-        }
-        public int GetSprites(Sprite[] result, string name)
-        {
-            int n = 0;
-            foreach (var s in sprites) if (n < result.Length && s.name == name) result[n++] = s;
-            return n;
-        }
-        public bool CanBindTo(Sprite sprite) => sprites.Contains(sprite);
     }
 }

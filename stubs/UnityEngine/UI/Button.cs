@@ -25,7 +25,5 @@ namespace UnityEngine.UI
             if (eventData.button != PointerEventData.InputButton.Left) return;
             Press();
         }
-
-        public virtual void OnSubmit(BaseEventData eventData) => Press();
     }
 }

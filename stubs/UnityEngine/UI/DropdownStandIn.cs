@@ -6,7 +6,7 @@ using UnityEngine.EventSystems;
 
 namespace UnityEngine.UI
 {
-    public abstract class DropdownStandIn<TText> : Selectable, IPointerClickHandler, ISubmitHandler, ICancelHandler where TText : Graphic
+    public abstract class DropdownStandIn<TText> : Selectable, IPointerClickHandler, ISubmitHandler where TText : Graphic
     {
         [Serializable]
         public class OptionData
@@ -15,8 +15,6 @@ namespace UnityEngine.UI
             [SerializeField] private Sprite m_Image;
             public OptionData() { }
             public OptionData(string text) { m_Text = text; }
-            public OptionData(Sprite image) { m_Image = image; }
-            public OptionData(string text, Sprite image) { m_Text = text; m_Image = image; }
             public string text { get => m_Text; set => m_Text = value; }
             public Sprite image { get => m_Image; set => m_Image = value; }
         }
@@ -31,26 +29,17 @@ namespace UnityEngine.UI
         [Serializable]
         public class DropdownEvent : UnityEvent<int> { }
 
-        [SerializeField] private RectTransform m_Template;
         [SerializeField] private TText m_CaptionText;
         [SerializeField] private Image m_CaptionImage;
-        [SerializeField] private TText m_ItemText;
-        [SerializeField] private Image m_ItemImage;
         [SerializeField] private int m_Value;
         [SerializeField] private OptionDataList m_Options = new OptionDataList();
         [SerializeField] private DropdownEvent m_OnValueChanged = new DropdownEvent();
 
-        public RectTransform template { get => m_Template; set => m_Template = value; }
-        public TText captionText { get => m_CaptionText; set { m_CaptionText = value; RefreshShownValue(); } }
-        public Image captionImage { get => m_CaptionImage; set { m_CaptionImage = value; RefreshShownValue(); } }
-        public TText itemText { get => m_ItemText; set => m_ItemText = value; }
-        public Image itemImage { get => m_ItemImage; set => m_ItemImage = value; }
         public List<OptionData> options { get => m_Options.options; set { m_Options.options = value; RefreshShownValue(); } }
         public DropdownEvent onValueChanged { get => m_OnValueChanged; set => m_OnValueChanged = value; }
         public bool IsExpanded { get; private set; }
 
         public int value { get => m_Value; set => Set(value, true); }
-        public void SetValueWithoutNotify(int input) => Set(input, false);
 
         /// <summary>Writes the chosen option's text on the caption.</summary>
         protected abstract void SetCaption(TText caption, string text);
@@ -80,16 +69,10 @@ namespace UnityEngine.UI
             }
         }
 
-        public void AddOptions(List<OptionData> options) { this.options.AddRange(options); RefreshShownValue(); }
         public void AddOptions(List<string> options) { foreach (var o in options) this.options.Add(new OptionData(o)); RefreshShownValue(); }
-        public void AddOptions(List<Sprite> options) { foreach (var o in options) this.options.Add(new OptionData(o)); RefreshShownValue(); }
-        public void ClearOptions() { options.Clear(); m_Value = 0; RefreshShownValue(); }
 
         public void Show() { if (IsActive() && IsInteractable()) IsExpanded = true; }
-        public void Hide() => IsExpanded = false;
 
         public virtual void OnPointerClick(PointerEventData eventData) => Show();
-        public virtual void OnSubmit(BaseEventData eventData) => Show();
-        public virtual void OnCancel(BaseEventData eventData) => Hide();
     }
 }

@@ -6,18 +6,5 @@ namespace UnityEngine.UI
     [RequireComponent(typeof(Canvas))]
     public class GraphicRaycaster : BaseRaycaster
     {
-        public enum BlockingObjects { None, TwoD, ThreeD, All }
-
-        [field: SerializeField] public bool ignoreReversedGraphics { get; set; } = true;
-        [field: SerializeField] public BlockingObjects blockingObjects { get; set; }
-
-        public override Camera eventCamera
-        {
-            get
-            {
-                var c = GetComponent<Canvas>();
-                return c == null || c.renderMode == RenderMode.ScreenSpaceOverlay ? null : c.worldCamera;
-            }
-        }
     }
 }

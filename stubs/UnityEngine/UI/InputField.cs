@@ -3,9 +3,6 @@ namespace UnityEngine.UI
 {
     public class InputField : InputFieldStandIn<Text>
     {
-        public int selectionAnchorPosition { get; set; }
-        public int selectionFocusPosition { get; set; }
-
         protected override void Show(Text textComponent, string text) => textComponent.text = text;
     }
 }

@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.UI.Scrollbar: value within 0..1 (stepped if asked) with onValueChanged, and the handle size (engine stand-in, not the engine's code).
+// Stand-in for UnityEngine.UI.Scrollbar: value within 0..1 (stepped if asked) and the handle size (engine stand-in, not the engine's code).
 using System;
 using UnityEngine.Events;
 
@@ -6,23 +6,15 @@ namespace UnityEngine.UI
 {
     public class Scrollbar : Selectable
     {
-        public enum Direction { LeftToRight, RightToLeft, BottomToTop, TopToBottom }
-
         [Serializable]
         public class ScrollEvent : UnityEvent<float> { }
 
-        [SerializeField] private RectTransform m_HandleRect;
-        [SerializeField] private Direction m_Direction;
         [SerializeField] private float m_Value;
         [SerializeField] private float m_Size = 0.2f;
         [SerializeField] private int m_NumberOfSteps;
         [SerializeField] private ScrollEvent m_OnValueChanged = new ScrollEvent();
 
-        public RectTransform handleRect { get => m_HandleRect; set => m_HandleRect = value; }
-        public Direction direction { get => m_Direction; set => m_Direction = value; }
         public float size { get => m_Size; set => m_Size = Mathf.Clamp01(value); }
-        public int numberOfSteps { get => m_NumberOfSteps; set { m_NumberOfSteps = value; Set(m_Value, true); } }
-        public ScrollEvent onValueChanged { get => m_OnValueChanged; set => m_OnValueChanged = value; }
 
         public float value
         {

@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.UI.Selectable: interactable state, selection, pointer state and the colour/sprite/animation transitions are real; navigation follows the explicit links or the nearest selectable in the direction (engine stand-in, not the engine's code).
+// Stand-in for UnityEngine.UI.Selectable: interactable state, selection, pointer state and the colour/sprite/animation transitions are real (engine stand-in, not the engine's code).
 using System.Collections.Generic;
 using UnityEngine.EventSystems;
 
@@ -21,14 +21,9 @@ namespace UnityEngine.UI
 
         private bool isPointerInside, isPointerDown, hasSelection;
 
-        public static Selectable[] allSelectablesArray => selectables.ToArray();
-        public static int allSelectableCount => selectables.Count;
-
-        public Navigation navigation { get => m_Navigation; set => m_Navigation = value; }
         public Transition transition { get => m_Transition; set { m_Transition = value; OnSetProperty(); } }
         public ColorBlock colors { get => m_Colors; set { m_Colors = value; OnSetProperty(); } }
         public SpriteState spriteState { get => m_SpriteState; set { m_SpriteState = value; OnSetProperty(); } }
-        public AnimationTriggers animationTriggers { get => m_AnimationTriggers; set { m_AnimationTriggers = value; OnSetProperty(); } }
         public Graphic targetGraphic { get => m_TargetGraphic; set { m_TargetGraphic = value; OnSetProperty(); } }
         public Image image { get => m_TargetGraphic as Image; set => targetGraphic = value; }
         public Animator animator => GetComponent<Animator>();
@@ -94,12 +89,6 @@ namespace UnityEngine.UI
             if (IsActive() && IsInteractable()) DoStateTransition(currentSelectionState, false);
         }
 
-        protected virtual void InstantClearState()
-        {
-            isPointerInside = isPointerDown = hasSelection = false;
-            DoStateTransition(SelectionState.Normal, true);
-        }
-
         protected virtual void DoStateTransition(SelectionState state, bool instant)
         {
             if (!gameObject.activeInHierarchy) return;
@@ -159,57 +148,5 @@ namespace UnityEngine.UI
             isPointerDown = false;
             Evaluate();
         }
-
-        public virtual void OnPointerEnter(PointerEventData eventData) { isPointerInside = true; Evaluate(); }
-        public virtual void OnPointerExit(PointerEventData eventData) { isPointerInside = false; Evaluate(); }
-
-        public virtual void OnMove(AxisEventData eventData)
-        {
-            Selectable next = null;
-            switch (eventData.moveDir)
-            {
-                case MoveDirection.Right: next = FindSelectableOnRight(); break;
-                case MoveDirection.Up: next = FindSelectableOnUp(); break;
-                case MoveDirection.Left: next = FindSelectableOnLeft(); break;
-                case MoveDirection.Down: next = FindSelectableOnDown(); break;
-            }
-            if (next != null && next.IsActive())
-            {
-                eventData.selectedObject = next.gameObject;
-                eventData.Use();
-            }
-        }
-
-        public virtual Selectable FindSelectableOnLeft() => Explicit(m_Navigation.selectOnLeft, Navigation.Mode.Horizontal, Vector3.left);
-        public virtual Selectable FindSelectableOnRight() => Explicit(m_Navigation.selectOnRight, Navigation.Mode.Horizontal, Vector3.right);
-        public virtual Selectable FindSelectableOnUp() => Explicit(m_Navigation.selectOnUp, Navigation.Mode.Vertical, Vector3.up);
-        public virtual Selectable FindSelectableOnDown() => Explicit(m_Navigation.selectOnDown, Navigation.Mode.Vertical, Vector3.down);
-
-        private Selectable Explicit(Selectable link, Navigation.Mode axis, Vector3 dir)
-        {
-            if (m_Navigation.mode == Navigation.Mode.Explicit) return link;
-            return (m_Navigation.mode & axis) != 0 ? FindSelectable(transform.rotation * dir) : null;
-        }
-
-        /// <summary>The nearest interactable selectable lying in the given world direction, weighted toward the direction.</summary>
-        public Selectable FindSelectable(Vector3 dir)
-        {
-            dir = dir.normalized;
-            Selectable best = null;
-            float bestScore = float.NegativeInfinity;
-            foreach (var s in selectables)
-            {
-                if (s == this || s == null || !s.IsInteractable() || s.m_Navigation.mode == Navigation.Mode.None) continue;
-                var offset = s.transform.position - transform.position;
-                float dot = Vector3.Dot(dir, offset);
-                if (dot <= 0f) continue;
-                float score = dot / offset.sqrMagnitude;
-                if (score > bestScore) { bestScore = score; best = s; }
-            }
-            return best;
-        }
-
-        protected bool IsHighlighted() => IsActive() && IsInteractable() && isPointerInside && !isPointerDown && !hasSelection;
-        protected bool IsPressed() => IsActive() && IsInteractable() && isPointerDown;
     }
 }

@@ -88,7 +88,5 @@ namespace UnityEngine.UI
             if (eventData.button != PointerEventData.InputButton.Left) return;
             InternalToggle();
         }
-
-        public virtual void OnSubmit(BaseEventData eventData) => InternalToggle();
     }
 }

@@ -5,11 +5,7 @@ namespace UnityEngine.XR
     {
         private static TrackingSpaceType trackingSpace = TrackingSpaceType.Stationary;
         public static bool isPresent => false;
-        public static string model => "";
-        public static float refreshRate => 0f;
-        public static float fovZoomFactor { get; set; } = 1f;
         public static bool SetTrackingSpaceType(TrackingSpaceType trackingSpaceType) { trackingSpace = trackingSpaceType; return true; }
-        public static TrackingSpaceType GetTrackingSpaceType() => trackingSpace;
     }
 
     public enum TrackingSpaceType { Stationary, RoomScale }

@@ -4,14 +4,7 @@ namespace UnityEngine.XR
     public static class XRSettings
     {
         public static bool enabled { get; set; }
-        public static bool isDeviceActive => false;
         public static string loadedDeviceName { get; private set; } = "";
-        public static string[] supportedDevices => new string[0];
-        public static float eyeTextureResolutionScale { get; set; } = 1f;
-        public static float renderViewportScale { get; set; } = 1f;
-        public static bool showDeviceView { get; set; } = true;
-        public static int eyeTextureWidth => 0;
-        public static int eyeTextureHeight => 0;
 
         /// <summary>No device can be loaded in the stand-in: the loaded device name stays empty ("None" and "" mean none), and the log says so as the engine's XR does.</summary>
         public static void LoadDeviceByName(string deviceName)
@@ -19,6 +12,5 @@ namespace UnityEngine.XR
             loadedDeviceName = "";
             Debug.LogWarning("XR: device [" + deviceName + "] not loaded: no headset present");
         }
-        public static void LoadDeviceByName(string[] prioritizedDeviceNameList) => loadedDeviceName = "";
     }
 }

@@ -7,6 +7,5 @@ namespace UnityEngine.Rendering.PostProcessing
         public FloatParameter postExposure = new FloatParameter { value = 0f };
         public FloatParameter saturation = new FloatParameter { value = 0f };
         public FloatParameter temperature = new FloatParameter { value = 0f };
-        public FloatParameter tint = new FloatParameter { value = 0f };
     }
 }

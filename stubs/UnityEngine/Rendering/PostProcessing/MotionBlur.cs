@@ -3,6 +3,5 @@ namespace UnityEngine.Rendering.PostProcessing
 {
     public sealed class MotionBlur : PostProcessEffectSettings
     {
-        public FloatParameter shutterAngle = new FloatParameter { value = 270f };
     }
 }

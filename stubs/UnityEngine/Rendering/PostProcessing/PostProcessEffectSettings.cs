@@ -3,10 +3,6 @@ namespace UnityEngine.Rendering.PostProcessing
 {
     public class PostProcessEffectSettings : ScriptableObject
     {
-        public bool active = true;
         public BoolParameter enabled = new BoolParameter { value = false };
-        public virtual bool IsEnabledAndSupported(PostProcessRenderContext context) => enabled.value;
     }
-
-    public sealed class PostProcessRenderContext { }
 }

@@ -5,15 +5,9 @@ namespace UnityEngine.Rendering.PostProcessing
     {
         public enum Antialiasing { None, FastApproximateAntialiasing, SubpixelMorphologicalAntialiasing, TemporalAntialiasing }
 
-        public Transform volumeTrigger;
-        public LayerMask volumeLayer;
-        public bool stopNaNPropagation = true;
-        public bool finalBlitToCameraTarget;
         public Antialiasing antialiasingMode = Antialiasing.None;
         public TemporalAntialiasing temporalAntialiasing = new TemporalAntialiasing();
         public SubpixelMorphologicalAntialiasing subpixelMorphologicalAntialiasing = new SubpixelMorphologicalAntialiasing();
         public FastApproximateAntialiasing fastApproximateAntialiasing = new FastApproximateAntialiasing();
-
-        public void ResetHistory() { }
     }
 }

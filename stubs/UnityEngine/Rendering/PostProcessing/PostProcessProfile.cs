@@ -7,15 +7,6 @@ namespace UnityEngine.Rendering.PostProcessing
     {
         public List<PostProcessEffectSettings> settings = new List<PostProcessEffectSettings>();
 
-        public T AddSettings<T>() where T : PostProcessEffectSettings
-        {
-            var s = CreateInstance<T>();
-            settings.Add(s);
-            return s;
-        }
-
-        public void RemoveSettings<T>() where T : PostProcessEffectSettings => settings.RemoveAll(s => s is T);
-        public bool HasSettings<T>() where T : PostProcessEffectSettings => settings.Exists(s => s is T);
         public T GetSetting<T>() where T : PostProcessEffectSettings => (T)settings.Find(s => s is T);
 
         public bool TryGetSettings<T>(out T outSetting) where T : PostProcessEffectSettings

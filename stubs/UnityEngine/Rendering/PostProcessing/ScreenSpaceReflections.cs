@@ -3,8 +3,5 @@ namespace UnityEngine.Rendering.PostProcessing
 {
     public sealed class ScreenSpaceReflections : PostProcessEffectSettings
     {
-        public FloatParameter maximumMarchDistance = new FloatParameter { value = 100f };
-        public FloatParameter distanceFade = new FloatParameter { value = 0.5f };
-        public FloatParameter vignette = new FloatParameter { value = 0.5f };
     }
 }

@@ -8,6 +8,5 @@ namespace UnityEngine.Rendering.PostProcessing
         public float sharpness = 0.25f;
         public float stationaryBlending = 0.95f;
         public float motionBlending = 0.85f;
-        public Vector2 jitter { get; private set; }
     }
 }

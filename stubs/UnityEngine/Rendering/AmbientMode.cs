@@ -1,5 +1,0 @@
-// Stand-in for UnityEngine.Rendering.AmbientMode (engine stand-in, not the engine's code).
-namespace UnityEngine.Rendering
-{
-    public enum AmbientMode { Skybox = 0, Trilight = 1, Flat = 3, Custom = 4 }
-}

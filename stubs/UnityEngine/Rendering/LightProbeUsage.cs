@@ -1,5 +1,0 @@
-// Stand-in for UnityEngine.Rendering.LightProbeUsage (engine stand-in, not the engine's code).
-namespace UnityEngine.Rendering
-{
-    public enum LightProbeUsage { Off = 0, BlendProbes = 1, UseProxyVolume = 2, CustomProvided = 4 }
-}
