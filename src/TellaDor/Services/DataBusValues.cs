@@ -4,9 +4,9 @@ using System.Collections.Generic;
 namespace TellaDor.Services
 {
     /// <summary>
-    /// The values and subscribers behind a data bus service: every write reaches the OnWrite
-    /// subscribers of its key, and a write that changes the value (or is the first) also reaches
-    /// the OnChange subscribers.
+    /// The values and subscribers behind a data bus service, with the bus members of
+    /// IDataBusService: every write reaches the OnWrite subscribers of its key, and a write that
+    /// changes the value (or is the first) also reaches the OnChange subscribers.
     /// </summary>
     public class DataBusValues
     {
@@ -52,16 +52,19 @@ namespace TellaDor.Services
             if (changed && onChange.TryGetValue(key, out var change)) change?.Invoke(data);
         }
 
-        public void Subscribe(bool change, DataBusKey key, Action<DataBusObject> handler)
+        public void SubscribeOnChangeValue(DataBusKey key, Action<DataBusObject> handler) => Subscribe(onChange, key, handler);
+        public void UnsubscribeOnChangeValue(DataBusKey key, Action<DataBusObject> handler) => Unsubscribe(onChange, key, handler);
+        public void SubscribeOnWriteValue(DataBusKey key, Action<DataBusObject> handler) => Subscribe(onWrite, key, handler);
+        public void UnsubscribeOnWriteValue(DataBusKey key, Action<DataBusObject> handler) => Unsubscribe(onWrite, key, handler);
+
+        private static void Subscribe(Dictionary<DataBusKey, Action<DataBusObject>> table, DataBusKey key, Action<DataBusObject> handler)
         {
-            var table = change ? onChange : onWrite;
             table.TryGetValue(key, out var handlers);
             table[key] = handlers + handler;
         }
 
-        public void Unsubscribe(bool change, DataBusKey key, Action<DataBusObject> handler)
+        private static void Unsubscribe(Dictionary<DataBusKey, Action<DataBusObject>> table, DataBusKey key, Action<DataBusObject> handler)
         {
-            var table = change ? onChange : onWrite;
             if (table.TryGetValue(key, out var handlers)) table[key] = handlers - handler;
         }
     }

@@ -102,9 +102,9 @@ namespace TellaDor.Services
         public bool TryRead(DataBusKey key, out DataBusObject value) => values.TryRead(key, out value);
         public bool TryRead<T>(DataBusKey key, out T value) => values.TryRead(key, out value);
         public void Write(DataBusKey key, object value) => values.Write(key, value);
-        public void SubscribeOnChangeValue(DataBusKey key, Action<DataBusObject> handler) => values.Subscribe(true, key, handler);
-        public void UnsubscribeOnChangeValue(DataBusKey key, Action<DataBusObject> handler) => values.Unsubscribe(true, key, handler);
-        public void SubscribeOnWriteValue(DataBusKey key, Action<DataBusObject> handler) => values.Subscribe(false, key, handler);
-        public void UnsubscribeOnWriteValue(DataBusKey key, Action<DataBusObject> handler) => values.Unsubscribe(false, key, handler);
+        public void SubscribeOnChangeValue(DataBusKey key, Action<DataBusObject> handler) => values.SubscribeOnChangeValue(key, handler);
+        public void UnsubscribeOnChangeValue(DataBusKey key, Action<DataBusObject> handler) => values.UnsubscribeOnChangeValue(key, handler);
+        public void SubscribeOnWriteValue(DataBusKey key, Action<DataBusObject> handler) => values.SubscribeOnWriteValue(key, handler);
+        public void UnsubscribeOnWriteValue(DataBusKey key, Action<DataBusObject> handler) => values.UnsubscribeOnWriteValue(key, handler);
     }
 }

@@ -33,7 +33,6 @@ namespace UnityEngine
         }
 
         public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex) => new AnimatorStateInfo(stateHash, stateTime, speed);
-        public void Update(float deltaTime) => stateTime += deltaTime * speed;
         public void StopPlayback() { }
     }
 
