@@ -79,6 +79,8 @@ namespace Zenject
         public ConcreteIdBinder<TContract> FromInstance(TContract instance) => From(FromKinds.Instance, i => i.Instance = instance);
         public ConcreteIdBinder<TContract> FromMethod(Func<InjectContext, TContract> method) => From(FromKinds.Method, i => i.Method = ctx => method(ctx));
         public ConcreteIdBinder<TContract> FromResolve() => From(FromKinds.Resolve, i => i.ResolveId = null);
+        public ConcreteIdBinder<TContract> FromResolveGetter<TObj>(Func<TObj, TContract> getter) =>
+            From(FromKinds.ResolveGetter, i => { i.GetterSource = typeof(TObj); i.Getter = o => getter((TObj)o); });
         public ConcreteIdBinder<TContract> FromComponentInNewPrefab(Object prefab) => From(FromKinds.ComponentInNewPrefab, i => i.Prefab = prefab);
         public ConcreteIdBinder<TContract> FromComponentInNewPrefabResource(string resourcePath) => From(FromKinds.ComponentInNewPrefabResource, i => i.ResourcePath = resourcePath);
         public ConcreteIdBinder<TContract> FromNewComponentOnNewGameObject() => From(FromKinds.NewComponentOnNewGameObject);
