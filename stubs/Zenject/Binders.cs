@@ -84,6 +84,7 @@ namespace Zenject
         public ConcreteIdBinder<TContract> FromComponentInNewPrefab(Object prefab) => From(FromKinds.ComponentInNewPrefab, i => i.Prefab = prefab);
         public ConcreteIdBinder<TContract> FromComponentInNewPrefabResource(string resourcePath) => From(FromKinds.ComponentInNewPrefabResource, i => i.ResourcePath = resourcePath);
         public ConcreteIdBinder<TContract> FromNewComponentOnNewGameObject() => From(FromKinds.NewComponentOnNewGameObject);
+        public ConcreteIdBinder<TContract> FromComponentInHierarchy() => From(FromKinds.ComponentInHierarchy);
 
         public ConcreteIdBinder<TContract> WithGameObjectName(string name) => Set(i => i.GameObjectName = name);
         public ConcreteIdBinder<TContract> UnderTransformGroup(string groupName) => Set(i => i.GroupName = groupName);

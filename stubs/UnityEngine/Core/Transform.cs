@@ -79,6 +79,8 @@ namespace UnityEngine
             return parentValue == null ? local : parentValue.TransformPoint(local);
         }
 
+        public Vector3 TransformPoint(float x, float y, float z) => TransformPoint(new Vector3(x, y, z));
+
         public Vector3 InverseTransformPoint(Vector3 p)
         {
             var local = parentValue == null ? p : parentValue.InverseTransformPoint(p);
