@@ -81,16 +81,7 @@ public static partial class StartVehicle
     /// </summary>
     private static T MachinePhysics<T>(GameObject physics, params Transform[] directions) where T : VehicleBase
     {
-        physics.AddComponent<Rigidbody>();
-        var bodyCollider = physics.AddComponent<BoxCollider>();
-        bodyCollider.center = new Vector3(0f, 1.5f, 0f);
-        bodyCollider.size = new Vector3(3f, 3f, 6f);
-        var areaSensor = Part(physics, "AreaSensor", Vector3.zero);
-        areaSensor.layer = LayerMask.NameToLayer("P_UserVehicle");
-        var areaCollider = areaSensor.AddComponent<BoxCollider>();
-        areaCollider.isTrigger = true;
-        areaCollider.center = bodyCollider.center;
-        areaCollider.size = bodyCollider.size;
+        AddBody(physics, new Vector3(3f, 3f, 6f));
         var controller = physics.AddComponent<T>();
         physics.AddComponent<Vehicle>().interiorObjects.Add(new MultiBlockableIgnitionController());
         physics.AddComponent<VehicleEngine>().maxRpm = 2000f;

@@ -218,6 +218,24 @@ public static partial class StartVehicle
     }
 
     /// <summary>
+    /// A vehicle's body standing on the ground: its rigidbody, a solid box of the given size and
+    /// the trigger of the same box on P_UserVehicle that the areas sense.
+    /// </summary>
+    private static void AddBody(GameObject physics, Vector3 size)
+    {
+        physics.AddComponent<Rigidbody>();
+        var bodyCollider = physics.AddComponent<BoxCollider>();
+        bodyCollider.center = new Vector3(0f, size.y / 2f, 0f);
+        bodyCollider.size = size;
+        var areaSensor = Part(physics, "AreaSensor", Vector3.zero);
+        areaSensor.layer = LayerMask.NameToLayer("P_UserVehicle");
+        var areaCollider = areaSensor.AddComponent<BoxCollider>();
+        areaCollider.isTrigger = true;
+        areaCollider.center = bodyCollider.center;
+        areaCollider.size = bodyCollider.size;
+    }
+
+    /// <summary>
     /// A road vehicle's physics piece: its body (rigidbody, solid collider and the trigger the
     /// areas sense), the physics controller with an automatic gearbox and a wheel collider each
     /// side of each axle, the vehicle with its gearbox controller, brakes, engine, pedals,
@@ -231,16 +249,7 @@ public static partial class StartVehicle
     /// </summary>
     private static T RoadPhysics<T>(GameObject physics, int axles, bool automatic) where T : VPVehicleController
     {
-        physics.AddComponent<Rigidbody>();
-        var bodyCollider = physics.AddComponent<BoxCollider>();
-        bodyCollider.center = new Vector3(0f, 0.75f, 0f);
-        bodyCollider.size = new Vector3(1.8f, 1.5f, 4.5f);
-        var areaSensor = Part(physics, "AreaSensor", Vector3.zero);
-        areaSensor.layer = LayerMask.NameToLayer("P_UserVehicle");
-        var areaCollider = areaSensor.AddComponent<BoxCollider>();
-        areaCollider.isTrigger = true;
-        areaCollider.center = bodyCollider.center;
-        areaCollider.size = bodyCollider.size;
+        AddBody(physics, new Vector3(1.8f, 1.5f, 4.5f));
         var controller = physics.AddComponent<T>();
         controller.axles = Enumerable.Range(0, axles).Select(axle => new VPVehicleController.Axle { brakeCircuit = axle == 0 ? Brakes.BrakeCircuit.Front : Brakes.BrakeCircuit.Rear }).ToArray();
         controller.gearbox.type = automatic ? Gearbox.Type.Automatic : Gearbox.Type.Manual;

@@ -3,30 +3,8 @@ namespace TellaDor.Services.Replay
     /// <summary>
     /// Would record the animation of a pedestrian walking a free route; the free routes (FreeRouteController and its characters) are not in the tree, so it finds nothing to record.
     /// </summary>
-    public class ReplayFreeRoutePedestrianAnimationRecorder : ReplayBaseRecorder
+    public class ReplayFreeRoutePedestrianAnimationRecorder : ReplayNoComponentRecorder
     {
         public override RecorderID ID => RecorderID.FREE_ROUTE_ANIMATION;
-
-        public override bool ShouldAddRecorder()
-        {
-            return false;
-        }
-
-        protected override void Init()
-        {
-        }
-
-        protected override void WriteDefaultData()
-        {
-        }
-
-        protected override bool HasToRecord()
-        {
-            return false;
-        }
-
-        protected override void DoRecord()
-        {
-        }
     }
 }

@@ -3,30 +3,8 @@ namespace TellaDor.Services.Replay
     /// <summary>
     /// Would record the user vehicle's windshield glass (broken, mud, rain, wiper traces); the windshield component (WindshieldComponent) is not built: it needs the glass shader helpers; VehicleGlassSync holds only its network struct, so it finds nothing to record.
     /// </summary>
-    public class ReplayUserVehicleGlassRecorder : ReplayBaseRecorder
+    public class ReplayUserVehicleGlassRecorder : ReplayNoComponentRecorder
     {
         public override RecorderID ID => RecorderID.USER_VEHICLE_GLASS_RECORDER;
-
-        public override bool ShouldAddRecorder()
-        {
-            return false;
-        }
-
-        protected override void Init()
-        {
-        }
-
-        protected override void WriteDefaultData()
-        {
-        }
-
-        protected override bool HasToRecord()
-        {
-            return false;
-        }
-
-        protected override void DoRecord()
-        {
-        }
     }
 }
