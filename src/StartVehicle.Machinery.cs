@@ -89,15 +89,7 @@ public static partial class StartVehicle
         physics.AddComponent<VehicleInput>();
         physics.AddComponent<VehicleDynamics.Breakdown.BreakdownController>().breakdowns.Add(VehicleDynamics.Breakdown.Id.EngineFailure);
         AddFuelTank(physics);
-        var integration = physics.AddComponent<VPPIntegration>();
-        integration.vehicle = controller;
-        integration.cameraTarget = physics.GetComponent<Rigidbody>();
-        integration.whenToApply = VPPIntegration.WhenToApply.Start;
-        integration.gameObjectsToDestroy = new List<GameObject>();
-        integration.componentsToDisable = new List<MonoBehaviour>();
-        integration.miscellaneousTransforms = directions.ToList();
-        integration.axlesIntegrationList = new List<VPPIntegration.AxlePhysicIntegration>();
-        integration.layerChanger = new ColliderLayerChangerManager { defaultLayer = "P_UserVehicle", otherLayers = new ColliderLayerChangerManager.ColliderLayerChanger[0] };
+        AddIntegration(physics, controller, directions.ToList());
         return controller;
     }
 

@@ -266,20 +266,29 @@ public static partial class StartVehicle
         for (int axle = 0; axle < axles; axle++)
             foreach (var side in new[] { "L", "R" })
                 Part(physics, "wheel_" + axle + "_" + side, Vector3.zero).AddComponent<VPWheelCollider>();
+        AddIntegration(physics, controller, new List<Transform>());
+        return controller;
+    }
+
+    /// <summary>
+    /// The integration of a vehicle's physics: applied at start, on the user vehicle's layer, with
+    /// the transforms it moves besides the wheels.
+    /// </summary>
+    private static void AddIntegration(GameObject physics, VehicleBase controller, List<Transform> miscellaneousTransforms)
+    {
         var integration = physics.AddComponent<VPPIntegration>();
         integration.vehicle = controller;
         integration.cameraTarget = physics.GetComponent<Rigidbody>();
         integration.whenToApply = VPPIntegration.WhenToApply.Start;
         integration.gameObjectsToDestroy = new List<GameObject>();
         integration.componentsToDisable = new List<MonoBehaviour>();
-        integration.miscellaneousTransforms = new List<Transform>();
+        integration.miscellaneousTransforms = miscellaneousTransforms;
         integration.axlesIntegrationList = new List<VPPIntegration.AxlePhysicIntegration>();
         integration.layerChanger = new ColliderLayerChangerManager
         {
             defaultLayer = "P_UserVehicle",
             otherLayers = new ColliderLayerChangerManager.ColliderLayerChanger[0]
         };
-        return controller;
     }
 
     /// <summary>
