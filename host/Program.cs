@@ -36,11 +36,14 @@ public static class Program
         EngineHost.Reset(sceneName);
         Rewired.ReInput.Reset();
         if (input != null) InputScript.Load(input).Attach();
-        var scene = StartScene.Create(config);
+        // As the engine does, what the scene's set-up throws is logged and the run goes on.
+        Zenject.SceneContext scene = null;
+        try { scene = StartScene.Create(config); }
+        catch (Exception e) { Debug.LogException(e); }
         if (realtime) RunInRealTime(frames);
         else EngineHost.RunFrames(frames);
-        var orchestrator = scene.Container.Resolve<IOrchestrator>();
-        Console.WriteLine("Ran " + frames + " frames; orchestrator ready: " + orchestrator.OrchestratorReady);
+        var orchestrator = scene?.Container.TryResolve<IOrchestrator>();
+        Console.WriteLine("Ran " + frames + " frames; orchestrator ready: " + (orchestrator != null && orchestrator.OrchestratorReady));
         if (screen)
         {
             foreach (var line in ScreenPrint.Lines()) Console.WriteLine(line);

@@ -112,7 +112,7 @@ namespace UnityEngine
             Time.timeSinceLevelLoad += Time.deltaTime;
             Time.unscaledTime += FrameTime;
             Time.realtimeSinceStartup += FrameTime;
-            FrameStarted?.Invoke();
+            Raise(FrameStarted);
 
             foreach (var action in nextFrame.ToArray()) { nextFrame.Remove(action); Guard(action); }
 
@@ -135,7 +135,7 @@ namespace UnityEngine
             StepInvokes();
             StepCoroutines(Coroutine.Phase.Update);
             foreach (var mb in Live()) if (mb.started && mb.isActiveAndEnabled) Messages.Send(mb, "LateUpdate");
-            BeforeFrame?.Invoke();
+            Raise(BeforeFrame);
             GUIHost.BeginPass();
             foreach (var mb in Live()) if (mb.started && mb.isActiveAndEnabled && Messages.Has(mb, "OnGUI")) Messages.Send(mb, "OnGUI");
             GUIHost.EndPass();
@@ -173,7 +173,13 @@ namespace UnityEngine
             }
         }
 
-        private static void Guard(Action action)
+        /// <summary>Each of the event's handlers in turn, what one throws logged as the engine does.</summary>
+        private static void Raise(Action handlers)
+        {
+            if (handlers != null) foreach (Action handler in handlers.GetInvocationList()) Guard(handler);
+        }
+
+        internal static void Guard(Action action)
         {
             try { action(); }
             catch (Exception e) { Debug.LogException(e); }

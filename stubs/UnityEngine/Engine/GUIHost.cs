@@ -55,7 +55,7 @@ namespace UnityEngine
                 var handlers = t.GetComponents<EventSystems.IPointerClickHandler>().Where(h => h is Behaviour b && b.isActiveAndEnabled).ToList();
                 if (handlers.Count == 0) continue;
                 var data = new EventSystems.PointerEventData(EventSystems.EventSystem.current) { button = EventSystems.PointerEventData.InputButton.Left };
-                foreach (var handler in handlers) handler.OnPointerClick(data);
+                foreach (var handler in handlers) EngineHost.Guard(() => handler.OnPointerClick(data));
                 return;
             }
         }
