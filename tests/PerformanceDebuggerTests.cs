@@ -139,8 +139,11 @@ public class PerformanceDebuggerTests
 
         Press(TellaDorInputs.F11);
         Assert.True(counter.enabled);
+        EngineHost.RunFrames(30);
+        Assert.Contains("FPS: 50", GUIHost.LastPass);
         Press(TellaDorInputs.F11);
         Assert.False(counter.enabled);
+        Assert.DoesNotContain("FPS: 50", GUIHost.LastPass);
     }
 
     [Fact]
