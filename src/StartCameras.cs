@@ -165,7 +165,7 @@ public static class StartCameras
         foreach (var (id, order, config, position) in new[] { ("RearViewLeft", 0, "Exterior", new Vector3(-1f, 1.1f, 0.8f)),
             ("RearViewRight", 1, "Exterior", new Vector3(1f, 1.1f, 0.8f)), ("RearViewCenter", 2, "Interior", new Vector3(0f, 1.4f, 0.6f)) })
         {
-            var glass = MirrorMesh(model, id + "_glass");
+            var glass = MirrorMesh(model, id + "_bn");
             glass.sharedMaterials = new[] { new Material(Shader.Find("CustomShaders/DefaultUnlit")) };
             selection.rearviewsObjects.Add(glass);
             var highlight = MirrorMesh(model, "Selection_" + id);

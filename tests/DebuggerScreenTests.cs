@@ -68,4 +68,18 @@ public class DebuggerScreenTests
         Assert.False(manager.IsOpen(WindowsID.Id.FrameRate));
         Assert.DoesNotContain("  [FrameRate]", GUIHost.LastPass);
     }
+
+    [Fact]
+    public void ThePositionsToolListsTheCarsThreeMirrors()
+    {
+        Simulation.Start();
+        ShowPanel();
+
+        GUIHost.Click("Services");
+        GUIHost.Click("RearviewsPosition");
+        EngineHost.RunFrames(3);
+
+        var names = GUIHost.LastPass.SkipWhile(l => l != "== RearviewPositions ==").Where(l => l.StartsWith("  RearView")).ToArray();
+        Assert.Equal(new[] { "  RearViewLeft", "  RearViewRight", "  RearViewCenter" }, names);
+    }
 }

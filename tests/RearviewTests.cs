@@ -150,7 +150,7 @@ public class RearviewTests
     public void ThePositionsWindowGivesEachNamedMirrorItsXScaleOnAllAxes()
     {
         Simulation.Start();
-        var mirror = new GameObject("RearViewLeft_bn");
+        var mirror = GameObject.Find("RearViewLeft_bn");
         mirror.transform.localScale = new Vector3(1.5f, 2f, 1f);
         var window = new GameObject("RearviewPositions").AddComponent<FENVENIA.PerformanceDebugger.Windows.RearviewPositionsWindow>();
         EngineHost.RunFrames(1);
