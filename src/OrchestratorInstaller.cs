@@ -12,7 +12,7 @@ using Zenject;
 /// Installer of the scene context: the orchestrator, its plugins and the order they come up in,
 /// taken from the Orchestrator_Plugins setting (contract type names, comma separated), and the
 /// scene's services: object creation, culling (and the scene's legacy culling of its deformable
-/// surfaces, where it has one) and scene audio.
+/// surfaces, where it has one), the scene's vegetation and scene audio.
 /// </summary>
 public class OrchestratorInstaller : JALTALORMonoInstaller
 {
@@ -28,6 +28,7 @@ public class OrchestratorInstaller : JALTALORMonoInstaller
         Container.Bind<Core.CullingSystem.CullingManager>().FromNewComponentOnNewGameObject().AsSingle().NonLazy();
         Container.Bind<Legacy.Culling.CullingManager>().FromComponentInHierarchy().AsSingle();
         Container.BindInterfacesTo<CullingService>().AsSingle();
+        Container.BindInterfacesTo<VegetationService>().AsSingle();
         Container.BindInterfacesTo<TellaDor.Services.Audio.SceneAudioService>().FromNewComponentOnNewGameObject().AsSingle();
         Container.BindIFactory<GameObject[], GameObject, bool>().FromFactory<TellaDor.Services.Audio.LogicVehicleSoundsFactory>();
     }

@@ -25,6 +25,7 @@ public static class StartEnvironment
         AddRoad();
         StartGrounds.AddGrounds();
         AddStreetLights();
+        AddVegetation();
         var installer = scene.AddComponent<EnvironmentInstaller>();
         var settings = installer.environmentSettings;
         // The scene's own choice is the debug environment. An exercise whose scenario has the
@@ -58,6 +59,18 @@ public static class StartEnvironment
         road.sharedMaterial = new PhysicMaterial("Asphalt");
         road.center = new Vector3(0f, -0.5f, 1000f);
         road.size = new Vector3(3000f, 1f, 3000f);
+    }
+
+    /// <summary>
+    /// The scenery's vegetation: the Vegetation Studio manager with one vegetation system.
+    /// </summary>
+    private static void AddVegetation()
+    {
+        var vegetation = new GameObject("VegetationStudio");
+        vegetation.SetActive(false);
+        var manager = vegetation.AddComponent<AwesomeTechnologies.VegetationStudio.VegetationStudioManager>();
+        manager.VegetationSystemList.Add(new GameObject("VegetationSystem").AddComponent<AwesomeTechnologies.VegetationStudio.VegetationSystem>());
+        vegetation.SetActive(true);
     }
 
     /// <summary>

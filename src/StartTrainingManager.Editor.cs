@@ -13,7 +13,7 @@ using Zenject;
 
 /// <summary>
 /// The training manager editor's scene, built in code as its scene and prefabs would hold it: the
-/// editor's camera (a fly camera with its vegetation), the editor's exercise and scene services,
+/// editor's camera (a fly camera), the editor's exercise and scene services,
 /// the main menu (add-item, locutions, exercise objects and wizard page buttons), the add-item
 /// menu with its asset, LogSim asset, pallet, spawn point and trigger panels, the item prefabs
 /// with their option panels (name, enabled, move, turn, scale, delete), the user and traffic
@@ -39,7 +39,6 @@ public static partial class StartTrainingManager
             Container.BindIFactory<LogicCameraSetting, CamParams, ILogicCamera>().FromFactory<LogicCameraFactory>();
             Container.BindInstance(CameraTemplate).WhenInjectedInto<IFactory<LogicCameraSetting, CamParams, ILogicCamera>>();
             Container.BindInterfacesAndSelfTo<TrainingManagerEditorCameraService>().AsSingle();
-            Container.BindInterfacesTo<VegetationService>().AsSingle();
             Container.BindInstance(AddItem);
             Container.BindInstance(Dialog);
             Container.BindInstance(Menu);
@@ -114,12 +113,6 @@ public static partial class StartTrainingManager
         root.AddComponent<Canvas>();
         editor.Root = root.transform;
         editor.Button = NewButtonPrefab();
-
-        var vegetation = new GameObject("VegetationStudio");
-        vegetation.SetActive(false);
-        var manager = vegetation.AddComponent<AwesomeTechnologies.VegetationStudio.VegetationStudioManager>();
-        manager.VegetationSystemList.Add(new GameObject("VegetationSystem").AddComponent<AwesomeTechnologies.VegetationStudio.VegetationSystem>());
-        vegetation.SetActive(true);
 
         editor.Dialog = BuildDialog(editor.Root);
         editor.AddItem = BuildAddItemMenu(editor);

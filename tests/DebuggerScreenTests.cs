@@ -82,4 +82,19 @@ public class DebuggerScreenTests
         var names = GUIHost.LastPass.SkipWhile(l => l != "== RearviewPositions ==").Where(l => l.StartsWith("  RearView")).ToArray();
         Assert.Equal(new[] { "  RearViewLeft", "  RearViewRight", "  RearViewCenter" }, names);
     }
+
+    [Fact]
+    public void TheVegetationWindowShowsTheScenesVegetationSettings()
+    {
+        var sim = Simulation.Start();
+        AwesomeTechnologies.VegetationStudio.VegetationStudioManager.Instance.VegetationSystemList[0].VegetationSettings.PlantDistance = 120;
+        ShowPanel();
+
+        GUIHost.Click("Services");
+        GUIHost.Click("Vegetation");
+        EngineHost.RunFrames(3);
+
+        Assert.Contains(GUIHost.LastPass, l => l.StartsWith("  VegetationDistance: 120"));
+        Assert.DoesNotContain(sim.Log, l => l.Contains("IVegetationService") || l.StartsWith("NullReferenceException"));
+    }
 }
