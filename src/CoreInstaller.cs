@@ -69,7 +69,7 @@ public class CoreInstaller : MonoInstaller
             Container.BindInterfacesTo<TellaDor.Services.VR.DummyGlobalVRService>().AsSingle();
         Container.BindInterfacesTo<GlobalCameraService>().FromNewComponentOnNewGameObject().AsSingle();
         Container.BindInterfacesTo<SpecialScreenService>().FromComponentInNewPrefabResource(StartCameras.SpecialScreenServicePath).AsSingle();
-        Container.Bind<RenderTexture>().WithId("passengerCamera").FromInstance(new RenderTexture(640, 360, 24));
+        Container.Bind<RenderTexture>().WithId("passengerCamera").FromInstance(Resources.Load<RenderTexture>(StartCameras.PassengerCameraTexturePath));
         Container.Bind<TellaDor.Services.ProductService.IProductService>().To<TellaDor.Services.ProductService.ProductService>().AsSingle();
         Container.Bind<TellaDor.Services.Replay.ReplayFileManager>().AsSingle();
         Container.BindInterfacesAndSelfTo<VehicleDatabaseService>().FromComponentInNewPrefabResource("VehicleDatabaseService").AsSingle();

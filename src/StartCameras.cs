@@ -14,10 +14,13 @@ using UnityEngine.Networking;
 public static class StartCameras
 {
     public const string SpecialScreenServicePath = "SpecialScreenService";
+    public const string PassengerCameraTexturePath = "PassengerCamera";
 
     /// <summary>
     /// The screen layouts shipped in `configuration/screens.xml` (one, two and three screens); no
-    /// override of the logic camera settings; the special-screen service prefab.
+    /// override of the logic camera settings; the special-screen service prefab and the product's
+    /// special screens: the passenger camera's screen, a camera showing the texture that the
+    /// passenger camera renders into.
     /// </summary>
     public static void RegisterAssets()
     {
@@ -35,6 +38,19 @@ public static class StartCameras
         specialScreens.AddComponent<SpecialScreenManager>();
         specialScreens.AddComponent<SpecialScreenService>();
         Resources.Register(SpecialScreenServicePath, specialScreens);
+
+        var passengerTexture = new RenderTexture(640, 360, 24) { name = "passengerCamera" };
+        Resources.Register(PassengerCameraTexturePath, passengerTexture);
+        var passengerScreen = new GameObject("PassengerCamScreen");
+        passengerScreen.AddComponent<Camera>();
+        var view = new GameObject("PassengerView");
+        view.transform.SetParent(passengerScreen.transform, false);
+        view.AddComponent<Canvas>().renderMode = RenderMode.ScreenSpaceCamera;
+        view.AddComponent<UnityEngine.UI.RawImage>().texture = passengerTexture;
+        var screensSetting = ScriptableObject.CreateInstance<SpecialScreenConfigurableSetting>();
+        screensSetting.screens.Add(new SpecialScreenConfigurableSetting.Screen { id = SpecialScreenID.PassengerCam, prefab = passengerScreen });
+        Resources.Register("Settings/SpecialScreens", screensSetting);
+        EngineHost.MakeAsset(passengerScreen);
     }
 
     /// <summary>

@@ -190,14 +190,7 @@ public class CameraServiceTests
     [Fact]
     public void ABusGetsAPassengerViewThatExternalViewsHideAndARespawnBringsBackWithTheDrivingCamera()
     {
-        var sim = Simulation.Start(() =>
-        {
-            var view = new GameObject("PassengerScreen");
-            var screens = ScriptableObject.CreateInstance<SpecialScreenConfigurableSetting>();
-            screens.screens.Add(new SpecialScreenConfigurableSetting.Screen { id = SpecialScreenID.PassengerCam, prefab = view });
-            Resources.Register("Settings/SpecialScreens", screens);
-            EngineHost.MakeAsset(view);
-        });
+        var sim = Simulation.Start();
         var vehicle = sim.Resolve<IVehicleService>();
         vehicle.StaticInfo.UserVehicle.isBus = true;
         var service = Cameras(sim).Resolve<IAWSCameraService>();
@@ -210,7 +203,7 @@ public class CameraServiceTests
         Assert.Equal("DriverPivot", service.CurrentPivot.name);
 
         service.EnablePassengerCamera(true);
-        var screen = ((SpecialScreenService)sim.Resolve<ISpecialScreenService>()).transform.Find("PassengerScreen(Clone)");
+        var screen = ((SpecialScreenService)sim.Resolve<ISpecialScreenService>()).transform.Find("PassengerCamScreen(Clone)");
         Assert.True(passenger.enabled && screen.gameObject.activeSelf);
 
         service.SetCamera(PIVOT_TYPE.EXTERNAL);

@@ -1,4 +1,6 @@
 // notes/rest.md J20: the special-screen service.
+using System.Linq;
+using Rewired;
 using TellaDor.Services;
 using UnityEngine;
 using Xunit;
@@ -6,25 +8,23 @@ using Xunit;
 public class SpecialScreenTests
 {
     [Fact]
-    public void ThePassengerCameraScreenIsShownOnItsRectangleAndHiddenAtTheExercisesEnd()
+    public void TheDebuggersShowPassengerCamShowsThePassengerTextureOnItsRectangleUntilTheExercisesEnd()
     {
-        var sim = Simulation.Start(() =>
-        {
-            var passengerView = new GameObject("PassengerView");
-            passengerView.AddComponent<Camera>();
-            var setting = ScriptableObject.CreateInstance<SpecialScreenConfigurableSetting>();
-            setting.screens.Add(new SpecialScreenConfigurableSetting.Screen { id = SpecialScreenID.PassengerCam, prefab = passengerView });
-            Resources.Register("Settings/SpecialScreens", setting);
-            EngineHost.MakeAsset(passengerView);
-        });
+        var sim = Simulation.Start();
         var service = (SpecialScreenService)sim.Resolve<ISpecialScreenService>();
+        ReInput.SetButton(TellaDorInputs.KeyPadAsterisk, true);
+        EngineHost.RunFrame();
+        ReInput.SetButton(TellaDorInputs.KeyPadAsterisk, false);
 
-        service.ShowScreen(SpecialScreenID.PassengerCam, 1600, 180, 640, 360);
+        GUIHost.Click("Services");
+        GUIHost.Click("SpecialScreens");
+        GUIHost.Click("Show PassengerCam");
+        EngineHost.RunFrames(4);
         var shown = service.GetComponentInChildren<Camera>();
 
-        Assert.True(service.IsServiceReady);
-        Assert.True(shown.gameObject.activeInHierarchy);
-        Assert.Equal(new Rect(1600, 180, 640, 360), shown.pixelRect);
+        Assert.Contains("Special screen PassengerCam shown: PassengerCamScreen(Clone) at (400, 400) 400x400 on display 0", sim.Log);
+        Assert.Equal(new Rect(400, 400, 400, 400), shown.pixelRect);
+        Assert.Same(sim.Container.ResolveId<RenderTexture>("passengerCamera"), shown.GetComponentInChildren<UnityEngine.UI.RawImage>().texture);
         service.OnExerciseEndInScene();
         Assert.False(shown.gameObject.activeSelf);
     }

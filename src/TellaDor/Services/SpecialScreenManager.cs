@@ -51,6 +51,7 @@ namespace TellaDor.Services
                 screenCamera.pixelRect = new Rect(xPos, yPos, width, height);
             }
             screen.SetActive(true);
+            Debug.Log($"Special screen {id} shown: {screen.name} at ({xPos}, {yPos}) {width}x{height} on display {display}");
             screen.GetComponent<TellaDor.HUD.SpecialScreen>()?.SetParams(optionals);
         }
 
