@@ -58,7 +58,7 @@ public class TrainingManagerEditorSceneTests
     }
 
     [Fact]
-    public void ItemsAreNumberedByKindAndTheGizmosPoseIsStoredWhenTheMouseButtonIsReleased()
+    public void ItemsAreNumberedByKindAndTheGizmoDragsTheItemToThePointerAndStoresItsPoseWhenTheButtonIsReleased()
     {
         var sim = Editor();
         var exercise = sim.Resolve<TrainingManagerEditorGlobalService>().Exercise.TrainingManagerExercise;
@@ -69,12 +69,15 @@ public class TrainingManagerEditorSceneTests
         var service = sim.Resolve<ITrainingManagerEditorSceneService>();
         Click("SpawnPoint_1", "Move");
         Assert.True(service.GizmoShowing);
-        GameObject.Find("SpawnPoint_1").transform.position = new Vector3(5, 0, 8);
+        // The gizmo drags the item where the pointer's ray meets the road while the button is held.
+        Input.mousePosition = new Vector3(960, 540, 0);
         Mouse(true);
+        Input.mousePosition = new Vector3(1400, 200, 0);
+        EngineHost.RunFrames(1);
         Assert.Equal(Vector3.zero, exercise.SpawnPoints[0].Position);
         Mouse(false);
         Assert.False(service.GizmoShowing);
-        Assert.Equal(new Vector3(5, 0, 8), exercise.SpawnPoints[0].Position);
+        Assert.Equal("(14.64, 0.00, -16.00)", exercise.SpawnPoints[0].Position.ToString());
 
         // With nothing chosen to place, a click in the scene closes the open item panel.
         Assert.Same(GameObject.Find("SpawnPoint_1").GetComponent<SpawnPointController>(), service.ItemOptionsPanel);

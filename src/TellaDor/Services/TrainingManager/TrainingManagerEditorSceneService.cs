@@ -13,8 +13,8 @@ namespace TellaDor.Services.TrainingManager
     /// The training manager editor's scene. It places the items of the exercise being edited: a
     /// copy of the item's prefab named "&lt;prefab&gt;_&lt;id&gt;", whose option panel stores the item in
     /// the exercise, and deletes them again. It keeps the open item panel (a click in the scene
-    /// closes it), shows the gizmo that moves, turns or scales an item (the item's panel stores the
-    /// new pose when the mouse button is released), and, while the add-item menu stays open after
+    /// closes it), shows the gizmo that moves, turns or scales an item while the mouse button is
+    /// held (the item's panel stores the new pose when the button is released), and, while the add-item menu stays open after
     /// an item was added, a click in the scene places another one where the pointer meets the
     /// ground; where it meets nothing, nothing is placed. A script opened in an outside editor is
     /// brought back into its field whenever its file changes.
@@ -33,6 +33,13 @@ namespace TellaDor.Services.TrainingManager
         /// </summary>
         private const float ScriptCheckPeriod = 1f;
 
+        /// <summary>
+        /// How far the rotation gizmo turns the item, in degrees, and how much the scale gizmo
+        /// grows it, for each pixel the pointer travels to the right.
+        /// </summary>
+        private const float DegreesPerPixel = 0.5f;
+        private const float ScalePerPixel = 0.002f;
+
         [Inject] private ITrainingManagerEditorGlobalService globalService = null;
         [Inject] private DiContainer container = null;
         [Inject] private AddItemController addItemController = null;
@@ -43,6 +50,7 @@ namespace TellaDor.Services.TrainingManager
         private PanelController itemOptionsPanel;
         private GameObject gizmoTarget;
         private Gizmo gizmo;
+        private Vector3 lastPointer;
         private GameObject selectedPrefab;
         private TMItemType selectedType;
         private readonly Dictionary<TMP_InputField, (string path, string text)> checkedScripts = new Dictionary<TMP_InputField, (string, string)>();
@@ -219,6 +227,31 @@ namespace TellaDor.Services.TrainingManager
             HideGizmo();
         }
 
+        /// <summary>
+        /// While the button is held, Move puts the item where the pointer's ray meets the ground
+        /// (the item's own colliders left out), Rotate turns it about the vertical by the pointer's
+        /// horizontal travel and Scale grows or shrinks it by that travel.
+        /// </summary>
+        private void DragGizmo()
+        {
+            Vector3 pointer = UnityEngine.Input.mousePosition;
+            float travel = UnityEngine.Input.GetMouseButtonDown(0) ? 0f : pointer.x - lastPointer.x;
+            lastPointer = pointer;
+            Transform item = gizmoTarget.transform;
+            switch (gizmo)
+            {
+                case Gizmo.Move:
+                    Collider[] own = gizmoTarget.GetComponentsInChildren<Collider>().Where(c => c.enabled).ToArray();
+                    foreach (Collider c in own) c.enabled = false;
+                    if (Physics.Raycast(cameraService.GetCamera().ScreenPointToRay(pointer), out RaycastHit hit, PlacementRayLength, Physics.DefaultRaycastLayers, QueryTriggerInteraction.Collide))
+                        item.position = hit.point;
+                    foreach (Collider c in own) c.enabled = true;
+                    break;
+                case Gizmo.Rotation: item.Rotate(new Vector3(0f, travel * DegreesPerPixel, 0f), Space.World); break;
+                case Gizmo.Scale: item.localScale *= Mathf.Max(0.01f, 1f + travel * ScalePerPixel); break;
+            }
+        }
+
         private void CloseItemOptionsPanel()
         {
             itemOptionsPanel.EnablePanel(false);
@@ -231,6 +264,7 @@ namespace TellaDor.Services.TrainingManager
         {
             if (!IsServiceReady) return;
             if (GizmoShowing && UnityEngine.Input.GetMouseButtonUp(0)) ResolveGizmo();
+            else if (GizmoShowing && UnityEngine.Input.GetKey(KeyCode.Mouse0)) DragGizmo();
             else if (!GizmoShowing && UnityEngine.Input.GetMouseButtonDown(0) && !runtimeMenu.IsAnyDevelopPanelOpen()) OnSceneClicked();
             if (checkedScripts.Count > 0 && Time.time >= nextScriptCheck) CheckScripts();
         }
