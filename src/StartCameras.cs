@@ -119,8 +119,8 @@ public static class StartCameras
     /// <summary>
     /// The logic camera's FSM: an idle start state, then a state for each behaviour, entered by the
     /// event of the behaviour's name, with the actions that move the camera in it (the driver
-    /// turns the view with the camera buttons; parent and block keep the camera where its pivot
-    /// puts it). The actions read the behaviour data from the FSM's variable.
+    /// turns the view with the camera buttons; parent puts the camera on its data's pivot, which
+    /// it then follows; block keeps the camera where its pivot puts it). The actions read the behaviour data from the FSM's variable.
     /// </summary>
     private static void AddBehaviourStates(HutongGames.PlayMaker.Fsm rig, System.Collections.Generic.IEnumerable<AbstractCameraBehaviourData> behaviours)
     {
@@ -142,6 +142,9 @@ public static class StartCameras
                     break;
                 case CAMERA_BEHAVIOUR.VR:
                     state.Actions.Add(new VRCameraBehaviourAction { cameraBehaviourData = data });
+                    break;
+                case CAMERA_BEHAVIOUR.PARENT:
+                    state.Actions.Add(new ParentTransformBehaviourAction { cameraBehaviourData = data });
                     break;
                 case CAMERA_BEHAVIOUR.SMOOTH_FOLLOW:
                     state.Actions.Add(new SmoothFollowBehaviour { cameraBehaviourData = data });

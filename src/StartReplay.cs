@@ -120,13 +120,14 @@ public static class StartReplay
     /// <summary>
     /// What the replay station shows: the replay controls once the scene is loaded, and in the
     /// log the playback (played and paused, rewound, and each second the replayed user vehicle's
-    /// position and its speed between two such lines).
+    /// position and its speed between two such lines, and where the driving camera is).
     /// </summary>
     private class ReplayStation : MonoBehaviour
     {
         [Inject] private IOrchestrator orchestrator;
         [Inject] private IGUIService guiService;
         [Inject] private ReplaySceneService replay;
+        [InjectOptional] private IAWSCameraService cameras;
 
         private bool playing;
         private bool markDue;
@@ -186,7 +187,8 @@ public static class StartReplay
             if (!playing || replay.CurrentReplayTime < nextLog) return;
             var position = Vehicles()[0].transform.position;
             var speed = Vector3.Distance(position, markPosition) / Mathf.Max(Recorded(index - markIndex), replay.ReplayStep) * 3.6f;
-            Debug.Log(string.Format("Replay {0:0.00} s (recorded {1:0.00} s): vehicle at {2}, {3:0.0} km/h", replay.CurrentReplayTime, Recorded(index), position, speed));
+            Debug.Log(string.Format("Replay {0:0.00} s (recorded {1:0.00} s): vehicle at {2}, {3:0.0} km/h{4}", replay.CurrentReplayTime, Recorded(index), position, speed,
+                cameras?.MainCamera == null ? "" : ", driving camera at " + cameras.MainCamera.position));
             Mark();
         }
 

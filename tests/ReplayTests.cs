@@ -54,6 +54,21 @@ public class ReplayTests
     }
 
     [Fact]
+    public void TheReplaysDrivingCameraRidesOnTheReplayedVehicle()
+    {
+        var sim = Replay(RecordDrive(200).path);
+        var replay = sim.Resolve<ReplaySceneService>();
+        var vehicle = replay.GraphicVehicles.Single().transform;
+        var camera = sim.Resolve<IAWSCameraService>().MainCamera;
+        replay.StartReplay(0f);
+        EngineHost.RunFrames(2);
+        var (offset, start) = (camera.position - vehicle.position, vehicle.position.z);
+        EngineHost.RunFrames(100);
+        Assert.True(vehicle.position.z > start + 5f);
+        Assert.Equal((vehicle.position + offset).ToString(), camera.position.ToString());
+    }
+
+    [Fact]
     public void PausingHoldsTheReplayAndRewindingPutsTheVehicleBackWhereItWas()
     {
         var sim = Replay(RecordDrive(200).path);
