@@ -1,4 +1,4 @@
-// The host's input script: timed button, axis and key values (the mouse's buttons Mouse0-Mouse6 among the keys), clicks on IMGUI controls by label (or on objects by name), pointer presses on named UI objects and the pointer's position, applied to the input, IMGUI and UI stand-ins at the start of the frame whose time reaches them.
+// The host's input script: timed button, axis and key values (the mouse's buttons Mouse0-Mouse6 among the keys), clicks on IMGUI controls by label (or on objects by name), pointer presses on named UI objects, texts typed into named input fields and the pointer's position, applied to the input, IMGUI and UI stand-ins at the start of the frame whose time reaches them.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -14,7 +14,7 @@ public sealed class InputScript
     private readonly List<(float time, System.Action apply)> steps = new List<(float, System.Action)>();
     private int next;
 
-    /// <summary>Lines: "time button action 0|1", "time axis action value", "time key key 0|1" (a Rewired keyboard key, or Mouse0-Mouse6), "time click label" (the rest of the line), "time press object position", "time mouse x y" (the pointer's screen position, in pixels from the bottom left); '#' starts a comment.</summary>
+    /// <summary>Lines: "time button action 0|1", "time axis action value", "time key key 0|1" (a Rewired keyboard key, or Mouse0-Mouse6), "time click label" (the rest of the line), "time press object position", "time mouse x y" (the pointer's screen position, in pixels from the bottom left), "time type field text" (the rest of the line); '#' starts a comment.</summary>
     public static InputScript Load(string path)
     {
         var script = new InputScript();
@@ -29,6 +29,12 @@ public sealed class InputScript
             {
                 var label = line.Substring(line.IndexOf("click", parts[0].Length, StringComparison.Ordinal) + 5).Trim();
                 script.steps.Add((float.Parse(parts[0], CultureInfo.InvariantCulture), () => GUIHost.Click(label)));
+                continue;
+            }
+            if (parts.Length > 3 && parts[1] == "type")
+            {
+                string field = parts[2], text = line.Substring(line.IndexOf(field, line.IndexOf("type", parts[0].Length, StringComparison.Ordinal) + 4, StringComparison.Ordinal) + field.Length).Trim();
+                script.steps.Add((float.Parse(parts[0], CultureInfo.InvariantCulture), () => Type(field, text)));
                 continue;
             }
             if (parts.Length != 4) throw new FormatException(path + ":" + number + ": expected <time> <button|axis|key|press> <id-or-name> <value> or <time> mouse <x> <y>");
@@ -92,6 +98,20 @@ public sealed class InputScript
         if (slider != null) slider.normalizedValue = position;
         foreach (var handler in target.GetComponents<UnityEngine.EventSystems.IPointerUpHandler>()) handler.OnPointerUp(pointer);
         foreach (var handler in target.GetComponents<UnityEngine.EventSystems.IPointerClickHandler>()) handler.OnPointerClick(pointer);
+    }
+
+    /// <summary>The text typed into the active input field of that name, whose edit then ends (onEndEdit).</summary>
+    private static void Type(string name, string text)
+    {
+        var field = UnityEngine.Object.FindObjectsOfType<TMPro.TMP_InputField>().FirstOrDefault(f => f.name == name && f.isActiveAndEnabled);
+        if (field == null)
+        {
+            Debug.LogWarning("Input script: no active input field " + name + " to type into");
+            return;
+        }
+        field.ActivateInputField();
+        field.text = text;
+        field.DeactivateInputField();
     }
 
     /// <summary>The mouse's buttons (Mouse0 the left one), which the engine's own input reads.</summary>

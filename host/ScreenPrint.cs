@@ -1,6 +1,6 @@
 // The host's view of the HUD (the renderer is a stand-in): the texts of the current screen's active components, as the
 // screen would show them, with their lamps (images) on or off and their bars' sizes; what a transparent canvas group
-// holds is not shown.
+// holds is not shown. Then the open panels of the training manager editor (item and menu panels, wizard pages, dialog) with their texts.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -23,6 +23,7 @@ public static class ScreenPrint
         if (screen == null)
         {
             lines.Add("Screen: none");
+            EditorPanels(lines);
             return lines;
         }
         lines.Add("Screen " + gui.CurrentScreenName + (screen.gameObject.activeInHierarchy ? "" : " (hidden)"));
@@ -36,7 +37,21 @@ public static class ScreenPrint
             lines.Add("  " + string.Join(", ", components.Select(c => c.GetType().Name)) + " [" + Path(screen, owner) + "]");
             Print(lines, owner, owner, owners, "    ");
         }
+        EditorPanels(lines);
         return lines;
+    }
+
+    /// <summary>The editor's open panels, wizard pages and dialog, each with what it shows.</summary>
+    private static void EditorPanels(List<string> lines)
+    {
+        var open = UnityEngine.Object.FindObjectsOfType<PanelController>().Where(p => p.isActiveAndEnabled && p.PanelEnabled()).Select(p => p.GetPanelTransform())
+            .Concat(UnityEngine.Object.FindObjectsOfType<TrainingManager.UI.WizardPage>().Where(p => p.isActiveAndEnabled).Select(p => p.transform))
+            .Concat(UnityEngine.Object.FindObjectsOfType<TMRuntimeDialog>().Where(d => d.isActiveAndEnabled).Select(d => d.transform)).Distinct();
+        foreach (var panel in open)
+        {
+            lines.Add("Editor panel " + Path(null, panel));
+            Print(lines, panel, panel, new List<Transform>(), "  ");
+        }
     }
 
     /// <summary>What the objects under root show, down to the next component's object.</summary>

@@ -338,11 +338,24 @@ public static partial class StartTrainingManager
         general.PreviewImage = Node("Preview", generalPage).gameObject.AddComponent<Image>();
         general.PreviewImagePlaceholder = Node("PreviewPlaceholder", generalPage).gameObject;
         Set(general, "runtimeDialog", editor.Dialog);
+        Button("CheckRequiredFields", generalPage, () => Debug.Log("Training manager editor: required fields "
+            + (general.CheckRequiredFields() ? "filled" : "missing, " + editor.Dialog.Message.text)));
 
+        // Each page's row and the button that hands it to the page: a goal's title and
+        // repetitions, an infraction and its points.
         var goalsPage = Node("GoalsPage", wizard);
         var goals = goalsPage.gameObject.AddComponent<GoalsConfigController>();
+        var goal = Node("Goal", goalsPage).gameObject.AddComponent<GoalConfController>();
+        goal.Title = (TextMeshProUGUI)Field("GoalTitle", goal.transform, null).textComponent;
+        goal.Repetitions = Field("Repetitions", goal.transform, null);
+        Button("EditGoal", goal.transform, () => goals.EditGoal(goal.gameObject));
         var infractionsPage = Node("InfractionsPage", wizard);
         var infractions = infractionsPage.gameObject.AddComponent<InfractionsConfigController>();
+        var infraction = Node("Infraction", infractionsPage).gameObject.AddComponent<InfractionConfController>();
+        infraction.InfractionDropdown = infraction.gameObject.AddComponent<TMP_Dropdown>();
+        infraction.InfractionDropdown.AddOptions(System.Enum.GetNames(typeof(TellaDor.Services.Infraction.InfractionId)).ToList());
+        infraction.Points = Field("Points", infraction.transform, null);
+        Button("EditInfraction", infraction.transform, () => infractions.EditInfraction(infraction.gameObject));
 
         var summaryPage = Node("SummaryPage", wizard);
         summaryPage.gameObject.SetActive(false);

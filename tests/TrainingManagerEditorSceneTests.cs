@@ -34,6 +34,15 @@ public class TrainingManagerEditorSceneTests
         EngineHost.RunFrames(1);
     }
 
+    /// <summary>Types the text into the active input field of that name and ends the edit, as the input script's type lines do.</summary>
+    private static void Type(string name, string text)
+    {
+        var field = Object.FindObjectsOfType<TMP_InputField>().First(f => f.name == name);
+        field.ActivateInputField();
+        field.text = text;
+        field.DeactivateInputField();
+    }
+
     private static string[] EditorLog(Simulation sim) => sim.Log.Where(l => l.StartsWith("Training manager editor: ")).Select(l => l.Substring(25)).ToArray();
 
     [Fact]
@@ -85,6 +94,27 @@ public class TrainingManagerEditorSceneTests
         Mouse(false);
         Assert.Null(service.ItemOptionsPanel);
         Assert.False(GameObject.Find("SpawnPoint_1").GetComponent<SpawnPointController>().PanelEnabled());
+    }
+
+    [Fact]
+    public void TheWizardsButtonsRefuseAnEmptyTitleAndTheSummaryShowsTheTitleGoalAndInfractionSet()
+    {
+        var sim = Editor();
+        Click("CheckRequiredFields");
+        Type("Title", "Cone slalom");
+        Type("Description", "To the finish");
+        Click("CheckRequiredFields", "Goals");
+        Type("GoalTitle", "reach_finish");
+        Type("Repetitions", "2");
+        Click("EditGoal", "Infractions");
+        Type("Points", "3");
+        Click("EditInfraction", "Summary");
+
+        Assert.Equal(new[] { "required fields missing, locution_1586 Locution_1186, Locution_1188.", "required fields filled" }, EditorLog(sim).Skip(1));
+        string Shown(string path) => GameObject.Find("TrainingManagerEditor/Wizard/SummaryPage/" + path).GetComponent<TMP_Text>().text;
+        Assert.Equal("Cone slalom", Shown("summaryTitleText"));
+        Assert.Equal(("reach_finish", "2"), (Shown("GoalsSection/goalsParent/SummaryRow(Clone)/Title"), Shown("GoalsSection/goalsParent/SummaryRow(Clone)/Repetitions")));
+        Assert.Equal(("Collision", "3"), (Shown("InfractionsSection/infractionsParent/SummaryRow(Clone)/Title"), Shown("InfractionsSection/infractionsParent/SummaryRow(Clone)/Repetitions")));
     }
 
     [Fact]
