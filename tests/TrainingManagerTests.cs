@@ -45,6 +45,16 @@ public class TrainingManagerTests
     }
 
     [Fact]
+    public void TheExercisesItemsArePlacedInTheSceneAsSmartObjects()
+    {
+        var sim = StartExercise("ConeSlalom");
+        var finish = Assert.Single(sim.Resolve<TrainingManagerSceneService>().MojoManager.Context.SmartObjects);
+        Assert.IsType<MojoSharp.SmartObjects.SmartTrigger>(finish);
+        Assert.Equal(("Finish", new UnityEngine.Vector3(0, 0, 120), new UnityEngine.Vector3(4, 2, 4)), (finish.name, finish.transform.position, finish.transform.localScale));
+        Assert.True(finish.GetComponent<UnityEngine.Collider>().isTrigger && finish.gameObject.activeInHierarchy);
+    }
+
+    [Fact]
     public void AnExerciseWhoseTrainingManagerPartOnlyPricesFaultsIsNoTrainingManagerExercise()
     {
         var template = new TellaDor.Configuration.ExerciseTemplate();
