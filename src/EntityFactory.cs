@@ -1,5 +1,4 @@
 using TellaDor.Services.SceneryService;
-using TellaDor.Services;
 using UnityEngine;
 using Zenject;
 using TellaDor.Exceptions;

@@ -195,7 +195,6 @@ namespace TellaDor.Services
                 GetSpawnPointByIndex(index).transform.position);
         }
       }
-      // The scan above left the last zone looked at as the current one.
       CurrentIndex = nearestSpawnZonePointIndex;
       // Unlike GetSpawnPointByIndex this has no fallback and returns null when no point in the
       // nearest zone matches.

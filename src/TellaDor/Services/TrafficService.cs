@@ -970,7 +970,7 @@ namespace TellaDor.Services
 		{
 			// The floor is 16 m, twice 8 m.
 			float minDistance = 8f * 2f;
-			var vehicleRigidbody = _vehicleService.MainVehicle.Dynamics.VehicleRigidbody;
+			IVehicleRigidbody vehicleRigidbody = _vehicleService.MainVehicle.Dynamics.VehicleRigidbody;
 			// Distance covered in a 0.75 s reaction time plus the theoretical braking distance.
 			// Example: 20 m/s with 30 m of braking gives 15 + 30 = 45 m.
 			float distance = vehicleRigidbody.SpeedInMeterPerSecond() * 0.75f +
