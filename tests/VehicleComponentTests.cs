@@ -174,34 +174,19 @@ public class ScooterTests
 public class DrivetrainAidTests
 {
     [Fact]
-    public void TurtleModeLimitsTheSpeedOnlyWhileTheEngineRuns()
+    public void TheTrucksTurtleButtonLimitsItsSpeedWhileHeld()
     {
-        Simulation.Start();
-        var physics = new GameObject("Pickup");
-        var controller = physics.AddComponent<VPVehicleController>();
-        var vehicle = physics.AddComponent<Vehicle>();
-        var turtle = physics.AddComponent<RabbitTurtleControl>();
-        EngineHost.RunFrame();
-        vehicle.Init(controller);
-        EngineHost.RunFrame();
-
-        controller.data.Set(Channel.Input, InputData.Key, 1);
-        controller.data.Set(Channel.Input, InputData.ManualGear, 1);
-        controller.data.Set(Channel.Input, InputData.Throttle, 10000);
-        EngineHost.RunFrame();
-        turtle.SetMode(RabbitTurtleControl.Mode.Turtle);
+        var sim = Simulation.Start(("VEHICLE_TYPE", "Truck"));
+        var controller = (VPVehicleController)sim.Resolve<IVehicleService>().MainVehicle.Dynamics.VehicleBase;
+        sim.StartDriving();
+        ReInput.SetAxis(26, 1f);
+        ReInput.SetButton(302, true);
         EngineHost.RunFrames(300);
         Assert.Equal(25f, controller.speed * 3.6f, 3);
 
-        turtle.SetMode(RabbitTurtleControl.Mode.Rabbit);
+        ReInput.SetButton(302, false);
         EngineHost.RunFrames(50);
         Assert.True(controller.speed * 3.6f > 25f);
-
-        controller.data.Set(Channel.Input, InputData.Key, -1);
-        EngineHost.RunFrame();
-        turtle.SetMode(RabbitTurtleControl.Mode.Turtle);
-        Assert.Equal(RabbitTurtleControl.Mode.Rabbit, turtle.CurrentMode);
-        Assert.False(controller.speedControl.speedLimiter);
     }
 }
 

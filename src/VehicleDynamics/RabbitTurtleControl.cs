@@ -10,7 +10,7 @@ namespace VehicleDynamics {
 			Rabbit
 		}
 
-		public Mode      CurrentMode { get; private set; } = Mode.Rabbit;
+		public Mode      CurrentMode { get; private set; }
 
 		private VPVehicleController vehicleController;
 
