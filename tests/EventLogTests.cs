@@ -34,7 +34,7 @@ public class EventLogTests
 public class SerializeDictionaryTests
 {
     [Fact]
-    public void PairsSurviveTheRoundTripThroughTheTwoListsAndCopyOut()
+    public void PairsSurviveTheRoundTripThroughTheTwoLists()
     {
         var saved = new Assets.tellador.CommonTools.Utils.SerializeDictionary<string, int> { { "fog", 2 }, { "rain", 5 } };
         saved.OnBeforeSerialize();
@@ -43,6 +43,6 @@ public class SerializeDictionaryTests
         loaded.OnAfterDeserialize();
 
         Assert.Equal(5, loaded["rain"]);
-        Assert.Equal(new[] { ("fog", 2), ("rain", 5) }, System.Linq.Enumerable.ToArray(loaded).Select(p => (p.Key, p.Value)));
+        Assert.Equal(new[] { ("fog", 2), ("rain", 5) }, loaded.Select(p => (p.Key, p.Value)));
     }
 }

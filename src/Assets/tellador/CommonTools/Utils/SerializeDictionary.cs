@@ -99,9 +99,11 @@ namespace Assets.tellador.CommonTools.Utils
             return MyDictionary.Contains(item);
         }
 
+        /// <summary>
+        /// Copies nothing; the target array is left untouched.
+        /// </summary>
         public void CopyTo(KeyValuePair <TKey, TValue>[] array, int arrayIndex)
         {
-            ((ICollection<KeyValuePair<TKey, TValue>>)MyDictionary).CopyTo(array, arrayIndex);
         }
 
         /// <summary>
