@@ -187,59 +187,10 @@ namespace TellaDor.Services
         {
         }
 
-        /// <summary>
-        /// A car of the id on demand, at the start of the lane.
-        /// </summary>
-        public IEnumerator<float> SpawnTrafficEntity(TrafficVehicleInfo.Id id, int laneindex, CoroutineResult<TSTrafficAI> output)
-        {
-            var lane = _trafficNetworkManager.lanes[laneindex];
-            return SpawnTrafficEntity(id, lane.StartingPoint, Quaternion.LookRotation((lane.points[1].point - lane.StartingPoint).normalized), laneindex, 0, output);
-        }
-
-        /// <summary>
-        /// A car of the id on demand, at the pose on the lane's point: one released before is
-        /// taken again, else the factory builds one, which then belongs to the on-demand pool.
-        /// </summary>
-        public IEnumerator<float> SpawnTrafficEntity(TrafficVehicleInfo.Id id, Vector3 pos, Quaternion rot, int laneindex, int pointIndex, CoroutineResult<TSTrafficAI> output)
-        {
-            if (!_onDemandPool.TryGetValue(id, out var pool)) _onDemandPool[id] = pool = new List<TSTrafficAI>();
-            TSTrafficAI vehicle = pool.FirstOrDefault(item => !item.gameObject.activeInHierarchy);
-            if (vehicle == null)
-                _trafficVehicleFactoryService.Create(id, go =>
-                {
-                    vehicle = go.GetComponent<TSTrafficAI>();
-                    pool.Add(vehicle);
-                });
-            while (vehicle == null)
-                yield return CoroutineUtils.WaitForTheNextFrame();
-
-            TrafficSpawner.AddCarAtPositionWithRotation(vehicle, pos, rot, laneindex, pointIndex);
-            output.result = vehicle;
-        }
-
-        /// <summary>
-        /// An on-demand car is hidden and parked for the next demand; any other goes back to the
-        /// spawner.
-        /// </summary>
-        public void ReleaseTrafficEntity(TSTrafficAI entity)
-        {
-            if (_onDemandPool.Values.Any(pool => pool.Contains(entity)))
-            {
-                entity.gameObject.SetActive(false);
-                entity.transform.position = _basicScenerySetting.unusedAssetsPosition;
-                return;
-            }
-
-            TrafficSpawner.RemoveCar(entity);
-        }
-
-        /// <summary>
-        /// Like the accidents, the difficulty does not change where the entity crosses.
-        /// </summary>
-        public void SpawnCrossingEntityByDifficulty(TCrossingEntityType cType = TCrossingEntityType.pedestrian, TDifficulty diff = TDifficulty.Easy)
-        {
-            SpawnCrossingEntity(cType);
-        }
+        public IEnumerator<float> SpawnTrafficEntity(TrafficVehicleInfo.Id id, int laneindex, CoroutineResult<TSTrafficAI> output) { throw new NotImplementedException(); }
+        public IEnumerator<float> SpawnTrafficEntity(TrafficVehicleInfo.Id id, Vector3 pos, Quaternion rot, int laneindex, int pointIndex, CoroutineResult<TSTrafficAI> output) { throw new NotImplementedException(); }
+        public void ReleaseTrafficEntity(TSTrafficAI entity) { throw new NotImplementedException(); }
+        public void SpawnCrossingEntityByDifficulty(TCrossingEntityType cType = TCrossingEntityType.pedestrian, TDifficulty diff = TDifficulty.Easy) { }
 
         public void ClearTraffic()
         {
@@ -954,7 +905,6 @@ namespace TellaDor.Services
         [Inject] private IGlobalSceneryService _globalSceneryService;
         [Inject] private IConfiguration _configuration;
         [Inject] private ITrafficVehicleFactoryService _trafficVehicleFactoryService;
-        private readonly Dictionary<TrafficVehicleInfo.Id, List<TSTrafficAI>> _onDemandPool = new Dictionary<TrafficVehicleInfo.Id, List<TSTrafficAI>>();
         [Inject] private DiContainer _container;
         [Inject] private ColliderFactory _encapsuleColliderFactory;
         [Inject] private PlayerFinderFactory _playerFinderFactory;

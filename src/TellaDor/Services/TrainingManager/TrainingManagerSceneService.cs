@@ -10,6 +10,7 @@ using TellaDor.Services.TrainingManager;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using Traffic;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Zenject;
