@@ -22,7 +22,6 @@ namespace Zenject
 
         public abstract DiContainer Container { get; }
         public bool HasInstalled { get; private set; }
-        public bool HasResolved { get; private set; }
 
         /// <summary>
         /// The lifecycle both contexts share: PreInstall; bind the context, ZenjectSceneLoader and extra bindings; each installer
@@ -49,7 +48,6 @@ namespace Zenject
             container.ResolveRoots();
             var kernel = gameObject.AddComponent<MonoKernel>();
             kernel.Setup(container);
-            HasResolved = true;
             PostResolve?.Invoke();
             kernel.Initialize();
         }

@@ -52,8 +52,8 @@ namespace UnityEngine
             PlayerPrefs.DeleteAll();
             GUIHost.Reset();
             Physics.ResetTriggers();
-            Networking.NetworkServer.Shutdown();
-            Networking.NetworkClient.ShutdownAll();
+            Networking.NetworkServer.Reset();
+            Networking.NetworkClient.Reset();
             Application.dataPath = dataPath ?? FindDataPath();
         }
 

@@ -1,5 +1,6 @@
-// Stand-in for UNET's UnityEngine.Networking.ClientScene: the client's view of the spawned objects. Local objects are found by network id; a scene object that the server spawns takes the server's network id (now, or when this station creates it), and the state the server sends for it goes to its network behaviours. On the host, its local client's connection (engine networking stand-in, not the engine's code).
+// Stand-in for UNET's UnityEngine.Networking.ClientScene: the client's view of the spawned objects. Local objects are found by network id; a scene object that the server spawns takes the server's network id (now, or when this station creates it), and the state the server sends for it goes to its network behaviours. The ready connection is that of a ready client (on the host, its local client) (engine networking stand-in, not the engine's code).
 using System.Collections.Generic;
+using System.Linq;
 
 namespace UnityEngine.Networking
 {
@@ -11,7 +12,8 @@ namespace UnityEngine.Networking
 
         internal static NetworkClient localClient;
 
-        public static NetworkConnection readyConnection => null;
+        /// <summary>The connection of a ready client.</summary>
+        public static NetworkConnection readyConnection => NetworkClient.allClients.Select(c => c.connection).FirstOrDefault(c => c != null && c.isReady);
         public static readonly Dictionary<NetworkHash128, GameObject> prefabs = new Dictionary<NetworkHash128, GameObject>();
         public static void RegisterPrefab(GameObject prefab) => prefabs[prefab.GetComponent<NetworkIdentity>().assetId] = prefab;
         public static GameObject FindLocalObject(NetworkInstanceId netId) { var id = NetworkIdentity.Find(netId); return id == null ? null : id.gameObject; }

@@ -64,8 +64,8 @@ namespace UnityEngine.Networking
 
         public void RegisterHandler(short msgType, NetworkMessageDelegate handler) => handlers[msgType] = handler;
 
-        /// <summary>Closes every client's connection.</summary>
-        public static void ShutdownAll()
+        /// <summary>The engine's reset: closes every client's connection.</summary>
+        internal static void Reset()
         {
             foreach (var client in allClients) client.connection?.Disconnect();
             allClients.Clear();

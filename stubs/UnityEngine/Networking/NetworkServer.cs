@@ -58,8 +58,8 @@ namespace UnityEngine.Networking
             catch (Exception e) when (e is SocketException || e is ObjectDisposedException || e is InvalidOperationException) { }
         }
 
-        /// <summary>Stops listening, closes the clients' connections and forgets the handlers.</summary>
-        public static void Shutdown()
+        /// <summary>The engine's reset: stops listening, closes the clients' connections and forgets the handlers.</summary>
+        internal static void Reset()
         {
             Stop();
             handlers.Clear();

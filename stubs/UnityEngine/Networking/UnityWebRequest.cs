@@ -41,7 +41,7 @@ namespace UnityEngine.Networking
                 error = "Cannot resolve destination host";
             }
             isDone = true;
-            var op = new UnityWebRequestAsyncOperation(this);
+            var op = new UnityWebRequestAsyncOperation();
             op.Complete();
             return op;
         }
@@ -49,9 +49,5 @@ namespace UnityEngine.Networking
         public void Dispose() { }
     }
 
-    public class UnityWebRequestAsyncOperation : AsyncOperation
-    {
-        internal UnityWebRequestAsyncOperation(UnityWebRequest request) { webRequest = request; }
-        public UnityWebRequest webRequest { get; }
-    }
+    public class UnityWebRequestAsyncOperation : AsyncOperation { }
 }
