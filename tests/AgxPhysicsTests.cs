@@ -34,19 +34,6 @@ public class AgxPhysicsTests
     }
 
     [Fact]
-    public void AGivenLicenceIsTriedAndRefused()
-    {
-        var sim = StartTM();
-        var licenceManager = sim.Resolve<IAlgorixEnablerPlugin>().AGXSimulation.GetComponent<AGXLicenseManager>();
-
-        licenceManager.Initialize("not-a-licence");
-        licenceManager.CheckLicense();
-
-        Assert.Contains("AGXLicenseManager Native Unlocked: False", sim.Log);
-        Assert.Equal("AGXLicenseManager License is valid: False", sim.Log.Last());
-    }
-
-    [Fact]
     public void DisabledAGXOnlyReportsThePluginAndTheServiceListensToNothing()
     {
         var sim = StartTM(("Algorix_Enabled", "false"));

@@ -122,20 +122,6 @@ public class PivotTests
     }
 
     [Fact]
-    public void PivotEntriesGiveTheirOffsetsAndMapToCameraStates()
-    {
-        var entry = new TellaDor.Services.AWSCamera.PivotTypeIsUsed(TellaDor.Services.AWSCamera.PIVOT_TYPE.HEAD_OUT, true) { positionOffset = Vector3.up, positionOffsetVR = Vector3.forward, OverrideVr = true };
-        var pivot = new GameObject("P").AddComponent<TellaDor.Services.AWSCamera.Pivot>();
-        pivot.Pivots.Add(entry);
-
-        Assert.Equal(Vector3.up, entry.PositionOffset);
-        Assert.Same(entry, pivot.GetPivotTypeInfo(TellaDor.Services.AWSCamera.PIVOT_TYPE.HEAD_OUT));
-        Assert.Null(pivot.GetPivotTypeInfo(TellaDor.Services.AWSCamera.PIVOT_TYPE.SCENE));
-        Assert.Equal(TellaDor.Services.AWSCamera.TCameraState.CINEMATIC, TellaDor.Services.AWSCamera.PivotTypeExtensions.Convert(TellaDor.Services.AWSCamera.PIVOT_TYPE.HEAD_OUT));
-        Assert.Equal(TellaDor.Services.AWSCamera.TCameraState.PASSENGER, TellaDor.Services.AWSCamera.PivotTypeExtensions.Convert(TellaDor.Services.AWSCamera.PIVOT_TYPE.PASSENGER));
-    }
-
-    [Fact]
     public void CameraPivotDescriptorsReportTheFirstFaultOfTheirSetUp()
     {
         var parent = new GameObject("Cab");

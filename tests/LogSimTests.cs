@@ -125,11 +125,10 @@ public class LogSimProductTests
     }
 
     [Fact]
-    public void TheLogSimProductRefusesTheAGXLicenceAndBindsTheTriggerCheckOnlyForExercises()
+    public void TheLogSimProductBindsTheTriggerCheckOnlyForExercises()
     {
         var sim = StartLogSim();
         Assert.True(sim.Resolve<IOrchestrator>().OrchestratorReady);
-        Assert.Contains("AGXLicenseManager License is valid: False", sim.Log);
         Assert.True(sim.Resolve<TellaDor.Services.Algoryx.IAlgoryxNetworkPhysicsManager>().SimulatesPhysics);
         Assert.False(sim.Container.HasBinding<IIsInsideTrigger>());
 

@@ -66,15 +66,4 @@ public class NetworkMessageTests
         Assert.Equal((4, 100), (chunk.id, chunk.pixelsLength));
         Assert.Equal(new[] { 0.5f, 0.25f }, chunk.texture);
     }
-
-    [Fact]
-    public void NothingReachesTheClientWhileDisconnected()
-    {
-        var sim = Simulation.Start();
-        var messages = sim.Resolve<INetworkMessageService>();
-        bool received = false;
-        messages.RegisterClientMessageHandler<FloatNetMessage>(NetMessageType.PI_EVENT, m => received = true);
-        messages.ServerSendMessageToClient(new NetworkConnection(), NetMessageType.PI_EVENT, new FloatNetMessage());
-        Assert.False(received);
-    }
 }

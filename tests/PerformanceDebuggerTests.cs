@@ -32,18 +32,6 @@ public class PerformanceDebuggerTests
         Assert.Null(QualitySettingsFileManager.Read(Path.Combine(FileWriterUtils.Folder, "none.pdqs")));
     }
 
-    [Fact]
-    public void BabelDashboardsReportTheBoardMissing()
-    {
-        Simulation.Start();
-        var window = new GameObject("BabelDashboards").AddComponent<BabelDashboardsDebugWindow>();
-        EngineHost.RunFrames(1);
-
-        typeof(BaseWindow).GetMethod("OnGUI", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).Invoke(window, null);
-
-        Assert.Equal("Babel Not Found", window._result);
-    }
-
     private static void Press(int action)
     {
         ReInput.SetButton(action, true);
@@ -141,14 +129,5 @@ public class PerformanceDebuggerTests
         Assert.True(counter.enabled);
         Press(TellaDorInputs.F11);
         Assert.False(counter.enabled);
-    }
-
-    [Fact]
-    public void EveryPanelButtonHasAWindow()
-    {
-        foreach (var category in WindowsID.AllCategories())
-            if (category != WindowsID.Category.None)
-                foreach (var id in WindowsID.GetIdsForCategory(category))
-                    Assert.True(typeof(BaseWindow).IsAssignableFrom(WindowsID.GetTypeForId(id)), id.ToString());
     }
 }

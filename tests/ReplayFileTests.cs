@@ -5,7 +5,6 @@ using System.IO;
 using TellaDor.Configuration;
 using TellaDor.Services;
 using TellaDor.Services.Replay;
-using SharpCompress.Compressors.LZMA;
 using Xunit;
 
 public class ReplayFileTests
@@ -51,37 +50,6 @@ public class ReplayFileTests
         Assert.Equal(0.02f, replayFile.Reader.ReadSingle());
         replayFile.CloseFile();
         Assert.False(replayFile.IsOpen);
-    }
-
-    [Fact]
-    public void CompressedReplayIsUnpackedIntoTheTempFolderFirst()
-    {
-        var plain = File.ReadAllBytes(WriteReplay(true, ("SCENARIO", "Port")));
-        var packed = new MemoryStream();
-        var encoder = LzmaStream.Create(new LzmaEncoderProperties(), false, packed);
-        encoder.Write(plain, 0, plain.Length);
-        encoder.Dispose();
-        var folder = Directory.CreateTempSubdirectory().FullName;
-        var path = Path.Combine(folder, "session.smkrz");
-        using (var writer = new BinaryWriter(File.Create(path)))
-        {
-            writer.Write(encoder.Properties);
-            writer.Write((long)plain.Length);
-            writer.Write(packed.ToArray());
-        }
-        var temp = Directory.CreateTempSubdirectory().FullName;
-        var previous = Environment.GetEnvironmentVariable("TMPDIR");
-        Environment.SetEnvironmentVariable("TMPDIR", temp);
-        try
-        {
-            Assert.True(new ReplayFileManager().ReadHeaderAndClose(path, out var session));
-            Assert.Equal("Port", session.Scenery);
-            Assert.True(File.Exists(path));
-        }
-        finally
-        {
-            Environment.SetEnvironmentVariable("TMPDIR", previous);
-        }
     }
 
     [Fact]

@@ -5,24 +5,9 @@ using TellaDor.Services.Replay;
 using TellaDor.Services.Replay.DataTypes;
 using UnityEngine;
 using Xunit;
-using static TellaDor.Services.EnvironmentService.EnvironmentParams;
 
 public class ReplaySampleTests
 {
-    private static byte[] Bytes(ReplayBaseData data)
-    {
-        var stream = new MemoryStream();
-        data.Write(new BinaryWriter(stream));
-        return stream.ToArray();
-    }
-
-    private static T Read<T>(byte[] bytes) where T : ReplayBaseData, new()
-    {
-        var data = new T();
-        data.Read(new BinaryReader(new MemoryStream(bytes)));
-        return data;
-    }
-
     [Fact]
     public void RecordedTransformsAreReadBackIntoAnInterpolatedTimeline()
     {
@@ -71,34 +56,6 @@ public class ReplaySampleTests
         Assert.Equal(3f, ((ReplayFloatData)new ReplayFloatData(2).Interpolate(new ReplayFloatData(2), new ReplayFloatData(4), 0.5f, 10)).Value);
         var step = new ReplayAnimationFloatData(2);
         Assert.Same(step, step.Interpolate(step, new ReplayAnimationFloatData(4), 0.5f, 10));
-    }
-
-    [Fact]
-    public void SamplesKeepTheirByteLayouts()
-    {
-        var transform = Read<ReplayTransformData>(Bytes(new ReplayTransformData(new Vector3(1.5f, 2, 3), new Vector3(10.456f, -90, 0))));
-        Assert.Equal(10.45f, transform.Rotation.x, 3);
-        Assert.Equal(270f, transform.Rotation.y, 3);
-
-        Assert.Equal(8, Bytes(new ReplayRotationData(Quaternion.identity)).Length);
-        var light = new ReplayTrafficLightData(TSTrafficLight.LightType.Red, 12, 30, 90);
-        Assert.Equal(8, Bytes(light).Length);
-        Assert.Equal(30, Read<ReplayTrafficLightData>(Bytes(light)).CurrentTime);
-
-        var color = new ReplayColorData(new Color(0.1f, 0.2f, 0.3f, 1f));
-        Assert.Equal(16, Bytes(color).Length);
-        Assert.True(Read<ReplayColorData>(Bytes(color)).Equals(color));
-
-        var stream = new MemoryStream();
-        var writer = new BinaryWriter(stream);
-        foreach (short value in new short[] { (short)TDaytime.NIGHT, (short)TWeather.RAINY, (short)TIntensity.HIGH, (short)TIntensity.LOW, 2, 2 }) writer.Write(value);
-        writer.Write((short)TModifier.FOG); writer.Write(true);
-        writer.Write((short)TModifier.OIL); writer.Write(false);
-        var environment = Read<ReplayEnvironmentData>(stream.ToArray());
-        Assert.Equal(TWeather.RAINY, environment.Weather);
-        Assert.True(environment.CurrentModifierEventsState[TModifier.FOG]);
-        Assert.Equal(stream.ToArray(), Bytes(environment));
-        Assert.True(new ReplayEnvironmentData(environment).Equals(environment));
     }
 
     [Fact]

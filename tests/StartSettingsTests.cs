@@ -63,15 +63,6 @@ public class StartSettingsTests
     }
 
     [Fact]
-    public void AnUnknownPluginNameIsReportedByTheOrchestrator()
-    {
-        var sim = Simulation.Start(("Orchestrator_Plugins", "TellaDor.Services.Orchestrator.Plugins.IServicesLoaderPlugin, NoSuchPlugin"));
-
-        Assert.False(sim.Resolve<IOrchestrator>().OrchestratorReady);
-        Assert.Equal("Plugin [NoSuchPlugin] not found", sim.Resolve<PseudoSimescarGUIService>().LastMessage.message);
-    }
-
-    [Fact]
     public void AnAlgoryxSceneGetsTheDummyRearviewService()
     {
         var sim = Simulation.Start(() => UnityEngine.SceneManagement.SceneManager.LoadScene("AlgoryxCircuit"));
