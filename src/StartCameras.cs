@@ -50,6 +50,28 @@ public static class StartCameras
         AddPivot(externalPivots, "RearPivot", PIVOT_TYPE.EXTERNAL, new Vector3(0f, 3f, -8f));
     }
 
+    /// <summary>
+    /// The driver's view that a vehicle's own model asks for on its driver's pivot (a motorbike's
+    /// rider view, a backhoe loader's turning seat) with the driver's head where the pivot is, and
+    /// the pose it gives the driver's camera.
+    /// </summary>
+    public static void AddDriverBehaviour(GameObject model, CAMERA_BEHAVIOUR behaviour)
+    {
+        var pivot = model.transform.Find("DriverPivot").GetComponent<Pivot>();
+        pivot.Pivots[0].positionOffset = pivot.transform.localPosition;
+        var driver = pivot.gameObject.AddComponent<OverrideBehaviour>();
+        driver.Pivots.Add(new OverrideBehaviourType(PIVOT_TYPE.DRIVING) { OverrideCameraBehaviour = behaviour, OverrideCameraBehaviourVR = behaviour });
+        VehicleLog.AddProbe(DriverView);
+    }
+
+    private static string DriverView(TellaDor.Vehicles.IUserVehicle vehicle)
+    {
+        foreach (var fsm in Object.FindObjectsOfType<PlayMakerFSM>())
+            if (fsm.Fsm.Name == "LogicCamera" && (fsm.Fsm.ActiveStateName == nameof(CAMERA_BEHAVIOUR.SIM_DRIVER_DETACHED) || fsm.Fsm.ActiveStateName == nameof(CAMERA_BEHAVIOUR.ROTATING_SEAT)))
+                return string.Format("driver view {0}: camera at {1}, turned {2}", fsm.Fsm.ActiveStateName, fsm.transform.position, fsm.transform.eulerAngles);
+        return null;
+    }
+
     private static void AddPivot(GameObject parent, string id, PIVOT_TYPE type, Vector3 position)
     {
         var pivot = new GameObject(id).AddComponent<Pivot>();
@@ -112,6 +134,8 @@ public static class StartCameras
         follow.HeightDamping = 2f;
         installer.cameraSettings.BehaviourData.Add(follow);
         installer.cameraSettings.BehaviourData.Add(Behaviour<FreeBehaviourData>("free"));
+        installer.cameraSettings.BehaviourData.Add(Behaviour<MotorBikeDriverBehaviourData>("motorbike"));
+        installer.cameraSettings.BehaviourData.Add(Behaviour<BackhoeLoaderDriverBehaviourData>("backhoe"));
         AddBehaviourStates(rig, installer.cameraSettings.BehaviourData);
         return installer;
     }
@@ -148,6 +172,13 @@ public static class StartCameras
                     break;
                 case CAMERA_BEHAVIOUR.FREE:
                     state.Actions.Add(new FreeBehaviour { cameraBehaviourData = data });
+                    break;
+                case CAMERA_BEHAVIOUR.SIM_DRIVER_DETACHED:
+                    state.Actions.Add(new MotorbikeDriverBehaviourAction { gameObject = new HutongGames.PlayMaker.FsmOwnerDefault(), cameraBehaviourData = data, accelerationSmoothness = 0.05f });
+                    break;
+                case CAMERA_BEHAVIOUR.ROTATING_SEAT:
+                    state.Actions.Add(new BackhoeLoaderDriverBehaviourAction { gameObject = new HutongGames.PlayMaker.FsmOwnerDefault(), cameraBehaviourData = data, Parent = new HutongGames.PlayMaker.FsmGameObject(),
+                        ResetLocalPosition = new HutongGames.PlayMaker.FsmBool(), ResetLocalRotation = new HutongGames.PlayMaker.FsmBool(), RotationLimitLeft = 60f, RotationLimitRight = 60f, timeSmooth = 30f });
                     break;
             }
         }

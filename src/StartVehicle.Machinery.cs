@@ -30,6 +30,7 @@ public static partial class StartVehicle
         AddMachine(database, pieces, BulldozerId, "Bulldozer", Bulldozer, typeof(MachineryBladeAudioManager), typeof(RipperAudioManager));
         AddMachine(database, pieces, MotorGraderId, "MotorGrader", MotorGrader, typeof(RipperAudioManager));
         AddMachine(database, pieces, BackhoeLoaderId, "BackhoeLoader", BackhoeLoader, typeof(ExcavatorShovelAudioManager));
+        pieces.motorVehiclePieceCollections[pieces.motorVehiclePieceCollections.Count - 1].model3DPrefab = Piece("model3D", "BackhoeLoaderModel");
         AddMachine(database, pieces, HaulTruckId, "HaulTruck", HaulTruck, typeof(DumperBucketAudioManager));
         VehicleLog.AddProbe(MachineState);
     }
@@ -211,6 +212,15 @@ public static partial class StartVehicle
         physics.AddComponent<StabilizersControl>();
         WheeledMachine(root, physics, directions);
         StartScene.Serialize(physics.GetComponent<Vehicle>(), "excavatorSettings", ScriptableObject.CreateInstance<ExcavatorBackhoeSettings>());
+
+        var model = Prefab("BackhoeLoaderModel");
+        var externalPivots = new GameObject("BackhoeLoaderExternalCameraPivots");
+        EngineHost.MakeAsset(externalPivots);
+        var seat = model.AddComponent<BackhoeLoaderDescriptor>();
+        seat.RotatingSeat = Part(model, "RotatingSeat", new Vector3(0f, 1.5f, 0f)).transform;
+        seat.ExcavatorBucketAxis = Part(model, "ExcavatorBucketAxis", new Vector3(0f, 1f, -6f)).transform;
+        StartCameras.AddVehiclePivots(model, externalPivots);
+        StartCameras.AddDriverBehaviour(model, CAMERA_BEHAVIOUR.ROTATING_SEAT);
     }
 
     /// <summary>

@@ -56,6 +56,7 @@ public static partial class StartVehicle
         var physics = Prefab(key + "Physics");
         var controller = RoadPhysics<VPTwoWheelController>(physics, 2, false);
         StartPerception.AddPerception(physics).parkingSensor.enabled = false;
+        AddSensors(physics);
         controller.maxSpeed = scooter ? 25f : 40f;
         controller.acceleration = scooter ? 2.5f : 4f;
         controller.wheelbase = 1.4f;
@@ -80,7 +81,15 @@ public static partial class StartVehicle
         leanControl.rearWheel = new MotorcycleLeanWorkarround.WheelTurn { index = 1, maxAngle = 7f };
 
         database.userData.userVehicles.Add(new VehicleDatabase.DataModel.UserVehicle { id = id, key = key, motorVehicle = new VehicleDatabase.DataModel.MotorVehicle { SerializedSettings = { SpeedLimit = 50 } }, vehicleSounds = Sounds(SkidAndWheelsAudio), hudData = StartHud.HudData(StartHud.Family.RoadVehicle) });
-        pieces.motorVehiclePieceCollections.Add(Pieces(id, key + "Root", key + "Physics"));
+        var model = Prefab(key + "Model");
+        var externalPivots = new GameObject(key + "ExternalCameraPivots");
+        EngineHost.MakeAsset(externalPivots);
+        StartCameras.AddVehiclePivots(model, externalPivots);
+        StartCameras.AddDriverBehaviour(model, CAMERA_BEHAVIOUR.SIM_DRIVER_DETACHED);
+        model.AddComponent<BodyLeanDescriptor>().bodyMaxLean = 20f;
+        var bike = Pieces(id, key + "Root", key + "Physics");
+        bike.model3DPrefab = Piece("model3D", key + "Model");
+        pieces.motorVehiclePieceCollections.Add(bike);
     }
 
     private static string TwoWheelerState(IUserVehicle vehicle)

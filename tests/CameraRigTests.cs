@@ -29,4 +29,33 @@ public class CameraRigTests
         Assert.Equal(seat, camera.position);
         Assert.Equal(300f, camera.localEulerAngles.y, 1);
     }
+
+    [Fact]
+    public void TheMotorbikeRiderViewRollsWithTheLeanInput()
+    {
+        var sim = Simulation.Start(("VEHICLE_TYPE", "Motorbike"));
+        var service = sim.Resolve<IAWSCameraService>();
+        Rewired.ReInput.SetAxis(StartVehicle.LeanAxis, 0.5f);
+        EngineHost.RunFrames(5);
+        Assert.Equal(CAMERA_BEHAVIOUR.SIM_DRIVER_DETACHED, service.MainLogicCamera.CurrentBehaviour.Behaviour);
+        var lean = sim.Resolve<IVehicleService>().MainVehicle.Dynamics.GetInteriorComponent<IMotorcycleLean>().LeanInput;
+        Assert.True(lean > 0.4f);
+        Assert.Equal(360f - lean * 20f, service.MainCamera.localEulerAngles.z, 1);
+    }
+
+    [Fact]
+    public void TheBackhoeLoaderSeatTurnsTheDriverViewWithTheLaneButtonsAndToTheBackhoe()
+    {
+        var sim = Simulation.Start(("VEHICLE_TYPE", "BackhoeLoader"));
+        var seat = sim.Resolve<IVehicleService>().MainVehicle.Model3D.GetComponent<BackhoeLoaderDescriptor>().RotatingSeat;
+        Rewired.ReInput.SetButton((int)TellaDor.Services.Orchestrator.Game.AcionEnum.LANEONE_P, true);
+        EngineHost.RunFrames(150);
+        Assert.Same(seat, sim.Resolve<IAWSCameraService>().MainCamera.parent);
+        Assert.Equal(300f, seat.localEulerAngles.y, 1);
+
+        Rewired.ReInput.SetButton((int)TellaDor.Services.Orchestrator.Game.AcionEnum.LANEONE_P, false);
+        Rewired.ReInput.SetButton(273, true);
+        EngineHost.RunFrames(400);
+        Assert.Equal(180f, seat.localEulerAngles.y, 1);
+    }
 }

@@ -5,6 +5,8 @@ namespace VehicleDynamics
         float NormalizedBrakeTorque { get; set; }
         float NormalizedHandBrakeTorque { get; set; }
         bool HandBrakeEngaged { get; set; }
+        float FrontBrake { get; set; }
+        float RearBrake { get; set; }
         void SetBrakesInput(float input);
         void SetHandbrakeInput(float input);
         void SetRetarderLevel(int level);

@@ -21,6 +21,8 @@ namespace VehicleDynamics
         public float NormalizedBrakeTorque { get; set; }
         public float NormalizedHandBrakeTorque { get; set; }
         public bool HandBrakeEngaged { get; set; }
+        public float FrontBrake { get; set; }
+        public float RearBrake { get; set; }
 
         public void SetVehiclePhysics(VehicleBase vehiclebase)
         {

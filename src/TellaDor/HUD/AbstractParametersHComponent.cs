@@ -5,5 +5,11 @@ namespace TellaDor.HUD
     /// </summary>
     public abstract class AbstractParametersHComponent : AbstractHComponent
     {
+        /// <summary>
+        /// Keeps the values chosen on the component before the exercise is accepted.
+        /// </summary>
+        public virtual void SaveParameters()
+        {
+        }
     }
 }

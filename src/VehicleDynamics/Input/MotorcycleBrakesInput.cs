@@ -15,7 +15,9 @@ namespace VehicleDynamics.Input
 
         protected override void SetBrake()
         {
-            component.SetBrakesInput(Mathf.Max(inputService.GetAxis(brakeAxis), inputService.GetAxis(frontBrakeAxis)));
+            component.RearBrake = inputService.GetAxis(brakeAxis);
+            component.FrontBrake = inputService.GetAxis(frontBrakeAxis);
+            component.SetBrakesInput(Mathf.Max(component.RearBrake, component.FrontBrake));
         }
     }
 }

@@ -8,7 +8,6 @@ namespace TellaDor.Services.AWSCamera
     using VehicleDynamics.Descriptors;
     using Zenject;
     using VehicleDynamics.AGX;
-    using TellaDor.Services.Cameras;
 
     [ActionCategory("JALTALOR Camera Behaviours")]
     public partial class BackhoeLoaderDriverBehaviourAction : BaseCameraBehaviourAction

@@ -25,6 +25,7 @@ namespace TellaDor.Services.AWSCamera
 		MotorBikeDriverBehaviourData sfData = null;
 		ISensorController sensors;
 		private IVehicleBrakes brakes;
+		Vector3 driverHeadOffset;
 
 		[Inject]
 		void Resolve(IVehicleService vehicleService){
