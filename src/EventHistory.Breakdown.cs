@@ -1,7 +1,6 @@
 using System;
 using UnityEngine;
 using Zenject;
-using I2.Loc;
 using VehicleDynamics.Breakdown;
 using TellaDor.Services;
 using TellaDor.EventLog;

@@ -25,6 +25,7 @@ public class VehicleLog : MonoBehaviour
 
     private IVehicleService vehicleService;
     private IUserVehicle vehicle;
+    private ILocalizationService localization;
     private Probe[] present = new Probe[0];
     private string last;
     private float next;
@@ -38,9 +39,10 @@ public class VehicleLog : MonoBehaviour
     }
 
     [Inject]
-    public void Init(IVehicleService vehicleService)
+    public void Init(IVehicleService vehicleService, ILocalizationService localization)
     {
         this.vehicleService = vehicleService;
+        this.localization = localization;
         vehicleService.SubscribeVehicleReady(OnVehicleReady);
     }
 
@@ -60,7 +62,7 @@ public class VehicleLog : MonoBehaviour
         var breakdowns = vehicle.BreakdownController;
         if (breakdowns != null)
         {
-            breakdowns.OnBrokendown += breakdown => Debug.Log(string.Format("[Vehicle] {0:0.00} s breakdown {1}", Time.time, breakdown.Id));
+            breakdowns.OnBrokendown += breakdown => Debug.Log(string.Format("[Vehicle] {0:0.00} s breakdown {1} {2}", Time.time, breakdown.Id, new BreakdownHistoryLog(breakdown, Time.time, localization)));
             breakdowns.OnRepaired += breakdown => Debug.Log(string.Format("[Vehicle] {0:0.00} s repaired {1}", Time.time, breakdown.Id));
         }
     }

@@ -31,6 +31,19 @@ public class EventLogTests
     }
 }
 
+public class BreakdownHistoryTests
+{
+    [Fact]
+    public void ABreakdownOfTheVehicleGivesItsHistoryEntry()
+    {
+        var sim = Simulation.Start();
+        UnityEngine.EngineHost.RunFrames(3);
+        Rewired.ReInput.SetButton(StartVehicle.PunctureButton, true);
+        UnityEngine.EngineHost.RunFrames(2);
+        Assert.Contains(sim.Log, line => line.Contains("breakdown Puncture [BreakdownHistoryLog: Id=002, Time=00:00, Body=Puncture]"));
+    }
+}
+
 public class SerializeDictionaryTests
 {
     [Fact]

@@ -7,6 +7,10 @@ namespace VehicleDynamics.Breakdown
     {
         public Id Id { get; private set; }
         public bool IsBrokenDown { get; set; }
+        /// <summary>
+        /// The localization key of the breakdown's text: its id's name.
+        /// </summary>
+        public string Locution => Id.ToString();
 
         public Breakdown(Id id)
         {
