@@ -22,6 +22,8 @@ public class SceneryCargoManager : MonoBehaviour, ISceneryCargoManager
     public IEnumerable<UnloadZoneContainer> GetUnloadZoneContainers => _zones;
 
     public event Action<float[]> OnUserClearDumpersLoad;
+    public event Action OnDumpersLoadLevelChanged;
+    public float DumpersLoadLevelSettedFromPI { get; private set; }
 
     private void Start()
     {
@@ -69,6 +71,8 @@ public class SceneryCargoManager : MonoBehaviour, ISceneryCargoManager
         foreach (var dumper in FindObjectsOfType<UnloadZoneContainer>().Where(IsDumper))
             dumper.SetCargoRatioFromOthers(ratio);
         _settingLevel = false;
+        DumpersLoadLevelSettedFromPI = ratio;
+        OnDumpersLoadLevelChanged?.Invoke();
     }
 
     private static bool IsDumper(UnloadZoneContainer zone)

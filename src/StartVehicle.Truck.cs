@@ -141,10 +141,11 @@ public static partial class StartVehicle
         var tyres = dynamics.GetInteriorComponent<TirePressureEmulatorComponent>();
         var cargo = dynamics.GetInteriorComponent<CargoManager>();
         var offroad = dynamics.GetInteriorComponent<OffroadController>();
-        return string.Format("transfer ratio {0:0.0}, retarder {1} acting {2}, {3}, locks front {4} rear {5} long {6}, tyres {7}, load {8:0}%{9}",
+        var context = Zenject.ProjectContext.Instance.Container.Resolve<TellaDor.Services.IContextService>().ModifiedExerciseParameteres;
+        return string.Format("transfer ratio {0:0.0}, retarder {1} acting {2}, {3}, locks front {4} rear {5} long {6}, tyres {7}, load {8:0}%{9}{10}",
             ((VPVehicleController)dynamics.VehicleBase).centerDifferential.gearRatio,
             retarder.RealRetarderLevel, dynamics.VehicleBase.data.Get(Channel.Input, InputData.FastRetarder), rabbitTurtle.CurrentMode,
             OnOff(locks.FrontLock), OnOff(locks.RearLock), OnOff(locks.LongLock), tyres.EnableSystem ? "inflation on" : "inflation off",
-            cargo.FillLevel() * 100f, offroad.IsOffroad ? ", off road" : "");
+            cargo.FillLevel() * 100f, offroad.IsOffroad ? ", off road" : "", context.TryGetValue("WEIGHT_CHARGE", out var load) ? " (exercise WEIGHT_CHARGE " + load + ")" : "");
     }
 }

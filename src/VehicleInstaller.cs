@@ -6,7 +6,8 @@ using Zenject;
 /// <summary>
 /// Installer of the user's vehicle: the signal bus for its spawn signals, the factory over the
 /// user vehicle's pieces, the vehicle service that spawns it, the spawn points and spawner that
-/// place it, and the manager of its wipers.
+/// place it, the manager of its wipers, and the scene's context manager that keeps the exercise's
+/// modified parameters in step with the vehicle's load and the wind.
 /// </summary>
 public class VehicleInstaller : JALTALORMonoInstaller
 {
@@ -24,6 +25,7 @@ public class VehicleInstaller : JALTALORMonoInstaller
             .FromMethod(ctx => new UserVehicleFactory(userVehiclePieces, ctx.Container)).AsSingle();
         Container.BindInterfacesTo<VehicleService>().AsSingle();
         Container.Bind<IVehicleConfigurationParserService>().To<VehicleConfigurationParserService>().AsSingle();
+        Container.Bind<ContextManagerScene>().AsSingle().NonLazy();
         Container.BindInterfacesTo<SpawnPointService>().FromNewComponentOnNewGameObject().AsSingle();
         if (!Container.HasBinding<IVehicleSpawnerService>()) Container.BindInterfacesTo<VehicleSpawnerService>().AsSingle();
         Container.BindInterfacesTo<VehicleWiperManager>().FromNewComponentOnNewGameObject().AsSingle();

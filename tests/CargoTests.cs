@@ -170,4 +170,17 @@ public class PhysicsOperationTests
         Assert.Equal(new Vector3(5f, 0f, 0f), root.transform.position);
         Assert.Equal(90f, root.transform.eulerAngles.y, 3);
     }
+
+    [Fact]
+    public void TheSceneContextManagerKeepsTheExerciseLoadParametersInStepWithTheTruckCargo()
+    {
+        var sim = Simulation.Start(("VEHICLE_TYPE", "Truck"));
+        var parameters = sim.Resolve<IContextService>().ModifiedExerciseParameteres;
+        parameters["WEIGHT_CHARGE"] = "0.00";
+        parameters["POSITION_CHARGE"] = "";
+        Rewired.ReInput.SetButton(156, true);
+        EngineHost.RunFrames(2);
+        Assert.Equal("0.50", parameters["WEIGHT_CHARGE"]);
+        Assert.Equal("MIDDLE", parameters["POSITION_CHARGE"]);
+    }
 }

@@ -94,6 +94,8 @@ public class HotKeyTests
         public bool HasAnyZoneChange => false;
         public IEnumerable<UnloadZoneContainer> GetUnloadZoneContainers => null;
         public event Action<float[]> OnUserClearDumpersLoad { add { } remove { } }
+        public event System.Action OnDumpersLoadLevelChanged { add { } remove { } }
+        public float DumpersLoadLevelSettedFromPI => 0f;
         public event System.Action IsVehiclePoolReady { add { } remove { } }
         public event EventHandler<TellaDor.Services.DeformableTerrains.DeformableTerrainService.TileModifiedEventArgs> TileModifiedTerrain { add { } remove { } }
         public event EventHandler<ParticlesData> Replay_ParticlesModify { add { } remove { } }

@@ -30,6 +30,7 @@ namespace VehicleDynamics
         public Cargo.LoadPosition LongitudinalPosition { get; private set; } = Cargo.LoadPosition.Middle;
         public Cargo.LoadPosition LateralPosition { get; private set; } = Cargo.LoadPosition.Middle;
         public Cargo.LoadPosition VerticalPosition { get; private set; } = Cargo.LoadPosition.Middle;
+        public Cargo.ViscosityMode Viscosity { get; private set; }
 
         /// <summary>
         /// The load the space holds when full, in kg.

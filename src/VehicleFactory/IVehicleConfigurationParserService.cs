@@ -9,5 +9,9 @@ namespace VehicleFactory
         string WindSpace { get; }
         string WindDirection { get; }
         string WindIntesity { get; }
+        string ParseLongitudinalLoadFromDynamicsToMenu(VehicleDynamics.Cargo.LoadPosition position);
+        string ParseLateralLoadFromDynamicsToMenu(VehicleDynamics.Cargo.LoadPosition position);
+        string ParseVerticalLoadFromDynamicsToMenu(VehicleDynamics.Cargo.LoadPosition position);
+        string ParseViscosityLevelFromDynamicsToMenu(VehicleDynamics.Cargo.ViscosityMode viscosity);
     }
 }

@@ -1,5 +1,6 @@
 using TellaDor.Configuration;
 using TellaDor.Services;
+using VehicleDynamics;
 
 namespace VehicleFactory
 {
@@ -31,6 +32,15 @@ namespace VehicleFactory
         public string WindSpace => Parameter("WIND_SPACE");
         public string WindDirection => Parameter("WIND_DIRECTION");
         public string WindIntesity => Parameter("WIND_INTENSITY");
+
+        /// <summary>
+        /// The menu value of where the load sits or how viscous it is: its name in capitals
+        /// (`MIDDLE`, `HIGH`), as the exercise parameters name them.
+        /// </summary>
+        public string ParseLongitudinalLoadFromDynamicsToMenu(Cargo.LoadPosition position) => position.ToString().ToUpperInvariant();
+        public string ParseLateralLoadFromDynamicsToMenu(Cargo.LoadPosition position) => position.ToString().ToUpperInvariant();
+        public string ParseVerticalLoadFromDynamicsToMenu(Cargo.LoadPosition position) => position.ToString().ToUpperInvariant();
+        public string ParseViscosityLevelFromDynamicsToMenu(Cargo.ViscosityMode viscosity) => viscosity.ToString().ToUpperInvariant();
 
         /// <summary>
         /// The exercise's value of a parameter, or the configured one when the exercise names none.

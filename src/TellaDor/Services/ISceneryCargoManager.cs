@@ -20,6 +20,12 @@ namespace TellaDor.Services
         /// </summary>
         event Action<float[]> OnUserClearDumpersLoad;
 
+        /// <summary>
+        /// Raised when the dumpers are set to a load level, which DumpersLoadLevelSettedFromPI keeps.
+        /// </summary>
+        event Action OnDumpersLoadLevelChanged;
+        float DumpersLoadLevelSettedFromPI { get; }
+
         void SetDumpersEmptyFromUser();
         void SetDumpersLoadLevel0();
         void SetDumpersLoadLevel25();
