@@ -6,7 +6,8 @@ using UnityEngine;
 
 /// <summary>
 /// The performance debugger, built in code: the project context prefab holds the debugger panel
-/// (keypad *), the FPS counter (F11) and the VR camera cycler, kept across scenes; each scene
+/// (keypad *), the FPS counter (F11), the VR camera cycler and the AGX dynamics tuning window
+/// (input action 457), kept across scenes; each scene
 /// holds the object that hands the panel's windows the scene's container.
 /// </summary>
 public static class StartDebugger
@@ -21,6 +22,7 @@ public static class StartDebugger
         debugger.AddComponent<PerformanceDebuggerManager>().vrpd = vr;
         var fps = debugger.AddComponent<PerformanceFPSManager>();
         fps.afps = debugger.AddComponent<AFPSCounter>();
+        debugger.AddComponent<AGXDynamicsDebugWindow>().windowPosition = new Rect(10f, 10f, 250f, 400f);
     }
 
     public static void AddToScene()

@@ -29,6 +29,17 @@ public class LogSimTests
     }
 
     [Fact]
+    public void TheAGXDebugWindowOpensOnItsButtonWithThePowertrainsValues()
+    {
+        var (_, vehicle) = StartForklift();
+        var powerTrain = ((ConfigurableVehicle)vehicle.Dynamics).GetVehicleComponent<PowerTrainAGX>();
+        Rewired.ReInput.SetButton(457, true);
+        EngineHost.RunFrames(2);
+        Assert.Contains("== AGX Debug Window ==", GUIHost.LastPass);
+        Assert.Contains($"  Max Vehicle Speed {powerTrain.MaxSpeed:0}", GUIHost.LastPass);
+    }
+
+    [Fact]
     public void TheLogSimFactoryAssemblesTheAGXVehicleFromItsPieces()
     {
         var (_, vehicle) = StartForklift();

@@ -3,8 +3,8 @@ namespace VehicleDynamics
     public interface IStaticInfo
     {
         float MaxSpeed { get; }
-        float SelfAlignmentTorqueFactor { get; }
-        float AccelerationMSFactor { get; }
+        float SelfAlignmentTorqueFactor { get; set; }
+        float AccelerationMSFactor { get; set; }
         int MaxSpeedInfractionLimit { get; }
     }
 }
