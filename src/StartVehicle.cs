@@ -82,6 +82,7 @@ public static partial class StartVehicle
         pieces.motorVehiclePieceCollections.Add(Pieces(1, RootEntity, PhysicsEntity));
         VehicleLog.AddProbe(AidsState);
         VehicleLog.AddProbe(SpeedControlState);
+        VehicleLog.AddProbe(MotionPlatformState);
         AddTruck(database, pieces);
         AddBus(database, pieces);
         AddSnowPlough(database, pieces);
@@ -187,6 +188,7 @@ public static partial class StartVehicle
         physics.AddComponent<SpeedControlDevice>();
         AddRamp(physics);
         AddSensors(physics);
+        physics.AddComponent<VPDboxOutput>().vehicleName = "Car";
 
         var model = Prefab(ModelEntity);
         model.AddComponent<VehicleLightsSync>();
@@ -301,6 +303,17 @@ public static partial class StartVehicle
         EngineHost.MakeAsset(dummy);
         wipers.wipers.Add(new WiperDescriptor.Wiper { wiper = Part(wipers.gameObject, "WiperArm", Vector3.zero), wiperDummy = dummy });
         wipers.WiperAnimator = wipers.gameObject.AddComponent<Animator>();
+    }
+
+    /// <summary>
+    /// What the car's D-Box output last sent the motion platform.
+    /// </summary>
+    private static string MotionPlatformState(IUserVehicle vehicle)
+    {
+        var output = vehicle.Dynamics.VehicleBase?.GetComponent<VPDboxOutput>();
+        if (output == null || !output.enabled) return null;
+        var sent = DBoxWrapper.Telemetry;
+        return string.Format("motion platform {0} rpm {1} gear {2} torque {3:0} Nm power {4} W", DBoxWrapper.Config.VehicleTypeName, sent.EngineRpm, sent.TransmissionGear, sent.EngineTorque, sent.EnginePower);
     }
 
     private static string AidsState(IUserVehicle vehicle)

@@ -163,4 +163,18 @@ public class DrivetrainTests
         Assert.False(brakes.BlockedBrakes);
         Assert.Equal(PreselectionAutoSpeedMode.Off, speedMode.ActiveAutoSpeedMode);
     }
+
+    [Fact]
+    public void TheCarsDBoxOutputSendsTheMotionPlatformItsEngineAndGear()
+    {
+        var sim = Simulation.Start();
+        sim.StartDriving();
+        Rewired.ReInput.SetAxis(26, 1f);
+        EngineHost.RunFrames(20);
+        var car = sim.Resolve<VehicleDynamics.IVehicleService>().MainVehicle.Dynamics.VehicleBase;
+        Assert.True(DBoxWrapper.IsStarted);
+        Assert.Equal("Car", DBoxWrapper.Config.VehicleTypeName);
+        Assert.Equal(car.data.Get(Channel.Vehicle, VehicleData.EngineRpm) / 1000, DBoxWrapper.Telemetry.EngineRpm);
+        Assert.Equal(1, DBoxWrapper.Telemetry.TransmissionGear);
+    }
 }

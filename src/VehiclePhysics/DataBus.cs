@@ -18,12 +18,13 @@ namespace VehiclePhysics
         /// </summary>
         public DataBus()
         {
-            m_data = new int[4][];
+            m_data = new int[5][];
 
             m_data[0] = new int[10];
             m_data[1] = new int[26];
             m_data[2] = new int[12];
             m_data[3] = new int[100];
+            m_data[4] = new int[6];
         }
 
         /// <summary>

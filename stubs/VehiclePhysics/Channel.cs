@@ -6,5 +6,6 @@ namespace VehiclePhysics
         public const int Input = 0;
         public const int Vehicle = 1;
         public const int Simulation = 3;
+        public const int Extended = 4;
     }
 }

@@ -13,6 +13,10 @@ namespace VehiclePhysics
         public class EngineSpecs
         {
             public float maxPowerRpm;
+            public float limitRpm;
+            public float idleRpm;
+            public float maxPowerInKw;
+            public float maxTorqueAtPeak;
         }
 
         public enum RpmLimiterMode { InjectionCut, InjectionLimit }
@@ -79,9 +83,13 @@ namespace VehiclePhysics
 
         private float RpmLimit => settings.rpmLimiter ? Mathf.Min(settings.rpmLimiterMax, settings.maxRpm) : settings.maxRpm;
 
-        public void GetEngineSpecifications(ref EngineSpecs specs, float fuelRatio)
+        public void GetEngineSpecifications(ref EngineSpecs specs, float fuelRatio = 1f)
         {
             specs.maxPowerRpm = maxPowerRpm;
+            specs.limitRpm = settings.maxRpm;
+            specs.idleRpm = settings.idleRpm;
+            specs.maxTorqueAtPeak = settings.peakTorque;
+            specs.maxPowerInKw = settings.peakTorque * settings.peakRpm * Mathf.PI / 30f / 1000f;
         }
 
         /// <summary>

@@ -231,6 +231,15 @@ namespace VehiclePhysics
             output[VehicleData.EngineLoad] = (int)(load * 1000f);
             output[VehicleData.EngineFuelRate] = engineWorking ? (int)(Mathf.Lerp(idleFuelRate, maxFuelRate, load) * 1000f) : 0;
             output[VehicleData.GearboxGear] = gear;
+
+            int[] extended = data.Get(Channel.Extended);
+            float torque = m_engine.CalculateTorque(rpm, load);
+            extended[Extended.Starter] = data.Get(Channel.Input, InputData.Key) == 1 ? 1 : 0;
+            extended[Extended.EngRpm] = output[VehicleData.EngineRpm];
+            extended[Extended.EngPwr] = (int)(torque * rpm * Mathf.PI / 30f);
+            extended[Extended.EngTrq] = (int)(torque * 1000f);
+            extended[Extended.Gear] = gear;
+            extended[Extended.TransRpm] = gear != 0 ? output[VehicleData.EngineRpm] : 0;
         }
     }
 }

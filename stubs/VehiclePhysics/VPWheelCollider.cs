@@ -7,6 +7,7 @@ namespace VehiclePhysics
     {
         public Transform wheelTransform;
         public float radius = 0.35f;
+        public float suspensionDistance = 0.2f;
         public bool hidden;
         public float mass = 20f;
         public bool canSleep;

@@ -82,6 +82,18 @@ namespace VehiclePhysics
 
         public virtual int GetAxleCount() => wheelCount / 2;
 
+        /// <summary>
+        /// The tyre's slip at its peak grip; the plain tyre has the friction model's default peak.
+        /// </summary>
+        public virtual Vector2 GetWheelPeakSlip(int wheelIndex) => new TireFriction().settings.peak;
+
+        /// <summary>
+        /// Raised on an impact, whose local velocity localImpactVelocity keeps; no collision
+        /// reaches the plain model.
+        /// </summary>
+        public event Action onImpact;
+        public Vector3 localImpactVelocity;
+
         public bool IsGearboxShifting() => data.Get(Channel.Vehicle, VehicleData.GearboxShifting) != 0;
     }
 }

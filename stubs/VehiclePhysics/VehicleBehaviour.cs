@@ -9,6 +9,7 @@ namespace VehiclePhysics
 
         protected virtual void OnEnable()
         {
+            OnEnableComponent();
             var owner = GetComponentInParent<VehicleBase>();
             if (owner != null) owner.Register(this);
         }
@@ -16,7 +17,11 @@ namespace VehiclePhysics
         protected virtual void OnDisable()
         {
             if (vehicle != null) vehicle.Unregister(this);
+            OnDisableComponent();
         }
+
+        public virtual void OnEnableComponent() { }
+        public virtual void OnDisableComponent() { }
 
         public virtual void OnEnableVehicle() { }
         public virtual void OnDisableVehicle() { }

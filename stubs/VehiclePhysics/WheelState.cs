@@ -18,6 +18,8 @@ namespace VehiclePhysics
             public UnityEngine.Vector2 wheelVelocity;
             public UnityEngine.Vector2 tireSlip;
             public float combinedTireSlip;
+            public UnityEngine.Vector2 localWheelVelocity;
+            public float contactDepth;
         }
     }
 }

@@ -1,0 +1,44 @@
+// Stand-in for the D-Box motion platform SDK's telemetry record (stand-in, not the vendor's code).
+public struct RACETELEMETRY
+{
+    public float Acceleration_X;
+    public float Acceleration_Y;
+    public float Acceleration_Z;
+    public float AngularAcceleration_X;
+    public float AngularAcceleration_Y;
+    public float AngularAcceleration_Z;
+    public float AngularVelocity_X;
+    public float AngularVelocity_Y;
+    public float AngularVelocity_Z;
+    public int EnginePower;
+    public int EngineRpm;
+    public float EngineTorque;
+    public float PitchRadians;
+    public float RollRadians;
+    public float SuspensionTravel_BackLeft;
+    public float SuspensionTravel_BackRight;
+    public float SuspensionTravel_FrontLeft;
+    public float SuspensionTravel_FrontRight;
+    public float TireNormalizedLoad_BackLeft;
+    public float TireNormalizedLoad_BackRight;
+    public float TireNormalizedLoad_FrontLeft;
+    public float TireNormalizedLoad_FrontRight;
+    public float TireSlipAngleRadians_BackLeft;
+    public float TireSlipAngleRadians_BackRight;
+    public float TireSlipAngleRadians_FrontLeft;
+    public float TireSlipAngleRadians_FrontRight;
+    public float TireSlipRatio_BackLeft;
+    public float TireSlipRatio_BackRight;
+    public float TireSlipRatio_FrontLeft;
+    public float TireSlipRatio_FrontRight;
+    public float TireSlipVelocity_BackLeft;
+    public float TireSlipVelocity_BackRight;
+    public float TireSlipVelocity_FrontLeft;
+    public float TireSlipVelocity_FrontRight;
+    public int TransmissionGear;
+    public int TransmissionRpm;
+    public float Velocity_X;
+    public float Velocity_Y;
+    public float Velocity_Z;
+    public float YawRadians;
+}
