@@ -88,6 +88,7 @@ public static class StartTraffic
 
         var model = NewPrefab(name + "Model3D");
         model.AddComponent<JALTALORTrafficVehicleGraphicsDescriptor>().ChasisRenderer = model.AddComponent<MeshRenderer>();
+        AddWheels(model, name, front, back);
         foreach (var piece in new[] { root, physics, model })
             Resources.Register(piece.name.ToBundlePrefabString(), piece);
 
@@ -98,6 +99,27 @@ public static class StartTraffic
             physicsPrefab = new VehiclePiece { name = "physics", entityName = physics.name },
             model3DPrefab = new VehiclePiece { name = "model3D", entityName = model.name },
         };
+    }
+
+    /// <summary>
+    /// The model's visual wheels, which the physics wheels turn, and the rim that the wheel
+    /// creator puts on each, showing a row of its texture.
+    /// </summary>
+    private static void AddWheels(GameObject model, string name, WheelCollider front, WheelCollider back)
+    {
+        var wheels = model.AddComponent<WheelsPivotDescriptor>();
+        var rim = NewPrefab(name + "Rim");
+        rim.AddComponent<MeshRenderer>();
+        wheels.GosToInstiantate.Add(rim);
+        foreach (var (wheel, visuals) in new[] { (front, wheels.FrontWheels), (back, wheels.BackWheels) })
+        {
+            wheel.gameObject.AddComponent<Assets.platform.traffic.Core.iTS.Simple_Car_Physics.Scripts.JALTALORTrafficSimpleCar_Wheel>();
+            var visual = new GameObject(wheel.name + "Visual").transform;
+            visual.SetParent(model.transform, false);
+            visuals.Add(visual);
+            wheels.TransformPivots.Add(new VehicleTextureDescriptor.MyList { TransformPivot = visual, RandomPositionEnable = true });
+        }
+        model.AddComponent<WheelPivotCreator>();
     }
 
     /// <summary>

@@ -36,6 +36,26 @@ public class TownTrafficTests
     }
 
     [Fact]
+    public void EachTrafficCarsWheelsCarryARimShowingTheSameRandomRowOfItsTexture()
+    {
+        var sim = StartInTown();
+        EngineHost.RunFrames(5);
+        var cars = ((TrafficService)sim.Resolve<ITrafficService>()).TrafficSpawner.TrafficCars;
+        var wheels = cars[0].GetComponentInChildren<WheelsPivotDescriptor>(true);
+        Assert.True(wheels.IsInitialized);
+        var rows = wheels.TransformPivots.Select(pivot =>
+        {
+            var block = new MaterialPropertyBlock();
+            Assert.Single(pivot.TransformPivot.GetComponentsInChildren<MeshRenderer>()).GetPropertyBlock(block);
+            Assert.Equal(WheelsPivotDescriptor.OffsetTextures.OffsetY, block.GetVector("_Offset"));
+            return block.GetVector("_RandomValue");
+        }).ToArray();
+        Assert.Equal(2, rows.Length);
+        Assert.Equal(rows[0], rows[1]);
+        Assert.InRange(rows[0].y, 0f, 3f);
+    }
+
+    [Fact]
     public void PassingTheBrokenDownCarAheadAbove30KmhIsAFault()
     {
         var sim = StartInTown();

@@ -13,5 +13,7 @@ namespace UnityEngine
 
         public void SetFloat(string name, float value) => values[Shader.PropertyToID(name)] = value;
         public float GetFloat(string name) => Get(Shader.PropertyToID(name), 0f);
+        public void SetVector(string name, Vector4 value) => values[Shader.PropertyToID(name)] = value;
+        public Vector4 GetVector(string name) => Get(Shader.PropertyToID(name), Vector4.zero);
     }
 }
