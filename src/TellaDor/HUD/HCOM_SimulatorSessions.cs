@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using AssemblyCSharp;
 using Sirenix.Serialization;
 using UnityEngine;
 using UnityEngine.EventSystems;

@@ -12,5 +12,12 @@ namespace TellaDor.Services
         void SetSimulationAddress(string address, int port);
         void StartHost();
         void StartClient();
+
+        /// <summary>
+        /// A simulator announced itself (the last one and all known, by address), or one at an
+        /// address went away.
+        /// </summary>
+        event System.Action<SimulatorNetSession, System.Collections.Generic.Dictionary<string, SimulatorNetSession>> OnSimulationSessionReceived;
+        event System.Action<string> OnSimulationSessionDeleted;
     }
 }

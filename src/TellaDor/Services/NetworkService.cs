@@ -15,6 +15,12 @@ namespace TellaDor.Services
 
         public NetworkConnection Connection { get; set; }
 
+        /// <summary>
+        /// The tree has no discovery of the simulators on the network: none is ever announced.
+        /// </summary>
+        public event System.Action<SimulatorNetSession, System.Collections.Generic.Dictionary<string, SimulatorNetSession>> OnSimulationSessionReceived { add { } remove { } }
+        public event System.Action<string> OnSimulationSessionDeleted { add { } remove { } }
+
         public bool IsConnected()
         {
             return Connection != null;
