@@ -39,7 +39,8 @@ public static partial class StartVehicle
         var body = Part(chassis, "Body", Vector3.zero);
         body.AddComponent<RigidBody>();
         body.AddComponent<AlgoryxVehicleRigidbody>();
-        StartPerception.AddPerception(body);
+        // The lane departure sensor reads a wheeled controller's front axle: the AGX body has none.
+        StartPerception.AddPerception(body).laneDepartureWarningSensor.enabled = false;
         chassis.AddComponent<ConfigurableVehicle>();
         var powerTrainAGX = chassis.AddComponent<PowerTrainAGX>();
         // One torque curve and ratio for each gear of the selector: R, N, D.
@@ -50,7 +51,7 @@ public static partial class StartVehicle
             TorqueCurves = new List<AnimationCurve> { torque, torque, torque },
             GearsRatios = new AnimationCurve(new Keyframe(0f, -2.66f), new Keyframe(1f, 0f), new Keyframe(2f, 2.66f))
         });
-        powerTrainAGX.TractionAxis = new List<Constraint> { Joint(chassis, "WheelLeft", "Hinge"), Joint(chassis, "WheelRight", "Hinge") };
+        powerTrainAGX.TractionAxis = new List<Constraint> { Wheel(body, "WheelLeft"), Wheel(body, "WheelRight") };
         var gearbox = chassis.AddComponent<GenericGearBox>();
         gearbox.ForwardGearCount = 1;
         gearbox.ReverseGearCount = 1;
@@ -62,13 +63,13 @@ public static partial class StartVehicle
         chassis.AddComponent<EmergencyStopDevice>();
         chassis.AddComponent<LFEngineActuator>();
         var lift = chassis.AddComponent<FFLiftAGX>();
-        lift.cons_lift = Joint(chassis, "Lift", "Prismatic");
-        lift.cons_tilt = Joint(chassis, "Tilt", "Hinge");
-        lift.cons_side = Joint(chassis, "Side", "Prismatic");
-        lift.cons_shift = Joint(chassis, "Shift", "Prismatic");
+        lift.cons_lift = Joint(body, "Lift", "Prismatic");
+        lift.cons_tilt = Joint(body, "Tilt", "Hinge");
+        lift.cons_side = Joint(body, "Side", "Prismatic");
+        lift.cons_shift = Joint(body, "Shift", "Prismatic");
 
         Prefab("ForkliftCameraPivot").AddComponent<CameraPivotDescritor>();
-        ForkliftModel(chassis);
+        ForkliftModel(chassis, body);
 
         database.userData.userVehicles.Add(new VehicleDatabase.DataModel.UserVehicle { id = ForkliftId, key = "Forklift", motorVehicle = new VehicleDatabase.DataModel.MotorVehicle(), vehicleSounds = Sounds(), hudData = StartHud.HudData(StartHud.Family.Forklift) });
         var forklift = Pieces(ForkliftId, "ForkliftRoot", "ForkliftChassis");
@@ -83,7 +84,7 @@ public static partial class StartVehicle
     /// columns, tines, wheels) that follow the chassis' physics parts, and the mast and hydraulics
     /// animators that follow the lift and tilt.
     /// </summary>
-    private static void ForkliftModel(GameObject chassis)
+    private static void ForkliftModel(GameObject chassis, GameObject body)
     {
         var model = Prefab("ForkliftModel");
         var externalPivots = new GameObject("ForkliftExternalCameraPivots");
@@ -91,17 +92,17 @@ public static partial class StartVehicle
         StartCameras.AddVehiclePivots(model, externalPivots);
         var parts = model.AddComponent<VehicleDynamics.Descriptors.Algoryx.AGXFrontForkPartsDescriptor>();
         var map = chassis.AddComponent<VehicleDynamics.Descriptors.Algoryx.ForkliftPhysics2VisualMap>();
-        (parts.Chasis, map.ChasisParent) = (Part(model, "Chasis", Vector3.zero), chassis.transform);
-        (parts.Back, map.BackParent) = (Part(model, "Back", Vector3.zero), Part(chassis, "BackBody", new Vector3(0f, 0f, -1f)).transform);
-        (parts.ExtColumn, map.ExtColumnParent) = (Part(model, "ExtColumn", Vector3.zero), chassis.transform.Find("Lift"));
-        (parts.IntColumn, map.IntColumnParent) = (Part(model, "IntColumn", Vector3.zero), chassis.transform.Find("Lift"));
-        (parts.MidColumn, map.MidColumnParent) = (Part(model, "MidColumn", Vector3.zero), chassis.transform.Find("Lift"));
-        (parts.LeftForkNail, map.LeftForkNailParent) = (Part(model, "LeftForkNail", Vector3.zero), chassis.transform.Find("Shift"));
-        (parts.RightForkNail, map.RightForkNailParent) = (Part(model, "RightForkNail", Vector3.zero), chassis.transform.Find("Shift"));
+        (parts.Chasis, map.ChasisParent) = (Part(model, "Chasis", Vector3.zero), body.transform);
+        (parts.Back, map.BackParent) = (Part(model, "Back", Vector3.zero), Part(body, "BackBody", new Vector3(0f, 0f, -1f)).transform);
+        (parts.ExtColumn, map.ExtColumnParent) = (Part(model, "ExtColumn", Vector3.zero), body.transform.Find("Lift"));
+        (parts.IntColumn, map.IntColumnParent) = (Part(model, "IntColumn", Vector3.zero), body.transform.Find("Lift"));
+        (parts.MidColumn, map.MidColumnParent) = (Part(model, "MidColumn", Vector3.zero), body.transform.Find("Lift"));
+        (parts.LeftForkNail, map.LeftForkNailParent) = (Part(model, "LeftForkNail", Vector3.zero), body.transform.Find("Shift"));
+        (parts.RightForkNail, map.RightForkNailParent) = (Part(model, "RightForkNail", Vector3.zero), body.transform.Find("Shift"));
         foreach (var wheel in new[] { "WheelLeft", "WheelRight" })
         {
             parts.Wheels.Add(Part(model, wheel, Vector3.zero).transform);
-            map.Wheels.Add(chassis.transform.Find(wheel));
+            map.Wheels.Add(body.transform.Find(wheel));
         }
         var mast = model.AddComponent<AGXForkliftDescriptor>();
         mast.MastAnimatorController = Part(model, "Mast", Vector3.zero).AddComponent<Animator>();
@@ -116,9 +117,9 @@ public static partial class StartVehicle
         var powerTrain = vehicle.Dynamics.GetInteriorComponent<PowerTrainAGX>();
         if (lifter == null || powerTrain == null) return null;
         var lift = vehicle.Dynamics.GetInteriorComponent<FFLiftAGX>();
-        return string.Format("lift command {0:0.00} (lift motor {1:0.00} m/s{2}), tilt command {3:0.00}, wheels {4:0.00} rad/s, dead man {5}, emergency stop {6}",
+        return string.Format("lift command {0:0.00} (lift motor {1:0.00} m/s{2}), lift {7:0.00} m, tilt command {3:0.00}, wheels {4:0.00} rad/s, dead man {5}, emergency stop {6}",
             lifter.NormalizedLifterSpeedCmd, lift.cons_lift.GetComponent<TargetSpeedController>().Speed, lift.cons_lift.GetComponent<LockController>().Enable ? ", locked" : "",
-            lifter.NormalizedTiltSpeedCmd, WheelSpeed(powerTrain), OnOff(vehicle.Dynamics.GetInteriorComponent<IDeadMan>().IsDead), OnOff(vehicle.Dynamics.GetInteriorComponent<IEmergencyStop>().Stopped));
+            lifter.NormalizedTiltSpeedCmd, WheelSpeed(powerTrain), OnOff(vehicle.Dynamics.GetInteriorComponent<IDeadMan>().IsDead), OnOff(vehicle.Dynamics.GetInteriorComponent<IEmergencyStop>().Stopped), lift.LiftValue);
     }
 
     private static float WheelSpeed(PowerTrainAGX powerTrain) => powerTrain.TractionAxis[0].GetComponent<TargetSpeedController>().Speed;
@@ -128,12 +129,29 @@ public static partial class StartVehicle
     /// </summary>
     private static Constraint Joint(GameObject parent, string name, string type)
     {
-        var part = Part(parent, name, Vector3.zero);
-        var joint = part.AddComponent<Constraint>();
+        var joint = Hinge(parent, name);
         joint.constraintType = type;
+        joint.gameObject.AddComponent<RangeController>();
+        return joint;
+    }
+
+    /// <summary>
+    /// A drive wheel of 0.35 m (the powertrain's wheel radius): its hinge, free to turn, joins it to
+    /// the body that it carries.
+    /// </summary>
+    private static Constraint Wheel(GameObject body, string name)
+    {
+        var joint = Hinge(body, name);
+        joint.gameObject.AddComponent<AGXUnity.Collide.Cylinder>().Radius = 0.35f;
+        (joint.AttachmentPair.ReferenceObject, joint.AttachmentPair.ConnectedObject) = (joint.gameObject, body);
+        return joint;
+    }
+
+    private static Constraint Hinge(GameObject parent, string name)
+    {
+        var part = Part(parent, name, Vector3.zero);
         part.AddComponent<TargetSpeedController>();
         part.AddComponent<LockController>();
-        part.AddComponent<RangeController>();
-        return joint;
+        return part.AddComponent<Constraint>();
     }
 }

@@ -1,5 +1,5 @@
 // Stand-in for AGXUnity.Simulation: holds the native simulation and steps it each fixed update unless
-// stepping is disabled (physics package stand-in).
+// stepping is disabled; a step moves the scene's constraints, then its bodies (physics package stand-in).
 using UnityEngine;
 
 namespace AGXUnity
@@ -18,12 +18,20 @@ namespace AGXUnity
 
         private void FixedUpdate()
         {
-            if (AutoSteppingMode == AutoSteppingModes.FixedUpdate) Native.stepForward(Time.fixedDeltaTime);
+            if (AutoSteppingMode == AutoSteppingModes.FixedUpdate) Step(Time.fixedDeltaTime);
         }
 
         private void Update()
         {
-            if (AutoSteppingMode == AutoSteppingModes.Update) Native.stepForward(Time.deltaTime);
+            if (AutoSteppingMode == AutoSteppingModes.Update) Step(Time.deltaTime);
+        }
+
+        private void Step(float dt)
+        {
+            Native.stepForward(dt);
+            var constraints = FindObjectsOfType<Constraint>();
+            foreach (var constraint in constraints) constraint.Step(dt);
+            foreach (var body in FindObjectsOfType<RigidBody>()) body.Step(dt, constraints);
         }
     }
 }
