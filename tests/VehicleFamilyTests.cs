@@ -89,6 +89,25 @@ public class VehicleFamilyTests
     }
 
     [Theory]
+    [InlineData("WheelLoader")]
+    [InlineData("Excavator")]
+    public void AMachinesKeyAloneLeavesItsEngineOffItsStarterStartsItAndOffStopsIt(string machine)
+    {
+        var (_, vehicle) = Start(machine);
+        var engine = vehicle.Dynamics.GetInteriorComponent<IEngine>();
+        ReInput.SetButton(32, true);
+        ReInput.SetButton(30, true);
+        EngineHost.RunFrames(50);
+        Assert.False(engine.IsWorking());
+
+        Press(31);
+        Assert.True(engine.IsWorking());
+        ReInput.SetButton(30, false);
+        EngineHost.RunFrames(2);
+        Assert.False(engine.IsWorking());
+    }
+
+    [Theory]
     [InlineData("Motorbike")]
     [InlineData("Scooter")]
     public void ATwoWheelerStartsWithItsKeyAndItsLeanInputSteersIt(string type)

@@ -1,6 +1,6 @@
 // Stand-in for the vehicle physics package's Engine block: its specifications, settings and fuel supply, and
-// no solver: it starts with a positive ignition input and fuel flowing and works until the input drops or
-// the fuel runs out (a blocked fuel flow only keeps it from starting); then its rpm is the target rpm
+// no solver: it starts with the starter's ignition input and fuel flowing and works until the input drops to
+// Off or the fuel runs out (a blocked fuel flow only keeps it from starting); then its rpm is the target rpm
 // (automatic rpm) or follows the throttle from idle to the rpm limit, and its load, torque, power and fuel
 // rate follow the throttle.
 using System;
@@ -54,15 +54,16 @@ namespace VehiclePhysics
         private bool running;
 
         /// <summary>
-        /// Starts with a positive ignition input and fuel flowing; runs on until the ignition input
-        /// drops or the fuel runs out (a blocked fuel flow only keeps it from starting).
+        /// Starts when the ignition input is the starter (the key's Ignite, 4, or the package's start,
+        /// 1) with fuel flowing; runs on (the key in Drive) until the ignition input drops to Off (0 or
+        /// below) or the fuel runs out (a blocked fuel flow only keeps it from starting).
         /// </summary>
         public bool sensorWorking
         {
             get
             {
                 if (ignitionInput <= 0 || fuelRatio <= 0f) running = false;
-                else if (!running && !fuelFlowBlocked) running = true;
+                else if (!running && !fuelFlowBlocked && (ignitionInput == 4 || ignitionInput == 1)) running = true;
                 return running;
             }
         }

@@ -35,6 +35,7 @@ namespace VehiclePhysics
         private TireFriction[] wheelTireFriction = new TireFriction[0];
         private bool engineWorking;
         private int ignition;
+        private int inputKey;
         private float rpm;
         private readonly Gearbox m_gearbox = new Gearbox();
         private readonly Engine m_engine = new Engine();
@@ -75,8 +76,8 @@ namespace VehiclePhysics
         public TireFriction GetWheelTireFriction(int wheelIndex) => wheelTireFriction[wheelIndex];
 
         /// <summary>
-        /// The engine starts when the key turns to start (ignition 4, Ignite, or input key 1) with
-        /// the fuel flowing, and stops when it turns to off (ignition 0 or input key -1) or without
+        /// The engine starts when the key turns to start (ignition or input key 4, Ignite, or input key 1) with
+        /// the fuel flowing, and stops when it turns to off (ignition or input key 0, or input key -1) or without
         /// fuel (a blocked fuel flow only keeps it from starting); it never stalls. It drives only
         /// in a gear:
         /// P and N give no drive and P holds the vehicle. The clutch pedal takes the drive away,
@@ -176,7 +177,9 @@ namespace VehiclePhysics
         }
 
         /// <summary>
-        /// The key's changes start and stop the engine.
+        /// The key's changes start and stop the engine: the simulator's ignition and the input key
+        /// start it on Ignite (4; the input key also on the package's start, 1) and stop it on Off (0;
+        /// the input key also below it); Drive leaves it as it is.
         /// </summary>
         private void UpdateIgnition(int key, int simulationIgnition)
         {
@@ -187,8 +190,12 @@ namespace VehiclePhysics
                 if (ignition == ignite) SetEngine(true);
                 else if (ignition == off) SetEngine(false);
             }
-            if (key > 0) SetEngine(true);
-            else if (key < 0) SetEngine(false);
+            if (key != inputKey)
+            {
+                inputKey = key;
+                if (key == ignite || key == 1) SetEngine(true);
+                else if (key <= off) SetEngine(false);
+            }
         }
 
         private void SetEngine(bool on)
