@@ -61,6 +61,8 @@ public static partial class StartVehicle
         controller.wheelbase = 1.4f;
         controller.track = 0f;
         controller.maxRpm = scooter ? 8000f : 10000f;
+        // The motorbike's engine, on its clutch and foot shifter, can stall; the scooter's automatic cannot.
+        physics.GetComponent<VehicleEngine>().canStall = !scooter;
         var vehicle = physics.GetComponent<Vehicle>();
         vehicle.interiorObjects.Add(new Kickstand());
         if (scooter)

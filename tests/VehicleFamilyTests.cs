@@ -135,6 +135,27 @@ public class VehicleFamilyTests
     }
 
     [Fact]
+    public void TheMotorbikesEngineStallsWhenLetDownInGearAtIdle()
+    {
+        var (sim, bike) = Start("Motorbike");
+        var engine = bike.Dynamics.GetInteriorComponent<IEngine>();
+        sim.StartDriving();
+        ReInput.SetAxis(27, 1f);
+        Press(StartVehicle.GearUpButton);
+        ReInput.SetAxis(27, 0f);
+        ReInput.SetAxis(26, 1f);
+        EngineHost.RunFrames(100);
+        ReInput.SetAxis(26, 0f);
+        EngineHost.RunFrames(50);
+        Assert.True(engine.IsWorking());
+
+        ReInput.SetAxis(0, 1f);
+        EngineHost.RunFrames(100);
+        Assert.False(engine.IsWorking());
+        Assert.True(engine.IsStalled());
+    }
+
+    [Fact]
     public void TheBusDoorsOpenWithTheirButtonsAndItsPassengersLoadIt()
     {
         var (sim, bus) = Start("Bus");

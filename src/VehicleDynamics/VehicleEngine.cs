@@ -27,6 +27,8 @@ namespace VehicleDynamics
         {
             vehicleBase = vehiclebase;
             engine = (Engine)vehiclebase.GetInternalObject(typeof(Engine));
+            // The physics' engine stalls below the lowest rpm that this one runs at, if it can stall.
+            if (engine != null) (engine.settings.canStall, engine.settings.stallRpm) = (canStall, minRpm);
         }
 
         public float Rpm() => Get(VehicleData.EngineRpm) / 1000f;

@@ -2,7 +2,7 @@
 // no solver: it starts with the starter's ignition input and fuel flowing and works until the input drops to
 // Off or the fuel runs out (a blocked fuel flow only keeps it from starting); then its rpm is the target rpm
 // (automatic rpm) or follows the throttle from idle to the rpm limit, and its load, torque, power and fuel
-// rate follow the throttle.
+// rate follow the throttle; the vehicle controller that drives it tells of its stall.
 using System;
 using UnityEngine;
 
@@ -32,6 +32,8 @@ namespace VehiclePhysics
             public bool rpmLimiter;
             public RpmLimiterMode rpmLimiterMode = RpmLimiterMode.InjectionCut;
             public float rpmLimiterMax = 2400f;
+            public bool canStall;
+            public float stallRpm = 400f;
         }
 
         [Serializable]
@@ -52,6 +54,7 @@ namespace VehiclePhysics
         public float targetRpms;
 
         private bool running;
+        internal bool stalled;
 
         /// <summary>
         /// Starts when the ignition input is the starter (the key's Ignite, 4, or the package's start,
@@ -67,7 +70,10 @@ namespace VehiclePhysics
                 return running;
             }
         }
-        public bool sensorStalled => false;
+        /// <summary>
+        /// Stopped by a stall (its vehicle's drive pulled it below its stall rpm), until it starts again.
+        /// </summary>
+        public bool sensorStalled => stalled && !sensorWorking;
         public bool sensorStarting => false;
         public float sensorRpm => sensorWorking ? (autoRpms ? targetRpms : Mathf.Lerp(settings.idleRpm, RpmLimit, Mathf.Clamp01(throttleInput))) : 0f;
         public bool sensorRpmLimiter => sensorWorking && settings.rpmLimiter && sensorRpm >= settings.rpmLimiterMax;

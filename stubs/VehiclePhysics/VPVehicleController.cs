@@ -78,7 +78,7 @@ namespace VehiclePhysics
         /// <summary>
         /// The engine starts when the key turns to start (ignition or input key 4, Ignite, or input key 1) with
         /// the fuel flowing, and stops when it turns to off (ignition or input key 0, or input key -1) or without
-        /// fuel (a blocked fuel flow only keeps it from starting); it never stalls. It drives only
+        /// fuel (a blocked fuel flow only keeps it from starting), or stalls (below). It drives only
         /// in a gear:
         /// P and N give no drive and P holds the vehicle. The clutch pedal takes the drive away,
         /// the centre differential's ratio multiplies the drive and divides the top speed, the
@@ -112,6 +112,14 @@ namespace VehiclePhysics
             if (speedControl.speedLimiter) limit = Mathf.Min(limit, speedControl.speedLimit);
             speed = Mathf.Clamp(speed + drive * dt, -limit, limit);
             speed = Mathf.Abs(speed) <= braking ? 0f : speed - Mathf.Sign(speed) * braking;
+            // An engine that can stall stalls when, in gear with the clutch engaged and at idle (no
+            // throttle), the rpm that the wheels give it (its maximum at the top speed) falls below
+            // its stall rpm.
+            if (engineWorking && engine.canStall && gear != 0 && clutch < 0.5f && throttle == 0f && maxRpm * Mathf.Abs(speed) / limit < engine.stallRpm)
+            {
+                engineWorking = false;
+                m_engine.stalled = true;
+            }
             rpm = engineWorking ? Mathf.Lerp(idleRpm, maxRpm, Mathf.Max(throttle, gear != 0 ? Mathf.Abs(speed) / limit : 0f)) : 0f;
 
             float yawRate = speed * Mathf.Tan(steer * maxSteerAngle * Mathf.Deg2Rad) / wheelbase;
@@ -200,6 +208,7 @@ namespace VehiclePhysics
 
         private void SetEngine(bool on)
         {
+            m_engine.stalled = false;
             engineWorking = on && (engineWorking || !m_engine.fuelFlowBlocked && m_engine.fuelRatio > 0f);
         }
 
@@ -234,7 +243,7 @@ namespace VehiclePhysics
             output[VehicleData.Speed] = (int)(speed * 1000f);
             output[VehicleData.EngineRpm] = (int)(rpm * 1000f);
             output[VehicleData.EngineWorking] = engineWorking ? 1 : 0;
-            output[VehicleData.EngineStalled] = 0;
+            output[VehicleData.EngineStalled] = m_engine.sensorStalled ? 1 : 0;
             output[VehicleData.EngineLoad] = (int)(load * 1000f);
             output[VehicleData.EngineFuelRate] = engineWorking ? (int)(Mathf.Lerp(idleFuelRate, maxFuelRate, load) * 1000f) : 0;
             output[VehicleData.GearboxGear] = gear;
