@@ -36,7 +36,7 @@ public class TownTrafficTests
     }
 
     [Fact]
-    public void PassingTheBrokenDownCarAheadAbove30KmhIsAFault()
+    public void PassingTheBrokenDownCarAheadAbove30KmhIsAFaultAndDrivingIntoItACollision()
     {
         var sim = StartInTown();
         sim.StartDriving();
@@ -48,6 +48,9 @@ public class TownTrafficTests
         sim.Resolve<ITrafficService>().SpawnBrokenCarByDifficulty(TDifficulty.Medium);
         EngineHost.RunFrames(20);
         Assert.Equal(1, infractions.Count(StartInfractions.SpeedLimitCrashId));
+        Assert.Equal(0, infractions.Count(InfractionId.Collision));
+        EngineHost.RunFrames(100);
+        Assert.Equal(1, infractions.Count(InfractionId.Collision));
     }
 
     [Fact]
