@@ -2,7 +2,8 @@
 // no solver: it starts with the starter's ignition input and fuel flowing and works until the input drops to
 // Off or the fuel runs out (a blocked fuel flow only keeps it from starting); then its rpm is the target rpm
 // (automatic rpm) or follows the throttle from idle to the rpm limit, and its load, torque, power and fuel
-// rate follow the throttle; the vehicle controller that drives it tells of its stall.
+// rate follow the throttle, its clutch locks as the rpm rises from idle; the vehicle controller that drives
+// it tells of its stall.
 using System;
 using UnityEngine;
 
@@ -82,7 +83,11 @@ namespace VehiclePhysics
         public float sensorOutputTorque => sensorFlywheelTorque;
         public float sensorPower => sensorFlywheelTorque * sensorRpm * Mathf.PI / 30f / 1000f;
         public float sensorFuelRate => sensorWorking ? Mathf.Lerp(settings.fuelConsumptionAtIdle, settings.maxFuelConsumption, sensorLoad) / 3600f : 0f;
-        public float sensorClutchLock => 1f;
+        /// <summary>
+        /// How far its clutch is locked: open at idle and when stopped, locking as the rpm rises to the
+        /// peak rpm.
+        /// </summary>
+        public float sensorClutchLock => sensorWorking ? Mathf.InverseLerp(settings.idleRpm, settings.peakRpm, sensorRpm) : 0f;
 
         private float RpmLimit => settings.rpmLimiter ? Mathf.Min(settings.rpmLimiterMax, settings.maxRpm) : settings.maxRpm;
 
