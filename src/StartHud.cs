@@ -351,13 +351,19 @@ public static class StartHud
     }
 
     /// <summary>
-    /// A panel of lamps: each lamp the descriptor names is an image of that name.
+    /// A panel of lamps: each lamp the descriptor names is an image of that name, off until its
+    /// handler lights it.
     /// </summary>
     private static T Lamps<T>(GameObject panel, string name) where T : AbstractHComponentDescriptor
     {
         var descriptor = Child(panel, name).AddComponent<T>();
         foreach (var field in typeof(T).GetFields(BindingFlags.Public | BindingFlags.Instance))
-            if (field.FieldType == typeof(Image)) field.SetValue(descriptor, Lamp(descriptor.gameObject, field.Name));
+            if (field.FieldType == typeof(Image))
+            {
+                var lamp = Lamp(descriptor.gameObject, field.Name);
+                lamp.enabled = false;
+                field.SetValue(descriptor, lamp);
+            }
         return descriptor;
     }
 

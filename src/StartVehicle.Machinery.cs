@@ -244,7 +244,7 @@ public static partial class StartVehicle
         var body = vehicle.Dynamics.VehicleBase;
         if (body == null) return null;
         var arm = body.GetComponent<ExcavatorLoaderControl>();
-        if (arm != null) parts.Add(string.Format("arm swing {0:0.00} boom {1:0.00} stick {2:0.00} bucket {3:0.00}", arm.swingPosition, arm.boomPosition, arm.armPosition, arm.rearBucketPosition));
+        if (arm != null) parts.Add(string.Format("arm swing {0:0.00} boom {1:0.00} stick {2:0.00} bucket {3:0.00}", arm.swingPosition, arm.boomPosition, arm.armPosition, arm.frontBucketPosition));
         foreach (var loader in body.GetComponentsInChildren<WheelLoaderControl>()) parts.Add(string.Format("{0} {1:0.00} bucket {2:0.00}", loader.boomJoint.name, loader.boomPosition, loader.bucketPosition));
         var dump = body.GetComponent<DumperControl>();
         if (dump != null) parts.Add(string.Format("dump body {0:0.00}", dump.position));
