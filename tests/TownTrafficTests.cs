@@ -56,7 +56,7 @@ public class TownTrafficTests
     }
 
     [Fact]
-    public void PassingTheBrokenDownCarAheadAbove30KmhIsAFault()
+    public void PassingTheBrokenDownCarAheadAbove30KmhIsAFaultAndDrivingIntoItACollision()
     {
         var sim = StartInTown();
         sim.StartDriving();
@@ -68,6 +68,9 @@ public class TownTrafficTests
         sim.Resolve<ITrafficService>().SpawnBrokenCarByDifficulty(TDifficulty.Medium);
         EngineHost.RunFrames(20);
         Assert.Equal(1, infractions.Count(StartInfractions.SpeedLimitCrashId));
+        Assert.Equal(0, infractions.Count(InfractionId.Collision));
+        EngineHost.RunFrames(100);
+        Assert.Equal(1, infractions.Count(InfractionId.Collision));
     }
 
     [Fact]

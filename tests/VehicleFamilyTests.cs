@@ -64,6 +64,7 @@ public class VehicleFamilyTests
 
     [Theory]
     [InlineData("Excavator", "axis", 252)]
+    [InlineData("Excavator", "axis", 253)]
     [InlineData("WheelLoader", "axis", 252)]
     [InlineData("Dumper", "axis", 254)]
     [InlineData("Bulldozer", "axis", 252)]
@@ -86,6 +87,25 @@ public class VehicleFamilyTests
         Control(true);
         EngineHost.RunFrames(100);
         Assert.NotEqual(before, Parts(sim));
+    }
+
+    [Theory]
+    [InlineData("WheelLoader")]
+    [InlineData("Excavator")]
+    public void AMachinesKeyAloneLeavesItsEngineOffItsStarterStartsItAndOffStopsIt(string machine)
+    {
+        var (_, vehicle) = Start(machine);
+        var engine = vehicle.Dynamics.GetInteriorComponent<IEngine>();
+        ReInput.SetButton(32, true);
+        ReInput.SetButton(30, true);
+        EngineHost.RunFrames(50);
+        Assert.False(engine.IsWorking());
+
+        Press(31);
+        Assert.True(engine.IsWorking());
+        ReInput.SetButton(30, false);
+        EngineHost.RunFrames(2);
+        Assert.False(engine.IsWorking());
     }
 
     [Theory]
@@ -113,6 +133,27 @@ public class VehicleFamilyTests
         Assert.True(controller.speed > 0f);
         Assert.True(controller.data.Get(Channel.Input, InputData.Steer) > 0);
         Assert.InRange(controller.transform.eulerAngles.y, 1f, 180f);
+    }
+
+    [Fact]
+    public void TheMotorbikesEngineStallsWhenLetDownInGearAtIdle()
+    {
+        var (sim, bike) = Start("Motorbike");
+        var engine = bike.Dynamics.GetInteriorComponent<IEngine>();
+        sim.StartDriving();
+        ReInput.SetAxis(27, 1f);
+        Press(StartVehicle.GearUpButton);
+        ReInput.SetAxis(27, 0f);
+        ReInput.SetAxis(26, 1f);
+        EngineHost.RunFrames(100);
+        ReInput.SetAxis(26, 0f);
+        EngineHost.RunFrames(50);
+        Assert.True(engine.IsWorking());
+
+        ReInput.SetAxis(0, 1f);
+        EngineHost.RunFrames(100);
+        Assert.False(engine.IsWorking());
+        Assert.True(engine.IsStalled());
     }
 
     [Fact]

@@ -1,8 +1,9 @@
 // Stand-in for the vehicle physics package's Engine block: its specifications, settings and fuel supply, and
-// no solver: it starts with a positive ignition input and fuel flowing and works until the input drops or
-// the fuel runs out (a blocked fuel flow only keeps it from starting); then its rpm is the target rpm
+// no solver: it starts with the starter's ignition input and fuel flowing and works until the input drops to
+// Off or the fuel runs out (a blocked fuel flow only keeps it from starting); then its rpm is the target rpm
 // (automatic rpm) or follows the throttle from idle to the rpm limit, and its load, torque, power and fuel
-// rate follow the throttle.
+// rate follow the throttle, its clutch locks as the rpm rises from idle; the vehicle controller that drives
+// it tells of its stall.
 using System;
 using UnityEngine;
 
@@ -36,6 +37,8 @@ namespace VehiclePhysics
             public bool rpmLimiter;
             public RpmLimiterMode rpmLimiterMode = RpmLimiterMode.InjectionCut;
             public float rpmLimiterMax = 2400f;
+            public bool canStall;
+            public float stallRpm = 400f;
         }
 
         [Serializable]
@@ -56,21 +59,26 @@ namespace VehiclePhysics
         public float targetRpms;
 
         private bool running;
+        internal bool stalled;
 
         /// <summary>
-        /// Starts with a positive ignition input and fuel flowing; runs on until the ignition input
-        /// drops or the fuel runs out (a blocked fuel flow only keeps it from starting).
+        /// Starts when the ignition input is the starter (the key's Ignite, 4, or the package's start,
+        /// 1) with fuel flowing; runs on (the key in Drive) until the ignition input drops to Off (0 or
+        /// below) or the fuel runs out (a blocked fuel flow only keeps it from starting).
         /// </summary>
         public bool sensorWorking
         {
             get
             {
                 if (ignitionInput <= 0 || fuelRatio <= 0f) running = false;
-                else if (!running && !fuelFlowBlocked) running = true;
+                else if (!running && !fuelFlowBlocked && (ignitionInput == 4 || ignitionInput == 1)) running = true;
                 return running;
             }
         }
-        public bool sensorStalled => false;
+        /// <summary>
+        /// Stopped by a stall (its vehicle's drive pulled it below its stall rpm), until it starts again.
+        /// </summary>
+        public bool sensorStalled => stalled && !sensorWorking;
         public bool sensorStarting => false;
         public float sensorRpm => sensorWorking ? (autoRpms ? targetRpms : Mathf.Lerp(settings.idleRpm, RpmLimit, Mathf.Clamp01(throttleInput))) : 0f;
         public bool sensorRpmLimiter => sensorWorking && settings.rpmLimiter && sensorRpm >= settings.rpmLimiterMax;
@@ -79,7 +87,11 @@ namespace VehiclePhysics
         public float sensorOutputTorque => sensorFlywheelTorque;
         public float sensorPower => sensorFlywheelTorque * sensorRpm * Mathf.PI / 30f / 1000f;
         public float sensorFuelRate => sensorWorking ? Mathf.Lerp(settings.fuelConsumptionAtIdle, settings.maxFuelConsumption, sensorLoad) / 3600f : 0f;
-        public float sensorClutchLock => 1f;
+        /// <summary>
+        /// How far its clutch is locked: open at idle and when stopped, locking as the rpm rises to the
+        /// peak rpm.
+        /// </summary>
+        public float sensorClutchLock => sensorWorking ? Mathf.InverseLerp(settings.idleRpm, settings.peakRpm, sensorRpm) : 0f;
 
         private float RpmLimit => settings.rpmLimiter ? Mathf.Min(settings.rpmLimiterMax, settings.maxRpm) : settings.maxRpm;
 

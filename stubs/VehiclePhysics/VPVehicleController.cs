@@ -35,6 +35,7 @@ namespace VehiclePhysics
         private TireFriction[] wheelTireFriction = new TireFriction[0];
         private bool engineWorking;
         private int ignition;
+        private int inputKey;
         private float rpm;
         private readonly Gearbox m_gearbox = new Gearbox();
         private readonly Engine m_engine = new Engine();
@@ -75,9 +76,9 @@ namespace VehiclePhysics
         public TireFriction GetWheelTireFriction(int wheelIndex) => wheelTireFriction[wheelIndex];
 
         /// <summary>
-        /// The engine starts when the key turns to start (ignition 4, Ignite, or input key 1) with
-        /// the fuel flowing, and stops when it turns to off (ignition 0 or input key -1) or without
-        /// fuel (a blocked fuel flow only keeps it from starting); it never stalls. It drives only
+        /// The engine starts when the key turns to start (ignition or input key 4, Ignite, or input key 1) with
+        /// the fuel flowing, and stops when it turns to off (ignition or input key 0, or input key -1) or without
+        /// fuel (a blocked fuel flow only keeps it from starting), or stalls (below). It drives only
         /// in a gear:
         /// P and N give no drive and P holds the vehicle. The clutch pedal takes the drive away,
         /// the centre differential's ratio multiplies the drive and divides the top speed, the
@@ -111,6 +112,14 @@ namespace VehiclePhysics
             if (speedControl.speedLimiter) limit = Mathf.Min(limit, speedControl.speedLimit);
             speed = Mathf.Clamp(speed + drive * dt, -limit, limit);
             speed = Mathf.Abs(speed) <= braking ? 0f : speed - Mathf.Sign(speed) * braking;
+            // An engine that can stall stalls when, in gear with the clutch engaged and at idle (no
+            // throttle), the rpm that the wheels give it (its maximum at the top speed) falls below
+            // its stall rpm.
+            if (engineWorking && engine.canStall && gear != 0 && clutch < 0.5f && throttle == 0f && maxRpm * Mathf.Abs(speed) / limit < engine.stallRpm)
+            {
+                engineWorking = false;
+                m_engine.stalled = true;
+            }
             rpm = engineWorking ? Mathf.Lerp(idleRpm, maxRpm, Mathf.Max(throttle, gear != 0 ? Mathf.Abs(speed) / limit : 0f)) : 0f;
 
             float yawRate = speed * Mathf.Tan(steer * maxSteerAngle * Mathf.Deg2Rad) / wheelbase;
@@ -176,7 +185,9 @@ namespace VehiclePhysics
         }
 
         /// <summary>
-        /// The key's changes start and stop the engine.
+        /// The key's changes start and stop the engine: the simulator's ignition and the input key
+        /// start it on Ignite (4; the input key also on the package's start, 1) and stop it on Off (0;
+        /// the input key also below it); Drive leaves it as it is.
         /// </summary>
         private void UpdateIgnition(int key, int simulationIgnition)
         {
@@ -187,12 +198,17 @@ namespace VehiclePhysics
                 if (ignition == ignite) SetEngine(true);
                 else if (ignition == off) SetEngine(false);
             }
-            if (key > 0) SetEngine(true);
-            else if (key < 0) SetEngine(false);
+            if (key != inputKey)
+            {
+                inputKey = key;
+                if (key == ignite || key == 1) SetEngine(true);
+                else if (key <= off) SetEngine(false);
+            }
         }
 
         private void SetEngine(bool on)
         {
+            m_engine.stalled = false;
             engineWorking = on && (engineWorking || !m_engine.fuelFlowBlocked && m_engine.fuelRatio > 0f);
         }
 
@@ -227,7 +243,7 @@ namespace VehiclePhysics
             output[VehicleData.Speed] = (int)(speed * 1000f);
             output[VehicleData.EngineRpm] = (int)(rpm * 1000f);
             output[VehicleData.EngineWorking] = engineWorking ? 1 : 0;
-            output[VehicleData.EngineStalled] = 0;
+            output[VehicleData.EngineStalled] = m_engine.sensorStalled ? 1 : 0;
             output[VehicleData.EngineLoad] = (int)(load * 1000f);
             output[VehicleData.EngineFuelRate] = engineWorking ? (int)(Mathf.Lerp(idleFuelRate, maxFuelRate, load) * 1000f) : 0;
             output[VehicleData.GearboxGear] = gear;
