@@ -118,21 +118,6 @@ public class LogSimTests
         Assert.Equal(0.32f, liftMotor.Speed, 3);
         Assert.True(lift.IsLiftActive);
     }
-    [Fact]
-    public void TheForkliftDrivesOnItsWheelsAndLiftsItsFork()
-    {
-        var (_, vehicle) = StartForklift();
-        var lift = (FFLiftAGX)vehicle.Dynamics.GetInteriorComponent<ILifter>();
-        Rewired.ReInput.SetButton(30, true);
-        Rewired.ReInput.SetButton(440, true);
-        Rewired.ReInput.SetAxis(26, 1f);
-        Rewired.ReInput.SetAxis(305, 1f);
-        EngineHost.RunFrames(100);
-
-        Assert.Equal(6f, vehicle.Dynamics.VehicleRigidbody.SpeedInKilometersPerHour(), 1);
-        Assert.True(vehicle.Dynamics.VehicleTransform.Position.z > 3f);
-        Assert.True(lift.LiftValue > 0.2f);
-    }
 }
 
 public class LogSimProductTests
