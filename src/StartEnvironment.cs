@@ -2,6 +2,8 @@ using System;
 using System.Collections.Generic;
 using TellaDor.Services;
 using TellaDor.Services.EnvironmentService;
+using TellaDor.Services.EnvironmentService.PostProcessing;
+using TellaDor.Services.EnvironmentService.Shadow;
 using TellaDor.Services.SceneryService;
 using UnityEngine;
 using VehicleDynamics;
@@ -111,7 +113,37 @@ public static class StartEnvironment
             StartScene.Serialize(wind.SetsModifier[intensity], "_intensityWind", intensity / 3f);
             StartScene.Serialize(wind.SetsModifier[intensity], "_directionWind", new List<Vector3> { new Vector3(0f, 0f, 0f), new Vector3(0f, 180f, 0f), new Vector3(0f, 90f, 0f), new Vector3(0f, 270f, 0f) });
         }
+        // Each weather's strength by intensity (none, low, moderate, high): rain, hail and snow
+        // with their wet or snowy ground, and particles at any intensity but none.
+        var rain = (RainyModifier)setting.Setting[EnvironmentParams.TModifiers.RAINY].ModifierEnvironment;
+        var hail = (HailModifier)setting.Setting[EnvironmentParams.TModifiers.HAIL].ModifierEnvironment;
+        var snow = (SnowModifier)setting.Setting[EnvironmentParams.TModifiers.SNOW].ModifierEnvironment;
+        for (int intensity = 0; intensity < rain.SetsModifier.Count; intensity++)
+        {
+            float strength = intensity / 3f;
+            foreach (var (sets, fields) in new (object, string[])[]
+            {
+                (rain.SetsModifier[intensity], new[] { "_rainIntensity", "_wetAssetIntensity" }),
+                (hail.SetsModifier[intensity], new[] { "_hailIntensity", "_wetAssetIntensity" }),
+                (snow.SetsModifier[intensity], new[] { "_snowIntensity", "_snowConeIntensity", "_winterIntensity" })
+            })
+            {
+                foreach (var field in fields) StartScene.Serialize(sets, field, strength);
+                if (!(sets is SnowModifier.Sets)) StartScene.Serialize(sets, "_weatherParticles", intensity > 0);
+            }
+        }
         Resources.Register(SettingPath, setting);
+        // The scenery's shadow (150 m with two cascades at each daytime, 50 m more in a tunnel)
+        // and post-processing (no profile at any daytime) settings.
+        var shadow = ScriptableObject.CreateInstance<ShadowSetting>();
+        shadow.TunnelDistanceMultiplier = 50f;
+        foreach (var value in shadow.Setting.Values)
+        {
+            value.ShadowDistance = 150f;
+            value.ShadowCascades = ShadowCascades.TwoCascades;
+        }
+        Resources.Register("Settings/Shadow", shadow);
+        Resources.Register("Settings/PostProcessing", ScriptableObject.CreateInstance<PostProcessingSetting>());
     }
 
     /// <summary>

@@ -70,6 +70,16 @@ public class ExerciseStartTests
     }
 
     [Fact]
+    public void EachWeatherSetsItsShadersByItsIntensityAndTheSceneryHasItsShadowAndPostProcessing()
+    {
+        var sim = StartOn("SnowClearing");
+
+        Assert.Equal((2f / 3f, 0f), (Shader.GetGlobalFloat("SnowAmount"), Shader.GetGlobalFloat("RainAmount")));
+        Assert.Equal(2, QualitySettings.shadowCascades);
+        Assert.DoesNotContain(sim.Log, l => l.StartsWith("No se ha definido"));
+    }
+
+    [Fact]
     public void TheTrainingManagerRunsItsOwnFullEnvironment()
     {
         var sim = StartOn("RainyDusk", ("Configuration_SimulatorMode", "TrainingManager"));
@@ -84,7 +94,7 @@ public class ExerciseStartTests
         StartOn("RainyDusk");
         var preset = EnviroSkyMgr.instance.Weather.currentActiveWeatherPreset;
 
-        Assert.Equal(1f, Shader.GetGlobalFloat("RainAmount"));
+        Assert.Equal(2f / 3f, Shader.GetGlobalFloat("RainAmount"), 5);
         Assert.Equal(0.5f, Shader.GetGlobalFloat("ArtificialLight"));
         Assert.Equal("RAINY", preset.Name);
         Assert.Equal(1f / 3f, preset.WindStrenght, 5);
