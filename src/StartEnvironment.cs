@@ -26,6 +26,7 @@ public static class StartEnvironment
         RegisterSetting();
         AddRoad();
         StartGrounds.AddGrounds();
+        StartGrounds.AddRoadside();
         AddStreetLights();
         var installer = scene.AddComponent<EnvironmentInstaller>();
         var settings = installer.environmentSettings;

@@ -80,6 +80,18 @@ public class ExerciseStartTests
     }
 
     [Fact]
+    public void ADriveFromSpawnPointThreeTellsOfTheTunnelTheConeThePowerLineAndTheEscapeLane()
+    {
+        var sim = StartOn("RainyDusk");
+        sim.StartDriving();
+        ReInput.SetAxis(26, 1f);
+        EngineHost.RunFrames(800);
+
+        foreach (var line in new[] { "Perception ceiling: True", "Perception cone collision", "Perception power line in contact: True", "Perception escape lane, decelerating: True" })
+            Assert.Contains(line, sim.Log);
+    }
+
+    [Fact]
     public void TheTrainingManagerRunsItsOwnFullEnvironment()
     {
         var sim = StartOn("RainyDusk", ("Configuration_SimulatorMode", "TrainingManager"));

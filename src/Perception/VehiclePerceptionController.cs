@@ -35,7 +35,7 @@ namespace Perception
         private readonly List<SightStimulus> entitiesDetected = new List<SightStimulus>();
         private readonly List<BusStopStimulus> busStopsDetected = new List<BusStopStimulus>();
         private bool sensorsReady;
-        private bool blindLeft, blindRight, parkingEntity;
+        private bool blindLeft, blindRight, parkingEntity, powerLine;
 
         public event Action<bool> OnParkingSensorActivated;
         public event Action<bool> OnExpansionJointSensorActivated;
@@ -61,12 +61,17 @@ namespace Perception
             expansionJointSensor.Init(entitiesDetected, vehicleService);
             expansionJointSensor.OnActivation += active => OnExpansionJointSensorActivated?.Invoke(active);
             brakingAreaSensor.Init(entitiesDetected, vehicleService);
+            brakingAreaSensor.OnVehicleDecelerating += decelerating => Debug.Log("Perception escape lane, decelerating: " + decelerating);
             // The ceiling is looked for straight above this piece, which sits on the roof.
             ceilingSensor.Init(gameObject, Vector3.zero);
             ceilingSensor.onCeilingChanged += SetCeiling;
             ceilingSensor.OnEnable();
             coneSensor.Init(entitiesDetected);
-            coneSensor.ConeCollision += () => OnConeCollision?.Invoke();
+            coneSensor.ConeCollision += () =>
+            {
+                Debug.Log("Perception cone collision");
+                OnConeCollision?.Invoke();
+            };
             powerLineSensor.Init(entitiesDetected);
             busStopSensor.Init(busStopsDetected, vehicleService);
             busStopSensor.OnBusStopDetected += busStop => OnBusStopDetected?.Invoke(busStop);
@@ -96,7 +101,8 @@ namespace Perception
         }
 
         /// <summary>
-        /// Logs each side's blind spot and the parking sensor's nearest entity as they come and go.
+        /// Logs each side's blind spot, the parking sensor's nearest entity and a power line in contact
+        /// as they come and go.
         /// </summary>
         private void LogChanges()
         {
@@ -110,6 +116,11 @@ namespace Perception
             {
                 parkingEntity = !parkingEntity;
                 Debug.Log(parkingEntity ? "Perception parking sensor: entity at " + parkingSensor.minDistance.ToString("0.00") + " m" : "Perception parking sensor: clear");
+            }
+            if (powerLine != powerLineSensor.PowerLineDetected)
+            {
+                powerLine = !powerLine;
+                Debug.Log("Perception power line in contact: " + powerLine);
             }
         }
 
@@ -179,6 +190,7 @@ namespace Perception
         {
             if (HasCeiling == hasCeiling) return;
             HasCeiling = hasCeiling;
+            Debug.Log("Perception ceiling: " + hasCeiling);
             OnCeilingChanged?.Invoke(hasCeiling);
         }
     }
