@@ -94,6 +94,21 @@ public class CullingTests
     }
 
     [Fact]
+    public void TheOverpassVolumeShowsItsRendererUntilTheDrivingCameraHasPassedIt()
+    {
+        var sim = Simulation.Start();
+        var body = sim.Resolve<VehicleDynamics.IVehicleService>().MainVehicle.Dynamics.VehicleBase.transform;
+        var overpass = GameObject.Find("Overpass").GetComponent<Renderer>();
+        EngineHost.RunFrames(3);
+        Assert.True(overpass.enabled);
+
+        body.position = new Vector3(0, 0, 300);
+        EngineHost.RunFrames(3);
+        Assert.False(overpass.enabled);
+        Assert.Contains("[Culling System] Overpass volume renderer on", sim.Log);
+    }
+
+    [Fact]
     public void VolumeBehavioursFollowTheFrustumAndTheTrigger()
     {
         Camera camera = null;

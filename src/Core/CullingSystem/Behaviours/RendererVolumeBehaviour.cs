@@ -19,12 +19,14 @@ namespace Core.CullingSystem.Behaviours
         {
             base.SetInvisibleBehaviour();
             CulledRenderer.enabled = false;
+            Debug.Log("[Culling System] " + name + " volume renderer off");
         }
 
         public override void SetVisibleBehaviour()
         {
             base.SetVisibleBehaviour();
             CulledRenderer.enabled = true;
+            Debug.Log("[Culling System] " + name + " volume renderer on");
         }
     }
 }
