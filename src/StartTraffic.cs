@@ -127,22 +127,29 @@ public static class StartTraffic
         var userLane = Lane(new Vector3(0f, 0f, -100f), new Vector3(0f, 0f, 200f), userOnly);
         userLane.laneLinkRight = 0;
         userLane.laneLinkLeft = 1;
+        var right = Lane(new Vector3(3.5f, 0f, -100f), new Vector3(3.5f, 0f, 200f), anyType);
+        var oncoming = Lane(new Vector3(-3.5f, 0f, 460f), new Vector3(-3.5f, 0f, 210f), anyType);
         manager.lanes = new[]
         {
-            Lane(new Vector3(3.5f, 0f, -100f), new Vector3(3.5f, 0f, 460f), anyType),
-            Lane(new Vector3(-3.5f, 0f, 460f), new Vector3(-3.5f, 0f, -100f), anyType),
+            right,
+            oncoming,
             userLane,
             Lane(new Vector3(0f, 0f, 210f), new Vector3(0f, 0f, 460f), userOnly),
+            Lane(new Vector3(3.5f, 0f, 210f), new Vector3(3.5f, 0f, 460f), anyType),
+            Lane(new Vector3(-3.5f, 0f, 200f), new Vector3(-3.5f, 0f, -100f), anyType),
         };
-        // At z 200 a junction: the user's lane goes on straight through it under its traffic
-        // light; the cross street's two approaches have theirs.
-        var crossing = Lane(new Vector3(0f, 0f, 200f), new Vector3(0f, 0f, 210f), userOnly);
-        userLane.connectors = new[] { new TSLaneConnector { points = crossing.points, nextLane = 3, totalDistance = crossing.totalDistance, direction = TSLaneConnector.Direction.Straight, connectorReservedByTrafficLight = true } };
+        // At z 200 a junction: each lane goes on straight through it into the lane beyond (the
+        // user's into lane 3, the right one into lane 4, the oncoming one into lane 5) under its
+        // traffic light; the cross street's two approaches have theirs.
+        userLane.connectors = new[] { Crossing(new Vector3(0f, 0f, 200f), new Vector3(0f, 0f, 210f), 3) };
+        right.connectors = new[] { Crossing(new Vector3(3.5f, 0f, 200f), new Vector3(3.5f, 0f, 210f), 4) };
+        oncoming.connectors = new[] { Crossing(new Vector3(-3.5f, 0f, 210f), new Vector3(-3.5f, 0f, 200f), 5) };
         var junction = new GameObject("Junction");
         junction.transform.SetParent(network.transform, false);
-        userLane.trafficLight = TrafficLight(junction, 0, new Vector3(3f, 0f, 198f));
+        userLane.trafficLight = right.trafficLight = TrafficLight(junction, 0, new Vector3(3f, 0f, 198f));
         TrafficLight(junction, 1, new Vector3(-8f, 0f, 203f));
         TrafficLight(junction, 2, new Vector3(8f, 0f, 207f));
+        oncoming.trafficLight = TrafficLight(junction, 3, new Vector3(-3f, 0f, 212f));
 
         var traffic = ScriptableObject.CreateInstance<TrafficSetting>();
         traffic.totalAmountOfCars = 8;
@@ -171,6 +178,16 @@ public static class StartTraffic
         for (int i = 0; i < count; i++)
             points[i] = new TSPoints { point = Vector3.Lerp(from, to, i / (float)(count - 1)), distanceToNextPoint = i < count - 1 ? length / (count - 1) : 0f };
         return new TSLaneInfo { points = points, connectors = new TSLaneConnector[0], totalDistance = length, maxSpeed = 50, vehicleType = vehicleType };
+    }
+
+    /// <summary>
+    /// A straight connector through the junction into the next lane, reserved by its lane's
+    /// traffic light.
+    /// </summary>
+    private static TSLaneConnector Crossing(Vector3 from, Vector3 to, int nextLane)
+    {
+        var crossing = Lane(from, to, (TSLaneInfo.VehicleType)(-1));
+        return new TSLaneConnector { points = crossing.points, nextLane = nextLane, totalDistance = crossing.totalDistance, direction = TSLaneConnector.Direction.Straight, connectorReservedByTrafficLight = true };
     }
 
     /// <summary>

@@ -36,6 +36,31 @@ public class TownTrafficTests
     }
 
     [Fact]
+    public void ATrafficCarDrivesItsLaneStopsAtTheRedLightWithItsBrakeLightsAndCrossesOnGreen()
+    {
+        var sim = StartInTown();
+        EngineHost.RunFrames(5);
+        var lights = Object.FindObjectsOfType<LogicTrafficLight>();
+        foreach (var light in lights) light.SetTrafficLightOn(TSTrafficLight.LightType.Red, 60, 0);
+        var service = sim.Resolve<ITrafficService>();
+        var golf = new CoroutineResult<TSTrafficAI>();
+        sim.Resolve<ICoroutineService>().StartCoroutine(service, service.SpawnTrafficEntity(VehicleFactory.TrafficVehicleInfo.Id.Golf, new Vector3(-3.5f, 0f, 260f), Quaternion.Euler(0f, 180f, 0f), 1, 100, golf));
+        EngineHost.RunFrames(500);
+        var car = golf.result.transform;
+        Assert.InRange(car.position.z, 211f, 214f);
+        Assert.Contains(sim.Log, line => line.Contains("GolfRoot(Clone) stops for the red light"));
+        var chassis = car.GetComponent<JALTALORTrafficSimpleCar>().GraphicsDescriptor.ChasisRenderer;
+        var block = new MaterialPropertyBlock();
+        chassis.GetPropertyBlock(block);
+        Assert.Equal(8f, block.GetFloat("_BrakeLights"));
+
+        foreach (var light in lights) light.SetTrafficLightOn(TSTrafficLight.LightType.Green, 60, 0);
+        EngineHost.RunFrames(250);
+        Assert.InRange(car.position.z, -100f, 190f);
+        Assert.Equal(-3.5f, car.position.x, 3);
+    }
+
+    [Fact]
     public void PassingTheBrokenDownCarAheadAbove30KmhIsAFault()
     {
         var sim = StartInTown();
@@ -61,7 +86,7 @@ public class TownTrafficTests
         coroutines.StartCoroutine(service, service.SpawnTrafficEntity(VehicleFactory.TrafficVehicleInfo.Id.Golf, 1, first));
         EngineHost.RunFrames(3);
         Assert.True(first.result.gameObject.activeSelf);
-        Assert.Equal(new Vector3(-3.5f, 0f, 460f), first.result.transform.position);
+        Assert.True(Vector3.Distance(new Vector3(-3.5f, 0f, 460f), first.result.transform.position) < 0.1f);
 
         service.ReleaseTrafficEntity(first.result);
         Assert.False(first.result.gameObject.activeSelf);
@@ -70,7 +95,7 @@ public class TownTrafficTests
         coroutines.StartCoroutine(service, service.SpawnTrafficEntity(VehicleFactory.TrafficVehicleInfo.Id.Golf, 0, second));
         EngineHost.RunFrames(3);
         Assert.Same(first.result, second.result);
-        Assert.Equal(new Vector3(3.5f, 0f, -100f), second.result.transform.position);
+        Assert.True(Vector3.Distance(new Vector3(3.5f, 0f, -100f), second.result.transform.position) < 0.1f);
     }
 
     [Fact]

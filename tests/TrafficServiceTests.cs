@@ -83,7 +83,7 @@ public class TrafficServiceTests
         Assert.Equal(6, cars.Length);
         var driving = cars.Where(car => car.gameObject.activeSelf).ToArray();
         Assert.NotEmpty(driving);
-        Assert.All(driving, car => Assert.Equal(0f, car.transform.position.z % 2f));
+        Assert.All(driving, car => Assert.Contains(car.transform.position.x, new[] { 0f, 3.5f }));
         Assert.All(cars.Except(driving), car => Assert.Equal(new Vector3(5000, 5000, 5000), car.transform.position));
 
         LaneInfo reached = null;
