@@ -52,7 +52,7 @@ public static class StartGrounds
         var roof = new GameObject("TunnelRoof") { tag = "T_Tunel" };
         roof.transform.position = new Vector3(-340f, 4.5f, -100f);
         roof.AddComponent<BoxCollider>().size = new Vector3(200f, 1f, 12f);
-        AddObserved("Cone", Tags.Cone, new Vector3(-470f, 0.4f, -99f), Vector3.zero, new Vector3(0.6f, 0.8f, 0.6f));
+        AddObserved("TrafficCone", Tags.Cone, new Vector3(-470f, 0.4f, -99f), Vector3.zero, new Vector3(0.6f, 0.8f, 0.6f));
         AddObserved("PowerLine", Tags.PowerLine, new Vector3(-500f, 4f, -100f), Vector3.zero, new Vector3(1f, 6f, 12f));
         var lane = AddObserved("EscapeLane", Tags.EscapeLane, new Vector3(-520f, 0f, -100f), new Vector3(-22f, 1f, 0f), new Vector3(40f, 2f, 12f));
         lane.layer = LayerMask.NameToLayer("P_Ground");
