@@ -3,10 +3,11 @@ using UnityEngine;
 
 /// <summary>
 /// The circuit's grounds other than its road, which the vehicles' wheels find under them: a
-/// gravel verge left of the road and an expansion joint across it; and the project's physic
-/// materials, one of each name, which the ground material manager and the wheel audio managers
-/// hold (the scenery's colliders hold copies from its bundle, which the physic environment points
-/// at these).
+/// gravel verge left of the road and an expansion joint across it; what the perception's sensors
+/// look for by the road (a tunnel's roof, a cone, a power line, an escape lane); and the
+/// project's physic materials, one of each name, which the ground material manager and the wheel
+/// audio managers hold (the scenery's colliders hold copies from its bundle, which the physic
+/// environment points at these).
 /// </summary>
 public static class StartGrounds
 {
