@@ -80,9 +80,9 @@ public class TSTrafficAI : MonoBehaviour
 
 	/// <summary>
 	/// How far the car's front may go: up to a point that another car holds, the end of a lane whose
-	/// connector its red or yellow light reserves (unless, braking twice as hard, it would stop
-	/// more than half a metre past it) or a dead end, looked
-	/// for along the car's points, its connector and the lane after it.
+	/// connector its red or yellow light reserves (unless, braking twice as hard, it would stop more
+	/// than half a metre past it) or a dead end, looked for along the car's points, its connector
+	/// and the lane after it.
 	/// </summary>
 	private float FreeDistance(TSNavigation nav, float maxSpeed, ref string reason)
 	{
