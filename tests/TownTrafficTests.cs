@@ -46,7 +46,7 @@ public class TownTrafficTests
         var rows = wheels.TransformPivots.Select(pivot =>
         {
             var block = new MaterialPropertyBlock();
-            Assert.Single(pivot.TransformPivot.GetComponentsInChildren<MeshRenderer>()).GetPropertyBlock(block);
+            Assert.Single(pivot.TransformPivot.GetComponentsInChildren<MeshRenderer>(true)).GetPropertyBlock(block);
             Assert.Equal(WheelsPivotDescriptor.OffsetTextures.OffsetY, block.GetVector("_Offset"));
             return block.GetVector("_RandomValue");
         }).ToArray();

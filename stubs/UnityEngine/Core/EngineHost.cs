@@ -30,9 +30,10 @@ namespace UnityEngine
         /// <summary>Raised at the start of each frame, once the clock has advanced, before Start, FixedUpdate and Update.</summary>
         public static event Action FrameStarted;
 
-        /// <summary>Starts a fresh engine: empty scene, clock at zero, data path at the project's Assets folder.</summary>
+        /// <summary>Starts a fresh engine: empty scene, clock at zero, random numbers from their fixed seed, data path at the project's Assets folder.</summary>
         public static void Reset(string sceneName = "Main", string dataPath = null)
         {
+            Random.InitState(0);
             foreach (var o in Object.live.ToArray()) o.destroyed = true;
             Object.live.Clear();
             behaviours.Clear();
