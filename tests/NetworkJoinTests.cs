@@ -69,7 +69,8 @@ public class NetworkJoinTests
         var sim = PhysicEnvironmentTests.StartOnFullEnvironment();
         var environment = sim.Resolve<IEnvironmentService>();
         var body = sim.Resolve<IVehicleService>().MainVehicle.Dynamics.VehicleBase.transform;
-        var client = Join();
+        var echoed = 0;
+        var client = Join((NetMessageType.ENVIRONMENT_CONFIGURATION, m => echoed++));
 
         var rain = new EnvironmentConfiguration(environment.EnvironmentConfig) { CurrentWeather = EnvironmentParams.TWeather.RAINY };
         client.Send((short)NetMessageType.CLIENT_SEND_ENVIRONMENT, new EnvironmentConfigurationNetMessage(rain));
@@ -78,6 +79,9 @@ public class NetworkJoinTests
         RunUntil(() => body.position == new Vector3(200, 0, 50));
         Assert.Equal(EnvironmentParams.TWeather.RAINY, environment.EnvironmentConfig.CurrentWeather);
         Assert.Contains("TellaDor.Services.EnvironmentService.EnvironmentService EVENT Weather --> RAINY", sim.Log);
+        // A received configuration is applied, not sent back to the station whose change it is.
+        for (var i = 0; i < 20; i++) { EngineHost.RunFrame(); Thread.Sleep(5); }
+        Assert.Equal(0, echoed);
     }
 
     [Fact]

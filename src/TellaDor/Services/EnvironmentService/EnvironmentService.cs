@@ -33,6 +33,7 @@ namespace TellaDor.Services.EnvironmentService
         [Inject] private INetworkMessageService _netService;
         [Inject] private TellaDor.SimulatorModes.ISimulatorModes _simMode;
         private NetworkMessageID _networkMessageId;
+        private bool _applyingReceived;
 
         public override event ServiceReady OnServiceReady;
         public override event ServiceInitializationFailed OnServiceFailed;
@@ -757,9 +758,8 @@ namespace TellaDor.Services.EnvironmentService
             {
                 _netService.ClientSendMessageToServer(NetMessageType.CLIENT_SEND_INITIALCONFIGURATION, new EnvironmentConfigurationNetMessage());
             }
-            // Every validation failure and every configuration change is sent to the server.
-            // Changes that arrive from the network also fire OnEnvConfiguration, so they are sent
-            // back too.
+            // Every validation failure and every configuration change of this station is sent to
+            // the server; a configuration that arrives from the network is applied, not sent back.
             this.OnValidateFail += NetModifierNotAvailable;
             this.OnEnvConfiguration += OnConfigChanged;
         }
@@ -774,6 +774,7 @@ namespace TellaDor.Services.EnvironmentService
 
         private void OnConfigChanged(IEnvironmentConfiguration environmentConfiguration)
         {
+            if (_applyingReceived) return;
             _netService.ClientSendMessageToServer(NetMessageType.CLIENT_SEND_ENVIRONMENT,
                 new EnvironmentConfigurationNetMessage(environmentConfiguration));
         }
@@ -790,6 +791,7 @@ namespace TellaDor.Services.EnvironmentService
             // Applies the received fields in a fixed order: daytime and weather before intensity,
             // because intensity is validated against the weather that is current at that point.
             // Each setter ignores values equal to the current state.
+            _applyingReceived = true;
             SetModifier(msg.Daytime);
             SetModifier(msg.Weather);
             SetIntensity(msg.Intensity);
@@ -799,6 +801,7 @@ namespace TellaDor.Services.EnvironmentService
             {
                 SetModifier(item.Key,item.Value); 
             }
+            _applyingReceived = false;
            
         }
 
