@@ -38,8 +38,9 @@ public static class StartCameras
     }
 
     /// <summary>
-    /// The vehicle's camera pivots: the driver's and a passenger's seat on the model, one external
-    /// view behind it; both objects carry the network identity their pivots are announced by.
+    /// The vehicle's camera pivots: the driver's and a passenger's seat, a head-out view by the
+    /// driver's window, a traffic view ahead and a scene view above on the model, one external view
+    /// behind it; both objects carry the network identity their pivots are announced by.
     /// </summary>
     public static void AddVehiclePivots(GameObject model, GameObject externalPivots)
     {
@@ -47,6 +48,9 @@ public static class StartCameras
         externalPivots.AddComponent<NetworkIdentity>();
         AddPivot(model, "DriverPivot", PIVOT_TYPE.DRIVING, new Vector3(-0.4f, 1.2f, 0.3f));
         AddPivot(model, "PassengerPivot", PIVOT_TYPE.PASSENGER, new Vector3(0.4f, 1.2f, -1f));
+        AddPivot(model, "HeadOutPivot", PIVOT_TYPE.HEAD_OUT, new Vector3(-1.1f, 1.3f, 0.3f));
+        AddPivot(model, "TrafficPivot", PIVOT_TYPE.TRAFFIC, new Vector3(0f, 2f, 15f));
+        AddPivot(model, "ScenePivot", PIVOT_TYPE.SCENE, new Vector3(0f, 20f, -10f));
         AddPivot(externalPivots, "RearPivot", PIVOT_TYPE.EXTERNAL, new Vector3(0f, 3f, -8f));
     }
 

@@ -86,6 +86,21 @@ public class CameraServiceTests
         Assert.Equal(new[] { ("LogicCamera [PO]", "RearPivot"), ("LogicCamera [PO]", "DriverPivot") }, changes);
     }
 
+    [Fact]
+    public void TheInstructorsTrafficSceneAndHeadOutKeysFindTheirPivotsOnTheModel()
+    {
+        var sim = Simulation.Start();
+        var service = Cameras(sim, Mode.Instructor).Resolve<IAWSPIPOCameraService>();
+        service.InitializeInScene(Exercise());
+        EngineHost.RunFrames(2);
+
+        foreach (var (type, id) in new[] { (PIVOT_TYPE.TRAFFIC, "TrafficPivot"), (PIVOT_TYPE.SCENE, "ScenePivot"), (PIVOT_TYPE.HEAD_OUT, "HeadOutPivot") })
+        {
+            service.SetCamera(type);
+            Assert.Equal(id, service.PILogicCamera.CurrentBehaviour.Pivot.Id);
+        }
+    }
+
     /// <summary>A replay of the given length (s) that plays where it is told and reports seeks.</summary>
     internal class ReplayScene : TellaDor.Services.Replay.ISceneReplayService
     {
