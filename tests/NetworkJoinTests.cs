@@ -87,8 +87,8 @@ public class NetworkJoinTests
     [Fact]
     public void TheTraineesSpeedingAndPointsReachTheJoinedStation()
     {
-        var sim = InfractionTests.Start(points: ("5", 3));
-        sim.Resolve<IInfractionService>().SecurityMaxPoints = 10;
+        // The exercise's licence points are the trainee's security maximum.
+        var sim = InfractionTests.Start(licencePoints: 10, points: ("5", 3));
         InfractionNetMessage infraction = null;
         InfractionPointsNetMessage points = null;
         Join((NetMessageType.INFRACTION, m => infraction = m.ReadMessage<InfractionNetMessage>()),

@@ -43,10 +43,12 @@ namespace TellaDor.Services.Infraction
         public int EfficiencyCurrentPoints => EfficiencyMaxPoints - Points(Category.Efficiency);
 
         /// <summary>
-        /// Loads the points of the exercise's infractions and starts the applicable detectors.
+        /// Loads the points of the exercise's infractions and its licence points (the security
+        /// maximum) and starts the applicable detectors.
         /// </summary>
         public void InitializeInScene(IExerciseConfiguration exerciseConfiguration)
         {
+            SecurityMaxPoints = exerciseConfiguration?.ExerciseTemplate?.TrainingManagerExercise?.TotalLicensePoints ?? 0;
             if (contextService.ExerciseInfractions != null)
                 foreach (var infraction in contextService.ExerciseInfractions)
                     pointsById[(InfractionId)int.Parse(infraction.ID)] = int.Parse(infraction.Points);
