@@ -19,7 +19,7 @@ using Zenject;
 /// then the in-game screen on the trainee station (the lift dashboard for a lift product), or
 /// the instructor screen on the instructor station.
 /// </summary>
-public static class StartHud
+public static partial class StartHud
 {
     public const string LoadingScreen = "LoadingSimulatorScreen";
     public const string InGameScreen = "InGameScreen";
@@ -304,6 +304,7 @@ public static class StartHud
                 CanvasGroup = Child(vehicle.gameObject, "Dashboard").AddComponent<CanvasGroup>()
             }
         };
+        AddEventPanels(panel);
         return Register(panel);
     }
 

@@ -89,9 +89,11 @@ public static class StartScene
         // deformable terrain service.
         if (JALTALORMonoInstaller.Configuration.TryGetValue("Product_Has_DeformableMeshes", out bool deformableMeshes) && deformableMeshes)
             sceneContext.Installers.Add(StartTerrain.AddDeformableTerrainInstaller(scene));
-        // The instructor station's scene also holds the instructor's hot-key proxies. The project
-        // context, which reads the station's mode, comes up before any scene.
-        if (ProjectContext.Instance != null && SimMode.IsInstructorMode())
+        // The instructor station's scene also holds the instructor's hot-key proxies, and so does
+        // the trainee's, whose input takes the instructor's events (NetControllerForRewired); the
+        // TM product's has no camera service for them. The project context, which reads the
+        // station's mode, comes up before any scene.
+        if (ProjectContext.Instance != null && (SimMode.IsInstructorMode() || SimMode.IsSimulationMode() && JALTALORMonoInstaller.Configuration.GetValue("Product_Key") != "TM"))
             sceneContext.Installers.Add(scene.AddComponent<PIInputProxyInstaller>());
         StartNetwork.Start();
         scene.SetActive(true);

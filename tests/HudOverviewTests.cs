@@ -163,7 +163,7 @@ public class HudOverviewTests
 
         Click(d.FreeCameraPISelectable);
         Assert.True(((Toggle)d.FreeCameraPOSelectable).isOn);
-        Click(d.NextStudentCameraPOSelectable);
+        Click(d.DrivingCameraPOSelectable);
         Assert.False(((Toggle)d.CloneCameraSelectable).isOn);
         Assert.True(d.CloneCameraSelectable.interactable);
         ((Toggle)d.FreeCameraPOSelectable).isOn = false;

@@ -34,9 +34,9 @@ public class InstructorProxyTests
     }
 
     [Fact]
-    public void TheSimulationStationHasNoInstructorProxies()
+    public void TheSimulationStationHasTheProxiesThatTakeTheInstructorsEvents()
     {
         var sim = Simulation.Start();
-        Assert.Empty(sim.Container.ResolveAll<ITickable>().OfType<BasicPIInputProxy>());
+        Assert.Contains(sim.Container.ResolveAll<ITickable>(), t => t is EnvironmentInput);
     }
 }

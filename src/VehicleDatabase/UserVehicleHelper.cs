@@ -51,5 +51,7 @@ namespace VehicleDatabase
         public bool SpeedLimiterOnBoard() => UserVehicle.speedLimiter;
         public bool CruiseSpeedOnBoard() => UserVehicle.cruiseSpeed;
         public bool ParkingSensorOnBoard() => UserVehicle.parkingSensor;
+        /// <summary>The traffic obstacles the instructor can put before the vehicle.</summary>
+        public List<string> TrafficObstacles() => UserVehicle.trafficObstacles;
     }
 }

@@ -24,8 +24,9 @@ namespace TellaDor.Configuration
         [XmlAttribute("debugEnvironment")]
         public string DebugEnvironment { get; set; }
 
+        /// <summary>"1" for a scenario with loadable dumpers; a value that does not say has none.</summary>
         [XmlAttribute("hasLoadableDumpers")]
-        public string HasLoadableDumpers { get; set; }
+        public string HasLoadableDumpers { get; set; } = "0";
 
         [XmlAttribute("hasTraffic")]
         public string HasTraffic { get; set; }
@@ -35,5 +36,9 @@ namespace TellaDor.Configuration
 
         [XmlAttribute("hasCrossingEntities")]
         public string HasCrossingEntities { get; set; }
+
+        /// <summary>"1" for a scenario with a level crossing's train rail.</summary>
+        [XmlAttribute("hasTrainRail")]
+        public string HasTrainRail { get; set; } = "0";
     }
 }

@@ -29,6 +29,11 @@ namespace TellaDor.Configuration
         public Dictionary<string, ExerciseTemplate> ExerciseTemplatesDB { get; } = new Dictionary<string, ExerciseTemplate>();
         public List<string> ProductExercises { get; } = new List<string>();
 
+        /// <summary>
+        /// The product's weathers: the values its exercises offer for WEATHER_TYPE.
+        /// </summary>
+        public List<string> ProductWeathers => OriginalSimParametersDB.GetParamByID("WEATHER_TYPE")?.Values.Select(v => v.Value).ToList() ?? new List<string>();
+
         public static FileConfiguration Load(string path)
         {
             var configuration = new FileConfiguration();

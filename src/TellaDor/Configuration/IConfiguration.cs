@@ -13,5 +13,6 @@ namespace TellaDor.Configuration
         ParamDB OriginalSimParametersDB { get; }
         System.Collections.Generic.Dictionary<string, ExerciseTemplate> ExerciseTemplatesDB { get; }
         System.Collections.Generic.List<string> ProductExercises { get; }
+        System.Collections.Generic.List<string> ProductWeathers { get; }
     }
 }

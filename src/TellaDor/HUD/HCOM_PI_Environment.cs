@@ -1,5 +1,4 @@
 using System.Linq;
-using TellaDor.Net;
 using TellaDor.Services.Network;
 using TellaDor.Services.Network.Messages;
 using TellaDor.Services.Telemetry;

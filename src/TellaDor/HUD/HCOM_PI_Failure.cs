@@ -72,7 +72,7 @@ namespace TellaDor.HUD
         {
             if (message is IntNetMessage intMessage && ObjectUtil.IsNotNull(intMessage) &&
                 ObjectUtil.IsNotNull(intMessage.value))
-                OnVehicleRepair((Breakdown.Id) intMessage.value);
+                OnVehicleRepair((Id) intMessage.value);
         }
 
         private void OnRepairFailures(BaseNetMessage message)
@@ -176,7 +176,7 @@ namespace TellaDor.HUD
         /// <summary>
         /// Ignores ids with no visible button.
         /// </summary>
-        private void OnVehicleRepair(Breakdown.Id breakdownId)
+        private void OnVehicleRepair(Id breakdownId)
         {
             var breakdownSelectable = failureDescriptor.BreakdownSelectables.Find(b => b.id == breakdownId && b.component.IsActive());
             

@@ -16,5 +16,12 @@ namespace TellaDor.Services
             ClearCrossingEntities();
             yield break;
         }
+
+        /// <summary>
+        /// The debug traffic's pool holds no roadside charges.
+        /// </summary>
+        public void SpawnArmyExplosionEventByDifficulty(TArmyExplosionEvents cEvent, TDifficulty diff = TDifficulty.Easy)
+        {
+        }
     }
 }

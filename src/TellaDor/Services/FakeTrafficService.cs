@@ -33,6 +33,7 @@ namespace TellaDor.Services
         public void SpawnCrossingEntityByDifficulty(TCrossingEntityType cType = TCrossingEntityType.pedestrian, TDifficulty diff = TDifficulty.Easy) { }
         public void SpawnAccidentByDifficulty(TDifficulty diff) { }
         public void SpawnBrokenCarByDifficulty(TDifficulty diff) { }
+        public void SpawnArmyExplosionEventByDifficulty(TArmyExplosionEvents cEvent, TDifficulty diff = TDifficulty.Easy) { }
         public void SpawnVehicleByDistance(TrafficVehicleInfo.Id vehicleId, float distance = 10f, bool isEmergencyCar = false) { }
 
         public IEnumerator<float> SpawnTrafficEntity(TrafficVehicleInfo.Id id, int laneindex, CoroutineResult<TSTrafficAI> output)

@@ -29,6 +29,7 @@ namespace TellaDor.Services
         void SpawnCrossingEntityByDifficulty(TCrossingEntityType cType = TCrossingEntityType.pedestrian, TDifficulty diff = TDifficulty.Easy);
         void SpawnAccidentByDifficulty(TDifficulty diff);
         void SpawnBrokenCarByDifficulty(TDifficulty diff);
+        void SpawnArmyExplosionEventByDifficulty(TArmyExplosionEvents cEvent, TDifficulty diff = TDifficulty.Easy);
         void SpawnVehicleByDistance(TrafficVehicleInfo.Id vehicleId, float distance = 10f, bool isEmergencyCar = false);
 
         /// <summary>

@@ -18,6 +18,9 @@ namespace TellaDor.Vehicles
 
         public GameObject GraphicVehicle => Model3D;
 
+        /// <summary>The breakdowns the vehicle's breakdown controller offers.</summary>
+        public System.Collections.Generic.List<Id> VehicleBreakdownsList => GetVehicleComponent<BreakdownController>().breakdowns;
+
         public T GetComponentInGraphicVehicle<T>()
         {
             return Model3D.GetComponentInChildren<T>(true);

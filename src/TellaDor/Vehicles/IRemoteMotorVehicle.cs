@@ -9,5 +9,6 @@ namespace TellaDor.Vehicles
     {
         GameObject GraphicVehicle { get; }
         T GetComponentInGraphicVehicle<T>();
+        System.Collections.Generic.List<VehicleDynamics.Breakdown.Id> VehicleBreakdownsList { get; }
     }
 }

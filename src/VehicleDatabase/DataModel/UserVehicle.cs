@@ -20,6 +20,7 @@ namespace VehicleDatabase.DataModel
         public bool abs, asr, esp, inclinometer, brakeAssistant;
         public bool blindSpot, speedLimiter, cruiseSpeed, parkingSensor;
         public List<string> transmissionTypes = new List<string>();
+        public List<string> trafficObstacles = new List<string>();
         public VehicleCameraSettings cameraSettings;
         public HUDVehicleData hudData;
         public MotorVehicle motorVehicle;

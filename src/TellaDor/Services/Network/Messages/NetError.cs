@@ -1,4 +1,4 @@
-namespace TellaDor.Services.Network.Messages
+namespace TellaDor.Services
 {
 	/// <summary>
 	/// Errors that a client reports to the server.
@@ -8,6 +8,8 @@ namespace TellaDor.Services.Network.Messages
 		ENVIRONMENT,
 		SPAWN,
 		TRAFFIC,
-		TRAFFIC_ENTITIES
+		TRAFFIC_ENTITIES,
+		BREAKDOWN,
+		NETPHYSICS
 	}
 }
