@@ -289,4 +289,26 @@ public class HudScreenTests
         Assert.Equal("3", screen.GetComponentInChildren<HDES_PI_GearText>().GearText.text);
         Assert.NotNull(screen.GetComponentInChildren<HCOM_PI_InfractionsTable>());
     }
+
+    [Fact]
+    public void TheInstructorScreensEventPanelsOfferTheVehiclesBreakdownsAndItsCameraButtonsSwitchTheCameras()
+    {
+        var sim = StartHud(("Configuration_SimulatorMode", "Instructor"));
+        var cameras = sim.Resolve<IAWSPIPOCameraService>();
+        Machines.Set(cameras, "externalCamerasRegistered", true);
+        EngineHost.RunFrames(2);
+        var screen = Screen(sim, global::StartHud.InstructorScreen);
+        void Click(string name) => GameObject.Find(name).GetComponent<HCOM_PI_CameraButton>().OnPointerClick(null);
+
+        Assert.NotNull(screen.GetComponentInChildren<HCOM_PI_Environment>());
+        Assert.True(GameObject.Find("Puncture").activeInHierarchy && GameObject.Find("EngineFailure").activeInHierarchy);
+        Assert.Null(GameObject.Find("BrakeFailure"));
+        Click("FreeCameraPI");
+        Assert.Equal(CAMERA_BEHAVIOUR.FREE, cameras.PILogicCamera.CurrentBehaviour.Behaviour);
+        Click("InstructorCameraPO");
+        Assert.Equal("RearPivot", cameras.POLogicCamera.CurrentBehaviour.Pivot.Id);
+        Assert.False(((Toggle)GameObject.Find("CloneCamera").GetComponent<Selectable>()).isOn);
+        Click("DrivingCameraPI");
+        Assert.Equal(CAMERA_BEHAVIOUR.SMOOTH_FOLLOW, cameras.PILogicCamera.CurrentBehaviour.Behaviour);
+    }
 }

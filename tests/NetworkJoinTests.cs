@@ -85,6 +85,22 @@ public class NetworkJoinTests
     }
 
     [Fact]
+    public void AnInstructorsEventPressesItsActionOnTheTraineesInput()
+    {
+        var sim = Simulation.Start();
+        // The input installer binds it unless another simulator instance runs (as test hosts do).
+        sim.Container.Instantiate<NetControllerForRewired>().Initialize();
+        var breakdowns = sim.Resolve<IVehicleService>().MainVehicle.BreakdownController;
+        var client = Join();
+
+        client.Send((short)NetMessageType.PI_EVENT, new PIEventNetMessage(StartVehicle.PunctureButton));
+
+        RunUntil(() => breakdowns.GetBrokendowns().Any(b => b.IsBrokenDown));
+        Assert.Contains("PI event: action " + StartVehicle.PunctureButton, sim.Log);
+        Assert.Equal(VehicleDynamics.Breakdown.Id.Puncture, breakdowns.GetBrokendowns().Single(b => b.IsBrokenDown).Id);
+    }
+
+    [Fact]
     public void TheTraineesSpeedingAndPointsReachTheJoinedStation()
     {
         // The exercise's licence points are the trainee's security maximum.

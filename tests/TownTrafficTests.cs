@@ -111,6 +111,19 @@ public class TownTrafficTests
     }
 
     [Fact]
+    public void TheInstructorsRoadsideChargeEventRaisesTheChargeAheadOfTheTrainee()
+    {
+        var sim = StartInTown(("Product_Has_ArmyEvents", "1"));
+        EngineHost.RunFrames(5);
+
+        Rewired.ReInput.SetButton((int)TellaDor.Input.Actions.Action.SUSPICIOUSVEHICLEIED, true);
+        EngineHost.RunFrames(2);
+
+        Assert.True(Object.FindObjectOfType<ArmyExplosionEvent>().transform.position.z > 10f);
+        Assert.Contains("Traffic event: roadside charge (suspiciousVehicle)", sim.Log);
+    }
+
+    [Fact]
     public void ALightsStateFromTheServerIsShownByThatLight()
     {
         var sim = StartInTown();
