@@ -69,7 +69,8 @@ public class NetworkJoinTests
         var sim = PhysicEnvironmentTests.StartOnFullEnvironment();
         var environment = sim.Resolve<IEnvironmentService>();
         var body = sim.Resolve<IVehicleService>().MainVehicle.Dynamics.VehicleBase.transform;
-        var client = Join();
+        var echoed = 0;
+        var client = Join((NetMessageType.ENVIRONMENT_CONFIGURATION, m => echoed++));
 
         var rain = new EnvironmentConfiguration(environment.EnvironmentConfig) { CurrentWeather = EnvironmentParams.TWeather.RAINY };
         client.Send((short)NetMessageType.CLIENT_SEND_ENVIRONMENT, new EnvironmentConfigurationNetMessage(rain));
@@ -78,13 +79,32 @@ public class NetworkJoinTests
         RunUntil(() => body.position == new Vector3(200, 0, 50));
         Assert.Equal(EnvironmentParams.TWeather.RAINY, environment.EnvironmentConfig.CurrentWeather);
         Assert.Contains("TellaDor.Services.EnvironmentService.EnvironmentService EVENT Weather --> RAINY", sim.Log);
+        // A received configuration is applied, not sent back to the station whose change it is.
+        for (var i = 0; i < 20; i++) { EngineHost.RunFrame(); Thread.Sleep(5); }
+        Assert.Equal(0, echoed);
+    }
+
+    [Fact]
+    public void AnInstructorsEventPressesItsActionOnTheTraineesInput()
+    {
+        var sim = Simulation.Start();
+        // The input installer binds it unless another simulator instance runs (as test hosts do).
+        sim.Container.Instantiate<NetControllerForRewired>().Initialize();
+        var breakdowns = sim.Resolve<IVehicleService>().MainVehicle.BreakdownController;
+        var client = Join();
+
+        client.Send((short)NetMessageType.PI_EVENT, new PIEventNetMessage(StartVehicle.PunctureButton));
+
+        RunUntil(() => breakdowns.GetBrokendowns().Any(b => b.IsBrokenDown));
+        Assert.Contains("PI event: action " + StartVehicle.PunctureButton, sim.Log);
+        Assert.Equal(VehicleDynamics.Breakdown.Id.Puncture, breakdowns.GetBrokendowns().Single(b => b.IsBrokenDown).Id);
     }
 
     [Fact]
     public void TheTraineesSpeedingAndPointsReachTheJoinedStation()
     {
-        var sim = InfractionTests.Start(points: ("5", 3));
-        sim.Resolve<IInfractionService>().SecurityMaxPoints = 10;
+        // The exercise's licence points are the trainee's security maximum.
+        var sim = InfractionTests.Start(licencePoints: 10, points: ("5", 3));
         InfractionNetMessage infraction = null;
         InfractionPointsNetMessage points = null;
         Join((NetMessageType.INFRACTION, m => infraction = m.ReadMessage<InfractionNetMessage>()),
