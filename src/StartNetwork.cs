@@ -35,6 +35,17 @@ public static class StartNetwork
             var piece = Resources.Load<GameObject>(SceneObjects[i].ToBundlePrefabString());
             if (piece != null) piece.GetOrAddComponent<NetworkIdentity>().ForceSceneId(i + 1);
         }
+        // The instructor's vehicle, its copy of the trainee's, also carries a copy of the trainee's
+        // external camera pivots: the trainee's pivots message names them, and they register as the
+        // student's (remote) pivots; the instructor's own, which its camera service makes, are its cameras'.
+        var pivots = Resources.Load<GameObject>(StartVehicle.ExternalCameraPivotsEntity.ToBundlePrefabString());
+        if (SimMode.IsInstructorMode() && physics != null && pivots != null)
+        {
+            var trainees = new GameObject("TraineeExternalCameraPivots");
+            trainees.transform.SetParent(physics.transform, false);
+            foreach (Transform pivot in pivots.transform) Object.Instantiate(pivot.gameObject, trainees.transform, false);
+            trainees.AddComponent<NetworkIdentity>().ForceSceneId(System.Array.IndexOf(SceneObjects, StartVehicle.ExternalCameraPivotsEntity) + 1);
+        }
 
         // Settings that name no simulation address leave the station alone.
         var configuration = JALTALORMonoInstaller.Configuration;

@@ -311,4 +311,22 @@ public class HudScreenTests
         Click("DrivingCameraPI");
         Assert.Equal(CAMERA_BEHAVIOUR.SMOOTH_FOLLOW, cameras.PILogicCamera.CurrentBehaviour.Behaviour);
     }
+    [Fact]
+    public void TheTraineesPivotsMessageGivesTheInstructorsStudentCameraTheTraineesPivot()
+    {
+        var sim = StartHud(("Configuration_SimulatorMode", "Instructor"));
+        var cameras = sim.Resolve<IAWSPIPOCameraService>();
+        // The instructor's copy of the trainee's pivots takes the id the trainee's server gave them.
+        var trainees = GameObject.Find("TraineeExternalCameraPivots").GetComponent<UnityEngine.Networking.NetworkIdentity>();
+        typeof(UnityEngine.Networking.NetworkIdentity).GetMethod("Adopt", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
+            .Invoke(trainees, new object[] { new UnityEngine.Networking.NetworkInstanceId(90) });
+
+        NetworkMessageTests.Loopback<TellaDor.Services.Network.Messages.NetIdentityNetMessage>(sim, NetMessageType.VEHICLE_CAMERA_PIVOTS,
+            new TellaDor.Services.Network.Messages.NetIdentityNetMessage(trainees.netId));
+        EngineHost.RunFrames(2);
+        GameObject.Find("StudentCameraPI").GetComponent<HCOM_PI_CameraButton>().OnPointerClick(null);
+
+        Assert.True(cameras.IsServiceReady);
+        Assert.Same(trainees.transform, cameras.PILogicCamera.CurrentBehaviour.Pivot.transform.parent);
+    }
 }
