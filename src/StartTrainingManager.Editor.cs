@@ -39,6 +39,8 @@ public static partial class StartTrainingManager
             Container.BindIFactory<LogicCameraSetting, CamParams, ILogicCamera>().FromFactory<LogicCameraFactory>();
             Container.BindInstance(CameraTemplate).WhenInjectedInto<IFactory<LogicCameraSetting, CamParams, ILogicCamera>>();
             Container.BindInterfacesAndSelfTo<TrainingManagerEditorCameraService>().AsSingle();
+            Container.Bind<TrainingManagerEditorCircuitLinesManager>().FromNewComponentOnNewGameObject().AsSingle();
+            Container.BindFactory<Vector3, CircuitLineController, CircuitLineController.LineControllerFactory>();
             Container.BindInstance(AddItem);
             Container.BindInstance(Dialog);
             Container.BindInstance(Menu);
@@ -59,6 +61,7 @@ public static partial class StartTrainingManager
         public TrafficRoutePanelController TrafficRoute;
         public Transform ExerciseObjects;
         public GameObject Button;
+        public GameObject CircuitLinePanel;
     }
 
     /// <summary>
@@ -81,6 +84,7 @@ public static partial class StartTrainingManager
             {
                 container.Resolve<TrainingManagerEditorCameraService>().Start();
                 ListRoutes(editor, container.Resolve<TrainingManagerEditorGlobalService>().Exercise.TrainingManagerExercise.Routes);
+                StartCircuitLines(editor, container.Resolve<TrainingManagerEditorCircuitLinesManager>());
             };
         };
         return installer;
@@ -119,6 +123,7 @@ public static partial class StartTrainingManager
         var locutions = BuildLocutions(editor);
         editor.UserRoute = BuildUserRoutePanel(editor);
         editor.TrafficRoute = BuildTrafficRoutePanel(editor);
+        editor.CircuitLinePanel = CircuitLinePanelPrefab();
         var pages = BuildWizard(editor);
 
         editor.Menu = Node("Menu", editor.Root).gameObject.AddComponent<TMRuntimeMenu>();
@@ -143,6 +148,48 @@ public static partial class StartTrainingManager
         Button(routes.UserVehicle.Name, editor.ExerciseObjects, () => OpenRoute(editor.UserRoute, routes.UserVehicle));
         foreach (var route in routes.TrafficRoutes)
             Button(route.Name, editor.ExerciseObjects, () => OpenRoute(editor.TrafficRoute, route));
+    }
+
+    /// <summary>
+    /// The circuit lines of the exercise (its scene's part once the exercise is there, with the
+    /// fly camera) and the menu's `CircuitLine` button, which turns click-to-create on and off.
+    /// </summary>
+    private static void StartCircuitLines(Editor editor, TrainingManagerEditorCircuitLinesManager lines)
+    {
+        lines.NodePanelPrefab = editor.CircuitLinePanel;
+        lines.NodePanelParent = editor.Root;
+        lines.Initialize();
+        lines.InitializeInScene();
+        Button("CircuitLine", editor.Menu.transform, () => lines.createCircuitLineNodeOnclick = !lines.createCircuitLineNodeOnclick);
+    }
+
+    /// <summary>
+    /// A circuit line node's panel: the line's width and alpha (a slider and its field), the
+    /// node's move and delete, the line's delete.
+    /// </summary>
+    private static GameObject CircuitLinePanelPrefab()
+    {
+        var root = new GameObject("CircuitLinePanel");
+        var controller = root.AddComponent<CircuitLinePanelController>();
+        var panel = RectNode("Options", root.transform, new Vector2(300, 200));
+        Set(controller, "panel", panel.gameObject);
+        var width = Field("LineWidth", panel, null);
+        Wire(width.onEndEdit, controller.SetLineWidth);
+        Set(controller, "lineWidthInputField", width);
+        var slider = Node("Alpha", panel).gameObject.AddComponent<Slider>();
+        Wire(slider.onValueChanged, controller.UpdatealphaInputField);
+        Wire(slider.onValueChanged, controller.SetLineAlpha);
+        Set(controller, "slider", slider);
+        var alpha = Field("AlphaValue", panel, null);
+        Wire(alpha.onEndEdit, controller.UpdateSliderOnInputFieldUpdate);
+        Set(controller, "alphaInputField", alpha);
+        Set(controller, "_dynamicButtons", new List<GameObject>());
+        Set(controller, "_verticalLayoutRectTransf", panel);
+        Wire(Button("Move", panel, null).onClick, controller.ShowMoveGizmo);
+        Wire(Button("DeleteNode", panel, null).onClick, controller.DeleteNode);
+        Wire(Button("DeleteLine", panel, null).onClick, controller.DeleteLine);
+        EngineHost.MakeAsset(root);
+        return root;
     }
 
     private static void OpenRoute(EditRoutePanelController panel, Route route)

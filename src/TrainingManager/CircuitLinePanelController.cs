@@ -1,6 +1,4 @@
-using PreferenceManager;
 using RouteCreator;
-using TellaDor.ModuleImport;
 using TellaDor.Services;
 using TellaDor.Services.TrainingManager;
 using System.Collections.Generic;

@@ -10,6 +10,8 @@ namespace UnityEngine
         [field: SerializeField] public float startWidth { get; set; } = 1f;
         [field: SerializeField] public float endWidth { get; set; } = 1f;
 
+        public int positionCount { get => points.Length; set => Array.Resize(ref points, value); }
+
         public void SetPositions(Vector3[] positions)
         {
             int n = Math.Min(positions.Length, points.Length);

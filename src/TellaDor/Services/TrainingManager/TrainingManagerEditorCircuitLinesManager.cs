@@ -3,7 +3,6 @@ using System.Linq;
 using RouteCreator;
 using TellaDor.Services;
 using TellaDor.Services.TrainingManager;
-using TellaDor.TrainingManager;
 using UnityEngine;
 using Zenject;
 using System.Collections.Generic;
@@ -254,7 +253,7 @@ public partial class TrainingManagerEditorCircuitLinesManager : MonoBehaviour, I
 
             // A drag is finished on left-mouse release. The selected line's nodes are all marked
             // for rendering and flagged dirty, then the line is rebuilt.
-            if (_selectedNodeMoving && Input.GetMouseButtonUp(0) && !_underInitCreationLine)
+            if (_selectedNodeMoving && UnityEngine.Input.GetMouseButtonUp(0) && !_underInitCreationLine)
             {
                 _selectedNode.Nodepos = _selectedNode.transform.position;
 

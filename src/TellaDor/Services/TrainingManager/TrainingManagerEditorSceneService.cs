@@ -217,6 +217,13 @@ namespace TellaDor.Services.TrainingManager
         private void ResolveGizmo()
         {
             ItemController controller = gizmoTarget.GetComponentInParent<ItemController>() ?? gizmoTarget.GetComponentInChildren<ItemController>(true);
+            if (controller == null)
+            {
+                // A circuit line node: its line takes the new place (the lines manager's update).
+                container.Resolve<TrainingManagerEditorCircuitLinesManager>().OnResolveGizmo(inputMapService);
+                gizmoTarget = null;
+                return;
+            }
             switch (gizmo)
             {
                 case Gizmo.Move: controller.MoveItem(); break;

@@ -1,0 +1,14 @@
+using UnityEngine;
+
+/// <summary>
+/// The object that draws a circuit line in the editor's scene.
+/// </summary>
+public class CircuitLineRenderer : MonoBehaviour
+{
+    public LineRenderer _unityEngineLineRender;
+
+    private void OnDestroy()
+    {
+        Debug.Log("Training manager editor: " + name + " deleted");
+    }
+}
