@@ -6,9 +6,4 @@ using UnityEngine;
 public class CircuitLineRenderer : MonoBehaviour
 {
     public LineRenderer _unityEngineLineRender;
-
-    private void OnDestroy()
-    {
-        Debug.Log("Training manager editor: " + name + " deleted");
-    }
 }
