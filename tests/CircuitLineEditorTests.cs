@@ -53,6 +53,7 @@ public class CircuitLineEditorTests
         Assert.Equal(new[] { 0, 1, 2 }, line.lineData.nodeSettingsSerializable.Select(node => node.Id));
         Assert.False(line.EditionStatus);
         Assert.Contains("Training manager editor: CircuitLine_0 closed with 3 nodes, 32.87 m, width 1, alpha 1", sim.Log);
+        Assert.Contains("<node id=\"2\" line=\"0\" rendered=\"true\">", TrainingManager.TmExercise.ToXml(sim.Resolve<TrainingManagerEditorGlobalService>().Exercise.TrainingManagerExercise));
     }
 
     [Fact]
