@@ -64,13 +64,13 @@ public class CircuitLineEditorTests
         Click("Node_1_0");
         var width = GameObject.Find("LineWidth").GetComponent<TMPro.TMP_InputField>();
         width.ActivateInputField();
-        width.text = "2";
+        width.text = "0.5";
         width.DeactivateInputField();
         Click("DeleteNode");
 
-        Assert.Equal(2f, line.lineData.LineWidth);
+        Assert.Equal(0.5f, line.lineData.LineWidth);
         Assert.Equal(new[] { "Node_0_0", "Node_1_0" }, line.lineData.nodes.Select(node => node.name));
-        Assert.Contains("Training manager editor: CircuitLine_0 closed with 2 nodes, 20.06 m, width 2, alpha 1", sim.Log);
+        Assert.Contains("Training manager editor: CircuitLine_0 closed with 2 nodes, 20.06 m, width 0.5, alpha 1", sim.Log);
 
         Click("Node_0_0");
         Click("DeleteLine");

@@ -136,9 +136,9 @@ namespace TrainingManager
             if (!string.IsNullOrEmpty(lineWidthInputField.text))
             {
                 string strWidth = lineWidthInputField.text;
-                // Dots become commas before float.Parse, which uses the current culture.
-                if (strWidth.Contains(".")) strWidth = lineWidthInputField.text.Replace('.', ',');
-                SetLineWidth(float.Parse(strWidth));
+                // Commas become dots, so either is read as the decimal point.
+                if (strWidth.Contains(",")) strWidth = lineWidthInputField.text.Replace(',', '.');
+                SetLineWidth(float.Parse(strWidth, System.Globalization.CultureInfo.InvariantCulture));
             }
         }
 
@@ -167,10 +167,10 @@ namespace TrainingManager
 
         public void UpdateSliderOnInputFieldUpdate()
         {
-            // Same dot-to-comma rewrite as the width field, then the value is clamped to the
+            // Same comma-to-dot rewrite as the width field, then the value is clamped to the
             // slider's 0 to 1 range; non-numeric text makes float.Parse throw.
-            string strAlpha = alphaInputField.text.Replace('.', ',');
-            float alpha = float.Parse(strAlpha);
+            string strAlpha = alphaInputField.text.Replace(',', '.');
+            float alpha = float.Parse(strAlpha, System.Globalization.CultureInfo.InvariantCulture);
 
             slider.value = Mathf.Clamp(alpha, 0.0f, 1.0f);
         }
