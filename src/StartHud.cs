@@ -242,6 +242,20 @@ public static partial class StartHud
         Lamps<HDES_LP_Lights>(panel, "Lights");
         Lamps<HDES_LP_Failures>(panel, "Failures");
         Lamps<HDES_LP_LightIndicators>(panel, "Indicators");
+        var basic = Child(panel, "BasicParameters").AddComponent<HDES_LP_BasicParameters>();
+        basic.Speed = Kilometers(basic.gameObject, "Speed");
+        basic.Height = Kilometers(basic.gameObject, "Height");
+        basic.Fuel = new Bar { BarComponents = Lamps(basic.gameObject, "Fuel", 5), MaxValue = 1f };
+        basic.WaterTemperature = new Bar { BarComponents = Lamps(basic.gameObject, "Water", 5), MaxValue = 1f };
+        basic.BatteryStatus = new Bar { BarComponents = Lamps(basic.gameObject, "Battery", 4), MaxValue = 1f };
+        basic.TimeTravel = new HDES_LP_BasicParameters.LedTime
+        {
+            MinuteSecondPoints = Lamp(basic.gameObject, "Colon"),
+            NumbersTenMinute = Digits(basic.gameObject, "MinuteTens"),
+            NumbersUnitMinute = Digits(basic.gameObject, "MinuteUnits"),
+            NumbersTenSecond = Digits(basic.gameObject, "SecondTens"),
+            NumbersUnitSecond = Digits(basic.gameObject, "SecondUnits")
+        };
         return Register(panel);
     }
 
@@ -366,6 +380,24 @@ public static partial class StartHud
                 field.SetValue(descriptor, lamp);
             }
         return descriptor;
+    }
+
+    private static AbstractHComponentDescriptor.LedKilometer Kilometers(GameObject parent, string name) => new AbstractHComponentDescriptor.LedKilometer
+    {
+        KilometerUnit = Lamp(parent, name + "Unit"),
+        NumbersHundred = Digits(parent, name + "Hundreds"),
+        NumbersTen = Digits(parent, name + "Tens"),
+        NumbersUnit = Digits(parent, name + "Units")
+    };
+
+    /// <summary>
+    /// A LED figure: one image for each digit, named by it (Name0 to Name9).
+    /// </summary>
+    private static Image[] Digits(GameObject parent, string name)
+    {
+        var digits = new Image[10];
+        for (int i = 0; i < 10; i++) digits[i] = Lamp(parent, name + i);
+        return digits;
     }
 
     private static AbstractHComponentDescriptor.UnitsDisplay Units(GameObject parent, string name) => new AbstractHComponentDescriptor.UnitsDisplay

@@ -24,7 +24,7 @@ public static partial class StartVehicle
     private static void AddForklift(VehicleDatabase.DataModel.DataModelManager database, VehiclePiecesCollection pieces)
     {
         var root = Prefab("ForkliftRoot");
-        root.AddComponent<AlgoryxUserVehicle>();
+        root.AddComponent<UserVehicleForklift>();
         StartScene.Serialize(root.AddComponent<ConfigurableInput>(), "inputModules", new BaseInputModule[]
         {
             new PowerEngineOnComponentInput { enabled = true },
@@ -109,6 +109,7 @@ public static partial class StartVehicle
         mast.MastHydraulicsAnimatorController = Part(model, "MastHydraulics", Vector3.zero).AddComponent<Animator>();
         model.AddComponent<AGXForkliftPartsHandler>();
         model.AddComponent<LifterVehicleBehaviour>();
+        model.AddComponent<ForkliftAnimationHandler>();
     }
 
     private static string ForkliftState(IUserVehicle vehicle)

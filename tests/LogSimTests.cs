@@ -25,7 +25,7 @@ public class LogSimTests
     {
         var sim = Simulation.Start(("Product_Root", "LOGSIM"), ("Orchestrator_Plugins", Plugins), ("VEHICLE_TYPE", "Forklift"));
         EngineHost.RunFrames(3);
-        return (sim, Assert.IsType<AlgoryxUserVehicle>(sim.Resolve<IVehicleService>().MainVehicle));
+        return (sim, Assert.IsType<UserVehicleForklift>(sim.Resolve<IVehicleService>().MainVehicle));
     }
 
     [Fact]
@@ -37,6 +37,22 @@ public class LogSimTests
         EngineHost.RunFrames(2);
         Assert.Contains("== AGX Debug Window ==", GUIHost.LastPass);
         Assert.Contains($"  Max Vehicle Speed {powerTrain.MaxSpeed:0}", GUIHost.LastPass);
+    }
+
+    [Fact]
+    public void TheForkliftsBasicParametersPanelShowsSpeedHeightTimeAndBatteryOnceTheEngineRuns()
+    {
+        var (sim, _) = StartForklift();
+        var panel = UnityEngine.Object.FindObjectOfType<TellaDor.HUD.HDES_LP_BasicParameters>();
+        Assert.NotNull(panel.GetComponent<TellaDor.HUD.HCOM_LP_BasicParameters>());
+        Assert.False(panel.BatteryStatus.BarComponents[0].enabled);
+
+        Rewired.ReInput.SetButton(30, true);
+        EngineHost.RunFrames(60);
+        Assert.True(sim.Resolve<IDataBusService>().TryRead(DataBusKey.EngineRunning, out DataBusObject running) && (bool)running.Value);
+        Assert.Equal(new[] { true, true, true, false }, panel.BatteryStatus.BarComponents.Select(lamp => lamp.enabled));
+        Assert.True(panel.Speed.NumbersUnit[0].enabled && panel.Height.NumbersUnit[0].enabled && panel.TimeTravel.MinuteSecondPoints.enabled);
+        Assert.False(panel.Speed.KilometerUnit.enabled);
     }
 
     [Fact]

@@ -102,6 +102,15 @@ namespace TellaDor.HUD
             ApplyLamps(dataBusObject.Id, IsTrue(dataBusObject.Value));
         }
 
+        /// <summary>
+        /// Lights the bar's segments up to the value's share of its scale.
+        /// </summary>
+        protected void DrawBar(DataBusObject dataBusObject, Bar bar)
+        {
+            int lit = Mathf.CeilToInt(Mathf.InverseLerp(bar.MinValue, bar.MaxValue, Convert.ToSingle(dataBusObject.Value)) * bar.BarComponents.Length);
+            for (int i = 0; i < bar.BarComponents.Length; i++) SetActive(bar.BarComponents[i], i < lit);
+        }
+
         protected T GetValue<T>(DataBusKey key, T defaultValue = default)
         {
             if (databus.TryRead(key, out DataBusObject value) && value.Value != null)
