@@ -56,6 +56,7 @@ public static class StartEnvironment
     private static void AddRoad()
     {
         var scenery = ScriptableObject.CreateInstance<BasicScenerySetting>();
+        scenery.SceneryCentre = new Vector3(0f, 0f, 1000f);
         scenery.allowedGrounds = new[] { new PhysicMaterial("Asphalt"), new PhysicMaterial(StartGrounds.ExpansionJoint) };
         Resources.Register(SceneryPath, scenery);
         var road = new GameObject("Road") { layer = LayerMask.NameToLayer("P_Ground") }.AddComponent<BoxCollider>();

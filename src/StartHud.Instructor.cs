@@ -23,6 +23,7 @@ public static partial class StartHud
         cameras.DrivingCameraPISelectable = CameraButton(cameras, "DrivingCameraPI");
         cameras.DrivingCameraPOSelectable = CameraButton(cameras, "DrivingCameraPO");
         cameras.CloneCameraSelectable = CameraButton(cameras, "CloneCamera");
+        cameras.MinimapSelectable = Option(cameras.gameObject, "Minimap");
 
         var environment = Category<HDES_PI_Environment>(panel, "Environment");
         environment.DawnButton = Option(environment.gameObject, "Dawn", (int)Action.DAWN);

@@ -52,6 +52,7 @@ public static partial class StartHud
             Container.BindInterfacesAndSelfTo<TelemetryService>().AsSingle();
             Container.BindInterfacesAndSelfTo<ExerciseTimeManager>().AsSingle();
             Container.Bind<Screens>().AsSingle().NonLazy();
+            if (SimMode.IsInstructorMode()) Container.BindInterfacesAndSelfTo<MiniMapService>().FromComponentInNewPrefab(MinimapServicePrefab()).AsSingle();
         }
     }
 
@@ -83,7 +84,12 @@ public static partial class StartHud
 
         private void ShowStationScreen()
         {
-            if (SimMode.IsInstructorMode()) gui.ChangeScreen(InstructorScreen);
+            if (SimMode.IsInstructorMode())
+            {
+                gui.ChangeScreen(InstructorScreen);
+                // The instructor screen's minimap panel configures the minimap.
+                container.Resolve<MiniMapService>().SetMinimapConfig(gui.GetUIRoot().GetComponentInChildren<HDES_IG_MinimapPanel>(true));
+            }
             else if (SimMode.IsReplayMode()) return;
             else if (JALTALORMonoInstaller.Configuration.GetValue("Product_Key") == "Lift") gui.ChangeScreen(LiftDashboard);
             else
@@ -102,7 +108,7 @@ public static partial class StartHud
         loadingScreen.progressBar.size = 0f;
         loadingScreen.labelInformation = Label(loading, "Information");
         NewScreen<HSCR_LiftDashboard>(LiftDashboard);
-        NewScreen<HSCR_InstructorScreen>(InstructorScreen);
+        AddMinimapPanel(NewScreen<HSCR_InstructorScreen>(InstructorScreen));
     }
 
     /// <summary>

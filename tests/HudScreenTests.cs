@@ -311,4 +311,24 @@ public class HudScreenTests
         Click("DrivingCameraPI");
         Assert.Equal(CAMERA_BEHAVIOUR.SMOOTH_FOLLOW, cameras.PILogicCamera.CurrentBehaviour.Behaviour);
     }
+
+    [Fact]
+    public void TheCameraPanelsMinimapToggleShowsAndHidesTheMinimapFollowingTheStudentsVehicle()
+    {
+        var sim = StartHud(("Configuration_SimulatorMode", "Instructor"));
+        Machines.Set(sim.Resolve<IAWSPIPOCameraService>(), "externalCamerasRegistered", true);
+        EngineHost.RunFrames(2);
+        var map = Object.FindObjectOfType<minimap.LogicMinimap>();
+        var panel = Screen(sim, global::StartHud.InstructorScreen).GetComponentInChildren<HDES_IG_MinimapPanel>().GetComponent<CanvasGroup>();
+        var toggle = (Toggle)GameObject.Find("Minimap").GetComponent<Selectable>();
+        Assert.Equal(new Vector3(0f, 20f, 1000f), map.transform.position);
+        Assert.Equal(2, map.MMUIRoot.childCount);
+        Assert.Equal(0f, panel.alpha);
+
+        toggle.isOn = true;
+        Assert.Equal(1f, panel.alpha);
+        toggle.isOn = false;
+        Assert.Equal(0f, panel.alpha);
+        Assert.False(map.gameObject.activeInHierarchy);
+    }
 }

@@ -6,7 +6,6 @@ using VehicleDynamics;
 using Zenject;
 using TellaDor.Configuration;
 using System;
-using ABS;
 
 namespace TellaDor.Services
 {

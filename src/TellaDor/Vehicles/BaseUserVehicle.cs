@@ -18,6 +18,8 @@ namespace TellaDor.Vehicles
 
         public GameObject GraphicVehicle => Model3D;
 
+        public Transform Transform => Dynamics != null ? Dynamics.VehicleTransform.Transform : transform;
+
         /// <summary>The breakdowns the vehicle's breakdown controller offers.</summary>
         public System.Collections.Generic.List<Id> VehicleBreakdownsList => GetVehicleComponent<BreakdownController>().breakdowns;
 

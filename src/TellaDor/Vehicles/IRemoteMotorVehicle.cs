@@ -8,6 +8,7 @@ namespace TellaDor.Vehicles
     public interface IRemoteMotorVehicle
     {
         GameObject GraphicVehicle { get; }
+        Transform Transform { get; }
         T GetComponentInGraphicVehicle<T>();
         System.Collections.Generic.List<VehicleDynamics.Breakdown.Id> VehicleBreakdownsList { get; }
     }

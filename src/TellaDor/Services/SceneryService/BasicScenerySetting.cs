@@ -27,6 +27,7 @@ namespace TellaDor.Services.SceneryService
 
         [Tooltip("Half of the upper side of the scene.")]
         public float SceneryRadius;
+        public Vector3 SceneryCentre;
         public InfractionFilter InfractionFilter;
         public SceneryHeight Height;
         /// <summary>
