@@ -329,4 +329,24 @@ public class HudScreenTests
         Assert.True(cameras.IsServiceReady);
         Assert.Same(trainees.transform, cameras.PILogicCamera.CurrentBehaviour.Pivot.transform.parent);
     }
+
+    [Fact]
+    public void TheCameraPanelsMinimapToggleShowsAndHidesTheMinimapFollowingTheStudentsVehicle()
+    {
+        var sim = StartHud(("Configuration_SimulatorMode", "Instructor"));
+        Machines.Set(sim.Resolve<IAWSPIPOCameraService>(), "externalCamerasRegistered", true);
+        EngineHost.RunFrames(2);
+        var map = Object.FindObjectOfType<minimap.LogicMinimap>();
+        var panel = Screen(sim, global::StartHud.InstructorScreen).GetComponentInChildren<HDES_IG_MinimapPanel>().GetComponent<CanvasGroup>();
+        var toggle = (Toggle)GameObject.Find("Minimap").GetComponent<Selectable>();
+        Assert.Equal(new Vector3(0f, 20f, 1000f), map.transform.position);
+        Assert.Equal(2, map.MMUIRoot.childCount);
+        Assert.Equal(0f, panel.alpha);
+
+        toggle.isOn = true;
+        Assert.Equal(1f, panel.alpha);
+        toggle.isOn = false;
+        Assert.Equal(0f, panel.alpha);
+        Assert.False(map.gameObject.activeInHierarchy);
+    }
 }
