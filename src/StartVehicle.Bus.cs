@@ -28,6 +28,7 @@ public static partial class StartVehicle
         var physics = Prefab("BusPhysics");
         var controller = RoadPhysics(physics, 2);
         StartPerception.AddPerception(physics);
+        AddWindshield(physics);
         controller.maxSpeed = 22f;
         controller.acceleration = 1.5f;
         controller.maxRpm = 2400f;

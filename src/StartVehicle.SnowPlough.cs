@@ -24,6 +24,7 @@ public static partial class StartVehicle
         var physics = Prefab("SnowPloughPhysics");
         var controller = RoadPhysics(physics, 2);
         StartPerception.AddPerception(physics);
+        AddWindshield(physics);
         controller.maxSpeed = 20f;
         controller.acceleration = 1.5f;
         controller.maxRpm = 2400f;

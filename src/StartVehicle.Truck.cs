@@ -69,6 +69,7 @@ public static partial class StartVehicle
         var physics = Prefab("TruckPhysics");
         var controller = RoadPhysics(physics, 3);
         StartPerception.AddPerception(physics);
+        AddWindshield(physics);
         controller.maxSpeed = 25f;
         controller.acceleration = 1.5f;
         controller.idleRpm = 600f;

@@ -83,6 +83,7 @@ public static partial class StartVehicle
         VehicleLog.AddProbe(AidsState);
         VehicleLog.AddProbe(SpeedControlState);
         VehicleLog.AddProbe(MotionPlatformState);
+        VehicleLog.AddProbe(GlassState);
         AddTruck(database, pieces);
         AddBus(database, pieces);
         AddSnowPlough(database, pieces);
@@ -181,6 +182,7 @@ public static partial class StartVehicle
         var physics = Prefab(PhysicsEntity);
         var controller = RoadPhysics(physics, 2);
         StartPerception.AddPerception(physics);
+        AddWindshield(physics);
         controller.engine.maxRpm = controller.maxRpm;
         controller.engine.peakTorque = 250f;
         physics.GetComponent<VehicleDynamics.Breakdown.BreakdownController>().breakdowns.AddRange(new[] { VehicleDynamics.Breakdown.Id.Puncture, VehicleDynamics.Breakdown.Id.EngineFailure });
@@ -198,6 +200,7 @@ public static partial class StartVehicle
         wheelHandle.Signal = new SteeringWheelInput().inputActionId;
         wheelHandle.TransformToMove = steeringWheel.transform;
         AddWipers(model);
+        AddGlass(model);
         var externalCameraPivots = Prefab(ExternalCameraPivotsEntity);
         StartCameras.AddVehiclePivots(model, externalCameraPivots);
         var rearviewPivots = Prefab(RearviewPivotsEntity);
@@ -303,6 +306,34 @@ public static partial class StartVehicle
         EngineHost.MakeAsset(dummy);
         wipers.wipers.Add(new WiperDescriptor.Wiper { wiper = Part(wipers.gameObject, "WiperArm", Vector3.zero), wiperDummy = dummy });
         wipers.WiperAnimator = wipers.gameObject.AddComponent<Animator>();
+    }
+
+    /// <summary>
+    /// The model's body mesh and its rainy windshield glass, which the mesh descriptor names.
+    /// </summary>
+    private static void AddGlass(GameObject model)
+    {
+        var body = Part(model, "Body", Vector3.zero).AddComponent<SkinnedMeshRenderer>();
+        body.sharedMaterials = new[] { new Material(Shader.Find("Standard")), new Material(Shader.Find("CustomShaders/Vehicles/Windshield")) };
+        model.AddComponent<VehicleMeshDescriptor>().mainSkinnedMesh = body;
+    }
+
+    /// <summary>
+    /// The cab's windshield, which shows the weather on the model's glass.
+    /// </summary>
+    private static void AddWindshield(GameObject physics)
+    {
+        physics.AddComponent<VehicleDynamics.ComponentBasedModel.WindshieldComponent>()._windshieldConfig = new VehicleDynamics.ComponentBasedModel.WindshieldConfig();
+    }
+
+    /// <summary>
+    /// The rain and fog that the windshield put on the glass.
+    /// </summary>
+    private static string GlassState(IUserVehicle vehicle)
+    {
+        if (vehicle.Dynamics.GetInteriorComponent<VehicleDynamics.ComponentBasedModel.WindshieldComponent>() == null) return null;
+        var glass = vehicle.GetComponentInVehicle<VehicleMeshDescriptor>().mainSkinnedMesh.sharedMaterials[1];
+        return string.Format("glass rain {0:0.00} fog {1:0}", glass.GetFloat("_RainDropIntensity"), glass.GetFloat("_Vaho"));
     }
 
     /// <summary>

@@ -70,6 +70,20 @@ public class ExerciseStartTests
     }
 
     [Fact]
+    public void TheWindshieldPutsTheRainOnTheGlassAsStrongAsItsIntensityAndTakesItOffWhenTheWeatherChanges()
+    {
+        var sim = StartOn("RainyDusk");
+        EngineHost.RunFrames(60);
+        var glass = sim.Resolve<IVehicleService>().MainVehicle.GetComponentInVehicle<VehicleMeshDescriptor>().mainSkinnedMesh.sharedMaterials[1];
+        Assert.Equal(2f / 3f, glass.GetFloat("_RainDropIntensity"));
+
+        ReInput.SetButton((int)Action.CYCLEWEATHER, true);
+        EngineHost.RunFrame();
+
+        Assert.Equal(0f, glass.GetFloat("_RainDropIntensity"));
+    }
+
+    [Fact]
     public void EachWeatherSetsItsShadersByItsIntensityAndTheSceneryHasItsShadowAndPostProcessing()
     {
         var sim = StartOn("SnowClearing");

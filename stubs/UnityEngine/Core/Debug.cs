@@ -13,6 +13,7 @@ namespace UnityEngine
         public static void LogError(object message) => Write(LogType.Error, message);
         public static void LogError(object message, Object context) => Write(LogType.Error, message);
         public static void LogException(Exception exception) => Write(LogType.Exception, exception.GetType().Name + ": " + exception.Message, exception.StackTrace);
+        public static void LogException(Exception exception, Object context) => LogException(exception);
         public static void LogAssertion(object message) => Write(LogType.Assert, message);
 
         public static void DrawRay(Vector3 start, Vector3 dir, Color color) { }

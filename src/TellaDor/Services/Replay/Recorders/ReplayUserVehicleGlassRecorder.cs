@@ -1,7 +1,7 @@
 namespace TellaDor.Services.Replay
 {
     /// <summary>
-    /// Would record the user vehicle's windshield glass (broken, mud, rain, wiper traces); the windshield component (WindshieldComponent) is not built: it needs the glass shader helpers; VehicleGlassSync holds only its network struct, so it finds nothing to record.
+    /// Would record the user vehicle's windshield glass (broken, mud, rain, wiper traces); VehicleGlassSync, which would hold the windshield component's state, holds only its network struct, so it finds nothing to record.
     /// </summary>
     public class ReplayUserVehicleGlassRecorder : ReplayNoComponentRecorder
     {
