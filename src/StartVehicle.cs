@@ -84,6 +84,7 @@ public static partial class StartVehicle
         VehicleLog.AddProbe(SpeedControlState);
         VehicleLog.AddProbe(MotionPlatformState);
         VehicleLog.AddProbe(GlassState);
+        VehicleLog.AddProbe(ColourMaskState);
         AddTruck(database, pieces);
         AddBus(database, pieces);
         AddSnowPlough(database, pieces);
@@ -309,12 +310,15 @@ public static partial class StartVehicle
     }
 
     /// <summary>
-    /// The model's body mesh and its rainy windshield glass, which the mesh descriptor names.
+    /// The model's body mesh, its paint a colour mask (red) that its material descriptor's creator
+    /// turns on, and its rainy windshield glass, which the mesh descriptor names.
     /// </summary>
     private static void AddGlass(GameObject model)
     {
         var body = Part(model, "Body", Vector3.zero).AddComponent<SkinnedMeshRenderer>();
         body.sharedMaterials = new[] { new Material(Shader.Find("Standard")), new Material(Shader.Find("CustomShaders/Vehicles/Windshield")) };
+        body.sharedMaterials[0].SetColor(Assets.Shaders.ShaderConst.ColorMask0, Color.red);
+        body.gameObject.AddComponent<MaterialDescriptor>();
         model.AddComponent<VehicleMeshDescriptor>().mainSkinnedMesh = body;
     }
 
@@ -324,6 +328,16 @@ public static partial class StartVehicle
     private static void AddWindshield(GameObject physics)
     {
         physics.AddComponent<VehicleDynamics.ComponentBasedModel.WindshieldComponent>()._windshieldConfig = new VehicleDynamics.ComponentBasedModel.WindshieldConfig();
+    }
+
+    /// <summary>
+    /// Whether the body's paint shows its colour mask, which the model's material creator turns on.
+    /// </summary>
+    private static string ColourMaskState(IUserVehicle vehicle)
+    {
+        var creator = vehicle.GetComponentInVehicle<TellaDor.Graphics.MaterialCreator>();
+        if (creator == null) return null;
+        return "body colour mask " + OnOff(creator.GetComponent<Renderer>().sharedMaterials[0].IsKeywordEnabled(Assets.Shaders.ShaderConst.ColorMaskPragma));
     }
 
     /// <summary>

@@ -64,6 +64,16 @@ public class VehicleTests
         controller.SendMessage("OnCollisionEnter", new Collision(wall, Vector3.back, Vector3.zero));
         Assert.Same(wall, collision.LastContactedCollider);
     }
+
+    [Fact]
+    public void TheUserVehiclesPaintShowsItsColourMask()
+    {
+        var sim = Simulation.Start();
+        EngineHost.RunFrames(3);
+        var body = sim.Resolve<IVehicleService>().MainVehicle.GetComponentInVehicle<TellaDor.Graphics.MaterialCreator>().GetComponent<Renderer>();
+
+        Assert.True(body.sharedMaterials[0].IsKeywordEnabled("COLOR_MASK"));
+    }
 }
 
 public class DataBusTests

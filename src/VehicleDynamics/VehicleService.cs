@@ -119,6 +119,7 @@ namespace VehicleDynamics
                 GameObject model = vehicleFactory.InstantiateGraphics();
                 TransformUtils.AddChildAndResetItsLocalPositionAndRotation(physics.transform, model.transform);
                 mainVehicle.Model3D = model;
+                new Assets.tellador.platform.VehicleDynamics.Scripts.User_Vehicle_Behaviours.ColorMaskHandler(model).Create();
                 CargoManager cargo = vehicleFactory.InstantiateCargo();
                 if (cargo != null) TransformUtils.AddChildAndResetItsLocalPositionAndRotation(physics.transform, cargo.transform);
 

@@ -38,6 +38,7 @@ namespace UnityEngine
 
         public void EnableKeyword(string keyword) => keywords.Add(keyword);
         public void DisableKeyword(string keyword) => keywords.Remove(keyword);
+        public bool IsKeywordEnabled(string keyword) => keywords.Contains(keyword);
 
         public void SetOverrideTag(string tag, string val) => tags[tag] = val;
         public void SetPass(int pass) { }
