@@ -25,6 +25,7 @@ public static partial class StartHud
     public const string InGameScreen = "InGameScreen";
     public const string LiftDashboard = "LiftDashboard";
     public const string InstructorScreen = "InstructorScreen";
+    public const string ResultsScreen = "ResultsScreen";
 
     /// <summary>
     /// The vehicle families whose panels differ.
@@ -65,10 +66,12 @@ public static partial class StartHud
         private DiContainer container;
 
         [Inject]
-        private void Construct(IOrchestrator orchestrator, IGUIService guiService, GlobalOrchestratorFromList globalOrchestrator, DiContainer sceneContainer)
+        private void Construct(IOrchestrator orchestrator, IGUIService guiService, GlobalOrchestratorFromList globalOrchestrator, DiContainer sceneContainer, ExerciseTimeManager clock)
         {
             gui = guiService;
             container = sceneContainer;
+            // A limited exercise whose time runs out goes on to its results.
+            clock.OnExerciseCompleted += () => gui.ChangeScreen(ResultsScreen);
             orchestrator.OnLoadStart += () =>
             {
                 var data = ScriptableObject.CreateInstance<GlobalOrchestratorScreenData>();
@@ -103,6 +106,30 @@ public static partial class StartHud
         loadingScreen.labelInformation = Label(loading, "Information");
         NewScreen<HSCR_LiftDashboard>(LiftDashboard);
         NewScreen<HSCR_InstructorScreen>(InstructorScreen);
+        RegisterResultsScreen();
+    }
+
+    /// <summary>
+    /// The results screen: the exercise's vehicle, scene and session time, its security and
+    /// efficiency error counts, and the highlighted result's title, text and icons.
+    /// </summary>
+    private static void RegisterResultsScreen()
+    {
+        var screen = NewScreen<HSCR_ResultsScreen>(ResultsScreen);
+        var description = Child(screen, "ParamDescription").AddComponent<HDES_ResultsParamDescription>();
+        var root = description.gameObject;
+        description.DescriptionRoot = root;
+        description.DescriptionRowHeaderLabel = Label(root, "Vehicle");
+        description.DescriptionsRowSceneText = Label(root, "Scene");
+        description.DescriptionsRowExerciseTimeText = Label(root, "SessionTime");
+        description.ParamTitle = Label(root, "Title");
+        description.ParamDescription = Label(root, "Description");
+        description.ParamSprite = Lamp(root, "Icon");
+        description.ParamMiniSprite = Lamp(root, "MiniIcon");
+        description.SecurityErrorImage = Lamp(root, "SecurityIcon");
+        description.SecurityErrorText = Label(root, "SecurityErrors");
+        description.EfficiencyErrorImage = Lamp(root, "EfficiencyIcon");
+        description.EfficiencyErrorText = Label(root, "EfficiencyErrors");
     }
 
     /// <summary>

@@ -123,6 +123,20 @@ public class HudScreenTests
     }
 
     [Fact]
+    public void WhenTheExercisesTimeRunsOutTheResultsScreenShowsItsVehicleSceneTimeAndErrorCounts()
+    {
+        var sim = StartHud(("Configuration_Exercise", "RainyDusk"));
+        EngineHost.RunFrames(3);
+        LimitExercise(sim, 1);
+        EngineHost.RunFrames(60);
+
+        Assert.Equal(global::StartHud.ResultsScreen, CurrentScreen(sim));
+        var results = Screen(sim, global::StartHud.ResultsScreen).GetComponentInChildren<HDES_ResultsParamDescription>();
+        Assert.Equal(("CAR", "CIRCUIT", "30 MIN"), (results.DescriptionRowHeaderLabel.text, results.DescriptionsRowSceneText.text, results.DescriptionsRowExerciseTimeText.text));
+        Assert.Equal(("x0", "x0"), (results.SecurityErrorText.text, results.EfficiencyErrorText.text));
+    }
+
+    [Fact]
     public void TheInGameScreenShowsTheCarsSpeedGearAndLampsTheSpeedingFaultAndTheTimeLeft()
     {
         var sim = StartHud();

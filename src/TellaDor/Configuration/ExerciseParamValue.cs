@@ -13,6 +13,10 @@ namespace TellaDor.Configuration
         [XmlAttribute("title")]
         public string Title { get; set; }
 
+        /// <summary>The sprite the value is shown with, in the common atlas.</summary>
+        [XmlAttribute("icon")]
+        public string Icon { get; set; }
+
         /// <summary>The localisation key the value is shown as.</summary>
         [XmlAttribute("showValueAs")]
         public string ShowValueAs { get; set; }

@@ -24,6 +24,11 @@ namespace TellaDor.Configuration
         public ParamDB OriginalSimParametersDB { get; private set; } = new ParamDB();
 
         /// <summary>
+        /// The exercise's results by key, the file's ResultsParameters.
+        /// </summary>
+        public ResultsParamDB ResultsParametersDB { get; private set; } = new ResultsParamDB();
+
+        /// <summary>
         /// The product's exercise templates by id; ProductExercises lists their ids in the file's order.
         /// </summary>
         public Dictionary<string, ExerciseTemplate> ExerciseTemplatesDB { get; } = new Dictionary<string, ExerciseTemplate>();
@@ -47,6 +52,12 @@ namespace TellaDor.Configuration
             {
                 var serializer = new XmlSerializer(typeof(ParamDB), new XmlRootAttribute("SimParameters"));
                 using (var reader = db.CreateReader()) configuration.OriginalSimParametersDB = (ParamDB)serializer.Deserialize(reader);
+            }
+            var results = document.Root.Element("ResultsParameters");
+            if (results != null)
+            {
+                var serializer = new XmlSerializer(typeof(ResultsParamDB), new XmlRootAttribute("ResultsParameters"));
+                using (var reader = results.CreateReader()) configuration.ResultsParametersDB = (ResultsParamDB)serializer.Deserialize(reader);
             }
             var templates = document.Root.Element("ExerciseTemplates");
             if (templates != null)

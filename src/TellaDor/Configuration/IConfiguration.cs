@@ -11,6 +11,7 @@ namespace TellaDor.Configuration
         bool IsOtherSimulatorInstanceRunning { get; }
         T GetSetting<T>();
         ParamDB OriginalSimParametersDB { get; }
+        ResultsParamDB ResultsParametersDB { get; }
         System.Collections.Generic.Dictionary<string, ExerciseTemplate> ExerciseTemplatesDB { get; }
         System.Collections.Generic.List<string> ProductExercises { get; }
         System.Collections.Generic.List<string> ProductWeathers { get; }

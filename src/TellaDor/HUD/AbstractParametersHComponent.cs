@@ -1,3 +1,7 @@
+using TellaDor.Configuration;
+using TellaDor.Services;
+using Zenject;
+
 namespace TellaDor.HUD
 {
     /// <summary>
@@ -5,6 +9,12 @@ namespace TellaDor.HUD
     /// </summary>
     public abstract class AbstractParametersHComponent : AbstractHComponent
     {
+        [Inject]
+        protected IConfiguration _configuration;
+        [Inject]
+        protected IContextService _context;
+        protected ResultsParamDB _resultDB;
+
         /// <summary>
         /// Keeps the values chosen on the component before the exercise is accepted.
         /// </summary>
