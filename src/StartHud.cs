@@ -70,8 +70,8 @@ public static partial class StartHud
         {
             gui = guiService;
             container = sceneContainer;
-            // A limited exercise whose time runs out goes on to its results.
-            clock.OnExerciseCompleted += () => gui.ChangeScreen(ResultsScreen);
+            // On the trainee station a limited exercise whose time runs out goes on to its results.
+            clock.OnExerciseCompleted += () => { if (!SimMode.IsInstructorMode() && !SimMode.IsReplayMode()) gui.ChangeScreen(ResultsScreen); };
             orchestrator.OnLoadStart += () =>
             {
                 var data = ScriptableObject.CreateInstance<GlobalOrchestratorScreenData>();
