@@ -1,4 +1,4 @@
-// The host's input script: timed button, axis and key values (the mouse's buttons Mouse0-Mouse6 among the keys), clicks on IMGUI controls by label (or on objects by name), pointer presses on named UI objects, texts typed into named input fields and the pointer's position, applied to the input, IMGUI and UI stand-ins at the start of the frame whose time reaches them.
+// The host's input script: timed button, axis and key values (the mouse's buttons Mouse0-Mouse6 among the keys), clicks on IMGUI controls by label (or on objects by name), values set into IMGUI sliders and text fields, pointer presses on named UI objects, texts typed into named input fields and the pointer's position, applied to the input, IMGUI and UI stand-ins at the start of the frame whose time reaches them.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -14,7 +14,7 @@ public sealed class InputScript
     private readonly List<(float time, System.Action apply)> steps = new List<(float, System.Action)>();
     private int next;
 
-    /// <summary>Lines: "time button action 0|1", "time axis action value", "time key key 0|1" (a Rewired keyboard key, or Mouse0-Mouse6), "time click label" (the rest of the line), "time press object position", "time mouse x y" (the pointer's screen position, in pixels from the bottom left), "time type field text" (the rest of the line); '#' starts a comment.</summary>
+    /// <summary>Lines: "time button action 0|1", "time axis action value", "time key key 0|1" (a Rewired keyboard key, or Mouse0-Mouse6), "time click label" (the rest of the line), "time press object position", "time mouse x y" (the pointer's screen position, in pixels from the bottom left), "time type field text" (the rest of the line), "time set control = value" (an IMGUI slider, text field or text area); '#' starts a comment.</summary>
     public static InputScript Load(string path)
     {
         var script = new InputScript();
@@ -29,6 +29,15 @@ public sealed class InputScript
             {
                 var label = line.Substring(line.IndexOf("click", parts[0].Length, StringComparison.Ordinal) + 5).Trim();
                 script.steps.Add((float.Parse(parts[0], CultureInfo.InvariantCulture), () => GUIHost.Click(label)));
+                continue;
+            }
+            if (parts.Length > 2 && parts[1] == "set")
+            {
+                var rest = line.Substring(line.IndexOf("set", parts[0].Length, StringComparison.Ordinal) + 3);
+                int eq = rest.IndexOf('=');
+                if (eq < 0) throw new FormatException(path + ":" + number + ": expected <time> set <control> = <value>");
+                string control = rest.Substring(0, eq).Trim(), text = rest.Substring(eq + 1).Trim();
+                script.steps.Add((float.Parse(parts[0], CultureInfo.InvariantCulture), () => GUIHost.Set(control, text)));
                 continue;
             }
             if (parts.Length > 3 && parts[1] == "type")

@@ -219,10 +219,10 @@ public static class StartCameras
         foreach (var (id, order, config, position) in new[] { ("RearViewLeft", 0, "Exterior", new Vector3(-1f, 1.1f, 0.8f)),
             ("RearViewRight", 1, "Exterior", new Vector3(1f, 1.1f, 0.8f)), ("RearViewCenter", 2, "Interior", new Vector3(0f, 1.4f, 0.6f)) })
         {
-            var glass = MirrorMesh(model, id + "_bn");
+            var glass = MirrorMesh(model, id + "_bn", position);
             glass.sharedMaterials = new[] { new Material(Shader.Find("CustomShaders/DefaultUnlit")) };
             selection.rearviewsObjects.Add(glass);
-            var highlight = MirrorMesh(model, "Selection_" + id);
+            var highlight = MirrorMesh(model, "Selection_" + id, position);
             highlight.gameObject.SetActive(false);
             selection.selectionRearviews.Add(highlight);
 
@@ -237,10 +237,11 @@ public static class StartCameras
         }
     }
 
-    private static SkinnedMeshRenderer MirrorMesh(GameObject model, string name)
+    private static SkinnedMeshRenderer MirrorMesh(GameObject model, string name, Vector3 position)
     {
         var mesh = new GameObject(name).AddComponent<SkinnedMeshRenderer>();
         mesh.transform.SetParent(model.transform, false);
+        mesh.transform.localPosition = position;
         return mesh;
     }
 

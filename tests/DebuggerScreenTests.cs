@@ -70,17 +70,47 @@ public class DebuggerScreenTests
     }
 
     [Fact]
-    public void ThePositionsToolListsTheCarsThreeMirrors()
+    public void ThePositionsToolListsTheCarsThreeMirrorsAndWritesTheLeftOneMoved()
     {
         Simulation.Start();
         ShowPanel();
+        var left = GameObject.Find("RearViewLeft_bn").transform;
+        Assert.Equal(Object.FindObjectsOfType<RearviewDescriptor>().Single(m => m.name == "RearViewLeft").transform.position, left.position);
 
         GUIHost.Click("Services");
         GUIHost.Click("RearviewsPosition");
         EngineHost.RunFrames(3);
+        GUIHost.Set("RearViewLeft/Position/x", "-1.25");
+        GUIHost.Click("Write To File");
+        EngineHost.RunFrames(3);
 
         var names = GUIHost.LastPass.SkipWhile(l => l != "== RearviewPositions ==").Where(l => l.StartsWith("  RearView")).ToArray();
         Assert.Equal(new[] { "  RearViewLeft", "  RearViewRight", "  RearViewCenter" }, names);
+        var file = System.IO.File.ReadAllLines(Application.dataPath + "/../Temp/CameraAndRearviews.csv");
+        Assert.Equal(new[] { "RearViewLeft_bn", "Local Position;-1.25;1.1;0.8" }, file[1..3]);
+    }
+
+    [Fact]
+    public void ATypedShadowDistanceAndTheFogSliderReachTheSettingsAndTextThatIsNoNumberThrows()
+    {
+        var sim = Simulation.Start();
+        ShowPanel();
+        GUIHost.Click("Settings");
+        GUIHost.Click("QualitySettings");
+        GUIHost.Click("RenderSettings");
+        for (int i = 0; i < 5; i++) GUIHost.Click("▶");
+        int cascades = QualitySettings.shadowCascades;
+        EngineHost.RunFrames(8);
+
+        GUIHost.Set("Shadow Distance", "80");
+        GUIHost.Set("Fog Density", "0.05");
+        GUIHost.Set("Shadow Cascade", "four");
+        GUIHost.Click("Shadow Distance/Set");
+        EngineHost.RunFrames(4);
+
+        Assert.Equal((80f, 0.05f, cascades), (QualitySettings.shadowDistance, RenderSettings.fogDensity, QualitySettings.shadowCascades));
+        Assert.Contains("  Shadow Distance: 80  <80>  [Set]", GUIHost.LastPass);
+        Assert.Contains("FormatException: The input string 'four' was not in a correct format.", sim.Log);
     }
 
     [Fact]

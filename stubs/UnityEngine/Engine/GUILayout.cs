@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.GUILayout: automatic-layout controls record their texts for the pass (GUIHost, a horizontal group on one line) and report the click the host gave their label; values are handed back as given (engine stand-in, not the engine's code).
+// Stand-in for UnityEngine.GUILayout: automatic-layout controls record their texts for the pass (GUIHost, a horizontal group on one line) and report the click the host gave their label; a slider or text field hands back the value the host set for it, else the one given (engine stand-in, not the engine's code).
 namespace UnityEngine
 {
     public class GUILayout
@@ -12,10 +12,10 @@ namespace UnityEngine
         public static bool Button(string text, params GUILayoutOption[] options) => GUIHost.Button(text);
         public static bool Toggle(bool value, string text, params GUILayoutOption[] options) => GUIHost.Toggle(value, text);
         public static string TextField(string text, params GUILayoutOption[] options) => GUIHost.Field(text);
-        public static string TextField(string text, int maxLength, params GUILayoutOption[] options) => GUIHost.Field(text);
+        public static string TextField(string text, int maxLength, params GUILayoutOption[] options) => GUIHost.Field(text, maxLength);
         public static string TextArea(string text, params GUILayoutOption[] options) => GUIHost.Field(text);
-        public static float HorizontalSlider(float value, float leftValue, float rightValue, params GUILayoutOption[] options) => GUIHost.Slider(value);
-        public static float VerticalSlider(float value, float leftValue, float rightValue, params GUILayoutOption[] options) => GUIHost.Slider(value);
+        public static float HorizontalSlider(float value, float leftValue, float rightValue, params GUILayoutOption[] options) => GUIHost.Slider(value, leftValue, rightValue);
+        public static float VerticalSlider(float value, float leftValue, float rightValue, params GUILayoutOption[] options) => GUIHost.Slider(value, leftValue, rightValue);
         public static int Toolbar(int selected, string[] texts, params GUILayoutOption[] options) => GUIHost.Choice(selected, texts);
 
         public static void Space(float pixels) { }
