@@ -341,12 +341,14 @@ public static partial class StartVehicle
     }
 
     /// <summary>
-    /// The rain and fog that the windshield put on the glass.
+    /// The rain and fog that the windshield put on the glass; none once the model is gone (the
+    /// replay deletes the live model).
     /// </summary>
     private static string GlassState(IUserVehicle vehicle)
     {
-        if (vehicle.Dynamics.GetInteriorComponent<VehicleDynamics.ComponentBasedModel.WindshieldComponent>() == null) return null;
-        var glass = vehicle.GetComponentInVehicle<VehicleMeshDescriptor>().mainSkinnedMesh.sharedMaterials[1];
+        var mesh = vehicle.GetComponentInVehicle<VehicleMeshDescriptor>();
+        if (mesh == null || vehicle.Dynamics.GetInteriorComponent<VehicleDynamics.ComponentBasedModel.WindshieldComponent>() == null) return null;
+        var glass = mesh.mainSkinnedMesh.sharedMaterials[1];
         return string.Format("glass rain {0:0.00} fog {1:0}", glass.GetFloat("_RainDropIntensity"), glass.GetFloat("_Vaho"));
     }
 

@@ -17,7 +17,7 @@ using Action = TellaDor.Input.Actions.Action;
 
 public class ExerciseStartTests
 {
-    private static Simulation StartOn(string exercise, params (string key, string value)[] settings)
+    internal static Simulation StartOn(string exercise, params (string key, string value)[] settings)
     {
         // The mirrors' cameras are listed in a static list that finalizing a scene empties; the
         // scenes of earlier tests are never finalized, and the full environment walks the list.

@@ -16,9 +16,10 @@ public class ReplayTests
     /// service writes the replay. Gives its path and where the car was at the last step recorded
     /// (each step is recorded before the car moves in it).
     /// </summary>
-    private static (string path, Vector3 end) RecordDrive(int frames)
+    private static (string path, Vector3 end) RecordDrive(int frames, string exercise = null)
     {
-        var sim = Simulation.Start(("Configuration_ReplayPath", Directory.CreateTempSubdirectory().FullName));
+        var folder = ("Configuration_ReplayPath", Directory.CreateTempSubdirectory().FullName);
+        var sim = exercise == null ? Simulation.Start(folder) : ExerciseStartTests.StartOn(exercise, folder);
         sim.StartDriving();
         Rewired.ReInput.SetAxis(26, 1f);
         EngineHost.RunFrames(frames - 1);
@@ -43,6 +44,7 @@ public class ReplayTests
         var vehicle = replay.GraphicVehicles.Single().transform;
         Assert.Equal(1, sim.Resolve<IInfractionService>().Count(StartInfractions.SpeedLimitId));
         Assert.Contains(sim.Log, line => line.StartsWith("Infraction InfractionId: 5"));
+        Assert.DoesNotContain(sim.Log, line => line.StartsWith("NullReferenceException"));
 
         replay.StartReplay(0f);
         var positions = Enumerable.Range(0, 4).Select(_ => { EngineHost.RunFrames(25); return vehicle.position.z; }).ToList();
@@ -51,6 +53,20 @@ public class ReplayTests
 
         replay.RewindToIndex(1f);
         Assert.Equal(end, vehicle.position);
+    }
+
+    [Fact]
+    public void ADriveOnTheFullEnvironmentIsPlayedBackOnIt()
+    {
+        var path = RecordDrive(200, "RainyDusk").path;
+        var sim = ExerciseStartTests.StartOn("RainyDusk", ("Configuration_SimulatorMode", "Replay"), ("Configuration_ReplayFilePath", path));
+        Assert.True(sim.Resolve<IOrchestrator>().OrchestratorReady);
+        var replay = sim.Resolve<ReplaySceneService>();
+        var vehicle = replay.GraphicVehicles.Single().transform;
+        replay.StartReplay(0f);
+        var start = vehicle.position.x;
+        EngineHost.RunFrames(100);
+        Assert.True(vehicle.position.x < start - 5f);
     }
 
     [Fact]
