@@ -34,8 +34,15 @@ public static class StartReplay
         var installer = scene.AddComponent<ReplayInstaller>();
         installer.registryServicePrefab = registry.gameObject;
         installer.replayRecordServicePrefab = Prefab<ReplayRecordService>("ReplayRecordService");
+        var order = ServicesInitializationList.SceneInitializationOrder;
+        order.Remove(typeof(ISceneReplayService));
         if (SimMode.IsReplayMode() && ReplayFilePath() != null)
         {
+            // The replay deletes the live vehicle's model and makes the replay's vehicles, whose
+            // lights the environment takes: it starts once the vehicle is there and before the
+            // environment.
+            if (!order.Contains(typeof(VehicleDynamics.IVehicleService))) order.Add(typeof(VehicleDynamics.IVehicleService));
+            order.Add(typeof(ISceneReplayService));
             installer.replaySceneServicePrefab = Prefab<ReplaySceneService>("ReplaySceneService");
             OpenReplayFile(ReplayFilePath());
             AddReplayScreen();
