@@ -14,7 +14,7 @@ using Zenject;
 /// <summary>
 /// The training manager editor's scene, built in code as its scene and prefabs would hold it: the
 /// editor's camera (a fly camera), the editor's exercise and scene services,
-/// the main menu (add-item, locutions, exercise objects and wizard page buttons), the add-item
+/// the main menu (add-item, locutions, save, exercise objects and wizard page buttons), the add-item
 /// menu with its asset, LogSim asset, pallet, spawn point and trigger panels, the item prefabs
 /// with their option panels (name, enabled, move, turn, scale, delete), the user and traffic
 /// route panels, the dialog and the exercise wizard (general, goals, infractions and summary
@@ -80,6 +80,8 @@ public static partial class StartTrainingManager
         sceneContext.PostResolve += () =>
         {
             var container = sceneContext.Container;
+            // The folder the editor saves the exercise to, as the launcher names it.
+            container.Resolve<TrainingManagerEditorGlobalService>().ExercisePath = JALTALORMonoInstaller.Configuration.GetValue("Configuration_TMExercisePath");
             container.Resolve<IOrchestrator>().OnLoadComplete += () =>
             {
                 container.Resolve<TrainingManagerEditorCameraService>().Start();
@@ -132,6 +134,13 @@ public static partial class StartTrainingManager
         Set(editor.Menu, "developPanels", new List<GameObject> { locutions.LocutionsDialogInstance });
         Button("Add", editor.Menu.transform, () => editor.AddItem.EnablePanel(!editor.AddItem.PanelEnabled()));
         Button("Locutions", editor.Menu.transform, locutions.OpenLocutionsDialog);
+        Set(editor.Menu, "generalParams", pages[0].GetComponent<GlobalExerciseParamsController>());
+        Set(editor.Menu, "goalsConfig", pages[1].GetComponent<GoalsConfigController>());
+        Set(editor.Menu, "infractionsConfig", pages[2].GetComponent<InfractionsConfigController>());
+        Button("Save", editor.Menu.transform, () =>
+        {
+            if (!editor.Menu.SaveExercise()) Debug.Log("Training manager editor: exercise not saved, required fields missing, " + editor.Dialog.Message.text);
+        });
         foreach (var page in pages)
             Button(page.name.Replace("Page", ""), editor.Menu.transform, () => { foreach (var other in pages) other.Enabled = other == page; });
 

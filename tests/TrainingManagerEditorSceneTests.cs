@@ -8,9 +8,9 @@ using Xunit;
 
 public class TrainingManagerEditorSceneTests
 {
-    private static Simulation Editor() => Simulation.Start(("Product_Key", "TM"), ("Configuration_SimulatorMode", "TrainingManager"),
+    private static Simulation Editor(params (string, string)[] settings) => Simulation.Start(settings.Concat(new[] { ("Product_Key", "TM"), ("Configuration_SimulatorMode", "TrainingManager"),
         ("Configuration_TMBaseProduct", "Machinery"), ("Configuration_Country", "Default"),
-        ("Orchestrator_Plugins", "TellaDor.Services.Orchestrator.Plugins.ITMLoaderPlugin,TellaDor.Services.Orchestrator.Plugins.IServicesLoaderPlugin"));
+        ("Orchestrator_Plugins", "TellaDor.Services.Orchestrator.Plugins.ITMLoaderPlugin,TellaDor.Services.Orchestrator.Plugins.IServicesLoaderPlugin") }).ToArray());
 
     /// <summary>Clicks the objects of these names, one a frame, as the input script's click lines do.</summary>
     private static void Click(params string[] names)
@@ -115,6 +115,32 @@ public class TrainingManagerEditorSceneTests
         Assert.Equal("Cone slalom", Shown("summaryTitleText"));
         Assert.Equal(("reach_finish", "2"), (Shown("GoalsSection/goalsParent/SummaryRow(Clone)/Title"), Shown("GoalsSection/goalsParent/SummaryRow(Clone)/Repetitions")));
         Assert.Equal(("Collision", "3"), (Shown("InfractionsSection/infractionsParent/SummaryRow(Clone)/Title"), Shown("InfractionsSection/infractionsParent/SummaryRow(Clone)/Repetitions")));
+    }
+
+    [Fact]
+    public void TheMenusSaveWritesTheItemsGoalAndInfractionAndTheLocutionsAndRefusesAnEmptyDescription()
+    {
+        var folder = System.IO.Directory.CreateTempSubdirectory().FullName + "/ConeSlalom";
+        var sim = Editor(("Configuration_TMExercisePath", folder));
+        Click("Assets", "Cone", "Indication", "Close");
+        Type("Title", "Cone slalom");
+        Click("Save");
+        Assert.False(System.IO.Directory.Exists(folder));
+        Type("Description", "To the finish");
+        Click("Goals");
+        Type("GoalTitle", "reach_finish");
+        Type("Repetitions", "2");
+        Click("EditGoal", "Infractions");
+        Type("Points", "3");
+        Click("EditInfraction", "Save");
+
+        Assert.Equal(new[] { "exercise not saved, required fields missing, locution_1586 Locution_1188.", "exercise saved at " + folder }, EditorLog(sim).Skip(3));
+        var exercise = System.IO.File.ReadAllText(folder + "/exercise.xml");
+        Assert.Contains("name=\"Cone_1\"", exercise);
+        Assert.Contains("name=\"Indication_2\"", exercise);
+        Assert.Contains("<goal alias=\"reach_finish\" repetitions=\"2\" />", exercise);
+        Assert.Contains("<infraction id=\"1\" points=\"3\" />", exercise);
+        Assert.Contains("<locution alias=\"main_desc\" text=\"To the finish\" />", System.IO.File.ReadAllText(folder + "/locutions.xml"));
     }
 
     [Fact]

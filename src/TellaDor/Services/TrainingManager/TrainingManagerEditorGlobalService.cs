@@ -1,7 +1,9 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using TrainingManager;
+using UnityEngine;
 
 namespace TellaDor.Services.TrainingManager
 {
@@ -45,7 +47,7 @@ namespace TellaDor.Services.TrainingManager
         public IExerciseTemplate Exercise => exercise;
 
         /// <summary>
-        /// The exercise's folder, which holds its scripts.
+        /// The exercise's folder, which holds its file, its locutions and its scripts.
         /// </summary>
         public string ExercisePath { get; set; }
 
@@ -140,6 +142,17 @@ namespace TellaDor.Services.TrainingManager
         public string[] GetParamValues(string key)
         {
             return Configuration.OriginalSimParametersDB.GetParamByID(key)?.Values.Select(v => v.Value).ToArray();
+        }
+
+        /// <summary>
+        /// Writes the training manager exercise and its locutions into the exercise's folder.
+        /// </summary>
+        public void SaveExercise()
+        {
+            Directory.CreateDirectory(ExercisePath);
+            TmExercise.SaveFile(Tm, Path.Combine(ExercisePath, "exercise.xml"));
+            TMExerciseLocutions.SaveFile(locutions, Path.Combine(ExercisePath, "locutions.xml"));
+            Debug.Log("Training manager editor: exercise saved at " + ExercisePath);
         }
 
         public void SetTrainingManagerEvaluationMode(bool objectives, bool points, bool evaluation)
