@@ -108,6 +108,24 @@ public class VehicleFamilyTests
         Assert.False(engine.IsWorking());
     }
 
+    [Fact]
+    public void TheMotorGradersEngineRunsOnWhileItsArticulationGoesOutAndBack()
+    {
+        var (_, grader) = Start("MotorGrader");
+        var engine = grader.Dynamics.GetInteriorComponent<IEngine>();
+        ReInput.SetButton(32, true);
+        ReInput.SetButton(30, true);
+        Press(31);
+        ReInput.SetAxis(540, 1f);
+        EngineHost.RunFrames(50);
+        ReInput.SetAxis(540, 0f);
+        EngineHost.RunFrames(50);
+        Assert.True(engine.IsWorking());
+        ReInput.SetButton(30, false);
+        EngineHost.RunFrames(2);
+        Assert.False(engine.IsWorking());
+    }
+
     [Theory]
     [InlineData("Motorbike")]
     [InlineData("Scooter")]
