@@ -89,8 +89,13 @@ public static class StartTraffic
         var model = NewPrefab(name + "Model3D");
         model.AddComponent<JALTALORTrafficVehicleGraphicsDescriptor>().ChasisRenderer = model.AddComponent<MeshRenderer>();
         AddWheels(model, name, front, back);
+        // The pieces stand out of sight, where the scenery keeps its unused assets, so that a new
+        // car comes out there and not on the road until the spawner places it.
         foreach (var piece in new[] { root, physics, model })
+        {
+            piece.transform.position = new Vector3(5000f, 5000f, 5000f);
             Resources.Register(piece.name.ToBundlePrefabString(), piece);
+        }
 
         return new TrafficVehiclePieceCollection
         {

@@ -108,6 +108,7 @@ public class TownTrafficTests
         var first = new CoroutineResult<TSTrafficAI>();
         coroutines.StartCoroutine(service, service.SpawnTrafficEntity(VehicleFactory.TrafficVehicleInfo.Id.Golf, 1, first));
         EngineHost.RunFrames(3);
+        Assert.Equal(0, sim.Resolve<IInfractionService>().Count(InfractionId.Collision));
         Assert.True(first.result.gameObject.activeSelf);
         Assert.True(Vector3.Distance(new Vector3(-3.5f, 0f, 460f), first.result.transform.position) < 0.1f);
 
