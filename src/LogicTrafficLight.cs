@@ -13,7 +13,8 @@ public class LogicTrafficLight : MonoBehaviour
 
     [SerializeField] private float _greenTime = 20f;
     [SerializeField] private float _yellowTime = 3f;
-    [SerializeField] private float _redTime = 20f;
+    // Red lasts the other street's green and yellow: the junction's two streets take turns.
+    [SerializeField] private float _redTime = 23f;
 
     /// <summary>
     /// Seconds left in the light that is on.
@@ -21,21 +22,25 @@ public class LogicTrafficLight : MonoBehaviour
     public float currentTime;
 
     private GraphicTrafficLight _graphic;
-    private TSTrafficLight.LightType _light = TSTrafficLight.LightType.Green;
+    [SerializeField] private TSTrafficLight.LightType _light = TSTrafficLight.LightType.Green;
 
     /// <summary>
-    /// The light starts green, for its whole green time.
+    /// The light starts with the light it is set to (green, or red on a cross street), for that
+    /// light's whole time.
     /// </summary>
     private void Awake()
     {
-        currentTime = _greenTime;
+        currentTime = TimeOf(_light);
     }
 
     public void InitializeTrafficLight(GraphicTrafficLight graphic)
     {
         _graphic = graphic;
-        SetLight(_light, _greenTime);
+        SetLight(_light, TimeOf(_light));
     }
+
+    private float TimeOf(TSTrafficLight.LightType light) =>
+        light == TSTrafficLight.LightType.Red ? _redTime : light == TSTrafficLight.LightType.Yellow ? _yellowTime : _greenTime;
 
     /// <summary>
     /// The light that is on, as its number.

@@ -174,8 +174,8 @@ public static class StartTraffic
         var junction = new GameObject("Junction");
         junction.transform.SetParent(network.transform, false);
         userLane.trafficLight = right.trafficLight = TrafficLight(junction, 0, new Vector3(3f, 0f, 198f));
-        TrafficLight(junction, 1, new Vector3(-8f, 0f, 203f));
-        TrafficLight(junction, 2, new Vector3(8f, 0f, 207f));
+        TrafficLight(junction, 1, new Vector3(-8f, 0f, 203f), TSTrafficLight.LightType.Red);
+        TrafficLight(junction, 2, new Vector3(8f, 0f, 207f), TSTrafficLight.LightType.Red);
         oncoming.trafficLight = TrafficLight(junction, 3, new Vector3(-3f, 0f, 212f));
 
         var traffic = ScriptableObject.CreateInstance<TrafficSetting>();
@@ -219,9 +219,10 @@ public static class StartTraffic
 
     /// <summary>
     /// A traffic light of the junction: its network light, its lamps (red, yellow, green, the
-    /// order of the light's states), its barrier and its logic, which runs the cycle.
+    /// order of the light's states), its barrier and its logic, which runs the cycle from the
+    /// light it starts with (the main road's green, the cross street's red).
     /// </summary>
-    private static TSTrafficLight TrafficLight(GameObject junction, int id, Vector3 position)
+    private static TSTrafficLight TrafficLight(GameObject junction, int id, Vector3 position, TSTrafficLight.LightType start = TSTrafficLight.LightType.Green)
     {
         var light = new GameObject("TrafficLight" + id);
         light.transform.SetParent(junction.transform, false);
@@ -241,6 +242,7 @@ public static class StartTraffic
         logic.tsTrafficLight = networkLight;
         logic.greenLight = halo.transform.Find("Green").gameObject;
         logic.barrier = barrier;
+        StartScene.Serialize(logic, "_light", start);
         return networkLight;
     }
 

@@ -173,19 +173,32 @@ public class TownTrafficTests
     }
 
     [Fact]
+    public void TheJunctionsCrossStreetIsRedWhileTheMainRoadIsGreenAndTheyTakeTurns()
+    {
+        StartInTown();
+        EngineHost.RunFrames(5);
+        var lights = Object.FindObjectsOfType<LogicTrafficLight>();
+        TSTrafficLight.LightType[] States() => lights.OrderBy(l => l._id).Select(l => l.tsTrafficLight.lightState).ToArray();
+        var (green, red) = (TSTrafficLight.LightType.Green, TSTrafficLight.LightType.Red);
+        Assert.Equal(new[] { green, red, red, green }, States());
+        EngineHost.RunFrames(1200);
+        Assert.Equal(new[] { red, green, green, red }, States());
+    }
+
+    [Fact]
     public void ALightsStateFromTheServerIsShownByThatLight()
     {
         var sim = StartInTown();
         EngineHost.RunFrames(5);
         var light = Object.FindObjectsOfType<LogicTrafficLight>().Single(l => l._id == 1);
-        Assert.Equal((int)TSTrafficLight.LightType.Green, light.LightOn());
+        Assert.Equal((int)TSTrafficLight.LightType.Red, light.LightOn());
 
         var network = sim.Resolve<INetworkService>();
-        var state = new TrafficLightNetMessage { trafficLightId = 1, lightOn = (int)TSTrafficLight.LightType.Red, timer = 7, rotX = 80 };
+        var state = new TrafficLightNetMessage { trafficLightId = 1, lightOn = (int)TSTrafficLight.LightType.Green, timer = 7, rotX = 80 };
         sim.Resolve<INetworkMessageService>().ServerSendMessageToClient(network.Connection, NetMessageType.TRAFFICLIGHT_INFO, state);
-        Assert.Equal(TSTrafficLight.LightType.Red, light.tsTrafficLight.lightState);
+        Assert.Equal(TSTrafficLight.LightType.Green, light.tsTrafficLight.lightState);
         Assert.Equal(7f, light.currentTime);
-        Assert.False(light.greenLight.activeSelf);
+        Assert.True(light.greenLight.activeSelf);
         Assert.Equal(80f, light.barrier.transform.localEulerAngles.x, 3);
     }
 }

@@ -1,4 +1,4 @@
-// Stand-in for the iTS traffic system's TSTrafficLight: its light colours and the state it is set to (traffic package stand-in, not the package's code).
+// Stand-in for the iTS traffic system's TSTrafficLight: its light colours and the state it is set to, logged when it changes (traffic package stand-in, not the package's code).
 using UnityEngine;
 
 public class TSTrafficLight : MonoBehaviour
@@ -18,6 +18,7 @@ public class TSTrafficLight : MonoBehaviour
 
     public void SetState(LightType state)
     {
+        if (state != lightState) Debug.Log($"[Traffic light] {Time.time:0.00} s {name} {state}");
         lightState = state;
     }
 }
