@@ -16,11 +16,9 @@ public class TrafficInput : BasicPIInputProxy
 
     protected override void Init()
     {
-        suspiciousVehicleAction = () =>
-        {
-            Debug.Log("Traffic event: roadside charge (" + TArmyExplosionEvents.suspiciousVehicle + ")");
-            trafficService.SpawnArmyExplosionEventByDifficulty(TArmyExplosionEvents.suspiciousVehicle, TDifficulty.Medium);
-        };
+        suspiciousVehicleAction = () => trafficService.SpawnArmyExplosionEventByDifficulty(TArmyExplosionEvents.suspiciousVehicle, TDifficulty.Medium);
+        // Logged once the service has placed the charge (it places none without army events).
+        trafficService.OnArmyExplosionSpawned += placed => Debug.Log("Traffic event: roadside charge (" + placed + ")");
     }
 
     protected override bool IsReady()

@@ -173,6 +173,17 @@ public class TownTrafficTests
     }
 
     [Fact]
+    public void WithoutArmyEventsTheInstructorsRoadsideChargeEventPlacesAndLogsNoCharge()
+    {
+        var sim = StartInTown();
+        EngineHost.RunFrames(5);
+        Rewired.ReInput.SetButton((int)TellaDor.Input.Actions.Action.SUSPICIOUSVEHICLEIED, true);
+        EngineHost.RunFrames(2);
+        Assert.Null(Object.FindObjectOfType<ArmyExplosionEvent>());
+        Assert.DoesNotContain(sim.Log, line => line.StartsWith("Traffic event: roadside charge"));
+    }
+
+    [Fact]
     public void TheJunctionsCrossStreetIsRedWhileTheMainRoadIsGreenAndTheyTakeTurns()
     {
         StartInTown();

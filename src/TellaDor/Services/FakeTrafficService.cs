@@ -17,6 +17,7 @@ namespace TellaDor.Services
         public event ServiceReady OnServiceReady;
         public event ServiceInitializationFailed OnServiceFailed;
         public event Action<float> OnTrafficIntensityChanged;
+        public event Action<TArmyExplosionEvents> OnArmyExplosionSpawned;
 #pragma warning restore 67
 
         public void GetPositionRelativeToUserVehicle(float distance, out Vector3? position, out Quaternion? rotation)

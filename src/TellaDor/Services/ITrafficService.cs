@@ -50,5 +50,6 @@ namespace TellaDor.Services
         TSMainManager TsMainManager { get; }
 
         event Action<float> OnTrafficIntensityChanged;
+        event Action<TArmyExplosionEvents> OnArmyExplosionSpawned;
     }
 }
