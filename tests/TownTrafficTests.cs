@@ -108,6 +108,7 @@ public class TownTrafficTests
         var first = new CoroutineResult<TSTrafficAI>();
         coroutines.StartCoroutine(service, service.SpawnTrafficEntity(VehicleFactory.TrafficVehicleInfo.Id.Golf, 1, first));
         EngineHost.RunFrames(3);
+        Assert.Equal(0, sim.Resolve<IInfractionService>().Count(InfractionId.Collision));
         Assert.True(first.result.gameObject.activeSelf);
         Assert.True(Vector3.Distance(new Vector3(-3.5f, 0f, 460f), first.result.transform.position) < 0.1f);
 
@@ -172,19 +173,43 @@ public class TownTrafficTests
     }
 
     [Fact]
+    public void WithoutArmyEventsTheInstructorsRoadsideChargeEventPlacesAndLogsNoCharge()
+    {
+        var sim = StartInTown();
+        EngineHost.RunFrames(5);
+        Rewired.ReInput.SetButton((int)TellaDor.Input.Actions.Action.SUSPICIOUSVEHICLEIED, true);
+        EngineHost.RunFrames(2);
+        Assert.Null(Object.FindObjectOfType<ArmyExplosionEvent>());
+        Assert.DoesNotContain(sim.Log, line => line.StartsWith("Traffic event: roadside charge"));
+    }
+
+    [Fact]
+    public void TheJunctionsCrossStreetIsRedWhileTheMainRoadIsGreenAndTheyTakeTurns()
+    {
+        StartInTown();
+        EngineHost.RunFrames(5);
+        var lights = Object.FindObjectsOfType<LogicTrafficLight>();
+        TSTrafficLight.LightType[] States() => lights.OrderBy(l => l._id).Select(l => l.tsTrafficLight.lightState).ToArray();
+        var (green, red) = (TSTrafficLight.LightType.Green, TSTrafficLight.LightType.Red);
+        Assert.Equal(new[] { green, red, red, green }, States());
+        EngineHost.RunFrames(1200);
+        Assert.Equal(new[] { red, green, green, red }, States());
+    }
+
+    [Fact]
     public void ALightsStateFromTheServerIsShownByThatLight()
     {
         var sim = StartInTown();
         EngineHost.RunFrames(5);
         var light = Object.FindObjectsOfType<LogicTrafficLight>().Single(l => l._id == 1);
-        Assert.Equal((int)TSTrafficLight.LightType.Green, light.LightOn());
+        Assert.Equal((int)TSTrafficLight.LightType.Red, light.LightOn());
 
         var network = sim.Resolve<INetworkService>();
-        var state = new TrafficLightNetMessage { trafficLightId = 1, lightOn = (int)TSTrafficLight.LightType.Red, timer = 7, rotX = 80 };
+        var state = new TrafficLightNetMessage { trafficLightId = 1, lightOn = (int)TSTrafficLight.LightType.Green, timer = 7, rotX = 80 };
         sim.Resolve<INetworkMessageService>().ServerSendMessageToClient(network.Connection, NetMessageType.TRAFFICLIGHT_INFO, state);
-        Assert.Equal(TSTrafficLight.LightType.Red, light.tsTrafficLight.lightState);
+        Assert.Equal(TSTrafficLight.LightType.Green, light.tsTrafficLight.lightState);
         Assert.Equal(7f, light.currentTime);
-        Assert.False(light.greenLight.activeSelf);
+        Assert.True(light.greenLight.activeSelf);
         Assert.Equal(80f, light.barrier.transform.localEulerAngles.x, 3);
     }
 }
