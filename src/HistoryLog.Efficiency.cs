@@ -2,6 +2,7 @@ using System;
 using System.Xml.Serialization;
 using TellaDor.Services.Infraction;
 using TellaDor.Services;
+using TellaDor.EventLog;
 
 /// <summary>
 /// Clase derivada donde se guarda

@@ -1,6 +1,7 @@
 using System;
 using System.Xml.Serialization;
 using TellaDor.Services.Infraction;
+using TellaDor.EventLog;
 using TellaDor.Services;
 
 /// <summary>

@@ -3,6 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using TellaDor.Configuration;
+using TellaDor.Graphics;
 using UnityEngine;
 using UnityEngine.Networking;
 using VehicleDynamics;

@@ -3,6 +3,7 @@ namespace TellaDor.Services.AWSCamera
     using UnityEngine;
 
     using HutongGames.PlayMaker;
+    using TellaDor.Services.Orchestrator.Game;
     using VehicleDynamics;
     using VehicleDynamics.Descriptors.Algoryx;
     using Zenject;
