@@ -32,12 +32,13 @@ namespace TellaDor.Services.Network.Messages
 
 		public override void Serialize(NetworkWriter writer)
 		{
-			// The ids and points are cut to Int16.
+			// The ids are cut to Int16, and points goes out as a full int but is read back as
+			// Int16, so the two ends must agree on that width.
 			writer.Write((Int16)Data.infractionId);
 			writer.Write((Int16)Data.categoryId);
 			writer.Write(Data.locution);
 			writer.Write(Data.time);
-			writer.Write((Int16)Data.points);
+			writer.Write(Data.points);
 		}
 
 		public override void Deserialize(NetworkReader reader)
