@@ -100,7 +100,6 @@ namespace TellaDor.Services {
       for (int i = 0; i < this.onLoadCallbacks[obj.name].Count; i++) {
         this.onLoadCallbacks[obj.name][i].Invoke(this.GetObject(obj.name));
       }
-      this.onLoadCallbacks[obj.name].Clear();
     }
 
     /// <summary>
