@@ -44,8 +44,8 @@ public static class StartGrounds
     /// heading west): a tunnel's roof 4 m up (x -240 to -440, long enough for the ceiling sensor,
     /// which looks once a second, to settle), a cone at the lane's right edge (x -470), a low power
     /// line across the road whose trigger is its 3 m safety distance (x -500) and an escape lane
-    /// at x -520, whose ground and trigger run from 2 m past it (x -522 to -562), so that the car is
-    /// within the sensor's 2 m of the lane when it enters. The cone, the line and the lane tell of
+    /// at x -520, whose ground runs from it to x -562 (the sensor's ray hits it there) and its
+    /// trigger from 2 m past it, so that the car is within the sensor's 2 m of the lane when it enters. The cone, the line and the lane tell of
     /// what enters their triggers; the sensors measure to each one's position.
     /// </summary>
     public static void AddRoadside()
@@ -59,8 +59,8 @@ public static class StartGrounds
         lane.layer = LayerMask.NameToLayer("P_Ground");
         var ground = lane.AddComponent<BoxCollider>();
         ground.sharedMaterial = new PhysicMaterial(EscapeLane);
-        ground.center = new Vector3(-22f, -0.04f, 0f);
-        ground.size = new Vector3(40f, 0.1f, 12f);
+        ground.center = new Vector3(-21f, -0.04f, 0f);
+        ground.size = new Vector3(42f, 0.1f, 12f);
     }
 
     private static GameObject AddObserved(string name, Tags tag, Vector3 position, Vector3 center, Vector3 size)

@@ -112,8 +112,6 @@ namespace Perception.Stimulus
 
 				minDistance = isVisible ? hit.distance : distance;
 			}
-			else
-				minDistance = distance;
 		}
 
 		public override bool ShouldBeForgotten()
