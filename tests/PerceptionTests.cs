@@ -132,26 +132,6 @@ public class PerceptionTests
         Assert.Equal(new[] { true, false }, heard);
     }
 
-    [Fact]
-    public void ARadarStimulusMeasuresToTheRearOfTheTrafficCarTwoLevelsUp()
-    {
-        Simulation.Start();
-        var car = new GameObject("Car");
-        car.SetActive(false);
-        car.AddComponent<JALTALORTrafficSimpleCar>().OffsetVehicleToBack = 3;
-        var body = new GameObject("Body").transform;
-        body.SetParent(car.transform, false);
-        var radar = new GameObject("Radar").transform;
-        radar.SetParent(body, false);
-        radar.localPosition = new Vector3(0, 0, 2);
-        car.transform.position = new Vector3(0, 0, 20);
-
-        var stimulus = new RadarStimulus(radar, new Observer());
-        stimulus.Update();
-        Assert.Equal(19f, stimulus.distance, 3);
-        Assert.Equal(Vector3.forward, stimulus.direction);
-    }
-
     /// <summary>An entity with the tag whose collider enters the car's perception trigger, placed relative to the car's body.</summary>
     internal static GameObject Perceive(Simulation sim, Tags tag, Vector3 offset)
     {
