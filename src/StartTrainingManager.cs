@@ -23,12 +23,24 @@ public static partial class StartTrainingManager
         {
             var props = new GameObject("ExerciseProps");
             props.AddComponent<MultiTag>().AddTag(Tags.DisabledInTM);
+            sceneContext.Installers.Add(scene.AddComponent<LoaderPluginInstaller>());
             ReportLoaderPlugin(sceneContext);
         }
         if (tmProduct && SimMode.IsTrainingManagerMode())
             sceneContext.Installers.Add(AddEditorInstaller(scene, sceneContext));
         else if (HasTrainingManagerExercise(ProjectContext.Instance.Container.Resolve<IContextService>().CurrentExerciseConfiguration))
             sceneContext.Installers.Add(AddExerciseInstaller(scene, sceneContext));
+    }
+
+    /// <summary>
+    /// The TM product's scene binds the loader plugin that adapts it to the base product.
+    /// </summary>
+    public class LoaderPluginInstaller : MonoInstaller
+    {
+        public override void InstallBindings()
+        {
+            Container.BindInterfacesTo<TMLoaderPlugin>().AsSingle();
+        }
     }
 
     /// <summary>

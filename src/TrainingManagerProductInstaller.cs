@@ -6,8 +6,7 @@ using TellaDor.Vehicles;
 using Zenject;
 
 /// <summary>
-/// Training manager product: binds the simulation plugin, the scene loader plugin that adapts the
-/// scene to the base product, and the collision services.
+/// Training manager product: binds only the simulation plugin and the collision services.
 /// </summary>
 public class TrainingManagerProductInstaller : ProductInstaller
 {
@@ -30,6 +29,5 @@ public class TrainingManagerProductInstaller : ProductInstaller
     {
         this.Container.BindInterfacesTo<AlgoryxSimulationPlugin>()
             .AsSingle();
-        this.Container.BindInterfacesTo<TellaDor.Services.Orchestrator.Plugins.TMLoaderPlugin>().AsSingle();
     }
 }
