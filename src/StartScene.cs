@@ -1,3 +1,4 @@
+using System.Linq;
 using System.Reflection;
 using HutongGames.PlayMaker;
 using TellaDor;
@@ -26,6 +27,7 @@ public static class StartScene
         var globalInput = project.AddComponent<GlobalInputInstaller>();
         Serialize(globalInput, "inputSystem", inputSystem);
         projectContext.Installers.Add(globalInput);
+        projectContext.Installers.Add(project.AddComponent<InputManagerData>());
         StartDebugger.AddToProject(project);
 
         NewPrefab("OrchestratorFsm").AddComponent<FsmInjector>().gameObject.AddComponent<PlayMakerFSM>();
@@ -98,6 +100,23 @@ public static class StartScene
         StartNetwork.Start();
         scene.SetActive(true);
         return sceneContext;
+    }
+
+    /// <summary>
+    /// What the input manager's data gives the station's player (named once the input installer
+    /// has read it): the custom controller that the instructor's events press, with its map, a
+    /// button for each action the instructor's panels send (its actions, the failures, the repair).
+    /// </summary>
+    public class InputManagerData : MonoInstaller
+    {
+        public override void InstallBindings()
+        {
+            var player = Rewired.ReInput.players.GetPlayer(Container.ResolveId<string>("InputPlayerName"));
+            var actions = System.Enum.GetValues(typeof(TellaDor.Input.Actions.Action)).Cast<int>().Concat(new[] { StartVehicle.PunctureButton, StartVehicle.EngineFailureButton, 198 });
+            var controller = new Rewired.CustomController();
+            player.controllers.AddController(controller, true);
+            player.controllers.maps.AddMap(controller, new Rewired.ControllerMap(Rewired.ControllerType.Custom, actions.Select((action, element) => new Rewired.ActionElementMap(element, action)).ToArray()));
+        }
     }
 
     /// <summary>

@@ -25,13 +25,10 @@ public class HudDevicePanelTests
     {
         var sim = HudScreenTests.StartHud();
         var player = Rewired.ReInput.players.GetPlayer(sim.Container.ResolveId<string>("InputPlayerName"));
-        var controller = new Rewired.CustomController();
-        player.controllers.AddController(controller, true);
-        player.controllers.maps.AddMap(controller, new Rewired.ControllerMap(Rewired.ControllerType.Custom,
-            new Rewired.ActionElementMap(3, 40), new Rewired.ActionElementMap(4, 41)));
+        const int On = (int)TellaDor.Input.Actions.Action.INSTRUCTORCOLLISIONON, Off = (int)TellaDor.Input.Actions.Action.INSTRUCTORCOLLISIONOFF;
         var descriptor = HudPanelTests.Dashboard<HDES_InteractableSwitch_VR>(sim, (d, panel) =>
         {
-            (d.ActionOn, d.ActionOff) = (40, 41);
+            (d.ActionOn, d.ActionOff) = (On, Off);
             d.imageStatus = HudPanelTests.Lamp(panel, "Status");
             d.imageHover = HudPanelTests.Lamp(panel, "Hover");
         });
@@ -39,12 +36,12 @@ public class HudDevicePanelTests
 
         vr.OnClick();
         EngineHost.RunFrames(1);
-        Assert.True(player.GetButton(41));
+        Assert.True(player.GetButton(Off));
         vr.OnHover();
         Assert.True(descriptor.imageHover.gameObject.activeSelf);
         vr.OnClick();
         EngineHost.RunFrames(1);
-        Assert.Equal((true, false), (player.GetButton(40), player.GetButton(41)));
+        Assert.Equal((true, false), (player.GetButton(On), player.GetButton(Off)));
         Assert.Equal(Status.CLICKED, vr.CurrentStatus());
         Assert.False(descriptor.imageHover.gameObject.activeSelf);
     }

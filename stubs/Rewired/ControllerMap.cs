@@ -1,4 +1,4 @@
-// Stand-in for Rewired's ControllerMap: a controller's button elements bound to actions, as a test sets them.
+// Stand-in for Rewired's ControllerMap: a controller's button elements bound to actions, as the start sets them.
 using System.Collections.Generic;
 using System.Linq;
 

@@ -1,4 +1,4 @@
-// Stand-in for Rewired's Player: reads the action values set on ReInput; holds the custom controllers and maps a test gives it.
+// Stand-in for Rewired's Player: reads the action values set on ReInput; holds the custom controllers and maps that the start gives it, as the input manager's data would.
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;

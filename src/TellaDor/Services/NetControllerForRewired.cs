@@ -1,4 +1,6 @@
 using System.Collections.Generic;
+using System.Linq;
+using Rewired;
 using TellaDor.Services.Network.Messages;
 using UnityEngine;
 using UnityEngine.Networking;
@@ -8,36 +10,38 @@ namespace TellaDor.Services
 {
     /// <summary>
     /// Input events sent by the instructor station over the network: each PI event received on
-    /// this station presses its action on the input for two frames, so the station's own input
-    /// handlers take it as a press of their button.
+    /// this station presses, for one input update, the button that the player's custom controller
+    /// map binds to its action, so the station's own input handlers take it as a press.
     /// </summary>
-    public class NetControllerForRewired : IInitializable, ITickable
+    public class NetControllerForRewired : IInitializable
     {
         [Inject] private INetworkMessageService netMessages;
+        [Inject] private InputHelper inputHelper;
 
-        private readonly Dictionary<int, int> pressedAt = new Dictionary<int, int>();
+        private CustomController controller;
+        private ControllerMap map;
+        private List<int> pressed = new List<int>(), held = new List<int>();
 
         public void Initialize()
         {
+            controller = inputHelper.Player.controllers.CustomControllers.ElementAt(0);
+            map = inputHelper.Player.controllers.maps.GetAllMaps(ControllerType.Custom).First();
             netMessages.RegisterServerMessageHandler(NetMessageType.PI_EVENT, OnPIEvent);
+            ReInput.InputSourceUpdateEvent += OnInputSourceUpdate;
         }
 
         private void OnPIEvent(NetworkMessage message)
         {
             var actionId = message.ReadMessage<PIEventNetMessage>().actionId;
             Debug.Log("PI event: action " + actionId);
-            Rewired.ReInput.SetButton(actionId, true);
-            pressedAt[actionId] = Time.frameCount;
+            pressed.Add(map.GetFirstButtonMapWithAction(actionId).elementIdentifierId);
         }
 
-        public void Tick()
+        private void OnInputSourceUpdate()
         {
-            foreach (var pressed in new List<KeyValuePair<int, int>>(pressedAt))
-                if (Time.frameCount >= pressed.Value + 2)
-                {
-                    Rewired.ReInput.SetButton(pressed.Key, false);
-                    pressedAt.Remove(pressed.Key);
-                }
+            foreach (var element in held) controller.SetButtonValueById(element, false);
+            foreach (var element in pressed) controller.SetButtonValueById(element, true);
+            (held, pressed) = (pressed, new List<int>());
         }
     }
 }
