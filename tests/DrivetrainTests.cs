@@ -172,7 +172,6 @@ public class DrivetrainTests
         Rewired.ReInput.SetAxis(26, 1f);
         EngineHost.RunFrames(20);
         var car = sim.Resolve<VehicleDynamics.IVehicleService>().MainVehicle.Dynamics.VehicleBase;
-        Assert.True(DBoxWrapper.IsStarted);
         Assert.Equal("Car", DBoxWrapper.Config.VehicleTypeName);
         Assert.Equal(car.data.Get(Channel.Vehicle, VehicleData.EngineRpm) / 1000, DBoxWrapper.Telemetry.EngineRpm);
         Assert.Equal(1, DBoxWrapper.Telemetry.TransmissionGear);

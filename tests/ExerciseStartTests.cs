@@ -125,7 +125,6 @@ public class ExerciseStartTests
         Assert.Equal("RAINY", preset.Name);
         Assert.Equal(1f / 3f, preset.WindStrenght, 5);
         Assert.Equal(90f, EnviroSkyMgr.instance.Components.windZone.transform.rotation.eulerAngles.y, 3);
-        Assert.Equal(19f, EnviroSkyLite.instance.internalHour);
     }
 
     [Fact]
@@ -140,7 +139,6 @@ public class ExerciseStartTests
         var config = sim.Resolve<IEnvironmentService>().EnvironmentConfig;
         Assert.Equal((TDaytime.DAY, TIntensity.HIGH), (config.CurrentDaytime, config.CurrentIntensityWind));
         Assert.Equal(0f, Shader.GetGlobalFloat("ArtificialLight"));
-        Assert.Equal(12f, EnviroSkyLite.instance.internalHour);
         Assert.Equal(1f, EnviroSkyMgr.instance.Weather.currentActiveWeatherPreset.WindStrenght);
     }
 

@@ -212,16 +212,22 @@ public class HudMenuTests
         Assert.Equal(("SN-4", "10.0.0.7"), (shown.SerialNumberText.text, shown.SimulatorPIText.text));
         Assert.Equal(new[] { "Luis", "Ana" }, System.Array.ConvertAll(rows, r => r.studentNameText.text));
         Assert.Equal(Color.white, rows[1].backgroundImage.color);
+        // The simulator FSM's states for the replay list's events.
+        var fsm = sim.Resolve<FsmFactory>().GetSimulatorFsm().GetComponent<PlayMakerFSM>();
+        foreach (var name in new[] { "Connect", "Update", "Continue" })
+        {
+            fsm.Fsm.AddState(name);
+            fsm.Fsm.GlobalTransitions.Add(new FsmTransition { EventName = name, ToState = name });
+        }
         rows[1].loadReplayButton.onClick.Invoke();
         Assert.Equal("10.0.0.7/S1/replay_1.smkrz", context.GetVariableValue<string>("ReplayFilePath"));
-        var fsm = sim.Resolve<FsmFactory>().GetSimulatorFsm().GetComponent<PlayMakerFSM>();
-        Assert.Equal("Connect", fsm.Fsm.LastEventName);
+        Assert.Equal("Connect", fsm.Fsm.ActiveStateName);
 
         files.Replays.Add(new SessionInfo("04/02/2026", "10:00", "Eva", "-", "-") { SessionId = "S3" });
         shown.UpdateButton.onClick.Invoke();
-        Assert.Equal("Update", fsm.Fsm.LastEventName);
+        Assert.Equal("Update", fsm.Fsm.ActiveStateName);
         files.Reloaded();
-        Assert.Equal("Continue", fsm.Fsm.LastEventName);
+        Assert.Equal("Continue", fsm.Fsm.ActiveStateName);
         Assert.Equal(new[] { "Eva", "Luis", "Ana" }, System.Array.ConvertAll(shown.Grid.GetComponentsInChildren<HFsmPIReplays>(), r => r.studentNameText.text));
     }
 

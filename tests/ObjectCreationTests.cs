@@ -64,7 +64,7 @@ public class ObjectCreationTests
         var prefab = new GameObject("Truck");
         prefab.AddComponent<NetworkIdentity>().assetId = NetworkHash128.Parse("truck");
         EngineHost.MakeAsset(prefab);
-        ClientScene.RegisterPrefab(prefab);
+        ClientScene.prefabs[prefab.GetComponent<NetworkIdentity>().assetId] = prefab;
         sim.Resolve<INetworkService>().Connection = new NetworkConnection();
         NetworkServer.active = true;
         try

@@ -44,7 +44,7 @@ public class OrchestratorTests
         var gui = sim.Resolve<PseudoSimescarGUIService>();
         Assert.Equal("Plugin [TellaDor.Services.IRebootable] not found", gui.LastMessage.message);
         var fsm = sim.Resolve<FsmFactory>().GetSimulatorFsm().GetComponent<PlayMakerFSM>();
-        Assert.Equal("gOnError", fsm.Fsm.LastEventName);
+        Assert.Equal("Error", fsm.Fsm.ActiveStateName);
     }
 
     private class Finalizer : IFinalizeInScene

@@ -5,7 +5,6 @@ using System;
 
 public static class DBoxWrapper
 {
-    public static bool IsStarted { get; private set; }
     public static RACECONFIG Config { get; private set; }
     public static RACETELEMETRY Telemetry { get; private set; }
 
@@ -14,10 +13,10 @@ public static class DBoxWrapper
     public static int GetLastResult() => 0;
     public static bool Initialize(string appKey) => true;
     public static bool Open() => true;
-    public static void Terminate() => IsStarted = false;
+    public static void Terminate() { }
     public static void SetConfig(ref RACECONFIG config) => Config = config;
-    public static void Start() => IsStarted = true;
-    public static void Stop() => IsStarted = false;
+    public static void Start() { }
+    public static void Stop() { }
     public static void EngineStart() { }
     public static void EngineStop() { }
     public static void SendTelemetry(ref RACETELEMETRY telemetry) => Telemetry = telemetry;

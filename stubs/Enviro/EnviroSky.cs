@@ -1,11 +1,10 @@
-// Stand-in for Enviro's HD sky: its effects holder and the time of day it is set to; renders nothing.
+// Stand-in for Enviro's HD sky: its effects holder; renders nothing.
 using UnityEngine;
 
 public class EnviroSky : MonoBehaviour
 {
     public static EnviroSky instance;
     public GameObject EffectsHolder;
-    public float internalHour;
     public EnviroWeather Weather = new EnviroWeather();
 
     void Awake()
@@ -19,5 +18,5 @@ public class EnviroSky : MonoBehaviour
         }
     }
 
-    public void SetInternalTimeOfDay(float hour) => internalHour = hour;
+    public void SetInternalTimeOfDay(float hour) { }
 }

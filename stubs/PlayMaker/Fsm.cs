@@ -16,7 +16,6 @@ namespace HutongGames.PlayMaker
         public List<FsmState> States = new List<FsmState>();
         public List<FsmTransition> GlobalTransitions = new List<FsmTransition>();
         public string ActiveStateName = string.Empty;
-        public string LastEventName;
         public bool HandleLateUpdate;
 
         private MonoBehaviour owner;
@@ -117,11 +116,7 @@ namespace HutongGames.PlayMaker
         /// <summary>The target is this FSM.</summary>
         public void Event(FsmEventTarget eventTarget, FsmEvent fsmEvent) => Event(fsmEvent);
 
-        public void Event(string eventName)
-        {
-            LastEventName = eventName;
-            Transition(eventName);
-        }
+        public void Event(string eventName) => Transition(eventName);
 
         private void Transition(string eventName)
         {

@@ -79,7 +79,11 @@ namespace VehiclePhysics
         /// Stopped by a stall (its vehicle's drive pulled it below its stall rpm), until it starts again.
         /// </summary>
         public bool sensorStalled => stalled && !sensorWorking;
-        public bool sensorStarting => false;
+        /// <summary>
+        /// The starter is engaged while the ignition input is the starter (the key's Ignite, 4, or the
+        /// package's start, 1).
+        /// </summary>
+        public bool sensorStarting => ignitionInput == 4 || ignitionInput == 1;
         public float sensorRpm => sensorWorking ? (autoRpms ? targetRpms : Mathf.Lerp(settings.idleRpm, RpmLimit, Mathf.Clamp01(throttleInput))) : 0f;
         public bool sensorRpmLimiter => sensorWorking && settings.rpmLimiter && sensorRpm >= settings.rpmLimiterMax;
         public float sensorLoad => sensorWorking ? Mathf.Clamp01(throttleInput) : 0f;

@@ -73,8 +73,6 @@ namespace VehiclePhysics
 
         public void SetWheelTireFriction(int wheelIndex, TireFriction friction) => wheelTireFriction[wheelIndex] = friction;
 
-        public TireFriction GetWheelTireFriction(int wheelIndex) => wheelTireFriction[wheelIndex];
-
         /// <summary>
         /// The engine starts when the key turns to start (ignition or input key 4, Ignite, or input key 1) with
         /// the fuel flowing, and stops when it turns to off (ignition or input key 0, or input key -1) or without

@@ -11,38 +11,23 @@ namespace Zenject
     public abstract class Context : MonoBehaviour
     {
         public List<MonoInstaller> Installers = new List<MonoInstaller>();
-        public List<ScriptableObjectInstaller> ScriptableObjectInstallers = new List<ScriptableObjectInstaller>();
-        public List<MonoInstaller> InstallerPrefabs = new List<MonoInstaller>();
-        private readonly List<InstallerBase> normalInstallers = new List<InstallerBase>();
 
-        public event Action PreInstall;
-        public event Action PostInstall;
-        public event Action PreResolve;
         public event Action PostResolve;
 
         public abstract DiContainer Container { get; }
-        public bool HasInstalled { get; private set; }
 
         /// <summary>
-        /// The lifecycle both contexts share: PreInstall; bind the context, ZenjectSceneLoader and extra bindings; each installer
-        /// injected then installed (plain, ScriptableObject, Mono, prefab); PostInstall; PreResolve; inject the context's
-        /// MonoBehaviours; bound instances and NonLazy bindings; kernel built; PostResolve; IInitializable.Initialize in binding order.
+        /// The lifecycle both contexts share: bind the context, ZenjectSceneLoader and extra bindings; each installer
+        /// injected then installed; inject the context's MonoBehaviours; bound instances and NonLazy bindings; kernel built;
+        /// PostResolve; IInitializable.Initialize in binding order.
         /// </summary>
         protected void RunLifecycle(DiContainer container, Action<DiContainer> extraBindings)
         {
-            PreInstall?.Invoke();
             container.Bind(typeof(Context), GetType()).FromInstance(this);
             container.Bind<ZenjectSceneLoader>().AsSingle();
             extraBindings?.Invoke(container);
-            foreach (var installer in normalInstallers) Install(container, installer);
-            foreach (var installer in ScriptableObjectInstallers) Install(container, installer);
             foreach (var installer in Installers) Install(container, installer);
-            foreach (var prefab in InstallerPrefabs)
-                container.InstantiatePrefabForComponent<MonoInstaller>(prefab, transform).InstallBindings();
-            HasInstalled = true;
-            PostInstall?.Invoke();
 
-            PreResolve?.Invoke();
             foreach (var mb in InjectableObjects())
                 if (!(mb is Context) && !(mb is MonoKernel)) container.QueueForInject(mb);
             container.ResolveRoots();

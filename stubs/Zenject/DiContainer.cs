@@ -100,8 +100,7 @@ namespace Zenject
 
         public TContract Resolve<TContract>() => (TContract)Resolve(typeof(TContract));
         public object Resolve(Type contractType) => Resolve(new InjectContext(this, contractType));
-        public TContract ResolveId<TContract>(object identifier) => (TContract)ResolveId(typeof(TContract), identifier);
-        public object ResolveId(Type contractType, object identifier) => Resolve(new InjectContext(this, contractType, identifier));
+        public TContract ResolveId<TContract>(object identifier) => (TContract)Resolve(new InjectContext(this, typeof(TContract), identifier));
         public TContract TryResolve<TContract>() where TContract : class => (TContract)TryResolve(typeof(TContract));
         public object TryResolve(Type contractType) => Resolve(new InjectContext(this, contractType, null, true));
         public List<TContract> ResolveAll<TContract>() => ResolveAll(typeof(TContract)).Cast<TContract>().ToList();
@@ -315,12 +314,6 @@ namespace Zenject
         public GameObject InstantiatePrefab(Object prefab) => InstantiatePrefab(prefab, null);
         public GameObject InstantiatePrefab(Object prefab, Transform parentTransform) =>
             PrefabCore(prefab, parentTransform, null, new List<TypeValuePair>(), null, null, out _, null);
-        public T InstantiatePrefabForComponent<T>(Object prefab, Transform parentTransform) => InstantiatePrefabForComponent<T>(prefab, parentTransform, null);
-        public T InstantiatePrefabForComponent<T>(Object prefab, Transform parentTransform, IEnumerable<object> extraArgs)
-        {
-            PrefabCore(prefab, parentTransform, go => go.GetComponentsInChildren(typeof(T), true).FirstOrDefault(), ToPairs(extraArgs), null, null, out var target, null);
-            return (T)(object)target;
-        }
         public GameObject InstantiatePrefabResource(string resourcePath) => InstantiatePrefabResource(resourcePath, null);
         public GameObject InstantiatePrefabResource(string resourcePath, Transform parentTransform) => InstantiatePrefab(LoadPrefab(resourcePath), parentTransform);
 

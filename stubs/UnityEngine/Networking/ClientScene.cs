@@ -15,7 +15,6 @@ namespace UnityEngine.Networking
         /// <summary>The connection of a ready client.</summary>
         public static NetworkConnection readyConnection => NetworkClient.allClients.Select(c => c.connection).FirstOrDefault(c => c != null && c.isReady);
         public static readonly Dictionary<NetworkHash128, GameObject> prefabs = new Dictionary<NetworkHash128, GameObject>();
-        public static void RegisterPrefab(GameObject prefab) => prefabs[prefab.GetComponent<NetworkIdentity>().assetId] = prefab;
         public static GameObject FindLocalObject(NetworkInstanceId netId) { var id = NetworkIdentity.Find(netId); return id == null ? null : id.gameObject; }
 
         /// <summary>The host's own client, joined to its server without a transport.</summary>
