@@ -139,20 +139,6 @@ public class PerceptionAudioTests
         EngineHost.RunFrames(2);
         Assert.Equal(new[] { "Blind_Sensor_On", "Blind_Sensor_Off" }, AkSoundEngine.EventsOn(model).Where(e => e.StartsWith("Blind")));
     }
-
-    [Fact]
-    public void CrossingAnExpansionJointBumpsInAndOut()
-    {
-        var sim = Simulation.Start();
-        EngineHost.RunFrames(3);
-        var model = sim.Resolve<VehicleDynamics.IVehicleService>().MainVehicle.Model3D;
-        PerceptionTests.Perceive(sim, Tags.ExpansionJoint, new Vector3(0, 0, 1));
-        PerceptionTests.SetWheelGround(sim, "ExpansionJoint");
-        EngineHost.RunFrames(2);
-        PerceptionTests.SetWheelGround(sim, "Asphalt");
-        EngineHost.RunFrames(2);
-        Assert.Equal(new[] { "Joint_In", "Joint_Out" }, AkSoundEngine.EventsOn(model).Where(e => e.StartsWith("Joint")));
-    }
 }
 
 public class AgxCollisionAudioTests

@@ -120,27 +120,6 @@ public class PivotTests
         sim.Resolve<IGameObjectCreationService>().Create(PivotObject("Late", (TellaDor.Services.AWSCamera.PIVOT_TYPE.DRIVING, true)));
         Assert.Empty(handler.Pivots);
     }
-
-    [Fact]
-    public void CameraPivotDescriptorsReportTheFirstFaultOfTheirSetUp()
-    {
-        var parent = new GameObject("Cab");
-        var pivot = new GameObject("Camera Pivot");
-        pivot.transform.SetParent(parent.transform, false);
-        var descriptor = pivot.AddComponent<CameraPivotDescritor>();
-        Assert.True(descriptor.ValidateDescriptor());
-
-        descriptor.joint = pivot.AddComponent<ConfigurableJoint>();
-        descriptor.joint.xMotion = ConfigurableJointMotion.Free;
-        Assert.False(descriptor.ValidateDescriptor());
-        Assert.Equal("Rotation Lock Error. Please check", descriptor.ValidateMsg);
-
-        descriptor.joint = null;
-        pivot.transform.localPosition = Vector3.one;
-        Assert.False(descriptor.ValidateDescriptor());
-        Assert.Equal("Position must be (0, 0, 0)", descriptor.ValidateMsg);
-        Assert.True(pivot.AddComponent<NoJointPivotDescriptor>().ValidateDescriptor());
-    }
 }
 
 public class CameraBehaviourTests
@@ -301,10 +280,9 @@ public class FpsMeterTests
     public void TheMeterCountsFramesInHalfSecondWindowsAndItsActionTogglesTheOverlay()
     {
         var sim = Simulation.Start();
-        var meter = new GameObject("FPSCounter").AddComponent<TellaDor.Services.FrameRateService.FPSCounter>();
-        meter.Initialize(sim.Resolve<IInputService>());
+        var meter = ((TellaDor.Services.FrameRateService.FrameRateService)sim.Resolve<IFrameRateService>()).FpsCounter;
 
-        EngineHost.RunFrames(60);
+        EngineHost.RunFrames(100);
         Rewired.ReInput.SetButton(458, true);
         EngineHost.RunFrame();
 

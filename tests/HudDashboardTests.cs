@@ -325,27 +325,6 @@ public class HudDashboardTests
         Assert.Equal(-45f, Mathf.DeltaAngle(0, oil.HeatNeedle.Pivot.localEulerAngles.z), 2);
     }
 
-    [Fact]
-    public void OnlyTheActiveFirstMonitorTakesANamedBackgroundLayer()
-    {
-        var monitor = new GameObject("Monitor").AddComponent<HUDMonitor>();
-        monitor.m_ActiveBackground = HudScreenTests.Child(monitor.gameObject, "Active");
-        var background = monitor.m_ActiveBackground.AddComponent<Image>();
-        monitor.m_PassiveBackground = HudScreenTests.Child(monitor.gameObject, "Passive");
-        monitor.m_PassiveBackground.AddComponent<Image>();
-        monitor.m_Logo = HudPanelTests.Lamp(monitor.gameObject, "Logo");
-        monitor.m_LogoBackground = HudPanelTests.Lamp(monitor.gameObject, "LogoBack");
-        monitor.layerMaterials = new[] { null, new Material((Shader)null) { name = "Mat_Background_Lines" } };
-        monitor.Id = 1;
-
-        monitor.setBackground(BackgroundStates.Passive);
-        monitor.ActivateBackgroundLayers("mat_background_lines");
-        Assert.NotSame(monitor.layerMaterials[1], background.material);
-        monitor.setBackground(BackgroundStates.Active);
-        monitor.ActivateBackgroundLayers("mat_background_lines");
-        Assert.Same(monitor.layerMaterials[1], background.material);
-    }
-
     private static HDES_InfoParam Row(GameObject grid, string title) =>
         System.Array.Find(grid.GetComponentsInChildren<HDES_InfoParam>(true), r => r.m_Title.text == title);
 

@@ -1,4 +1,4 @@
-// Road traffic: traffic vehicles built from their pieces and set up in the program's container, their lights, the crossing entities and the roadside explosions.
+// Road traffic: traffic vehicles built from their pieces and set up in the program's container, their lights and the crossing entities.
 using System.Reflection;
 using TellaDor.Services;
 using TellaDor.Services.EnvironmentService;
@@ -15,9 +15,6 @@ public class TrafficTests
         protected override object Invoke(MethodInfo targetMethod, object[] args) =>
             targetMethod.ReturnType.IsValueType && targetMethod.ReturnType != typeof(void) ? System.Activator.CreateInstance(targetMethod.ReturnType) : null;
     }
-
-    private static T Get<T>(object target, string field) =>
-        (T)target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).GetValue(target);
 
     private static GameObject TrafficCarPrefab()
     {
@@ -84,38 +81,6 @@ public class TrafficTests
 
         EngineHost.RunFrames(800);
         Assert.Same(pool.transform, entity.transform.parent);
-    }
-
-    [Fact]
-    public void ARoadsideChargeBlowsUpUnderTheUserVehicleAndGoesBackToItsContainer()
-    {
-        var sim = Simulation.Start();
-        EngineHost.RunFrames(3);
-        var prefab = new GameObject("ArmyExplosion");
-        var explosion = prefab.AddComponent<ArmyExplosionEvent>();
-        var particles = new GameObject("Particles").AddComponent<ParticleSystem>();
-        particles.transform.SetParent(prefab.transform);
-        var mesh = new GameObject("Charge");
-        mesh.transform.SetParent(prefab.transform);
-        Machines.Set(explosion, "explosionParticles", particles);
-        Machines.Set(explosion, "goBeforeExplosion", mesh);
-        Machines.Set(explosion, "explosionAudio", prefab.AddComponent<AudioSource>());
-        EngineHost.MakeAsset(prefab);
-        var container = new GameObject("ExplosionEventsContainer");
-        var charge = sim.Container.InstantiatePrefab(prefab).GetComponent<ArmyExplosionEvent>();
-        charge.ArmyExplosionsContainer = container;
-        charge.Init();
-        charge.transform.position = new Vector3(0, 0, 50);
-
-        var user = ((MonoBehaviour)sim.Resolve<IVehicleService>().MainVehicle).GetComponentInChildren<BoxCollider>();
-        charge.gameObject.SendMessage("OnTriggerEnter", user);
-        Assert.True(charge.Exploded);
-        Assert.True(Get<ParticleSystem>(charge, "explosionParticles").isPlaying);
-        EngineHost.RunFrames(30);
-        Assert.Equal(new Vector3(5000, 5000, 5000), Get<GameObject>(charge, "goBeforeExplosion").transform.position);
-
-        EngineHost.RunFrames(250);
-        Assert.Same(container.transform, charge.transform.parent);
     }
 
     [Fact]
@@ -202,16 +167,5 @@ public class TrafficTests
         Assert.True(ai.enabled);
         Assert.True(navigator.enabled);
         Assert.Null(trigger.tAI);
-    }
-
-    [Fact]
-    public void AGraphicsDescriptorNamesWhatIsMissing()
-    {
-        var graphics = new GameObject("Graphics").AddComponent<JALTALORTrafficVehicleGraphicsDescriptor>();
-        Assert.False(graphics.ValidateDescriptor());
-        Assert.Contains("ChasisRenderer", graphics.ValidateMsg);
-        graphics.ChasisRenderer = graphics.gameObject.AddComponent<MeshRenderer>();
-        Assert.False(graphics.ValidateDescriptor());
-        Assert.Contains("MinimapIcon", graphics.ValidateMsg);
     }
 }

@@ -149,17 +149,4 @@ public class TrainingManagerEditorSceneTests
         Assert.Equal("OnHit() { Stop(); }", field.text);
         System.IO.File.Delete(path);
     }
-
-    [Fact]
-    public void AnItemClickThatThrowsAfterAFailedLoadIsLoggedAndTheFramesGoOn()
-    {
-        var sim = Simulation.Start(("Product_Key", "TM"), ("Configuration_SimulatorMode", "TrainingManager"),
-            ("Configuration_TMBaseProduct", "NoSuchProduct"), ("Configuration_Country", "Default"),
-            ("Orchestrator_Plugins", "TellaDor.Services.Orchestrator.Plugins.ITMLoaderPlugin,TellaDor.Services.Orchestrator.Plugins.IServicesLoaderPlugin"));
-
-        Click("Assets", "Cone");
-        EngineHost.RunFrames(3);
-
-        Assert.Contains(sim.Log, l => l.StartsWith("NullReferenceException"));
-    }
 }

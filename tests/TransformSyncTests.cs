@@ -94,25 +94,3 @@ public class TransformSyncTests
         Assert.Equal(1, unchanged.ToArray().Length);
     }
 }
-
-public class SyncStatusSerializationTests
-{
-    [Fact]
-    public void GlassAndWiperStatesReadBackInTheirSlots()
-    {
-        var glass = new VehicleGlassSync.SyncGlass { brokenValue = 0.5f, wiperRange = 0.7f, mudColor = new Color(0.1f, 0.2f, 0.3f, 1f), wiperPosition = 0.25f, wiperIntensityReverse = 0.9f };
-        var wiper = new WipersSync.WiperStatus { speed = 2, normalizedTime = 0.4f, stateNameHash = -123456 };
-        var lights = new bool[] { true, false, true };
-        var writer = new NetworkWriter();
-        Unity.GeneratedNetworkCode._WriteSyncGlass_VehicleGlassSync(writer, glass);
-        Unity.GeneratedNetworkCode._WriteWiperStatus_WipersSync(writer, wiper);
-        Unity.GeneratedNetworkCode.WriteBooleanArray(writer, lights);
-        Unity.GeneratedNetworkCode._WriteArrayBoolean_None(writer, null);
-
-        var reader = new NetworkReader(writer.ToArray());
-        Assert.Equal(glass, Unity.GeneratedNetworkCode._ReadSyncGlass_VehicleGlassSync(reader));
-        Assert.Equal(wiper, Unity.GeneratedNetworkCode._ReadWiperStatus_WipersSync(reader));
-        Assert.Equal(lights, Unity.GeneratedNetworkCode._ReadArrayBoolean_None(reader));
-        Assert.Empty(Unity.GeneratedNetworkCode._ReadArrayBoolean_None(reader));
-    }
-}

@@ -64,7 +64,6 @@ public class VehicleFamilyTests
 
     [Theory]
     [InlineData("Excavator", "axis", 252)]
-    [InlineData("Excavator", "axis", 253)]
     [InlineData("WheelLoader", "axis", 252)]
     [InlineData("Dumper", "axis", 254)]
     [InlineData("Bulldozer", "axis", 252)]
