@@ -32,7 +32,6 @@ namespace VehiclePhysics
         public Differential.Settings centerDifferential = new Differential.Settings { gearRatio = 1f };
         public Retarder.Settings retarder = new Retarder.Settings();
 
-        private TireFriction[] wheelTireFriction = new TireFriction[0];
         private bool engineWorking;
         private int ignition;
         private int inputKey;
@@ -64,14 +63,16 @@ namespace VehiclePhysics
             m_engine.settings = engine;
             m_retarder.settings = retarder;
             wheelState = new WheelState[axles.Length * 2];
-            wheelTireFriction = new TireFriction[wheelState.Length];
             var wheelColliders = GetComponentsInChildren<VPWheelCollider>(true);
             for (int i = 0; i < wheelState.Length; i++)
                 wheelState[i] = new WheelState { wheelCol = i < wheelColliders.Length ? wheelColliders[i] : null };
             data.Set(Channel.Input, InputData.AutomaticGear, (int)mode);
         }
 
-        public void SetWheelTireFriction(int wheelIndex, TireFriction friction) => wheelTireFriction[wheelIndex] = friction;
+        /// <summary>
+        /// The tyres' friction goes to the package's solver, which the stand-in has not.
+        /// </summary>
+        public void SetWheelTireFriction(int wheelIndex, TireFriction friction) { }
 
         /// <summary>
         /// The engine starts when the key turns to start (ignition or input key 4, Ignite, or input key 1) with
