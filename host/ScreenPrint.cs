@@ -1,4 +1,4 @@
-// The host's view of the HUD (the renderer is a stand-in): the texts of the current screen's active components, as the
+// The host's view of the HUD (the renderer is a stand-in): the vehicles' mirror glass drawn or not, then the texts of the current screen's active components, as the
 // screen would show them, with their lamps (images) on or off and their bars' sizes; what a transparent canvas group
 // holds is not shown. Then the open panels of the training manager editor (item and menu panels, wizard pages, dialog) with their texts.
 using System;
@@ -18,6 +18,8 @@ public static class ScreenPrint
     public static List<string> Lines()
     {
         var lines = new List<string>();
+        foreach (var mirrors in UnityEngine.Object.FindObjectsOfType<SelectionRearviewsDescriptor>())
+            lines.Add("Mirror glass of " + mirrors.name + ": " + string.Join(", ", mirrors.rearviewsObjects.Select(glass => glass.name + (glass.enabled ? " on" : " off"))));
         var gui = ProjectContext.Instance.Container.Resolve<IGUIService>() as TellaDorGUIService;
         var screen = gui?.CurrentScreenName == null ? null : gui.GetUIRoot().transform.Find(gui.CurrentScreenName);
         if (screen == null)

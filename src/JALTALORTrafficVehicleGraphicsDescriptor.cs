@@ -65,6 +65,7 @@ public class JALTALORTrafficVehicleGraphicsDescriptor : BaseDescriptor
 	public Transform DipLightPivot { get => _dipLightPivot; set => _dipLightPivot = value; }
 	public GameObject DipLightClone { get; protected internal set; }
 	public ParticleSystem DustParticleClone { get; protected internal set; }
+	[SerializeField]
     void OnDestroy()
     {
         for (int i = 0; i < ChasisRenderer.materials.Length; i++)

@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using TellaDor.Services;
 using UnityEngine;
 using Zenject;
@@ -33,6 +34,10 @@ public class RearviewDescriptor : MonoBehaviour
 
     private void Start()
     {
+        // The mirrors come as a piece of their own, set on the vehicle after the model: the glass
+        // they name is the model's, and this vehicle's copy of it is the one of that name here.
+        if (rearviewRenderer != null)
+            rearviewRenderer = gameObject.FindRootParent().GetComponentsInChildren<Renderer>(true).FirstOrDefault(glass => glass.name == rearviewRenderer.name) ?? rearviewRenderer;
         targetRenderTexture = new RenderTexture(512, 256, 16);
         GetComponentInChildren<Camera>().targetTexture = targetRenderTexture;
         if (rearviewRenderer != null)

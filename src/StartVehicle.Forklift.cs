@@ -13,7 +13,7 @@ using VehicleFactory;
 /// The forklift, an AGX (LogSim) vehicle: the LogSim product's user vehicle factory assembles it
 /// from these pieces: the AGX root with its perception and the operator's controls (key, throttle,
 /// direction, dead man pedal, emergency stop, fork levers), the chassis (a configurable vehicle holding its AGX body, its
-/// simple powertrain on two traction hinges, the direction selector (R, N, D; in N), clutch, ignition, dead man, emergency stop, engine
+/// simple powertrain on two traction hinges and its brake, the direction selector (R, N, D; in N), clutch, ignition, dead man, emergency stop, engine
 /// actuator and the frontal fork lifter on its four joints), its model (visual parts following
 /// the physics parts, mast animators following the lift and tilt) and a camera pivot.
 /// </summary>
@@ -57,6 +57,8 @@ public static partial class StartVehicle
         gearbox.ReverseGearCount = 1;
         StartScene.Serialize(gearbox, "automaticGears", new List<GearboxAutomaticGear> { GearboxAutomaticGear.R, GearboxAutomaticGear.N, GearboxAutomaticGear.D });
         StartScene.Serialize(gearbox, "automaticGearsIndex", 1);
+        // The drive axle is the braked one: one brake axis, at the torque the debug window's slider tops at.
+        chassis.AddComponent<BrakeSystemAGX>().brakesList.Add(new BrakeSystemAGX.BrakeAxis { MaxBrakeTorqueConfig = 15000 });
         chassis.AddComponent<VehicleDynamics.Clutch>();
         chassis.AddComponent<GenericIgnition>();
         chassis.AddComponent<DeadMan>();
@@ -118,9 +120,10 @@ public static partial class StartVehicle
         var powerTrain = vehicle.Dynamics.GetInteriorComponent<PowerTrainAGX>();
         if (lifter == null || powerTrain == null) return null;
         var lift = vehicle.Dynamics.GetInteriorComponent<FFLiftAGX>();
-        return string.Format("lift command {0:0.00} (lift motor {1:0.00} m/s{2}), lift {7:0.00} m, tilt command {3:0.00}, wheels {4:0.00} rad/s, dead man {5}, emergency stop {6}",
+        return string.Format("lift command {0:0.00} (lift motor {1:0.00} m/s{2}), lift {7:0.00} m, tilt command {3:0.00}, wheels {4:0.00} rad/s, dead man {5}, emergency stop {6}, brake torque {8}",
             lifter.NormalizedLifterSpeedCmd, lift.cons_lift.GetComponent<TargetSpeedController>().Speed, lift.cons_lift.GetComponent<LockController>().Enable ? ", locked" : "",
-            lifter.NormalizedTiltSpeedCmd, WheelSpeed(powerTrain), OnOff(vehicle.Dynamics.GetInteriorComponent<IDeadMan>().IsDead), OnOff(vehicle.Dynamics.GetInteriorComponent<IEmergencyStop>().Stopped), lift.LiftValue);
+            lifter.NormalizedTiltSpeedCmd, WheelSpeed(powerTrain), OnOff(vehicle.Dynamics.GetInteriorComponent<IDeadMan>().IsDead), OnOff(vehicle.Dynamics.GetInteriorComponent<IEmergencyStop>().Stopped), lift.LiftValue,
+            lift.GetComponent<BrakeSystemAGX>().brakesList[0].MaxBrakeTorqueConfig);
     }
 
     private static float WheelSpeed(PowerTrainAGX powerTrain) => powerTrain.TractionAxis[0].GetComponent<TargetSpeedController>().Speed;

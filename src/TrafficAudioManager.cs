@@ -217,7 +217,7 @@ public class TrafficAudioManager : BaseAudioManager
 	/// Only active vehicles with a siren type take part. If any of them has its siren allowed, all
 	/// are silenced; otherwise all are allowed again.
 	/// </summary>
-	static void OnEmergencySirenToggle(TellaDor.Services.InputEventData inputEventData)
+	static void OnEmergencySirenToggle(InputEventData inputEventData)
 	{
 		List<TrafficAudioManager> allActiveTrafficSirens = trafficAudioManagers.Where(el => el.gameObject.activeSelf && el.SirenType != SirenTypes.None).ToList();
 		bool anySirenActive = allActiveTrafficSirens.Any(el => el.SirenAllowed);

@@ -40,6 +40,10 @@ public class DebuggerScreenTests
         Assert.Contains($"  X: {model.position.x}  Y: {model.position.y}  Z: {model.position.z}", GUIHost.LastPass);
         Assert.Contains("  0 Exterior (ready)  [x]", GUIHost.LastPass);
         Assert.Contains("  2 Interior (ready)  [x]", GUIHost.LastPass);
+        GUIHost.Click("0 Exterior/");
+        EngineHost.RunFrames(2);
+        Assert.False(model.Find("RearViewLeft_bn").GetComponent<Renderer>().enabled);
+        Assert.True(model.Find("RearViewRight_bn").GetComponent<Renderer>().enabled);
 
         var titles = Titles();
         GUIHost.Click("No Such Window");

@@ -29,7 +29,7 @@ public class LogSimTests
     }
 
     [Fact]
-    public void TheAGXDebugWindowOpensOnItsButtonWithThePowertrainsValues()
+    public void TheAGXDebugWindowOpensOnItsButtonWithThePowertrainsValuesAndSetsTheBrakeAxisTorqueOfAValidIndex()
     {
         var (_, vehicle) = StartForklift();
         var powerTrain = ((ConfigurableVehicle)vehicle.Dynamics).GetVehicleComponent<PowerTrainAGX>();
@@ -37,6 +37,15 @@ public class LogSimTests
         EngineHost.RunFrames(2);
         Assert.Contains("== AGX Debug Window ==", GUIHost.LastPass);
         Assert.Contains($"  Max Vehicle Speed {powerTrain.MaxSpeed:0}", GUIHost.LastPass);
+
+        GUIHost.Set("Max Brake Torque", "8000");
+        GUIHost.Click("Set Max Brake Torque");
+        GUIHost.Set("Brake Axis Index", "1");
+        GUIHost.Set("Max Brake Torque", "3000");
+        GUIHost.Click("Set Max Brake Torque");
+        EngineHost.RunFrames(6);
+        Assert.Equal(8000, Assert.Single(powerTrain.GetComponent<BrakeSystemAGX>().brakesList).MaxBrakeTorqueConfig);
+        Assert.Contains("  Max Brake Torque 3000", GUIHost.LastPass);
     }
 
     [Fact]

@@ -5,6 +5,7 @@ using UnityEngine.UI;
 using Zenject;
 using VehicleDynamics;
 using VehicleDynamics.Breakdown;
+using Breakdown = VehicleDynamics.Breakdown;
 
 namespace TellaDor.HUD
 {
@@ -72,7 +73,7 @@ namespace TellaDor.HUD
         {
             if (message is IntNetMessage intMessage && ObjectUtil.IsNotNull(intMessage) &&
                 ObjectUtil.IsNotNull(intMessage.value))
-                OnVehicleRepair((Id) intMessage.value);
+                OnVehicleRepair((Breakdown.Id) intMessage.value);
         }
 
         private void OnRepairFailures(BaseNetMessage message)
@@ -176,7 +177,7 @@ namespace TellaDor.HUD
         /// <summary>
         /// Ignores ids with no visible button.
         /// </summary>
-        private void OnVehicleRepair(Id breakdownId)
+        private void OnVehicleRepair(Breakdown.Id breakdownId)
         {
             var breakdownSelectable = failureDescriptor.BreakdownSelectables.Find(b => b.id == breakdownId && b.component.IsActive());
             

@@ -790,7 +790,7 @@ namespace TellaDor.Services
             if (_trafficNetworkManager == null || _trafficNetworkManager.lanes == null)
                 return Single.PositiveInfinity;
 
-            if (me < 0 || me >= _trafficNetworkManager.lanes.Length)
+            if (me < 0 || me > _trafficNetworkManager.lanes.Length)
                 Result = Single.PositiveInfinity;
             else
             {

@@ -1,5 +1,3 @@
-using Rewired;
-
 namespace TellaDor.Services
 {
     /// <summary>
@@ -7,8 +5,5 @@ namespace TellaDor.Services
     /// </summary>
     public class FalseEventsControllerForRewired
     {
-        public void SetButton(int actionId, bool pressed) => ReInput.SetButton(actionId, pressed);
-
-        public void SetAxis(int actionId, float value) => ReInput.SetAxis(actionId, value);
     }
 }
