@@ -123,7 +123,7 @@ public static partial class StartVehicle
         return string.Format("lift command {0:0.00} (lift motor {1:0.00} m/s{2}), lift {7:0.00} m, tilt command {3:0.00}, wheels {4:0.00} rad/s, dead man {5}, emergency stop {6}, brake torque {8}",
             lifter.NormalizedLifterSpeedCmd, lift.cons_lift.GetComponent<TargetSpeedController>().Speed, lift.cons_lift.GetComponent<LockController>().Enable ? ", locked" : "",
             lifter.NormalizedTiltSpeedCmd, WheelSpeed(powerTrain), OnOff(vehicle.Dynamics.GetInteriorComponent<IDeadMan>().IsDead), OnOff(vehicle.Dynamics.GetInteriorComponent<IEmergencyStop>().Stopped), lift.LiftValue,
-            lift.GetComponent<BrakeSystemAGX>().brakesList[0].MaxBrakeTorqueConfig);
+            powerTrain.GetComponent<BrakeSystemAGX>().brakesList[0].MaxBrakeTorqueConfig);
     }
 
     private static float WheelSpeed(PowerTrainAGX powerTrain) => powerTrain.TractionAxis[0].GetComponent<TargetSpeedController>().Speed;

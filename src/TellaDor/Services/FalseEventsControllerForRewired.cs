@@ -1,7 +1,8 @@
 namespace TellaDor.Services
 {
     /// <summary>
-    /// Scripting events emulator: lets scripts press buttons and move axes as if the user did.
+    /// Scripting events emulator, bound by the global input installer. Nothing presses buttons or
+    /// moves axes through it, so it has no members.
     /// </summary>
     public class FalseEventsControllerForRewired
     {
