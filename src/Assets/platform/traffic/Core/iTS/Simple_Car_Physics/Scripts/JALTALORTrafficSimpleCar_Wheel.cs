@@ -95,6 +95,7 @@ namespace Assets.platform.traffic.Core.iTS.Simple_Car_Physics.Scripts
             _wheelCollider.enabled = true;
             _simpleCarScript = transform.GetComponentInParent<JALTALORTrafficSimpleCar>();
             _suspensionTravel = _wheelCollider.suspensionDistance;
+            wheelCircumference = 2* Mathf.PI * _wheelCollider.radius;
             if (ObjectUtil.IsNotNull(_visualWheelTransform)) _visualTransformInitialPosition = _visualWheelTransform.localPosition;
             if (_simpleCarScript != null)
             {
