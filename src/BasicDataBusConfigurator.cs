@@ -40,6 +40,7 @@ public class BasicDataBusConfigurator : MonoBehaviour
                 
                 var rect = background.rect;
                 rect.Set(background.rect.x, background.rect.y + offSetVR, background.rect.width, background.rect.height);
+                background.anchoredPosition += new Vector2(0f, offSetVR);
 
             }
             else
