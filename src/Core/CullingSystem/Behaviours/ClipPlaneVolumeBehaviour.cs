@@ -52,6 +52,7 @@ namespace Core.CullingSystem.Behaviours
         private void GetCurrentValues()
         {
             // Fresh lists on each entry drop the values saved on an earlier entry.
+            cameras = new List<Camera>(Camera.allCameras);
             nears = new List<float>(cameras.Count);
             fars = new List<float>(cameras.Count);
 
