@@ -23,64 +23,69 @@ namespace Core.CullingSystem.Behaviours
         public Mesh farMesh;
         public Mesh veryFarMesh;
 
+        private Mesh lastMesh;
+
         protected override void Initialize()
         {
             // Uses the MeshFilter on this object when none was assigned in the inspector.
             if (Renderer == null)
                 Renderer = GetComponent<MeshFilter>();
+            lastMesh = Renderer.mesh;
         }
 
         public override void SetInvisibleBehaviour()
         {
             // A null mesh stops the object drawing without disabling any renderer.
-            SetMesh(null);
+            Renderer.mesh = null;
         }
 
         public override void SetVeryNearDistanceBehaviour()
         {
-            if (veryNearMesh != null)
+            if (veryNearMesh != null || Renderer.mesh == null)
                 SetMesh(veryNearMesh);
         }
 
         public override void SetNearDistanceBehaviour()
         {
-            if (nearMesh != null)
+            if (nearMesh != null || Renderer.mesh == null)
                 SetMesh(nearMesh);
         }
 
         public override void SetMidNearDistanceBehaviour()
         {
-            if (midNearMesh != null)
+            if (midNearMesh != null || Renderer.mesh == null)
                 SetMesh(midNearMesh);
         }
 
         public override void SetMidDistanceBehaviour()
         {
-            if (midMesh != null)
+            if (midMesh != null || Renderer.mesh == null)
                 SetMesh(midMesh);
         }
 
         public override void SetMidFarDistanceBehaviour()
         {
-            if (midFarMesh != null)
+            if (midFarMesh != null || Renderer.mesh == null)
                 SetMesh(midFarMesh);
         }
 
         public override void SetFarDistanceBehaviour()
         {
-            if (farMesh != null)
+            if (farMesh != null || Renderer.mesh == null)
                 SetMesh(farMesh);
         }
 
         public override void SetVeryFarDistanceBehaviour()
         {
-            if (veryFarMesh != null)
+            if (veryFarMesh != null || Renderer.mesh == null)
                 SetMesh(veryFarMesh);
         }
 
         private void SetMesh(Mesh mesh)
         {
-            Renderer.mesh = mesh;
+            if (mesh != null)
+                lastMesh = mesh;
+            Renderer.mesh = lastMesh;
         }
     }
 }

@@ -21,6 +21,8 @@ namespace Core.CullingSystem.Behaviours
         public Mesh midFarMesh;
         public Mesh farMesh;
         public Mesh veryFarMesh;
+
+        private Mesh lastMesh;
         
         protected override void Initialize()
         {
@@ -29,9 +31,17 @@ namespace Core.CullingSystem.Behaviours
                 Renderer = GetComponent<SkinnedMeshRenderer>();
         }
 
+        public override void SetVisibleBehaviour()
+        {
+            SetMesh(lastMesh);
+        }
+
         public override void SetInvisibleBehaviour()
         {
-            // A null shared mesh stops drawing without disabling the renderer.
+            // A null shared mesh stops drawing without disabling the renderer; the mesh comes back
+            // when visible again.
+            if (Renderer.sharedMesh != null)
+                lastMesh = Renderer.sharedMesh;
             SetMesh(null);
         }
 
