@@ -19,6 +19,8 @@ namespace Core.CullingSystem.Behaviours
         /// </summary>
         private EnvironmentParams.TDaytime _currentDaytime;
 
+        private bool _isInside;
+
         [Inject]
         private IEnvironmentService _environmentService;
 
@@ -31,13 +33,15 @@ namespace Core.CullingSystem.Behaviours
         {
             _currentDaytime = environmentConfiguration.CurrentDaytime;
 
-            // Each new configuration reapplies the outside state with the new daytime.
-            SetOutsideBehaviour();
+            // Each new configuration reapplies the outside state with the new daytime while outside.
+            if (!_isInside)
+                SetOutsideBehaviour();
         }
 
         public override void SetInsideBehaviour()
         {
             base.SetInsideBehaviour();
+            _isInside = true;
 
             foreach (Light inLight in inLights)
             {
@@ -56,6 +60,7 @@ namespace Core.CullingSystem.Behaviours
         public override void SetOutsideBehaviour()
         {
             base.SetOutsideBehaviour();
+            _isInside = false;
 
             foreach (Light inLight in inLights)
             {
