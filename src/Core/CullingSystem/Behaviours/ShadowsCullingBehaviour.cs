@@ -11,6 +11,8 @@ namespace Core.CullingSystem.Behaviours
     {
         public List<Renderer> renderers = new List<Renderer>();
 
+        private readonly Dictionary<Renderer, UnityEngine.Rendering.ShadowCastingMode> originalModes = new Dictionary<Renderer, UnityEngine.Rendering.ShadowCastingMode>();
+
         protected override void Initialize()
         {
             // Renderers whose mode is Off at startup are never added, so they never start casting
@@ -20,7 +22,10 @@ namespace Core.CullingSystem.Behaviours
             foreach (Renderer renderer in GetComponentsInChildren<Renderer>())
             {
                 if(!renderer.shadowCastingMode.Equals(UnityEngine.Rendering.ShadowCastingMode.Off))
+                {
                     renderers.Add(renderer);
+                    originalModes[renderer] = renderer.shadowCastingMode;
+                }
             }
         }
 
@@ -71,9 +76,11 @@ namespace Core.CullingSystem.Behaviours
 
             foreach (Renderer renderer in renderers)
             {
-                // The mode comes back as On whatever it was before, so TwoSided or ShadowsOnly
-                // renderers return as On.
-                renderer.shadowCastingMode = set ? UnityEngine.Rendering.ShadowCastingMode.On : UnityEngine.Rendering.ShadowCastingMode.Off;
+                // The mode comes back as it was at initialize, or On for renderers added later.
+                UnityEngine.Rendering.ShadowCastingMode original;
+                if(!originalModes.TryGetValue(renderer, out original))
+                    original = UnityEngine.Rendering.ShadowCastingMode.On;
+                renderer.shadowCastingMode = set ? original : UnityEngine.Rendering.ShadowCastingMode.Off;
             }
         }
 
