@@ -41,10 +41,10 @@ namespace Core.CullingSystem
             }
 
             transformList.Clear();
-            transformList = null;
+            transformList = new List<List<Matrix4x4>>();
 
             spherePrevLevel.Clear();
-            spherePrevLevel = null;
+            spherePrevLevel = new Dictionary<CullingSphere, int>();
 
             finalized = true;
         }
@@ -54,7 +54,9 @@ namespace Core.CullingSystem
             Matrix4x4 matrix = NewMatrixSphere(cullingSphere);
             // Finds the old entry by comparing a matrix built from the sphere's current position
             // and radius, so a sphere that moved or resized leaves its old matrix drawn.
-            transformList[spherePrevLevel[cullingSphere]].Remove(transformList[spherePrevLevel[cullingSphere]].Find(e => e.Equals(matrix)));
+            int prevLevel;
+            if (spherePrevLevel.TryGetValue(cullingSphere, out prevLevel))
+                transformList[prevLevel].Remove(transformList[prevLevel].Find(e => e.Equals(matrix)));
             SetMatrix(cullingSphere,matrix);
         }
 

@@ -108,10 +108,8 @@ namespace Core.CullingSystem
             DisposeCullingGroups();
             notAddedCameras.Clear();
             addedCameras.Clear();
-            addedCameras = null;
             cullingSpheres = null;
             boundingSpheres = null;
-            notAddedCameras = null;
             cullingVolumes = null;
         }
 

@@ -34,7 +34,7 @@ namespace Core.CullingSystem
 
         /// <summary>
         /// Stops the worker and drops all pending items; Enqueue after this throws because the
-        /// dictionaries are null.
+        /// dictionaries are empty until Initialize runs again.
         /// </summary>
         public void Release()
         {
@@ -48,8 +48,6 @@ namespace Core.CullingSystem
             }
             queues.Clear();
             reflectionQueues.Clear();
-            queues = null;
-            reflectionQueues = null;
         }
 
         /// <summary>
