@@ -165,18 +165,20 @@ namespace Core.CullingSystem
 
         /// <summary>
         /// Flags are ORed over all cameras, so one camera that sees the volume makes it
-        /// frustum-visible, and one that finds it occluded marks it occluded.
+        /// frustum-visible, and it counts as occluded only when no camera that sees it has a clear view.
         /// </summary>
         private void UpdateCullingStatus()
         {
             currentCullingStatus.isFrustumVisible = false;
             currentCullingStatus.isOccluded = false;
             currentCullingStatus.lodLevel = LodLevel.Invalid;
+            bool anyClearView = false;
             foreach (CullingStatus status in cameraCullingStatus.Values)
             {
                 currentCullingStatus.isFrustumVisible |= status.isFrustumVisible;
-                currentCullingStatus.isOccluded |= status.isOccluded;
+                anyClearView |= status.isFrustumVisible && !status.isOccluded;
             }
+            currentCullingStatus.isOccluded = currentCullingStatus.isFrustumVisible && !anyClearView;
         }
 
         private void UpdateCullingBehaviours()
