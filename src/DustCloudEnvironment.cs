@@ -28,6 +28,7 @@ public class DustCloudEnvironment : EnvironmentEvent, IInitializeInScene, IFinal
     private int dustCloudInput = 225;
     
     [SerializeField] private DustCloud _dustCloud;
+    private DustCloud _dustCloudPrefab;
     private List<TWeather> _weatherAllowed = new List<TWeather>(){ TWeather.SUNNY, TWeather.CLOUDY };
     
     public bool _isVisible = false;
@@ -44,10 +45,10 @@ public class DustCloudEnvironment : EnvironmentEvent, IInitializeInScene, IFinal
         _inputService = i;
         _netMessage = nm;
 
-        // Registered in Inject rather than InitializeInScene, so it happens once per injection,
-        // while the client handler is removed on every FinalizeInScene.
+        // The server broadcast is registered once per injection, while the client handler is
+        // registered on every InitializeInScene and removed on every FinalizeInScene.
         _netMessage.RegisterServerBroadcastOthers<SingleBoolNetMessage>(NetMessageType.ENVIRONMENT_EVENT);
-        netMessageId =_netMessage.RegisterClientMessageHandler<SingleBoolNetMessage>(NetMessageType.ENVIRONMENT_EVENT, onEvent);
+        _dustCloudPrefab = _dustCloud;
         
         SubscribeToFlow(o);
     }
@@ -94,6 +95,8 @@ public class DustCloudEnvironment : EnvironmentEvent, IInitializeInScene, IFinal
 
     public void InitializeInScene()
     {
+        netMessageId =_netMessage.RegisterClientMessageHandler<SingleBoolNetMessage>(NetMessageType.ENVIRONMENT_EVENT, onEvent);
+        _weatherAllowed = new List<TWeather>(){ TWeather.SUNNY, TWeather.CLOUDY };
         _inputService.SubscribeButtonPressed(OnDustCloud, dustCloudInput);
         _envService.OnEnvConfiguration += OnEnvConfiguration;
         
@@ -137,9 +140,6 @@ public class DustCloudEnvironment : EnvironmentEvent, IInitializeInScene, IFinal
         if (!_init)
         {
             CreateDustCloud();
-            // Adds a second subscription next to the one from InitializeInScene, so each
-            // configuration change calls the handler twice.
-            _envService.OnEnvConfiguration += OnEnvConfiguration;
         }
         else
         {
@@ -150,8 +150,8 @@ public class DustCloudEnvironment : EnvironmentEvent, IInitializeInScene, IFinal
 
     private void CreateDustCloud()
     {
-        // Here _dustCloud still holds the serialized prefab, which serves as the spawn template.
-        _gameObjectCreationService.NetCreate(_dustCloud.gameObject, OnNetSpawn);
+        // The serialized prefab kept at injection serves as the spawn template.
+        _gameObjectCreationService.NetCreate(_dustCloudPrefab.gameObject, OnNetSpawn);
     }
 
     private void OnNetSpawn(GameObject gameObject)
