@@ -38,8 +38,8 @@ public class EncapsulateColliderUtility : MonoBehaviour
     }
 
     /// <summary>
-    /// Only solid colliders are measured, but the box is added to this object while its centre is
-    /// taken in go's local space.
+    /// Only solid colliders are measured, and the box is added to this object with its centre
+    /// taken in this object's local space.
     /// </summary>
     public void AddChildBoundsCollider(GameObject go, bool isTrigger)
     {
@@ -57,7 +57,7 @@ public class EncapsulateColliderUtility : MonoBehaviour
 
         BoxCollider newCol = gameObject.AddComponent<BoxCollider>();
 
-        newCol.center = go.transform.InverseTransformPoint(bounds.center);
+        newCol.center = transform.InverseTransformPoint(bounds.center);
         newCol.size = bounds.size;
         newCol.isTrigger = isTrigger;
 

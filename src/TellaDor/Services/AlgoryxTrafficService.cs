@@ -369,10 +369,8 @@ namespace TellaDor.Services
             }
 
             BoxCollider boxCollider = holder.AddComponent<BoxCollider>();
-            // The center is converted to the physics object's local space, but the collider is
-            // added to the holder. The two only match when the holder sits at the same local
-            // origin.
-            boxCollider.center = physicGameObject.transform.InverseTransformPoint(bounds1.center);
+            // The center is converted to the local space of the holder, which carries the collider.
+            boxCollider.center = holder.transform.InverseTransformPoint(bounds1.center);
             boxCollider.size = bounds1.size;
             boxCollider.isTrigger = isTrigger;
         }
