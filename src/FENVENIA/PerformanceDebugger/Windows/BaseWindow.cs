@@ -215,7 +215,9 @@ namespace FENVENIA.PerformanceDebugger.Windows
             
              // Invariant culture keeps "." as the decimal separator in the text field, whatever
              // the machine locale.
-             value = float.Parse(GUILayout.TextField(value.ToString(CultureInfo.InvariantCulture)), CultureInfo.InvariantCulture);
+             float parsed;
+             if (float.TryParse(GUILayout.TextField(value.ToString(CultureInfo.InvariantCulture)), NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out parsed))
+                 value = parsed;
             
             if(newLine)
                 GUILayout.EndHorizontal();
