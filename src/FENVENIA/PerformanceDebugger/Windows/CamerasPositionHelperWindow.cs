@@ -39,6 +39,7 @@ namespace FENVENIA.PerformanceDebugger.Windows
 
             foreach (var camera in cameras.Values)
             {
+                if (camera == null) continue;
                 GUILayout.Label($"Display{camera.targetDisplay} - {camera.name}");
             }
 
@@ -65,6 +66,7 @@ namespace FENVENIA.PerformanceDebugger.Windows
             {
                 foreach (var key in cameras.Keys)
                 {
+                    if (cameras[key] == null) continue;
                     var camPos = cameras[key].transform.localPosition;
                     var camRot = cameras[key].transform.localEulerAngles;
                     // Columns are display, FOV, position x y z and Euler rotation x y z, separated
