@@ -206,6 +206,7 @@ namespace FENVENIA.PerformanceDebugger.Windows
             go.transform.parent = transform;
 			// The window index is the numeric enum value, which keeps it stable for each id.
 			window.windowIndex = (int) id;
+			window.enabled = DebuggerShow;
 			showingWindows[id] = window;
 		}
 
