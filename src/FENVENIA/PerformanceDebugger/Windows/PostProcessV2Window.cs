@@ -107,6 +107,7 @@ namespace FENVENIA.PerformanceDebugger.Windows
                 // profile.
                 _profiles[i] = _volume[i].sharedProfile;
             }
+            _profiles = _profiles.Where(p => p != null).ToArray();
 
             // The list is a snapshot taken when Refresh runs.
             _reflections = FindObjectsOfType<ReflectionProbe>().ToList();
