@@ -95,7 +95,7 @@ public class DebuggerScreenTests
     }
 
     [Fact]
-    public void ATypedShadowDistanceAndTheFogSliderReachTheSettingsAndTextThatIsNoNumberThrows()
+    public void ATypedShadowDistanceAndTheFogSliderReachTheSettingsAndTextThatIsNoNumberIsIgnored()
     {
         var sim = Simulation.Start();
         ShowPanel();
@@ -114,7 +114,7 @@ public class DebuggerScreenTests
 
         Assert.Equal((80f, 0.05f, cascades), (QualitySettings.shadowDistance, RenderSettings.fogDensity, QualitySettings.shadowCascades));
         Assert.Contains("  Shadow Distance: 80  <80>  [Set]", GUIHost.LastPass);
-        Assert.Contains("FormatException: The input string 'four' was not in a correct format.", sim.Log);
+        Assert.DoesNotContain(sim.Log, l => l.Contains("FormatException"));
     }
 
     [Fact]

@@ -64,7 +64,7 @@ namespace FENVENIA.PerformanceDebugger.Windows
             _maxBrakeTorque = GUILayout.HorizontalSlider(_maxBrakeTorque, 0, 15000);
             
             GUILayout.Label("Brake Axis Index");
-            _brakeAxisIndex = int.Parse(GUILayout.TextField(_brakeAxisIndex.ToString()));
+            _brakeAxisIndex = int.TryParse(GUILayout.TextField(_brakeAxisIndex.ToString()), out var brakeAxisIndex) ? brakeAxisIndex : _brakeAxisIndex;
             // Brake torque is applied only when this button is pressed, not live like the other
             // sliders.
             if (GUILayout.Button("Set Max Brake Torque"))

@@ -157,9 +157,9 @@ namespace FENVENIA.PerformanceDebugger.Windows
 		{
 			GUILayout.BeginHorizontal();
 			GUILayout.Label($"LOD Maximum Level: {QualitySettings.maximumLODLevel}");
-			// The buffer is parsed again every frame. int.Parse throws on empty or non-numeric
-			// text, so clearing the field while editing raises an exception during OnGUI.
-			maximumLODLevel = int.Parse(GUILayout.TextArea(maximumLODLevel.ToString()));
+			// The buffer is parsed again every frame. Empty or non-numeric text keeps the
+			// previous value.
+			maximumLODLevel = ParseInt(GUILayout.TextArea(maximumLODLevel.ToString()), maximumLODLevel);
 			if (GUILayout.Button("Set", GUILayout.Width(30.0f))) QualitySettings.maximumLODLevel = maximumLODLevel;
 			GUILayout.EndHorizontal();
 		}
@@ -170,7 +170,7 @@ namespace FENVENIA.PerformanceDebugger.Windows
 			GUILayout.Label($"LOD Bias: {QualitySettings.lodBias}");
 			// float.Parse and ToString use the current culture. In a comma-decimal locale the
 			// field shows "1,5", and typing "1.5" is read differently.
-			lodBias = float.Parse(GUILayout.TextArea(lodBias.ToString()));
+			lodBias = ParseFloat(GUILayout.TextArea(lodBias.ToString()), lodBias);
 			if (GUILayout.Button("Set", GUILayout.Width(30.0f))) QualitySettings.lodBias = lodBias;
 			GUILayout.EndHorizontal();
 		}
@@ -223,7 +223,7 @@ namespace FENVENIA.PerformanceDebugger.Windows
 		{
 			GUILayout.BeginHorizontal();
 			GUILayout.Label($"Shadow Distance: {QualitySettings.shadowDistance}");
-			shadowDistance = float.Parse(GUILayout.TextArea(shadowDistance.ToString()));
+			shadowDistance = ParseFloat(GUILayout.TextArea(shadowDistance.ToString()), shadowDistance);
 			if (GUILayout.Button("Set", GUILayout.Width(30.0f))) QualitySettings.shadowDistance = shadowDistance;
 			GUILayout.EndHorizontal();
 		}
@@ -232,7 +232,7 @@ namespace FENVENIA.PerformanceDebugger.Windows
 		{
 			GUILayout.BeginHorizontal();
 			GUILayout.Label($"Shadow Near Offset: {QualitySettings.shadowNearPlaneOffset}");
-			shadowNearPlaneOffset = float.Parse(GUILayout.TextArea(shadowNearPlaneOffset.ToString()));
+			shadowNearPlaneOffset = ParseFloat(GUILayout.TextArea(shadowNearPlaneOffset.ToString()), shadowNearPlaneOffset);
 			if (GUILayout.Button("Set", GUILayout.Width(30.0f))) QualitySettings.shadowNearPlaneOffset = shadowNearPlaneOffset;
 			GUILayout.EndHorizontal();
 		}
@@ -267,7 +267,7 @@ namespace FENVENIA.PerformanceDebugger.Windows
 		{
 			GUILayout.BeginHorizontal();
 			GUILayout.Label($"Shadow Cascade: {QualitySettings.shadowCascades}");
-			shadowCascades = int.Parse(GUILayout.TextArea(shadowCascades.ToString()));
+			shadowCascades = ParseInt(GUILayout.TextArea(shadowCascades.ToString()), shadowCascades);
 			if (GUILayout.Button("Set", GUILayout.Width(30.0f))) QualitySettings.shadowCascades = shadowCascades;
 			GUILayout.EndHorizontal();
 		}
@@ -276,7 +276,7 @@ namespace FENVENIA.PerformanceDebugger.Windows
 		{
 			GUILayout.BeginHorizontal();
 			GUILayout.Label($"Shadow Cascade 2 Split: {QualitySettings.shadowCascade2Split}");
-			shadowCascade2Split = float.Parse(GUILayout.TextArea(shadowCascade2Split.ToString()));
+			shadowCascade2Split = ParseFloat(GUILayout.TextArea(shadowCascade2Split.ToString()), shadowCascade2Split);
 			if (GUILayout.Button("Set", GUILayout.Width(30.0f))) QualitySettings.shadowCascade2Split = shadowCascade2Split;
 			GUILayout.EndHorizontal();
 		}
@@ -287,9 +287,9 @@ namespace FENVENIA.PerformanceDebugger.Windows
 			GUILayout.Label($"Shadow Cascade 4 Split: {QualitySettings.shadowCascade4Split}");
 			// The three text areas edit x, y and z of the 4-cascade split in place. The vector is
 			// pushed to QualitySettings only when Set is pressed.
-			shadowCascade4Split.x = float.Parse(GUILayout.TextArea(shadowCascade4Split.x.ToString()));
-			shadowCascade4Split.y = float.Parse(GUILayout.TextArea(shadowCascade4Split.y.ToString()));
-			shadowCascade4Split.z = float.Parse(GUILayout.TextArea(shadowCascade4Split.z.ToString()));
+			shadowCascade4Split.x = ParseFloat(GUILayout.TextArea(shadowCascade4Split.x.ToString()), shadowCascade4Split.x);
+			shadowCascade4Split.y = ParseFloat(GUILayout.TextArea(shadowCascade4Split.y.ToString()), shadowCascade4Split.y);
+			shadowCascade4Split.z = ParseFloat(GUILayout.TextArea(shadowCascade4Split.z.ToString()), shadowCascade4Split.z);
 			if (GUILayout.Button("Set", GUILayout.Width(30.0f))) QualitySettings.shadowCascade4Split = shadowCascade4Split;
 			GUILayout.EndHorizontal();
 		}
@@ -305,7 +305,7 @@ namespace FENVENIA.PerformanceDebugger.Windows
 
 			GUILayout.BeginHorizontal();
 			GUILayout.Label($"VSync Count: {QualitySettings.vSyncCount}");
-			vSyncCount = int.Parse(GUILayout.TextArea(vSyncCount.ToString()));
+			vSyncCount = ParseInt(GUILayout.TextArea(vSyncCount.ToString()), vSyncCount);
 			if (GUILayout.Button("Set", GUILayout.Width(30.0f))) QualitySettings.vSyncCount = vSyncCount;
 			GUILayout.EndHorizontal();
 		}
@@ -332,7 +332,7 @@ namespace FENVENIA.PerformanceDebugger.Windows
 		{
 			GUILayout.BeginHorizontal();
 			GUILayout.Label($"Pixel Light Count: {QualitySettings.pixelLightCount}");
-			pixelLightCount = int.Parse(GUILayout.TextArea(pixelLightCount.ToString()));
+			pixelLightCount = ParseInt(GUILayout.TextArea(pixelLightCount.ToString()), pixelLightCount);
 			if (GUILayout.Button("Set", GUILayout.Width(30.0f))) QualitySettings.pixelLightCount = pixelLightCount;
 			GUILayout.EndHorizontal();
 		}
@@ -348,7 +348,7 @@ namespace FENVENIA.PerformanceDebugger.Windows
 
 			GUILayout.BeginHorizontal();
 			GUILayout.Label($"Max Queued Frames: {QualitySettings.maxQueuedFrames}");
-			maxQueuedFrames = int.Parse(GUILayout.TextArea(maxQueuedFrames.ToString()));
+			maxQueuedFrames = ParseInt(GUILayout.TextArea(maxQueuedFrames.ToString()), maxQueuedFrames);
 			if (GUILayout.Button("Set", GUILayout.Width(30.0f))) QualitySettings.maxQueuedFrames = maxQueuedFrames;
 			GUILayout.EndHorizontal();
 		}
@@ -358,5 +358,17 @@ namespace FENVENIA.PerformanceDebugger.Windows
 		/// not used for any buffer values here.
 		/// </summary>
 		public override void DoSave(string fileName) { QualitySettingsFileManager.Write(fileName); }
+
+		private static int ParseInt(string text, int fallback)
+		{
+			int value;
+			return int.TryParse(text, out value) ? value : fallback;
+		}
+
+		private static float ParseFloat(string text, float fallback)
+		{
+			float value;
+			return float.TryParse(text, out value) ? value : fallback;
+		}
 	}
 }
