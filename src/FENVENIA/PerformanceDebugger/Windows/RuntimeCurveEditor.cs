@@ -132,14 +132,19 @@ namespace FENVENIA.PerformanceDebugger.Windows
             else 
                 GUILayout.Label(" ", GUILayout.Width(10));
             
+            bool pointSelected = _pointSelected;
+            int selectedIndex = index;
             GUI.enabled = true;
             DrawGraph();
+            int drawnIndex = index;
             GUILayout.EndHorizontal();
 
             GUILayout.BeginHorizontal();
-            if(_pointSelected) {
+            if(pointSelected) {
+                index = selectedIndex;
                 GUILayout.Label("Edit Tangent: ", style, GUILayout.Width(150), GUILayout.Height(20));
                 ChangeTangent(curve.keys[index].outTangent);
+                index = drawnIndex;
             }
 
             else {
@@ -165,6 +170,10 @@ namespace FENVENIA.PerformanceDebugger.Windows
         /// </summary>
         void JumpToPoint(int mod)
         {
+            if (curve.length == 0) {
+                jumpToNextPoint = jumpToPrevPoint = false;
+                return;
+            }
             index += mod;
             index = index < 0 ? curve.length - 1 : index;
             index = index > curve.length - 1 ? 0 : index;
