@@ -23,8 +23,19 @@ namespace FENVENIA.PerformanceDebugger.Windows
             vp = FindObjectOfType<VehiclePhysics.VPVehicleController>();
         }
 
+        private static float ParseField(string text, float current)
+        {
+            float value;
+            return float.TryParse(text, out value) ? value : current;
+        }
+
         protected override void PrintWindow()
         {
+            if (vp == null)
+            {
+                return;
+            }
+
             scroll = GUILayout.BeginScrollView(scroll);
 
             GUILayout.BeginHorizontal();
@@ -32,23 +43,23 @@ namespace FENVENIA.PerformanceDebugger.Windows
                 // Labels take half the window width so every field lines up in one column.
                 GUILayout.Label("Engine Friction Torque: ", GUILayout.Width(size.x * 0.5f));
                 // Parse runs every repaint and writes straight into the vehicle, so each keystroke
-                // takes effect immediately; text that does not parse throws.
+                // takes effect immediately; text that does not parse keeps the current value.
                 vp.engine.frictionTorque =
-                    float.Parse(GUILayout.TextField(vp.engine.frictionTorque.ToString()));
+                    ParseField(GUILayout.TextField(vp.engine.frictionTorque.ToString()), vp.engine.frictionTorque);
             }
             GUILayout.EndHorizontal();
 
             GUILayout.BeginHorizontal();
             {
                 GUILayout.Label("Engine Max RPM: ", GUILayout.Width(size.x * 0.5f));
-                vp.engine.maxRpm = float.Parse(GUILayout.TextField(vp.engine.maxRpm.ToString()));
+                vp.engine.maxRpm = ParseField(GUILayout.TextField(vp.engine.maxRpm.ToString()), vp.engine.maxRpm);
             }
             GUILayout.EndHorizontal();
 
             GUILayout.BeginHorizontal();
             {
                 GUILayout.Label("Engine Peak RPM: ", GUILayout.Width(size.x * 0.5f));
-                vp.engine.peakRpm = float.Parse(GUILayout.TextField(vp.engine.peakRpm.ToString()));
+                vp.engine.peakRpm = ParseField(GUILayout.TextField(vp.engine.peakRpm.ToString()), vp.engine.peakRpm);
             }
             GUILayout.EndHorizontal();
 
@@ -56,14 +67,14 @@ namespace FENVENIA.PerformanceDebugger.Windows
             {
                 GUILayout.Label("Engine Peak RPM Torque: ", GUILayout.Width(size.x * 0.5f));
                 vp.engine.peakRpmTorque =
-                    float.Parse(GUILayout.TextField(vp.engine.peakRpmTorque.ToString()));
+                    ParseField(GUILayout.TextField(vp.engine.peakRpmTorque.ToString()), vp.engine.peakRpmTorque);
             }
             GUILayout.EndHorizontal();
 
             GUILayout.BeginHorizontal();
             {
                 GUILayout.Label("Engine Inertia: ", GUILayout.Width(size.x * 0.5f));
-                vp.engine.inertia = float.Parse(GUILayout.TextField(vp.engine.inertia.ToString()));
+                vp.engine.inertia = ParseField(GUILayout.TextField(vp.engine.inertia.ToString()), vp.engine.inertia);
             }
             GUILayout.EndHorizontal();
 
@@ -74,7 +85,7 @@ namespace FENVENIA.PerformanceDebugger.Windows
                 // Only the first forward and reverse ratios are exposed; the other gears keep
                 // their values.
                 vp.gearbox.forwardGearRatios[0] =
-                    float.Parse(GUILayout.TextField(vp.gearbox.forwardGearRatios[0].ToString()));
+                    ParseField(GUILayout.TextField(vp.gearbox.forwardGearRatios[0].ToString()), vp.gearbox.forwardGearRatios[0]);
             }
             GUILayout.EndHorizontal();
 
@@ -83,7 +94,7 @@ namespace FENVENIA.PerformanceDebugger.Windows
                 GUILayout.Label("Gearbox Reverse Gear Ratio (Element 0): ", GUILayout.Width(size.x *
                     0.5f));
                 vp.gearbox.reverseGearRatios[0] =
-                    float.Parse(GUILayout.TextField(vp.gearbox.reverseGearRatios[0].ToString()));
+                    ParseField(GUILayout.TextField(vp.gearbox.reverseGearRatios[0].ToString()), vp.gearbox.reverseGearRatios[0]);
             }
             GUILayout.EndHorizontal();
 
