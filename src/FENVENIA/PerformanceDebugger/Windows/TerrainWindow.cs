@@ -87,11 +87,10 @@ namespace FENVENIA.PerformanceDebugger.Windows
             
             if (GUILayout.Button("Reload Terrains")) SetValues();
 
-            // The null-conditional covers a missing profile only; cts itself is dereferenced
-            // without a check.
-            GUILayout.Label($"Current CTS profile: {cts.Profile?.name}");
+            // The null-conditional covers a missing profile; cts itself is checked first.
+            GUILayout.Label($"Current CTS profile: {(cts != null ? cts.Profile?.name : null)}");
             
-            if (GUILayout.Button("Change Profile"))
+            if (GUILayout.Button("Change Profile") && profileSwitcher != null && cts != null)
                 profileSwitcher.Switch(cts);
             
             GUILayout.EndScrollView();
