@@ -18,6 +18,10 @@ namespace FENVENIA.PerformanceDebugger.Windows
 
         private Vector3 spawnPosition = Vector3.zero;
 
+        private string spawnXText = "0";
+        private string spawnYText = "0";
+        private string spawnZText = "0";
+
         private Vector2 scroll = Vector2.zero;
 
         protected override Vector2 WindowSize() => new Vector2(300, 150);
@@ -44,11 +48,14 @@ namespace FENVENIA.PerformanceDebugger.Windows
 
             GUILayout.BeginHorizontal();
             {
-                // int.Parse accepts whole numbers only; empty or decimal text throws, so fields
-                // hold integers.
-                spawnPosition.x = int.Parse(GUILayout.TextField(spawnPosition.x.ToString()));
-                spawnPosition.y = int.Parse(GUILayout.TextField(spawnPosition.y.ToString()));
-                spawnPosition.z = int.Parse(GUILayout.TextField(spawnPosition.z.ToString()));
+                // int.TryParse accepts whole numbers only; text that does not parse keeps the
+                // last valid coordinate, so the position holds integers.
+                spawnXText = GUILayout.TextField(spawnXText);
+                spawnYText = GUILayout.TextField(spawnYText);
+                spawnZText = GUILayout.TextField(spawnZText);
+                if (int.TryParse(spawnXText, out var spawnX)) spawnPosition.x = spawnX;
+                if (int.TryParse(spawnYText, out var spawnY)) spawnPosition.y = spawnY;
+                if (int.TryParse(spawnZText, out var spawnZ)) spawnPosition.z = spawnZ;
             }
             GUILayout.EndHorizontal();
 
