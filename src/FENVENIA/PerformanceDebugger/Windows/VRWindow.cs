@@ -36,7 +36,7 @@ namespace FENVENIA.PerformanceDebugger.Windows
 
         protected override void DoStart()
         {
-            // Looked up once at start; if none exists, "Next Camera" throws a null reference.
+            // Looked up once at start; if none exists, "Next Camera" does nothing.
             pdvr = FindObjectOfType<PerformanceDebuggerVR>();
         }
 
@@ -57,7 +57,7 @@ namespace FENVENIA.PerformanceDebugger.Windows
             GUILayout.EndHorizontal();
 
             GUILayout.BeginHorizontal();
-            if (GUILayout.Button("Next Camera"))
+            if (GUILayout.Button("Next Camera") && pdvr != null)
                 pdvr.NextCamera();
             GUILayout.EndHorizontal();
 
@@ -89,24 +89,29 @@ namespace FENVENIA.PerformanceDebugger.Windows
                 GUILayout.BeginHorizontal();
                 // The range shown is only a hint; typed values are not clamped to it.
                 GUILayout.Label("Y Axis: -0.5f, 0.5f");
-                // float.Parse throws on any text that is not a number, such as an empty field or a
-                // lone minus sign while typing, so a value has to be entered in a form that
-                // parses.
-                warping.deviceOffsetYAxis = float.Parse(GUILayout.TextField(warping.deviceOffsetYAxis.ToString()));
+                // Text that is not a number, such as an empty field or a lone minus sign while
+                // typing, keeps the previous value.
+                warping.deviceOffsetYAxis = ParseOr(GUILayout.TextField(warping.deviceOffsetYAxis.ToString()), warping.deviceOffsetYAxis);
                 GUILayout.EndHorizontal();
 
                 GUILayout.BeginHorizontal();
                 GUILayout.Label("Z Axis: -0.5f, 0.5f");
-                warping.deviceOffsetZAxis = float.Parse(GUILayout.TextField(warping.deviceOffsetZAxis.ToString()));
+                warping.deviceOffsetZAxis = ParseOr(GUILayout.TextField(warping.deviceOffsetZAxis.ToString()), warping.deviceOffsetZAxis);
                 GUILayout.EndHorizontal();
 
                 GUILayout.BeginHorizontal();
                 GUILayout.Label("Tilt: -90f, 90f");
-                warping.deviceTiltXAxis = float.Parse(GUILayout.TextField(warping.deviceTiltXAxis.ToString()));
+                warping.deviceTiltXAxis = ParseOr(GUILayout.TextField(warping.deviceTiltXAxis.ToString()), warping.deviceTiltXAxis);
                 GUILayout.EndHorizontal();
             }
 
             GUILayout.EndScrollView();
+        }
+
+        private static float ParseOr(string text, float current)
+        {
+            float value;
+            return float.TryParse(text, out value) ? value : current;
         }
     }
 }
