@@ -130,12 +130,13 @@ public class GameObjectCreationService : MonoService, IGameObjectCreationService
 
 	private void CallCallback(GameObject spawnedGo)
 	{
-		for (int i = 0; i < spawnCallback[spawnedGo.name.RemoveCloneSuffix()].Count; i++)
-		{
-			spawnCallback[spawnedGo.name.RemoveCloneSuffix()][i].Invoke(spawnedGo);
-		}
-		spawnCallback[spawnedGo.name.RemoveCloneSuffix()].Clear();
-		spawnCallback.Remove(spawnedGo.name.RemoveCloneSuffix());
+		string key = spawnedGo.name.RemoveCloneSuffix();
+		List<Action<GameObject>> callbacks = spawnCallback[key];
+		Action<GameObject> callback = callbacks[0];
+		callbacks.RemoveAt(0);
+		if (callbacks.Count == 0)
+			spawnCallback.Remove(key);
+		callback.Invoke(spawnedGo);
 	}
 
 	private void BroadcastEvents(GameObject spawnedGo)
