@@ -10,6 +10,7 @@ public class JALTALORSpriteAtlasManager
     private IBundleService bundleService;
     private SpriteAtlas atlas;
     private Stack<Action<UnityEngine.Object>> atlasResolvedCallback;
+    private Dictionary<string, Stack<Action<UnityEngine.Object>>> atlasResolvedCallbacksByName = new Dictionary<string, Stack<Action<UnityEngine.Object>>>();
 
     public JALTALORSpriteAtlasManager (IBundleService bundleService)
     {
@@ -18,11 +19,12 @@ public class JALTALORSpriteAtlasManager
 
     public SpriteAtlas GetSpriteAtlas (string atlasName, Action<UnityEngine.Object> onAtlasReady)
     {
-        if (this.atlasResolvedCallback == null)
-            this.atlasResolvedCallback = new Stack<Action<UnityEngine.Object>>();
+        Stack<Action<UnityEngine.Object>> callbacks;
+        if (!this.atlasResolvedCallbacksByName.TryGetValue(atlasName, out callbacks))
+            this.atlasResolvedCallbacksByName[atlasName] = callbacks = new Stack<Action<UnityEngine.Object>>();
 
-        this.atlasResolvedCallback.Push(onAtlasReady);
-        bundleService.LoadAsset(atlasName, OnLoadCompleted);
+        callbacks.Push(onAtlasReady);
+        bundleService.LoadAsset(atlasName, data => { this.atlasResolvedCallback = callbacks; OnLoadCompleted(data); });
         // Null until some load has completed.
         return atlas;
     }
