@@ -20,6 +20,7 @@ public class MiningParticleController : MonoBehaviour, TellaDor.Services.IInitia
     [Inject] private IVehicleService _vehicleService;
     [Inject] private IEnvironmentService _environmentService;
     private ParticleSystemEnvironmentConfiguration particleSystemEnvironmentConfiguration;
+    private List<ParticleSystemEnvironmentConfiguration> _subscribedEnvironmentConfigurations = new List<ParticleSystemEnvironmentConfiguration>();
 
     public float particleOffsetTime = 2.0f;
     public bool isBackArm = false;
@@ -140,9 +141,9 @@ public class MiningParticleController : MonoBehaviour, TellaDor.Services.IInitia
         }
         else
         {
-            // On a tracked vehicle the effects stop once the tracks halt, even above the speed
-            // threshold. Speed at or below the threshold stops them on any vehicle.
-            if (_isTrackVehicle && !TracksAreMoving() || Mathf.Abs((float)_vehicleRigidboby.SpeedInKilometersPerHour()) <= _vehicleSpeedThreshold)
+            // The effects stop once speed is at or below the threshold and, on a tracked vehicle,
+            // the tracks have also halted.
+            if (!(_isTrackVehicle && TracksAreMoving()) && Mathf.Abs((float)_vehicleRigidboby.SpeedInKilometersPerHour()) <= _vehicleSpeedThreshold)
             {
                 foreach (MiningParticleDescriptor mpd in _movementParticleDescriptors)
                 {
@@ -189,10 +190,11 @@ public class MiningParticleController : MonoBehaviour, TellaDor.Services.IInitia
 
     public void FinalizeInScene()
     {
-        if (particleSystemEnvironmentConfiguration != null)
+        foreach (ParticleSystemEnvironmentConfiguration configuration in _subscribedEnvironmentConfigurations)
         {
-            _environmentService.OnEnvConfiguration -= particleSystemEnvironmentConfiguration.OnEnvConfiguration;
+            _environmentService.OnEnvConfiguration -= configuration.OnEnvConfiguration;
         }
+        _subscribedEnvironmentConfigurations.Clear();
     }
 
     private void EnvironmentReady(IService service)
@@ -215,6 +217,7 @@ public class MiningParticleController : MonoBehaviour, TellaDor.Services.IInitia
             // Applies the current configuration at once, then follows later changes.
             particleSystemEnvironmentConfiguration.OnEnvConfiguration(_environmentService.EnvironmentConfig);
             _environmentService.OnEnvConfiguration += particleSystemEnvironmentConfiguration.OnEnvConfiguration;
+            _subscribedEnvironmentConfigurations.Add(particleSystemEnvironmentConfiguration);
         }
     }
 
