@@ -28,7 +28,7 @@ public class MultiImageToggle : Toggle
     {
         Color targetColor;
         Color invertedTargetColor;
-        // Any state not listed here, for example Selected, uses black.
+        // Any state not listed here uses black.
         switch (state)
         {
             case Selectable.SelectionState.Normal:
@@ -46,6 +46,10 @@ public class MultiImageToggle : Toggle
             case Selectable.SelectionState.Disabled:
                 targetColor = this.colors.disabledColor;
                 invertedTargetColor = this.colors.disabledColor;
+                break;
+            case Selectable.SelectionState.Selected:
+                targetColor = this.colors.selectedColor;
+                invertedTargetColor = this.colors.normalColor;
                 break;
             default:
                 targetColor = Color.black;
