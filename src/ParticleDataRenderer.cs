@@ -18,7 +18,7 @@ public partial class ParticleDataRenderer : MonoBehaviour
     private float syncTime;
     private Vector3 particleSize = new Vector3(1, 1, 1);
 
-    const int RENDERER_LIMIT_SIZE = 1024;//Unity Mesh renderer limitation
+    const int RENDERER_LIMIT_SIZE = 1023;//Unity Mesh renderer limitation
 
     Queue<float> TimeStampsQueue;
 
@@ -170,11 +170,12 @@ public partial class ParticleDataRenderer : MonoBehaviour
 
             if (particlesAlive > 0)
             {
+                int remaining = particlesAlive;
                 for (int i = 0; i <= matricesArrayIndex; i++)
                 {
-                    Graphics.DrawMeshInstanced(particleMesh, 0, particleMaterial, matrices[i], Math.Min(value, (particlesAlive - 1)));
+                    Graphics.DrawMeshInstanced(particleMesh, 0, particleMaterial, matrices[i], Math.Min(value, remaining));
                     // Drop one batch's worth so the next batch is drawn with the remaining count.
-                    particlesAlive = particlesAlive - RENDERER_LIMIT_SIZE;
+                    remaining = remaining - RENDERER_LIMIT_SIZE;
                 }
             }
         }
