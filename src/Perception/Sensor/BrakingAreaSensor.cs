@@ -97,7 +97,7 @@ namespace Perception.Sensor
 
         private void ExpansionJointOutContact(Collider col, GameObject self)
         {
-            if (_vehicleObjectsInContact.Contains(col.transform.parent.gameObject))
+            if (col.transform.parent != null && _vehicleObjectsInContact.Contains(col.transform.parent.gameObject))
             {
                 _vehicleObjectsInContact.Remove(col.transform.parent.gameObject);
                 // false is raised only when the last contacting vehicle object leaves.
