@@ -85,7 +85,11 @@ namespace Perception.Sensor
             for (int i = _busStopObservables.Count - 1; i >= 0; i--)
             {
                 if (!ContainsBusStopStimulus(EntitiesDetected, _busStopObservables[i]))
+                {
+                    if (ContainsBusStopStimulus(_busStopNearby, _busStopObservables[i]))
+                        RemoveBusStopNearby(_busStopObservables[i]);
                     RemoveBusStopDetected(_busStopObservables[i]);
+                }
             }
         }
 
