@@ -28,6 +28,10 @@ namespace Perception.Sensor
         /// </summary>
         private List<GameObject> _coneInContact;
         /// <summary>
+        /// Pares (collider del vehiculo, cono) actualmente en contacto
+        /// </summary>
+        private HashSet<(GameObject, GameObject)> _conePairsInContact;
+        /// <summary>
         /// Observabasble del GameObject que se esta evaluando
         /// </summary>
         private RigidBodyObservable rigidbodyObservable;
@@ -72,6 +76,7 @@ namespace Perception.Sensor
             // dictionary and the contact list are only created here.
             _coneObservables = new Dictionary<GameObject, RigidBodyObservable>();
             _coneInContact = new List<GameObject>();
+            _conePairsInContact = new HashSet<(GameObject, GameObject)>();
             EntitiesDetected = entitiesDetected;
         }
 
@@ -100,6 +105,8 @@ namespace Perception.Sensor
             _coneObservables = null;
             _coneInContact.Clear();
             _coneInContact = null;
+            _conePairsInContact.Clear();
+            _conePairsInContact = null;
         }
 
         #region Cones 
@@ -187,9 +194,9 @@ namespace Perception.Sensor
         /// <param name="self">GameObject del cono</param>
         private void ConeOutContact(Collider col, GameObject self)
         {
-            // Removes one vehicle collider. ConeDetected becomes false only when every collider
-            // that entered has left.
-            if (_coneInContact.Contains(col.gameObject)) _coneInContact.Remove(col.gameObject);
+            // Removes one vehicle collider and cone contact. ConeDetected becomes false only when
+            // every contact that entered has left.
+            if (_conePairsInContact.Remove((col.gameObject, self))) _coneInContact.Remove(col.gameObject);
         }
         
         /// <summary>
@@ -201,10 +208,10 @@ namespace Perception.Sensor
         {
             //Layera == P_UserVehicle
             if (col.isTrigger == false && col.gameObject.layer == LayerMask.NameToLayer("P_UserVehicle")
-                                       && !_coneInContact.Contains(col.gameObject))
+                                       && _conePairsInContact.Add((col.gameObject, self)))
             {
-                // The event fires before the collider is added. The Contains check above makes it
-                // fire once per collider until that collider exits and enters again.
+                // The event fires before the collider is added. The pair check above makes it
+                // fire once per collider and cone until that collider exits and enters again.
                 if (ObjectUtil.IsNotNull(ConeCollision)) ConeCollision();
                 _coneInContact.Add(col.gameObject);
             }
