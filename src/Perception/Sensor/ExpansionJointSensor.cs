@@ -328,7 +328,7 @@ namespace Perception.Sensor
 
                 for (int i=0; i<hits.Length; i++)
                 {
-                    if (hits[i].collider.material != null && hits[i].collider.material.name.Equals(expansionJointPhysicMaterialName))
+                    if (hits[i].collider.sharedMaterial != null && hits[i].collider.sharedMaterial.name.Equals(expansionJointPhysicMaterialName))
                     {
                         isWheelReportedInExpansionJoint = true;
                         break; /// sale del bucle
