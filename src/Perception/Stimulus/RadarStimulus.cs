@@ -51,7 +51,7 @@ namespace Perception.Stimulus
                 Vector3 vehiclePos = t.localPosition;
                 // Example: local z 2 with an offset of 3 gives a point at local z -1.
                 vehiclePos.z -= _offsetVehicleToBack;
-                vehiclePosition = t.TransformPoint(vehiclePos);
+                vehiclePosition = t.parent.TransformPoint(vehiclePos);
             }
 
             direction = vehiclePosition - vehicleForward;
