@@ -19,7 +19,7 @@ public class ProductInstaller : MonoInstaller<ProductInstaller>
         if (string.IsNullOrEmpty(value)) JALTALORMonoInstaller.Configuration.TryGetValue("Product_Key", out value);
 
         //LiFT: Strip "PI" string if necessary
-        value = value.Replace("PI", string.Empty);
+        value = (value ?? string.Empty).Replace("PI", string.Empty);
 
         // Em alguns produtos temos PI e cliente -- evitar erro de prefab nao encontrado
         try
