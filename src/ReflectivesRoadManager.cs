@@ -114,6 +114,11 @@ public class ReflectivesRoadManager : MonoBehaviour
         }
     }
 
+    void OnDestroy()
+    {
+        Destroy();
+    }
+
     void Destroy()
     {
         _dataBusService.OnServiceReady -= OnServiceReady;
