@@ -28,8 +28,8 @@ public class SensorListener : ContactEventListener
         _impactCallback = impactCallback;
         _separationCallback = separationCallback;
         _contactCallback = contactCallback;
-        // Only impacts and separations are requested from the engine.
-        setMask(ActivationMask.IMPACT | ActivationMask.SEPARATION);
+        // Impacts, contacts and separations are requested from the engine.
+        setMask(ActivationMask.IMPACT | ActivationMask.CONTACT | ActivationMask.SEPARATION);
         // Only contacts that involve sensorGeometry reach this listener.
         setFilter(new GeometryFilter(sensorGeometry));
     }
