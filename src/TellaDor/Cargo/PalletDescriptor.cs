@@ -113,10 +113,10 @@ namespace TellaDor.Cargo
     public class PalletPackagesMergedNormalWrappedDescriptor : BasePalletDescriptor
     {
         /// <summary>
-        /// Returns the heavy wrapped prefab constant while the placeholder name below is the
-        /// normal-weight one.
+        /// Returns the normal wrapped prefab constant, matching the normal-weight placeholder
+        /// name below.
         /// </summary>
-        public override string PrefabName => PALLET_HEAVY_MERGEDBOXES_WRAPPED_NAME;
+        public override string PrefabName => PALLET_NORMAL_MERGEDBOXES_WRAPPED_NAME;
 
         public override string TMPlaceholderName => "Pallet Of Packages (Merged) (Normal Weight)_TM";
     }

@@ -25,6 +25,7 @@ namespace Tellador.DynamicObject.Descriptors
         protected const string PALLET_HEAVY_MERGEDBOXES_NAME = "Pallet Of Packages (Merged) (Heavy Weight)";
         protected const string PALLET_HEAVY_MERGEDBOXES_WRAPPED_NAME = PALLET_HEAVY_MERGEDBOXES_NAME + " Wrapped";
         protected const string PALLET_NORMAL_MERGEDBOXES_NAME = "Pallet Of Packages (Merged) (Normal Weight)";
+        protected const string PALLET_NORMAL_MERGEDBOXES_WRAPPED_NAME = PALLET_NORMAL_MERGEDBOXES_NAME + " Wrapped";
         protected const string PALLET_WATER_BOTTLES_WRAPPED_NAME = "Pallet Of Water Bottles Wrapped";
         protected const string PALLET_WATER_BOTTLES_WRAPPED_NAME_TM = PALLET_WATER_BOTTLES_WRAPPED_NAME + TM_SUFFIX;
         protected const string PALLET_BOTTLES_WRAPPED_NAME = "Pallet Of Bottles Wrapped";
