@@ -20,12 +20,13 @@ namespace TellaDor.HUD
         #region AbstractHScreen
 
         /// <summary>
-        /// Components are collected after base.ShowScreen has added them. Each call appends again,
-        /// so a screen shown twice lists each component twice and passes it every message twice.
+        /// Components are collected after base.ShowScreen has added them. Each call rebuilds the list,
+        /// so a screen shown twice still lists each component once.
         /// </summary>
         public override void ShowScreen(object screenData)
         {
             base.ShowScreen(screenData);
+            componentsThatCanShowMessages.Clear();
             var components = transform.GetComponentsInChildren<AbstractHComponentWithMessagingSupport>();
             for (int i = 0; i < components.Length; i++)
             {
