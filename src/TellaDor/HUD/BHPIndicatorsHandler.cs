@@ -167,10 +167,10 @@ namespace TellaDor.HUD
                 float value = (float)dataBusObject.Value;
                 float minValue = bar.MinValue;
                 float maxValue = bar.MaxValue;
-                // The value is divided by the range without subtracting the minimum, so this holds
-                // only for a minimum of 0; with a range of 0-100 and value 25 it gives 0.25, and
+                // The minimum is subtracted from the value before dividing by the range; with a
+                // range of 0-100 and value 25 it gives 0.25, and
                 // the mask scale gets 0.75.
-                float scaledVlaueToMin0Max1 = value / (maxValue - minValue);
+                float scaledVlaueToMin0Max1 = (value - minValue) / (maxValue - minValue);
                 // The mask covers the bar, so a higher value means a smaller fill amount and more
                 // of the bar showing.
                 bar.BarMask.fillAmount = MathUtils.Scale(1 - scaledVlaueToMin0Max1, 0, 1f, bar.MinRotationValue, bar.MaxRotationValue);
@@ -213,7 +213,7 @@ namespace TellaDor.HUD
                 float value = _value;
                 float minValue = bar.MinValue;
                 float maxValue = bar.MaxValue;
-                float scaledVlaueToMin0Max1 = value / (maxValue - minValue);
+                float scaledVlaueToMin0Max1 = (value - minValue) / (maxValue - minValue);
                 bar.BarMask.fillAmount = MathUtils.Scale(1 - scaledVlaueToMin0Max1, 0, 1f, bar.MinRotationValue, bar.MaxRotationValue);
             }
         }

@@ -287,7 +287,7 @@ namespace TellaDor.HUD
                 var max = bar.MaxValue;
 
                 //normalize
-                var normValue = value / (max - min);
+                var normValue = (value - min) / (max - min);
 
                 //scale 2
                 bar.BarMask.fillAmount = MathUtils.Scale(1 - normValue, 0, 1, bar.MinRotationValue, bar.MaxRotationValue);

@@ -122,10 +122,10 @@ public class EX5500IndicatorsHandler : MSPIndicatorsHandler
             float temp = mode == filledBarMode.databus ? (float)dataBusObject.Value : fakeValue;
             float minValue = bar.MinValue;
             float maxValue = bar.MaxValue;
-            // Only the range width is used, not MinValue. With a range of 0..1 and a value of
-            // 0.25, scaleValue is 0.25, and 0.75 is mapped onto the rotation range. A zero-width
-            // range divides by zero.
-            float scaleValue = temp / (maxValue - minValue);
+            // The value is taken from MinValue over the range width. With a range of 0..1 and a
+            // value of 0.25, scaleValue is 0.25, and 0.75 is mapped onto the rotation range. A
+            // zero-width range divides by zero.
+            float scaleValue = (temp - minValue) / (maxValue - minValue);
             bar.BarMask.fillAmount = MathUtils.Scale(1 - scaleValue, 0, 1, bar.MinRotationValue, bar.MaxRotationValue);
         }
     }
