@@ -15,6 +15,7 @@ namespace TellaDor.HUD
     {
         private HDES_BrakeAssistant _descriptor;
         private bool _changeMode;
+        private BrakeAssistantDevice.Mode? _mode;
         protected ICoroutineService _coroutineService;
         public VehicleDynamics.BrakeAssistantDevice.Status Status { get; private set; }
 
@@ -32,6 +33,8 @@ namespace TellaDor.HUD
             {
                 case BrakeAssistantDevice.Status.ENABLED:
 
+                    if (_mode.HasValue)
+                        OnBrakeAssitantMode(_mode.Value);
                     SetActive(_descriptor.BrakeAssistant, true);
                     break;
 
@@ -84,6 +87,8 @@ namespace TellaDor.HUD
 
                 default: throw new ArgumentOutOfRangeException(nameof(mode), mode, null);
             }
+
+            _mode = mode;
         }
 
         private void UpdateMode(Color color)
