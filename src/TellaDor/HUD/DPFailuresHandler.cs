@@ -99,8 +99,11 @@ namespace TellaDor.HUD
 
                 // Starts the blinker only if none is running, so repeated updates do not stack
                 // coroutines.
-                if (IsAnyFailure() && !_Caution)
-                    StartCoroutine("Caution");
+                if (IsAnyFailure())
+                {
+                    if (!_Caution)
+                        StartCoroutine("Caution");
+                }
                 else
                     _Caution = false;
             }
