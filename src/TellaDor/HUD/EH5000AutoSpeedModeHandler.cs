@@ -111,7 +111,7 @@ namespace TellaDor.HUD
 			}
 			
 			if(_descAutoSpeedMode.TargetSpeed != null)
-				SetActive(_descAutoSpeedMode.TargetSpeed, state);
+				SetActive(_descAutoSpeedMode.TargetSpeed, state || _isSpeedVisible);
 		}
 
 		/// <summary>
