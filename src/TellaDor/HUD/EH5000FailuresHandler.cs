@@ -100,7 +100,7 @@ namespace TellaDor.HUD
 				// blinking loop.
 				if (IsAnyFailure() && !_Caution)
 					StartCoroutine("Caution");
-				else _Caution = false;
+				else if (!IsAnyFailure()) _Caution = false;
 			}
 			else
 			{
@@ -172,7 +172,7 @@ namespace TellaDor.HUD
 		
 			if (IsAnyFailure() && !_Caution)
 				StartCoroutine("Caution");
-			else
+			else if (!IsAnyFailure())
 			{
 				_Caution = false;
 				if(_descFailures.caution != null)
