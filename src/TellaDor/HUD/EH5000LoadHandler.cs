@@ -145,19 +145,22 @@ namespace TellaDor.HUD
             char c =  '\0';
             char d =  '\0';
             int index = 0;
-            if (bigString.Length >= 4)
+            if (bigString.Length >= 3)
             {
-                // Expects a comma decimal separator from the current culture and reads it plus the
-                // next three characters.
-                index = bigString.IndexOf(',');
-                a = bigString[index];
-                b = bigString[index + 1];
-                c = bigString[index + 2];
-                d = bigString[index + 3];
+                // Reads the decimal separator of the current culture plus up to the next three
+                // characters, when there is a decimal part.
+                index = bigString.IndexOfAny(new[] { ',', '.' });
+                if (index >= 0 && index + 1 < bigString.Length)
+                {
+                    a = bigString[index];
+                    b = bigString[index + 1];
+                    if (index + 2 < bigString.Length) c = bigString[index + 2];
+                    if (index + 3 < bigString.Length) d = bigString[index + 3];
+                }
             }
             else index = 0;
             bigString = $"{htemp}{a}{b}{c}{d}";
-            bool isTypeSand = bigString.Length >= 4 && (float)dataBusObject.Value >= 0.1f;
+            bool isTypeSand = b != '\0' && (float)dataBusObject.Value >= 0.1f;
             // Values of at least 0.1 show the whole part, the separator and one decimal, for
             // example 3,75 gives 3,7.
             _descLoad.unloadedTon.text = isTypeSand ? bigString.Substring(0, htemp.Length + 2) : htemp;
