@@ -23,6 +23,11 @@ namespace TellaDor.HUD
             /// </summary>
             private List <IEnumerator> NeedleCoroutines = new List<IEnumerator>(); //List of coroutines to stop on illumination invert
 
+            /// <summary>
+            /// The routine currently driving each pivot, so a new routine for that pivot replaces it.
+            /// </summary>
+            private Dictionary<Transform, IEnumerator> _needleRoutines = new Dictionary<Transform, IEnumerator>();
+
             private float _coolLiqNeedleSpeed;
             private float _oilPressureNeedleSpeed;
             private float _oilTemperatureNeedleSpeed;
@@ -200,6 +205,7 @@ namespace TellaDor.HUD
                 // The iterator is stored before it is started so the same instance can be passed
                 // to StopCoroutine later.
                 IEnumerator routineNeedle = SmoothRotationToValue(needle, needleValue, needleSpeed);
+                ReplaceNeedleRoutine(needle.Pivot, routineNeedle);
                 NeedleCoroutines.Add(routineNeedle);
                 StartCoroutine(routineNeedle);
             }
@@ -211,6 +217,7 @@ namespace TellaDor.HUD
             void MoveNeedleToValue (AbstractHComponentDescriptor.Needle needle, Func<float> needleValue, float needleSpeed)
             {
                 IEnumerator routineNeedle = SmoothRotationToValue(needle, needleValue, needleSpeed);
+                ReplaceNeedleRoutine(needle.Pivot, routineNeedle);
                 NeedleCoroutines.Add(routineNeedle);
                 StartCoroutine(routineNeedle);
             }
@@ -226,6 +233,21 @@ namespace TellaDor.HUD
                 }
 
                 NeedleCoroutines.Clear();
+                _needleRoutines.Clear();
+            }
+
+            /// <summary>
+            /// Stops the routine already driving this pivot and records the new one in its place
+            /// </summary>
+            private void ReplaceNeedleRoutine(Transform pivot, IEnumerator routine)
+            {
+                IEnumerator previous;
+                if (_needleRoutines.TryGetValue(pivot, out previous))
+                {
+                    StopCoroutine(previous);
+                    NeedleCoroutines.Remove(previous);
+                }
+                _needleRoutines[pivot] = routine;
             }
 
             /// <summary>
@@ -322,8 +344,7 @@ namespace TellaDor.HUD
                             _fakeCoolingLiquidTemperature = 0.5f + UnityEngine.Random.Range(0f, 0.1f);
                         }
                         
-                        // A new routine is started without stopping the running ones; the routines
-                        // that already read this field follow the new value as well.
+                        // The new routine replaces the one already driving this needle.
                         MoveNeedleToValue(_descIndicators.coolingLiqNeedleON, () => _fakeCoolingLiquidTemperature, _coolLiqNeedleSpeed);
                     }
 
