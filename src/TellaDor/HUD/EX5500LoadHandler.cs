@@ -143,11 +143,11 @@ public class EX5500LoadHandler : GenericPanelHandler
         char secondDecimal;
         char thirdDecimal;
 
-        // This looks only for a comma, so a decimal point appears only where the current culture
-        // formats floats with a comma. Otherwise the value is shown as a whole number.
-        int indexOfPeriod = newValueS.IndexOf(',');
+        // The decimal separator of the current culture, a comma or a point. Without one the
+        // value is shown as a whole number.
+        int indexOfPeriod = newValueS.IndexOfAny(new[] { ',', '.' });
 
-        if (newValueS.Length >= 4 && indexOfPeriod >= 0)
+        if (newValueS.Length >= 3 && indexOfPeriod >= 0)
         {
             decimalChar = newValueS[indexOfPeriod];
 
@@ -163,10 +163,10 @@ public class EX5500LoadHandler : GenericPanelHandler
             thirdDecimal = (char)0;
         }
 
-        // Missing digits are (char)0 characters, not blanks. They still count toward the string
-        // length.
+        // Missing digits are (char)0 characters, not blanks, so only a present first decimal
+        // lets the decimals show.
         newValueS = valueS + decimalChar + firstDecimal + secondDecimal + thirdDecimal;
-        bool validDecimals = (newValueS.Length >= 4 && (float)dataBusObject.Value >= 0.1f);
+        bool validDecimals = (firstDecimal != (char)0 && (float)dataBusObject.Value >= 0.1f);
         // Keeps the integer and the separator plus one decimal. For 12,345 it shows "12,3". Values
         // below 0.1 show just the integer, for example 0.05 shows "0".
         _descLoad.unloadedTonOnDumper.text = validDecimals ? newValueS.Substring(0, valueS.Length + 2) : valueS;
