@@ -143,11 +143,11 @@ namespace TellaDor.HUD
 			if (_keyState == IgnitionStateType.Accessories && !_isEngineRunning)
 			{
 				StopNeedleCoroutines();
-				// These targets ignore the fault flags, unlike the ones in ForceDisplayIndicators.
-				RegisterNeedle(_descIndicators.coolingLiqNeedleON, () => _fakeCoolingLiquidTemperature, _coolLiqNeedleSpeed);
-				RegisterNeedle(_descIndicators.oilPressureNeedleON, () => _fakeOilPressure, _oilPressureNeedleSpeed);
-				RegisterNeedle(_descIndicators.oilTempNeedleON, () => _fakeOilTempereature, _oilTemperatureNeedleSpeed);
-                RegisterNeedle(_descIndicators.oilHydraPressureNeeldleON, () => _fakeOilHydraPressure, _fakeOilHydraPressureSpeed);
+				// These targets follow the fault flags, like the ones in ForceDisplayIndicators.
+				RegisterNeedle(_descIndicators.coolingLiqNeedleON, () => coolLiqTemp(), _coolLiqNeedleSpeed);
+				RegisterNeedle(_descIndicators.oilPressureNeedleON, () => _isLowMotorOilPreassureFailure ? 0.0f : _fakeOilPressure, _oilPressureNeedleSpeed);
+				RegisterNeedle(_descIndicators.oilTempNeedleON, () => _isHighMotorOilTemperatureFailure ? 1.0f : _fakeOilTempereature, _oilTemperatureNeedleSpeed);
+                RegisterNeedle(_descIndicators.oilHydraPressureNeeldleON, () => _isHighHydraulicOilTemperatureFailure ? 1.0f : _fakeOilHydraPressure, _fakeOilHydraPressureSpeed);
             }
 			else if (_keyState == IgnitionStateType.Off)
 			{
