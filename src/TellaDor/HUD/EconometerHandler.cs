@@ -40,6 +40,9 @@ namespace TellaDor.HUD
         
         internal void SetEconometerNeedle(float value)
         {
+            // Running needle routines owned by this handler are stopped so that only the latest
+            // value drives the pivot.
+            _coroutineService.StopAllCoroutines(this);
             // Values from -1 to 1 count as zero: the needle is set straight to rotation 0 without
             // animation.
             if (value <= 1 && value >= -1)
@@ -48,8 +51,8 @@ namespace TellaDor.HUD
                 return;
             }
 
-            // Each call starts a new routine and running ones are not stopped, so quick successive
-            // values can leave several routines driving the same pivot.
+            // Each call starts a new routine after the running ones were stopped above, so only
+            // one routine drives the pivot.
             if (_userVehicleHelper.HudData.keepEconometerAngleInBounds)
                 _coroutineService.StartCoroutine(this, SimulatedRotation(_descriptor.econometerNeedle, () => value));
             else

@@ -15,6 +15,8 @@ namespace TellaDor.HUD
         private ICoroutineService _coroutineService;
         private UserVehicleHelper _userVehicleHelper;
         private NeedleHandler _needleHandler;
+        private IEnumerator<float> _engineTemperatureRoutine;
+        private IEnumerator<float> _fuelRoutine;
 
 
         public GasolineHandler(HDES_TP_Gasoline descriptor, ICoroutineService coroutineService, UserVehicleHelper userVehicleHelper, NeedleHandler needleHandler)
@@ -37,19 +39,22 @@ namespace TellaDor.HUD
 
         internal void SetEngineTemperatureNeedle(float value)
         {
-            // The HUD data flag picks between bounded rotation and raw rotation for this needle.
+            // The running routine of this needle is stopped so that only the latest value drives
+            // it. The HUD data flag picks between bounded rotation and raw rotation for this needle.
+            _coroutineService.StopCoroutine(this, _engineTemperatureRoutine);
             if(_userVehicleHelper.HudData.keepHeatAngleInBounds)
-                _coroutineService.StartCoroutine(this, SimulatedRotation(_descriptor.EngineTemperatureNeedle, () => value));
+                _engineTemperatureRoutine = _coroutineService.StartCoroutine(this, SimulatedRotation(_descriptor.EngineTemperatureNeedle, () => value));
             else
-                _coroutineService.StartCoroutine(this, SimulatedReverseRotation(_descriptor.EngineTemperatureNeedle, () => value));
+                _engineTemperatureRoutine = _coroutineService.StartCoroutine(this, SimulatedReverseRotation(_descriptor.EngineTemperatureNeedle, () => value));
         }
 
         internal void SetFuelNeedle(float value)
         {
+            _coroutineService.StopCoroutine(this, _fuelRoutine);
             if (_userVehicleHelper.HudData.keepGasolineAngleInBounds)
-                _coroutineService.StartCoroutine(this, SimulatedRotation(_descriptor.FuelNeedle, () => value));
+                _fuelRoutine = _coroutineService.StartCoroutine(this, SimulatedRotation(_descriptor.FuelNeedle, () => value));
             else
-                _coroutineService.StartCoroutine(this, SimulatedReverseRotation(_descriptor.FuelNeedle,() => value));
+                _fuelRoutine = _coroutineService.StartCoroutine(this, SimulatedReverseRotation(_descriptor.FuelNeedle,() => value));
         }
 
         /// <summary>
