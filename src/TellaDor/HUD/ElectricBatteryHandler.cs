@@ -17,6 +17,7 @@ namespace TellaDor.HUD
         private ICoroutineService _coroutineService;
         private UserVehicleHelper _userVehicleHelper;
         private NeedleHandler _needleHandler;
+        private int _batteryNeedleVersion;
        
         public ElectricBatteryHandler (HDES_ElectricBattery descriptor, ICoroutineService coroutineService, UserVehicleHelper userVehicleHelper, NeedleHandler needleHandler)
         {
@@ -37,12 +38,19 @@ namespace TellaDor.HUD
         
         internal void SetBatteryNeedle(float value)
         {
-            // Like the econometer, this starts a new routine on every call and does not stop
-            // earlier ones.
+            // Like the econometer, this starts a new routine on every call; earlier ones end
+            // once a newer call has been made.
+            int version = ++_batteryNeedleVersion;
             if(_userVehicleHelper.HudData.keepElectricBatteryAngleInBounds)
-                _coroutineService.StartCoroutine(this, SimulatedRotation(_descriptor.batteryNeedle, () => value));
+                _coroutineService.StartCoroutine(this, RunWhileCurrent(SimulatedRotation(_descriptor.batteryNeedle, () => value), version));
             else
-                _coroutineService.StartCoroutine(this, SimulatedReverseRotation(_descriptor.batteryNeedle, () => value));
+                _coroutineService.StartCoroutine(this, RunWhileCurrent(SimulatedReverseRotation(_descriptor.batteryNeedle, () => value), version));
+        }
+
+        private IEnumerator<float> RunWhileCurrent(IEnumerator<float> routine, int version)
+        {
+            while (version == _batteryNeedleVersion && routine.MoveNext())
+                yield return routine.Current;
         }
         
         private IEnumerator<float> SimulatedReverseRotation(AbstractHComponentDescriptor.Needle needle, Func<float> value)
