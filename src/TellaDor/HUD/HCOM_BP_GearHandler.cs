@@ -79,6 +79,7 @@ namespace TellaDor.HUD
     protected HDES_BP_Gear _descriptor;
     private VehicleDynamics.IGearbox _gearboxController;
     private GearHandler _gearHandler;
+    private int? _pendingGear;
 
     /// <summary>
     /// Each state setter also forwards to the GearHandler so its ShowGear decision uses the same
@@ -155,10 +156,13 @@ namespace TellaDor.HUD
 
     private void OnGear(DataBusObject data)
     {
-      // Gear values that arrive while the gearbox is shifting are dropped, so the display keeps
-      // the last gear until a value comes after the shift ends.
+      // Gear values that arrive while the gearbox is shifting are held back, so the display keeps
+      // the last gear until the shift ends and then shows the latest held value.
       if (IsGearboxShifting)
+      {
+        _pendingGear = (int)data.Value;
         return;
+      }
 
       Gear = (int)data.Value;
       _gearHandler.SetGear();
@@ -167,6 +171,12 @@ namespace TellaDor.HUD
     private void OnGearboxShifting(DataBusObject obj)
     {
       IsGearboxShifting = (bool)obj.Value;
+      if (!IsGearboxShifting && _pendingGear.HasValue)
+      {
+        Gear = _pendingGear.Value;
+        _pendingGear = null;
+        _gearHandler.SetGear();
+      }
     }
   }
 }
