@@ -57,8 +57,8 @@ namespace TellaDor.HUD
     {
       base.SubscribeToBus();
 
-      databus.SubscribeOnChangeValue(DataBusKey.BeamLights, ApplyOnPanel);
-      databus.SubscribeOnChangeValue(DataBusKey.FullBeamLights, ApplyOnPanel);
+      databus.SubscribeOnChangeValue(DataBusKey.BeamLights, OnBeamLights);
+      databus.SubscribeOnChangeValue(DataBusKey.FullBeamLights, OnBeamLights);
       databus.SubscribeOnChangeValue(DataBusKey.WarningLights, OnWarningLights);
       databus.SubscribeOnChangeValue(DataBusKey.LeftBlinkerLights, OnBlinkerLights);
       databus.SubscribeOnChangeValue(DataBusKey.RightBlinkerLights, OnBlinkerLights);
@@ -68,8 +68,8 @@ namespace TellaDor.HUD
     {
       base.UnsubscribeToBus();
       
-      databus.UnsubscribeOnChangeValue(DataBusKey.BeamLights, ApplyOnPanel);
-      databus.UnsubscribeOnChangeValue(DataBusKey.FullBeamLights, ApplyOnPanel);
+      databus.UnsubscribeOnChangeValue(DataBusKey.BeamLights, OnBeamLights);
+      databus.UnsubscribeOnChangeValue(DataBusKey.FullBeamLights, OnBeamLights);
       databus.UnsubscribeOnChangeValue(DataBusKey.WarningLights, OnWarningLights);
       databus.UnsubscribeOnChangeValue(DataBusKey.LeftBlinkerLights, OnBlinkerLights);
       databus.UnsubscribeOnChangeValue(DataBusKey.RightBlinkerLights, OnBlinkerLights);
@@ -81,6 +81,11 @@ namespace TellaDor.HUD
       // Recomputed as an OR after the base pass, since the base would otherwise leave the shared
       // image with whichever key it set last.
       SetActive(_descriptor.FullBeamLights, TryRead(DataBusKey.BeamLights) || TryRead(DataBusKey.FullBeamLights));
+    }
+
+    private void OnBeamLights(DataBusObject obj)
+    {
+      ApplyOnPanel(new DataBusObject(obj.Id, TryRead(DataBusKey.BeamLights) || TryRead(DataBusKey.FullBeamLights)));
     }
 
     /// <summary>
