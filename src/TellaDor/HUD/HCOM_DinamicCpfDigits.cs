@@ -59,6 +59,7 @@ namespace TellaDor.HUD
 		        for (int i = tcpf.childCount - 1; i >= 0; i--)
 		        {
 		            var g = tcpf.GetChild(i).gameObject;
+		            foreach (var w in g.GetComponentsInChildren<HWidget>(true)) hudElements.Remove(w);
 		            HUDTools.Destroy(g);
 		        }
 		    }
