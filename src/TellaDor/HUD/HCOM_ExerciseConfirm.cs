@@ -78,14 +78,14 @@ namespace TellaDor.HUD
                             var scenario = tmpParam.GetValue(value.Value);
                             // This relies on dictionary order: traffic intensity is hidden only if
                             // SCENARIO is visited before TRAFFIC_INTENSITY.
-                            showTraffic = scenario.HasTraffic.Equals("1");
+                            showTraffic = scenario == null || scenario.HasTraffic.Equals("1");
                         }
                         if (value.Key.Equals("WEATHER_TYPE"))
                         {
                             var wheather = tmpParam.GetValue(value.Value);
                             // The same ordering rule applies: WEATHER_TYPE must come before
                             // WEATHER_INTENSITY to hide it.
-                            showIntensity = wheather.HasIntensity.Equals("1");
+                            showIntensity = wheather == null || wheather.HasIntensity.Equals("1");
                         }
                             
                         // Se não tiver a opção de trafego a intensidade de trafego não aparece.
