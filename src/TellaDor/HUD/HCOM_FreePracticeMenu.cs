@@ -472,6 +472,15 @@ namespace TellaDor.HUD
                         // Weather rows are refreshed too, because the scene's traffic flag affects
                         // the DAYTIME down link.
                         this.RefreshSceneComponents();
+                        if (this.menuButtons.ContainsKey("SPAWN_POINT"))
+                        {
+                            ExerciseParam spawnParam = _paramDB.GetParamByID("SPAWN_POINT");
+                            List<string> spawnPossibleValues = this.exerciseParameters.First(x => x.key.Equals("SPAWN_POINT")).values.ToList();
+                            spawnParam.Values = this._originalParamDB.GetClonedParamByID("SPAWN_POINT").Values
+                                .Where(v => spawnPossibleValues.Contains(v.Value) && v.Reference.Equals(this.currentScene))
+                                .OrderBy(v => spawnPossibleValues.IndexOf(v.Value)).ToArray();
+                            ((HWID_ExerciseParameterHSelectionButton)this.menuButtons["SPAWN_POINT"]).ApplyData(spawnParam);
+                        }
                     }
                 }
                 else if (paramValue.ID.Equals("snowThickness"))
@@ -690,8 +699,8 @@ namespace TellaDor.HUD
                         this.SelectionLogicScene(param.Values[0]);
                         this.RefreshWeatherComponents();
                         this.RefreshSceneComponents();
-                        ((HWID_ExerciseParameterHSelectionButton)this.menuButtons[param.key]).ApplyData(param);
                     }
+                    ((HWID_ExerciseParameterHSelectionButton)this.menuButtons[param.key]).ApplyData(param);
                     
                 }
             }
@@ -1082,7 +1091,7 @@ namespace TellaDor.HUD
                     parentNavigation.mode = Navigation.Mode.Explicit;
                     // ABS and TC go up to the last visible load row. With no load rows they go to
                     // TRANSMISSION_TYPE, or to VEHICLE_TYPE when there is no transmission row.
-                    if (hasChargeLongitudinalPosition)
+                    if (hasChargeLongitudinalPosition && this.menuButtons.ContainsKey("POSITION_CHARGE"))
                         parentNavigation.selectOnUp = this.menuButtons["POSITION_CHARGE"].gameObject.GetComponent<Button>();
                     else if (hasChargeLateralPosition)
                         parentNavigation.selectOnUp = this.menuButtons["LAT_POSITION_CHARGE"].gameObject.GetComponent<Button>();
@@ -1207,9 +1216,9 @@ namespace TellaDor.HUD
                             {
                                 Navigation parentNavigation = new Navigation();
                                 parentNavigation.mode = Navigation.Mode.Explicit;
-                                // Takes the row the accept button currently goes up to, which is
-                                // the last row in the baseline chain.
-                                parentNavigation.selectOnDown = this.freePracticeDescriptor.AcceptButton.navigation.selectOnUp;
+                                // Goes down to the cruise speed row, or to the row the accept
+                                // button currently goes up to when that row is absent.
+                                parentNavigation.selectOnDown = this.menuButtons.ContainsKey("CRUISE_SPEED") ? this.menuButtons["CRUISE_SPEED"].gameObject.GetComponent<Button>() : this.freePracticeDescriptor.AcceptButton.navigation.selectOnUp;
                                 parentNavigation.selectOnUp = this.menuButtons[param.key].KeyNavegation.selectOnUp;
                                 this.menuButtons[param.key].gameObject.GetComponent<Button>().navigation = parentNavigation;
                             }
@@ -1317,7 +1326,7 @@ namespace TellaDor.HUD
                     {
                         if (hasChainsForCurrentWeather)
                             parentNavigation.selectOnDown = this.menuButtons["CHAINS"].gameObject.GetComponent<Button>();
-                        else if (hasInclinometer)
+                        else if (hasInclinometer && this.menuButtons.ContainsKey("INCLINOMETER"))
                             parentNavigation.selectOnDown = this.menuButtons["INCLINOMETER"].gameObject.GetComponent<Button>();
                         else if (this.menuButtons.ContainsKey("BREATHALYZER_LEVEL"))
                             parentNavigation.selectOnDown = this.menuButtons["BREATHALYZER_LEVEL"].gameObject.GetComponent<Button>();
