@@ -27,7 +27,8 @@ namespace TellaDor.HUD
         {
             base.SetInitialValues();
 
-            _descriptor.heatingSlider.value = 0;
+            if (_descriptor.heatingSlider != null)
+                _descriptor.heatingSlider.value = 0;
         }
 
         protected override void UnsubscribeToBus()
