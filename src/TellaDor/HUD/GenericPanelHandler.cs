@@ -23,7 +23,8 @@ namespace TellaDor.HUD
 
         /// <summary>
         /// A panel whose base initialisation ran subscribes to the bus and takes the bus's
-        /// current values (one that skipped it, waiting for its vehicle, stays dark).
+        /// current values (one that skipped it, waiting for its vehicle, stays dark until it is
+        /// shown again).
         /// </summary>
         public override void ShowComponent(object screenData)
         {

@@ -21,6 +21,7 @@ namespace TellaDor.HUD
         public override void InitializeComponent(IHScreen screen, IHComponentDescriptor descriptor)
         {
             _descriptor = (HDES_ElectricBattery)descriptor;
+            _screen = screen;
             
             _needleHandler = new NeedleHandler(5, databus, coroutineService);
             
@@ -43,6 +44,11 @@ namespace TellaDor.HUD
         {
             ((IService)iac).OnServiceReady -= VehicleServiceOnServiceReady;
             _userVehicleHelper = iac.StaticInfo;
+            if (_userVehicleHelper == null) return;
+            base.InitializeComponent(_screen, _descriptor);
+            _electricBatteryHandler = new ElectricBatteryHandler(_descriptor, coroutineService, _userVehicleHelper, _needleHandler);
+            Initialized = true;
+            ShowComponent(_screenData);
         }
 
         /// <summary>

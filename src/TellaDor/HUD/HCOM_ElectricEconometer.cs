@@ -27,13 +27,13 @@ namespace TellaDor.HUD
         #region Initialize
 
         /// <summary>
-        /// Initialization only completes when vehicle static info is available right away; if the
-        /// service becomes ready later, the callback stores the helper but does not rerun this
-        /// method.
+        /// Initialization completes at once when vehicle static info is available right away; if
+        /// the service becomes ready later, the callback completes it.
         /// </summary>
         public override void InitializeComponent(IHScreen screen, IHComponentDescriptor descriptor)
         {
             _descriptor = (HDES_ElectricEconometer) descriptor;
+            _screen = screen;
             _needleHandler = new NeedleHandler(5f, databus, coroutineService);
 
             if (iac.IsServiceReady)
@@ -56,6 +56,12 @@ namespace TellaDor.HUD
             // Unsubscribing first makes the handler run at most once per subscription.
             iac.OnServiceReady -= VehicleServiceOnServiceReady;
             _userVehicleHelper = iac.StaticInfo;
+            if (_userVehicleHelper == null) return;
+            base.InitializeComponent(_screen, _descriptor);
+            _econometerHandler = new EconometerHandler(_descriptor, coroutineService, _userVehicleHelper, _needleHandler);
+            Initialized = true;
+            if (_descriptor.econometerNeedle.Pivot != null) SetDefaultEconometerValues();
+            ShowComponent(_screenData);
         }
 
         protected override void SetInitialValues()

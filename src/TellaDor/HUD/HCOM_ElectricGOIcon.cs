@@ -34,6 +34,7 @@ namespace TellaDor.HUD
         public override void InitializeComponent(IHScreen screen, IHComponentDescriptor descriptor)
         {
             _descriptor = (HDES_ElectricGOIcon) descriptor;
+            _screen = screen;
 
             if (iac.IsServiceReady)
                 _userVehicleHelper = iac.StaticInfo;
@@ -57,6 +58,11 @@ namespace TellaDor.HUD
         {
             iac.OnServiceReady -= VehicleServiceOnServiceReady;
             _userVehicleHelper = iac.StaticInfo;
+            if (_userVehicleHelper == null) return;
+            base.InitializeComponent(_screen, _descriptor);
+            _electricGOIconHandler = new ElectricGOIconHandler(_descriptor, coroutineService);
+            Initialized = true;
+            ShowComponent(_screenData);
         }
 
         #endregion

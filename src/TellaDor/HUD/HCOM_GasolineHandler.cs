@@ -12,13 +12,15 @@ namespace TellaDor.HUD
         protected NeedleHandler _needleHandler;
         private VehicleDatabase.UserVehicleHelper _userVehicleHelper;
         private GasolineHandler _gasolineHandler;
+        private IHScreen _screen;
         /// <summary>
-        /// Setup completes only if vehicle static info is already available; if it arrives later
-        /// through the ready callback, Initialized stays false and no gasoline handler is created.
+        /// Setup completes at once if vehicle static info is already available; if it arrives later
+        /// through the ready callback, setup completes there.
         /// </summary>
         public override void InitializeComponent(IHScreen screen, IHComponentDescriptor descriptor)
         {
             _descriptor = (HDES_TP_Gasoline)descriptor;
+            _screen = screen;
             _needleHandler = new NeedleHandler(needleSpeed: 5f, databus, coroutineService);
             if (iac.IsServiceReady) _userVehicleHelper = iac.StaticInfo;
             else iac.OnServiceReady += VehicleServiceOnServiceReady;
@@ -39,6 +41,13 @@ namespace TellaDor.HUD
         {
             iac.OnServiceReady -= VehicleServiceOnServiceReady;
             _userVehicleHelper = iac.StaticInfo;
+            if (_userVehicleHelper == null) return;
+            base.InitializeComponent(_screen, _descriptor);
+            _gasolineHandler = new GasolineHandler(_descriptor, coroutineService, _userVehicleHelper, _needleHandler);
+            Initialized = true;
+            if (_descriptor.EngineTemperatureNeedle.Pivot != null) SetDefaultTempValues();
+            // The panel was shown before it could subscribe, so it is shown again now.
+            ShowComponent(_screenData);
         }
 
         protected override void SetInitialValues()
