@@ -48,7 +48,8 @@ namespace TellaDor.HUD
         /// </summary>
         public int GetFloatValue(string key)
         {
-            _configuration.TryGetValue(key, out string stringValue);
+            if (!_configuration.TryGetValue(key, out string stringValue))
+                return 0;
             return int.Parse(stringValue, System.Globalization.NumberStyles.Integer | System.Globalization.NumberStyles.AllowDecimalPoint, System.Globalization.CultureInfo.InvariantCulture);
         }
 
