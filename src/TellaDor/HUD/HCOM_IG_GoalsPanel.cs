@@ -85,8 +85,8 @@ namespace TellaDor.HUD
 
         void UpdateGoalsValue()
         {
-            // Iterates every goal, so more than ten goals would index beyond the ten slots.
-            for (var i = 0; i < _tmGoals.Count; ++i)
+            // Iterates goals up to the ten available slots; goals past ten are not updated.
+            for (var i = 0; i < _tmGoals.Count && i < 10; ++i)
             {
                 UpdateGoalValue(i);
             }
