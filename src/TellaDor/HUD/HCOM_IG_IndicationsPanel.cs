@@ -131,9 +131,8 @@ namespace TellaDor.HUD
             }
 
 
-            // frameCounter is an index into frames but starts at minVal; the modulo only wraps
-            // after the first increment.
-            int frameCounter = minVal;
+            // frameCounter is an index into frames and starts at the first frame.
+            int frameCounter = 0;
             // The loop ends when the body is hidden (alpha 0) or the atlas is missing.
             while (indicationsDescriptor.indicationBody.alpha != 0)
             {
