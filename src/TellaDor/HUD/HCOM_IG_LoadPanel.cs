@@ -27,6 +27,12 @@ namespace TellaDor.HUD
 
         public override void ShowComponent(object screenData) { }
 
+        void OnDestroy()
+        {
+            if (_descLoadPanel != null)
+                UnsubscribeToBus();
+        }
+
         /// <summary>
         /// The stored value is cast straight to T, so the bus must hold exactly that type; a boxed
         /// int read as float throws. The default is used only when the key has never been written.
