@@ -120,8 +120,8 @@ namespace TellaDor.HUD
             {
                 var headerAnimation = parkingSensorDescriptor.ParkingSensorHeader.gameObject.GetComponent<Animation>();
                 var bodyAnimation = parkingSensorDescriptor.ParkingSensorBody.gameObject.GetComponent<Animation>();
-                headerAnimation["sliding_parkingSensor"].time = headerAnimation["sliding_parkingSensor"].length;
-                bodyAnimation["slidingBody_parkingSensor"].time = bodyAnimation["slidingBody_parkingSensor"].length;
+                headerAnimation["sliding_parkingSensor"].time = 0f;
+                bodyAnimation["slidingBody_parkingSensor"].time = 0f;
                 headerAnimation["sliding_parkingSensor"].speed = 1;
                 bodyAnimation["slidingBody_parkingSensor"].speed = 1;
                 headerAnimation.Play();
