@@ -230,8 +230,8 @@ namespace TellaDor.HUD
         {
             isSpeedLedOn = true;
             // Speed 1 blinks, speed 2 is steady, and the loop ends when speed is 0 or a blowout
-            // (burst 2) takes over the LED. Any other speed value keeps looping without yielding,
-            // which freezes the frame.
+            // (burst 2) takes over the LED. Any other speed value waits a frame and checks the
+            // values again.
             while (inflationBurst != 2.0 && inflationSpeed != 0.0)
             {
                 if (inflationSpeed == 1.0)
@@ -247,6 +247,8 @@ namespace TellaDor.HUD
                     // Yields one frame so the steady state still rechecks the values every frame.
                     yield return 0;
                 }
+                else
+                    yield return 0;
             }
 
             isSpeedLedOn = false;
@@ -257,7 +259,7 @@ namespace TellaDor.HUD
         {
             isBurstLedOn = true;
             // Burst 1 is a slow pulse, 1 s on and 3 s off, and burst 2 is steady. Other positive
-            // values loop without yielding.
+            // values wait a frame and check again.
             while (inflationBurst > 0.0)
             {
                 if (inflationBurst == 1.0)
@@ -275,6 +277,8 @@ namespace TellaDor.HUD
                         StartCoroutine (SpeedLedWarningOnBlowout());
                     yield return 0;
                 }
+                else
+                    yield return 0;
             }
 
             isBurstLedOn = false;
