@@ -162,12 +162,10 @@ namespace TellaDor.HUD
             _velocity = 0;
             SetVelocity(new DataBusObject(DataBusKey.AverageVelocity,
                 GetValue(DataBusKey.AverageVelocity, _velocity)));
-            DrawBar(new DataBusObject(DataBusKey.FillRate, GetValue<float>(DataBusKey.FillRate, 0)),
-                _descBasicParameters.Fuel);
-            DrawBar(
+            DrawFuelBar(new DataBusObject(DataBusKey.FillRate, GetValue<float>(DataBusKey.FillRate, 0)));
+            DrawEngineTemperatureBar(
                 new DataBusObject(DataBusKey.EngineTemperature,
-                    GetValue<float>(DataBusKey.EngineTemperature, 0)),
-                _descBasicParameters.WaterTemperature);
+                    GetValue<float>(DataBusKey.EngineTemperature, 0)));
             _timeTravel = 0;
             SetTimeTravel(new DataBusObject(DataBusKey.TimeTravelInSeconds,
                 GetValue(DataBusKey.TimeTravelInSeconds, _timeTravel)));
