@@ -136,6 +136,7 @@ namespace TellaDor.HUD
             }
             else if(_keyState == -1)
             {
+                coroutineService.StopCoroutine(this, coroutine);
                 ForceDisplayIndicators(false);
             }
         }
@@ -205,6 +206,7 @@ namespace TellaDor.HUD
         /// </summary>
         private void BeltEvent(InputEventData inputEventData)
         {
+            initialStateBelt = !inputService.GetButton(inputEventData.GetActionId());
             if (_isEngineRunning || (_keyState == 0 && !_isEngineRunning))
                 SetActive(_descLightIndicators.SeatBelt, !inputService.GetButton(inputEventData.GetActionId()));
             else
@@ -216,6 +218,7 @@ namespace TellaDor.HUD
 
         private void TurtleEvent(InputEventData inputEventData)
         {
+            initialStateTurtle = inputService.GetButton(inputEventData.GetActionId());
             if (_isEngineRunning || (_keyState == 0 && !_isEngineRunning))
                 SetActive(_descLightIndicators.SlowSpeedMode, inputService.GetButton(inputEventData.GetActionId()));
             else
@@ -227,6 +230,7 @@ namespace TellaDor.HUD
 
         private void LowGasEvent(InputEventData inputEventData)
         {
+            initialStateFootSwitch = inputService.GetButton(inputEventData.GetActionId());
             if (_isEngineRunning || (_keyState == 0 && !_isEngineRunning))
                 SetActive(_descLightIndicators.FootSwitchRequired, inputService.GetButton(inputEventData.GetActionId()));
             else
@@ -238,6 +242,7 @@ namespace TellaDor.HUD
 
         private void RotatoryEvent(InputEventData inputEventData)
         {
+            initialStateRotatory = inputService.GetButton(inputEventData.GetActionId());
             if (_isEngineRunning || (_keyState == 0 && !_isEngineRunning))
                 SetActive(_descLightIndicators.Warning, inputService.GetButton(inputEventData.GetActionId()));
             else
