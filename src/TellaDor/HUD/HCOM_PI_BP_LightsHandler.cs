@@ -75,7 +75,7 @@ namespace TellaDor.HUD
         if (_dipLightsValue != value)
         {
           _dipLightsValue = value;
-          ApplyOnPanel(TelemetryId.DipLights, _dipLightsValue);
+          ApplyOnPanel(TelemetryId.DipLights, System.Math.Max(_dipLightsValue, _highBeamLightsValue));
         }
       }
       
@@ -84,7 +84,7 @@ namespace TellaDor.HUD
         if (_highBeamLightsValue != value)
         {
           _highBeamLightsValue = value;
-          ApplyOnPanel(TelemetryId.HighBeam);
+          ApplyOnPanel(TelemetryId.HighBeam, System.Math.Max(_dipLightsValue, _highBeamLightsValue));
         }
       }
       
