@@ -23,6 +23,8 @@ namespace TellaDor.HUD
         /// </summary>
         [Inject] private IVehicleService _vehicleService;
         private HDES_ElectricBattery _descriptor;
+        private IHScreen _screen;
+        private IHComponentDescriptor _componentDescriptor;
         protected NeedleHandler _needleHandler;
         private UserVehicleHelper _userVehicleHelper;
 
@@ -40,6 +42,8 @@ namespace TellaDor.HUD
         public override void InitializeComponent(IHScreen screen, IHComponentDescriptor descriptor)
         {
             _descriptor = (HDES_ElectricBattery) descriptor;
+            _screen = screen;
+            _componentDescriptor = descriptor;
             _needleHandler = new NeedleHandler(5f, _telemetryService, coroutineService);
 
             if (_vehicleService.IsServiceReady)
@@ -59,6 +63,13 @@ namespace TellaDor.HUD
         {
             _vehicleService.OnServiceReady -= VehicleServiceOnServiceReady;
             _userVehicleHelper = _vehicleService.RemoteStaticInfo;
+            if (_userVehicleHelper != null)
+            {
+                _electricBatteryHandler = new ElectricBatteryHandler(_descriptor, coroutineService, _userVehicleHelper,
+                    _needleHandler);
+                base.InitializeComponent(_screen, _componentDescriptor);
+                Initialized = true;
+            }
         }
 
         protected override void SetInitialValues()
