@@ -23,6 +23,7 @@ namespace TellaDor.HUD
         private HDES_ElectricEconometer _descriptor;
         protected NeedleHandler _needleHandler;
         private UserVehicleHelper _userVehicleHelper;
+        private IHScreen _screen;
 
         private EconometerHandler _econometerHandler;
         /// <summary>
@@ -38,6 +39,7 @@ namespace TellaDor.HUD
         public override void InitializeComponent(IHScreen screen, IHComponentDescriptor descriptor)
         {
             _descriptor = (HDES_ElectricEconometer) descriptor;
+            _screen = screen;
             _needleHandler = new NeedleHandler(5f, _telemetryService, coroutineService);
 
             if (_vehicleService.IsServiceReady)
@@ -59,6 +61,12 @@ namespace TellaDor.HUD
         {
             _vehicleService.OnServiceReady -= VehicleServiceOnServiceReady;
             _userVehicleHelper = _vehicleService.RemoteStaticInfo;
+            if (_userVehicleHelper == null) return;
+            _econometerHandler = new EconometerHandler(_descriptor, coroutineService, _userVehicleHelper,
+                _needleHandler);
+            base.InitializeComponent(_screen, _descriptor);
+            Initialized = true;
+            if (!ObjectUtil.IsNull(_descriptor.econometerNeedle.Pivot)) SetDefaultEconometerValues();
         }
 
         private void SetDefaultEconometerValues()
