@@ -18,6 +18,7 @@ namespace TellaDor.HUD
 
         [Inject] private IVehicleService _vehicleService;
         private HDES_ElectricGOIcon _descriptor;
+        private IHScreen _screen;
         private UserVehicleHelper _userVehicleHelper;
 
         private ElectricGOIconHandler _electricGOHandler;
@@ -34,6 +35,7 @@ namespace TellaDor.HUD
         public override void InitializeComponent(IHScreen screen, IHComponentDescriptor descriptor)
         {
             _descriptor = (HDES_ElectricGOIcon) descriptor;
+            _screen = screen;
 
             if (_vehicleService.IsServiceReady)
                 _userVehicleHelper = _vehicleService.RemoteStaticInfo;
@@ -51,6 +53,12 @@ namespace TellaDor.HUD
         {
             _vehicleService.OnServiceReady -= VehicleServiceOnServiceReady;
             _userVehicleHelper = _vehicleService.RemoteStaticInfo;
+            if (_userVehicleHelper != null)
+            {
+                _electricGOHandler = new ElectricGOIconHandler(_descriptor, coroutineService);
+                base.InitializeComponent(_screen, _descriptor);
+                Initialized = true;
+            }
         }
 
         protected override void SetInitialValues()
