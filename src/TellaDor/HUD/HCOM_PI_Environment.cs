@@ -45,7 +45,7 @@ namespace TellaDor.HUD
         {
             base.ShowComponent(screenData);
 
-            if (!_availableIntensityCategory)
+            if (!_availableIntensityCategory && _environmentDescriptor.LowIntensityButton != null)
             {
                 RemoveIntensityCategory();
             }
