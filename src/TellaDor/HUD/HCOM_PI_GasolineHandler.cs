@@ -17,12 +17,14 @@ namespace TellaDor.HUD
         private GasolineHandler _gasolineHandler;
         float _engineTemperature = 0;
         float _fillRate = 0;
+        private IHScreen _screen;
         /// <summary>
-        /// Setup completes only if remote static info is already ready; a later ready callback
-        /// stores it but leaves Initialized false, so Update never polls.
+        /// Setup completes now if remote static info is already ready; otherwise a later ready
+        /// callback completes it.
         /// </summary>
         public override void InitializeComponent(IHScreen screen, IHComponentDescriptor descriptor)
         {
+            _screen = screen;
             _descriptor = (HDES_TP_Gasoline)descriptor;
             _needleHandler = new NeedleHandler(needleSpeed: 5f, _telemetryService, coroutineService);
             if (_vehicleService.IsServiceReady) _userVehicleHelper = _vehicleService.RemoteStaticInfo;
@@ -43,6 +45,13 @@ namespace TellaDor.HUD
         {
             _vehicleService.OnServiceReady -= VehicleServiceOnServiceReady;
             _userVehicleHelper = _vehicleService.RemoteStaticInfo;
+            if (_userVehicleHelper != null)
+            {
+                _gasolineHandler = new GasolineHandler(_descriptor, coroutineService, _userVehicleHelper, _needleHandler);
+                base.InitializeComponent(_screen, _descriptor);
+                Initialized = true;
+                if (!ObjectUtil.IsNull(_descriptor.EngineTemperatureNeedle.Pivot)) SetDefaultTempValues();
+            }
         }
 
         /// <summary>
