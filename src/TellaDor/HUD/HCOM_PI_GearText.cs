@@ -66,12 +66,13 @@ namespace TellaDor.HUD
 
             float gearValue;
             
-            // Redraws only when the telemetry gear differs from the stored _currentGear.
+            // Redraws only when the scaled telemetry gear differs from the stored _currentGear.
             if (_telemetryService.TryGetValue(TelemetryId.GearShift, out gearValue))
             {
                 var currentGear = (int) gearValue;
+                var scaledGear = currentGear < 0 ? currentGear : ((Math.Abs(currentGear) % _multiplier == 1) ? currentGear + 1 : currentGear) / _multiplier;
 
-                if (_currentGear != currentGear)
+                if (_currentGear != scaledGear)
                     SetGear(currentGear);
             }
         }
