@@ -178,7 +178,8 @@ namespace TellaDor.HUD
         void ShowMiniMap()
         {
             minimapViewable = !minimapViewable;
-            _minimapService.EnableMiniMap(minimapViewable);
+            if (ObjectUtil.IsNotNull(_minimapService))
+                _minimapService.EnableMiniMap(minimapViewable);
         }
     }
 }
