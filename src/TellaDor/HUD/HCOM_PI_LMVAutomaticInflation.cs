@@ -52,11 +52,21 @@ namespace TellaDor.HUD {
             } else if (KeyState == -1) {
                 ResetSpeedandBurstLeds();
                 _automaticInflationHandler.LightsOffIgnition();
+                ResetReadings();
             }
         }
 
         void TurnOffLights() {
+            ResetSpeedandBurstLeds();
             _automaticInflationHandler.LightsOffIgnition();
+            ResetReadings();
+        }
+
+        void ResetReadings() {
+            onValue = 0;
+            currentPressure = -1;
+            loadValue = -1;
+            standByValue = -1;
         }
 
         /// <summary>
@@ -81,6 +91,7 @@ namespace TellaDor.HUD {
             } else if (_onValue == 0) {
                 ResetSpeedandBurstLeds();
                 _automaticInflationHandler.LightsOffIgnition();
+                ResetReadings();
             }
         }
 
