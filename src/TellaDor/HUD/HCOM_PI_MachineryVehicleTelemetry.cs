@@ -135,6 +135,14 @@ namespace TellaDor.HUD
             CheckTelemetryActivation();
         }
         //---------------------------------------------------------------------
+        private void OnDestroy()
+        {
+            if (ObjectUtil.IsNotNull(_globalTelemetryService))
+                _globalTelemetryService.OnSceneTelemetryServiceReady -= OnTelemetryServiceReady;
+            if (ObjectUtil.IsNotNull(_globalOrchestrator))
+                _globalOrchestrator.OnBackFromSimulationEvent -= OnExitSimulation;
+        }
+        //---------------------------------------------------------------------
         private void CheckTelemetryActivation()
         {
             // Activation needs the descriptor, a subscribed telemetry service and an enabled
