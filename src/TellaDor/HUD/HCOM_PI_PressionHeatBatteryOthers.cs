@@ -15,6 +15,7 @@ namespace TellaDor.HUD
         protected NeedleHandler _needleHandler;
         private PressionHeatBatteryOthersHandler _pressionHeatBatteryOthersHandler;
         private UserVehicleHelper _userVehicleHelper;
+        private IHScreen _screen;
 
         private float _motorOilTem;
         private float _motorOilPressure;
@@ -22,6 +23,7 @@ namespace TellaDor.HUD
         public override void InitializeComponent(IHScreen screen, IHComponentDescriptor descriptor)
         {
             _descriptor = (HDES_TP_PressionHeatBatteryOthers)descriptor;
+            _screen = screen;
 
             if (_vehicleService.IsServiceReady)
                 _userVehicleHelper = _vehicleService.RemoteStaticInfo;
@@ -41,6 +43,14 @@ namespace TellaDor.HUD
         {
             _vehicleService.OnServiceReady -= VehicleServiceOnServiceReady;
             _userVehicleHelper = _vehicleService.RemoteStaticInfo;
+
+            if (_userVehicleHelper != null)
+            {
+                base.InitializeComponent(_screen, _descriptor);
+                _needleHandler = new NeedleHandler(5f, _telemetryService, coroutineService);
+                _pressionHeatBatteryOthersHandler = new PressionHeatBatteryOthersHandler(_descriptor, coroutineService, _userVehicleHelper, _needleHandler);
+                Initialized = true;
+            }
         }
 
         protected override void SetInitialValues()
