@@ -75,11 +75,11 @@ public class CameraInstaller : JALTALORMonoInstaller
 
         if (_contextService.OriginalExerciseParameteres.TryGetValue("SCENARIO", out scene))
         {
-            // First throws if no value of the SCENARIO parameter matches the chosen scene.
+            // A scene that no value of the SCENARIO parameter matches keeps Unity.
             ExerciseParamValue param = _configuration.OriginalSimParametersDB.GetParamByID(
-                    "SCENARIO").Values.First(x => x.Value.Equals(scene));
+                    "SCENARIO").Values.FirstOrDefault(x => x.Value.Equals(scene));
 
-            if (ObjectUtil.IsNotNull(param.DebugEnvironment))
+            if (ObjectUtil.IsNotNull(param?.DebugEnvironment))
             {
                 // "0" selects Unity; any other non-null value selects DebugUnity.
                 environmentType = param.DebugEnvironment.Equals("0") ? 

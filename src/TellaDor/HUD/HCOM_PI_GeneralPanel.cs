@@ -64,8 +64,8 @@ namespace TellaDor.HUD
         }
         
         /// <summary>
-        /// If the SCENARIO key is absent, TryGetValue sets scene to null, and ShowComponent treats
-        /// null like empty.
+        /// If the SCENARIO key is absent, or its value is not in the parameter database, scene is
+        /// null, and ShowComponent treats null like empty.
         /// </summary>
         public override void InitializeComponent(IHScreen screen, IHComponentDescriptor descriptor)
         {
@@ -76,7 +76,7 @@ namespace TellaDor.HUD
             scene = string.Empty;
             if (_contextService.OriginalExerciseParameteres.TryGetValue("SCENARIO", out scene))
             {
-                scene = _paramDB.GetParamByID("SCENARIO").Values.First(x => x.Value.Equals(scene)).Title;
+                scene = _paramDB.GetParamByID("SCENARIO").Values.FirstOrDefault(x => x.Value.Equals(scene))?.Title;
             }
         }
 

@@ -101,10 +101,11 @@ namespace TellaDor.HUD
             // and the train row stays hidden.
             if (_contextService.OriginalExerciseParameteres.TryGetValue(ExerciseParameters.SCENARIO, out scene))
             {
-                // First throws if the scenario value is not in the parameter database; the traffic
-                // intensity panel uses FirstOrDefault for the same lookup.
+                // A scenario value missing from the parameter database is treated like no scenario
+                // instead of throwing; the traffic intensity panel also tolerates it.
                 var scenarioParam = _configuration.OriginalSimParametersDB
-                    .GetParamByID(ExerciseParameters.SCENARIO).Values.First(x => x.Value.Equals(scene));
+                    .GetParamByID(ExerciseParameters.SCENARIO).Values.FirstOrDefault(x => x.Value.Equals(scene));
+                if (scenarioParam == null) return;
 
                 _trainRailAvailable = scenarioParam.HasTrainRail.Equals("1");
                 // This replaces the product setting, so a scenario without crossing entities

@@ -92,12 +92,12 @@ namespace TellaDor.Services.EnvironmentService
             //obtenemos el valor del debug environment si se ha sobreescrito según el escenario
             if (_contextService.OriginalExerciseParameteres.TryGetValue("SCENARIO", out string scene))
             {
-                // First throws if no SCENARIO value in the configuration matches the scene name
-                // from the exercise parameters.
-                var scenario = _configuration.OriginalSimParametersDB.GetParamByID("SCENARIO").Values.First(x => x.Value.Equals(scene));
+                // A scene name from the exercise parameters that no SCENARIO value in the
+                // configuration matches keeps the inspector setting.
+                var scenario = _configuration.OriginalSimParametersDB.GetParamByID("SCENARIO").Values.FirstOrDefault(x => x.Value.Equals(scene));
                 // A DebugEnvironment value of "0" selects Unity and any other non-null value
                 // selects DebugUnity; with no value, the inspector setting is kept.
-                if (ObjectUtil.IsNotNull(scenario.DebugEnvironment))
+                if (ObjectUtil.IsNotNull(scenario?.DebugEnvironment))
                     environmentSettings.environmentType = scenario.DebugEnvironment.Equals("0") ? Settings.EnvironmentType.Unity : Settings.EnvironmentType.DebugUnity;
             }
 
