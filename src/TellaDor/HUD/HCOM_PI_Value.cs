@@ -64,10 +64,11 @@ namespace TellaDor.HUD
         {
             // Every state change sends at once unless ActivateToggleForTime set the skip flag,
             // which is reset after one use.
+            bool sentNow = _sendNetMessage;
             if (_sendNetMessage) SendNetMessage();
             else _sendNetMessage = true;
 
-            if (((Toggle)selectable).isOn)
+            if (((Toggle)selectable).isOn && sentNow)
             {
                 scheduledMessage = true;
                 // Switching on also queues a second send after the hold time; switching off
