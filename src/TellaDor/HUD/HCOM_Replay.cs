@@ -116,6 +116,27 @@ namespace TellaDor.HUD
                                                 TimeUtils.GetTimeAsMMSString(_sceneReplayService.LastReplayTime));
         }
 
+        private void OnEnable()
+        {
+            if (replayDescriptor == null) return;
+
+            // Removed first so a component initialized while inactive is not subscribed twice.
+            replayDescriptor.slider.OnChangeValue -= OnChangeValueSlider;
+            replayDescriptor.playButton.OnClickButton -= OnClickPlayButton;
+            replayDescriptor.slider.OnClick -= HandleOnClick;
+            replayDescriptor.pauseButton.OnClickButton -= OnClickPauseButton;
+            replayDescriptor.slider.OnChangeValue += OnChangeValueSlider;
+            replayDescriptor.playButton.OnClickButton += OnClickPlayButton;
+            replayDescriptor.slider.OnClick += HandleOnClick;
+            replayDescriptor.pauseButton.OnClickButton += OnClickPauseButton;
+
+            if (_sceneReplayService != null)
+            {
+                _sceneReplayService.OnReplayProgress -= HandleOnSceneReplayProgress;
+                _sceneReplayService.OnReplayProgress += HandleOnSceneReplayProgress;
+            }
+        }
+
         private void OnDisable()
         {
             replayDescriptor.slider.OnChangeValue -= OnChangeValueSlider;
