@@ -96,7 +96,18 @@ namespace TellaDor.HUD
             _eventHub.UnSubscribe(paramResultSubscription);
             _eventHub.UnSubscribe(paramValueSubscription);
             _eventHub.UnSubscribe(controlButtonsSubscription);
+            paramResultSubscription = null;
+            paramValueSubscription = null;
+            controlButtonsSubscription = null;
         } 
+
+        public void OnEnable()
+        {
+            if (resultsParamDescription == null || paramResultSubscription != null) return;
+            paramResultSubscription = _eventHub.Subscribe<ResultsParam>(OnParamChange);
+            paramValueSubscription = _eventHub.Subscribe<ResultsParamValue>(OnParamValueChange);
+            controlButtonsSubscription = _eventHub.Subscribe<ButtonDescriptionInfo>(OnControlButtonChange);
+        }
 
         private void OnControlButtonChange(ButtonDescriptionInfo info)
         {
