@@ -18,6 +18,8 @@ public class HCOM_StudentInfo : AbstractHComponent
 
         protected HDES_StudentInfo studentInfoDescriptor;
 
+        private Vector3? baseLocalPosition;
+
         #endregion
 
         public override void InitializeComponent(IHScreen screen, IHComponentDescriptor descriptor)
@@ -31,9 +33,11 @@ public class HCOM_StudentInfo : AbstractHComponent
             HUDInfoScreenData componentScreenData = screenData as HUDInfoScreenData;
             if (componentScreenData != null)
             {
-                // The offset is added on each show, so showing the component more than once keeps
-                // moving it.
-                Vector3 newPos = gameObject.GetComponent<RectTransform>().localPosition + componentScreenData.position;
+                // The offset is applied to the position the panel had when first shown, kept by
+                // the first component on it, so showing it more than once does not keep moving it.
+                if (!baseLocalPosition.HasValue)
+                    baseLocalPosition = GetComponent<HCOM_StudentInfo>().baseLocalPosition ?? gameObject.GetComponent<RectTransform>().localPosition;
+                Vector3 newPos = baseLocalPosition.Value + componentScreenData.position;
                 gameObject.GetComponent<RectTransform>().localPosition = newPos;
                 studentInfoDescriptor.background.gameObject.SetActive(componentScreenData.background);
             }
