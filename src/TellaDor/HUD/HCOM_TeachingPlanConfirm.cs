@@ -64,6 +64,8 @@ namespace TellaDor.HUD
 		
 		private void CreateGoalParameters()
         {
+            // Goals from an earlier show are cleared first, so they are not listed twice.
+            HUDTools.DestroyChildren(_teachingPlanDescriptor.gridGoals.transform);
             // Repeats the flag check so the method is also safe to call directly; with no
             // objectives nothing is added.
             if (!_trainingManagerGlobalService.GetOptions().ShowGoalsAtStart || _trainingManagerGlobalService.GetObjectives().Count == 0) 
