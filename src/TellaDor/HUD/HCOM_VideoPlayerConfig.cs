@@ -16,6 +16,8 @@ namespace TellaDor.HUD
 
         protected HDES_VideoPlayerConfig videoPlayerConfigDesc;
 
+        private RenderTexture _renderTexture;
+
         public override void InitializeComponent(IHScreen screen, IHComponentDescriptor descriptor)
         {
             base.InitializeComponent(screen, descriptor);
@@ -43,8 +45,16 @@ namespace TellaDor.HUD
 
             int width = numeroPantallas * RESOLUTION_WIDTH;
             int height = RESOLUTION_HEIGHT;
-            // A new render texture is created on every show; earlier ones are not released here.
+            // A new render texture is created on every show; the previous one, kept by the first
+            // component on the panel, is released here.
+            var owner = GetComponent<HCOM_VideoPlayerConfig>();
+            if (owner._renderTexture != null)
+            {
+                owner._renderTexture.Release();
+                Object.Destroy(owner._renderTexture);
+            }
             RenderTexture renderTexture = new RenderTexture(width, height, 16, RenderTextureFormat.ARGB32);
+            owner._renderTexture = renderTexture;
             renderTexture.Create();
 
             videoPlayerConfigDesc.videoPlayer.targetTexture = renderTexture;
