@@ -37,6 +37,12 @@ namespace TellaDor.HUD
 
         private IEventHUB _eventHub = null;
 
+        /// <summary>
+        /// Last button announced, shown again once a pending atlas arrives.
+        /// </summary>
+        private ButtonInfo lastInfo;
+        private bool reapplyingAtlas;
+
 		/// <summary>
 		/// Subscribes at injection time, so events arrive even before the component is shown.
 		/// </summary>
@@ -57,13 +63,14 @@ namespace TellaDor.HUD
             // An unassigned header label is taken to mean the panel is not set up, so the whole
             // event is ignored.
             if (ObjectUtil.IsNull(DescriptionRowHeaderLabel)) return;
+            lastInfo = info;
                         
             DescriptionRowHeaderLabel.text = Localization.Get(info.Info).ToUpper();
             ParamTitle.text = Localization.Get(info.Info);
             ParamDescription.text = Localization.Get(info.ExtendedInfo);
             // When the atlas loads asynchronously, sprites below use the previous atlas until
             // HandleOnAtlasReady swaps it in.
-            if (ObjectUtil.IsNotNull(info.Atlas) && !info.Atlas.Equals(string.Empty))
+            if (!reapplyingAtlas && ObjectUtil.IsNotNull(info.Atlas) && !info.Atlas.Equals(string.Empty))
                 atlas = atlas = _guiService.GetSpriteAtlas(info.Atlas, HandleOnAtlasReady);
             if (atlas != null)
             {
@@ -109,14 +116,24 @@ namespace TellaDor.HUD
         }
 
         /// <summary>
-        /// Subscriptions are made once in Init but dropped on every disable, so a re-enabled panel
-        /// no longer receives events.
+        /// Subscriptions are made in Init, dropped on every disable and made again on enable.
         /// </summary>
         private void OnDisable()
 		{
 			_eventHub.UnSubscribe<ButtonDescriptionInfo>(descriptionInfoSubscription);
 			_eventHub.UnSubscribe<CourseInfo>(coursesSubscription);
 			_eventHub.UnSubscribe<ExerciseInfo>(exercisesButtonsSubscription);
+			descriptionInfoSubscription = null;
+			coursesSubscription = null;
+			exercisesButtonsSubscription = null;
+		}
+
+        private void OnEnable()
+		{
+			if (_eventHub == null || descriptionInfoSubscription != null) return;
+			descriptionInfoSubscription = _eventHub.Subscribe<ButtonDescriptionInfo>(OnControlButtonChange);
+			coursesSubscription = _eventHub.Subscribe<CourseInfo>(OnControlButtonChange);
+			exercisesButtonsSubscription = _eventHub.Subscribe<ExerciseInfo>(OnControlButtonChange);
 		}
 
         public override void ShowComponent(object screenData)
@@ -129,6 +146,12 @@ namespace TellaDor.HUD
         private void HandleOnAtlasReady(UnityEngine.Object commonAtlas)
         {
             atlas = (SpriteAtlas)commonAtlas;
+            if (lastInfo != null && !reapplyingAtlas)
+            {
+                reapplyingAtlas = true;
+                OnControlButtonChange(lastInfo);
+                reapplyingAtlas = false;
+            }
         }
     }
 }
