@@ -26,8 +26,8 @@ namespace TellaDor.HUD
 
         bool _locked = false;
 		/// <summary>
-		/// The setter writes interactable equal to the given value, and the getter reads the
-		/// button's interactability, not _locked.
+		/// The setter writes interactable as the inverse of the given value, and the getter reads the
+		/// inverse of the button's interactability, not _locked.
 		/// </summary>
 		public bool Locked
         {
@@ -36,7 +36,7 @@ namespace TellaDor.HUD
                 _locked = value;
                 if(UIButtonComponent != null)
                 {
-                    UIButtonComponent.interactable = _locked;
+                    UIButtonComponent.interactable = !_locked;
                 }
             }
 
@@ -44,7 +44,7 @@ namespace TellaDor.HUD
             {
                 // Throws when the object has no Button component, while the setter checks for null
                 // first.
-                return UIButtonComponent.IsInteractable();
+                return !UIButtonComponent.IsInteractable();
             }
         }
 
