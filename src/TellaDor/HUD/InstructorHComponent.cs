@@ -36,12 +36,9 @@ namespace TellaDor.HUD
             }
             else if (ObjectUtil.IsNotNull(ComponentDescriptor.CategoryComponent))
             {
-                // A listener is added on every show, so repeated shows stack listeners and one
-                // click toggles several times.
-                ComponentDescriptor.CategoryComponent.CategoryButton.onClick.AddListener(() =>
-                {
-                    ShowOrHideComponent();
-                });
+                // The listener is removed before it is added on every show, so one click toggles once.
+                ComponentDescriptor.CategoryComponent.CategoryButton.onClick.RemoveListener(ShowOrHideComponent);
+                ComponentDescriptor.CategoryComponent.CategoryButton.onClick.AddListener(ShowOrHideComponent);
             }
         }
 
