@@ -128,8 +128,11 @@ namespace TellaDor.HUD
 
                 // The caution blink starts only if it is not already blinking. When nothing is
                 // failing, clearing the flag ends the blink loop.
-                if (IsAnyFailure() && !_Caution)
-                    StartCoroutine(nameof(Caution));
+                if (IsAnyFailure())
+                {
+                    if (!_Caution)
+                        StartCoroutine(nameof(Caution));
+                }
                 else
                     _Caution = false;
             }
@@ -164,8 +167,11 @@ namespace TellaDor.HUD
             SetActive(_descFailures.WaterOverheating, _isWaterOverheating);
             // With a failure still present the caution lamp keeps blinking after the lamp test.
             // Otherwise it is set to state.
-            if( IsAnyFailure() && !_Caution)
-                StartCoroutine(nameof(Caution));
+            if (IsAnyFailure())
+            {
+                if (!_Caution)
+                    StartCoroutine(nameof(Caution));
+            }
             else
             {
                 _Caution = false;
@@ -234,10 +240,12 @@ namespace TellaDor.HUD
                     SetActive(_descFailures.BrakeOilPressureWarning, enable);
                 }
 
-                // Unlike ApplyOnPanel, there is no _Caution check here, so each breakdown event
-                // can start another blink coroutine.
+                // As in ApplyOnPanel, a blink coroutine starts only if none is already running.
                 if(IsAnyFailure())
-                    StartCoroutine(nameof(Caution));
+                {
+                    if (!_Caution)
+                        StartCoroutine(nameof(Caution));
+                }
                 else
                     _Caution = false;
             }
