@@ -13,6 +13,8 @@ namespace TellaDor.HUD
         public Selectable FuelToggle;
         public Selectable EmissionToggle;
 
+        private int emissionChannelIndex = 1;
+
         private void Start()
         {
             (FuelToggle as Toggle).onValueChanged.AddListener(OnFuelValueChanged);
@@ -26,15 +28,17 @@ namespace TellaDor.HUD
 
         private void OnEmissionValueChanged(bool status)
         {
-            ShowChannel(1, (EmissionToggle as Toggle).isOn);
+            ShowChannel(emissionChannelIndex, (EmissionToggle as Toggle).isOn);
         }
 
         /// <summary>
         /// Channels are added only for active toggles, so with fuel hidden the emissions channel
-        /// becomes index 0 while its toggle still shows index 1.
+        /// becomes index 0, and its toggle follows that index.
         /// </summary>
         protected override void CreateChannels()
         {
+            emissionChannelIndex = FuelToggle.gameObject.activeInHierarchy ? 1 : 0;
+
             if (FuelToggle.gameObject.activeInHierarchy)
                 AddChannel(Color.cyan, TelemetryId.FuelConsumptionLiterHour);
 
