@@ -86,7 +86,7 @@ namespace TellaDor.HUD
                 CreateRow(genericParamPrefab, rowsInfo[index], index, menuRoot);
             }
 
-            CreateRow(enterParamPrefab, rowsInfo[index], index, bottonMenu);
+            CreateRow(enterParamPrefab, rowsInfo[rowsInfo.Count - 1], index, bottonMenu);
             // Assumes the placeholder is still child 0 of menuRoot when it is replaced by the real
             // total.
             Destroy(menuRoot.transform.GetChild(0).gameObject);
