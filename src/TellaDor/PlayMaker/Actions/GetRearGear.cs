@@ -42,7 +42,11 @@ namespace TellaDor.PlayMaker.Actions
 
 		private void DoGetRearGear()
 		{
-			// The gearbox is only set on vehicle ready, so this runs only after that callback.
+			// The gearbox is only set on vehicle ready, so nothing is read before that callback.
+			if (gearboxController == null)
+			{
+				return;
+			}
 			IsRearGear.Value = gearboxController.Gear() < 0;
 		}
 	}
