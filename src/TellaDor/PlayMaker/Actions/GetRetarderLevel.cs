@@ -46,7 +46,8 @@ namespace TellaDor.PlayMaker.Actions
 
 		private void DoGetRetarderLevel()
 		{
-            // The brakes are only set on vehicle ready, so this runs only after that callback.
+            // The brakes are only set on vehicle ready, so nothing is read before that callback.
+            if (_vehicleBrakes == null) return;
             RetarderLevel.Value = _vehicleBrakes.RetarderLevel();
 		}
 	}
