@@ -46,8 +46,11 @@ namespace TellaDor.PlayMaker.Actions {
         /// Gear zero is treated as neutral.
         /// </summary>
         void DoGetNeutralGear() {
-            // There is no null guard, so this runs only after the vehicle-ready callback has set
+            // The gearbox is null until the vehicle-ready callback has set
             // the gearbox.
+            if (gearboxController == null) {
+                return;
+            }
             NeutralGear.Value = gearboxController.Gear() == 0;
         }
 
