@@ -37,7 +37,7 @@ namespace TellaDor.Services.AWSCamera
         [Inject]
         private void Resolve([InjectOptional] IVehicleService vehicleService, IContextService context, IInputService input)
         {
-            if (vehicleService.MainVehicle == null)
+            if (vehicleService == null || vehicleService.MainVehicle == null)
                 return;
             var descriptor = vehicleService.MainVehicle.Model3D.GetComponent<BackhoeLoaderDescriptor>();
             if(descriptor != null)
@@ -80,6 +80,8 @@ namespace TellaDor.Services.AWSCamera
             
 			var data = this.cameraBehaviourData.Value;
 			_sfData = (BackhoeLoaderDriverBehaviourData)data;
+			if (_rotatingSeatTransform == null)
+				return;
 
 			_cachedObject = Fsm.GetOwnerDefaultTarget(gameObject);
 			// The camera is parented to the rotating seat so that it turns with it.
@@ -99,6 +101,8 @@ namespace TellaDor.Services.AWSCamera
 		}
 		public override void OnLateUpdate()
 		{
+            if (_rotatingSeatTransform == null)
+                return;
             if(_first)
             {
                 _targetfollower.transform.SetParent(_currentCameraTransform.parent);
@@ -109,8 +113,7 @@ namespace TellaDor.Services.AWSCamera
 
 		private void DoRotatingSeatBehaviour()
         {
-            // When backhoe is null the last target rotation is kept, but the SeatPosition read
-            // below would still throw.
+            // When backhoe is null the last target rotation is kept.
             if (ObjectUtil.IsNotNull(backhoe))
             {
                 _targetRotation = CalculateTargetRotation();
@@ -122,7 +125,7 @@ namespace TellaDor.Services.AWSCamera
             }
 
             // Facing forward, the camera is levelled back to identity relative to the seat.
-            if (backhoe.SeatPosition == BackhoeLoader.SeatPositionType.front)
+            if (ObjectUtil.IsNotNull(backhoe) && backhoe.SeatPosition == BackhoeLoader.SeatPositionType.front)
             {
                 _currentCameraTransform.localRotation = Quaternion.RotateTowards(_currentCameraTransform.localRotation, Quaternion.identity, Time.deltaTime * timeSmooth);
             }
