@@ -95,9 +95,9 @@ namespace TellaDor.Services.AWSCamera
             IInputService inputService,
             IAWSCameraService cameraService)
         {
-            // With no main vehicle, _lifter, _target and _cameraService stay null, and OnEnter and
-            // OnLateUpdate would fail.
-            if (vehicleService.MainVehicle == null)
+            // With no main vehicle, _lifter and _target stay null, and OnLateUpdate would fail.
+            _cameraService = cameraService;
+            if (vehicleService == null || vehicleService.MainVehicle == null)
                 return;
             var descriptor = vehicleService.MainVehicle.Model3D.GetComponent<ForkCameraFollowerDescriptor>();
             _lifter = vehicleService.MainVehicle.Dynamics.GetInteriorComponent<ILifterAGX>();
@@ -107,7 +107,6 @@ namespace TellaDor.Services.AWSCamera
                 _target = descriptor.CameraTarget;
                 _indexCamera = descriptor.FollowerCameraIndex;
             }
-            _cameraService = cameraService;
         }
     }
 }
