@@ -42,7 +42,7 @@ namespace TellaDor.Services.AWSCamera
         void Resolve([InjectOptional] IVehicleService vehicleService,IContextService context,IInputService inputService){
 
 			// With no main vehicle no target is created.
-			if (vehicleService.MainVehicle == null) return;
+			if (vehicleService == null || vehicleService.MainVehicle == null) return;
             ExcavatorDescriptor excavator = vehicleService.MainVehicle.Model3D.GetComponent<ExcavatorDescriptor>();
 			ExcavatorLoaderDescriptor loader = vehicleService.MainVehicle.Model3D.GetComponent<ExcavatorLoaderDescriptor>();
 
