@@ -103,7 +103,7 @@ public class PivotTests
         var remote = PivotObject("Other", (external, true)).GetComponent<TellaDor.Services.AWSCamera.Pivot>();
 
         Assert.False(handler.IsPivotInRemote(local));
-        Assert.Throws<KeyNotFoundException>(() => handler.IsPivotInLocal(local));
+        Assert.False(handler.IsPivotInLocal(local));
         Assert.Throws<System.NullReferenceException>(() => handler.NextPivot(TellaDor.Services.AWSCamera.PIVOT_SOURCE.LOCAL, external, TellaDor.Services.AWSCamera.APPLY_ON_CAMERA.PI_CAMERA, out _));
         handler.AddPivot(local, false);
         handler.AddPivot(local, false);

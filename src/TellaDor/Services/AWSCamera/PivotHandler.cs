@@ -217,15 +217,15 @@ namespace TellaDor.Services.AWSCamera
 
 		public bool IsPivotInLocal(Pivot pivot)
 		{
-			// Membership is checked in the EXTERNAL list only; this throws when no local EXTERNAL
+			// Membership is checked in the EXTERNAL list only; this returns false when no local EXTERNAL
 			// pivot is registered.
-			return localPivotsByType[PIVOT_TYPE.EXTERNAL].Contains(pivot);
+			return localPivotsByType.ContainsKey(PIVOT_TYPE.EXTERNAL) && localPivotsByType[PIVOT_TYPE.EXTERNAL].Contains(pivot);
 		}
 
 		public bool IsPivotInRemote(Pivot pivot)
 		{
 			if (remotePivotsByType.Count > 0)
-				return remotePivotsByType[PIVOT_TYPE.EXTERNAL].Contains(pivot);
+				return remotePivotsByType.ContainsKey(PIVOT_TYPE.EXTERNAL) && remotePivotsByType[PIVOT_TYPE.EXTERNAL].Contains(pivot);
 			else
 				return false;
 		}
