@@ -565,8 +565,13 @@ namespace TellaDor.Services
             this.behaviourByType = null;
             this.settingsByType = null;
 
-            UnityEngine.Object.Destroy(this.mainCamera);
-            UnityEngine.Object.Destroy(this.passengerCamera);
+            if (this.mainCamera != null)
+            {
+                this.mainCamera.PerceptionController.OnCeilingChanged -= PerceptionController_OnCeilingChanged;
+                UnityEngine.Object.Destroy(this.mainCamera.gameObject);
+            }
+            if (this.passengerCamera != null)
+                UnityEngine.Object.Destroy(this.passengerCamera.gameObject);
 
             _vehicleService.OnCompletedSpawn -= HandleOnCompletedSpawn;
         }

@@ -555,8 +555,8 @@ namespace TellaDor.Services
             settingsByType.Clear();
             behaviourByType = null;
             settingsByType = null;
-            UnityEngine.Object.Destroy(mainCamera);
-			UnityEngine.Object.Destroy(poCamera);
+            if (mainCamera != null) UnityEngine.Object.Destroy(mainCamera.gameObject);
+			if (poCamera != null) UnityEngine.Object.Destroy(poCamera.gameObject);
         }
     }
 }
