@@ -129,9 +129,9 @@ namespace TellaDor.Services
 
             // The remote vehicle may not exist yet when dependencies are resolved. In that case
             // GetRemoteVehicle runs once it appears, and it unsubscribes itself.
-            if (_vehicleService.RemoteMotorVehicle != null)
+            if (_vehicleService != null && _vehicleService.RemoteMotorVehicle != null)
                 GetRemoteVehicle();
-            else
+            else if (_vehicleService != null)
                 _vehicleService.OnRemoteVehicle += GetRemoteVehicle;
         }
 
