@@ -225,9 +225,9 @@ namespace TellaDor.Services
 			}
 			else {
 				Pivot[] pivots = obj.GetComponentsInChildren<Pivot> ();
-				// Objects with zero or one Pivot in their hierarchy are ignored. Only objects with
-				// two or more have their pivots added.
-				if (pivots != null && pivots.Length > 1) {
+				// Objects with no Pivot in their hierarchy are ignored. Objects with one or more
+				// have their pivots added.
+				if (pivots != null && pivots.Length > 0) {
 	                AddPivots (obj);
 				}
 			}
