@@ -130,10 +130,14 @@ namespace TellaDor.Services.Algoryx
             // would find no tags.
             RegisterSceneryShapes();
             _agxCollisionListener = new CollisionListener(ImpactCallback, SeparationCallback, ContactCallback);
+            if (_canStartToListen)
+                _agxCollisionListener.CanInvokeCallback = true;
 
-            // Listen for impacts and separations
-            _agxCollisionListener.setMask((int)(agxSDK.ContactEventListener.ActivationMask.IMPACT | agxSDK.ContactEventListener.ActivationMask.SEPARATION));
+            // Listen for impacts, contacts and separations
+            _agxCollisionListener.setMask((int)(agxSDK.ContactEventListener.ActivationMask.IMPACT | agxSDK.ContactEventListener.ActivationMask.CONTACT | agxSDK.ContactEventListener.ActivationMask.SEPARATION));
             // Kept in the list so OnExerciseEndInScene can detach it from the native simulation.
+            _collisionListeners = _collisionListeners ?? new List<CollisionListener>();
+            _registeredListenersFromRigidbodies = _registeredListenersFromRigidbodies ?? new Dictionary<uint, ICollisionable>();
             _collisionListeners.Add(_agxCollisionListener);
 
             _simulation.Native.addEventListener(_agxCollisionListener);
@@ -296,17 +300,16 @@ namespace TellaDor.Services.Algoryx
         }
 
         /// <summary>
-        /// Contact events go through the impact dictionary, so stay listeners are never read here;
-        /// the mask also only enables impacts and separations.
+        /// Contact events go through the contact dictionary, so stay listeners are read here.
         /// </summary>
         private agxSDK.ContactEventListener.KeepContactPolicy ContactCallback(double t, agxCollide.GeometryContact contactInfo)
         {
-            return CallCollisionCallback(t, contactInfo, _impactDictionary);
+            return CallCollisionCallback(t, contactInfo, _contactDictionary);
         }
 
         /// <summary>
-        /// The null checks only log; the hash reads below still dereference both geometries and
-        /// their rigidbodies.
+        /// The null checks log, and the separation is ignored when either geometry or rigidbody is
+        /// missing.
         /// </summary>
         private bool SeparationCallback(double t, agxCollide.GeometryPair contactInfo)
         {
@@ -334,6 +337,8 @@ namespace TellaDor.Services.Algoryx
                 }
             }
 
+            if (contactInfo.first?.getRigidBody() == null || contactInfo.second?.getRigidBody() == null)
+                return true;
             uint firstRbUid = contactInfo.first.getRigidBody().getUuid().hash();
             uint secondRbUid = contactInfo.second.getRigidBody().getUuid().hash();
 
@@ -354,10 +359,9 @@ namespace TellaDor.Services.Algoryx
         /// </summary>
         private bool CheckSeparationAndInvoke(double t, agxCollide.GeometryPair contactInfo, uint id, uint sceneRbId)
         {
-            if (_separationDictionary.ContainsKey(id))
+            if (_separationDictionary.ContainsKey(id) && _registeredListenersFromRigidbodies.TryGetValue(id, out var collisionable))
             {
-                // Throws if the id has a separation listener but no enter or stay registration.
-                var collisionable = _registeredListenersFromRigidbodies[id];
+                // Skipped if the id has a separation listener but no enter or stay registration.
                 GameObject firstGameObject = collisionable.GameObject;
                 GameObject secondGameObject = null;
                 if (_registeredSceneRigidbodies.ContainsKey(sceneRbId))
