@@ -139,13 +139,13 @@ namespace TellaDor.Services
 
         /// <summary>
         /// Undoes the RegisterDynamicRigidBody calls made in OnVehicleCreated. Vehicles without a
-        /// RigidBody on the root object are skipped.
+        /// RigidBody in their hierarchy are skipped.
         /// </summary>
         public void OnExerciseEndInScene()
         {
             for (int i = 0; i < _trafficVehicles.Count; i++)
             {
-                AGXUnity.RigidBody rigidBody = _trafficVehicles[i].GetComponent<AGXUnity.RigidBody>();
+                AGXUnity.RigidBody rigidBody = _trafficVehicles[i].GetComponentInChildren<AGXUnity.RigidBody>();
                 if (rigidBody!=null)
                 {
                     _collisionsService.DesregisterDynamicRigidBody(rigidBody);
@@ -187,9 +187,10 @@ namespace TellaDor.Services
 
         public void ClearTraffic()
         {
-            // Throws if InitializeInScene returned early for a scenario without traffic, because
-            // _trafficSpawner is never created then.
-            _trafficSpawner.RemoveAllCars();
+            // _trafficSpawner is never created if InitializeInScene returned early for a scenario
+            // without traffic.
+            if (_trafficSpawner != null)
+                _trafficSpawner.RemoveAllCars();
 
             OnTrafficCleared?.Invoke();
         }
@@ -397,7 +398,8 @@ namespace TellaDor.Services
                 string                   scennn = scenario;
                 ExerciseParamValue ht = _configuration.OriginalSimParametersDB.GetParamByID("SCENARIO").Values.First(x => x.Value.Equals(scennn));
                 
-                _trafficSpawner.Amount = ht.HasTraffic.Equals("1") ? Mathf.RoundToInt(_trafficSpawner.totalAmountOfCars * Mathf.Clamp(intensity, 0f, 1f)) : 0;
+                if (_trafficSpawner != null)
+                    _trafficSpawner.Amount = ht.HasTraffic.Equals("1") ? Mathf.RoundToInt(_trafficSpawner.totalAmountOfCars * Mathf.Clamp(intensity, 0f, 1f)) : 0;
 
                 if (intensity < 0.1f)
                     ClearTraffic();
@@ -432,6 +434,8 @@ namespace TellaDor.Services
         {
             _carsContainer = new GameObject("TrafficCarsContainer");
             _totalcars = CalculateTotalCars();
+            if (_totalcars == 0)
+                InitSpawner();
 
             for (int i = 0; i < _trafficSetting.VehiclesIds.Count; i++)
             {
@@ -478,8 +482,8 @@ namespace TellaDor.Services
             _collisionsService.RegisterDynamicRigidBody(vehicle.GetComponentInChildren<AGXUnity.RigidBody>(), vehicle.GetComponentInChildren<MultiTag>());
 
             // Only exact equality triggers InitSpawner, so it runs once, when the last requested
-            // vehicle arrives. If _totalcars is 0, no callback arrives and the spawner is never
-            // initialized.
+            // vehicle arrives. If _totalcars is 0, no callback arrives, so CreateTrafficVehicles
+            // initializes the spawner itself.
             if (_totalcars == _trafficVehicles.Count)
             {
                 InitSpawner();

@@ -377,6 +377,8 @@ namespace TellaDor.Services
         {
             _carsContainer = new GameObject("TrafficCarsContainer");
             _totalcars = CalculateTotalCars();
+            if (_totalcars == 0)
+                InitSpawner();
             for (int i = 0; i < _trafficSetting.VehiclesIds.Count; i++)
             {
                 _maxVehiclePerType.TryGetValue(_trafficSetting.VehiclesIds[i].Id, out var vehicleAmount);
