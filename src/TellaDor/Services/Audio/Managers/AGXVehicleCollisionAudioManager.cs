@@ -17,11 +17,13 @@ namespace TellaDor.Services.Audio.Managers
 
         private void OnVehicleReady()
         {
-            // The cast gives null for non-Algoryx rigidbodies, and the subscription below would
-            // then throw.
+            // The cast gives null for non-Algoryx rigidbodies, and no subscription is made
+            // then.
             _vehicleRigidbody = vehicleService.MainVehicle.Dynamics.GetInteriorComponent<IVehicleRigidbody>() 
                 as AlgoryxVehicleRigidbody;
             _canPlay = true;
+            if (_vehicleRigidbody == null)
+                return;
 
             // Ignores sensor collisions. They should not occur in multiple seconds and some AGX vehicles 
             // (such as the SkidSteer) have multiple hundreds of colliders.
@@ -70,7 +72,8 @@ namespace TellaDor.Services.Audio.Managers
         protected override void FinalizeManager()
         {
             base.FinalizeManager();
-            _vehicleRigidbody.OnAlgoryxCollision -= HandleOnVehicleCollision;
+            if (_vehicleRigidbody != null)
+                _vehicleRigidbody.OnAlgoryxCollision -= HandleOnVehicleCollision;
         }
     }
 }
