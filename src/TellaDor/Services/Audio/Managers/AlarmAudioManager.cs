@@ -66,7 +66,7 @@ namespace TellaDor.Services.Audio.Managers
             yield return CoroutineUtils.WaitForSeconds(DelayStartSound);
             // Only one alarm instance at a time. Repeated infractions during the delay do not
             // stack.
-            if(ObjectUtil.IsNull(AlarmAudio))
+            if(ObjectUtil.IsNull(AlarmAudio) && !_beltState)
                 AlarmAudio = PlayEvent(AudioConstants.Event.Belt_On, gameObject);
         }
 
