@@ -49,7 +49,7 @@ namespace TellaDor.Services.Audio.Managers
             else
             {
                 // Stabilizers. Some backhoe vehicles have legs, while others have wheels and others don't have any.
-                if (_stabilizersController.IsMoving())
+                if (_stabilizersController != null && _stabilizersController.IsMoving())
                 {
                     if (!_stabilizersPlaying)
                     {
