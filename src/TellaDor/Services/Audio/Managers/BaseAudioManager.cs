@@ -66,6 +66,7 @@ namespace TellaDor.Services.Audio.Managers
 
         public void Init()
         {
+            if (ObjectUtil.IsNull(playingAudios)) playingAudios = new List<PlayingAudioId>();
             InitManager();
             initialized = true;
         }
@@ -171,8 +172,7 @@ namespace TellaDor.Services.Audio.Managers
             }
 
             playingAudios.Clear();
-            // Setting the list to null makes Finish one-shot. A second Init would leave PlayEvent
-            // returning null.
+            // Setting the list to null stops tracking until the next Init creates a new list.
             playingAudios = null;
         }
     }
