@@ -44,7 +44,8 @@ namespace TellaDor.Services.Audio.Managers
         {
             // Re-parented to the vehicle model so the alarm sound follows the vehicle.
             transform.SetParent(vehicleService.MainVehicle.Model3D.transform);
-            transform.SetPositionAndRotation(Vector3.zero, Quaternion.identity);
+            transform.localPosition = Vector3.zero;
+            transform.localRotation = Quaternion.identity;
             _brakeAssistantDevice = vehicleService.MainVehicle.Dynamics.GetInteriorComponent<IBrakeAssistantDevice>();
 
             // Vehicles without a brake assistant do not need this manager, so it removes itself.
