@@ -49,15 +49,15 @@ namespace TellaDor.Services.Audio.Managers
             TransformUtils.AddChildAndResetItsLocalPositionAndRotation(vehicleService.MainVehicle.Model3D.transform, transform);
             vehicle = vehicleService.MainVehicle.Dynamics;
 
+            // If the key is missing the weather volume keeps its default value of 0.
+            _configuration.TryGetValue("Configuration_WeatherVolume", out _weatherVolume);
+
             // The environment may already be ready; otherwise the first configuration is applied
             // when it is.
             if (environmentService.IsServiceReady)
                 FinishInitialization(null);
             else
                 environmentService.OnServiceReady += FinishInitialization;
-
-            // If the key is missing the weather volume keeps its default value of 0.
-            _configuration.TryGetValue("Configuration_WeatherVolume", out _weatherVolume);
         }
 
         protected override void UpdateManager()
@@ -118,7 +118,7 @@ namespace TellaDor.Services.Audio.Managers
             {
                 aquaplaning = PlayEvent(AudioConstants.Event.Aquaplaning, gameObject);
             }
-            else
+            else if (!environmentService.EnvironmentConfig.ModifiersApplied.Any(modifier => modifier is AquaplaningModifier))
             {
                 StopEvent(ref aquaplaning, true);
             }
