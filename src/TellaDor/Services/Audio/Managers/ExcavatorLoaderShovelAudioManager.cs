@@ -40,8 +40,7 @@ namespace TellaDor.Services.Audio.Managers
             _excavator = _vehicleService.MainVehicle.Dynamics.GetInteriorComponent<IExcavator>();
             _engine = _vehicleService.MainVehicle.Dynamics.GetInteriorComponent<IEngine>();
 
-            // Without a bucket or an engine, _model3D stays unset and events would play with no
-            // emitter object.
+            // Without a bucket or an engine, _model3D stays unset and UpdateManager plays nothing.
             if (ObjectUtil.IsNull(_excavatorOpenableBucket) || ObjectUtil.IsNull(_engine))
                 return;
 
@@ -50,6 +49,9 @@ namespace TellaDor.Services.Audio.Managers
 
         protected override void UpdateManager()
         {
+            if (ObjectUtil.IsNull(_excavatorOpenableBucket) || ObjectUtil.IsNull(_engine))
+                return;
+
             if (_engine.IsWorking())
             {
                 if (_excavator.IsBoomWorking() || _excavator.IsArmWorking())
