@@ -55,14 +55,14 @@ namespace TellaDor.Services.Audio.Managers
             {
                 // The engine just stopped: the shut-off sound plays once and the running sound
                 // ends, which clears IgnitionOn.
-                if (ObjectUtil.IsNotNull(IgnitionOn))
+                if (ObjectUtil.IsNotNull(IgnitionOn) && !this.engine.IsStalled())
                 {
                     if (ObjectUtil.IsNull(IgnitionOff)) IgnitionOff = this.PlayEvent(AudioConstants.Event.Motor_Off_4x4, vehicleService.MainVehicle.Model3D);
                     StopEvent(ref this.IgnitionOn);
                 }
 
-                // IgnitionOn is already cleared by the block above in the same frame, so this
-                // branch finds it null.
+                // When stalled, the block above leaves IgnitionOn set, so this branch stops it
+                // and plays the stall sound.
                 if (this.engine.IsStalled())
                 {
                     if (ObjectUtil.IsNotNull(IgnitionOn))
