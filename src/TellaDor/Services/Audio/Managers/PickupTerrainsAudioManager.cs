@@ -79,13 +79,22 @@ namespace TellaDor.Services.Audio.Managers
             }
 
             // Below 3 km/h the rock and wading loops stop, since CalculateFloor only starts them
-            // above that speed and does nothing until the material changes.
+            // above that speed.
             if (vehicle.VehicleRigidbody.SpeedInKilometersPerHour() < 3f)
             {
                 StopEvent(ref rocksEvent);
                 StopEvent(ref wadingEvent);
             }
+            // While slow on rock or wading ground the material is forgotten, so CalculateFloor
+            // checks it again and starts the loop once the speed rises above 3 km/h.
+            if (vehicle.VehicleRigidbody.SpeedInKilometersPerHour() <= 3f && IsLoopMaterial(_lastMaterial)) _lastMaterial = null;
 
+        }
+
+        private bool IsLoopMaterial(PhysicMaterial material)
+        {
+            return material == _gravelRockMaterial || material == _deepWadingMaterial ||
+                   material == _middleWadingMaterial || material == _mudMaterial;
         }
 
         private bool StartedToSkid()
