@@ -356,6 +356,8 @@ namespace TellaDor.Services.DeformableTerrains
                 return operation.Execute(this, ref _sizeData, ref _neighbourData, data);
 
             float retValue = 0;
+            int originalSampleX = data.sampleX;
+            int originalSampleZ = data.sampleZ;
             NeighbourUtils.AffectedNeighbours neighbours = NeighbourUtils.GetAffectedNeighbours(this, ref _sizeData, ref _neighbourData, data.sampleX, data.sampleZ);
             if (neighbours.terrain != null)
             {
@@ -382,6 +384,8 @@ namespace TellaDor.Services.DeformableTerrains
                 retValue = operation.Execute(neighbours.terrain3, ref _sizeData, ref _neighbourData, data);
             }
 
+            data.sampleX = originalSampleX;
+            data.sampleZ = originalSampleZ;
             return retValue;
         }
 
@@ -752,8 +756,8 @@ namespace TellaDor.Services.DeformableTerrains
             {
                 // Index -1 resolves through the neighbour lookup. It returns 0 when there is no
                 // neighbour tile.
-                leftHeight = GetNewHeight(-1, y, false);
-                middleHeight = GetNewHeight(0, y, false);
+                leftHeight = GetNewHeight((fullUpdate ? 0 : _activeAreaMinX) - 1, y, false);
+                middleHeight = GetNewHeight(fullUpdate ? 0 : _activeAreaMinX, y, false);
                 for (int x = fullUpdate ? 0 : _activeAreaMinX; x <= (fullUpdate ? _sizeData.NumSamplesX - 1 : _activeAreaMaxX); ++x)
                 {
                     rightHeight = GetNewHeight(x + 1, y, false);
@@ -773,8 +777,8 @@ namespace TellaDor.Services.DeformableTerrains
             {
                 // As for the x pass, -1 and the last+1 indices read from neighbouring tiles, or 0
                 // when none exists.
-                topHeight = GetNewHeight(x, -1, false);
-                middleHeight = GetNewHeight(x, 0, false);
+                topHeight = GetNewHeight(x, (fullUpdate ? 0 : _activeAreaMinZ) - 1, false);
+                middleHeight = GetNewHeight(x, fullUpdate ? 0 : _activeAreaMinZ, false);
                 for (int y = fullUpdate ? 0 : _activeAreaMinZ; y <= (fullUpdate ? _sizeData.NumSamplesZ - 1 : _activeAreaMaxZ); ++y)
                 {
                     bottomHeight = GetNewHeight(x, y + 1, false);
