@@ -333,6 +333,9 @@ namespace TellaDor.Services.DeformableTerrains
                             }
                         }
                     }
+                    if (newTerrainPair == null)
+                        continue;
+
                     //using max value here to note this is a new contact against Deformable terrain which should already have been registered so we know we want to count it on the counted array
                     if (_contacts[pIndex].distance >= float.MaxValue)
                         newTerrainPair.counter++;
