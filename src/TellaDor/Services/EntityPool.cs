@@ -97,8 +97,12 @@ namespace TellaDor.Services {
       // The loaded object is added under its name, and each waiting callback then takes an
       // instance through GetObject, which creates more when the pool runs out.
       gameObjectPool.Add(obj.name, obj);
-      for (int i = 0; i < this.onLoadCallbacks[obj.name].Count; i++) {
-        this.onLoadCallbacks[obj.name][i].Invoke(this.GetObject(obj.name));
+      List<Action<GameObject>> callbacks;
+      if (!this.onLoadCallbacks.TryGetValue(obj.name, out callbacks))
+        return;
+      this.onLoadCallbacks.Remove(obj.name);
+      for (int i = 0; i < callbacks.Count; i++) {
+        callbacks[i].Invoke(this.GetObject(obj.name));
       }
     }
 
