@@ -75,8 +75,10 @@ namespace TellaDor.Services.EnvironmentService
 
             foreach (var _hit in _hits)
             {
-                // Adds null for a hit collider with no DeformableSurface component.
-                _deformableSurfaces.Add(_hit.collider.gameObject.GetComponent<DeformableSurface>());
+                // Skips a hit collider with no DeformableSurface component.
+                var _surface = _hit.collider.gameObject.GetComponent<DeformableSurface>();
+                if (_surface)
+                    _deformableSurfaces.Add(_surface);
             }
 
             return _deformableSurfaces;
