@@ -93,9 +93,13 @@ namespace TellaDor.Services.EnvironmentService
                 _enviroSkyMgr.ActivateHDInstance();
             
             // Recreating these managers drops the preset tracked by the ceiling manager created in
-            // the constructor, and the camera handler stays bound to the old one.
+            // the constructor, so the camera handler is moved to the new one.
+            if (_cameraPerceptionController != null)
+                _cameraPerceptionController.OnCeilingChanged -= _enviroSkyCeilingManager.OnCeilingChanged;
             _enviroSkyModifierManager = new EnviroSkyModifierManager();
             _enviroSkyCeilingManager = new EnviroSkyCeilingManager();
+            if (_cameraPerceptionController != null)
+                _cameraPerceptionController.OnCeilingChanged += _enviroSkyCeilingManager.OnCeilingChanged;
             
             
             if (ObjectUtil.IsNotNull(_coroutineService))
@@ -107,7 +111,7 @@ namespace TellaDor.Services.EnvironmentService
             _cameraService.OnServiceReady -= OnCameraServiceReady;
 
             if (_vehicleService != null)
-                if (_vehicleService.MainVehicle != null)
+                if (_vehicleService.MainVehicle != null && _vehicleService.MainVehicle.PerceptionController != null)
                     _vehicleService.MainVehicle.PerceptionController.OnCeilingChanged -= OnCeilingChanged;
 
             doUpdatePosition = false;
