@@ -93,7 +93,7 @@ namespace TellaDor.Services.EnvironmentService
                 return false;
             }
             
-            // Here an unlisted intensity (-1) is not caught by the zero check and indexes at -2.
+            // Here an unlisted intensity (-1) is not caught by the zero check and falls back to the first entry.
             int elementIndex = availableIntensity.IndexOf(currentIntensity);
             
             if (elementIndex == 0)
@@ -102,7 +102,7 @@ namespace TellaDor.Services.EnvironmentService
                 return false;
             }
             
-            intensity = availableIntensity[elementIndex -= 1];
+            intensity = availableIntensity[Mathf.Max(elementIndex - 1, 0)];
 
 
             return true;
