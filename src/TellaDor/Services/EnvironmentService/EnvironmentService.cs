@@ -293,8 +293,8 @@ namespace TellaDor.Services.EnvironmentService
 
         /// <summary>
         /// Steps to the next allowed daytime, wrapping past the last enum value. Example with 4
-        /// values and current 2: it tries 3, then 4%4=0. It stops once searchIndex reaches the
-        /// length, so at most one full lap is tried, and nothing changes if no other value is
+        /// values and current 2: it tries 3, then 4%4=0. It stops after trying the
+        /// value before the current one, so at most one full lap is tried, and nothing changes if no other value is
         /// allowed. This assumes the enum values are 0..n-1.
         /// </summary>
         public void NextDaytime()
@@ -311,7 +311,7 @@ namespace TellaDor.Services.EnvironmentService
                     ApplyDaytime(nextDaytime, modifierType);
                     break;
                 }
-            } while (searchIndex < lenghtEnum);
+            } while ((searchIndex + 1) % lenghtEnum != (int) this.EnvironmentConfig.CurrentDaytime);
         }
 
         public void NextWeather()
@@ -329,7 +329,7 @@ namespace TellaDor.Services.EnvironmentService
                     ApplyWeather(nextWeather, modifierType, EnvironmentParams.TIntensity.NONE);
                     break;
                 }
-            } while (searchIndex < lenghtEnum);
+            } while ((searchIndex + 1) % lenghtEnum != (int) this.EnvironmentConfig.CurrentWeather);
         }
 
         private void ApplyDaytime(EnvironmentParams.TDaytime daytime, EnvironmentParams.TModifiers modifiersType)
