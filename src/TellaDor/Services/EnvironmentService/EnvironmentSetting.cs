@@ -36,8 +36,7 @@ namespace TellaDor.Services.EnvironmentService
                 EnvironmentParams.TModifiers tModifiers = (EnvironmentParams.TModifiers)i;
                 if (!Setting.ContainsKey(tModifiers))
                 {
-                    // Slots start as null; GetModifier dereferences the entry, so a null slot
-                    // throws there instead of returning false.
+                    // Slots start as null; GetModifier returns false for a null slot.
                     Setting.Add(tModifiers, null);
                 }
             }
@@ -101,12 +100,12 @@ namespace TellaDor.Services.EnvironmentService
 
         /// <summary>
         /// Unlike GetSetting, this reads ModifierEnvironment from the entry, so an unassigned slot
-        /// throws rather than returning false.
+        /// returns false.
         /// </summary>
         public bool GetModifier(EnvironmentParams.TModifiers modifierType,
             out IModifierEnvironment modifierEnvironment)
         {
-            if (Setting.ContainsKey(modifierType))
+            if (Setting.ContainsKey(modifierType) && Setting[modifierType] != null)
             {
                 modifierEnvironment = Setting[modifierType].ModifierEnvironment;
                 return true;
