@@ -119,7 +119,11 @@ namespace TellaDor.Services.EnvironmentService
             _isEventEnabled = false;
 
             // Only the preset density is restored; the light state is kept for the next Apply.
-            if (_currentWeatherType) { _currentWeatherType.fogDensity = _currentDensityFog; }
+            if (_currentWeatherType)
+            {
+                _currentWeatherType.fogDensity = _currentDensityFog;
+                if (!_simulatorModes.IsInstructorMode()) SendFog();
+            }
         }
 
         private void SubscribeToLights()
