@@ -50,19 +50,19 @@ namespace TellaDor.Services.EnvironmentService
         }
 
         /// <summary>
-        /// Only this component's enabled flag is toggled, not the GameObject, and only for the one
+        /// The GameObject is activated or deactivated, and only for the one
         /// configured modifier.
         /// </summary>
         void OnModifierEnabled(IModifierEnvironment environmentModifier)
         {
             if (environmentModifier.ModifierType.Equals(_modifier))
-                enabled = true;
+                gameObject.SetActive(true);
         }
 
         void OnModifierDisabled(IModifierEnvironment environmentModifier)
         {
             if (environmentModifier.ModifierType.Equals(_modifier))
-                enabled = false;
+                gameObject.SetActive(false);
         }
 
         /// <summary>
