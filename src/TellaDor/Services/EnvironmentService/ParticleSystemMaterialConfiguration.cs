@@ -163,7 +163,7 @@ namespace TellaDor.Services.EnvironmentService
                 // Weather current profile
                 if (weather.Equals(S.Weather))
                 {
-                    priority = 10;
+                    priority += 10;
                 }
 
                 // Set higher priority configurations
