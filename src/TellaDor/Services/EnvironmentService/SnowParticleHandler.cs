@@ -15,6 +15,7 @@ namespace TellaDor.Services.EnvironmentService {
 
         private Dictionary<ParticleSystem, BladeParticleSystem.BladePosition> _currentParticleSystems;
         private Dictionary<ParticleSystem, bool> _currentParticleIsStopping;
+        private Dictionary<ParticleSystem, IEnumerator<float>> _currentFades;
 
         private float _currentAffectedHeight;
         private bool _isOn;
@@ -56,6 +57,7 @@ namespace TellaDor.Services.EnvironmentService {
         private void InitializeParameters() {
             _currentParticleSystems = new Dictionary<ParticleSystem, BladeParticleSystem.BladePosition>();
             _currentParticleIsStopping = new Dictionary<ParticleSystem, bool>();
+            _currentFades = new Dictionary<ParticleSystem, IEnumerator<float>>();
         }
 
         public void AddParticleSystem(GameObject particleSystemParent, BladeParticleSystem.BladePosition bladePosition) {
@@ -221,7 +223,8 @@ namespace TellaDor.Services.EnvironmentService {
         private void StopAllParticleSystems() {
             foreach (ParticleSystem particleSystem in _currentParticleSystems.Keys) {
                 if (particleSystem.isPlaying && !_currentParticleIsStopping[particleSystem]) {
-                    _coroutineService.StartCoroutine(this, WaitTimeAndBlur(StopParticleFactor, particleSystem));
+                    _currentFades[particleSystem] = WaitTimeAndBlur(StopParticleFactor, particleSystem);
+                    _coroutineService.StartCoroutine(this, _currentFades[particleSystem]);
                 }
             }
         }
@@ -230,9 +233,9 @@ namespace TellaDor.Services.EnvironmentService {
             bool stopPresseed = false;
 
             if (particleSystem.isPlaying && _currentParticleIsStopping[particleSystem]) {
-                // The stop call gets a new enumerator, not the one running the fade, and the fade
-                // flag stays set.
-                _coroutineService.StopCoroutine(this, WaitTimeAndBlur(StopParticleFactor, particleSystem));
+                // The running fade is stopped and its flag cleared.
+                _coroutineService.StopCoroutine(this, _currentFades[particleSystem]);
+                _currentParticleIsStopping[particleSystem] = false;
                 stopPresseed = true;
             }
 
@@ -250,7 +253,8 @@ namespace TellaDor.Services.EnvironmentService {
 
         private void StopParticleSystem(ParticleSystem particleSystem) {
             if (particleSystem.isPlaying && !_currentParticleIsStopping[particleSystem]) {
-                _coroutineService.StartCoroutine(this, WaitTimeAndBlur(StopParticleFactor, particleSystem));
+                _currentFades[particleSystem] = WaitTimeAndBlur(StopParticleFactor, particleSystem);
+                _coroutineService.StartCoroutine(this, _currentFades[particleSystem]);
             }
         }
 
