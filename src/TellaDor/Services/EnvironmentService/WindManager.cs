@@ -17,6 +17,8 @@ namespace TellaDor.Services.EnvironmentService
 
         private WindModifier _modifierEnvironmentDefault;
 
+        private Quaternion? _windRotationBeforeApply;
+
         public WindManager()
         {
             _modifierManagerType = EnvironmentParams.TModifiers.WIND;
@@ -62,6 +64,7 @@ namespace TellaDor.Services.EnvironmentService
             var sets = _modifierEnvironmentDefault.SetsModifier[(int)environmentConfigurationOverride.CurrentIntensityWind];
             _currentWeatherType.WindStrenght = ChooseIntensity(sets);
             var rotationWind = ChooseRotationWind(sets, (int)environmentConfigurationOverride.CurrentDirectionWind);
+            if (!_windRotationBeforeApply.HasValue) _windRotationBeforeApply = EnviroSkyMgr.instance.Components.windZone.transform.rotation;
             EnviroSkyMgr.instance.Components.windZone.transform.rotation = Quaternion.Euler(rotationWind.x, rotationWind.y, rotationWind.z);
         }
 
@@ -77,7 +80,13 @@ namespace TellaDor.Services.EnvironmentService
 
         public override void Revert()
         {
+            _environmentConfigurationOverride = null;
             ResetValues();
+            if (_windRotationBeforeApply.HasValue)
+            {
+                EnviroSkyMgr.instance.Components.windZone.transform.rotation = _windRotationBeforeApply.Value;
+                _windRotationBeforeApply = null;
+            }
         }
 
         public override bool UpIntensity(EnvironmentConfigurationParams environmentConfigurationOverride, out EnvironmentParams.TIntensity intensity)
