@@ -31,6 +31,8 @@ namespace TellaDor.Services.FrameRateService
         private VehicleDynamics.IVehicleRigidbody _vehicleRigidbody;
         private bool _updateSecondarySettings;
         private bool _currentUpdateSecondarySettings;
+        private bool _midLowRunning;
+        private bool _lowRunning;
 
         public int CurrentFps => FpsCounter.CurrentFps;
         
@@ -207,7 +209,7 @@ namespace TellaDor.Services.FrameRateService
             // are rendered.
             _updateSecondarySettings = _vehicleRigidbody.SpeedInKilometersPerHour() <= RateSetting.SpeedToRenderSecondaryRearviews;
 
-            // Restarts the secondary coroutines only on the edge from not running to running.
+            // Restarts the secondary coroutines until every secondary tier has a running loop.
             // Those loops clear _currentUpdateSecondarySettings when they exit, which arms this
             // check again.
             if (_updateSecondarySettings && _updateSecondarySettings != _currentUpdateSecondarySettings)
@@ -251,14 +253,20 @@ namespace TellaDor.Services.FrameRateService
         /// </summary>
         private void StartSecondaryCoroutines()
         {
-            _currentUpdateSecondarySettings = _updateSecondarySettings;
+            _currentUpdateSecondarySettings = _updateSecondarySettings && _midLowFrameRate.Count != 0 && _lowFrameRate.Count != 0;
             
             // Empty tiers get no coroutine.
-            if(_midLowFrameRate.Count != 0) 
+            if(_midLowFrameRate.Count != 0 && !_midLowRunning)
+            {
+                _midLowRunning = true;
                 StartCoroutine(MidLowUpdateCameras());
+            }
             
-            if(_lowFrameRate.Count != 0) 
+            if(_lowFrameRate.Count != 0 && !_lowRunning)
+            {
+                _lowRunning = true;
                 StartCoroutine(LowUpdateCameras());
+            }
         }
 
         IEnumerator HighUpdateCameras()
@@ -295,6 +303,7 @@ namespace TellaDor.Services.FrameRateService
                 yield return new WaitForSeconds(_midLowUpdateInterval);
             }
 
+            _midLowRunning = false;
             _currentUpdateSecondarySettings = false;
         }
         
@@ -308,6 +317,7 @@ namespace TellaDor.Services.FrameRateService
                 yield return new WaitForSeconds(_lowUpdateInterval);
             }
 
+            _lowRunning = false;
             _currentUpdateSecondarySettings = false;
         }
 
@@ -336,6 +346,8 @@ namespace TellaDor.Services.FrameRateService
         void OnDisable() {
             _systemEnabled = false;
             StopAllCoroutines();
+            _midLowRunning = false;
+            _lowRunning = false;
         }
     }
 }
