@@ -50,10 +50,7 @@ namespace TellaDor.Services
             }
             else
             {
-                _zenjectSceneLoader.LoadScene(sceneName, LoadSceneMode.Single);
-
-                if (OnSceneryLoaded != null)
-                    OnSceneryLoaded("last");
+                StartCoroutine(LoadSceneCoroutine(sceneName, LoadSceneMode.Single));
 			}
         }
 
