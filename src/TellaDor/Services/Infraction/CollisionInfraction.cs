@@ -275,6 +275,8 @@ namespace TellaDor.Services.Infraction
         private void Update()
         {
             // The edge filter turns the pulse held by _isInfringing into one OnHigh per hit.
+            if (flankedCollisionSignalEdge == null)
+                return;
             flankedCollisionSignalEdge.Update(_isInfringing);
         }
 
@@ -289,6 +291,8 @@ namespace TellaDor.Services.Infraction
 
         private void OnDisable()
         {
+            if (flankedCollisionSignalEdge == null)
+                return;
             flankedCollisionSignalEdge.OnHigh -= OnCollisionSignalEdgeDetected;
         }
 
