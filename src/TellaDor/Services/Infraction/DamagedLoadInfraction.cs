@@ -70,11 +70,14 @@ namespace TellaDor.Services.Infraction
         }
         protected override void FireInfractionEvent()
         {
-            // The dictionary is never filled here, so the count is not incremented and EventCount
-            // always returns zero.
+            // The first event adds the entry; later events increment it.
             if (_countDictionary.ContainsKey(this.id))
             {
                 _countDictionary[id]++;
+            }
+            else
+            {
+                _countDictionary[id] = 1;
             }
             base.FireInfractionEvent();
         }
