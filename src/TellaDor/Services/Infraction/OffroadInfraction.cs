@@ -33,7 +33,8 @@ namespace TellaDor.Services.Infraction
         {
             this.vehicleService = vehicleService;
             // Subscribed at injection rather than in Init, so events can arrive before Init has
-            // set query.
+            // run; query is therefore set here as well.
+            query = this.vehicleService.MainVehicle.Dynamics;
             offroadController = this.vehicleService.MainVehicle.Dynamics.GetInteriorComponent<IOffroad>();
             if( offroadController != null)
             {
