@@ -118,7 +118,8 @@ namespace TellaDor.Services
             
             // Rumble must be chosen before InitializationManager runs, since the manager is
             // initialised with whatever rumble state it has at that point.
-            InitializeExtendedGroundMat();
+            if (ObjectUtil.IsNotNull(extendedGroundMaterialManager))
+                InitializeExtendedGroundMat();
 
             // Chains, adherence and environment handling all need the main vehicle, so they are
             // deferred until the vehicle service reports ready.
@@ -301,9 +302,10 @@ namespace TellaDor.Services
         {
             if(transfer != null)
                 transfer.OnChains -= OnChains;
+            vehicleService.OnServiceReady -= OnVehicleReady;
             
             windManager.Dispose();
-            environmentManager.Dispose();
+            environmentManager?.Dispose();
             allColliders = null;
             PhysicMaterialsAvailable = null;
         }
@@ -393,7 +395,16 @@ namespace TellaDor.Services
                    ChangeEnvironment(WeatherGroundMaterialData.Weather.Dry, 0.5f);
                }
                else
+               {
                    UpdateGroundByEnvironment();
+                   ChangeAsphaltState(environmentService.EnvironmentConfig.ModifiersApplied.Any(modifier =>
+                       modifier is DegradedAsphaltModifier));
+                   if (environmentService.EnvironmentConfig.ModifiersApplied.Any(modifier =>
+                       modifier is IcyAdherentModifier))
+                       adherenceManager.BadAdherence();
+                   else
+                       adherenceManager.OriginalAdhenrence();
+               }
             }
 
             private void OnEnvironmentReady(IService service)
