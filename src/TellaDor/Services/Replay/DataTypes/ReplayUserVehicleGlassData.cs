@@ -175,6 +175,7 @@ namespace TellaDor.Services.Replay.DataTypes
                  objData.Distortion != Distortion ||
                  objData.DynamicDropsGrid != DynamicDropsGrid ||
                  objData.DynamicDropSize != DynamicDropSize ||
+                 objData.Vaho != Vaho ||
                  objData.StaticDropsGrid != StaticDropsGrid ||
                  objData.StaticDropsSize != StaticDropsSize ||
                  objData.Blur != Blur ||
