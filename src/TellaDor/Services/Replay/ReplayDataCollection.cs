@@ -77,8 +77,8 @@ namespace TellaDor.Services.Replay
         public void GetCurrentAndNext(int time, out T current, out T next)
         {
             var timeIndex = time;
-            // Clamps against the number of samples, not the timeline length.
-            var nextIndex = time + 1 >= loadCollection.Count ? time : time + 1;
+            // Clamps against the timeline length.
+            var nextIndex = time + 1 >= timeLine.Count ? time : time + 1;
             current = timeLine[timeIndex];
             next = timeLine[nextIndex];
         }
