@@ -30,6 +30,7 @@ namespace TellaDor.Services.Replay
 		{
 			if (IsOpen)
 				CloseFile();
+			openFile = string.Empty;
 			// Compressed files are first unpacked into the Temp folder, and the copy is read
 			// instead. The 1 checked below is the decoder's success code.
 			if (file.Contains("smkrz"))
@@ -46,13 +47,13 @@ namespace TellaDor.Services.Replay
 					return false;
 				}
 				file = temp;
+				openFile = temp;
 			}
 			stream = new FileStream(file, FileMode.Open);
 			Reader = new BinaryReader(stream);
 			IsOpen = true;
-			// CloseFile deletes this path, so only the opened file or its unpacked copy is
-			// deleted.
-			openFile = file;
+			// CloseFile deletes openFile, which is set only for an unpacked copy, so an
+			// uncompressed file is never deleted.
 			return true;
 		}
 
@@ -144,7 +145,7 @@ namespace TellaDor.Services.Replay
 		}
 
 		/// <summary>
-		/// Deletes the opened file from disk on close.
+		/// Deletes the unpacked copy of a compressed file from disk on close.
 		/// </summary>
 		public void CloseFile()
 		{
@@ -153,7 +154,8 @@ namespace TellaDor.Services.Replay
 			Exercise.Destroy();
 			Reader.Close();
 			stream.Close();
-			File.Delete(openFile);
+			if (openFile != string.Empty)
+				File.Delete(openFile);
 			IsOpen = false;
 			return;
 		}
