@@ -203,10 +203,11 @@ namespace TellaDor.Services.Replay
 
         /// <summary>
         /// Takes seconds, not an index. The int argument on the next line resolves to the private
-        /// int overload. currentTime is left unchanged.
+        /// int overload. currentTime is set to the given time.
         /// </summary>
         public void GoToIndex(float time)
         {
+            currentTime = time;
             CurrentReplayIndex = RealTimeToIndex(time);
             GoToIndex(CurrentReplayIndex);
             OnReplayProgress?.Invoke(CurrentReplayNormalized);
@@ -218,7 +219,8 @@ namespace TellaDor.Services.Replay
         /// </summary>
         public void RewindToIndex(float timeNormalized)
         {
-            CurrentReplayIndex = RealTimeToIndex(MathUtils.Scale(timeNormalized, 0, 1, 0, LastReplayTime));
+            currentTime = MathUtils.Scale(timeNormalized, 0, 1, 0, LastReplayTime);
+            CurrentReplayIndex = RealTimeToIndex(currentTime);
             foreach (ReplayPlayerController replayController in replayControllers.Values)
             {
                 replayController.RewindTo(CurrentReplayIndex);
