@@ -104,7 +104,8 @@ namespace TellaDor.Services
       spawnZones?.Clear();
       spawnZones = null;
       _tmSpawnPointsDictionary?.Clear();
-      _tmSpawnPointsDictionary = null;
+      _tmSpawnPointsDictionary = new Dictionary<int, TMSpawnPoint>();
+      spawnpointByNameCache?.Clear();
     }
 
     public void OnExerciseEndInScene()
@@ -160,7 +161,7 @@ namespace TellaDor.Services
       List<SpawnPointDescriptor> spawns = spawnZones[index].GetSpawnPoints();
       // Takes the first point in the zone open to this station's role that allows the selected
       // vehicle; a missing zone index throws.
-      SpawnPointDescriptor spawnPointFound = spawns.FirstOrDefault(spawn => (spawn.instructorCanSpawn == isPi || spawn.studentCanSpawn == !isPi) && spawn.vehicles.Exists(vehicle => vehicle.name.Equals(selectedVehicle) && vehicle.canSpawn));
+      SpawnPointDescriptor spawnPointFound = spawns.FirstOrDefault(spawn => (isPi ? spawn.instructorCanSpawn : spawn.studentCanSpawn) && spawn.vehicles.Exists(vehicle => vehicle.name.Equals(selectedVehicle) && vehicle.canSpawn));
 
       if(spawnPointFound.IsNull())
       {
@@ -198,7 +199,7 @@ namespace TellaDor.Services
       CurrentIndex = nearestSpawnZonePointIndex;
       // Unlike GetSpawnPointByIndex this has no fallback and returns null when no point in the
       // nearest zone matches.
-      return spawnZones[nearestSpawnZonePointIndex].GetSpawnPoints().FirstOrDefault(spawn => (spawn.instructorCanSpawn == isPi || spawn.studentCanSpawn == !isPi) && spawn.vehicles.Exists(vehicle => vehicle.name.Equals(selectedVehicle) && vehicle.canSpawn));
+      return spawnZones[nearestSpawnZonePointIndex].GetSpawnPoints().FirstOrDefault(spawn => (isPi ? spawn.instructorCanSpawn : spawn.studentCanSpawn) && spawn.vehicles.Exists(vehicle => vehicle.name.Equals(selectedVehicle) && vehicle.canSpawn));
     }
 
     /// <summary>
