@@ -414,6 +414,12 @@ namespace TellaDor.Services
 			this.hasCrossingEntities = hasCrossingEntities = HasCrossingEntities();
 			if (hasCrossingEntities) CreateCrossingEntities();
 
+			if (_entitiesPool == null)
+			{
+				_entitiesPool = new GameObject("EntitiesPool");
+				_entitiesPool.transform.position = _basicScenerySetting.unusedAssetsPosition;
+				_entitiesPool.SetActive(false);
+			}
 			this.CreateSpecialEntities();
 
 			bool hasArmyEvents;
@@ -1154,7 +1160,7 @@ namespace TellaDor.Services
 			var totalAmountOfCars = CalculateTrafficCars();
 			// The traffic component must be registered before any Create call, because the
 			// callbacks look up its entry.
-			_trafficComponentsReady.Add(TrafficComponentType.Traffic, new TrafficComponentReady(false, totalAmountOfCars));
+			_trafficComponentsReady.Add(TrafficComponentType.Traffic, new TrafficComponentReady(totalAmountOfCars == 0, totalAmountOfCars));
 
 			_carsContainer = new GameObject("TrafficCarsContainer");
 			_carsContainer.transform.position = _basicScenerySetting.unusedAssetsPosition;
@@ -1200,7 +1206,7 @@ namespace TellaDor.Services
 			if (particleEmmiter != null) particleEmmiter.Initialize();
 
 			// Ready when the created count reaches the total. If floored shares give a total of 0,
-			// nothing is created and the flag is never set, so WaitForBridges never finishes.
+			// nothing is created and the flag is already set when the component is registered.
 			if (_trafficComponentsReady[TrafficComponentType.Traffic].TotalElements == _trafficVehicles.Count)
 				_trafficComponentsReady[TrafficComponentType.Traffic].IsReady = true;
 		}
@@ -1212,10 +1218,10 @@ namespace TellaDor.Services
 			_emergencyContainer = new GameObject("EmergencyCarsContainer");
 			_emergencyContainer.transform.position = _basicScenerySetting.unusedAssetsPosition;
 			
-			// The total is the number of entries, not the sum of VehiclesInScene. The equality
-			// check in OnEmergencyVehicleCreated therefore needs each entry to hold exactly one
-			// vehicle to match at the right time.
-			_trafficComponentsReady.Add(TrafficComponentType.Emergency, new TrafficComponentReady(false, _trafficSetting.EmergencyCars.Count));
+			// The total is the sum of VehiclesInScene over all entries. The equality check in
+			// OnEmergencyVehicleCreated compares it with the vehicles placed in the container.
+			var totalEmergencyVehicles = _trafficSetting.EmergencyCars.Sum(car => car.VehiclesInScene);
+			_trafficComponentsReady.Add(TrafficComponentType.Emergency, new TrafficComponentReady(totalEmergencyVehicles == 0, totalEmergencyVehicles));
 
 			for (int i = 0; i < _trafficSetting.EmergencyCars.Count; i++)
 			{
@@ -1250,10 +1256,10 @@ namespace TellaDor.Services
 			if (particleEmmiter != null) particleEmmiter.Initialize();
 
 
-			// Only vehicles with a TrafficVehicleType go into the dictionary, so vehicles without
-			// one are not counted toward readiness.
+			// Every created vehicle is placed in the container, so vehicles without a
+			// TrafficVehicleType are also counted toward readiness.
 			if (_trafficComponentsReady[TrafficComponentType.Emergency].TotalElements ==
-			    _emergencyVehicles.Values.Sum(list => list.Count))
+			    _emergencyContainer.transform.childCount)
 				_trafficComponentsReady[TrafficComponentType.Emergency].IsReady = true;
 		}
 
@@ -2009,10 +2015,9 @@ namespace TellaDor.Services
 				if (_contextService.OriginalExerciseParameteres.TryGetValue("SCENARIO", out scenary))
 				{
 					var scen = _configuration.OriginalSimParametersDB.GetParamByID("SCENARIO").Values.First(x => x.Value.Equals(scenary));
-					// Multiplies the current Amount, which still holds the total from setup. The
-					// property setter above has already set Amount from the same intensity.
+					// Scales the total number of cars, the same way as the property setter above.
 					TrafficSpawner.Amount = scen.HasTraffic.Equals("1")
-						? Mathf.RoundToInt(TrafficSpawner.Amount * this.TrafficIntensity)
+						? Mathf.RoundToInt(TrafficSpawner.totalAmountOfCars * Mathf.Clamp(this.TrafficIntensity, 0f, 1f))
 						: 0;
 				}
 			}
@@ -2031,7 +2036,7 @@ namespace TellaDor.Services
                     yield return waitFor1s;
                     continue;
 				}
-                if (_tsMainManager.lanes[_playerFinder.laneFound].connectors.Length == 0 || _tsMainManager.lanes[_playerFinder.laneFound].connectors[0] == null)
+                if (_playerFinder.laneFound < 0 || _tsMainManager.lanes[_playerFinder.laneFound].connectors.Length == 0 || _tsMainManager.lanes[_playerFinder.laneFound].connectors[0] == null)
                 {
                     yield return waitFor1s;
                     continue;
@@ -2305,7 +2310,7 @@ namespace TellaDor.Services
 			for (counter = 1; counter < 5; counter++)
 			{
 				if (dir.magnitude > 6.0f ||
-				    _tsMainManager.lanes[(int) _laneindex].points.Length == _pointindex + counter)
+				    _tsMainManager.lanes[(int) _laneindex].points.Length == _pointindex + counter + 1)
 					break;
 
 				dir = _tsMainManager.lanes[(int) _laneindex].points[(int) _pointindex + counter].point -
