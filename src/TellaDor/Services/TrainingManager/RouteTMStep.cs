@@ -175,6 +175,7 @@ namespace TellaDor.Services.TrainingManager
             readonly TSLaneInfo[] lanes;
             readonly ICoroutineService coroutineService;
             List<Traffic.TrafficRouteFollower> playingVehicles;
+            int playToken;
 
             public string RouteName { get { return route.info.name; } }
 
@@ -193,11 +194,12 @@ namespace TellaDor.Services.TrainingManager
             }
 
             /// <summary>
-            /// An amount of 0 spawns a single vehicle. Any other amount spawns vehicles forever,
+            /// An amount of 0 spawns a single vehicle. Any other amount spawns vehicles until the route is stopped,
             /// waiting for each spawn to finish and then 'frecuency' seconds before the next one.
             /// </summary>
             IEnumerator<float> _Play()
             {
+                int token = playToken;
                 // play only one
                 if (route.info.amount == 0)
                 {
@@ -205,9 +207,8 @@ namespace TellaDor.Services.TrainingManager
                 }
                 else // play amount and at a speed.
                 {
-                    // This loop has no exit of its own. Stopping the route removes the vehicles
-                    // but leaves this coroutine running.
-                    while (true)
+                    // Stopping the route removes the vehicles and ends this loop.
+                    while (token == playToken)
                     {
                         yield return WaitUntilDone(_CreateAVehicleAndPlay());
                         yield return CoroutineUtils.WaitForSeconds(route.info.frecuency);
@@ -222,12 +223,18 @@ namespace TellaDor.Services.TrainingManager
 
             IEnumerator<float> _CreateAVehicleAndPlay()
             {
+                int token = playToken;
                 // create a vehicle
                 CoroutineResult<TSTrafficAI> coroutineResult = new CoroutineResult<TSTrafficAI>();
                 // The spawn result is only readable once the spawn coroutine has completed, so the
                 // wait comes before reading coroutineResult.
                 yield return WaitUntilDone(_Create(coroutineResult));
                 TSTrafficAI trafficVehicle = coroutineResult.result;
+                if (token != playToken)
+                {
+                    trafficService.ReleaseTrafficEntity(trafficVehicle);
+                    yield break;
+                }
 
                 // set route, subscribe to complete and play
                 Traffic.TrafficRouteFollower playingVehicle = trafficVehicle.gameObject.AddComponent<Traffic.TrafficRouteFollower>();
@@ -315,6 +322,7 @@ namespace TellaDor.Services.TrainingManager
 
             public void StopAndRemoveAllVehicles()
             {
+                playToken++;
                 // ToArray copies the list because StopAndRemove removes items from playingVehicles
                 // while this loop runs.
                 foreach (Traffic.TrafficRouteFollower playingVehicle in playingVehicles.ToArray())
