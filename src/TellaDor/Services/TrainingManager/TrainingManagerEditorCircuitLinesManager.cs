@@ -155,9 +155,9 @@ public partial class TrainingManagerEditorCircuitLinesManager : MonoBehaviour, I
         List<int> notVailbaleIds = new List<int>();
         _lines.ForEach(route =>
         {
-            // Takes only the last character of the name as the id, so names ending in 10 or more
-            // read as 0 to 9, and a name not ending in a digit throws FormatException.
-            var idFromName = int.Parse(route.lineData.Name.Substring(route.lineData.Name.Length - 1));
+            // Takes the trailing digits of the name as the id; a name not ending in a digit throws
+            // FormatException.
+            var idFromName = int.Parse(new string(route.lineData.Name.Reverse().TakeWhile(char.IsDigit).Reverse().ToArray()));
             notVailbaleIds.Add(idFromName);
         });
 
