@@ -110,8 +110,9 @@ namespace TellaDor.Services.TrainingManager
 
         private void SetExerciseOptions()
         {
-            // tmGlobalService is optional, yet it is dereferenced here without a check.
-            infractionService.SetDisplayInfractions(tmGlobalService.GetOptions().ShowInfractionPopups);
+            // tmGlobalService is optional, so the options are applied only when it is bound.
+            if (tmGlobalService != null)
+                infractionService.SetDisplayInfractions(tmGlobalService.GetOptions().ShowInfractionPopups);
         }
 
         private void StartExercise()
