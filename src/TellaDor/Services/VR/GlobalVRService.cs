@@ -94,9 +94,10 @@ namespace TellaDor.Services.VR
 
             try
             {
-                // If the key is missing, the out parameter may still overwrite the "OpenVR"
-                // default. Only an exception restores it.
-                _configuration.TryGetValue("Configuration_VR_Device", out device);
+                // If the key is missing or its value is empty, the "OpenVR" default is restored,
+                // as it is after an exception.
+                if (!_configuration.TryGetValue("Configuration_VR_Device", out device) || string.IsNullOrEmpty(device))
+                    device = "OpenVR";
             }
             catch (Exception)
             {
@@ -195,6 +196,9 @@ namespace TellaDor.Services.VR
         {
             // A null parent puts the debug devices back under the tracked-devices root and hides
             // them.
+            if (!VREnabled)
+                return;
+
             _debugVrPosition = (parent == null) ? _rootTrackedDevices.transform : parent;
             DebugBaseStations(parent != null && _debugVr.activeInHierarchy);
         }
