@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
 using DG.Tweening;
 using TellaDor.Vehicles;
 using UnityEngine;
@@ -713,7 +714,9 @@ namespace TellaDor.Services.VR
                 var type = descriptor.Handler;
                 // A handler type that is not a VehicleMovableComponent yields null and is skipped;
                 // one without a matching constructor makes CreateInstance throw.
-                var component = Activator.CreateInstance(type, _inputService, descriptor) as VehicleMovableComponent;
+                var component = Activator.CreateInstance(type,
+                    BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null,
+                    new object[] { _inputService, descriptor }, null) as VehicleMovableComponent;
                 if (component != null)
                 {
                     _components.Add(component);
