@@ -127,7 +127,8 @@ public class TrafficParticleEmmiter : MonoBehaviour, IInitializeInScene, IFinali
             // Emission is switched off at once, not left for Update, which returns early when
             // emission is not authorized.
             _emissionAuthorized = false;
-            _emitter.enabled = false;
+            if (ObjectUtil.IsNotNull(_dustCloud))
+                _emitter.enabled = false;
         }
 
     }
