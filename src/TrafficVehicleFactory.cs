@@ -152,8 +152,8 @@ public class TrafficVehicleFactory : BaseTrafficVehicleFactory
     private void ResolvePedestriansDescriptors(GameObject root, GameObject physics, GameObject graphics)
     {
         JALTALORTrafficPedestrianGraphicsDescriptor pedestrianGraphics = graphics.GetComponent<JALTALORTrafficPedestrianGraphicsDescriptor>();
-        // If there is no pedestrian graphics descriptor, no callback runs and the queued action
-        // stays in place. This shifts every later vehicle onto the wrong callback.
+        // If there is no pedestrian graphics descriptor, the bare root is passed to the queued
+        // callback so later vehicles keep their own callbacks.
         if (pedestrianGraphics != null)
         {
             string country;
@@ -163,6 +163,8 @@ public class TrafficVehicleFactory : BaseTrafficVehicleFactory
             pedestrianGraphics.CreateRandomPedestrian(OnPedestrianEndSpawn, country == "BH");
 
         }
+        else
+            OnVehicleCreatedCallback(root);
     }
 
     private void OnPedestrianEndSpawn(GameObject pedestrian)
