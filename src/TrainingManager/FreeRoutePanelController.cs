@@ -13,6 +13,7 @@ using TellaDor.Utils;
 using ExtensionMethods;
 using MojoSharp.IO;
 using System.IO;
+using System.Globalization;
 using Worker.Service;
 
 namespace TrainingManager
@@ -291,11 +292,11 @@ namespace TrainingManager
 		{
 			if (!string.IsNullOrEmpty(forcedSpeedInputField.text))
 			{
-				// The dot is swapped for a comma before float.Parse, which uses the current
-				// culture. Under a culture whose decimal separator is a comma, "12.5" is read as
+				// The comma is swapped for a dot before float.Parse, which uses the invariant
+				// culture. Under any culture, "12.5" and "12,5" are read as
 				// 12.5. Text that still does not parse throws.
-				var stringToConvert = forcedSpeedInputField.text.Replace('.', ',');
-				SetForcedSpeed(float.Parse(stringToConvert));
+				var stringToConvert = forcedSpeedInputField.text.Replace(',', '.');
+				SetForcedSpeed(float.Parse(stringToConvert, CultureInfo.InvariantCulture));
 			}
 		}
 
@@ -311,8 +312,8 @@ namespace TrainingManager
 		{
 			if (!string.IsNullOrEmpty(initialSpeedInputField.text))
 			{
-				var stringToConvert = initialSpeedInputField.text.Replace('.', ',');
-				SetInitialSpeed(float.Parse(stringToConvert));
+				var stringToConvert = initialSpeedInputField.text.Replace(',', '.');
+				SetInitialSpeed(float.Parse(stringToConvert, CultureInfo.InvariantCulture));
 			}
 		}
 
@@ -326,8 +327,8 @@ namespace TrainingManager
 		{
 			if (!string.IsNullOrEmpty(maxSpeedInputField.text))
 			{
-				var stringToConvert = maxSpeedInputField.text.Replace('.', ',');
-				SetMaxSpeed(float.Parse(stringToConvert));
+				var stringToConvert = maxSpeedInputField.text.Replace(',', '.');
+				SetMaxSpeed(float.Parse(stringToConvert, CultureInfo.InvariantCulture));
 			}
 		}
 
@@ -341,8 +342,8 @@ namespace TrainingManager
 		{
 			if (!string.IsNullOrEmpty(accelerationInputField.text))
 			{
-				var stringToConvert = accelerationInputField.text.Replace('.', ',');
-				SetAcceleration(float.Parse(stringToConvert));
+				var stringToConvert = accelerationInputField.text.Replace(',', '.');
+				SetAcceleration(float.Parse(stringToConvert, CultureInfo.InvariantCulture));
 			}
 		}
 
@@ -355,7 +356,7 @@ namespace TrainingManager
 		{
 			if (!string.IsNullOrEmpty(brakeIntensityInputField.text))
 			{
-				var intensity = float.Parse(brakeIntensityInputField.text.Replace(".", ","));
+				var intensity = float.Parse(brakeIntensityInputField.text.Replace(",", "."), CultureInfo.InvariantCulture);
 				// Clamps brake intensity to 0..10, for example -3 becomes 0 and 14 becomes 10.
 				var validatedIntensity = intensity < 0 ? 0 : intensity > 10 ? 10 : intensity;
 				SetBrakeIntensity(validatedIntensity);
@@ -427,7 +428,7 @@ namespace TrainingManager
 		{
 			if (!string.IsNullOrEmpty(extraEntitySecondsInputField.text))
 			{
-				var seconds = float.Parse(extraEntitySecondsInputField.text.Replace(".", ","));
+				var seconds = float.Parse(extraEntitySecondsInputField.text.Replace(",", "."), CultureInfo.InvariantCulture);
 				// Negative seconds become 0, and there is no upper bound.
 				var validatedSeconds = seconds < 0 ? 0 : seconds;
 				SetExtraEntitySeconds(validatedSeconds);
