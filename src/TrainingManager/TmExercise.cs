@@ -52,10 +52,10 @@ namespace TrainingManager
         /// </summary>
         public void AddGoals(List<TMGoal> goals)
         {
-            Goals?.Clear();
+            var newGoals = new List<TMGoal>(goals);
             Goals = null;
 
-            Goals = new List<TMGoal>(goals);
+            Goals = newGoals;
         }
         /// <summary>
         /// Alias acts as the key. A goal whose alias already exists only updates its Repetitions,
