@@ -1,5 +1,6 @@
 using TellaDor.Services;
 using TellaDor.Services.TrainingManager;
+using System.Collections;
 using System.Collections.Generic;
 using TMPro;
 using UnityEngine;
@@ -91,12 +92,12 @@ namespace TrainingManager.UI
         }
 
         /// <summary>
-        /// Only the template-load handler is removed here; OnNewExercise stays subscribed after
-        /// destruction.
+        /// Both the template-load and the new-exercise handlers are removed here.
         /// </summary>
         private void OnDestroy()
         {
             _itmGlobalService.OnLoadExerciseTemplateSuccess -= HandleOnLoadExerciseTemplateSuccess;
+            _itmGlobalService.OnNewExercise -= HandleOnNewExercise;
         }
 
         private void HandleOnNewExercise()
@@ -189,9 +190,17 @@ namespace TrainingManager.UI
             if (imageFilepath != null)
             {
                 string path = "file://" + imageFilepath;
-                // The request is not yielded on, so the texture is read right after creation with
-                // no wait for it to finish loading.
+                StartCoroutine(LoadPreviewImage(path));
+            }
+        }
+
+        private IEnumerator LoadPreviewImage(string path)
+        {
+            {
+                // The request is yielded on, so the texture is read only after it has finished
+                // loading.
                 WWW www = new WWW(path);
+                yield return www;
                 // The pivot is set at the sprite's centre (0.5, 0.5) and the sprite spans the
                 // whole texture.
                 PreviewImage.sprite = Sprite.Create(www.texture, new Rect(0, 0, www.texture.width, www.texture.height), new Vector2(.5f, .5f));
