@@ -170,7 +170,7 @@ namespace TrainingManager.UI
         {
             if (_trainingManagerGlobalService.GetParamValues(ParamToPopulate) != null)
             {
-                if (ObjectUtil.IsNotNull(options))
+                if (ObjectUtil.IsNotNull(options) && options.Count > 0)
                 {
                     int childIndex = 0;
 
@@ -181,8 +181,8 @@ namespace TrainingManager.UI
                     }
                     else
                     {
-                        // When options is empty this line throws, as the index check allows it to
-                        // be reached with no options.
+                        // Reached only with at least one option, as the outer check excludes an
+                        // empty list.
                         options[0].isOn = true;
                     }
                     // childIndex stays 0 in the fallback case, so the recorded value matches the
