@@ -29,6 +29,9 @@ public class HudBrandingTests
         d.rawImage = HudScreenTests.Child(video, "Image").AddComponent<RawImage>();
         d.canvas = video.AddComponent<Canvas>();
         var gui = sim.Resolve<IGUIService>();
+        // An atlas asked for just before, in the same frame, leaves the logo its own atlas.
+        Resources.Register("HUD_GP_CommonAtlas.spriteatlas", new SpriteAtlas());
+        gui.GetSpriteAtlas("HUD_GP_CommonAtlas.spriteatlas", common => { });
 
         gui.ChangeScreen("Welcome");
         EngineHost.RunFrames(2);
