@@ -293,6 +293,7 @@ public class HudMenuTests
         sim.Resolve<IEventHUB>().Publish(course);
         Assert.Null(shown.ParamSprite.sprite);
         EngineHost.RunFrames(2);
+        Assert.Equal("GP_Course(Clone)", shown.ParamSprite.sprite?.name);
         sim.Resolve<IEventHUB>().Publish(course);
 
         Assert.Equal(new[] { "URBAN", "Urban", "City driving" }, new[] { shown.DescriptionRowHeaderLabel.text, shown.ParamTitle.text, shown.ParamDescription.text });
