@@ -161,5 +161,8 @@ public class HudPanelTests
 
         Assert.Equal("123", load.load.text);
         Assert.Equal("0", load.unloadedTon.text);
+
+        bus.Write(DataBusKey.SandUnloadedOnGround, 3.75f);
+        Assert.Equal("3.7", load.unloadedTon.text);
     }
 }
