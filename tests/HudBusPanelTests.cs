@@ -19,6 +19,7 @@ public class HudBusPanelTests
         {
             d.EngineFailure = HudPanelTests.Lamp(panel, "Engine");
             d.WaterOverheating = HudPanelTests.Lamp(panel, "Water");
+            d.Caution = HudPanelTests.Lamp(panel, "Caution");
         });
         Assert.NotNull(failures.GetComponent<DPFailuresHandler>());
 
@@ -28,6 +29,14 @@ public class HudBusPanelTests
 
         bus.Write(DataBusKey.Breakdown, new Breakdown(Id.EngineFailure));
         Assert.False(failures.EngineFailure.enabled);
+
+        // With the key on, another lamp's update leaves the caution lamp blinking for a failure.
+        sim.KeyOn();
+        EngineHost.RunFrames(110);
+        bus.Write(DataBusKey.Breakdown, new Breakdown(Id.EngineFailure) { IsBrokenDown = true });
+        bus.Write(DataBusKey.DumpPosition, 0f);
+        EngineHost.RunFrames(30);
+        Assert.Equal(2, Enumerable.Range(0, 60).Select(_ => { EngineHost.RunFrames(1); return failures.Caution.enabled; }).Distinct().Count());
     }
 
     [Fact]
