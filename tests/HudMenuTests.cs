@@ -46,6 +46,8 @@ public class HudMenuTests
         Assert.False(shown.ppuGO.activeSelf);
         Assert.False(shown.background.gameObject.activeSelf);
         Assert.Equal(5f, shown.GetComponent<RectTransform>().localPosition.x);
+        sim.Resolve<IGUIService>().ChangeScreen("Student", data);
+        Assert.Equal(5f, shown.GetComponent<RectTransform>().localPosition.x);
         Assert.Equal(4, shown.texturePhoto.overrideSprite.texture.width);
         Assert.Same(student.PhotoTexture, shown.texturePhoto.overrideSprite.texture);
     }
