@@ -325,6 +325,18 @@ public class HudScreenTests
         Click("DrivingCameraPI");
         Assert.Equal(CAMERA_BEHAVIOUR.SMOOTH_FOLLOW, cameras.PILogicCamera.CurrentBehaviour.Behaviour);
     }
+
+    [Fact]
+    public void AScenarioTheParameterDatabaseLacksStillBuildsTheInstructorsTrafficEvents()
+    {
+        var sim = StartHud(("Configuration_SimulatorMode", "Instructor"), ("Product_EnableEntitiesCrossing", "true"));
+        ((ContextService)sim.Resolve<IContextService>()).ValidateParameters(new System.Collections.Generic.Dictionary<string, string> { ["SCENARIO"] = "Nowhere" });
+        Machines.Set(sim.Resolve<IAWSPIPOCameraService>(), "externalCamerasRegistered", true);
+        EngineHost.RunFrames(2);
+
+        Assert.NotNull(GameObject.Find("TrafficEvents"));
+        Assert.Null(GameObject.Find("Train"));
+    }
     [Fact]
     public void TheTraineesPivotsMessageGivesTheInstructorsStudentCameraTheTraineesPivot()
     {
