@@ -83,6 +83,14 @@ public class PhysicEnvironmentTests
 
         environment.SetModifier(TModifier.DEGRADEDASPHALT, true);
         Assert.Equal("DegradedAsphalt", road.sharedMaterial.name);
+
+        // A change made under the ceiling takes effect once the vehicle leaves it.
+        roof = PerceptionTests.Tunnel(sim);
+        EngineHost.RunFrames(320);
+        environment.SetModifier(TModifier.DEGRADEDASPHALT, false);
+        Object.Destroy(roof);
+        EngineHost.RunFrames(320);
+        Assert.Equal("Asphalt", road.sharedMaterial.name);
     }
 
     [Fact]
