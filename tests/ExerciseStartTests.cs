@@ -81,6 +81,7 @@ public class ExerciseStartTests
         EngineHost.RunFrame();
 
         Assert.Equal(0f, glass.GetFloat("_RainDropIntensity"));
+        Assert.Equal(0f, Shader.GetGlobalFloat("_RainIntensity"));
     }
 
     [Fact]
