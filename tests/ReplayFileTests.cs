@@ -50,6 +50,7 @@ public class ReplayFileTests
         Assert.Equal(0.02f, replayFile.Reader.ReadSingle());
         replayFile.CloseFile();
         Assert.False(replayFile.IsOpen);
+        Assert.True(File.Exists(path)); // a plain replay is the user's own file: closing keeps it
     }
 
     [Fact]
