@@ -12,7 +12,7 @@ public class TrafficServiceTests
     /// A town whose traffic network has two parallel lanes of 120 m, 2 m between points, and
     /// the exercise that runs in it (traffic, lanes, crossing entities as given).
     /// </summary>
-    private static Simulation StartInTown(int cars = 6, string hasTraffic = "1", System.Action orchestratorFsm = null)
+    private static Simulation StartInTown(int cars = 6, string hasTraffic = "1", System.Action orchestratorFsm = null, string intensity = null)
     {
         return Simulation.Start(() =>
         {
@@ -32,7 +32,9 @@ public class TrafficServiceTests
                 var scenario = new ParamDefinition { Id = "SCENARIO" };
                 scenario.Values.Add(new ExerciseParamValue { Value = "Town", HasTraffic = hasTraffic, HasTrafficLanes = "1", HasCrossingEntities = "0" });
                 JALTALORMonoInstaller.Configuration.OriginalSimParametersDB.Params.Insert(0, scenario);
-                container.Resolve<IContextService>().ValidateParameters(new System.Collections.Generic.Dictionary<string, string> { ["SCENARIO"] = "Town" });
+                var parameters = new System.Collections.Generic.Dictionary<string, string> { ["SCENARIO"] = "Town" };
+                if (intensity != null) parameters["TRAFFIC_INTENSITY"] = intensity;
+                container.Resolve<IContextService>().ValidateParameters(parameters);
                 orchestratorFsm?.Invoke();
             };
         });
@@ -96,6 +98,14 @@ public class TrafficServiceTests
         Assert.Equal(15, service.PlayerFinder.pointFound);
         Assert.Equal(1, reached.Id);
         Assert.Equal(Vector3.forward, reached.LaneDirection);
+    }
+
+    [Fact]
+    public void TheExercisesTrafficIntensityDrivesThatShareOfTheCars()
+    {
+        var sim = StartInTown(intensity: "0.5");
+        UnityEngine.EngineHost.RunFrames(10);
+        Assert.Equal(3, ((TrafficService)sim.Resolve<ITrafficService>()).TrafficSpawner.Amount);
     }
 
     [Fact]
