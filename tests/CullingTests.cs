@@ -76,6 +76,24 @@ public class CullingTests
     }
 
     [Fact]
+    public void AMeshSphereSeenInABandWithoutItsOwnMeshDrawsItsMeshAgain()
+    {
+        MeshFilter filter = null;
+        Simulation.Start(() =>
+        {
+            NewCamera(Away, 0, 10, 20, 30, 40, 50, 60);
+            filter = new GameObject("Sphere").AddComponent<MeshFilter>();
+            filter.transform.position = Away + new Vector3(0, 0, 15);
+            filter.sharedMesh = new Mesh { name = "Body" };
+            var behaviour = filter.gameObject.AddComponent<LODMeshFilterCullingBehaviour>();
+            behaviour.farMesh = new Mesh { name = "Far" };
+            filter.gameObject.AddComponent<CullingSphere>().behaviours.Add(behaviour);
+        });
+        EngineHost.RunFrames(5);
+        Assert.StartsWith("Body", filter.sharedMesh?.name);
+    }
+
+    [Fact]
     public void TheRoadsideSceneryShowsOnlyWhileTheDrivingCameraSeesItWithin100Metres()
     {
         var sim = Simulation.Start();
