@@ -94,6 +94,7 @@ public class PerformanceDebuggerTests
             fps = manager.transform.Find("FPS").GetComponent<FPSWindow>();
             Assert.Equal(new Rect(10, 20, 200, 90), fps.windowPosition);
             Assert.Equal(Color.red, fps.currentColor);
+            Assert.False(fps.enabled);
         }
         finally
         {
