@@ -197,4 +197,23 @@ public class CullingTests
         EngineHost.RunFrames(150);
         Assert.True(renderer.enabled);
     }
+
+    [Fact]
+    public void AVolumeThatOneCameraSeesClearlyStaysShownWhileAFartherCameraFindsItOccluded()
+    {
+        Camera near = null;
+        Renderer renderer = null;
+        var sim = Simulation.Start(() =>
+        {
+            near = NewCamera(Away);
+            NewCamera(Away + new Vector3(0, 0, -20));
+            var volume = NewVolume(Away + new Vector3(0, 0, 20), out renderer, out _);
+            volume.Occludable = true;
+            volume.OccludableDistance = 10;
+        });
+        sim.Resolve<CullingManager>().ocSettings.doOcclusion = true;
+        near.transform.position = Away + new Vector3(0, 0, 12);
+        EngineHost.RunFrames(150);
+        Assert.True(renderer.enabled);
+    }
 }
