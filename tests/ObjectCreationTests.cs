@@ -37,6 +37,24 @@ public class ObjectCreationTests
     }
 
     [Fact]
+    public void TwoSafeCreatesOfAnEntityStillLoadingGetOneInstanceEach()
+    {
+        var sim = Simulation.Start();
+        BundlePrefab("Cone");
+        var creation = sim.Resolve<IGameObjectCreationService>();
+        var created = new List<GameObject>();
+        creation.OnGameObjectCreation += created.Add;
+        var received = new List<GameObject>();
+
+        creation.SafeCreate("Cone", received.Add);
+        creation.SafeCreate("Cone", received.Add);
+        EngineHost.RunFrames(2);
+
+        Assert.Equal(2, received.Distinct().Count());
+        Assert.Equal(received, created);
+    }
+
+    [Fact]
     public void PooledEntitiesAreCreatedByNameAndReusedOnceReleased()
     {
         var sim = Simulation.Start();
