@@ -237,6 +237,25 @@ public class AudioManagerRuleTests
     }
 
     [Fact]
+    public void AManagerInitializedAgainAfterFinishStopsWhatItPlaysOnTheNextFinish()
+    {
+        var sim = Simulation.Start();
+        EngineHost.RunFrames(3);
+        var horn = sim.Container.InstantiateComponentOnNewGameObject<HornAudioManager>("Horn", new object[] { new SceneAudio() });
+        horn.Init();
+        horn.Finish();
+        horn.Init();
+        AkSoundEngine.Posted.Clear();
+        AkSoundEngine.Stopped.Clear();
+
+        Rewired.ReInput.SetButton(33, true);
+        EngineHost.RunFrames(2);
+        horn.Finish();
+        Assert.Equal("Horn_On", AkSoundEngine.Posted.Single().EventName);
+        Assert.Contains(AkSoundEngine.Posted.Single().PlayingId, AkSoundEngine.Stopped);
+    }
+
+    [Fact]
     public void TheBlinkerClickStartsForTheOnlyLightOnAndStopsWhenNoneIsLeft()
     {
         var sim = Simulation.Start();
