@@ -224,5 +224,12 @@ namespace FENVENIA.PerformanceDebugger.Windows
 
             return value;
         }
+
+        protected static float ParseField(string text, float fallback)
+        {
+            // Uses float.TryParse with the current culture. Where the comma is the decimal
+            // separator, "1.5" will not parse as one and a half.
+            return float.TryParse(text, out var value) ? value : fallback;
+        }
     }
 }

@@ -113,13 +113,6 @@ namespace FENVENIA.PerformanceDebugger.Windows
             _reflections = FindObjectsOfType<ReflectionProbe>().ToList();
         }
 
-        private static float ParseField(string text, float fallback)
-        {
-            // Uses float.TryParse with the current culture. Where the comma is the decimal
-            // separator, "1.5" will not parse as one and a half.
-            return float.TryParse(text, out var value) ? value : fallback;
-        }
-
         private void PrintPostprocessEnabled()
         {
             GUILayout.BeginHorizontal();

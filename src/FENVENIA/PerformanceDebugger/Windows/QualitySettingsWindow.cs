@@ -170,7 +170,7 @@ namespace FENVENIA.PerformanceDebugger.Windows
 			GUILayout.Label($"LOD Bias: {QualitySettings.lodBias}");
 			// float.Parse and ToString use the current culture. In a comma-decimal locale the
 			// field shows "1,5", and typing "1.5" is read differently.
-			lodBias = ParseFloat(GUILayout.TextArea(lodBias.ToString()), lodBias);
+			lodBias = ParseField(GUILayout.TextArea(lodBias.ToString()), lodBias);
 			if (GUILayout.Button("Set", GUILayout.Width(30.0f))) QualitySettings.lodBias = lodBias;
 			GUILayout.EndHorizontal();
 		}
@@ -223,7 +223,7 @@ namespace FENVENIA.PerformanceDebugger.Windows
 		{
 			GUILayout.BeginHorizontal();
 			GUILayout.Label($"Shadow Distance: {QualitySettings.shadowDistance}");
-			shadowDistance = ParseFloat(GUILayout.TextArea(shadowDistance.ToString()), shadowDistance);
+			shadowDistance = ParseField(GUILayout.TextArea(shadowDistance.ToString()), shadowDistance);
 			if (GUILayout.Button("Set", GUILayout.Width(30.0f))) QualitySettings.shadowDistance = shadowDistance;
 			GUILayout.EndHorizontal();
 		}
@@ -232,7 +232,7 @@ namespace FENVENIA.PerformanceDebugger.Windows
 		{
 			GUILayout.BeginHorizontal();
 			GUILayout.Label($"Shadow Near Offset: {QualitySettings.shadowNearPlaneOffset}");
-			shadowNearPlaneOffset = ParseFloat(GUILayout.TextArea(shadowNearPlaneOffset.ToString()), shadowNearPlaneOffset);
+			shadowNearPlaneOffset = ParseField(GUILayout.TextArea(shadowNearPlaneOffset.ToString()), shadowNearPlaneOffset);
 			if (GUILayout.Button("Set", GUILayout.Width(30.0f))) QualitySettings.shadowNearPlaneOffset = shadowNearPlaneOffset;
 			GUILayout.EndHorizontal();
 		}
@@ -276,7 +276,7 @@ namespace FENVENIA.PerformanceDebugger.Windows
 		{
 			GUILayout.BeginHorizontal();
 			GUILayout.Label($"Shadow Cascade 2 Split: {QualitySettings.shadowCascade2Split}");
-			shadowCascade2Split = ParseFloat(GUILayout.TextArea(shadowCascade2Split.ToString()), shadowCascade2Split);
+			shadowCascade2Split = ParseField(GUILayout.TextArea(shadowCascade2Split.ToString()), shadowCascade2Split);
 			if (GUILayout.Button("Set", GUILayout.Width(30.0f))) QualitySettings.shadowCascade2Split = shadowCascade2Split;
 			GUILayout.EndHorizontal();
 		}
@@ -287,9 +287,9 @@ namespace FENVENIA.PerformanceDebugger.Windows
 			GUILayout.Label($"Shadow Cascade 4 Split: {QualitySettings.shadowCascade4Split}");
 			// The three text areas edit x, y and z of the 4-cascade split in place. The vector is
 			// pushed to QualitySettings only when Set is pressed.
-			shadowCascade4Split.x = ParseFloat(GUILayout.TextArea(shadowCascade4Split.x.ToString()), shadowCascade4Split.x);
-			shadowCascade4Split.y = ParseFloat(GUILayout.TextArea(shadowCascade4Split.y.ToString()), shadowCascade4Split.y);
-			shadowCascade4Split.z = ParseFloat(GUILayout.TextArea(shadowCascade4Split.z.ToString()), shadowCascade4Split.z);
+			shadowCascade4Split.x = ParseField(GUILayout.TextArea(shadowCascade4Split.x.ToString()), shadowCascade4Split.x);
+			shadowCascade4Split.y = ParseField(GUILayout.TextArea(shadowCascade4Split.y.ToString()), shadowCascade4Split.y);
+			shadowCascade4Split.z = ParseField(GUILayout.TextArea(shadowCascade4Split.z.ToString()), shadowCascade4Split.z);
 			if (GUILayout.Button("Set", GUILayout.Width(30.0f))) QualitySettings.shadowCascade4Split = shadowCascade4Split;
 			GUILayout.EndHorizontal();
 		}
@@ -363,12 +363,6 @@ namespace FENVENIA.PerformanceDebugger.Windows
 		{
 			int value;
 			return int.TryParse(text, out value) ? value : fallback;
-		}
-
-		private static float ParseFloat(string text, float fallback)
-		{
-			float value;
-			return float.TryParse(text, out value) ? value : fallback;
 		}
 	}
 }

@@ -23,12 +23,6 @@ namespace FENVENIA.PerformanceDebugger.Windows
             vp = FindObjectOfType<VehiclePhysics.VPVehicleController>();
         }
 
-        private static float ParseField(string text, float current)
-        {
-            float value;
-            return float.TryParse(text, out value) ? value : current;
-        }
-
         protected override void PrintWindow()
         {
             if (vp == null)

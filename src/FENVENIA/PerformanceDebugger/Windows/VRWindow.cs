@@ -91,27 +91,21 @@ namespace FENVENIA.PerformanceDebugger.Windows
                 GUILayout.Label("Y Axis: -0.5f, 0.5f");
                 // Text that is not a number, such as an empty field or a lone minus sign while
                 // typing, keeps the previous value.
-                warping.deviceOffsetYAxis = ParseOr(GUILayout.TextField(warping.deviceOffsetYAxis.ToString()), warping.deviceOffsetYAxis);
+                warping.deviceOffsetYAxis = ParseField(GUILayout.TextField(warping.deviceOffsetYAxis.ToString()), warping.deviceOffsetYAxis);
                 GUILayout.EndHorizontal();
 
                 GUILayout.BeginHorizontal();
                 GUILayout.Label("Z Axis: -0.5f, 0.5f");
-                warping.deviceOffsetZAxis = ParseOr(GUILayout.TextField(warping.deviceOffsetZAxis.ToString()), warping.deviceOffsetZAxis);
+                warping.deviceOffsetZAxis = ParseField(GUILayout.TextField(warping.deviceOffsetZAxis.ToString()), warping.deviceOffsetZAxis);
                 GUILayout.EndHorizontal();
 
                 GUILayout.BeginHorizontal();
                 GUILayout.Label("Tilt: -90f, 90f");
-                warping.deviceTiltXAxis = ParseOr(GUILayout.TextField(warping.deviceTiltXAxis.ToString()), warping.deviceTiltXAxis);
+                warping.deviceTiltXAxis = ParseField(GUILayout.TextField(warping.deviceTiltXAxis.ToString()), warping.deviceTiltXAxis);
                 GUILayout.EndHorizontal();
             }
 
             GUILayout.EndScrollView();
-        }
-
-        private static float ParseOr(string text, float current)
-        {
-            float value;
-            return float.TryParse(text, out value) ? value : current;
         }
     }
 }
