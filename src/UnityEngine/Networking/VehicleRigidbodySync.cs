@@ -113,6 +113,11 @@ namespace UnityEngine.Networking
     {
       if (isServer && m_LastClientSyncTime != 0f)
       {
+        writer.Write((double)m_RigidBody3D.angularDrag);
+        writer.Write((double)m_RigidBody3D.mass);
+        writer.Write((double)m_RigidBody3D.drag);
+        writer.Write(m_RigidBody3D.inertiaTensor);
+        writer.Write(m_RigidBody3D.inertiaTensorRotation);
         writer.Write(m_TargetSyncPosition);
         writer.Write(m_RigidBody3D.velocity);
         writer.Write(m_TargetSyncRotation3D);
@@ -178,6 +183,11 @@ namespace UnityEngine.Networking
         if (hasAuthority)
         {
           // why were we getting position and rotation and not using it?
+          reader.ReadDouble();
+          reader.ReadDouble();
+          reader.ReadDouble();
+          reader.ReadVector3();
+          reader.ReadQuaternion();
           reader.ReadVector3();
           reader.ReadVector3();
           reader.ReadQuaternion();
@@ -188,6 +198,11 @@ namespace UnityEngine.Networking
         // server handling a client move?
         if (isServer && m_ClientMoveCallback3D != null)
         {
+          reader.ReadDouble();
+          reader.ReadDouble();
+          reader.ReadDouble();
+          reader.ReadVector3();
+          reader.ReadQuaternion();
           Vector3 position = reader.ReadVector3();
           Vector3 velocity = reader.ReadVector3();
           Quaternion rotation = Quaternion.identity;
