@@ -131,9 +131,8 @@ public class VPPIntegration : MonoBehaviour
             if (match.Success)
             {
                 var index = int.Parse(match.Groups[1].Value);
-                // IgnoreCase lets "l" match, but Contains("L") is case-sensitive, so a lowercase
-                // "_l" wheel is taken as the right wheel.
-                var left = match.Groups[2].Value.Contains("L");
+                // IgnoreCase lets "l" match, so the side letter is compared without regard to case.
+                var left = match.Groups[2].Value.Equals("L", StringComparison.OrdinalIgnoreCase);
                 // Each wheel is kept only for the axle whose index matches. When several match,
                 // the last one found wins.
                 if (index == axle.axleIndex)
