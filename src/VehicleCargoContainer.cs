@@ -55,7 +55,9 @@ public class VehicleCargoContainer : CCargoContainer
             float pastCargo = ratio;
             float previousCargo = cargo;
             base.SetCargo(newCargo);
-            cargoManager.SetLoadPercentage(ratio);
+            // Before the vehicle is ready, OnEnable pushes the load once cargoManager exists.
+            if (cargoManager != null)
+                cargoManager.SetLoadPercentage(ratio);
             OnRatioVariation(pastCargo, ratio);
             OnCargoVariation(previousCargo, cargo, maxCargo);
         }
