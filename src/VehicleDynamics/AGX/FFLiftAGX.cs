@@ -273,7 +273,7 @@ namespace VehicleDynamics.AGX
         public bool IsMoving
         {
             // Reports false whenever the engine is off, even if a joint still has residual speed.
-            get => (cons_lift.GetCurrentSpeed(Constraint.ControllerType.Primary) != 0f || cons_side.GetCurrentSpeed(Constraint.ControllerType.Primary) != 0f || cons_tilt.GetCurrentSpeed(Constraint.ControllerType.Primary) != 0f || cons_shift.GetCurrentSpeed(Constraint.ControllerType.Primary) != 0f) && engineOn;
+            get => (cons_lift.GetCurrentSpeed(Constraint.ControllerType.Primary) != 0f || (cons_side != null && cons_side.GetCurrentSpeed(Constraint.ControllerType.Primary) != 0f) || cons_tilt.GetCurrentSpeed(Constraint.ControllerType.Primary) != 0f || (cons_shift != null && cons_shift.GetCurrentSpeed(Constraint.ControllerType.Primary) != 0f)) && engineOn;
         }
         public bool IsLifting
         {
@@ -666,6 +666,8 @@ namespace VehicleDynamics.AGX
 
         private void SetSideSpeed()
         {
+            if (cons_side == null)
+                return;
             // Check if the lifter is at the end of the run, so we can stop the controller
             Boolean maxSideReached = cons_side.GetCurrentAngle(Constraint.ControllerType.Primary) > (sideRangeController.Range.Max - endOfRunThresholdMeters);
             Boolean minSideReached = cons_side.GetCurrentAngle(Constraint.ControllerType.Primary) < (sideRangeController.Range.Min + endOfRunThresholdMeters);
