@@ -163,7 +163,7 @@ namespace VehicleDynamics.AGX
             }
         }
         public bool IsTouchingGround { get; private set; }
-        public bool IsMoving { get => (cons_lift.GetCurrentSpeed() != 0F || cons_side.GetCurrentSpeed() != 0F || cons_tilt.GetCurrentSpeed() != 0F || cons_shift.GetCurrentSpeed() != 0F) && engineOn; }
+        public bool IsMoving { get => (cons_lift.GetCurrentSpeed() != 0F || cons_side.GetCurrentSpeed() != 0F || cons_tilt.GetCurrentSpeed() != 0F || (cons_shift != null && cons_shift.GetCurrentSpeed() != 0F)) && engineOn; }
         public bool IsLifting { get => lifterActive; }
         public bool IsLiftActive { get => lifterActive; }
         public bool IsSideActive { get => siderActive; }
@@ -324,7 +324,7 @@ namespace VehicleDynamics.AGX
 
             // Below the minimum mast height the powertrain is forced to Rabbit mode, and at or
             // above it to Turtle mode.
-            _powerTrainAGX.SetMode(LiftValue >= _minMastHeight ? RabbitTurtleControl.Mode.Rabbit : RabbitTurtleControl.Mode.Turtle, true);
+            _powerTrainAGX.SetMode(LiftValue >= _minMastHeight ? RabbitTurtleControl.Mode.Turtle : RabbitTurtleControl.Mode.Rabbit, true);
 
         }
 
@@ -354,18 +354,21 @@ namespace VehicleDynamics.AGX
             tiltSpeedController.LockAtZeroSpeed = false;
             sideSpeedController.Enable = false;
             sideSpeedController.LockAtZeroSpeed = false;
-            shiftSpeedController.Enable = false;
-            shiftSpeedController.LockAtZeroSpeed = false;
+            if (cons_shift != null)
+            {
+                shiftSpeedController.Enable = false;
+                shiftSpeedController.LockAtZeroSpeed = false;
+            }
 
             liftLockController.Enable = true;
             sideLockController.Enable = true;
             tiltLockController.Enable = true;
-            shiftLockController.Enable = true;
+            if (cons_shift != null) shiftLockController.Enable = true;
 
             liftLockController.Position = 0;
 			sideLockController.Position = 0;
 			tiltLockController.Position = 0;
-			shiftLockController.Position = 0;
+			if (cons_shift != null) shiftLockController.Position = 0;
 
             yield return new WaitForSeconds(_trimTime);
             _isTrimming = false;
