@@ -142,6 +142,9 @@ namespace VehicleDynamics.ComponentBasedModel
                     break;
             }
 
+            if (_environmentService.IsServiceReady)
+                OnWeather(_environmentService.EnvironmentConfig.CurrentWeather);
+
             _initialized = true;
 
         }
@@ -159,19 +162,19 @@ namespace VehicleDynamics.ComponentBasedModel
 
         #region events
         /// <summary>
-        /// Every weather and intensity change goes to the helper, so the helper must exist before
-        /// the environment events fire.
+        /// Every weather and intensity change goes to the helper once it exists; the current
+        /// weather is applied when the helper is created.
         /// </summary>
         private void OnWeather(EnvironmentParams .TWeather weather)
         {
-           GlassHelper.OnWeather(weather);
+           _glassHelper?.OnWeather(weather);
         }
 
         private void OnIntensity(EnvironmentParams.TIntensity value)
         {
             // Intensity changes are handled by applying the current weather again rather than by
             // passing the intensity value.
-            GlassHelper.OnWeather(_environmentService.EnvironmentConfig.CurrentWeather);
+            _glassHelper?.OnWeather(_environmentService.EnvironmentConfig.CurrentWeather);
         }
         #endregion
         #endregion
