@@ -85,10 +85,11 @@ namespace VehicleDynamics
         {
             // While blocked, requested modes are dropped rather than queued.
             if (isBlocked) return;
+            int previousMode = automaticMode;
             automaticMode = mode;
             // Mode 3 is the only one that releases the ignition blocker, so with
             // igniteOnlyInNeutral the engine can start in that mode alone.
-            if (IsGearChangeAllowed(mode)) SetData(0, 6, mode);
+            if (!IsGearChangeAllowed(mode)) automaticMode = previousMode;
             if (settings.igniteOnlyInNeutral) ignitionController.SetBlocked(this, automaticMode == 3 ? false : true);
         }
 
