@@ -192,7 +192,7 @@ namespace VehicleDynamics
 
             foreach (var wheelState in wheels.WheelStates())
             {
-                text += string.Format("{0} Angular Velocity: {1}, Linear Velocity: {2: F3}\n", wheelState.wheelColName,
+                text += string.Format("{0} Angular Velocity: {1}, Linear Velocity: {2:F3}\n", wheelState.wheelColName,
                     wheelState.angularVelocity, wheelState.wheelVelocity);
             }
 
