@@ -253,7 +253,7 @@ namespace VehicleDynamics
             fuelRate = Mathf.Max(0, fuelRate);
 
             // calculate consumption
-            deltaConsumptionInLiters = ConvertGramsToLiters(fuelRate * Time.unscaledDeltaTime, fuel.Density);
+            deltaConsumptionInLiters = ConvertGramsToLiters(fuelRate * Time.fixedDeltaTime, fuel.Density);
             consumptionInLitersPerHour = ConvertGramsPerSecondsToLitersPerHour(fuelRate, fuel.Density);
         }
 

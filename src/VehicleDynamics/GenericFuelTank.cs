@@ -142,13 +142,13 @@ namespace VehicleDynamics {
 
         /// <summary>
         /// Fuel rate is in grams per second and is clamped at zero so a negative engine value never
-        /// refills the tank. DeltaConsumption is the liters burned during this frame's unscaled
-        /// delta time.
+        /// refills the tank. DeltaConsumption is the liters burned during this physics step's
+        /// fixed delta time.
         /// </summary>
         private void CalculateFuelRate() {
             FuelRate = GetFuelRateFromVehicle();
             FuelRate = Mathf.Max(0, FuelRate);
-            DeltaConsumption = BaseFuelTank.ConvertGramsToLiters(FuelRate * Time.unscaledDeltaTime, _fuel.Density);
+            DeltaConsumption = BaseFuelTank.ConvertGramsToLiters(FuelRate * Time.fixedDeltaTime, _fuel.Density);
             ConsumptionInLitersPerHour =
                     BaseFuelTank.ConvertGramsPerSecondsToLitersPerHour(FuelRate, _fuel.Density);
         }
