@@ -90,15 +90,17 @@ namespace VehicleDynamics
         }
 
         /// <summary>
-        /// If the mode is not in automaticGears, IndexOf returns -1 and later lookups of the
-        /// current mode will index out of range.
+        /// If the mode is not in automaticGears, the request is ignored and the current mode
+        /// is kept.
         /// </summary>
         public void SetAutomaticMode(GearboxAutomaticGear _mode)
         {
             // While blocked, requests to change the selector are ignored.
             if (_isBlocked) return;
 
-            automaticGearsIndex = automaticGears.IndexOf(_mode);
+            int index = automaticGears.IndexOf(_mode);
+            if (index < 0) return;
+            automaticGearsIndex = index;
 		}
 
         public void ShiftSecuencialGear(int shift)
