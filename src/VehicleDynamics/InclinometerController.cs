@@ -71,12 +71,12 @@ public class InclinometerController : MonoBehaviour, IInclinometer, IComponent, 
 			return i;
 
 		i = _vehicleBase.GetWheelIndex(axle, VehicleBase.WheelPos.Right);
-		return (_vehicleBase.wheelState[i] != null) ? i : -1;
+		return (i >= 0 && _vehicleBase.wheelState[i] != null) ? i : -1;
 	}
 
 	private void FixedUpdate()
 	{
-		if (!_initialized || _vehicleBase.wheelState == null || _vehicleBase.wheelState.Length == 0 || _isRespawnVehicle){
+		if (!_initialized || _vehicleBase.wheelState == null || _vehicleBase.wheelState.Length == 0 || _isRespawnVehicle || _wheelIndexFront < 0 || _wheelIndexRear < 0){
             Slope = 0f;
             Grade = 0f;
             return;
