@@ -28,8 +28,10 @@ namespace VehicleDynamics.Input
         public override void Init(IVehicle v, TellaDor.Services.IInputService inputService)
         {
             base.Init(v, inputService);
-            // The system starts disabled until the inflation switch reports its state.
-            component.SetEnableSystem(false);
+            // The system starts from the current state of the latching switches.
+            component.SetEnableSystem(inputService.GetButton(inflationOn));
+            component.SetInflationLoad(inputService.GetButton(inflationLoad));
+            component.SetInflationStandBy(inputService.GetButton(inflationStandBy));
         }
 
         protected override void SubscribeToInputEvents()
