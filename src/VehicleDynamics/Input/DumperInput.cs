@@ -35,7 +35,7 @@ namespace VehicleDynamics.Input
         public void SetBrakeToMaximun()
         {
             // Writes a full brake value into data slot 2 of channel 0.
-            SetValue(2, Utils.Float2ODBII(1f, 1000f));
+            SetValue(2, Utils.Float2ODBII(1f, 10000f));
         }
 
         public override void Init(IVehicle v, IInputService inputService)
