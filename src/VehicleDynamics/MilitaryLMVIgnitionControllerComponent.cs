@@ -68,7 +68,7 @@ namespace VehicleDynamics
 
         public IgnitionState KeyStatus { get; private set; }
 
-        public bool IsBlocked { get; }
+        public bool IsBlocked { get => _isblocked; }
 
         /// <summary>
         /// Turning TGC on or off also enables or disables the key, so the key cannot be active
@@ -112,15 +112,14 @@ namespace VehicleDynamics
 
         /// <summary>
         /// Order matters: hardware and key state are refreshed before the status is derived. Status
-        /// only moves when the key-derived value changes, so a change that arrives while blocked is
-        /// recorded in KeyStatus but not applied until the key state changes again.
+        /// follows the key-derived value, and updates are held while blocked.
         /// </summary>
         public override void OnUpdate()
         {
             UpdateHWConditions();
             CheckKeyStatus();
             var newStatus = GetIgnitionStatus();
-            if (KeyStatus == newStatus) return;
+            if (KeyStatus == newStatus && Status == newStatus) return;
             KeyStatus = newStatus;
             // While blocked, KeyStatus keeps following the inputs but Status, the bus and
             // listeners stay as they were.
