@@ -55,7 +55,7 @@ namespace VehicleDynamics
         public event Action<IgnitionState> OnStatusChanged;
         public IgnitionState Status { get; private set; }
         public IgnitionState KeyStatus { get; private set; }
-        public bool IsBlocked { get; }
+        public bool IsBlocked { get => _isblocked; }
         public bool HandBrakeEngaged { get => _handBrakeEngaged; }
         public bool NeutralEngaged { get => _neutralEngaged; }
         public bool KeyActive { get => _keyActive; set => _keyActive = value; }
@@ -89,7 +89,7 @@ namespace VehicleDynamics
         }
 
         /// <summary>
-        /// As in the other panel, Status follows only changes of the key-derived value, and updates
+        /// As in the other panel, Status follows the key-derived value, and updates
         /// are held while blocked.
         /// </summary>
         public override void OnUpdate()
@@ -97,7 +97,7 @@ namespace VehicleDynamics
             base.OnUpdate();
             UpdateHWConditions();
             var newStatus = GetKeyStatus();
-            if (KeyStatus == newStatus) return;
+            if (KeyStatus == newStatus && Status == newStatus) return;
             KeyStatus = newStatus;
             if (_isblocked) return;
             var oldStatus = Status;
