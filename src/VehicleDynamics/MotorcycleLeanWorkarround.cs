@@ -176,18 +176,19 @@ namespace VehicleDynamics{
 
 			// Steering is scaled by the handlebar curve at the current speed. When the curve is
 			// not positive and counter steering is off, the input is dropped.
+			float steer;
 			if(counterSteering || handlebarCurve.Evaluate(relativeVelocity / maxSpeed) > 0){
-				steerRawValue *= handlebarCurve.Evaluate(relativeVelocity / maxSpeed);
+				steer = steerRawValue * handlebarCurve.Evaluate(relativeVelocity / maxSpeed);
 			}else
-				steerRawValue = 0;
+				steer = 0;
 
 			// Lean adds steering relative to the vehicle's max steer angle, so 10° with a 30° max
 			// gives 1/3 at full lean and curve value 1.
 			float steerByPitch = LeanInput  * maxSteerFrontAngleForInclinationHelp * inclinationCurve.Evaluate(relativeVelocity/maxSpeed)/motorcycle.maxSteerAngle;
 
-			steerRawValue += steerByPitch;
+			steer += steerByPitch;
 
-			SetData(0, 0, steerRawValue);
+			SetData(0, 0, steer);
 		}
 
 		void SetData (int channel, int id, float value){
