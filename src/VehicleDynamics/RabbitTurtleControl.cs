@@ -19,6 +19,7 @@ namespace VehicleDynamics {
 			// Runs before the km/h to m/s conversion, but Rabbit only turns the limiter off, so
 			// the speed value is not read yet.
 			SetMode(Mode.Rabbit);
+			CurrentMode = Mode.Rabbit;
 			//PassToSystemUnit
 			turtleSpeedInKmH /= 3.6f;
 		}
