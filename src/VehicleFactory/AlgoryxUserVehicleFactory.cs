@@ -20,8 +20,8 @@ namespace VehicleFactory
         private readonly IGameObjectCreationService _goCreationService;
 
         /// <summary>
-        /// Pieces and callback are held in fields, so two overlapping Create calls would replace
-        /// each other's state.
+        /// Pieces and callback are held in fields, set for each load just before its completion
+        /// runs, so overlapping Create calls keep their own state.
         /// </summary>
         private Action<IUserVehicle> _onActionCallback;
         private MotorVehiclePieceCollection _pieces;
@@ -35,9 +35,13 @@ namespace VehicleFactory
 
         public IUserVehicle Create(int vehicleId, Action<IUserVehicle> onInit)
         {
-            _onActionCallback = onInit;
-            _pieces = _databaseService.PiecesCollection.GetMotorVehiclePieceCollection(vehicleId);
-            _pieces.Setup(_goCreationService, HandleOnFactory);
+            var pieces = _databaseService.PiecesCollection.GetMotorVehiclePieceCollection(vehicleId);
+            pieces.Setup(_goCreationService, () =>
+            {
+                _onActionCallback = onInit;
+                _pieces = pieces;
+                HandleOnFactory();
+            });
             // Always null; callers must use the onInit callback.
             return null;
         }
