@@ -34,8 +34,10 @@ namespace VehiclePhysics
 			}
 			catch (Exception e)
 			{
+				string log = "";
+				try { log = Marshal.PtrToStringAnsi(DBoxWrapper.GetLog()); } catch (Exception) { }
 				DebugLogWarning("DBoxWrapper.dll not found or couldn't be loaded." +
-								"\nError: " + e.Message + "\n" + Marshal.PtrToStringAnsi(DBoxWrapper.GetLog()));
+								"\nError: " + e.Message + "\n" + log);
 				enabled = false;
 			}
 
@@ -166,17 +168,17 @@ namespace VehiclePhysics
 			// Data from the Data componenent with Extended data point group enabled
 			int[] edata = vehicle.data.Get(Channel.Extended);
 
-			if (edata[Extended.Starter] != 0)
-				DBoxWrapper.EngineStart();
+			bool starterOn = edata[Extended.Starter] != 0;
 
 			// Hack to signal that the engine has been started.
 			// Rpm has to be larger than half of idle rpm.
-			bool engineStarted = edata[Extended.EngRpm] / 1000.0f > m_config.EngineIdleRpm * 0.5f;
-			// Only the change to stopped is reported here; starting is signalled by the starter
-			// channel above.
+			bool engineStarted = starterOn || edata[Extended.EngRpm] / 1000.0f > m_config.EngineIdleRpm * 0.5f;
+			// Only changes are reported here; the starter channel counts as started while held.
 			if (engineStarted != m_engineStarted)
 			{
-				if (!engineStarted)
+				if (engineStarted)
+					DBoxWrapper.EngineStart();
+				else
 					DBoxWrapper.EngineStop();
 
 				m_engineStarted = engineStarted;
