@@ -59,7 +59,7 @@ namespace VehiclePhysics
 			float bz = acc.z / 9.807f;
 
 			// The last three fields are always zero.
-			string msg = string.Format("{0},{1},{2},{3},{4},{5},{6},{7},{8}", x, y, z, bx, by, bz, 0.0f, 0.0f, 0.0f);
+			string msg = string.Format(System.Globalization.CultureInfo.InvariantCulture, "{0},{1},{2},{3},{4},{5},{6},{7},{8}", x, y, z, bx, by, bz, 0.0f, 0.0f, 0.0f);
 
 			// Send as a byte array not ending in 0
 			byte[] d = System.Text.Encoding.Default.GetBytes(msg);
