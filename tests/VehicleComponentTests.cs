@@ -178,9 +178,10 @@ public class DrivetrainAidTests
     {
         var sim = Simulation.Start(("VEHICLE_TYPE", "Truck"));
         var controller = (VPVehicleController)sim.Resolve<IVehicleService>().MainVehicle.Dynamics.VehicleBase;
+        // Held from before the engine starts, so the first mode the running engine takes is turtle.
+        ReInput.SetButton(302, true);
         sim.StartDriving();
         ReInput.SetAxis(26, 1f);
-        ReInput.SetButton(302, true);
         EngineHost.RunFrames(300);
         Assert.Equal(25f, controller.speed * 3.6f, 3);
 
