@@ -347,6 +347,19 @@ public class SensorTests
         Assert.Equal(20f, float.Parse(fields[0]), 2);
         Assert.Equal(1f, float.Parse(fields[3]), 3);
         Assert.Equal(port + 20, from.Port);
+
+        // A machine whose culture writes a decimal comma still sends nine fields.
+        var culture = System.Globalization.CultureInfo.CurrentCulture;
+        System.Globalization.CultureInfo.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
+        try
+        {
+            EngineHost.RunFrame();
+            while (listener.Available > 0)
+                message = System.Text.Encoding.Default.GetString(listener.Receive(ref from));
+        }
+        finally { System.Globalization.CultureInfo.CurrentCulture = culture; }
+        Assert.Equal(9, message.Split(',').Length);
+        Assert.Equal(20f, float.Parse(message.Split(',')[0], System.Globalization.CultureInfo.InvariantCulture), 2);
         holder.SetActive(false);
     }
 }
