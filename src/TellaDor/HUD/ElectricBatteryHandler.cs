@@ -17,7 +17,6 @@ namespace TellaDor.HUD
         private ICoroutineService _coroutineService;
         private UserVehicleHelper _userVehicleHelper;
         private NeedleHandler _needleHandler;
-        private int _batteryNeedleVersion;
        
         public ElectricBatteryHandler (HDES_ElectricBattery descriptor, ICoroutineService coroutineService, UserVehicleHelper userVehicleHelper, NeedleHandler needleHandler)
         {
@@ -38,19 +37,13 @@ namespace TellaDor.HUD
         
         internal void SetBatteryNeedle(float value)
         {
-            // Like the econometer, this starts a new routine on every call; earlier ones end
-            // once a newer call has been made.
-            int version = ++_batteryNeedleVersion;
+            // Like the econometer, the running routines are stopped before a new one starts, so
+            // only the latest value drives the needle.
+            _coroutineService.StopAllCoroutines(this);
             if(_userVehicleHelper.HudData.keepElectricBatteryAngleInBounds)
-                _coroutineService.StartCoroutine(this, RunWhileCurrent(SimulatedRotation(_descriptor.batteryNeedle, () => value), version));
+                _coroutineService.StartCoroutine(this, SimulatedRotation(_descriptor.batteryNeedle, () => value));
             else
-                _coroutineService.StartCoroutine(this, RunWhileCurrent(SimulatedReverseRotation(_descriptor.batteryNeedle, () => value), version));
-        }
-
-        private IEnumerator<float> RunWhileCurrent(IEnumerator<float> routine, int version)
-        {
-            while (version == _batteryNeedleVersion && routine.MoveNext())
-                yield return routine.Current;
+                _coroutineService.StartCoroutine(this, SimulatedReverseRotation(_descriptor.batteryNeedle, () => value));
         }
         
         private IEnumerator<float> SimulatedReverseRotation(AbstractHComponentDescriptor.Needle needle, Func<float> value)

@@ -50,8 +50,7 @@ namespace TellaDor.HUD
         {
             if (IsEngineRunning || KeyState == 0 && !IsEngineRunning)
             {
-                bool needsIncrease = Math.Abs(value) % _multiplier == 1;
-                _currentGear = value < 0 ?  value : ((needsIncrease) ? value + 1 : value)  / _multiplier;
+                _currentGear = ScaleGear(value);
                 _gearDescriptor.GearText.text = _currentGear.ToString();
             }
             else
@@ -70,11 +69,16 @@ namespace TellaDor.HUD
             if (_telemetryService.TryGetValue(TelemetryId.GearShift, out gearValue))
             {
                 var currentGear = (int) gearValue;
-                var scaledGear = currentGear < 0 ? currentGear : ((Math.Abs(currentGear) % _multiplier == 1) ? currentGear + 1 : currentGear) / _multiplier;
 
-                if (_currentGear != scaledGear)
+                if (_currentGear != ScaleGear(currentGear))
                     SetGear(currentGear);
             }
+        }
+
+        private int ScaleGear(int value)
+        {
+            bool needsIncrease = Math.Abs(value) % _multiplier == 1;
+            return value < 0 ?  value : ((needsIncrease) ? value + 1 : value)  / _multiplier;
         }
     }
 }

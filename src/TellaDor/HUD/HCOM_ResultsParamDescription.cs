@@ -57,9 +57,7 @@ namespace TellaDor.HUD
             _context.OriginalExerciseParameteres.TryGetValue("VEHICLE_TYPE", out vehicle);
             _context.OriginalExerciseParameteres.TryGetValue("SESSION_TIME", out sessionTime);
 
-            paramResultSubscription = _eventHub.Subscribe<ResultsParam>(OnParamChange);
-            paramValueSubscription = _eventHub.Subscribe<ResultsParamValue>(OnParamValueChange);
-            controlButtonsSubscription = _eventHub.Subscribe<ButtonDescriptionInfo>(OnControlButtonChange);
+            Subscribe();
 
             commonAtlas = _guiService.GetSpriteAtlas("HUD_GP_CommonAtlas.spriteatlas", OnCommonAtlasReady);
         }
@@ -104,6 +102,11 @@ namespace TellaDor.HUD
         public void OnEnable()
         {
             if (resultsParamDescription == null || paramResultSubscription != null) return;
+            Subscribe();
+        }
+
+        private void Subscribe()
+        {
             paramResultSubscription = _eventHub.Subscribe<ResultsParam>(OnParamChange);
             paramValueSubscription = _eventHub.Subscribe<ResultsParamValue>(OnParamValueChange);
             controlButtonsSubscription = _eventHub.Subscribe<ButtonDescriptionInfo>(OnControlButtonChange);

@@ -50,6 +50,11 @@ namespace TellaDor.HUD
 		private void Init(IEventHUB eventHub)
 		{
 			_eventHub = eventHub;
+			Subscribe();
+		}
+
+        private void Subscribe()
+		{
 			descriptionInfoSubscription = _eventHub.Subscribe<ButtonDescriptionInfo>(OnControlButtonChange);
 			coursesSubscription = _eventHub.Subscribe<CourseInfo>(OnControlButtonChange);
             exercisesButtonsSubscription = _eventHub.Subscribe<ExerciseInfo>(OnControlButtonChange);
@@ -131,9 +136,7 @@ namespace TellaDor.HUD
         private void OnEnable()
 		{
 			if (_eventHub == null || descriptionInfoSubscription != null) return;
-			descriptionInfoSubscription = _eventHub.Subscribe<ButtonDescriptionInfo>(OnControlButtonChange);
-			coursesSubscription = _eventHub.Subscribe<CourseInfo>(OnControlButtonChange);
-			exercisesButtonsSubscription = _eventHub.Subscribe<ExerciseInfo>(OnControlButtonChange);
+			Subscribe();
 		}
 
         public override void ShowComponent(object screenData)

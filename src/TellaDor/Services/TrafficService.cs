@@ -415,11 +415,7 @@ namespace TellaDor.Services
 			if (hasCrossingEntities) CreateCrossingEntities();
 
 			if (_entitiesPool == null)
-			{
-				_entitiesPool = new GameObject("EntitiesPool");
-				_entitiesPool.transform.position = _basicScenerySetting.unusedAssetsPosition;
-				_entitiesPool.SetActive(false);
-			}
+				CreateEntitiesPool();
 			this.CreateSpecialEntities();
 
 			bool hasArmyEvents;
@@ -1269,13 +1265,18 @@ namespace TellaDor.Services
 			
 			_trafficComponentsReady.Add(TrafficComponentType.CrossingEntities, new TrafficComponentReady(false, _trafficSetting.CrossingEntities.Count));
                 
-			_entitiesPool = new GameObject("EntitiesPool");
-			_entitiesPool.transform.position = _basicScenerySetting.unusedAssetsPosition;
-			_entitiesPool.SetActive(false);
+			CreateEntitiesPool();
 			foreach (var item in _trafficSetting.CrossingEntities)
 			{
 				_gameObjectCreationService.NetCreate(item, OnCrossingEntitiesSpawn);
 			}
+		}
+
+		private void CreateEntitiesPool()
+		{
+			_entitiesPool = new GameObject("EntitiesPool");
+			_entitiesPool.transform.position = _basicScenerySetting.unusedAssetsPosition;
+			_entitiesPool.SetActive(false);
 		}
 
 		private void OnCrossingEntitiesSpawn(GameObject go)
