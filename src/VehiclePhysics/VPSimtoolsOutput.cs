@@ -1,7 +1,7 @@
 using UnityEngine;
 using System;
 using System.Text;
-using IxberelCommonTools;
+using EdyCommonTools;
 
 
 namespace VehiclePhysics

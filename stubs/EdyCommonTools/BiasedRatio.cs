@@ -11,5 +11,10 @@ namespace EdyCommonTools
             bias = Mathf.Clamp(bias, 0.0001f, 0.9999f);
             return x / ((1f / bias - 2f) * (1f - x) + 1f);
         }
+
+        /// <summary>
+        /// From a to b as t goes 0..1 along the biased curve.
+        /// </summary>
+        public float BiasedLerp(float a, float b, float t, float bias) => Mathf.Lerp(a, b, BiasedLerpRaw(t, bias));
     }
 }

@@ -1,5 +1,5 @@
-// Stand-in for the vehicle physics package's common tools MathUtility: the plane projection the inclinometers use
-// and the absolute value the controllers use.
+// Stand-in for the vehicle physics package's common tools MathUtility: the plane projection the inclinometers use,
+// the absolute value the controllers use and the angle clamping of the motion outputs.
 using UnityEngine;
 
 namespace EdyCommonTools
@@ -13,5 +13,16 @@ namespace EdyCommonTools
         }
 
         public static float FastAbs(float value) => value < 0f ? -value : value;
+
+        /// <summary>
+        /// An angle in degrees brought into -180..180.
+        /// </summary>
+        public static float ClampAngle(float angle)
+        {
+            angle %= 360f;
+            if (angle > 180f) angle -= 360f;
+            else if (angle < -180f) angle += 360f;
+            return angle;
+        }
     }
 }

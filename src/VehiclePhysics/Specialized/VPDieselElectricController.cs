@@ -1,7 +1,7 @@
 using UnityEngine;
 using System;
 
-using IxberelCommonTools;
+using EdyCommonTools;
 using UnityEngine.Serialization;
 
 

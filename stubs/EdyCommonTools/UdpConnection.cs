@@ -1,7 +1,7 @@
 // Stand-in for the vehicle physics package's common tools UdpConnection: a working UDP sender from a local port to a destination.
 using System.Net.Sockets;
 
-namespace IxberelCommonTools
+namespace EdyCommonTools
 {
     public class UdpConnection
     {
