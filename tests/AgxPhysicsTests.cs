@@ -1,4 +1,4 @@
-// notes/services1.md J3 and J34, notes/top.md J17 and J1 (training-manager product): the AGX simulation plugin,
+// The AGX simulation plugin,
 // its licence check, the contact routing of the collisions service and the collision and sensor reporting.
 using System.Collections.Generic;
 using System.Linq;

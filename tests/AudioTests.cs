@@ -1,4 +1,4 @@
-// notes/services2.md J5-J11 and notes/top.md J8: the Wwise audio service and the scene's audio managers.
+// The Wwise audio service and the scene's audio managers.
 using System;
 using System.Linq;
 using TellaDor.Services;

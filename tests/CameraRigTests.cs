@@ -1,4 +1,4 @@
-// notes/services2.md J3, J4: the logic camera's FSM, built by the start, enters the state of the behaviour the camera service gives it, and that state's actions move the driving camera.
+// The logic camera's FSM, built by the start, enters the state of the behaviour the camera service gives it, and that state's actions move the driving camera.
 using TellaDor.Services;
 using TellaDor.Services.AWSCamera;
 using UnityEngine;

@@ -1,4 +1,4 @@
-// notes/services1.md J8, J9, J14: the driving, instructor and replay camera services and the
+// The driving, instructor and replay camera services and the
 // frame-rate-driven rendering, through the program's camera installer.
 using System.Collections.Generic;
 using TellaDor.Configuration;

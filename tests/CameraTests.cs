@@ -1,4 +1,4 @@
-// notes/services1.md J8-J14, services2.md J1-J2, top.md J10: the camera services, pivots and screens.
+// The camera services, pivots and screens.
 using System.Collections.Generic;
 using TellaDor.Services;
 using UnityEngine;

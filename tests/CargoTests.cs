@@ -141,7 +141,7 @@ public class CargoTests
     }
 }
 
-// notes/rest.md J23: moving an AGX object with its bodies and joints; nothing in the tree calls it yet.
+// Moving an AGX object with its bodies and joints; nothing in the tree calls it yet.
 public class PhysicsOperationTests
 {
     [Fact]

@@ -1,4 +1,4 @@
-// notes/services1.md J23: the cockpit controls follow the driver's input.
+// The cockpit controls follow the driver's input.
 using Rewired;
 using UnityEngine;
 using Xunit;

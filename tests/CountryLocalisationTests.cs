@@ -1,4 +1,4 @@
-// notes/services1.md J29: country localisation data and terrain textures.
+// Country localisation data and terrain textures.
 using TellaDor.Services;
 using TellaDor.Services.EnvironmentService;
 using TellaDor.Services.SceneryService;

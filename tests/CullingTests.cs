@@ -1,4 +1,4 @@
-// notes/rest.md J1 (distance-band sphere culling) and J2 (volume culling).
+// Distance-band sphere culling and volume culling.
 using System.Collections.Generic;
 using Core.CullingSystem;
 using Core.CullingSystem.Behaviours;

@@ -1,4 +1,4 @@
-// notes/rest.md J3, J7: the debugger panel's buttons, clicked by label through the IMGUI stand-in, open its windows, which draw what they read off the running scene.
+// The debugger panel's buttons, clicked by label through the IMGUI stand-in, open its windows, which draw what they read off the running scene.
 using System.Linq;
 using FENVENIA.PerformanceDebugger.Windows;
 using Rewired;

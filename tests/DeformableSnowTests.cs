@@ -1,4 +1,4 @@
-// notes/services2.md J17: the snow plough on the deformable snow, in a product with deformable surfaces.
+// The snow plough on the deformable snow, in a product with deformable surfaces.
 using System.Linq;
 using Rewired;
 using UnityEngine;

@@ -1,4 +1,4 @@
-// notes/services1.md J33 (deformable soil terrain) and the mining scene's dumper faults: the
+// The deformable soil terrain and the mining scene's dumper faults: the
 // deformable terrain service bound by its installer on a product with deformable meshes.
 using System.Linq;
 using Obi;

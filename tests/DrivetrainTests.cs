@@ -1,4 +1,4 @@
-// notes/vehicles.md J10 and J12: the bulldozer's and the diesel-electric haul truck's controllers on the data
+// The bulldozer's and the diesel-electric haul truck's controllers on the data
 // bus, and the interior components the vehicle sets up around them.
 using System.Linq;
 using UnityEngine;

@@ -1,4 +1,4 @@
-// notes/vehicles.md J19: the electric vehicle controller on the data bus.
+// The electric vehicle controller on the data bus.
 using UnityEngine;
 using VehiclePhysics;
 using VehiclePhysics.Specialized;

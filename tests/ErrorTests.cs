@@ -1,4 +1,4 @@
-// notes/rest.md J18: error descriptors from the error codes file, and the error pop-up.
+// Error descriptors from the error codes file, and the error pop-up.
 using HutongGames.PlayMaker;
 using TellaDor;
 using TellaDor.Exceptions;

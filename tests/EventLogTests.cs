@@ -1,4 +1,4 @@
-// notes/top.md J24: event, infraction and history log records.
+// Event, infraction and history log records.
 using System.IO;
 using System.Linq;
 using System.Xml.Linq;

@@ -1,4 +1,4 @@
-// notes/rest.md J13 (exercise document model and XML persistence).
+// The exercise document model and its XML persistence.
 using System;
 using System.IO;
 using System.Xml.Serialization;

@@ -1,4 +1,4 @@
-// notes/services1.md J5-J7, services2.md J12-J16, top.md J3 and J12, rest.md J13: the exercise that
+// The exercise that
 // the settings choose (Configuration_Exercise), run from the start.
 using System.Linq;
 using HutongGames.PlayMaker;

@@ -1,4 +1,4 @@
-// notes/rest.md J19: objects created by type name through the container.
+// Objects created by type name through the container.
 using TellaDor.Factories;
 using TellaDor.Services.WorkFlow;
 using Xunit;

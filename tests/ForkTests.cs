@@ -1,4 +1,4 @@
-// notes/vehicles.md J13: the kinematic fork of the forklift, set on the vehicle's pose at each spawn and moved
+// The kinematic fork of the forklift, set on the vehicle's pose at each spawn and moved
 // by its inputs within its limits; pallets and obstacles reported by its pallet controller.
 using UnityEngine;
 using VehicleDynamics;
@@ -44,7 +44,7 @@ public class ForkTests
     }
 }
 
-// notes/rest.md J24: the AGX forklift's visual parts follow its physics bodies and its mast animators are
+// The AGX forklift's visual parts follow its physics bodies and its mast animators are
 // scrubbed to the lifter's lift and tilt, as the vehicle service runs the forklift's behaviours.
 public class ForkliftBehaviourTests
 {

@@ -1,4 +1,4 @@
-// notes/vehicles.md J19: the ground material's weather grip and drag.
+// The ground material's weather grip and drag.
 using System.Collections.Generic;
 using VehicleDynamics;
 using VehicleDynamics.RoadElements.Weather;

@@ -1,4 +1,4 @@
-// notes/hud.md J22: the product logo from the logo atlas and the video screen spanning the monitors.
+// The product logo from the logo atlas and the video screen spanning the monitors.
 using TellaDor.HUD;
 using TellaDor.Services;
 using UnityEngine;

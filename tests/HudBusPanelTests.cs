@@ -1,4 +1,4 @@
-// notes/hud.md J3, J4: vehicle panels driven by the bus: the machinery failure and forklift light lamps, the gear display,
+// Vehicle panels driven by the bus: the machinery failure and forklift light lamps, the gear display,
 // the engine heating bar, the LED tachometer.
 using TellaDor.HUD;
 using TellaDor.Services;

@@ -1,4 +1,4 @@
-// notes/hud.md J3, J4, J5: dashboard panels brought in later: the speed display, the basic dashboard, the trip computer,
+// Dashboard panels brought in later: the speed display, the basic dashboard, the trip computer,
 // the slope panel, the licence points, the excavator's mode lamps; the instructor's on-board technology and obstacle distance.
 using System.Collections.Generic;
 using TellaDor.HUD;

@@ -1,4 +1,4 @@
-// notes/hud.md J3, J8, J11, J21 and notes/services2.md (audio managers): the brake assistant's alarm, the
+// The brake assistant's alarm, the
 // VR dashboard buttons and the instructor panels brought in later.
 using System.Linq;
 using TellaDor.HUD;

@@ -1,4 +1,4 @@
-// notes/hud.md J7: the instructor's telemetry graphs sample the student's telemetry.
+// The instructor's telemetry graphs sample the student's telemetry.
 using System;
 using System.Collections.Generic;
 using System.Linq;

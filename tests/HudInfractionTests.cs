@@ -1,4 +1,4 @@
-// notes/hud.md J10: infractions heard from the infraction service listed on the in-game message panel and counted on the bar.
+// Infractions heard from the infraction service listed on the in-game message panel and counted on the bar.
 using System;
 using System.Collections.Generic;
 using TellaDor.HUD;

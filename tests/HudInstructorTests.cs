@@ -1,4 +1,4 @@
-// notes/hud.md J5, J11: the instructor's panels mirror the student's telemetry; its event buttons send events.
+// The instructor's panels mirror the student's telemetry; its event buttons send events.
 using System.Collections.Generic;
 using TellaDor.HUD;
 using TellaDor.Services;

@@ -1,4 +1,4 @@
-// notes/hud.md J12, J14, J15, J16: exercise menus, teaching plans, results, login and the session browsers.
+// Exercise menus, teaching plans, results, login and the session browsers.
 using System.Collections.Generic;
 using System.Reflection;
 using HutongGames.PlayMaker;

@@ -1,4 +1,4 @@
-// notes/hud.md J6, J10, J11: the instructor's overviews (telemetry, infraction table, replay controls, title, cameras, GPS, vehicle panels).
+// The instructor's overviews (telemetry, infraction table, replay controls, title, cameras, GPS, vehicle panels).
 using System;
 using System.Collections.Generic;
 using System.Linq;

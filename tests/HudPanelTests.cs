@@ -1,4 +1,4 @@
-// notes/hud.md J3, J4: instrument lamp panels built for their descriptors and driven by the data bus.
+// Instrument lamp panels built for their descriptors and driven by the data bus.
 using System.Collections.Generic;
 using TellaDor.HUD;
 using TellaDor.Services;

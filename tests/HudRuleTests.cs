@@ -1,4 +1,4 @@
-// notes/hud.md J1, J3, J17: the rules the HUD screens, popups and panels rest on.
+// The rules the HUD screens, popups and panels rest on.
 using System.Collections.Generic;
 using TellaDor.HUD;
 using TellaDor.Services;

@@ -1,4 +1,4 @@
-// notes/hud.md J1, J2, J8, J9, J10, J20: HUD screens built by the GUI service, their components, messages and progress;
+// HUD screens built by the GUI service, their components, messages and progress;
 // the program's own screens: loading, in-game, lift dashboard and instructor.
 using System.Globalization;
 using System.IO;

@@ -1,4 +1,4 @@
-// notes/hud.md J5, J6 (sources): the trainee station's telemetry, read off its vehicle's data bus, and the global
+// The trainee station's telemetry, read off its vehicle's data bus, and the global
 // telemetry following the scene's.
 using TellaDor.Services;
 using TellaDor.Services.Telemetry;

@@ -1,4 +1,4 @@
-// notes/hud.md J2: the panels of the user vehicle's HUD data spawned by the in-game screen.
+// The panels of the user vehicle's HUD data spawned by the in-game screen.
 using TellaDor.HUD;
 using TellaDor.Services;
 using UnityEngine;

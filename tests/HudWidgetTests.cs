@@ -1,4 +1,4 @@
-// notes/hud.md J17: HUD widgets created by the GUI service, bridged to the PlayMaker FSMs and the popups.
+// HUD widgets created by the GUI service, bridged to the PlayMaker FSMs and the popups.
 using System.Reflection;
 using TellaDor;
 using TellaDor.ZMS;

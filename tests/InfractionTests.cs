@@ -1,4 +1,4 @@
-// notes/services1.md J6 (driver targets and licence points) and J7 (infraction detection): the
+// Driver targets, licence points and infraction detection: the
 // infraction service's detectors on the user vehicle, driven through the program.
 using System.Collections.Generic;
 using System.Linq;

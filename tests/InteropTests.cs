@@ -1,4 +1,4 @@
-// notes/services1.md J32: launcher interop results, replay download paths and the fake interop decorator.
+// Launcher interop results, replay download paths and the fake interop decorator.
 using System.Collections.Generic;
 using TellaDor.Configuration;
 using TellaDor.Services;

@@ -1,4 +1,4 @@
-// notes/hud.md J18: label localisation through ILocalizationService.
+// Label localisation through ILocalizationService.
 using System.IO;
 using TellaDor.HUD;
 using TMPro;

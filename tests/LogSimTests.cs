@@ -1,4 +1,4 @@
-// notes/vehicles.md J2, J7 and J13: the AGX (LogSim) user vehicle built by the product's factory from the start's pieces, its
+// The AGX (LogSim) user vehicle built by the product's factory from the start's pieces, its
 // simple powertrain and the forklift operator's safety devices, and the AGX fork lifter.
 using System;
 using System.Collections.Generic;

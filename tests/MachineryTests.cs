@@ -1,4 +1,4 @@
-// notes/vehicles.md J9, J10, J11, J12 and J17: the machines set up by the vehicle around their physics
+// The machines set up by the vehicle around their physics
 // controllers and hydraulic controls, driven through their interior components and the data bus.
 using System.Collections.Generic;
 using System.Linq;

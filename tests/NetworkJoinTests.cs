@@ -1,4 +1,4 @@
-// notes/services1.md J9, J30, top.md J3, J14, hud.md J10: two stations joined over the network. The
+// Two stations joined over the network. The
 // trainee's simulator, started in this process, hosts the session at the settings' address; the
 // instructor's station is played by a client of the network stand-in that exchanges the program's
 // messages with it.

@@ -1,4 +1,4 @@
-// notes/top.md J16 (object creation, entity cache, coroutines) and notes/services1.md J28 (entity pool).
+// Object creation, the entity cache, coroutines and the entity pool.
 using System.Collections.Generic;
 using System.Linq;
 using MovementEffects;

@@ -1,4 +1,4 @@
-// notes/services1.md J1: the orchestrator's plugin pipeline.
+// The orchestrator's plugin pipeline.
 using System.Collections.Generic;
 using HutongGames.PlayMaker;
 using TellaDor;

@@ -1,4 +1,4 @@
-// notes/services2.md J24 (bus-stop selection for boarding) and J25 (passenger FSM actions): the scene's passenger factory, a bus's places and a stop.
+// Bus-stop selection for boarding and the passenger FSM actions: the scene's passenger factory, a bus's places and a stop.
 using System;
 using System.Collections.Generic;
 using System.Reflection;

@@ -1,4 +1,4 @@
-// notes/rest.md J3: the debugger panel on keypad *, its windows opened with the scene's services, its saved layout and the F11 FPS counter; J4: the quality settings window saves a snapshot file that reads back as the settings; J9: the Babel windows without a board.
+// The debugger panel on keypad *, its windows opened with the scene's services, its saved layout and the F11 FPS counter; the quality settings window saves a snapshot file that reads back as the settings; the Babel windows without a board.
 using System.IO;
 using System.Reflection;
 using CodeStage.AdvancedFPSCounter;

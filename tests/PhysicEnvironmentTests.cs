@@ -1,4 +1,4 @@
-// notes/services1.md J19 and services2.md J16: the environment installer's full environment and the physic environment of the ground.
+// The environment installer's full environment and the physic environment of the ground.
 using System.Collections.Generic;
 using System.Reflection;
 using TellaDor.Configuration;

@@ -1,4 +1,4 @@
-// notes/rest.md J16, J17: project PlayMaker actions run in the simulator FSM, injected by its FSM injector.
+// Project PlayMaker actions run in the simulator FSM, injected by its FSM injector.
 using System;
 using HutongGames.PlayMaker;
 using Rewired;

@@ -1,4 +1,4 @@
-// notes/top.md J1: the product installer picked by Product_Root / Product_Key.
+// The product installer picked by Product_Root / Product_Key.
 using System.Linq;
 using Xunit;
 

@@ -1,5 +1,5 @@
-// notes/rest.md J22 (rear-view configuration asset and dummy rear-view service), notes/services1.md
-// J13 (rear-view mirrors: set-up and adjustment) and J14 (the mirrors' cameras on the frame rate).
+// The rear-view configuration asset and dummy rear-view service, the rear-view mirrors' set-up and adjustment,
+// and the mirrors' cameras on the frame rate.
 using System.Linq;
 using Rewired;
 using TellaDor.Dynadvert.Services;

@@ -1,4 +1,4 @@
-// notes/services2.md J20 (replay file header reader).
+// The replay file header reader.
 using System;
 using System.Collections.Generic;
 using System.IO;

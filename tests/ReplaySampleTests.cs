@@ -1,4 +1,4 @@
-// notes/services2.md J23 (replay sample encoding and interpolation).
+// Replay sample encoding and interpolation.
 using System.Collections.Generic;
 using System.IO;
 using TellaDor.Services.Replay;

@@ -1,4 +1,4 @@
-// notes/services2.md J20-J23 (replay recording and playback), top.md J23, hud.md J13: a drive
+// Replay recording and playback: a drive
 // recorded by the program and played back by the replay mode.
 using System.IO;
 using System.Linq;

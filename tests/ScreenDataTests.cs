@@ -1,4 +1,4 @@
-// notes/rest.md J25: small data holders and UI helpers.
+// Small data holders and UI helpers.
 using TellaDor;
 using UnityEngine;
 using UnityEngine.SceneManagement;

@@ -1,4 +1,4 @@
-// notes/services1.md J4: services report ready, or raise their error through the error handler.
+// Services report ready, or raise their error through the error handler.
 using System.Linq;
 using TellaDor.Services;
 using TellaDor.Services.WorkFlow;

@@ -1,4 +1,4 @@
-// notes/vehicles.md J17: the snow plough's blades and salt spreader, driven by the plough's debug controller.
+// The snow plough's blades and salt spreader, driven by the plough's debug controller.
 using UnityEngine;
 using VehicleDynamics;
 using Xunit;

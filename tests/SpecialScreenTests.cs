@@ -1,4 +1,4 @@
-// notes/rest.md J20: the special-screen service.
+// The special-screen service.
 using System.Linq;
 using Rewired;
 using TellaDor.Services;

@@ -1,4 +1,4 @@
-// notes/services1.md J26: the telemetry trace file.
+// The telemetry trace file.
 using System.IO;
 using TellaDor.Services;
 using Xunit;

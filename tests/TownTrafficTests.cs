@@ -1,4 +1,4 @@
-// notes/services1.md J18, top.md J4-J6 and J22: the traffic of an exercise whose scenario has it, as the start builds it (the town's lanes, lights, cars, crossing entities, hazards and roadside charges).
+// The traffic of an exercise whose scenario has it, as the start builds it (the town's lanes, lights, cars, crossing entities, hazards and roadside charges).
 using System.Linq;
 using TellaDor.Services;
 using TellaDor.Services.Infraction;

@@ -1,4 +1,4 @@
-// notes/vehicles.md J3: the traffic vehicle catalogue and the base traffic factory.
+// The traffic vehicle catalogue and the base traffic factory.
 using TellaDor.Services;
 using TellaDor.SimulatorModes;
 using UnityEngine;

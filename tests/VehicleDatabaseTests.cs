@@ -1,4 +1,4 @@
-// notes/services1.md J25: the vehicle database lookup.
+// The vehicle database lookup.
 using TellaDor.Configuration;
 using TellaDor.Services;
 using UnityEngine;

@@ -1,4 +1,4 @@
-// notes/services1.md J5: workflow status events and the run context.
+// Workflow status events and the run context.
 using System.Collections.Generic;
 using TellaDor.Services;
 using TellaDor.Services.WorkFlow;
