@@ -22,7 +22,7 @@ namespace TellaDor.Services.Infraction
 
         private IEnvironmentService _environmentService;
         private VehicleDynamics.IVehicleService _vehicleService;
-        private FilteredSignalEdge _flankedSettedSpeedLimit;
+        private FilteredSignalEdge _flankedBrakeOnAquaplaning;
         private VehicleDynamics.IVehicleInput _vehicleInput;
         private bool _aquaplaningEnabled;
         private VehicleDynamics.IVehicleRigidbody _vehicleRigidbody;
@@ -40,7 +40,7 @@ namespace TellaDor.Services.Infraction
 
         public override bool IsInfringing()
         {
-            return _flankedSettedSpeedLimit != null ? _flankedSettedSpeedLimit.RawSignal : false;
+            return _flankedBrakeOnAquaplaning != null ? _flankedBrakeOnAquaplaning.RawSignal : false;
         }
 
         public override void Init()
@@ -68,7 +68,7 @@ namespace TellaDor.Services.Infraction
             // Example: brake 0.4 over 0.3 at 30 km/h over 20, on an open road, gives true; at 20
             // km/h exactly it stays false, as the comparison is strict.
             bool raw = _vehicleInput.Brake() > _aquaplaningBrakePercent && _vehicleRigidbody.SpeedInKilometersPerHour() > _minRequiredSpeed && !_vehiclePerception.IsRoofed;
-            _flankedSettedSpeedLimit.Update(raw);
+            _flankedBrakeOnAquaplaning.Update(raw);
         }
 
         private void OnVehicleReady()
@@ -77,13 +77,13 @@ namespace TellaDor.Services.Infraction
             _vehicleRigidbody = _vehicleService.MainVehicle.Dynamics.VehicleRigidbody;
             // Vehicle-dependent references are built here, not in Init, because they exist only
             // once the vehicle is ready.
-            _flankedSettedSpeedLimit = new FilteredSignalEdge(.1f, .1f);
-            _flankedSettedSpeedLimit.OnHigh += OnSettedSpeedLimitDetected;
+            _flankedBrakeOnAquaplaning = new FilteredSignalEdge(.1f, .1f);
+            _flankedBrakeOnAquaplaning.OnHigh += OnBrakeOnAquaplaningDetected;
             enabled = true;
             _initialized = true;
         }
 
-        private void OnSettedSpeedLimitDetected()
+        private void OnBrakeOnAquaplaningDetected()
         {
             FireInfractionEvent();
         }
@@ -95,7 +95,7 @@ namespace TellaDor.Services.Infraction
         {
             if (_initialized)
             {
-                _flankedSettedSpeedLimit.OnHigh -= OnSettedSpeedLimitDetected;
+                _flankedBrakeOnAquaplaning.OnHigh -= OnBrakeOnAquaplaningDetected;
                 _environmentService.OnEnvConfiguration -= EnviroConfigHandler;
             }
             base.Dispose();

@@ -20,7 +20,7 @@ namespace TellaDor.Services.Infraction
 
         private IEnvironmentService _environmentService;
         private VehicleDynamics.IVehicleService _vehicleService;
-        private FilteredSignalEdge _flankedSettedSpeedLimit;
+        private FilteredSignalEdge _flankedBrakeOnIcyTrack;
         private VehicleDynamics.IVehicleInput _vehicleInput;
         private bool _icyEnabled;
         private VehicleDynamics.IVehicleRigidbody _vehicleRigidbody;
@@ -38,7 +38,7 @@ namespace TellaDor.Services.Infraction
 
         public override bool IsInfringing()
         {
-            return _flankedSettedSpeedLimit != null ? _flankedSettedSpeedLimit.RawSignal : false;
+            return _flankedBrakeOnIcyTrack != null ? _flankedBrakeOnIcyTrack.RawSignal : false;
         }
 
         public override void Init()
@@ -64,20 +64,20 @@ namespace TellaDor.Services.Infraction
             // All three conditions must hold together: brake over the set fraction, speed strictly
             // over the minimum, and not roofed.
             bool raw = _vehicleInput.Brake() > _icyTrackBrakePercent && _vehicleRigidbody.SpeedInKilometersPerHour() > _minRequiredSpeed && !_vehiclePerception.IsRoofed;
-            _flankedSettedSpeedLimit.Update(raw);
+            _flankedBrakeOnIcyTrack.Update(raw);
         }
 
         private void OnVehicleReady()
         {
             _vehicleInput = _vehicleService.MainVehicle.Dynamics.GetInteriorComponent<VehicleDynamics.IVehicleInput>();
             _vehicleRigidbody = _vehicleService.MainVehicle.Dynamics.VehicleRigidbody;
-            _flankedSettedSpeedLimit = new FilteredSignalEdge(.1f, .1f);
-            _flankedSettedSpeedLimit.OnHigh += OnSettedSpeedLimitDetected;
+            _flankedBrakeOnIcyTrack = new FilteredSignalEdge(.1f, .1f);
+            _flankedBrakeOnIcyTrack.OnHigh += OnBrakeOnIcyTrackDetected;
             enabled = true;
             _initialized = true;
         }
 
-        private void OnSettedSpeedLimitDetected()
+        private void OnBrakeOnIcyTrackDetected()
         {
             FireInfractionEvent();
         }
@@ -89,7 +89,7 @@ namespace TellaDor.Services.Infraction
         {
             if (_initialized)
             {
-                _flankedSettedSpeedLimit.OnHigh -= OnSettedSpeedLimitDetected;
+                _flankedBrakeOnIcyTrack.OnHigh -= OnBrakeOnIcyTrackDetected;
                 _environmentService.OnEnvConfiguration -= EnviroConfigHandler;
             }
             base.Dispose();
