@@ -23,7 +23,7 @@ namespace TellaDor.Services.Infraction
         /// <summary>
         /// Passed as the angular range to the perception query. 0 to 180 is used here as given.
         /// </summary>
-        Vector2 vector = new Vector2(0, 180);
+        Vector2 angles = new Vector2(0, 180);
 
         /// <summary>
         /// Only entities carrying one of these tags are counted. These are set in serialized data.
@@ -55,8 +55,8 @@ namespace TellaDor.Services.Infraction
             if (!_initialized) return;
 
             // The same distance is passed for both range arguments.
-            bool perception = _vehiclePerception.HasEntitiesOfTypesAround(EntityTags, vector, SecurityDistance, SecurityDistance, 0f);
-            flankedOperatorsSecurityDistance.Update(perception);
+            bool operatorsTooClose = _vehiclePerception.HasEntitiesOfTypesAround(EntityTags, angles, SecurityDistance, SecurityDistance, 0f);
+            flankedOperatorsSecurityDistance.Update(operatorsTooClose);
         }
 
 

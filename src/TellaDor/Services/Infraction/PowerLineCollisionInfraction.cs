@@ -47,8 +47,8 @@ namespace TellaDor.Services.Infraction
 
             // The perception controller alone decides what counts as contact. This class adds no
             // distance check.
-            bool perception = _vehiclePerception.HasPowerLineEntities;
-            flankedPowerLineCollision.Update(perception);
+            bool nearPowerLine = _vehiclePerception.HasPowerLineEntities;
+            flankedPowerLineCollision.Update(nearPowerLine);
         }
 
 

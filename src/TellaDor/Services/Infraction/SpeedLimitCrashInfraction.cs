@@ -22,7 +22,7 @@ namespace TellaDor.Services.Infraction
 
         FilteredSignalEdge crashDetected;
 
-        Vector2 vector = new Vector2(0, 180);
+        Vector2 angles = new Vector2(0, 180);
 
         List<Tags> _tagsToCheck;
         IVehicleRigidbody _vehicleRigidbody;
@@ -53,10 +53,10 @@ namespace TellaDor.Services.Infraction
 
             // Both conditions are needed. Being close at low speed, or fast with nothing stopped
             // ahead, does not count.
-            bool perception = _vehiclePerception.HasEntitiesOfTypesAround(_tagsToCheck, vector, Distance, Distance, 0f)
+            bool approachingTooFast = _vehiclePerception.HasEntitiesOfTypesAround(_tagsToCheck, angles, Distance, Distance, 0f)
              && _vehicleRigidbody.SpeedInKilometersPerHour() > _maxSpeedAllowed;
 
-            crashDetected.Update(perception);
+            crashDetected.Update(approachingTooFast);
         }
 
         private void OnVehicleReady()

@@ -16,7 +16,7 @@ namespace TellaDor.Services.Infraction
         private IVehicleRigidbody vehicleRigidbody;
         private FilteredSignalEdge flankedWrongApproachToCrusher;
 
-        private Vector2 vector = new Vector2(0f, 180f);
+        private Vector2 angles = new Vector2(0f, 180f);
         bool hasApproached = false;
         bool direccionChecked = false;
         bool hasInfringed = false;
@@ -48,7 +48,7 @@ namespace TellaDor.Services.Infraction
         {
             if (!hasApproached)
             {
-                hasApproached = _vehiclePerception.HasEntitiesOfTypesAround(new List<Tags>() {Tags.MineCrusher}, vector,
+                hasApproached = _vehiclePerception.HasEntitiesOfTypesAround(new List<Tags>() {Tags.MineCrusher}, angles,
                     approachDistance, approachDistance);
                 direccionChecked = false;
                 hasInfringed = false;
@@ -67,7 +67,7 @@ namespace TellaDor.Services.Infraction
             }
             else if (hasApproached && direccionChecked)
             {
-                hasApproached = _vehiclePerception.HasEntitiesOfTypesAround(new List<Tags>() {Tags.MineCrusher}, vector,
+                hasApproached = _vehiclePerception.HasEntitiesOfTypesAround(new List<Tags>() {Tags.MineCrusher}, angles,
                     approachDistance, approachDistance);
             }
         }
