@@ -57,10 +57,10 @@ namespace TellaDor.Services.Infraction
             bool speedOk = vehicle.VehicleRigidbody.SpeedInMeterPerSecond() > SpeedInMetersPerSec;
             // True when a gear is engaged: not N on automatic boxes, and not gear 0 on manual
             // ones. The condition below negates it to mean "in neutral".
-            bool gearNeutral = gearbox.IsAutomatic() ? gearbox.GetAutomaticMode() != GearboxAutomaticGear.N : gearbox.Gear() != 0;
+            bool gearEngaged = gearbox.IsAutomatic() ? gearbox.GetAutomaticMode() != GearboxAutomaticGear.N : gearbox.Gear() != 0;
             bool engineWorking = engine.IsWorking();
 
-            bool neutralGearDriving = engineWorking && speedOk && !gearNeutral;
+            bool neutralGearDriving = engineWorking && speedOk && !gearEngaged;
 
             flankedNeutralGearDriving.Update(neutralGearDriving);
         }

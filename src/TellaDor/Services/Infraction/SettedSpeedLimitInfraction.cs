@@ -62,9 +62,9 @@ namespace TellaDor.Services.Infraction
             if (!_initialized) return;
 
             // Compared in km/h. Reversing too fast also counts.
-            bool speedLimitinKmh = Mathf.Abs(vehicleRigidbody.SpeedInKilometersPerHour()) > speedLimit;
+            bool overSpeedLimit = Mathf.Abs(vehicleRigidbody.SpeedInKilometersPerHour()) > speedLimit;
 
-            flankedSettedSpeedLimit.Update(speedLimitinKmh);
+            flankedSettedSpeedLimit.Update(overSpeedLimit);
         }
 
         public override bool IsInfringing()

@@ -56,9 +56,9 @@ namespace TellaDor.Services.Infraction
             // until aquaplaning returns.
             if (!_initialized || !_aquaplaningEnabled) return;
 
-            bool speedLimitinKmh = Mathf.Abs(_vehicleRigidbody.SpeedInKilometersPerHour()) > _maxSpeedAllowedOnAquaplaning;
+            bool overSpeedLimit = Mathf.Abs(_vehicleRigidbody.SpeedInKilometersPerHour()) > _maxSpeedAllowedOnAquaplaning;
 
-            _flankedSettedSpeedLimit.Update(speedLimitinKmh);
+            _flankedSettedSpeedLimit.Update(overSpeedLimit);
         }
 
         private void OnVehicleReady()

@@ -40,17 +40,17 @@ namespace TellaDor.Services.Infraction
 
         private void OnUserClearDumpers(float[] dumpersFillLevels)
         {
-            bool _localInfChecked = false;
+            bool infractionFired = false;
             for (int i = 0; i < dumpersFillLevels.Length; i++)
             {
-                if (dumpersFillLevels[i] > 0f && dumpersFillLevels[i] < 1f && !_localInfChecked)
+                if (dumpersFillLevels[i] > 0f && dumpersFillLevels[i] < 1f && !infractionFired)
                 {
                     FireInfractionEvent();
-                    _localInfChecked = true;
+                    infractionFired = true;
                 }
             }
 
-            _localInfChecked = false;
+            infractionFired = false;
         }
 
         public override bool IsInfringing()

@@ -16,7 +16,7 @@ namespace TellaDor.Services.Infraction
 
         [SerializeField] private float MaxRPM = 2500f;
         private bool _infraction;
-        bool flag = false;
+        bool clutchPressedInNeutral = false;
 
         [Inject]
         private void Inject(IVehicleService vehicleService)
@@ -47,17 +47,17 @@ namespace TellaDor.Services.Infraction
             {
                 if (clutch > 0.2f)
                 {
-                    flag = true;
+                    clutchPressedInNeutral = true;
                     Invoke("WaitInfraction", 2);
                 }
                 else
                 {
-                    flag = false;
+                    clutchPressedInNeutral = false;
                 }
             }
             else
             {
-                if (clutch < 0.2f && !flag)
+                if (clutch < 0.2f && !clutchPressedInNeutral)
                 {
                     if (gear == 1 || gear < 0)
                     {
@@ -79,7 +79,7 @@ namespace TellaDor.Services.Infraction
 
         private void WaitInfraction()
         {
-            flag = false;
+            clutchPressedInNeutral = false;
         }
 
         public override void Dispose()
