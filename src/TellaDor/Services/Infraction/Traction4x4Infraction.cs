@@ -16,8 +16,8 @@ namespace TellaDor.Services.Infraction
         private UserVehiclePickup userVehicle;
         private IVehicleRigidbody vehicleRigidbody;
 
-        private TransferState ts;
-        private TransferState tsCurrent;
+        private TransferState lastTransferState;
+        private TransferState currentTransferState;
         bool infraction = false;
 
 
@@ -48,20 +48,20 @@ namespace TellaDor.Services.Infraction
         {
             if (!_initialized) return;
             
-            tsCurrent = (TransferState)dataBusObject.Value;
+            currentTransferState = (TransferState)dataBusObject.Value;
             
-            if (ts == TransferState.TwoH)
+            if (lastTransferState == TransferState.TwoH)
             {
-                if (tsCurrent == TransferState.FourH)
+                if (currentTransferState == TransferState.FourH)
                 {
                     infraction = vehicleRigidbody.SpeedInKilometersPerHour() > 80f;
                     if (infraction)
                         FireInfractionEvent();
                 }
             }
-            else if (ts == TransferState.FourH)
+            else if (lastTransferState == TransferState.FourH)
             {
-                if (tsCurrent == TransferState.TwoH)
+                if (currentTransferState == TransferState.TwoH)
                 {
                     infraction = vehicleRigidbody.SpeedInKilometersPerHour() > 80f;
                     if (infraction)
@@ -69,7 +69,7 @@ namespace TellaDor.Services.Infraction
                 }
             }
 
-            ts = tsCurrent;
+            lastTransferState = currentTransferState;
         }
 
         public override bool IsInfringing()

@@ -16,8 +16,8 @@ namespace TellaDor.Services.Infraction
         private UserVehiclePickup userVehicle;
         private IVehicleRigidbody vehicleRigidbody;
 
-        private TransferState ts;
-        private TransferState tsCurrent;
+        private TransferState lastTransferState;
+        private TransferState currentTransferState;
         bool infraction = false;
 
 
@@ -48,20 +48,20 @@ namespace TellaDor.Services.Infraction
         {
             if (!_initialized) return;
             
-            tsCurrent = (TransferState)dataBusObject.Value;
+            currentTransferState = (TransferState)dataBusObject.Value;
 
-            if (ts == TransferState.FourH || ts == TransferState.TwoH)
+            if (lastTransferState == TransferState.FourH || lastTransferState == TransferState.TwoH)
             {
-                if (tsCurrent == TransferState.FourL)
+                if (currentTransferState == TransferState.FourL)
                 {
                     infraction = vehicleRigidbody.SpeedInKilometersPerHour() > 10;
                     if (infraction)
                         FireInfractionEvent();
                 }
             }
-            else if (ts == TransferState.FourL)
+            else if (lastTransferState == TransferState.FourL)
             {
-                if (tsCurrent == TransferState.FourH || tsCurrent == TransferState.TwoH)
+                if (currentTransferState == TransferState.FourH || currentTransferState == TransferState.TwoH)
                 {
                     infraction = vehicleRigidbody.SpeedInKilometersPerHour() > 10;
                     if (infraction)
@@ -69,7 +69,7 @@ namespace TellaDor.Services.Infraction
                 }
             }
 
-            ts = tsCurrent;
+            lastTransferState = currentTransferState;
         }
 
         public override bool IsInfringing()
