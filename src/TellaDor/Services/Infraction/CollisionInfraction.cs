@@ -114,9 +114,9 @@ namespace TellaDor.Services.Infraction
             FireInfractionEvent();
         }
 
-        private void OnTriggerDetected(Collider obj)
+        private void OnTriggerDetected(Collider other)
         {
-            GameObject go = obj.gameObject;
+            GameObject go = other.gameObject;
             // The category is reset on every trigger, so a value left by an earlier collision does
             // not carry over.
             category = defaultCategory;
@@ -149,12 +149,12 @@ namespace TellaDor.Services.Infraction
             }
         }
 
-        private void OnCollisionDetected(CollisionData obj)
+        private void OnCollisionDetected(CollisionData collision)
         {
             if (!gameObject.activeSelf)
                 return;
             // Check is ground of LevelLoader
-            GameObject go = obj.LastContactedCollider.gameObject;
+            GameObject go = collision.LastContactedCollider.gameObject;
             if ((go.layer != pGroundLayer) && (go.layer != pGroundTerrainLayer) && go.layer != _pSandTerrainLayer)
             {
                 if (go.CompareTag("Carriable"))
@@ -213,13 +213,13 @@ namespace TellaDor.Services.Infraction
 
         }
 
-        private void OnRawCollisionDetected(Collider obj)
+        private void OnRawCollisionDetected(Collider other)
         {
             // Ignored while a hit is pending so a soft contact cannot overwrite the id of an
             // ongoing hard collision.
             if (_infractionSent)
                 return;
-            GameObject go = obj.gameObject;
+            GameObject go = other.gameObject;
             if ((go.layer != pGroundLayer) && (go.layer != pGroundTerrainLayer) && go.layer != _pSandTerrainLayer)
             {
                 if (go.CompareTag("Carriable"))
