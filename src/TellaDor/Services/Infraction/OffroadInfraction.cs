@@ -83,7 +83,7 @@ namespace TellaDor.Services.Infraction
 
             // For example, 1 of 4 wheels gives 0.25. That does not exceed the medium limit of
             // 0.25, so it is not an infraction.
-            float percentWheelsOffroad = (float)numWheelsOffroad / (float )query.Wheels.WheelStates().Count();
+            float percentWheelsOffroad = (float)numWheelsOffroad / query.Wheels.WheelStates().Count();
 
             if (percentWheelsOffroad > _wheelsPercentOffroadForInfraction)
             {
