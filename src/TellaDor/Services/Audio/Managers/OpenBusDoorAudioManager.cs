@@ -25,13 +25,13 @@ namespace TellaDor.Services.Audio.Managers
         /// Open flags are toggled on each door event, not read from the bus value, so they only
         /// stay in step if every change reaches this class.
         /// </summary>
-        private bool open = false, open2 = false;
+        private bool frontDoorOpen = false, backDoorsOpen = false;
 
-        private bool initialized1 = false, initialized2 = false, locked = false, locked2 =false;
+        private bool frontDoorInitialized = false, backDoorsInitialized = false, frontDoorLocked = false, backDoorsLocked =false;
 
-        private bool wannaPlay = false, wannaPlay2 = false;
+        private bool frontDoorWannaPlay = false, backDoorsWannaPlay = false;
 
-        Coroutine co1, co2;
+        Coroutine frontDoorLock, backDoorsLock;
 
         protected override void InitManager()
         {
@@ -52,46 +52,46 @@ namespace TellaDor.Services.Audio.Managers
 
         private void OpeningMainDoor(DataBusObject dataBusObject) //FrontDoor
         {
-            if (!initialized1)
+            if (!frontDoorInitialized)
             {
-                initialized1 = true;
+                frontDoorInitialized = true;
                 return;
             }
 
-            // While a door sound is locked out, a further change is remembered in wannaPlay and
+            // While a door sound is locked out, a further change is remembered in frontDoorWannaPlay and
             // played once when the 2.5 s lock ends, however many changes arrived meanwhile.
-            if (!locked)
+            if (!frontDoorLocked)
             {
-                open = !open;
-                globalAudioService.PlayEvent(open ? AudioConstants.Event.Bus_Open_Door : AudioConstants.Event.Bus_Close_Door, vehicleService.MainVehicle.Model3D);
-                globalAudioService.SetState(open ? AudioConstants.State.Door_Bus_Open : AudioConstants.State.Door_Bus_Close);
+                frontDoorOpen = !frontDoorOpen;
+                globalAudioService.PlayEvent(frontDoorOpen ? AudioConstants.Event.Bus_Open_Door : AudioConstants.Event.Bus_Close_Door, vehicleService.MainVehicle.Model3D);
+                globalAudioService.SetState(frontDoorOpen ? AudioConstants.State.Door_Bus_Open : AudioConstants.State.Door_Bus_Close);
 
-                co1 = StartCoroutine(Co_Lock());
+                frontDoorLock = StartCoroutine(Co_LockFrontDoor());
             }
             else
             {
-                wannaPlay = true;
+                frontDoorWannaPlay = true;
             }
         }
         private void OpeningSecondaryDoor(DataBusObject dataBusObject) //Backdoors
         {
-            if (!initialized2)
+            if (!backDoorsInitialized)
             {
-                initialized2 = true;
+                backDoorsInitialized = true;
                 return;
             }
 
 
-            if (!locked2)
+            if (!backDoorsLocked)
             {
-                open2 = !open2;
-                globalAudioService.PlayEvent(open2 ? AudioConstants.Event.Bus_Open_Door : AudioConstants.Event.Bus_Close_Door, vehicleService.MainVehicle.Model3D);
-                globalAudioService.SetState(open2 ? AudioConstants.State.Door_Bus_Open : AudioConstants.State.Door_Bus_Close);
-                co2 = StartCoroutine(Co_Lock2());
+                backDoorsOpen = !backDoorsOpen;
+                globalAudioService.PlayEvent(backDoorsOpen ? AudioConstants.Event.Bus_Open_Door : AudioConstants.Event.Bus_Close_Door, vehicleService.MainVehicle.Model3D);
+                globalAudioService.SetState(backDoorsOpen ? AudioConstants.State.Door_Bus_Open : AudioConstants.State.Door_Bus_Close);
+                backDoorsLock = StartCoroutine(Co_LockBackDoors());
             }
             else
             {
-                wannaPlay2 = true;
+                backDoorsWannaPlay = true;
             }
         }
 
@@ -99,40 +99,40 @@ namespace TellaDor.Services.Audio.Managers
         /// Holds the lock for 2.5 s; if a change arrived during it, plays the toggled sound and
         /// starts a new lock, so a burst of changes yields at most one sound per 2.5 s.
         /// </summary>
-        System.Collections.IEnumerator Co_Lock()
+        System.Collections.IEnumerator Co_LockFrontDoor()
         {
-            locked = true;
+            frontDoorLocked = true;
             yield return new WaitForSeconds(2.5f);
-            locked = false;
-            if (wannaPlay)
+            frontDoorLocked = false;
+            if (frontDoorWannaPlay)
             {
-                open = !open;
-                globalAudioService.PlayEvent(open ? AudioConstants.Event.Bus_Open_Door : AudioConstants.Event.Bus_Close_Door, vehicleService.MainVehicle.Model3D);
-                globalAudioService.SetState(open ? AudioConstants.State.Door_Bus_Open : AudioConstants.State.Door_Bus_Close);
+                frontDoorOpen = !frontDoorOpen;
+                globalAudioService.PlayEvent(frontDoorOpen ? AudioConstants.Event.Bus_Open_Door : AudioConstants.Event.Bus_Close_Door, vehicleService.MainVehicle.Model3D);
+                globalAudioService.SetState(frontDoorOpen ? AudioConstants.State.Door_Bus_Open : AudioConstants.State.Door_Bus_Close);
 
-                wannaPlay = false;
-                StopCoroutine(co1);
-                StartCoroutine(Co_Lock());
+                frontDoorWannaPlay = false;
+                StopCoroutine(frontDoorLock);
+                StartCoroutine(Co_LockFrontDoor());
             }
-            wannaPlay = false;
+            frontDoorWannaPlay = false;
         }
 
-        System.Collections.IEnumerator Co_Lock2() //Second door
+        System.Collections.IEnumerator Co_LockBackDoors() //Second door
         {
-            locked2 = true;
+            backDoorsLocked = true;
             yield return new WaitForSeconds(2.5f);
-            locked2 = false;
-            if (wannaPlay2)
+            backDoorsLocked = false;
+            if (backDoorsWannaPlay)
             {
-                open2 = !open2;
-                globalAudioService.PlayEvent(open2 ? AudioConstants.Event.Bus_Open_Door : AudioConstants.Event.Bus_Close_Door, vehicleService.MainVehicle.Model3D);
-                globalAudioService.SetState(open2 ? AudioConstants.State.Door_Bus_Open : AudioConstants.State.Door_Bus_Close);
+                backDoorsOpen = !backDoorsOpen;
+                globalAudioService.PlayEvent(backDoorsOpen ? AudioConstants.Event.Bus_Open_Door : AudioConstants.Event.Bus_Close_Door, vehicleService.MainVehicle.Model3D);
+                globalAudioService.SetState(backDoorsOpen ? AudioConstants.State.Door_Bus_Open : AudioConstants.State.Door_Bus_Close);
 
-                wannaPlay2 = false;
-                StopCoroutine(co2);
-                StartCoroutine(Co_Lock2());
+                backDoorsWannaPlay = false;
+                StopCoroutine(backDoorsLock);
+                StartCoroutine(Co_LockBackDoors());
             }
-            wannaPlay2 = false;
+            backDoorsWannaPlay = false;
         }
 
         private void StopRequest(InputEventData obj)
