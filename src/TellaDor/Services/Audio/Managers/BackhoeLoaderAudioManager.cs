@@ -22,10 +22,10 @@ namespace TellaDor.Services.Audio.Managers
 
         protected override void InitManager()
         {
-            _vehicleService.SubscribeVehicleReady(OnServiceReady);
+            _vehicleService.SubscribeVehicleReady(OnVehicleReady);
         }
 
-        private void OnServiceReady()
+        private void OnVehicleReady()
         {
             _stabilizersController = _vehicleService.MainVehicle.Dynamics.GetInteriorComponent<IStabilizers>();
             _excavatorController = _vehicleService.MainVehicle.GetComponentInVehicle<ExcavatorControl>();
@@ -34,14 +34,14 @@ namespace TellaDor.Services.Audio.Managers
 
         protected override void UpdateManager()
         {
-            GameObject vehicle = _vehicleService.MainVehicle.Model3D;
+            GameObject model3D = _vehicleService.MainVehicle.Model3D;
             // With the ignition off or blocked, any running hydraulic sound gets a single off cue
             // and both flags reset.
             if (_ignitionController.Status == IgnitionState.Off || _ignitionController.IsBlocked)
             {
                 if (_stabilizersPlaying || _sideshiftPlaying)
                 {
-                    PlayEvent(AudioConstants.Event.Stabilizer_Off, vehicle);
+                    PlayEvent(AudioConstants.Event.Stabilizer_Off, model3D);
                     _stabilizersPlaying = false;
                     _sideshiftPlaying = false;
                 }
@@ -53,7 +53,7 @@ namespace TellaDor.Services.Audio.Managers
                 {
                     if (!_stabilizersPlaying)
                     {
-                        PlayEvent(AudioConstants.Event.Stabilizer_On, vehicle);
+                        PlayEvent(AudioConstants.Event.Stabilizer_On, model3D);
                         _stabilizersPlaying = true;
                     }
                 }
@@ -62,7 +62,7 @@ namespace TellaDor.Services.Audio.Managers
                     // Off is skipped while the sideshift still runs, because the shared sound is
                     // still needed.
                     if (!_sideshiftPlaying && _stabilizersPlaying)
-                        PlayEvent(AudioConstants.Event.Stabilizer_Off, vehicle);
+                        PlayEvent(AudioConstants.Event.Stabilizer_Off, model3D);
                     _stabilizersPlaying = false;
                 }
             
@@ -71,14 +71,14 @@ namespace TellaDor.Services.Audio.Managers
                 {
                     if (!_sideshiftPlaying)
                     {
-                        PlayEvent(AudioConstants.Event.Stabilizer_On, vehicle);
+                        PlayEvent(AudioConstants.Event.Stabilizer_On, model3D);
                         _sideshiftPlaying = true;
                     }
                 }
                 else
                 {
                     if (!_stabilizersPlaying && _sideshiftPlaying)
-                        PlayEvent(AudioConstants.Event.Stabilizer_Off, vehicle);
+                        PlayEvent(AudioConstants.Event.Stabilizer_Off, model3D);
                     _sideshiftPlaying = false;
                 }
             }

@@ -21,12 +21,12 @@ namespace TellaDor.Services.Audio.Managers
         
         protected override void InitManager()
         {
-            vehicleService.SubscribeVehicleReady(onServiceReady);
+            vehicleService.SubscribeVehicleReady(OnVehicleReady);
             initialized = true;
             base.InitManager();
         }
 
-        private void onServiceReady()
+        private void OnVehicleReady()
         {
              vehicle = vehicleService.MainVehicle.Dynamics;
              engine = vehicle.GetInteriorComponent<IEngine>();

@@ -29,10 +29,10 @@ namespace TellaDor.Services.Audio.Managers
         protected override void InitManager()
         {
             base.InitManager();
-            _vehicleService.SubscribeVehicleReady(OnServiceReady);
+            _vehicleService.SubscribeVehicleReady(OnVehicleReady);
         }
 
-        private void OnServiceReady()
+        private void OnVehicleReady()
         {
             _vehicle = _vehicleService.MainVehicle.Dynamics;
             _model3D = _vehicleService.MainVehicle.Model3D;
