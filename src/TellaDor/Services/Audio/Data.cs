@@ -45,10 +45,10 @@ namespace TellaDor.Services.Audio
     /// <summary>
     /// GroupId is kept but not read by the global service shown here.
     /// </summary>
-    public AudioGroupID(uint id, uint groupdId, string name, string groupName)
+    public AudioGroupID(uint id, uint groupId, string name, string groupName)
         {
             Id = id;
-            GroupId = groupdId;
+            GroupId = groupId;
             Name = name;
             GroupName = groupName;
         }

@@ -44,7 +44,7 @@ namespace TellaDor.Services.Audio.Managers
             _forkIsTouchingGroundGameObject = source;
         }
 
-        private void HandleOnForkCollision(GameObject o, GeometryContact geometryContact, Tags[] tags)
+        private void HandleOnForkCollision(GameObject collisionSource, GeometryContact geometryContact, Tags[] tags)
         {
             if (_canPlay)
             {
@@ -55,7 +55,7 @@ namespace TellaDor.Services.Audio.Managers
                 AudioID id = tags.Contains(Tags.Cone) ? AudioConstants.Event.Collision_Cone :
                         AudioConstants.Event.Hit_Fork;
                 // The sound plays on the colliding object, not on the vehicle.
-                collisionEvent = PlayEvent(id, o);
+                collisionEvent = PlayEvent(id, collisionSource);
                 _canPlay = false;
                 StartCoroutine(DelayNextPlay());
             }

@@ -53,9 +53,9 @@ namespace TellaDor.Services.Audio.Managers
             infractionService.SubscribeAnyInfraction(OnInfraction);
         }
 
-        private void OnInfraction(InfractionEventData obj)
+        private void OnInfraction(InfractionEventData infraction)
         {
-            if(obj.Id == InfractionId.SecurityBelt)
+            if(infraction.Id == InfractionId.SecurityBelt)
             {
                 coroutineService.StartCoroutine(this, PlayBeltAlarmSound());
             }
@@ -70,17 +70,17 @@ namespace TellaDor.Services.Audio.Managers
                 AlarmAudio = PlayEvent(AudioConstants.Event.Belt_On, gameObject);
         }
 
-        private void KeyStatus(DataBusObject obj)
+        private void KeyStatus(DataBusObject dataBusObject)
         {
             // A negative key state stops the alarm. Zero and above leave it playing.
-            _keyState = (int) obj.Value;
+            _keyState = (int) dataBusObject.Value;
             if (_keyState < 0)
                 StopBeltAlarmSound(ref AlarmAudio);
         }
 
-        private void BeltStatus(DataBusObject obj)
+        private void BeltStatus(DataBusObject dataBusObject)
         {
-            _beltState = (bool) obj.Value;
+            _beltState = (bool) dataBusObject.Value;
             if(_beltState)
                 StopBeltAlarmSound(ref AlarmAudio);
         }

@@ -50,9 +50,9 @@ namespace TellaDor.Services.Audio.Managers
             _databus.SubscribeOnChangeValue(DataBusKey.Belt, BeltStatus);
         }
 
-        private void OnInfraction( Infraction.InfractionEventData obj )
+        private void OnInfraction( Infraction.InfractionEventData infraction )
         {
-            if ( obj.Id == Infraction.InfractionId.SecurityBelt )
+            if ( infraction.Id == Infraction.InfractionId.SecurityBelt )
             {
                 PlayBeltAlarmSound();
             }
@@ -64,17 +64,17 @@ namespace TellaDor.Services.Audio.Managers
             infractionService.SubscribeAnyInfraction(OnInfraction);
         }
 
-        private void KeyStatus(DataBusObject obj)
+        private void KeyStatus(DataBusObject dataBusObject)
         {
             // A negative key value stops the alarm; -1 is also the starting value before any
             // update.
-            _keyState = (int) obj.Value;
+            _keyState = (int) dataBusObject.Value;
             if (_keyState < 0) StopBeltAlarmSound();
         }
 
-        private void BeltStatus(DataBusObject obj)
+        private void BeltStatus(DataBusObject dataBusObject)
         {
-            _beltState = (bool) obj.Value;
+            _beltState = (bool) dataBusObject.Value;
             // Only fastening stops the alarm; unfastening waits for the infraction to start it.
             if (_beltState) StopBeltAlarmSound();
         }
