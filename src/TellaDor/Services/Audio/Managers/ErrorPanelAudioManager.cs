@@ -49,14 +49,14 @@ namespace TellaDor.Services.Audio.Managers
 
             // Both flags reset per write, so only the breakdown in this write counts.
             _isFuelFailure = _isMotorFailure = false;
-            if (dataBusObject.Value is VehicleDynamics.Breakdown.Breakdown events)
+            if (dataBusObject.Value is VehicleDynamics.Breakdown.Breakdown breakdown)
             {
-                bool isBroken = events.IsBrokenDown;
-                if (events.Id == Id.EngineFailure)
+                bool isBroken = breakdown.IsBrokenDown;
+                if (breakdown.Id == Id.EngineFailure)
                 {
                     _isMotorFailure = isBroken;
                 }
-                else if (events.Id == Id.NoFuel)
+                else if (breakdown.Id == Id.NoFuel)
                 {
                     _isFuelFailure = isBroken;
                 }

@@ -42,8 +42,8 @@ namespace TellaDor.Services.Audio.Managers
             float speed = _vehicleService.MainVehicle.Dynamics.VehicleRigidbody.SpeedInKilometersPerHour();
 
             // Speed is scaled to 0..1 over 0..3 km/h, so 1.5 km/h gives 0.5.
-            var val = MathUtils.Scale(Mathf.Abs(speed), 0, 3f, 0, 1);
-            SetValue(AudioConstants.Parameters.Velocity, val);
+            var velocity = MathUtils.Scale(Mathf.Abs(speed), 0, 3f, 0, 1);
+            SetValue(AudioConstants.Parameters.Velocity, velocity);
 
             // The loop needs both turning tracks and a running engine, so stopping the engine ends
             // it even while coasting.

@@ -24,8 +24,8 @@ namespace TellaDor.Services.Audio.Managers
             float speed = _vehicleService.MainVehicle.Dynamics.VehicleRigidbody.SpeedInKilometersPerHour();
 
             // Speed is mapped over 0..150 km/h, so 75 km/h gives 0.5.
-            var val = MathUtils.Scale(Mathf.Abs(speed), 0, 150f, 0, 1);
-            SetValue(AudioConstants.Parameters.Velocity, val);
+            var velocity = MathUtils.Scale(Mathf.Abs(speed), 0, 150f, 0, 1);
+            SetValue(AudioConstants.Parameters.Velocity, velocity);
             // Rolling starts above 0.5 km/h in either direction.
             if (Mathf.Abs(speed) > 0.5f)
             {

@@ -23,7 +23,7 @@ namespace TellaDor.Services.Audio.Managers
         [Inject] private IVehicleService vehicleService;
         
         private IVehicle vehicle;
-        private VehiclePhysics.VehicleBase v; 
+        private VehiclePhysics.VehicleBase vehicleBase; 
 
         private PlayingAudioId movementAudio = null;
         private float maxR; 
@@ -32,7 +32,7 @@ namespace TellaDor.Services.Audio.Managers
         {
             // Needs Dynamics to be a Vehicle at init; the cast yields null otherwise and the
             // access throws.
-            v = (vehicleService.MainVehicle.Dynamics as Vehicle).VehicleBase;
+            vehicleBase = (vehicleService.MainVehicle.Dynamics as Vehicle).VehicleBase;
             vehicle = vehicleService.MainVehicle.Dynamics;
             if (type == VehicleMovementType.Bus)
                 movementAudio = PlayEvent(AudioConstants.Event.Movement_Bus, vehicleService.MainVehicle.Model3D);
@@ -44,11 +44,11 @@ namespace TellaDor.Services.Audio.Managers
 
         protected override void UpdateManager()
         {
-            if (ObjectUtil.IsNull(v))
+            if (ObjectUtil.IsNull(vehicleBase))
                 return;
 
             //Pitch rotation
-            float zAngle = v.transform.rotation.eulerAngles.z; 
+            float zAngle = vehicleBase.transform.rotation.eulerAngles.z; 
             // Euler angles come in 0..360; this maps them to -180..180, so 350 becomes -10.
             if (zAngle > 180) { 
                zAngle -= 360; 
@@ -56,7 +56,7 @@ namespace TellaDor.Services.Audio.Managers
             float Rz = zAngle;
             if (Rz < 0) Rz *= -1; 
             //Roll rotation
-            float xAngle = v.transform.rotation.eulerAngles.x; 
+            float xAngle = vehicleBase.transform.rotation.eulerAngles.x; 
             if (xAngle > 180) { 
                xAngle -= 360; 
             }
