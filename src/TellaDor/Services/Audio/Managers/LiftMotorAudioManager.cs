@@ -46,9 +46,9 @@ namespace TellaDor.Services.Audio.Managers
 
             if (engine.IsWorking())
             {
-                // Start sounds play only on the frame that leaves Off, and Status 0 is accepted as
+                // Start sounds play only on the frame that leaves Off, and Status Off is accepted as
                 // well as Ignite.
-                if (lastState == IgnitionState.Off && (ignitionController.Status == 0 || ignitionController.Status == IgnitionState.Ignite))
+                if (lastState == IgnitionState.Off && (ignitionController.Status == IgnitionState.Off || ignitionController.Status == IgnitionState.Ignite))
                 {
                     if (ObjectUtil.IsNull(IgnitionIn))
                         IgnitionIn = PlayEvent(AudioConstants.Event.Motor_In, vehicleService.MainVehicle.Model3D);
