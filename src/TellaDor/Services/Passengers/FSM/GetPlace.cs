@@ -73,16 +73,16 @@ namespace TellaDor.Services.Passengers.FSM
 			PlaceManager placeReservation = placeManager.Value as PlaceManager;
 			Transform passengerTransform = (origin.Value as Component).transform;
 			// The passenger's world position is used as the query point, not an offset.
-			Vector3 difference = passengerTransform.position;
+			Vector3 originPosition = passengerTransform.position;
 			
 			switch (option)
 			{
 				// option is hidden and set by the inspector: 0 asks for the better place, 1 for
 				// the closest one.
 				case 0:
-					return placeReservation.GetBetterPlace(difference);
+					return placeReservation.GetBetterPlace(originPosition);
 				case 1:
-					return placeReservation.GetClosestPlace(difference);
+					return placeReservation.GetClosestPlace(originPosition);
 				
 				default:
 					// Any other option value throws, so the state fails when it enters.

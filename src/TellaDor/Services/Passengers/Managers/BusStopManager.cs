@@ -56,19 +56,19 @@ namespace TellaDor.Services.Passengers.Managers
 
 		void CheckBusStopPassengers()
 		{
-			foreach (PassengersDescriptor t in _busStops)
+			foreach (PassengersDescriptor busStop in _busStops)
 			{
 				// Only logs the problem; the stop stays in the list.
-				if(t.boardPassengers.Count < 1) Debug.LogError("Bus stop with undefined positions for board passengers");
-				if(t.unboardPassengers.Count < 1) Debug.LogError("Bus stop with undefined positions for unboard passengers");
+				if(busStop.boardPassengers.Count < 1) Debug.LogError("Bus stop with undefined positions for board passengers");
+				if(busStop.unboardPassengers.Count < 1) Debug.LogError("Bus stop with undefined positions for unboard passengers");
 			}
 		}
 
 		void DestroyPassengers()
 		{
-			foreach (PassengersDescriptor t in _busStops)
+			foreach (PassengersDescriptor busStop in _busStops)
 			{
-				foreach (PlaceDescriptor place in t.boardPassengers)
+				foreach (PlaceDescriptor place in busStop.boardPassengers)
 					if (place.transform.childCount > 0)
 						_passengerFactoryService.DestroyPassenger(place.transform.GetChild(0).GetComponentInChildren<PassengerDescriptor>());
 			}
