@@ -111,8 +111,7 @@ namespace TellaDor.Services.Replay
 		/// </summary>
 		public static Type GetPlayerForRecorder(RecorderID recorder)
 		{
-			var player = idToPlayer[recorder];
-			return player;
+			return idToPlayer[recorder];
 		}
 	}
 }

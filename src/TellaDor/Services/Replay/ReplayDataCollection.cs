@@ -76,10 +76,9 @@ namespace TellaDor.Services.Replay
 
         public void GetCurrentAndNext(int time, out T current, out T next)
         {
-            var timeIndex = time;
             // Clamps against the timeline length.
             var nextIndex = time + 1 >= timeLine.Count ? time : time + 1;
-            current = timeLine[timeIndex];
+            current = timeLine[time];
             next = timeLine[nextIndex];
         }
 

@@ -162,8 +162,7 @@ namespace TellaDor.Services.Replay
 
 		private ReplayVersion ReadVersion()
 		{
-			var intVersion = Reader.ReadInt32();
-			return (ReplayVersion)intVersion;
+			return (ReplayVersion)Reader.ReadInt32();
 		}
 
 		/// <summary>
@@ -201,7 +200,7 @@ namespace TellaDor.Services.Replay
 			{
 				var key = Reader.ReadString();
 				var value = Reader.ReadString();
-				extraInfo[key] = (string)value;
+				extraInfo[key] = value;
 			}
 			return new ReplayExercise(config, extraInfo);
 		}

@@ -100,8 +100,7 @@ namespace TellaDor.Services.Replay.DataTypes
                 interpolationStatus.Add(Mathf.Lerp(first.Status[i], second.Status[i], time));
             }
 
-            var result = new ReplayMultipleFloatData(interpolationStatus);
-            return result;
+            return new ReplayMultipleFloatData(interpolationStatus);
         }
 
         /// <summary>
