@@ -103,14 +103,14 @@ namespace TellaDor.Services.Replay
 						collectionSelected = collectionOrder[++collectionIndex];
 				}
 
-				var frame = collectionOrder[collectionIndex - 1 > -1 ? collectionIndex - 1 : 0];
-				var value = collectionOrder[collectionIndex];
+				var earlierFrame = collectionOrder[collectionIndex - 1 > -1 ? collectionIndex - 1 : 0];
+				var laterFrame = collectionOrder[collectionIndex];
 
 				// Example: with samples at 10 and 20, frame 15 scales to 0.5.
-				var amount = MathUtils.Scale(i, frame, value, 0, 1);
+				var amount = MathUtils.Scale(i, earlierFrame, laterFrame, 0, 1);
 
 				// The last argument is the frame gap between the two samples.
-				timeLine.Add(collectionValue.Interpolate(collectionValue, loadCollection[collectionSelected], amount, collectionSelected - frame) as T);
+				timeLine.Add(collectionValue.Interpolate(collectionValue, loadCollection[collectionSelected], amount, collectionSelected - earlierFrame) as T);
 			}
 			
 		}

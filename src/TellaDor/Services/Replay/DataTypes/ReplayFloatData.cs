@@ -34,9 +34,9 @@ namespace TellaDor.Services.Replay.DataTypes
 
         public override bool Equals(object obj)
         {
-            var geometryData = obj as ReplayFloatData;
+            var data = obj as ReplayFloatData;
             // Compared through MathUtils.AreEquals rather than ==.
-            return MathUtils.AreEquals(geometryData.Value, Value);
+            return MathUtils.AreEquals(data.Value, Value);
         }
 
         public override int GetHashCode()

@@ -23,14 +23,14 @@ namespace TellaDor.Services.Replay.DataTypes
         /// <summary>
         /// Copies every field from another infraction frame.
         /// </summary>
-        public ReplayInfractionData(ReplayInfractionData ReplayInfractionData)
+        public ReplayInfractionData(ReplayInfractionData replayInfractionData)
         {
-            Id = ReplayInfractionData.Id;
-            Category = ReplayInfractionData.Category;
-            Count = ReplayInfractionData.Count;
-            LocutionKey = ReplayInfractionData.LocutionKey;
-            Time = ReplayInfractionData.Time;
-            Points = ReplayInfractionData.Points;
+            Id = replayInfractionData.Id;
+            Category = replayInfractionData.Category;
+            Count = replayInfractionData.Count;
+            LocutionKey = replayInfractionData.LocutionKey;
+            Time = replayInfractionData.Time;
+            Points = replayInfractionData.Points;
         }
 
         public ReplayInfractionData(InfractionEventData eventData)
@@ -80,15 +80,15 @@ namespace TellaDor.Services.Replay.DataTypes
 
         public override bool Equals(object obj)
         {
-            var Data = obj as ReplayInfractionData;
-            if (Data.Id != Id) return false;
-            if (Data.Category != Category) return false;
-            if (Data.Count != Count) return false;
-            if (Data.LocutionKey != LocutionKey) return false;
+            var data = obj as ReplayInfractionData;
+            if (data.Id != Id) return false;
+            if (data.Category != Category) return false;
+            if (data.Count != Count) return false;
+            if (data.LocutionKey != LocutionKey) return false;
             // Time is compared exactly here, so a frame built from an event and the same frame
             // read back can differ by the dropped fraction.
-            if (Data.Time != Time) return false;
-            if (Data.Points != Points) return false;
+            if (data.Time != Time) return false;
+            if (data.Points != Points) return false;
             return true;
         }
 

@@ -25,10 +25,10 @@ namespace TellaDor.Services.Replay.DataTypes
         /// <summary>
         /// Captures both scores from the live infraction points data.
         /// </summary>
-        public ReplayInfractionPointsData(InfractionPointsData infractionEventData)
+        public ReplayInfractionPointsData(InfractionPointsData infractionPointsData)
         {
-            CurrentSecurityPoints = infractionEventData.CurrentSecurityPoints;
-            CurrentEfficiencyPoints = infractionEventData.CurrentEfficiencyPoints;
+            CurrentSecurityPoints = infractionPointsData.CurrentSecurityPoints;
+            CurrentEfficiencyPoints = infractionPointsData.CurrentEfficiencyPoints;
         }
 
         public ReplayInfractionPointsData(int currentSecurityPoints, int currentEfficiencyPoints)

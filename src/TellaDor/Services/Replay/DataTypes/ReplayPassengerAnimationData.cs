@@ -40,11 +40,11 @@ namespace TellaDor.Services.Replay.DataTypes
         /// </summary>
         public override ReplayBaseData Interpolate(ReplayBaseData baseData, ReplayBaseData nextData, float ratio, int frameDistance)
         {
-            var animationStatusA = baseData as ReplayPassengerAnimationData;
+            var first = baseData as ReplayPassengerAnimationData;
             float max = Time.fixedDeltaTime * frameDistance;
-            float normalizedTime = max * ratio;
+            float fixedTime = max * ratio;
 
-            return new ReplayPassengerAnimationData(animationStatusA.fullPathHash, normalizedTime);
+            return new ReplayPassengerAnimationData(first.fullPathHash, fixedTime);
         }
 
      

@@ -50,9 +50,9 @@ namespace TellaDor.Services.Replay.DataTypes
 
         public override bool Equals(object obj)
         {
-            var traffic = obj as ReplayRotationData;
+            var data = obj as ReplayRotationData;
             // Unity's quaternion == compares by dot product with a tolerance, not exactly.
-            if (traffic.Rotation != Rotation) return false;
+            if (data.Rotation != Rotation) return false;
             return true;
         }
 

@@ -142,10 +142,10 @@ namespace TellaDor.Services.Replay.DataTypes
 
             // Both inputs must be ReplayTransformData. Otherwise the casts give null and the next
             // line throws.
-            var fastForwardone = baseData as ReplayTransformData;
-            var fastForwardtwo = nextData as ReplayTransformData;
-            var pos = LerpPosition(fastForwardone.Position, fastForwardtwo.Position, currentTime);
-            var rot = MathUtils.LerpRotation(fastForwardone.Rotation, fastForwardtwo.Rotation, currentTime);
+            var first = baseData as ReplayTransformData;
+            var second = nextData as ReplayTransformData;
+            var pos = LerpPosition(first.Position, second.Position, currentTime);
+            var rot = MathUtils.LerpRotation(first.Rotation, second.Rotation, currentTime);
             return new ReplayTransformData(pos, rot);
         }
 
@@ -316,14 +316,14 @@ namespace TellaDor.Services.Replay.DataTypes
         public override ReplayBaseData Interpolate(ReplayBaseData baseData, ReplayBaseData nextData, float time, int frameDistance)
         {
             var transforms = new List<ReplayTransformData>();
-            var replayOne = baseData as ReplayMultipleTransformData;
-            var replayTwo = nextData as ReplayMultipleTransformData;
+            var first = baseData as ReplayMultipleTransformData;
+            var second = nextData as ReplayMultipleTransformData;
 
-            // Loops over replayOne's count, so replayTwo needs at least as many entries. Each
+            // Loops over first's count, so second needs at least as many entries. Each
             // entry decides on its own whether to blend or hold.
-            for (int i = 0; i < replayOne.length; i++)
+            for (int i = 0; i < first.length; i++)
             {
-                transforms.Add(replayOne.Transforms[i].Interpolate(replayOne.Transforms[i], replayTwo.Transforms[i], time, frameDistance) as ReplayTransformData);
+                transforms.Add(first.Transforms[i].Interpolate(first.Transforms[i], second.Transforms[i], time, frameDistance) as ReplayTransformData);
             }
 
             // This instance comes from the parameterless constructor, so its length stays 0 even
