@@ -119,7 +119,7 @@ namespace TellaDor.Services.Replay
                 }
             }
             // A short -2 ends this object's block.
-            writer.Write((short)-2);
+            writer.Write((short)RecorderID.END_GAMEOBJECT);
         }
 
         private void Close()
