@@ -73,16 +73,16 @@ namespace TellaDor.Services.Replay.DataTypes
 
         public override bool Equals(object obj)
         {
-            var status = obj as ReplayMultipleArrayIntData;
-            if (ObjectUtil.IsNull(status)) return false;
+            var data = obj as ReplayMultipleArrayIntData;
+            if (ObjectUtil.IsNull(data)) return false;
             // Only the row count is checked; a shorter row on the other side makes the index
             // throw.
-            if (status.length != length) return false;
+            if (data.length != length) return false;
             for (int i = 0; i < length; i++)
             {
                 for (int j = 0; j < lengths[i]; j++)
                 {
-                    if (!status.Status[i][j].Equals(Status[i][j])) return false;
+                    if (!data.Status[i][j].Equals(Status[i][j])) return false;
                 }
             }
 

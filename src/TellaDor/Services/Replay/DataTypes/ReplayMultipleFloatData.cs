@@ -68,12 +68,12 @@ namespace TellaDor.Services.Replay.DataTypes
 
         public override bool Equals(object obj)
         {
-            var status = obj as ReplayMultipleFloatData;
-            if (ObjectUtil.IsNull(status)) return false;
-            if (status.length != length) return false;
+            var data = obj as ReplayMultipleFloatData;
+            if (ObjectUtil.IsNull(data)) return false;
+            if (data.length != length) return false;
             for (int i = 0; i < length; i++)
             {
-                if (!MathUtils.AreEquals(status.Status[i], Status[i]))  return false;
+                if (!MathUtils.AreEquals(data.Status[i], Status[i]))  return false;
             }
 
             return true;

@@ -67,12 +67,12 @@ namespace TellaDor.Services.Replay.DataTypes
 
         public override bool Equals(object obj)
         {
-            var status = obj as ReplayMultipleIntData;
-            if (ObjectUtil.IsNull(status)) return false;
-            if (status.length != length) return false;
+            var data = obj as ReplayMultipleIntData;
+            if (ObjectUtil.IsNull(data)) return false;
+            if (data.length != length) return false;
             for (int i = 0; i < length; i++)
             {
-                if (!status.Status[i].Equals(Status[i])) return false;
+                if (!data.Status[i].Equals(Status[i])) return false;
             }
 
             return true;
