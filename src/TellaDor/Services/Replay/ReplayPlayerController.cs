@@ -27,22 +27,22 @@ namespace TellaDor.Services.Replay
 
         private void RemovePhysics()
         {
-            var temp = new List<Component>();
-            temp.AddRange(ReplayUtils.DestroyComponents(ReplayGo.GetComponents<ConfigurableJoint>().ToList<Component>()));
-            temp.AddRange(ReplayUtils.DestroyComponents(ReplayGo.GetComponents<Rigidbody>().ToList<Component>()));
-            temp.AddRange(ReplayUtils.DestroyComponents(ReplayGo.GetComponentsInChildren<Rigidbody>().ToList<Component>()));
-            temp.AddRange(ReplayUtils.DestroyComponents(ReplayGo.GetComponents<Collider>().ToList<Component>()));
-            temp.AddRange(ReplayUtils.DestroyComponents(ReplayGo.GetComponentsInChildren<Collider>(true).ToList<Component>()));
+            var kept = new List<Component>();
+            kept.AddRange(ReplayUtils.DestroyComponents(ReplayGo.GetComponents<ConfigurableJoint>().ToList<Component>()));
+            kept.AddRange(ReplayUtils.DestroyComponents(ReplayGo.GetComponents<Rigidbody>().ToList<Component>()));
+            kept.AddRange(ReplayUtils.DestroyComponents(ReplayGo.GetComponentsInChildren<Rigidbody>().ToList<Component>()));
+            kept.AddRange(ReplayUtils.DestroyComponents(ReplayGo.GetComponents<Collider>().ToList<Component>()));
+            kept.AddRange(ReplayUtils.DestroyComponents(ReplayGo.GetComponentsInChildren<Collider>(true).ToList<Component>()));
 
             // Runs a second pass over what the first pass returned from DestroyComponents.
-            ReplayUtils.DestroyComponents(temp);
+            ReplayUtils.DestroyComponents(kept);
         }
 
         private void RemoveNet()
         {
-            var temp = new List<Component>();
-            temp.AddRange(ReplayUtils.DestroyComponents(ReplayGo.GetComponents<AttachToVehicleGraphicSync>().ToList<Component>()));
-            ReplayUtils.DestroyComponents(temp);
+            var kept = new List<Component>();
+            kept.AddRange(ReplayUtils.DestroyComponents(ReplayGo.GetComponents<AttachToVehicleGraphicSync>().ToList<Component>()));
+            ReplayUtils.DestroyComponents(kept);
         }
 
         private void LoadGameObject(BinaryReader file, DiContainer container, int lastIndex)
