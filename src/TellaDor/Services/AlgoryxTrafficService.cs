@@ -76,9 +76,9 @@ namespace TellaDor.Services
                 string          scennn = scenery;
                 // First throws if no listed value matches the scenario string, so every scenario
                 // passed in must exist in the parameter database.
-                ExerciseParamValue i      = _configuration.OriginalSimParametersDB.GetParamByID("SCENARIO").Values.First(x => x.Value.Equals(scennn));
-                bool            ht = i.HasTraffic.Equals("1");
-                if (!ht)
+                ExerciseParamValue scenarioValue      = _configuration.OriginalSimParametersDB.GetParamByID("SCENARIO").Values.First(x => x.Value.Equals(scennn));
+                bool            hasTraffic = scenarioValue.HasTraffic.Equals("1");
+                if (!hasTraffic)
                 {
                     IsServiceReady = true;
                     OnServiceReady?.Invoke(this);
@@ -356,23 +356,23 @@ namespace TellaDor.Services
 
         private void AddChildBoundsColliderAGX(GameObject physicGameObject, bool isTrigger, GameObject holder)
         {
-            AGXUnity.Collide.Box[] componentsInChildren = physicGameObject.GetComponentsInChildren<AGXUnity.Collide.Box>();
+            AGXUnity.Collide.Box[] boxes = physicGameObject.GetComponentsInChildren<AGXUnity.Collide.Box>();
             // The bounds start as a zero-size box at the object's position, so that point is
             // always included, even when there are no boxes.
-            Bounds bounds1 = new Bounds(Vector3.zero, Vector3.zero);
-            bounds1.center = physicGameObject.transform.position;
-            bounds1.size = Vector3.zero;
-            foreach (AGXUnity.Collide.Box box in componentsInChildren)
+            Bounds bounds = new Bounds(Vector3.zero, Vector3.zero);
+            bounds.center = physicGameObject.transform.position;
+            bounds.size = Vector3.zero;
+            foreach (AGXUnity.Collide.Box box in boxes)
             {
                 // Sensor boxes are left out. A box's full size is twice its HalfExtents, so
                 // HalfExtents (1, 0.5, 2) gives a size of (2, 1, 4).
-                if (!box.IsSensor) bounds1.Encapsulate(new Bounds(box.gameObject.transform.position, box.HalfExtents * 2));
+                if (!box.IsSensor) bounds.Encapsulate(new Bounds(box.gameObject.transform.position, box.HalfExtents * 2));
             }
 
             BoxCollider boxCollider = holder.AddComponent<BoxCollider>();
             // The center is converted to the local space of the holder, which carries the collider.
-            boxCollider.center = holder.transform.InverseTransformPoint(bounds1.center);
-            boxCollider.size = bounds1.size;
+            boxCollider.center = holder.transform.InverseTransformPoint(bounds.center);
+            boxCollider.size = bounds.size;
             boxCollider.isTrigger = isTrigger;
         }
 
@@ -396,10 +396,10 @@ namespace TellaDor.Services
             if(_contextService.OriginalExerciseParameteres.TryGetValue("SCENARIO", out scenario))
             {
                 string                   scennn = scenario;
-                ExerciseParamValue ht = _configuration.OriginalSimParametersDB.GetParamByID("SCENARIO").Values.First(x => x.Value.Equals(scennn));
+                ExerciseParamValue scenarioValue = _configuration.OriginalSimParametersDB.GetParamByID("SCENARIO").Values.First(x => x.Value.Equals(scennn));
                 
                 if (_trafficSpawner != null)
-                    _trafficSpawner.Amount = ht.HasTraffic.Equals("1") ? Mathf.RoundToInt(_trafficSpawner.totalAmountOfCars * Mathf.Clamp(intensity, 0f, 1f)) : 0;
+                    _trafficSpawner.Amount = scenarioValue.HasTraffic.Equals("1") ? Mathf.RoundToInt(_trafficSpawner.totalAmountOfCars * Mathf.Clamp(intensity, 0f, 1f)) : 0;
 
                 if (intensity < 0.1f)
                     ClearTraffic();

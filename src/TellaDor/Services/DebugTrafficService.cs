@@ -55,8 +55,8 @@ namespace TellaDor.Services
         {
             // FindObjectsOfType gives no ordering guarantee, so with several spawners in the scene
             // any one of them may be taken. With none, _trafficSpawner keeps its previous value.
-            JALTALORTrafficSpawner[] objectsOfType = FindObjectsOfType<JALTALORTrafficSpawner>();
-            JALTALORTrafficSpawner[] array = objectsOfType;
+            JALTALORTrafficSpawner[] spawners = FindObjectsOfType<JALTALORTrafficSpawner>();
+            JALTALORTrafficSpawner[] array = spawners;
 
             foreach (JALTALORTrafficSpawner jaltalorTrafficSpawner in array)
             {
@@ -349,12 +349,12 @@ namespace TellaDor.Services
         private float CalculateVehicleLength()
         {
             Vector3 userCarPosition = _vehicleService.MainVehicle.Dynamics.VehicleTransform.Position;
-            Vector3 lastVehiclePosiotion = _lastVehicleQuery.VehicleTransform.Position;
+            Vector3 lastVehiclePosition = _lastVehicleQuery.VehicleTransform.Position;
 
             // This is the straight-line distance between the main vehicle and the last vehicle's
             // positions, not a measured body length. With the main vehicle at (0,0,0) and the last
             // at (0,0,-12), it returns 12.
-            float magnitude = (userCarPosition - lastVehiclePosiotion).magnitude;
+            float magnitude = (userCarPosition - lastVehiclePosition).magnitude;
 
             return magnitude;
         }
@@ -474,10 +474,10 @@ namespace TellaDor.Services
 
             for (int i = 0; i < _vehicleService.Trailers.Length; i++)
             {
-                var encapsuleCollider2 = _encapsuleColliderFactory.Create();
-                encapsuleCollider2.gameObject.transform.position = Vector3.zero;
-                encapsuleCollider2.gameObject.transform.rotation = Quaternion.identity;
-                _vehicleService.Trailers[i].AddChild(encapsuleCollider2.transform);
+                var trailerCollider = _encapsuleColliderFactory.Create();
+                trailerCollider.gameObject.transform.position = Vector3.zero;
+                trailerCollider.gameObject.transform.rotation = Quaternion.identity;
+                _vehicleService.Trailers[i].AddChild(trailerCollider.transform);
                 
                 var pegasusVehicleController = _vehicleService.Trailers[i].GetComponentInVehicle<VehiclePhysics.VPVehicleController>();
 
@@ -485,9 +485,9 @@ namespace TellaDor.Services
                 // The same identity-rotation step as for the main vehicle, repeated for each
                 // trailer.
                 pegasusVehicleController.transform.rotation = Quaternion.identity;
-                encapsuleCollider2.AddChildBoundsCollider(pegasusVehicleController.gameObject, true);
+                trailerCollider.AddChildBoundsCollider(pegasusVehicleController.gameObject, true);
                 pegasusVehicleController.transform.rotation = rotation;
-                encapsuleCollider2.gameObject.transform.rotation = pegasusVehicleController.transform.rotation;
+                trailerCollider.gameObject.transform.rotation = pegasusVehicleController.transform.rotation;
             }
 
             _trafficSpawner.gameObject.transform.position = Vector3.zero;
@@ -787,12 +787,12 @@ namespace TellaDor.Services
         public float GetUserLaneSpeed()
         {
             float Result;
-            var me = _playerFinder.laneFound;
+            var userLane = _playerFinder.laneFound;
 
             if (_trafficNetworkManager == null || _trafficNetworkManager.lanes == null)
                 return Single.PositiveInfinity;
 
-            if (me < 0 || me > _trafficNetworkManager.lanes.Length)
+            if (userLane < 0 || userLane > _trafficNetworkManager.lanes.Length)
                 Result = Single.PositiveInfinity;
             else
             {
@@ -800,8 +800,8 @@ namespace TellaDor.Services
                 // flag. Otherwise, or when no lane data exists, the result is PositiveInfinity,
                 // meaning no limit.
                 if (_trafficNetworkManager.lanes != null &&
-                    ((_trafficNetworkManager.lanes[me].vehicleType & TSLaneInfo.VehicleType.StandardCar) <= 0))
-                    Result = _trafficNetworkManager.lanes[me].maxSpeed;
+                    ((_trafficNetworkManager.lanes[userLane].vehicleType & TSLaneInfo.VehicleType.StandardCar) <= 0))
+                    Result = _trafficNetworkManager.lanes[userLane].maxSpeed;
                 else
                     Result = Single.PositiveInfinity;
             }

@@ -13,6 +13,6 @@ namespace TellaDor.Services
         void ChangeCameraMode(TmCameraModes cameraMode);
         void ToggleCameraLayer(string layer);
         void ToggleVegetation();
-        void UpdateCameraPosition(Vector3 vector3);
+        void UpdateCameraPosition(Vector3 position);
     }
 }

@@ -603,9 +603,9 @@ namespace TellaDor.Services
             /// Environment updates change only the intensity; the direction given there is ignored
             /// and the current one kept.
             /// </summary>
-            private void OnWindConfiguration(EnvironmentParams.TIntensity value, EnvironmentParams.TDirection value1)
+            private void OnWindConfiguration(EnvironmentParams.TIntensity windIntensity, EnvironmentParams.TDirection windDirection)
             {
-                intensity = intensityDict[value];
+                intensity = intensityDict[windIntensity];
                 SetVelocity();
             }
 

@@ -142,8 +142,8 @@ namespace TellaDor.Services
 		private void ApplyLight(int trafficLightId, TSTrafficLight.LightType lightOn, int timer, int rotX)
 		{		
 			// If no light has this id, FirstOrDefault returns null and the next line throws.
-			var id = _trafficLightList.FirstOrDefault(tl => tl._id == trafficLightId);
-			id.SetTrafficLightOn(lightOn, timer, rotX);
+			var trafficLight = _trafficLightList.FirstOrDefault(tl => tl._id == trafficLightId);
+			trafficLight.SetTrafficLightOn(lightOn, timer, rotX);
 		}
 		#endregion
 

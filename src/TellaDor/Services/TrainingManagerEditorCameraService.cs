@@ -250,10 +250,10 @@ namespace TellaDor.Services
             isCameraAdded = !isCameraAdded;
         }
 
-        public void UpdateCameraPosition(Vector3 vector3)
+        public void UpdateCameraPosition(Vector3 position)
         {
             // Throws if called before InitializeInScene has created the camera.
-            _mainCamera.transform.position = vector3;
+            _mainCamera.transform.position = position;
         }
 
         public void OnBreathalyerLevel(BreathalyzerLevel level)

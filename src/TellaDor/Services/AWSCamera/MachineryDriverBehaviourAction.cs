@@ -48,11 +48,11 @@ namespace TellaDor.Services.AWSCamera
 
 				if (excavator != null) {
 				// The target sits 1 unit below the bucket axis on its local Y.
-				GameObject o = new GameObject ("CameraTarget");
-				o.transform.SetParent (excavator.bucketAxis);
-				o.transform.ResetLocalTransform ();
-				o.transform.localPosition = new Vector3(0f, -1f, 0f);
-				target = o.transform;
+				GameObject cameraTarget = new GameObject ("CameraTarget");
+				cameraTarget.transform.SetParent (excavator.bucketAxis);
+				cameraTarget.transform.ResetLocalTransform ();
+				cameraTarget.transform.localPosition = new Vector3(0f, -1f, 0f);
+				target = cameraTarget.transform;
 				input = inputService;
 			}
 
@@ -60,11 +60,11 @@ namespace TellaDor.Services.AWSCamera
 				// target.
 				if (loader != null)
 				{
-					GameObject o = new GameObject("CameraTarget");
-					o.transform.SetParent(loader.rearBucketAxis);
-					o.transform.ResetLocalTransform();
-					o.transform.localPosition = new Vector3(0f, -1f, 0f);
-					target = o.transform;
+					GameObject cameraTarget = new GameObject("CameraTarget");
+					cameraTarget.transform.SetParent(loader.rearBucketAxis);
+					cameraTarget.transform.ResetLocalTransform();
+					cameraTarget.transform.localPosition = new Vector3(0f, -1f, 0f);
+					target = cameraTarget.transform;
 					input = inputService;
 				}
 

@@ -38,9 +38,9 @@ namespace TellaDor.Services.EnvironmentService
         /// The argument is true when there is a ceiling; lightning is the inverse, and the state is
         /// remembered for the next preset passed to CheckCeiling.
         /// </summary>
-        public void OnCeilingChanged(bool b)
+        public void OnCeilingChanged(bool hasCeiling)
         {
-            _isLightningStorm = !b;
+            _isLightningStorm = !hasCeiling;
             if (_lastPreset)
                 _lastPreset.isLightningStorm = _isLightningStorm;
         }

@@ -96,9 +96,9 @@ namespace TellaDor.Services.Orchestrator.Plugins.AlgorixPlugin
             if (!_simulatorMode.IsSimulationMode())
             {
                 // It is important to disable the agx simulation when starting in setup mode
-                Simulation temp = AGXSimulation.GetInitialized<Simulation>();
-                temp.AutoSteppingMode = Simulation.AutoSteppingModes.Disabled;
-                temp.ShowGuiOnError = false;
+                Simulation simulation = AGXSimulation.GetInitialized<Simulation>();
+                simulation.AutoSteppingMode = Simulation.AutoSteppingModes.Disabled;
+                simulation.ShowGuiOnError = false;
             }
             OnPluginInitialized?.Invoke(this);
         }
