@@ -34,8 +34,7 @@ namespace TellaDor.Factories
 				cache[type] = t;
 			}
 
-			T obj = (T) Container.Instantiate(t);
-			return obj;
+			return (T) Container.Instantiate(t);
 		}
 
 		/// <summary>

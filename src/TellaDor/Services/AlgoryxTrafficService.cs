@@ -73,10 +73,9 @@ namespace TellaDor.Services
             // spawner. If no SCENARIO parameter exists, traffic is built as normal.
             if(_contextService.OriginalExerciseParameteres.TryGetValue("SCENARIO", out scenery))
             {
-                string          scennn = scenery;
                 // First throws if no listed value matches the scenario string, so every scenario
                 // passed in must exist in the parameter database.
-                ExerciseParamValue scenarioValue      = _configuration.OriginalSimParametersDB.GetParamByID("SCENARIO").Values.First(x => x.Value.Equals(scennn));
+                ExerciseParamValue scenarioValue      = _configuration.OriginalSimParametersDB.GetParamByID("SCENARIO").Values.First(x => x.Value.Equals(scenery));
                 bool            hasTraffic = scenarioValue.HasTraffic.Equals("1");
                 if (!hasTraffic)
                 {
@@ -395,8 +394,7 @@ namespace TellaDor.Services
             string scenario;
             if(_contextService.OriginalExerciseParameteres.TryGetValue("SCENARIO", out scenario))
             {
-                string                   scennn = scenario;
-                ExerciseParamValue scenarioValue = _configuration.OriginalSimParametersDB.GetParamByID("SCENARIO").Values.First(x => x.Value.Equals(scennn));
+                ExerciseParamValue scenarioValue = _configuration.OriginalSimParametersDB.GetParamByID("SCENARIO").Values.First(x => x.Value.Equals(scenario));
                 
                 if (_trafficSpawner != null)
                     _trafficSpawner.Amount = scenarioValue.HasTraffic.Equals("1") ? Mathf.RoundToInt(_trafficSpawner.totalAmountOfCars * Mathf.Clamp(intensity, 0f, 1f)) : 0;

@@ -56,9 +56,8 @@ namespace TellaDor.Services
             // FindObjectsOfType gives no ordering guarantee, so with several spawners in the scene
             // any one of them may be taken. With none, _trafficSpawner keeps its previous value.
             JALTALORTrafficSpawner[] spawners = FindObjectsOfType<JALTALORTrafficSpawner>();
-            JALTALORTrafficSpawner[] array = spawners;
 
-            foreach (JALTALORTrafficSpawner jaltalorTrafficSpawner in array)
+            foreach (JALTALORTrafficSpawner jaltalorTrafficSpawner in spawners)
             {
                 _trafficSpawner = jaltalorTrafficSpawner;
                 break;
@@ -354,9 +353,7 @@ namespace TellaDor.Services
             // This is the straight-line distance between the main vehicle and the last vehicle's
             // positions, not a measured body length. With the main vehicle at (0,0,0) and the last
             // at (0,0,-12), it returns 12.
-            float magnitude = (userCarPosition - lastVehiclePosition).magnitude;
-
-            return magnitude;
+            return (userCarPosition - lastVehiclePosition).magnitude;
         }
 
         private void OnCompletedVehicleSpawned()

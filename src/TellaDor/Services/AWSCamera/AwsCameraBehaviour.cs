@@ -57,8 +57,7 @@ namespace TellaDor.Services.AWSCamera
         /// </summary>
         public ICameraBehaviourData Copy()
         {
-            AbstractCameraBehaviourData copy = (AbstractCameraBehaviourData)MemberwiseClone();
-            return copy;
+            return (AbstractCameraBehaviourData)MemberwiseClone();
         }
 
         public override string ToString()

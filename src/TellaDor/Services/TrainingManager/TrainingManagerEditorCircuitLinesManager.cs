@@ -362,14 +362,12 @@ public partial class TrainingManagerEditorCircuitLinesManager : MonoBehaviour, I
         int counter = _lines.Where(route => route.EditionStatus).Count();
         // Returns null when zero or several lines are under edit, so callers cannot tell those two
         // cases apart.
-        var returnValue = counter == 1 ? _lines.Find(found => found.EditionStatus == true) : null;
-        return returnValue;
+        return counter == 1 ? _lines.Find(found => found.EditionStatus == true) : null;
     }
 
     public CircuitLineController GetLineFromLineId(int routeId)
     {
-        CircuitLineController value = _lines.Find(found => found.lineData.Id == routeId);
-        return value;
+        return _lines.Find(found => found.lineData.Id == routeId);
     }
 
     /// <summary>
@@ -378,8 +376,7 @@ public partial class TrainingManagerEditorCircuitLinesManager : MonoBehaviour, I
     /// <returns></returns>
     public CircuitLineController GetSelectedLine()
     {
-        var parentRoute = getLineFromSelectedNodeTransform();
-        return parentRoute;
+        return getLineFromSelectedNodeTransform();
     }
 
     /// <summary>
