@@ -235,7 +235,7 @@ namespace TellaDor.Services
     public SpawnPointDescriptor NextSpawnPoint()
     {
       // Cycles 1..N: with 3 zones, index 3 gives (3+1)%4 = 0, which is then raised to 1.
-      int newIndex = (int)((CurrentIndex+1) % (numSpawnZones + 1));
+      int newIndex = (CurrentIndex+1) % (numSpawnZones + 1);
       CurrentIndex = (int) MathUtils.KeepInRange(newIndex, 1, numSpawnZones);
       return CurrentSpawnPoint;
     }

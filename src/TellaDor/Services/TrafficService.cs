@@ -1018,7 +1018,7 @@ namespace TellaDor.Services
 			float time = frontDistance / vehicleMeterPerSecondSpeed;
 
 			// km/h × 10 / 36 equals km/h ÷ 3.6, which gives m/s.
-			float entityMeterPerSecondSpeed = ((float) crossingEntity.kmhSpeed * 10f) / 36f;
+			float entityMeterPerSecondSpeed = (crossingEntity.kmhSpeed * 10f) / 36f;
 
 			// This is the lateral distance the entity covers in the time the trainee needs to
 			// reach it, so both arrive together. Example: 45 m at 15 m/s is 3 s. At 5 km/h (1.39
@@ -1742,7 +1742,7 @@ namespace TellaDor.Services
 			float traveledD = 0.0f;
 			// Stops at point 1 and never steps back onto point 0. A lane with too little distance
 			// behind gives null, and the walk never crosses into a previous lane.
-			while ((double)traveledD < (double)distance)
+			while (traveledD < distance)
 			{
 				if (laneId < this._tsMainManager.lanes.Length && pointId > 1)
 				{
@@ -1833,7 +1833,7 @@ namespace TellaDor.Services
 			
 			Vector3 dir = Vector3.zero;
 			float traveledD = 0.0f;
-			while ((double) traveledD < (double) distance)
+			while (traveledD < distance)
 			{
 				if (laneId < this._tsMainManager.lanes.Length &&
 				    pointId < this._tsMainManager.lanes[laneId].points.Length - 1)
@@ -1886,7 +1886,7 @@ namespace TellaDor.Services
             position = null;
             rotation = null;
 
-            while ((double) traveledD < (double) distance)
+            while (traveledD < distance)
 			{
 				if (laneId < this._tsMainManager.lanes.Length && pointId > 1)
 				{
@@ -1914,7 +1914,7 @@ namespace TellaDor.Services
 			pointindex = null;
 			laneindex = null;
 
-			while ((double) traveledD < (double) distance)
+			while (traveledD < distance)
 			{
 				if (laneId < this._tsMainManager.lanes.Length && pointId > 1)
 				{
@@ -1949,7 +1949,7 @@ namespace TellaDor.Services
             float traveledDAfterSegment = 0f;
 			if (this._playerFinder.connectorFound != -1)
 				return;
-			while ((double) traveledD < (double) distance)
+			while (traveledD < distance)
 			{
 				if (laneId < this._tsMainManager.lanes.Length &&
 				    pointId < this._tsMainManager.lanes[laneId].points.Length - 1)

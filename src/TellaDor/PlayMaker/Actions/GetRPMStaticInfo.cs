@@ -49,10 +49,10 @@ namespace TellaDor.PlayMaker.Actions
 		/// </summary>
 		private void DoGetRPMInfo()
 		{
-            RPMRedZone.Value = (float)_vehicleService.StaticInfo.MotorVehicle.SerializedSettings.rpmSettings.OriginRedRange;
-			RPMYellowZone.Value = (float)_vehicleService.StaticInfo.MotorVehicle.SerializedSettings.rpmSettings.OriginOrangeRange;
+            RPMRedZone.Value = _vehicleService.StaticInfo.MotorVehicle.SerializedSettings.rpmSettings.OriginRedRange;
+			RPMYellowZone.Value = _vehicleService.StaticInfo.MotorVehicle.SerializedSettings.rpmSettings.OriginOrangeRange;
 			// The yellow zone reads the orange range value.
-			RPMGreenZone.Value = (float)_vehicleService.StaticInfo.MotorVehicle.SerializedSettings.rpmSettings.OriginGreenRange;;
+			RPMGreenZone.Value = _vehicleService.StaticInfo.MotorVehicle.SerializedSettings.rpmSettings.OriginGreenRange;;
 		}
 	}
 }

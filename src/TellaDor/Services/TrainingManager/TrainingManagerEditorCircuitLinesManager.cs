@@ -385,7 +385,7 @@ public partial class TrainingManagerEditorCircuitLinesManager : MonoBehaviour, I
     /// <returns></returns>
     public int GetLineIdFromSelectedNode()
     {
-        if ((UnityEngine.Object)_selectedNode == (UnityEngine.Object)null)
+        if (_selectedNode == null)
         {
             Debug.LogError("No node selected");
             return -1;
