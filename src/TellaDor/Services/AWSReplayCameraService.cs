@@ -201,10 +201,10 @@ namespace TellaDor.Services
 
 			// Both cameras share one pivot and are parented to it, so they start from the same
 			// driving viewpoint.
-			Pivot p = NextPivot (PIVOT_TYPE.DRIVING);
+			Pivot drivingPivot = NextPivot (PIVOT_TYPE.DRIVING);
 
-			ChangeBehaviour (mainCamera, CAMERA_BEHAVIOUR.PARENT, p.gameObject, p, PIVOT_TYPE.DRIVING);
-			ChangeBehaviour (poCamera, CAMERA_BEHAVIOUR.PARENT, p.gameObject, p, PIVOT_TYPE.DRIVING);
+			ChangeBehaviour (mainCamera, CAMERA_BEHAVIOUR.PARENT, drivingPivot.gameObject, drivingPivot, PIVOT_TYPE.DRIVING);
+			ChangeBehaviour (poCamera, CAMERA_BEHAVIOUR.PARENT, drivingPivot.gameObject, drivingPivot, PIVOT_TYPE.DRIVING);
 
 			// Instanced cameras are enabled only after the parent behaviour is applied, so they
 			// start at the pivot position.
@@ -239,15 +239,15 @@ namespace TellaDor.Services
 		{
 			// A single pivot is taken for both cameras, so PI and PO stay on the same viewpoint
 			// when both flags are set.
-			Pivot p = NextPivot (AWSCamera.PIVOT_TYPE.DRIVING);
+			Pivot drivingPivot = NextPivot (AWSCamera.PIVOT_TYPE.DRIVING);
 
 			SetDrivingCameraRenderMode (applyOnCamera);
 
 			if (ApplyOnContains(applyOnCamera, APPLY_ON_CAMERA.PI_CAMERA)) {				
-				ChangeBehaviour (mainCamera, CAMERA_BEHAVIOUR.PARENT, p.gameObject, p, AWSCamera.PIVOT_TYPE.DRIVING);
+				ChangeBehaviour (mainCamera, CAMERA_BEHAVIOUR.PARENT, drivingPivot.gameObject, drivingPivot, AWSCamera.PIVOT_TYPE.DRIVING);
 			}
 			if (ApplyOnContains(applyOnCamera, APPLY_ON_CAMERA.PO_CAMERA)) {				
-				ChangeBehaviour (poCamera, CAMERA_BEHAVIOUR.PARENT, p.gameObject, p, AWSCamera.PIVOT_TYPE.DRIVING);
+				ChangeBehaviour (poCamera, CAMERA_BEHAVIOUR.PARENT, drivingPivot.gameObject, drivingPivot, AWSCamera.PIVOT_TYPE.DRIVING);
 			}
 		}
 	}

@@ -146,9 +146,9 @@ namespace TellaDor.Services
 			
 			// On a single display the screens sit side by side in list order, e.g. 3 screens at
 			// index 1 give rect (0.333, 0, 0.333, 1).
-			var x = 1f/_screensConfiguration.screens.Count;
+			var viewportWidth = 1f/_screensConfiguration.screens.Count;
 			var index = _screensConfiguration.screens.IndexOf(_screensConfiguration.screens.First(scr => scr.screenPosition == position));
-			camera.rect = new Rect(x*index,0,x,1);
+			camera.rect = new Rect(viewportWidth*index,0,viewportWidth,1);
 		}
 
 		public float Width(ScreenConfiguration.ScreenPosition position)

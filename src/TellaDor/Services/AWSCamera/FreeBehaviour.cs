@@ -126,9 +126,9 @@ namespace TellaDor.Services.AWSCamera
 				// degrees.
 				m_rotH = ClampAngle(m_rotH, minH, maxH);
 				m_rotV = ClampAngle(m_rotV, minV, maxV);
-				var tr = Mathf.LerpAngle(cachedObject.transform.localEulerAngles.y, m_rotH, dampingH * Time.deltaTime);
-				var tt = Mathf.LerpAngle(cachedObject.transform.localEulerAngles.x, m_rotV, dampingV * Time.deltaTime);
-				cachedObject.transform.localRotation = Quaternion.Euler(tt, tr, cachedObject.transform.localEulerAngles.z);
+				var yaw = Mathf.LerpAngle(cachedObject.transform.localEulerAngles.y, m_rotH, dampingH * Time.deltaTime);
+				var pitch = Mathf.LerpAngle(cachedObject.transform.localEulerAngles.x, m_rotV, dampingV * Time.deltaTime);
+				cachedObject.transform.localRotation = Quaternion.Euler(pitch, yaw, cachedObject.transform.localEulerAngles.z);
 			}
 
 			incrSpeedFreeCamera = _inputService.GetButton(ButtonActions.ACTION_ACCELERATE);
