@@ -534,24 +534,24 @@ namespace TellaDor.Services
 			var availableCars = TrafficSpawner.TrafficCars.Where(item => item.myVehicleType == trafficentityType);
 			// First throws when no spawner car has this type. This overload also picks cars that
 			// are already active.
-			var skfcar = availableCars.First();
-			SpawnOnNet(skfcar, laneindex);
+			var car = availableCars.First();
+			SpawnOnNet(car, laneindex);
 		}
 		
 		public void SpawnTrafficEntity(TSLaneInfo.VehicleType trafficentityType, int laneindex, out TSTrafficAI entity)
 		{
 			var availableCars = TrafficSpawner.TrafficCars.Where(item => item.myVehicleType == trafficentityType && !item.gameObject.activeInHierarchy);
-			var skfcar = availableCars.First();
-			SpawnOnNet(skfcar, laneindex);
-			entity = skfcar;
+			var car = availableCars.First();
+			SpawnOnNet(car, laneindex);
+			entity = car;
 		}
 		
 		public void SpawnTrafficEntity(TSLaneInfo.VehicleType trafficentityType, Vector3 pos, Quaternion rot, int laneIndex, int pointIndex, out TSTrafficAI entity)
 		{
 			var availableCars = TrafficSpawner.TrafficCars.Where(item => item.myVehicleType == trafficentityType && !item.gameObject.activeInHierarchy);
-			var skfcar = availableCars.First();
-			TrafficSpawner.AddCarAtPositionWithRotation(skfcar, pos, rot, laneIndex, pointIndex);
-			entity = skfcar;
+			var car = availableCars.First();
+			TrafficSpawner.AddCarAtPositionWithRotation(car, pos, rot, laneIndex, pointIndex);
+			entity = car;
 		}
 		
 		public IEnumerator<float> SpawnTrafficEntity(TrafficVehicleInfo.Id id, int laneindex, CoroutineResult<TSTrafficAI> output)
@@ -713,11 +713,11 @@ namespace TellaDor.Services
 
 			if (_contextService.OriginalExerciseParameteres.TryGetValue("SCENARIO", out scenary))
 			{
-				var scen = _configuration.OriginalSimParametersDB.GetParamByID("SCENARIO").Values
+				var scenarioValue = _configuration.OriginalSimParametersDB.GetParamByID("SCENARIO").Values
 					.First(x => x.Value.Equals(scenary));
 				// The clamp keeps the amount between none and all cars. Example: 40 cars at 0.35
 				// gives Mathf.RoundToInt(14) = 14.
-				TrafficSpawner.Amount = scen.HasTraffic.Equals("1")
+				TrafficSpawner.Amount = scenarioValue.HasTraffic.Equals("1")
 					? Mathf.RoundToInt(TrafficSpawner.totalAmountOfCars * Mathf.Clamp(intensity, 0f, 1f))
 					: 0;
 				if (Mathf.Approximately(intensity, 0f)) ClearTraffic();
@@ -1576,27 +1576,27 @@ namespace TellaDor.Services
 
 		private void OnEmergencySpawn(List<GameObject> GOList)
 		{
-			GameObject gameObject = null;
+			GameObject emergencyVehicle = null;
 			foreach (var go in GOList)
 			{
 				if (go.transform.parent == _emergencyContainer.transform)
 				{
-					gameObject = go;
+					emergencyVehicle = go;
 					break;
 				}
 			}
 			
-			if (gameObject == null)
+			if (emergencyVehicle == null)
 			{
-				gameObject = TrafficSpawner.RemoveFirstEmergencyVehicle();
+				emergencyVehicle = TrafficSpawner.RemoveFirstEmergencyVehicle();
 			}
 
-			gameObject.SetActive(false);
-			TrafficSpawner.AddCarAtPositionWithRotation(gameObject.GetComponent<JALTALORTrafficAI>(), _targetposition.Value,
+			emergencyVehicle.SetActive(false);
+			TrafficSpawner.AddCarAtPositionWithRotation(emergencyVehicle.GetComponent<JALTALORTrafficAI>(), _targetposition.Value,
 				_targetrotation.Value, _laneindex.Value, _pointindex.Value);
-			gameObject.transform.parent = _spawnedEntitiesContainer.transform;
-			TrafficSpawner.AddEmercencyVehicleToSpawned(gameObject);
-			gameObject.SetActive(true);
+			emergencyVehicle.transform.parent = _spawnedEntitiesContainer.transform;
+			TrafficSpawner.AddEmercencyVehicleToSpawned(emergencyVehicle);
+			emergencyVehicle.SetActive(true);
 		}
 
 		private void OnTrainSpawn(GameObject train)
@@ -1813,20 +1813,20 @@ namespace TellaDor.Services
 			{
                 // Moves to the nearest point of the explicit lane to the trainee's point, then
                 // walks forward on that lane.
-                var distp = float.PositiveInfinity;
-				var counter = 0;
+                var nearestDistance = float.PositiveInfinity;
+				var nearestPointId = 0;
 				for (var p = 0; p < _tsMainManager.lanes[explicitLane].points.Length; p++)
 				{
-                    var ddistp = _tsMainManager.lanes[explicitLane].points[p].point -
+                    var offset = _tsMainManager.lanes[explicitLane].points[p].point -
 					             _tsMainManager.lanes[laneId].points[pointId].point;
-					if (ddistp.magnitude < distp)
+					if (offset.magnitude < nearestDistance)
 					{
-						distp = ddistp.magnitude;
-						counter = p;
+						nearestDistance = offset.magnitude;
+						nearestPointId = p;
                     }
                 }
                 laneId = explicitLane;
-                pointId = counter;
+                pointId = nearestPointId;
 
 			}
 			
@@ -2015,9 +2015,9 @@ namespace TellaDor.Services
 				string scenary;
 				if (_contextService.OriginalExerciseParameteres.TryGetValue("SCENARIO", out scenary))
 				{
-					var scen = _configuration.OriginalSimParametersDB.GetParamByID("SCENARIO").Values.First(x => x.Value.Equals(scenary));
+					var scenarioValue = _configuration.OriginalSimParametersDB.GetParamByID("SCENARIO").Values.First(x => x.Value.Equals(scenary));
 					// Scales the total number of cars, the same way as the property setter above.
-					TrafficSpawner.Amount = scen.HasTraffic.Equals("1")
+					TrafficSpawner.Amount = scenarioValue.HasTraffic.Equals("1")
 						? Mathf.RoundToInt(TrafficSpawner.totalAmountOfCars * Mathf.Clamp(this.TrafficIntensity, 0f, 1f))
 						: 0;
 				}
