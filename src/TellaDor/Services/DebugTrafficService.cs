@@ -317,10 +317,10 @@ namespace TellaDor.Services
 
             if (position.HasValue && rotation.HasValue)
             {
-                var move = _trafficSetting.CrossingEntities.Find(item => item.GetComponent<CrossingEntityMovement>().Type == cType);
+                var crossingEntity = _trafficSetting.CrossingEntities.Find(item => item.GetComponent<CrossingEntityMovement>().Type == cType);
 
-                _netSpawningObjects[move.name] = new TargetTransform(position.Value, rotation.Value, -1, -1);
-                _gameObjectCreationService.NetCreate(move, OnNetSpawn);
+                _netSpawningObjects[crossingEntity.name] = new TargetTransform(position.Value, rotation.Value, -1, -1);
+                _gameObjectCreationService.NetCreate(crossingEntity, OnNetSpawn);
                 OnCrossingEntitySpawned?.Invoke(cType);
 
             }

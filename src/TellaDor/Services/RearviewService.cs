@@ -316,8 +316,8 @@ namespace TellaDor.Services
             // when there is one and the vehicle body otherwise.
             if (simMode.IsReplayMode())
             {
-                var item = GameObject.FindObjectOfType<RearviewDescriptor>();
-                _initialRearviewsDescriptor = item.gameObject.FindRootParent().GetComponentsInChildren<RearviewDescriptor>();
+                var descriptor = GameObject.FindObjectOfType<RearviewDescriptor>();
+                _initialRearviewsDescriptor = descriptor.gameObject.FindRootParent().GetComponentsInChildren<RearviewDescriptor>();
             }
             else
             {

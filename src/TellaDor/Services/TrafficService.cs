@@ -2411,8 +2411,8 @@ namespace TellaDor.Services
 			string scenery;
 			if (_contextService.OriginalExerciseParameteres.TryGetValue("SCENARIO", out scenery))
 			{
-				TellaDor.Configuration.ExerciseParamValue scen = _configuration.OriginalSimParametersDB.GetParamByID("SCENARIO").Values.First(x => x.Value.Equals(scenery));
-				return scen.HasTrafficLanes.Equals("1");
+				TellaDor.Configuration.ExerciseParamValue scenarioValue = _configuration.OriginalSimParametersDB.GetParamByID("SCENARIO").Values.First(x => x.Value.Equals(scenery));
+				return scenarioValue.HasTrafficLanes.Equals("1");
 			}
 
 			return false;
@@ -2423,8 +2423,8 @@ namespace TellaDor.Services
 			string scene;
 			if (_contextService.OriginalExerciseParameteres.TryGetValue("SCENARIO", out scene))
 			{
-				TellaDor.Configuration.ExerciseParamValue scen = _configuration.OriginalSimParametersDB.GetParamByID("SCENARIO").Values.First(x => x.Value.Equals(scene));
-				return scen.HasTraffic.Equals("1");
+				TellaDor.Configuration.ExerciseParamValue scenarioValue = _configuration.OriginalSimParametersDB.GetParamByID("SCENARIO").Values.First(x => x.Value.Equals(scene));
+				return scenarioValue.HasTraffic.Equals("1");
 			}
 			
 			return false;;
@@ -2435,8 +2435,8 @@ namespace TellaDor.Services
 			string scene;
 			if (_contextService.OriginalExerciseParameteres.TryGetValue("SCENARIO", out scene))
 			{
-				TellaDor.Configuration.ExerciseParamValue scen = _configuration.OriginalSimParametersDB.GetParamByID("SCENARIO").Values.First(x => x.Value.Equals(scene));
-				return scen.HasCrossingEntities.Equals("1");
+				TellaDor.Configuration.ExerciseParamValue scenarioValue = _configuration.OriginalSimParametersDB.GetParamByID("SCENARIO").Values.First(x => x.Value.Equals(scene));
+				return scenarioValue.HasCrossingEntities.Equals("1");
 			}
 
 			return false;

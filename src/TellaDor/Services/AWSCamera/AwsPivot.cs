@@ -73,29 +73,29 @@ namespace TellaDor.Services.AWSCamera
         /// </summary>
         public static TCameraState Convert(PIVOT_TYPE pivot)
         {
-            TCameraState val = TCameraState.DRIVING;
+            TCameraState state = TCameraState.DRIVING;
             switch (pivot)
             {
                 case PIVOT_TYPE.HEAD_OUT:
-                    val = TCameraState.CINEMATIC;
+                    state = TCameraState.CINEMATIC;
                     break;
                 case PIVOT_TYPE.DRIVING:
-                    val = TCameraState.DRIVING;
+                    state = TCameraState.DRIVING;
                     break;
                 case PIVOT_TYPE.EXTERNAL:
-                    val = TCameraState.EXTERNAL;
+                    state = TCameraState.EXTERNAL;
                     break;
                 case PIVOT_TYPE.SCENE:
-                    val = TCameraState.SCENE;
+                    state = TCameraState.SCENE;
                     break;
                 case PIVOT_TYPE.TRAFFIC:
-                    val = TCameraState.TRAFFIC;
+                    state = TCameraState.TRAFFIC;
                     break;
                 case PIVOT_TYPE.PASSENGER:
-                    val = TCameraState.PASSENGER;
+                    state = TCameraState.PASSENGER;
                     break;
             }
-            return val;
+            return state;
         }
     }
 

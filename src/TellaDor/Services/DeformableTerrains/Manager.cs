@@ -672,11 +672,11 @@ namespace TellaDor.Services.DeformableTerrains
                 SetParticleRadius(actorIndex, newRadius);
             }
             //swap auxiliar with base list, so we don't build a new list on memory every frame
-            var _aux = _growingParticles;
+            var previousGrowing = _growingParticles;
             // The swap reuses both lists, and the old one is cleared to collect the particles for
             // the next step.
             _growingParticles = _growingParticlesAux;
-            _growingParticlesAux = _aux;
+            _growingParticlesAux = previousGrowing;
 
             _growingParticlesAux.Clear();
 
