@@ -505,11 +505,11 @@ namespace TellaDor.Services.DeformableTerrains
             if (NeighbourUtils.GetNeighbourFromSample(ref _sizeData, ref _neighbourData, ref sampleX, ref sampleZ, out neighbour))
                 return neighbour != null? neighbour.GetPositionFromSample(sampleX, sampleZ, worldSpace) : Vector3.zero;
 
-            Vector3 ret = new Vector3(sampleX * _sizeData.SampleSizeX, 0.0f, sampleZ * _sizeData.SampleSizeZ);
-            ret.y = GetNewHeight(sampleX, sampleZ, false);
-            if (worldSpace) ret += transform.position;
+            Vector3 position = new Vector3(sampleX * _sizeData.SampleSizeX, 0.0f, sampleZ * _sizeData.SampleSizeZ);
+            position.y = GetNewHeight(sampleX, sampleZ, false);
+            if (worldSpace) position += transform.position;
 
-            return ret;
+            return position;
         }
 
         /// <summary>

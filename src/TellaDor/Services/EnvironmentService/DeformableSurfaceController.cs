@@ -121,18 +121,18 @@ namespace TellaDor.Services.EnvironmentService
             if (!Physics.Raycast(point, -Vector3.up, out var hit, 100f, _layerMask))
                 return 0f;
 
-            DeformableSurface dms;
+            DeformableSurface surface;
             // Caches the component per collider, including a missing one, so later calls skip
             // GetComponent.
-            if (!_correspondency.TryGetValue(hit.collider, out dms))
+            if (!_correspondency.TryGetValue(hit.collider, out surface))
             {
-                dms = hit.collider.GetComponent<DeformableSurface>();
-                _correspondency.Add(hit.collider, dms);
+                surface = hit.collider.GetComponent<DeformableSurface>();
+                _correspondency.Add(hit.collider, surface);
             }
 
-            if (!dms) return 0f;
+            if (!surface) return 0f;
 
-            return dms.GetCollisionOffset(point);
+            return surface.GetCollisionOffset(point);
         }
 
         public IEnumerator<float> FlattenOffsetMap(float flattenValue, DeformableSurface ds)

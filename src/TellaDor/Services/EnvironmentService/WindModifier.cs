@@ -27,9 +27,9 @@ namespace TellaDor.Services.EnvironmentService
 				if(_directionWind == null){
 					// Fills one zero vector per TDirection value, so the list index matches the
 					// enum ordinal: NORTH 0, SOUTH 1, EAST 2, WEST 3.
-					TDirection[] dw = (TDirection[])System.Enum.GetValues(typeof(TDirection));
+					TDirection[] directions = (TDirection[])System.Enum.GetValues(typeof(TDirection));
 					_directionWind = new List<Vector3>();
-					for(int i = 0; i < dw.Length; i++){
+					for(int i = 0; i < directions.Length; i++){
 						_directionWind.Add(new Vector3());
 					}
 				}

@@ -45,8 +45,8 @@ namespace TellaDor.Services.SceneryService
         /// </summary>
         public override bool Equals(object obj)
         {
-            var c = obj as ScenesLocalizedData;
-            return c != null && scenary.Equals(c.scenary) && localization.Equals(c.localization);
+            var other = obj as ScenesLocalizedData;
+            return other != null && scenary.Equals(other.scenary) && localization.Equals(other.localization);
         }
         /// <summary>
         /// Returns the first field whose runtime type is T, checked in the order written.
