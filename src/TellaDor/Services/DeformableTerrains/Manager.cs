@@ -825,48 +825,48 @@ namespace TellaDor.Services.DeformableTerrains
                 //top case
                 if (terr.topNeighbor != null)
                 {
-                    var DefTerr = terr.topNeighbor.GetComponent<DeformableTerrain>();
+                    var neighbour = terr.topNeighbor.GetComponent<DeformableTerrain>();
                     
                     //it is a method of optimization, checking the terrains in the db if they are already initialized, to avoid unesesary triple GetComponent calls
                     //this is, do the search if found one Deformable Terrain attached to the native GO (we are certain that every DeformableTerrain has a Terrain)
                     //or if its manager is null (which set the flag IsInitialized to false), so we find it here
-                    if(DefTerr != null && DefTerr.IsInitialized)
+                    if(neighbour != null && neighbour.IsInitialized)
                     {
-                        DefTerr.BottomTerrain = currentTerrain;
-                        currentTerrain.TopTerrain = DefTerr;
+                        neighbour.BottomTerrain = currentTerrain;
+                        currentTerrain.TopTerrain = neighbour;
                     }
                 }
                 //bottom case
                 if (terr.bottomNeighbor != null)
                 {
-                    var DefTerr = terr.bottomNeighbor.GetComponent<DeformableTerrain>();
+                    var neighbour = terr.bottomNeighbor.GetComponent<DeformableTerrain>();
                     
-                    if(DefTerr != null && DefTerr.IsInitialized)
+                    if(neighbour != null && neighbour.IsInitialized)
                     {
-                        DefTerr.TopTerrain = currentTerrain;
-                        currentTerrain.BottomTerrain = DefTerr;
+                        neighbour.TopTerrain = currentTerrain;
+                        currentTerrain.BottomTerrain = neighbour;
                     }
                 }
                 //left case
                 if (terr.leftNeighbor != null)
                 {
-                    var DefTerr = terr.leftNeighbor.GetComponent<DeformableTerrain>();
+                    var neighbour = terr.leftNeighbor.GetComponent<DeformableTerrain>();
                     
-                    if(DefTerr != null && DefTerr.IsInitialized)
+                    if(neighbour != null && neighbour.IsInitialized)
                     {
-                        DefTerr.RightTerrain = currentTerrain;
-                        currentTerrain.LeftTerrain = DefTerr;
+                        neighbour.RightTerrain = currentTerrain;
+                        currentTerrain.LeftTerrain = neighbour;
                     }
                 }
                 //right case
                 if (terr.rightNeighbor != null)
                 {
-                    var DefTerr = terr.rightNeighbor.GetComponent<DeformableTerrain>();
+                    var neighbour = terr.rightNeighbor.GetComponent<DeformableTerrain>();
                     
-                    if(DefTerr != null && DefTerr.IsInitialized)
+                    if(neighbour != null && neighbour.IsInitialized)
                     {
-                        DefTerr.LeftTerrain = currentTerrain;
-                        currentTerrain.RightTerrain = DefTerr;
+                        neighbour.LeftTerrain = currentTerrain;
+                        currentTerrain.RightTerrain = neighbour;
                     }
                 }
                 #endregion
@@ -876,92 +876,92 @@ namespace TellaDor.Services.DeformableTerrains
                 //top has left
                 if (terr.topNeighbor != null && terr.topNeighbor.leftNeighbor != null)
                 {
-                    var DefTerr = terr.topNeighbor.leftNeighbor.GetComponent<DeformableTerrain>();
+                    var neighbour = terr.topNeighbor.leftNeighbor.GetComponent<DeformableTerrain>();
                     
-                    if(DefTerr != null && DefTerr.IsInitialized)
+                    if(neighbour != null && neighbour.IsInitialized)
                     {
-                        DefTerr.BottomRightTerrain = currentTerrain;
-                        currentTerrain.TopLeftTerrain = DefTerr;
+                        neighbour.BottomRightTerrain = currentTerrain;
+                        currentTerrain.TopLeftTerrain = neighbour;
                     }
                 }
                 //it is left and has top
                 if (terr.leftNeighbor != null && terr.leftNeighbor.topNeighbor != null)
                 {
-                    var DefTerr = terr.leftNeighbor.topNeighbor.GetComponent<DeformableTerrain>();
+                    var neighbour = terr.leftNeighbor.topNeighbor.GetComponent<DeformableTerrain>();
                     
-                    if(DefTerr != null && DefTerr.IsInitialized)
+                    if(neighbour != null && neighbour.IsInitialized)
                     {
-                        DefTerr.BottomRightTerrain = currentTerrain;
-                        currentTerrain.TopLeftTerrain = DefTerr;
+                        neighbour.BottomRightTerrain = currentTerrain;
+                        currentTerrain.TopLeftTerrain = neighbour;
                     }
                 }
                 //topright case
                 //top has right
                 if (terr.topNeighbor != null && terr.topNeighbor.rightNeighbor != null)
                 {
-                    var DefTerr = terr.topNeighbor.rightNeighbor.GetComponent<DeformableTerrain>();
+                    var neighbour = terr.topNeighbor.rightNeighbor.GetComponent<DeformableTerrain>();
                     
-                    if(DefTerr != null && DefTerr.IsInitialized)
+                    if(neighbour != null && neighbour.IsInitialized)
                     {
-                        DefTerr.BottomLeftTerrain = currentTerrain;
-                        currentTerrain.TopRightTerrain = DefTerr;
+                        neighbour.BottomLeftTerrain = currentTerrain;
+                        currentTerrain.TopRightTerrain = neighbour;
                     }
                 }
                 //it is right and has top
                 if (terr.rightNeighbor != null && terr.rightNeighbor.topNeighbor != null)
                 {
-                    var DefTerr = terr.rightNeighbor.topNeighbor.GetComponent<DeformableTerrain>();
+                    var neighbour = terr.rightNeighbor.topNeighbor.GetComponent<DeformableTerrain>();
                     
-                    if(DefTerr != null && DefTerr.IsInitialized)
+                    if(neighbour != null && neighbour.IsInitialized)
                     {
-                        DefTerr.BottomLeftTerrain = currentTerrain;
-                        currentTerrain.TopRightTerrain = DefTerr;
+                        neighbour.BottomLeftTerrain = currentTerrain;
+                        currentTerrain.TopRightTerrain = neighbour;
                     }
                 }
                 //bottomLeft case
                 //bottom has left
                 if (terr.bottomNeighbor != null && terr.bottomNeighbor.leftNeighbor != null)
                 {
-                    var DefTerr = terr.bottomNeighbor.leftNeighbor.GetComponent<DeformableTerrain>();
+                    var neighbour = terr.bottomNeighbor.leftNeighbor.GetComponent<DeformableTerrain>();
                     
-                    if(DefTerr != null && DefTerr.IsInitialized)
+                    if(neighbour != null && neighbour.IsInitialized)
                     {
-                        DefTerr.TopRightTerrain = currentTerrain;
-                        currentTerrain.BottomLeftTerrain = DefTerr;
+                        neighbour.TopRightTerrain = currentTerrain;
+                        currentTerrain.BottomLeftTerrain = neighbour;
                     }
                 }
                 //it is left and had bottom
                 if (terr.leftNeighbor != null && terr.leftNeighbor.bottomNeighbor != null)
                 {
-                    var DefTerr = terr.leftNeighbor.bottomNeighbor.GetComponent<DeformableTerrain>();
+                    var neighbour = terr.leftNeighbor.bottomNeighbor.GetComponent<DeformableTerrain>();
                     
-                    if(DefTerr != null && DefTerr.IsInitialized)
+                    if(neighbour != null && neighbour.IsInitialized)
                     {
-                        DefTerr.TopRightTerrain = currentTerrain;
-                        currentTerrain.BottomLeftTerrain = DefTerr;
+                        neighbour.TopRightTerrain = currentTerrain;
+                        currentTerrain.BottomLeftTerrain = neighbour;
                     }
                 }
                 //bottom right case
                 //bottom has right
                 if (terr.bottomNeighbor != null && terr.bottomNeighbor.rightNeighbor != null)
                 {
-                    var DefTerr = terr.bottomNeighbor.rightNeighbor.GetComponent<DeformableTerrain>();
+                    var neighbour = terr.bottomNeighbor.rightNeighbor.GetComponent<DeformableTerrain>();
                     
-                    if(DefTerr != null && DefTerr.IsInitialized)
+                    if(neighbour != null && neighbour.IsInitialized)
                     {
-                        DefTerr.TopLeftTerrain = currentTerrain;
-                        currentTerrain.BottomRightTerrain = DefTerr;
+                        neighbour.TopLeftTerrain = currentTerrain;
+                        currentTerrain.BottomRightTerrain = neighbour;
                     }
                 }
                 //it is right and has bottom
                 if (terr.rightNeighbor != null && terr.rightNeighbor.bottomNeighbor != null)
                 {
-                    var DefTerr = terr.rightNeighbor.bottomNeighbor.GetComponent<DeformableTerrain>();
+                    var neighbour = terr.rightNeighbor.bottomNeighbor.GetComponent<DeformableTerrain>();
                     
-                    if(DefTerr != null && DefTerr.IsInitialized)
+                    if(neighbour != null && neighbour.IsInitialized)
                     {
-                        DefTerr.TopLeftTerrain = currentTerrain;
-                        currentTerrain.BottomRightTerrain = DefTerr;
+                        neighbour.TopLeftTerrain = currentTerrain;
+                        currentTerrain.BottomRightTerrain = neighbour;
                     }
                 }
                 #endregion

@@ -128,13 +128,13 @@ namespace TellaDor.Services.EnvironmentService
         private void ApplyEnvironmentConfiguration(EnvironmentParams.TDaytime daytime, EnvironmentParams.TWeather weather)
         {
             if (this.particles == null) return;
-            Material m = this.GetSMaterial(daytime, weather);
+            Material chosenMaterial = this.GetSMaterial(daytime, weather);
             // With no match the default material comes back, so a null result only occurs if a
             // chosen material is null.
-            if (m != null)
+            if (chosenMaterial != null)
             {
-                Renderer R = this.particles.GetComponent<Renderer>();
-                R.sharedMaterial = m;
+                Renderer particleRenderer = this.particles.GetComponent<Renderer>();
+                particleRenderer.sharedMaterial = chosenMaterial;
             }
         }
 
@@ -151,17 +151,17 @@ namespace TellaDor.Services.EnvironmentService
             
             for (int i=0; i<this.particleSystemMaterialConfigurations.Length; i++)
             {
-                ParticleSystemMaterialConfiguration S = this.particleSystemMaterialConfigurations[i];
+                ParticleSystemMaterialConfiguration candidate = this.particleSystemMaterialConfigurations[i];
                 int priority = 0;
                 
                 // Daytime overview profile
-                if (daytime.Equals(S.Daytime))
+                if (daytime.Equals(candidate.Daytime))
                 {
                     priority = 100;
                 }
                 
                 // Weather current profile
-                if (weather.Equals(S.Weather))
+                if (weather.Equals(candidate.Weather))
                 {
                     priority += 10;
                 }
@@ -169,7 +169,7 @@ namespace TellaDor.Services.EnvironmentService
                 // Set higher priority configurations
                 if (priority > currentPriority)
                 {
-                    result = S.material;
+                    result = candidate.material;
                     currentPriority = priority;
                 }
             }
