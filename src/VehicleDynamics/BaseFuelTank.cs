@@ -241,9 +241,9 @@ namespace VehicleDynamics
 
         private float ConvertLitersPerHourToKmPerLiter(float consumptionInLitersPerHour, float speed)
         {
-            float val = speed / consumptionInLitersPerHour;
+            float kmPerLiter = speed / consumptionInLitersPerHour;
             // Zero consumption gives infinity, which is reported as 0.
-            return float.IsInfinity(val) ? 0 : val;
+            return float.IsInfinity(kmPerLiter) ? 0 : kmPerLiter;
         }
 
         private void CalculateFuelRate()

@@ -66,8 +66,8 @@ namespace VehicleDynamics
 
         private void GetWheelRadius()
         {
-            int w = vehicle.GetWheelIndex(1, VehicleBase.WheelPos.Default);
-            wheelRadius = vehicle.GetWheelRadius(w);
+            int wheelIndex = vehicle.GetWheelIndex(1, VehicleBase.WheelPos.Default);
+            wheelRadius = vehicle.GetWheelRadius(wheelIndex);
         }
 
         public void Update()

@@ -140,8 +140,8 @@ namespace VehicleDynamics
                 if (currentGear < 0 && !isPreselectedGearEnabled) return;
                 // Repeated presses accumulate on top of a pending preselection. For example, from
                 // 3 with 4 pending, another +1 gives 5.
-                int h = hasPreselectedGear ? preselectedGear - currentGear : 0;
-                int desiredGear = currentGear + deltaGear + h;
+                int pendingDelta = hasPreselectedGear ? preselectedGear - currentGear : 0;
+                int desiredGear = currentGear + deltaGear + pendingDelta;
 
                 // Going from forward gears into neutral or reverse is handled only by the reverse
                 // rule above.

@@ -81,14 +81,14 @@ public class InclinometerController : MonoBehaviour, IInclinometer, IComponent, 
             Grade = 0f;
             return;
         }
-        Vector3 a = _vehicleBase.wheelState[_wheelIndexFront].hit.point;
-        Vector3 b = _vehicleBase.wheelState[_wheelIndexRear].hit.point;
+        Vector3 front = _vehicleBase.wheelState[_wheelIndexFront].hit.point;
+        Vector3 rear = _vehicleBase.wheelState[_wheelIndexRear].hit.point;
         // Both contacts are projected onto the vehicle's side plane, so roll does not change the
         // measured slope.
-        a = MathUtility.ClosestPointOnPlane(_vehicleBase.cachedTransform.position, _vehicleBase.cachedTransform.right, a);
-        b = MathUtility.ClosestPointOnPlane(_vehicleBase.cachedTransform.position, _vehicleBase.cachedTransform.right, b);
+        front = MathUtility.ClosestPointOnPlane(_vehicleBase.cachedTransform.position, _vehicleBase.cachedTransform.right, front);
+        rear = MathUtility.ClosestPointOnPlane(_vehicleBase.cachedTransform.position, _vehicleBase.cachedTransform.right, rear);
         // Angle of the front-to-rear line above the horizon, in degrees.
-        Slope = 90f - Vector3.Angle(a - b, Vector3.up);
+        Slope = 90f - Vector3.Angle(front - rear, Vector3.up);
         // Percent grade is tan(slope) × 100. The constant converts degrees to radians. Example:
         // 10° gives about 17.6 %, and more than about 31° clamps to 60 %.
         Grade = Mathf.Clamp(Mathf.Tan(Slope * 0.0174532924f) * 100f, -60f, 60f);

@@ -295,15 +295,15 @@ namespace VehiclePhysics
 
 		void ImpactHandler()
 		{
-			// Below impactMinSpeed f is 0 and no bang is sent; above impactMaxSpeed it is capped
+			// Below impactMinSpeed intensity is 0 and no bang is sent; above impactMaxSpeed it is capped
 			// at 1. With 3 and 41, a 22 m/s impact gives 0.5.
-			float f = Mathf.InverseLerp(impactMinSpeed, impactMaxSpeed, vehicle.localImpactVelocity.magnitude);
-			if (f > 0.0f)
+			float intensity = Mathf.InverseLerp(impactMinSpeed, impactMaxSpeed, vehicle.localImpactVelocity.magnitude);
+			if (intensity > 0.0f)
 			{
 				// Negated components give the direction the impact came from, as an angle in
 				// radians measured from the forward axis.
-				float a = Mathf.Atan2(-vehicle.localImpactVelocity.x, -vehicle.localImpactVelocity.z);
-				DBoxWrapper.Bang(f, a);
+				float angle = Mathf.Atan2(-vehicle.localImpactVelocity.x, -vehicle.localImpactVelocity.z);
+				DBoxWrapper.Bang(intensity, angle);
 			}
 		}
 		

@@ -15,19 +15,19 @@ namespace VehiclePhysics
 
 		public override void OnEnableVehicle()
 		{
-			int p;
+			int destinationPort;
 			// Parsed ports are clamped to 1024..65500; unparsable text falls back to 4123.
-			if (Int32.TryParse(port, out p))
-				p = Mathf.Clamp(p, 1024, 65500);
+			if (Int32.TryParse(port, out destinationPort))
+				destinationPort = Mathf.Clamp(destinationPort, 1024, 65500);
 			else
-				p = 4123;
+				destinationPort = 4123;
 
 			try
 			{
 				// The local port is offset by 20 from the destination port so both can be bound on
 				// the same host.
-				m_udp.StartConnection(p + 20);
-				m_udp.SetDestination(host, p);
+				m_udp.StartConnection(destinationPort + 20);
+				m_udp.SetDestination(host, destinationPort);
 			}
 			catch (System.Exception e)
 			{

@@ -73,12 +73,12 @@ namespace VehicleDynamics.Input
         /// </summary>
         private FanSpeedState GetFanSpeedStatus()
         {
-            bool b0 = inputService.GetButton(fanSpeed0);
-            bool b1 = inputService.GetButton(fanSpeed1);
+            bool fanSpeed0Pressed = inputService.GetButton(fanSpeed0);
+            bool fanSpeed1Pressed = inputService.GetButton(fanSpeed1);
 
-            if(!b0)
+            if(!fanSpeed0Pressed)
             {
-                if(!b1)
+                if(!fanSpeed1Pressed)
                 {
                     return FanSpeedState.zero;
                 }
@@ -89,7 +89,7 @@ namespace VehicleDynamics.Input
             }
             else
             {
-                if(!b1)
+                if(!fanSpeed1Pressed)
                 {
                     return FanSpeedState.two;
                 }

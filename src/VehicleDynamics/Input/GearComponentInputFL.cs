@@ -70,18 +70,18 @@ namespace VehicleDynamics.Input
 
 		private int getZone(float _angle)
 		{
-			int tmp = 0;
+			int zone = 0;
 			if (_angle >= 0)
 			{
 				double resultD = _angle / 360;
 				double res = resultD - Math.Truncate(resultD);
 				if (res > 0.5)
 				{
-					tmp = 1;
+					zone = 1;
 				}
 				else
 				{
-					tmp = 0;
+					zone = 0;
 				}
 			}
 			else
@@ -90,14 +90,14 @@ namespace VehicleDynamics.Input
 				double res = resultD - Math.Truncate(resultD);
 				if (res > 0.5)
 				{
-					tmp = 0;
+					zone = 0;
 				}
 				else
 				{
-					tmp = 1;
+					zone = 1;
 				}
 			}
-			return tmp;
+			return zone;
 		}
 #endif
 	}

@@ -164,17 +164,17 @@ namespace VehicleDynamics.Input
                 return;
             // Time held is in seconds. Under 0.01 counts as not pressed. A value of exactly 0.5
             // matches no branch.
-            float a = Convert.ToSingle(inputService.GetButtonTimePressed(secuencialGearNeutral));
-            if (a < 0.01f)
+            float timePressed = Convert.ToSingle(inputService.GetButtonTimePressed(secuencialGearNeutral));
+            if (timePressed < 0.01f)
             {
                 preselector.SetPreselectedGearEnabled(IsButton(secuencialGearEnabled));
                 SetListValue(preselectorShiftUnit, preselector.PreselectGear);
             }
-            else if (a < secuencialGearNeutralLongPressedTime)
+            else if (timePressed < secuencialGearNeutralLongPressedTime)
             {
                 preselector.ResetPreseletedGear();
             }
-            else if (a > secuencialGearNeutralLongPressedTime)
+            else if (timePressed > secuencialGearNeutralLongPressedTime)
             {
                 preselector.PreselectNeutral();
             }

@@ -76,41 +76,41 @@ namespace VehicleDynamics.Input
 
 		private void Update_180_360_Mode()
 		{
-			float wa = component.WheelAngle;
+			float wheelAngle = component.WheelAngle;
 
 			if (!_mode360)
 			{
 				var min = -180.0f;
 				var max = 0.0f;
-				wa = Mathf.Clamp(wa, min, max);
-				component.WheelAngle = wa;
+				wheelAngle = Mathf.Clamp(wheelAngle, min, max);
+				component.WheelAngle = wheelAngle;
 			}
 
 			_prevMode360 = _mode360;
-			float dinc = 0.0f;
+			float deltaIncrement = 0.0f;
 			component.DeltaAngle = 0f;
 
 			var wheelAxis = -inputService.GetAxis(WheelAxis);
 
-			dinc = CalculateBabelDeltaIncrement(wheelAxis);
+			deltaIncrement = CalculateBabelDeltaIncrement(wheelAxis);
 
-			dinc *= wheelMultiplier;
+			deltaIncrement *= wheelMultiplier;
 
 			if (_mode360)
 			{
-				component.DeltaAngle = dinc;
-				wa += dinc;
+				component.DeltaAngle = deltaIncrement;
+				wheelAngle += deltaIncrement;
 			}
 			else
 			{
-				if ((wa + dinc <= 0.0f && wa + dinc >= -180.0f))
+				if ((wheelAngle + deltaIncrement <= 0.0f && wheelAngle + deltaIncrement >= -180.0f))
 				{
-					component.DeltaAngle = dinc;
-					wa += dinc;
+					component.DeltaAngle = deltaIncrement;
+					wheelAngle += deltaIncrement;
 				}
 			}
 
-			component.WheelAngle = wa;
+			component.WheelAngle = wheelAngle;
 		}
 
 		private float CalculateDeltaIncrement(float joystickH, float joystickV)

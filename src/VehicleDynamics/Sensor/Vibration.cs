@@ -197,19 +197,19 @@ namespace VehicleDynamics.Sensor
 
             for (int i = 0; i < vehicle.wheelCount; i++)
             {
-                var val = 0.0f;
+                var wheelVibration = 0.0f;
                 var state = vehicle.wheelState[i];
                 if (state.groundMaterial != null && state.groundMaterial.customData != null)
                 {
                     Assert.IsTrue(state.groundMaterial.customData is ExtendedGroundMaterial);
-                    val = (state.groundMaterial.customData as ExtendedGroundMaterial).rough;
+                    wheelVibration = (state.groundMaterial.customData as ExtendedGroundMaterial).rough;
                     var speed_factor =
                      Mathf.InverseLerp(0, normalizationMaxSpeed,
                       state.wheelVelocity.magnitude + Mathf.Abs(state.tireSlip.y));
 
-                    val = val * speed_factor * state.normalizedLoad;
+                    wheelVibration = wheelVibration * speed_factor * state.normalizedLoad;
                 }
-                wheelsRaw += val;
+                wheelsRaw += wheelVibration;
             }
 
             // This averages over all wheels, so airborne wheels dilute the value. A vehicle with

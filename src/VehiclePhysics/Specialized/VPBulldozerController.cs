@@ -326,16 +326,16 @@ public class VPBulldozerController : VehicleBase
 		if (axle < 0 || axle > 3)
 			return -1;
 
-		int w = (int)position;
-		if (w < 0)
-			w = 0;
-		else if (w >= 2)
-			w = 1;
+		int side = (int)position;
+		if (side < 0)
+			side = 0;
+		else if (side >= 2)
+			side = 1;
 
 		// Left track wheels are indices 0-3 and right track wheels 4-7, so position 0 picks the
 		// left block and any position of 2 or more picks the right. Example: axle 2 on the right
 		// gives 1 * 4 + 2 = 6.
-		int i = w * 4 + axle;
+		int i = side * 4 + axle;
 		if (i >= 0 && i < wheels.Length)
 			return i;
 

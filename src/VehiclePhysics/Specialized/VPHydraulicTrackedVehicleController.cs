@@ -570,9 +570,9 @@ namespace VehiclePhysics.Specialized {
 			// Force is split in proportion to each wheel's compression; with compressions 0.1,
 			// 0.3, 0.3, 0.3 the first wheel gets 10%. When the sum is near zero (all wheels in the
 			// air) it is split evenly to avoid dividing by zero.
-			float comp = ws0.suspensionCompression + ws1.suspensionCompression + ws2.suspensionCompression + ws3.suspensionCompression;
+			float totalCompression = ws0.suspensionCompression + ws1.suspensionCompression + ws2.suspensionCompression + ws3.suspensionCompression;
 
-			if (forceIgnoreCompression || comp < 0.001f)
+			if (forceIgnoreCompression || totalCompression < 0.001f)
 			{
 				ws0.wheelCol.runtimeExtraSuspensionForce = verticalForce/4;
 				ws1.wheelCol.runtimeExtraSuspensionForce = verticalForce/4;
@@ -581,10 +581,10 @@ namespace VehiclePhysics.Specialized {
 			}
 			else
 			{
-                ws0.wheelCol.runtimeExtraSuspensionForce = verticalForce * (ws0.suspensionCompression / comp);
-                ws1.wheelCol.runtimeExtraSuspensionForce = verticalForce * (ws1.suspensionCompression / comp);
-                ws2.wheelCol.runtimeExtraSuspensionForce = verticalForce * (ws2.suspensionCompression / comp);
-                ws3.wheelCol.runtimeExtraSuspensionForce = verticalForce * (ws3.suspensionCompression / comp);
+                ws0.wheelCol.runtimeExtraSuspensionForce = verticalForce * (ws0.suspensionCompression / totalCompression);
+                ws1.wheelCol.runtimeExtraSuspensionForce = verticalForce * (ws1.suspensionCompression / totalCompression);
+                ws2.wheelCol.runtimeExtraSuspensionForce = verticalForce * (ws2.suspensionCompression / totalCompression);
+                ws3.wheelCol.runtimeExtraSuspensionForce = verticalForce * (ws3.suspensionCompression / totalCompression);
 			}
 
 		}
@@ -604,9 +604,9 @@ namespace VehiclePhysics.Specialized {
 
 			// Brake torque follows the same split, so loaded wheels brake most; the split sums to
 			// brakeTorque, whereas the even split gives each wheel the full torque.
-			float comp = ws0.suspensionCompression + ws1.suspensionCompression + ws2.suspensionCompression + ws3.suspensionCompression;
+			float totalCompression = ws0.suspensionCompression + ws1.suspensionCompression + ws2.suspensionCompression + ws3.suspensionCompression;
 
-			if (comp<0.001f)
+			if (totalCompression<0.001f)
 			{
 				wr0.AddBrakeTorque(brakeTorque); 
 				wr1.AddBrakeTorque(brakeTorque);
@@ -615,10 +615,10 @@ namespace VehiclePhysics.Specialized {
 			}
 			else
 			{
-				wr0.AddBrakeTorque(brakeTorque * (ws0.suspensionCompression/comp));
-				wr1.AddBrakeTorque(brakeTorque * (ws1.suspensionCompression/comp));
-				wr2.AddBrakeTorque(brakeTorque * (ws2.suspensionCompression/comp));
-				wr3.AddBrakeTorque(brakeTorque * (ws3.suspensionCompression/comp));
+				wr0.AddBrakeTorque(brakeTorque * (ws0.suspensionCompression/totalCompression));
+				wr1.AddBrakeTorque(brakeTorque * (ws1.suspensionCompression/totalCompression));
+				wr2.AddBrakeTorque(brakeTorque * (ws2.suspensionCompression/totalCompression));
+				wr3.AddBrakeTorque(brakeTorque * (ws3.suspensionCompression/totalCompression));
 			}	
 		}
 
