@@ -132,8 +132,7 @@ namespace VehicleDynamics
         public int Gear()
         {
             // Reads the gear the physics reports on channel 1, not the value last requested.
-            int gear = GetData(1, 12);
-            return gear;
+            return GetData(1, 12);
         }
 
         public bool IsShifting()

@@ -189,14 +189,12 @@ namespace VehicleDynamics
 
         public int GetGear()
         {
-            int gear = vehicle.data.bus[1][12];
-            return gear;
+            return vehicle.data.bus[1][12];
         }
 
         public bool IsGearboxShifting()
         {
-            int value = vehicle.data.bus[1][14];
-            return value == 1;
+            return vehicle.data.bus[1][14] == 1;
         }
 
         private float GetClutch()

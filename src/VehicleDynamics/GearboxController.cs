@@ -247,8 +247,7 @@ namespace VehicleDynamics
 
         public int Gear()
         {
-            int gear = GetData(1, 12);
-            return gear;
+            return GetData(1, 12);
         }
 
         public bool IsShifting()

@@ -193,8 +193,7 @@ namespace VehicleDynamics{
 
 		void SetData (int channel, int id, float value){
 			// Encoded as fixed point with scale 10000 before it goes on the bus.
-			int v = Utils.Float2ODBII(value, 10000);
-			motorcycle.data.Set(channel, id, v);
+			motorcycle.data.Set(channel, id, Utils.Float2ODBII(value, 10000));
 		}
 
 		private void UpdateRearWheel()

@@ -38,14 +38,12 @@ namespace VehicleFactory
 
                 public GameObject InstantiateRoot()
                 {
-                        GameObject go = vehicle.RootPrefab.Get<GameObject>();
-                        return go;
+                        return vehicle.RootPrefab.Get<GameObject>();
                 }
 
                 public GameObject InstantiatePhysics()
                 {
-                        GameObject go = vehicle.PhysicsPrefab.Get<GameObject>();
-                        return go;
+                        return vehicle.PhysicsPrefab.Get<GameObject>();
                 }
 
                 public GameObject InstantiateGraphics()
