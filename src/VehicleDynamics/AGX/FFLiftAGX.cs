@@ -777,7 +777,7 @@ namespace VehicleDynamics.AGX
             liftSpeedController.Speed = 0.0f;
             liftSpeedController.LockAtZeroSpeed = true;
             // Narrowed to float before it is used as the lock position.
-            liftLockController.Position = (float)cons_lift.GetCurrentAngle(Constraint.ControllerType.Primary);
+            liftLockController.Position = cons_lift.GetCurrentAngle(Constraint.ControllerType.Primary);
             liftLockController.Enable = true;
             liftSpeedController.Enable = true;
             lifterActive = false;
@@ -789,7 +789,7 @@ namespace VehicleDynamics.AGX
             tiltSpeedController.Speed = 0.0f;
             tiltSpeedController.LockAtZeroSpeed = true;
             tiltLockController.Enable = true;
-            tiltLockController.Position = (float)cons_tilt.GetCurrentAngle(Constraint.ControllerType.Primary);
+            tiltLockController.Position = cons_tilt.GetCurrentAngle(Constraint.ControllerType.Primary);
             tilterActive = false;
         }
 
@@ -801,7 +801,7 @@ namespace VehicleDynamics.AGX
                 sideSpeedController.Speed = 0.0f;
                 sideSpeedController.LockAtZeroSpeed = true;
                 sideLockController.Enable = true;
-                sideLockController.Position = (float)cons_side.GetCurrentAngle(Constraint.ControllerType.Primary);
+                sideLockController.Position = cons_side.GetCurrentAngle(Constraint.ControllerType.Primary);
                 siderActive = false;
             }
         }
@@ -814,7 +814,7 @@ namespace VehicleDynamics.AGX
                 shiftSpeedController.Speed = 0.0f;
                 shiftSpeedController.LockAtZeroSpeed = true;
                 shiftLockController.Enable = true;
-                shiftLockController.Position = (float)cons_shift.GetCurrentAngle(Constraint.ControllerType.Primary);
+                shiftLockController.Position = cons_shift.GetCurrentAngle(Constraint.ControllerType.Primary);
                 shifterActive = false;
             }
         }
@@ -829,25 +829,25 @@ namespace VehicleDynamics.AGX
             outerLForkSpeedController.Speed = 0.0f;
             outerLForkSpeedController.LockAtZeroSpeed = true;
             outerLForkLockController.Enable = true;
-            outerLForkLockController.Position = (float)cons_side_outer_Lfork.GetCurrentAngle(Constraint.ControllerType.Primary);
+            outerLForkLockController.Position = cons_side_outer_Lfork.GetCurrentAngle(Constraint.ControllerType.Primary);
 
             outerRForkSpeedController.Enable = true;
             outerRForkSpeedController.Speed = 0.0f;
             outerRForkSpeedController.LockAtZeroSpeed = true;
             outerRForkLockController.Enable = true;
-            outerRForkLockController.Position = (float)cons_side_outer_Rfork.GetCurrentAngle(Constraint.ControllerType.Primary);
+            outerRForkLockController.Position = cons_side_outer_Rfork.GetCurrentAngle(Constraint.ControllerType.Primary);
 
             innerLForkSpeedController.Enable = true;
             innerLForkSpeedController.Speed = 0.0f;
             innerLForkSpeedController.LockAtZeroSpeed = true;
             innerLForkLockController.Enable = true;
-            innerLForkLockController.Position = (float)cons_side_inner_Lfork.GetCurrentAngle(Constraint.ControllerType.Primary);
+            innerLForkLockController.Position = cons_side_inner_Lfork.GetCurrentAngle(Constraint.ControllerType.Primary);
 
             innerRForkSpeedController.Enable = true;
             innerRForkSpeedController.Speed = 0.0f;
             innerRForkSpeedController.LockAtZeroSpeed = true;
             innerRForkLockController.Enable = true;
-            innerRForkLockController.Position = (float)cons_side_inner_Rfork.GetCurrentAngle(Constraint.ControllerType.Primary);
+            innerRForkLockController.Position = cons_side_inner_Rfork.GetCurrentAngle(Constraint.ControllerType.Primary);
         }
 
         public override string ToString()

@@ -524,7 +524,7 @@ namespace VehicleDynamics.AGX
         {
             liftSpeedController.Speed = 0;
             liftSpeedController.LockAtZeroSpeed = true;
-            liftLockController.Position = (float)cons_lift.GetCurrentAngle(Constraint.ControllerType.Primary);
+            liftLockController.Position = cons_lift.GetCurrentAngle(Constraint.ControllerType.Primary);
             liftLockController.Enable = true;
             liftSpeedController.Enable = true;
             lifterActive = false;
@@ -536,7 +536,7 @@ namespace VehicleDynamics.AGX
             tiltSpeedController.Speed = 0;
             tiltSpeedController.LockAtZeroSpeed = true;
             tiltLockController.Enable = true;
-            tiltLockController.Position = (float)cons_tilt.GetCurrentAngle(Constraint.ControllerType.Primary);
+            tiltLockController.Position = cons_tilt.GetCurrentAngle(Constraint.ControllerType.Primary);
             tilterActive = false;
         }
 
@@ -548,7 +548,7 @@ namespace VehicleDynamics.AGX
                 sideSpeedController.Speed = 0;
                 sideSpeedController.LockAtZeroSpeed = true;
                 sideLockController.Enable = true;
-                sideLockController.Position = (float)cons_side.GetCurrentAngle(Constraint.ControllerType.Primary);
+                sideLockController.Position = cons_side.GetCurrentAngle(Constraint.ControllerType.Primary);
                 siderActive = false;
             }
         }
@@ -561,7 +561,7 @@ namespace VehicleDynamics.AGX
                 shiftSpeedController.Speed = 0;
                 shiftSpeedController.LockAtZeroSpeed = true;
                 shiftLockController.Enable = true;
-                shiftLockController.Position = (float)cons_shift.GetCurrentAngle(Constraint.ControllerType.Primary);
+                shiftLockController.Position = cons_shift.GetCurrentAngle(Constraint.ControllerType.Primary);
                 shifterActive = false;
             }
         }

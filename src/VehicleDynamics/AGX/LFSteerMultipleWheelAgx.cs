@@ -49,7 +49,7 @@ namespace VehicleDynamics.AGX
             
             // WheelAngle is in degrees, but the lock controllers take radians; for example 90
             // degrees becomes about 1.571.
-            float angleRad = (float)agx.agxSWIG.degreesToRadians((double) WheelAngle);
+            float angleRad = (float)agx.agxSWIG.degreesToRadians(WheelAngle);
 
             rightWheelLockController.Position =  angleRad;
             leftWheelLockController.Position = angleRad;

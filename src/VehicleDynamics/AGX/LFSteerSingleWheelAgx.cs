@@ -47,7 +47,7 @@ namespace VehicleDynamics.AGX
             _appliedSteer = NormalizedSteer;
 
             // Wheel controls
-            wheelLockController.Position = (float)agx.agxSWIG.degreesToRadians((double) WheelAngle);
+            wheelLockController.Position = (float)agx.agxSWIG.degreesToRadians(WheelAngle);
         }
 
         public override string ToString() {

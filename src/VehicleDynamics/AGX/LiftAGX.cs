@@ -520,7 +520,7 @@ namespace VehicleDynamics.AGX
             liftSpeedController.ForceRange = new RangeReal(-4000f, this.maxForce);
             // The lock is set to the current position before it is enabled, so it holds in place
             // instead of jumping to an old target.
-            liftLockController.Position = (float)cons_lift.GetCurrentAngle(Constraint.ControllerType.Primary);
+            liftLockController.Position = cons_lift.GetCurrentAngle(Constraint.ControllerType.Primary);
             liftLockController.ForceRange = new RangeReal(-4000f, this.maxForce);
             liftLockController.Enable = true;
             liftSpeedController.Enable = true;
@@ -533,7 +533,7 @@ namespace VehicleDynamics.AGX
             columnAngleSpeedController.LockAtZeroSpeed = true;
             columnAngleSpeedController.ForceRange = new RangeReal(1e9f);
             columnAngleLockController.Enable = true;
-            columnAngleLockController.Position = (float)cons_column.GetCurrentAngle(Constraint.ControllerType.Primary);
+            columnAngleLockController.Position = cons_column.GetCurrentAngle(Constraint.ControllerType.Primary);
             columnAngleLockController.ForceRange = new RangeReal(-1e9f, 1e9f);
         }
         void LockShift()
@@ -548,7 +548,7 @@ namespace VehicleDynamics.AGX
                 shiftLockController.Enable = true;
                 // This reads the column angle, not the shift joint. SetShiftSpeed then overwrites
                 // the position with the shift joint value.
-                shiftLockController.Position = (float)cons_column.GetCurrentAngle(Constraint.ControllerType.Primary);
+                shiftLockController.Position = cons_column.GetCurrentAngle(Constraint.ControllerType.Primary);
                 shiftLockController.ForceRange = new RangeReal(-1e9f, 1e9f);
             }
 
@@ -560,7 +560,7 @@ namespace VehicleDynamics.AGX
             sideSpeedController.LockAtZeroSpeed = true;
             sideSpeedController.ForceRange = new RangeReal(1e9f);
             sideLockController.Enable = true;
-            sideLockController.Position = (float)cons_side.GetCurrentAngle(Constraint.ControllerType.Primary);
+            sideLockController.Position = cons_side.GetCurrentAngle(Constraint.ControllerType.Primary);
             sideLockController.ForceRange = new RangeReal(1e9f);
         }
 
