@@ -45,7 +45,7 @@ namespace VehicleDynamics
             // Replaces the gearbox ratio table with one entry, and forces gear 1 on the bus so
             // that entry is the ratio in use.
             gearbox.settings.forwardGearRatios = new float[] {maxRatio};
-            vehicle.data.Set(0, 5, 1);
+            vehicle.data.Set(Channel.Input, InputData.ManualGear, 1);
         }
 
         private void GetDifferential()

@@ -100,7 +100,7 @@ namespace VehicleDynamics
         public void ShiftAutomaticMode(int shift)
         {
             int size = settings.automaticModes.Length;
-            AutomaticGear current = (AutomaticGear)GetData(0, 6);
+            AutomaticGear current = (AutomaticGear)GetData(Channel.Input, InputData.AutomaticGear);
 
             for (int i = 0; i < size; i++)
             {
@@ -132,7 +132,7 @@ namespace VehicleDynamics
         public int Gear()
         {
             // Reads the gear the physics reports on channel 1, not the value last requested.
-            return GetData(1, 12);
+            return GetData(Channel.Vehicle, VehicleData.GearboxGear);
         }
 
         public bool IsShifting()
@@ -171,11 +171,11 @@ namespace VehicleDynamics
             {
                 // A direction change passes through N first. Each call moves one step (target to
                 // N, or N to target) with light extra braking.
-                if (automaticMode != GetData(0, 6))
+                if (automaticMode != GetData(Channel.Input, InputData.AutomaticGear))
                 {
                     brakes.AdditionalBrakeTorque = 0.5f;
-                    if (GetData(0, 6) == (int) AutomaticGear.N) SetData(0, 6, automaticMode);
-                    else SetData(0, 6, (int) AutomaticGear.N);
+                    if (GetData(Channel.Input, InputData.AutomaticGear) == (int) AutomaticGear.N) SetData(Channel.Input, InputData.AutomaticGear, automaticMode);
+                    else SetData(Channel.Input, InputData.AutomaticGear, (int) AutomaticGear.N);
                     isChangingGear = true;
                 }
                 else brakes.AdditionalBrakeTorque = 0f;
@@ -198,7 +198,7 @@ namespace VehicleDynamics
             // The shift request carries only direction, so any larger step becomes a single gear
             // up or down.
             shift = Mathf.Clamp(shift, -1, 1);
-            SetData(0, 7, shift);
+            SetData(Channel.Input, InputData.GearShift, shift);
         }
 
         #endregion

@@ -75,8 +75,8 @@ namespace VehicleDynamics
             automaticMode = mode;
             
             // A refused mode leaves the bus in N, while automaticMode still remembers the request.
-            if (IsGearChangeAllowed(mode)) SetData(0, 6, mode);
-            else SetData(0, 6, (int) AutomaticGear.N);
+            if (IsGearChangeAllowed(mode)) SetData(Channel.Input, InputData.AutomaticGear, mode);
+            else SetData(Channel.Input, InputData.AutomaticGear, (int) AutomaticGear.N);
             
             // Ignition is allowed only in mode 3.
             ignitionController.SetBlocked(this, automaticMode == 3 ? false : true);
@@ -85,7 +85,7 @@ namespace VehicleDynamics
         public void ShiftAutomaticMode(int shift)
         {
             int size = automaticModes.Length;
-            AutomaticGear current = (AutomaticGear)GetData(0, 6);
+            AutomaticGear current = (AutomaticGear)GetData(Channel.Input, InputData.AutomaticGear);
 
             for (int i = 0; i < size; i++)
             {
@@ -149,8 +149,8 @@ namespace VehicleDynamics
         private bool IsGearChangeAllowed(int newMode)
         {
             // Once slow enough and unblocked, a mode held back earlier is applied to the bus.
-            if (Math.Abs(VPvehicle.speed) < VPvehicle.gearChangeMaxSpeedKph/3.6f && automaticMode != GetData(0, 6) && !isBlocked)
-                SetData(0, 6, automaticMode);
+            if (Math.Abs(VPvehicle.speed) < VPvehicle.gearChangeMaxSpeedKph/3.6f && automaticMode != GetData(Channel.Input, InputData.AutomaticGear) && !isBlocked)
+                SetData(Channel.Input, InputData.AutomaticGear, automaticMode);
 
             // While blocked, modes 4 and 2 are refused and the others pass.
             if ((newMode == 4 || newMode == 2) && isBlocked) return false;

@@ -76,7 +76,7 @@ namespace VehicleDynamics
         private void SetGear()
         {
             // Writes the gear request directly on the bus, as channel 0 id 5.
-            vehicle.data.bus[0][5] = preselectedGear;
+            vehicle.data.bus[Channel.Input][InputData.ManualGear] = preselectedGear;
             ResetPreseletedGear();
         }
 
@@ -189,31 +189,31 @@ namespace VehicleDynamics
 
         public int GetGear()
         {
-            return vehicle.data.bus[1][12];
+            return vehicle.data.bus[Channel.Vehicle][VehicleData.GearboxGear];
         }
 
         public bool IsGearboxShifting()
         {
-            return vehicle.data.bus[1][14] == 1;
+            return vehicle.data.bus[Channel.Vehicle][VehicleData.GearboxShifting] == 1;
         }
 
         private float GetClutch()
         {
             // The bus holds the clutch scaled by 10000.
-            return vehicle.data.bus[0][4] / 10000f;
+            return vehicle.data.bus[Channel.Input][InputData.Clutch] / 10000f;
         }
 
         private bool IsAnyBrake()
         {
             // Brake or handbrake above 1000 of 10000 counts as applied.
-            bool isBrake = vehicle.data.bus[0][2] > 1000;
-            bool isHandbrake = vehicle.data.bus[0][3] > 1000;
+            bool isBrake = vehicle.data.bus[Channel.Input][InputData.Brake] > 1000;
+            bool isHandbrake = vehicle.data.bus[Channel.Input][InputData.Handbrake] > 1000;
             return isBrake | isHandbrake;
         }
 
         private bool IsStopped()
         {
-            return vehicle.data.bus[1][0] < 1;
+            return vehicle.data.bus[Channel.Vehicle][VehicleData.Speed] < 1;
         }
 
         private bool IsReady()

@@ -77,14 +77,14 @@ namespace VehicleDynamics
             bool b = !isBlocked;
             if (b)
             {
-                int currentGear = GetData(1, 12);
-                bool isShifting = GetData(1, 14) == 1;
+                int currentGear = GetData(Channel.Vehicle, VehicleData.GearboxGear);
+                bool isShifting = GetData(Channel.Vehicle, VehicleData.GearboxShifting) == 1;
                 // Resends the same gear during a shift so the request is not dropped mid-shift.
                 // Returns true only if something was written.
                 b = currentGear != gear || isShifting;
                 if (b)
                 {
-                    SetData(0, 5, gear);
+                    SetData(Channel.Input, InputData.ManualGear, gear);
                 }
             }
 
@@ -108,7 +108,7 @@ namespace VehicleDynamics
             // Mode 0 leaves a running temporal timer alone. Any other mode cancels it.
             if (IsTemporalMode && mode != 0) DeactiveSecuencialModeTemporaly();
 
-            SetData(0, 6, mode);
+            SetData(Channel.Input, InputData.AutomaticGear, mode);
 
         }
 
@@ -124,7 +124,7 @@ namespace VehicleDynamics
                 // speed.
                 gearbox.settings.parkRequiresStopAndBrakes = false;
 
-                SetData(0, 6, mode);
+                SetData(Channel.Input, InputData.AutomaticGear, mode);
                 // Two frames later the configured requirement comes back, long enough for the
                 // physics to take the mode.
                 coroutineService.StartCoroutine(this, SetParkRequiresStopAndBrakes());
@@ -144,7 +144,7 @@ namespace VehicleDynamics
             int size = automaticModes.Length;
             // Reads the active mode from channel 1, whereas the other selectors read the requested
             // mode on channel 0.
-            AutomaticGear current = (AutomaticGear) GetData(1, 13);
+            AutomaticGear current = (AutomaticGear) GetData(Channel.Vehicle, VehicleData.GearboxMode);
 
             if (IsTemporalMode)
             {
@@ -167,7 +167,7 @@ namespace VehicleDynamics
         {
             if (isBlocked) return;
 
-            switch ((AutomaticGear) GetData(1, 13))
+            switch ((AutomaticGear) GetData(Channel.Vehicle, VehicleData.GearboxMode))
             {
                 case AutomaticGear.D:
                     // A shift while in D switches to M for this shift only, then returns to D
@@ -209,7 +209,7 @@ namespace VehicleDynamics
         public void SetAutoManualButton()
         {
             if (isBlocked) return;
-            switch ((AutomaticGear) GetData(1, 13))
+            switch ((AutomaticGear) GetData(Channel.Vehicle, VehicleData.GearboxMode))
             {
                 case AutomaticGear.M:
                     DeactiveAutoManual();
@@ -232,7 +232,7 @@ namespace VehicleDynamics
         private void SetGearShift(int shift)
         {
             shift = Mathf.Clamp(shift, -1, 1);
-            SetData(0, 7, shift);
+            SetData(Channel.Input, InputData.GearShift, shift);
         }
 
         public bool IsManual()
@@ -247,7 +247,7 @@ namespace VehicleDynamics
 
         public int Gear()
         {
-            return GetData(1, 12);
+            return GetData(Channel.Vehicle, VehicleData.GearboxGear);
         }
 
         public bool IsShifting()
@@ -263,7 +263,7 @@ namespace VehicleDynamics
 
         public GearboxAutomaticGear GetAutomaticMode()
         {
-            AutomaticGear aux = (AutomaticGear) GetData(1, 13);
+            AutomaticGear aux = (AutomaticGear) GetData(Channel.Vehicle, VehicleData.GearboxMode);
             return aux.ToAutomaticGear();
         }
 

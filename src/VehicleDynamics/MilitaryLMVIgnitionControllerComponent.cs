@@ -186,7 +186,7 @@ namespace VehicleDynamics
         /// Writes the status as an int to channel 0, id 9 of the bus. The enum's integer values are
         /// what listeners read.
         /// </summary>
-        private void SetBus(IgnitionState newStatus) => _vehiclebase.data.Set(0, 9, (int)newStatus);
+        private void SetBus(IgnitionState newStatus) => _vehiclebase.data.Set(Channel.Input, InputData.Key, (int)newStatus);
 
         /// <summary>
         /// Get key state

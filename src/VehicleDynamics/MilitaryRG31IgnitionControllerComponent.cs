@@ -148,7 +148,7 @@ namespace VehicleDynamics
         /// <summary>
         /// Same bus slot, channel 0, id 9, as the other ignition controllers.
         /// </summary>
-        private void SetBus(IgnitionState newStatus) => _vehiclebase.data.Set(0, 9, (int)newStatus);
+        private void SetBus(IgnitionState newStatus) => _vehiclebase.data.Set(Channel.Input, InputData.Key, (int)newStatus);
 
         /// <summary>
         /// Get key state
