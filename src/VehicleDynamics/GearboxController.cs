@@ -263,8 +263,8 @@ namespace VehicleDynamics
 
         public GearboxAutomaticGear GetAutomaticMode()
         {
-            AutomaticGear aux = (AutomaticGear) GetData(Channel.Vehicle, VehicleData.GearboxMode);
-            return aux.ToAutomaticGear();
+            AutomaticGear mode = (AutomaticGear) GetData(Channel.Vehicle, VehicleData.GearboxMode);
+            return mode.ToAutomaticGear();
         }
 
         private int GetData(int channel, int id)
