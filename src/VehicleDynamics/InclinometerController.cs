@@ -91,7 +91,7 @@ public class InclinometerController : MonoBehaviour, IInclinometer, IComponent, 
         Slope = 90f - Vector3.Angle(front - rear, Vector3.up);
         // Percent grade is tan(slope) × 100. The constant converts degrees to radians. Example:
         // 10° gives about 17.6 %, and more than about 31° clamps to 60 %.
-        Grade = Mathf.Clamp(Mathf.Tan(Slope * 0.0174532924f) * 100f, -60f, 60f);
+        Grade = Mathf.Clamp(Mathf.Tan(Slope * Mathf.Deg2Rad) * 100f, -60f, 60f);
 	}	
 
     /// <summary>
