@@ -41,7 +41,7 @@ namespace VehicleDynamics {
             engine = _vehicle.GetInteriorComponent<IEngine>();
             excavatorControl = _vehicle.VehicleBase.GetComponent<ExcavatorLoaderControl>();
             collisionCheckers = _vehicle.VehicleBase.GetComponentsInChildren<CollisionChecker>(true);
-            foreach (CollisionChecker item in collisionCheckers) item.OnCollision += OnCollision;
+            foreach (CollisionChecker checker in collisionCheckers) checker.OnCollision += OnCollision;
             blockersList = new List<object>();
             rateModifiersDict = new Dictionary<object, float>();
             vehicle = _vehicle;
@@ -129,7 +129,7 @@ namespace VehicleDynamics {
             if (!rateModifiersDict.ContainsKey(identity)) rateModifiersDict.Add(identity, rate);
             else rateModifiersDict[identity] = rate;
             overallSpeedRate = 1;
-            foreach (float item in rateModifiersDict.Values) overallSpeedRate *= item;
+            foreach (float modifier in rateModifiersDict.Values) overallSpeedRate *= modifier;
             if (enablePhysicsModify) {
                 excavatorControl.swingRate = SwingValues.baseExtendRate * SwingValues.modifiedSpeedRate * overallSpeedRate;
                 excavatorControl.boomContractRate = BoomValues.baseContractRate * BoomValues.modifiedSpeedRate * overallSpeedRate;

@@ -48,10 +48,10 @@ namespace VehicleDynamics.FSM
         void DoGetClosest()
         {
             Vector3 pos = origin.Value;
-            int dIndex;
-            Door d;
-            component.GetClosestDoor(pos, out dIndex, out d);
-            doorIndex.Value = dIndex;
+            int closestIndex;
+            Door closestDoor;
+            component.GetClosestDoor(pos, out closestIndex, out closestDoor);
+            doorIndex.Value = closestIndex;
         }
     }
 }
