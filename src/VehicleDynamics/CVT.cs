@@ -51,8 +51,8 @@ namespace VehicleDynamics
         private void GetDifferential()
         {
             // The cast assumes a two-wheel controller and fails for any other vehicle type.
-            VPTwoWheelController vPTwoWheelController = (VPTwoWheelController)vehicle;
-            differential = vPTwoWheelController.primaryTransmissionRatio*vPTwoWheelController.finalTransmissionRatio;
+            VPTwoWheelController twoWheeler = (VPTwoWheelController)vehicle;
+            differential = twoWheeler.primaryTransmissionRatio*twoWheeler.finalTransmissionRatio;
         }
 
         private void GetMaxPowerEngineSpeed()
