@@ -58,13 +58,13 @@ namespace VehicleDynamics.Sensor
             bool allWheelsInitialized = true;
             for (int i = 0; i < vehicle.wheelCount; i++)
             {
-                var w = vehicle.wheelState[i];
-                var compression = w.suspensionCompression;
-                var hidden = w.wheelCol.hidden;
+                var wheelState = vehicle.wheelState[i];
+                var compression = wheelState.suspensionCompression;
+                var hidden = wheelState.wheelCol.hidden;
                 compression = Mathf.Clamp01(compression);
                 // A wheel counts as settled if it is compressed past 0.05, if it is tiny (radius
                 // under 0.03), or if it is hidden, so those wheels cannot block readiness forever.
-                allWheelsInitialized &= compression > 0.05f || w.wheelCol.radius < 0.03f || hidden;
+                allWheelsInitialized &= compression > 0.05f || wheelState.wheelCol.radius < 0.03f || hidden;
             }
             wheelsInitialized = allWheelsInitialized;
             return wheelsInitialized;
