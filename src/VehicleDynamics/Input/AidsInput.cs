@@ -66,26 +66,22 @@ namespace VehicleDynamics.Input
         void AbsPressed(InputEventData obj)
         {
             // ABS goes through SetAbsInput here but SetAbsActive at start-up.
-            bool status = !inputService.GetButton(abs);
-            aids.SetAbsInput(status);
+            aids.SetAbsInput(!inputService.GetButton(abs));
         }
 
         void DifferentialLockPressed(InputEventData obj)
         {
-            bool status = inputService.GetButton(differentialLock);
-            aids.SetDifferentialLockActive(status);            
+            aids.SetDifferentialLockActive(inputService.GetButton(differentialLock));            
         }
 
         void EspPressed(InputEventData obj)
         {
-            bool status = !inputService.GetButton(esp);
-            aids.SetEspActive(status);
+            aids.SetEspActive(!inputService.GetButton(esp));
         }
 
         void AsrPressed(InputEventData obj)
         {
-            bool status = !inputService.GetButton(asr);
-            aids.SetAsrActive(status);
+            aids.SetAsrActive(!inputService.GetButton(asr));
         }
 
         public override void Dispose()
