@@ -59,15 +59,15 @@ namespace VehicleDynamics.AGX
         protected void RegisterListeners()
         {
             // Activate the callback in case the mask ContactMask.ENTER is requested by the user.
-            if ((1 & (int)ActivationMask) > 0)
+            if (((int)ContactMask.ENTER & (int)ActivationMask) > 0)
                 CollisionsService.AddEnterListener(this, DoEnterPolicy);
 
             // Activate the callback in case the mask ContactMask.EXIT is requested by the user.
-            if ((4 & (int)ActivationMask) > 0)
+            if (((int)ContactMask.EXIT & (int)ActivationMask) > 0)
                 CollisionsService.AddExitListener(this, DoExitPolicy);
 
             // Activate the callback in case the mask ContactMask.STAY is requested by the user.
-            if ((2 & (int)ActivationMask) > 0)
+            if (((int)ContactMask.STAY & (int)ActivationMask) > 0)
                 CollisionsService.AddStayListener(this, DoStayPolicy);
         }
 
@@ -99,15 +99,15 @@ namespace VehicleDynamics.AGX
                 return;
 
             // Deactivate the callback in case the mask ContactMask.ENTER is requested by the user.
-            if ((1 & (int) ActivationMask) > 0)
+            if (((int)ContactMask.ENTER & (int) ActivationMask) > 0)
                 CollisionsService.RemoveEnterListener(this);
 
             // Deactivate the callback in case the mask ContactMask.EXIT is requested by the user.
-            if ((4 & (int) ActivationMask) > 0)
+            if (((int)ContactMask.EXIT & (int) ActivationMask) > 0)
                 CollisionsService.RemoveExitListener(this);
 
             // Deactivate the callback in case the mask ContactMask.STAY is requested by the user.
-            if ((2 & (int) ActivationMask) > 0)
+            if (((int)ContactMask.STAY & (int) ActivationMask) > 0)
                 CollisionsService.RemoveStayListener(this);
 
             base.OnDisable();
