@@ -68,7 +68,7 @@ namespace VehicleDynamics
         private bool _stopMovementUp;
         private float lastX;
         private float lastY;
-        private Movement mov;
+        private Movement movement;
 
         protected abstract void CheckLimits(ref float factorY, ref float factorX, ref float factorZ, ref float factorTilt);
 
@@ -191,12 +191,12 @@ namespace VehicleDynamics
             else {
                 // With several inputs active, the last assignment wins: tilt over side shift over
                 // lift.
-                if (_forkLiftInput > 0) mov = Movement.UP;
-                if (_forkLiftInput < 0) mov = Movement.DOWN;
-                if (_forkSlideShiftInput > 0) mov = Movement.R;
-                if (_forkSlideShiftInput < 0) mov = Movement.L;
-                if (_forkTiltInput > 0) mov = Movement.PITCH_DOWN;
-                if (_forkTiltInput < 0) mov = Movement.PITCH_UP;
+                if (_forkLiftInput > 0) movement = Movement.UP;
+                if (_forkLiftInput < 0) movement = Movement.DOWN;
+                if (_forkSlideShiftInput > 0) movement = Movement.R;
+                if (_forkSlideShiftInput < 0) movement = Movement.L;
+                if (_forkTiltInput > 0) movement = Movement.PITCH_DOWN;
+                if (_forkTiltInput < 0) movement = Movement.PITCH_UP;
 
                 // Reports movement only when the physics target actually changed since the last
                 // call, so pushing against a limit reads as not moving; each call updates the
@@ -214,7 +214,7 @@ namespace VehicleDynamics
 
         public Movement GetMovement()
         {
-            return mov;
+            return movement;
         }
 
         private void Awake()
