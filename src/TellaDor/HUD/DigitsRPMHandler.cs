@@ -88,11 +88,11 @@ namespace TellaDor.HUD
 
         public void RPMDisplayBehaviour(DataBusObject dataBusObject)
         {
-            var num = (float)dataBusObject.Value;
-            int val = 0;
+            var rpm = (float)dataBusObject.Value;
+            int digit = 0;
             // Pads to four digits: 850 becomes "0850", giving thousands 0, hundreds 8, tens 5,
             // units 0.
-            var str = num.ToString("0000");
+            var rpmDigits = rpm.ToString("0000");
 
             // Only key states 0 and 1 show RPM, and never during the lamp test.
             if ((_keyState == 0 || _keyState == 1) && !_isInitialAnimation)
@@ -101,23 +101,23 @@ namespace TellaDor.HUD
                 {
                     // Values from 10000 up give a longer string, so these positions no longer
                     // match the named digits.
-                    int.TryParse(str.Substring(3, 1), out val);
-                    SetActive(_descLedRPM.Tachometer.NumbersUnit[i], i == val);
+                    int.TryParse(rpmDigits.Substring(3, 1), out digit);
+                    SetActive(_descLedRPM.Tachometer.NumbersUnit[i], i == digit);
                 }
                 for (int i = 0; i < _descLedRPM.Tachometer.NumbersTen.Length; i++)
                 {
-                    int.TryParse(str.Substring(2, 1), out val);
-                    SetActive(_descLedRPM.Tachometer.NumbersTen[i], i == val);
+                    int.TryParse(rpmDigits.Substring(2, 1), out digit);
+                    SetActive(_descLedRPM.Tachometer.NumbersTen[i], i == digit);
                 }
                 for (int i = 0; i < _descLedRPM.Tachometer.NumbersHundred.Length; i++)
                 {
-                    int.TryParse(str.Substring(1, 1), out val);
-                    SetActive(_descLedRPM.Tachometer.NumbersHundred[i], i == val);
+                    int.TryParse(rpmDigits.Substring(1, 1), out digit);
+                    SetActive(_descLedRPM.Tachometer.NumbersHundred[i], i == digit);
                 }
                 for (int i = 0; i < _descLedRPM.Tachometer.NumbersUnitThousand.Length; i++)
                 {
-                    int.TryParse(str.Substring(0, 1), out val);
-                    SetActive(_descLedRPM.Tachometer.NumbersUnitThousand[i], i == val);
+                    int.TryParse(rpmDigits.Substring(0, 1), out digit);
+                    SetActive(_descLedRPM.Tachometer.NumbersUnitThousand[i], i == digit);
                 }
             }
         }
