@@ -228,10 +228,10 @@ namespace TellaDor.HUD
                         string[] componentsToInstantiateSplit = componentsToInstantiate.Split(new[] { ',' });
                         for (int k = 0; k < componentsToInstantiateSplit.Length; k++)
                         {
-                            var instance2 = (AbstractHComponent)container.InstantiateComponent(Type.GetType(componentsToInstantiateSplit[k].Trim())
+                            var childComponent = (AbstractHComponent)container.InstantiateComponent(Type.GetType(componentsToInstantiateSplit[k].Trim())
                             , descriptor.gameObject);
-                            instance2.InitializeComponent(this, componentDescriptors[i]);
-                            instancesToShow.Add(instance2);
+                            childComponent.InitializeComponent(this, componentDescriptors[i]);
+                            instancesToShow.Add(childComponent);
                         }
                     }
                     else
@@ -240,9 +240,9 @@ namespace TellaDor.HUD
                     }
                 }
 
-                foreach (var instance2 in instancesToShow)
+                foreach (var childComponent in instancesToShow)
                 {
-                    instance2.ShowComponent(screenData);
+                    childComponent.ShowComponent(screenData);
                 }
             }
         }

@@ -58,9 +58,9 @@ namespace TellaDor.HUD
 		    {
 		        for (int i = tcpf.childCount - 1; i >= 0; i--)
 		        {
-		            var g = tcpf.GetChild(i).gameObject;
-		            foreach (var w in g.GetComponentsInChildren<HWidget>(true)) hudElements.Remove(w);
-		            HUDTools.Destroy(g);
+		            var oldDigit = tcpf.GetChild(i).gameObject;
+		            foreach (var w in oldDigit.GetComponentsInChildren<HWidget>(true)) hudElements.Remove(w);
+		            HUDTools.Destroy(oldDigit);
 		        }
 		    }
 
@@ -83,12 +83,12 @@ namespace TellaDor.HUD
                 GameObject goDigit = Resources.Load<GameObject>("CPFDigit");
                 if (goDigit != null && _descriptorCpfDigits != null)
                 {
-                    GameObject go = HUDTools.AddChild (_descriptorCpfDigits.grid.gameObject, goDigit);
-                    go.name = "Digit_" + i;
-                    var buttonGO = go.transform.Find("Button").gameObject;
+                    GameObject digitBox = HUDTools.AddChild (_descriptorCpfDigits.grid.gameObject, goDigit);
+                    digitBox.name = "Digit_" + i;
+                    var buttonGO = digitBox.transform.Find("Button").gameObject;
 
-                    var t = buttonGO.GetComponent<HUD_E_CPFDigit>();
-                    t.Init(input);
+                    var cpfDigit = buttonGO.GetComponent<HUD_E_CPFDigit>();
+                    cpfDigit.Init(input);
 
                     HWidget elem = buttonGO.GetComponent<HWidget>();
                     Button nav = buttonGO.GetComponent<Button>();
@@ -118,7 +118,7 @@ namespace TellaDor.HUD
                         lastCreatedButton.rightButton = buttonGO;
                     }
 
-                    lastCreatedButton = t;
+                    lastCreatedButton = cpfDigit;
                 }
 
                 // One box is created per frame, so with 11 digits the row takes about 11 frames to

@@ -53,7 +53,7 @@ namespace TellaDor.HUD
 		
 		private void CreateParamsHUDElement(HUDExerciseConfirmScreenData paramsScreenData)
         {
-            GameObject goButton = Resources.Load<GameObject>("XMLParamsInfoButton");
+            GameObject infoButtonPrefab = Resources.Load<GameObject>("XMLParamsInfoButton");
             // Reading the indexer throws when "VEHICLE_TYPE" is absent, so callers must always
             // supply that key.
             var vehicle = ObjectUtil.IsNotNull(paramsScreenData.Params["VEHICLE_TYPE"]) ? paramsScreenData.Params["VEHICLE_TYPE"] : string.Empty;
@@ -69,8 +69,8 @@ namespace TellaDor.HUD
                 if (tmpParam.Category.Equals("PracticeCategory") || tmpParam.Category.Equals("AmbientPresetCategory") || tmpParam.Category.Equals("UserCategory"))
                 {
                     // Create Ambient and Scenario Params
-                    GameObject goButton2 = HUDTools.AddChild(ScenaryAmbientDescriptor.gridScenaryParameters.gameObject, goButton);
-                    HDES_InfoParam buttonComponent = goButton2.GetComponent<HDES_InfoParam>();
+                    GameObject infoButton = HUDTools.AddChild(ScenaryAmbientDescriptor.gridScenaryParameters.gameObject, infoButtonPrefab);
+                    HDES_InfoParam buttonComponent = infoButton.GetComponent<HDES_InfoParam>();
                     if (buttonComponent != null)
                     {
                         if (value.Key.Equals("SCENARIO"))
@@ -93,33 +93,33 @@ namespace TellaDor.HUD
                         {
                             // Hidden entries are still created and stay in the grid inactive, so
                             // the layout skips them.
-                            goButton2.SetActive(false);
+                            infoButton.SetActive(false);
                         }
                         // Se o clima não tiver intensidade a opção de intensidade tambem não aparece.
                         else if (value.Key.Equals("WEATHER_INTENSITY") && !showIntensity)
                         {
-                            goButton2.SetActive(false);
+                            infoButton.SetActive(false);
                         }
                         else if (value.Key.Equals("SNOW_THICKNESS") && !vehicleDb.GetByMenuKey(vehicle).HasSnowThickness())
                         {
-                            goButton2.SetActive(false);
+                            infoButton.SetActive(false);
                         }
                         else if (value.Key.Equals("WIND_DIRECTION") && !vehicleDb.GetByMenuKey(vehicle).HasWindDirection())
                         {
-                            goButton2.SetActive(false);
+                            infoButton.SetActive(false);
                         }
                         else if (value.Key.Equals("WIND_INTENSITY") && !vehicleDb.GetByMenuKey(vehicle).HasWindIntensity())
                         {
-                            goButton2.SetActive(false);
+                            infoButton.SetActive(false);
                         }
                         else if (value.Key.Equals("BREATHALYZER_LEVEL") && (!configuration.TryGetValue("Product_Has_BreathalyzerLevel", out bool hasBL) || !hasBL))
                         {
                             // Hidden when the product flag is missing or false.
-                            goButton2.SetActive(false);
+                            infoButton.SetActive(false);
                         }
                         else if (value.Key.Equals("TIREDNESS_LEVEL") && (!configuration.TryGetValue("Product_Has_TirednessLevel", out bool hasTL) || !hasTL))
                         {
-                            goButton2.SetActive(false);
+                            infoButton.SetActive(false);
                         }
                         else
                         {
@@ -137,8 +137,8 @@ namespace TellaDor.HUD
                 else
                 {
                     // Any category other than the three above is treated as a vehicle parameter.
-                    GameObject goButton2 = HUDTools.AddChild(ScenaryAmbientDescriptor.gridVehicleParameters.gameObject, goButton);
-                    HDES_InfoParam buttonComponent = goButton2.GetComponent<HDES_InfoParam>();
+                    GameObject infoButton = HUDTools.AddChild(ScenaryAmbientDescriptor.gridVehicleParameters.gameObject, infoButtonPrefab);
+                    HDES_InfoParam buttonComponent = infoButton.GetComponent<HDES_InfoParam>();
                     if (buttonComponent != null)
                     {
                         if (value.Key.Equals("CHARGE_TYPE"))
@@ -146,73 +146,73 @@ namespace TellaDor.HUD
                             // This may hide CHARGE_TYPE, but the else chain below still runs and
                             // can set its text without reactivating it.
                             if (!vehicleDb.GetByMenuKey(vehicle).AllowableLoadType())
-                                goButton2.SetActive(false);
+                                infoButton.SetActive(false);
                         }
 
                         // Se não tiver transmissão ficar invisivel
                         if (value.Key.Equals("TRANSMISSION_TYPE") && vehicleDb.GetByMenuKey(vehicle).TransmissionTypeList().Count <= 0)
                         {
-                            goButton2.SetActive(false);
+                            infoButton.SetActive(false);
                         }
                         else if (value.Key.Equals("POSITION_CHARGE") && !vehicleDb.GetByMenuKey(vehicle).LongitudinalLoadPosition())
                         {
-                            goButton2.SetActive(false);
+                            infoButton.SetActive(false);
                         }
                         else if (value.Key.Equals("LAT_POSITION_CHARGE") && !vehicleDb.GetByMenuKey(vehicle).LateralLoadPosition())
                         {
-                            goButton2.SetActive(false);
+                            infoButton.SetActive(false);
                         }
                         else if (value.Key.Equals("VERT_POSITION_CHARGE") && !vehicleDb.GetByMenuKey(vehicle).VerticalLoadPosition())
                         {
-                            goButton2.SetActive(false);
+                            infoButton.SetActive(false);
                         }
                         else if ((value.Key.Equals("CHARGE_TYPE") || value.Key.Equals("WEIGHT_CHARGE")) && !vehicleDb.GetByMenuKey(vehicle).AllowableLoadType())
                         {
-                            goButton2.SetActive(false);
+                            infoButton.SetActive(false);
                         }
                         else if (value.Key.Equals("BLIND_SPOT_SENSOR") && !vehicleDb.GetByMenuKey(vehicle).BlindSpotOnBoardOnBoard())
                         {
-                            goButton2.SetActive(false);
+                            infoButton.SetActive(false);
                         }
                         else if (value.Key.Equals("CHARGE_VISCOSITY") && !vehicleDb.GetByMenuKey(vehicle).AllowableLoadViscosity())
                         {
-                            goButton2.SetActive(false);
+                            infoButton.SetActive(false);
                         }
                         else if (value.Key.Equals("SPEED_LIMITER") && !vehicleDb.GetByMenuKey(vehicle).SpeedLimiterOnBoard())
                         {
-                            goButton2.SetActive(false);
+                            infoButton.SetActive(false);
                         }
                         else if (value.Key.Equals("CRUISE_SPEED") && !vehicleDb.GetByMenuKey(vehicle).CruiseSpeedOnBoard())
                         {
-                            goButton2.SetActive(false);
+                            infoButton.SetActive(false);
                         }
                         else if (value.Key.Equals("PARKING_SENSOR") && !vehicleDb.GetByMenuKey(vehicle).ParkingSensorOnBoard())
                         {
-                            goButton2.SetActive(false);
+                            infoButton.SetActive(false);
                         }
                         else if (value.Key.Equals("CHAINS") && !vehicleDb.GetByMenuKey(vehicle).HasChainsAvailable())
                         {
-                            goButton2.SetActive(false);
+                            infoButton.SetActive(false);
                         }
                         else if (value.Key.Equals("ABS") && !vehicleDb.GetByMenuKey(vehicle).ABS())
                         {
-                            goButton2.SetActive(false);
+                            infoButton.SetActive(false);
                         }
                         else if (value.Key.Equals("ASR") && !vehicleDb.GetByMenuKey(vehicle).ASR())
                         {
-                            goButton2.SetActive(false);
+                            infoButton.SetActive(false);
                         }
                         else if (value.Key.Equals("ESP") && !vehicleDb.GetByMenuKey(vehicle).ESP())
                         {
-                            goButton2.SetActive(false);
+                            infoButton.SetActive(false);
                         }
                         else if (value.Key.Equals("INCLINOMETER") && !vehicleDb.GetByMenuKey(vehicle).Inclinometer())
                         {
-                            goButton2.SetActive(false);
+                            infoButton.SetActive(false);
                         }
                         else if (value.Key.Equals("BRAKE_ASSISTANT") && !vehicleDb.GetByMenuKey(vehicle).BrakeAssistantDevice())
                         {
-                            goButton2.SetActive(false);
+                            infoButton.SetActive(false);
                         }
                         else
                         {

@@ -49,10 +49,10 @@ namespace TellaDor.HUD
                 // one is added, so at most four are tracked at once.
                 if (infractionList.Count > 3)
                 {
-                    UnityEngine.GameObject go = (UnityEngine.GameObject)infractionList[0];
+                    UnityEngine.GameObject oldestPanel = (UnityEngine.GameObject)infractionList[0];
                     infractionList.RemoveAt(0);
-                    if (go != null)
-                        go.SetActive(false);
+                    if (oldestPanel != null)
+                        oldestPanel.SetActive(false);
                 }
 
                 var messagePanel = HUDTools.AddChild(messagePanelDescriptor.verticalLayout.gameObject, messagePanelDescriptor.messagePanelPrefab);

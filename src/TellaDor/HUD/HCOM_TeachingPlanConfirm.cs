@@ -72,11 +72,11 @@ namespace TellaDor.HUD
                 return;
             
             var param = ConvertToParameter(_trainingManagerGlobalService.GetObjectives().ToArray());
-            GameObject goButton = Resources.Load<GameObject>("XMLParamsInfoButton");
+            GameObject infoButtonPrefab = Resources.Load<GameObject>("XMLParamsInfoButton");
             foreach (var t in param)
             {
-                GameObject goButton2 = HUDTools.AddChild(_teachingPlanDescriptor.gridGoals.gameObject, goButton);
-                HDES_InfoParam buttonComponent = goButton2.GetComponent<HDES_InfoParam>();
+                GameObject infoButton = HUDTools.AddChild(_teachingPlanDescriptor.gridGoals.gameObject, infoButtonPrefab);
+                HDES_InfoParam buttonComponent = infoButton.GetComponent<HDES_InfoParam>();
                 if (buttonComponent != null)
                 {
                     // The goal alias is used as a localization key; its value is the repetition
