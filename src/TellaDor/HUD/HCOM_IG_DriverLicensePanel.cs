@@ -39,11 +39,11 @@ namespace TellaDor.HUD
             float maxPoints = (float)_driverTargetService.MaxPoints;
             // The ratio is compared against each bar's lower bound; e.g. 5 bars and 50% light bars
             // 0, 1 and 2 (thresholds 0, 0.2, 0.4).
-            float porcVal = (float)currentPoints / maxPoints;
-            float ppp = (float)1 / (float)descriptor.bars.Count;
+            float pointsRatio = (float)currentPoints / maxPoints;
+            float ratioPerBar = (float)1 / (float)descriptor.bars.Count;
             for (int i = 0; i < descriptor.bars.Count; i++)
             {
-                descriptor.bars[i].SetActive(porcVal > (i * ppp));
+                descriptor.bars[i].SetActive(pointsRatio > (i * ratioPerBar));
             }
         }
     }

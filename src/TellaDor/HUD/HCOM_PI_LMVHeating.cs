@@ -92,11 +92,11 @@ namespace TellaDor.HUD {
                 }
             }
             // Checked last, so heater lamps in the same frame use the previous switch state.
-            if (_telemetryService.TryGetValue(TelemetryId.DashboardSwitch, out float data2)) {
-                bool data = data2 == 1;
+            if (_telemetryService.TryGetValue(TelemetryId.DashboardSwitch, out float dashboardSwitch)) {
+                bool data = dashboardSwitch == 1;
                 if (_keyActiveValue != data) {
                     _keyActiveValue = data;
-                    ApplyOnPanel(TelemetryId.DashboardSwitch, data2);
+                    ApplyOnPanel(TelemetryId.DashboardSwitch, dashboardSwitch);
                     // Zeroing lets heaters still reading 1 be re-applied once the switch comes
                     // back on.
                     if (!_keyActiveValue) {

@@ -510,11 +510,11 @@ namespace TellaDor.HUD
             }
 
 
-            if (_globalTelemetryService.TryGetValue(TelemetryId.CargoUnloaded, out float value1))
+            if (_globalTelemetryService.TryGetValue(TelemetryId.CargoUnloaded, out float cargoUnloaded))
             {
                 // Unloaded cargo is shown with one decimal place, for example 12.34 shows as "12.3
                 // t".
-                telemetryDescriptor.UnloadValueText.text = string.Format("{0:0.0} t", value1);
+                telemetryDescriptor.UnloadValueText.text = string.Format("{0:0.0} t", cargoUnloaded);
 
             }
 

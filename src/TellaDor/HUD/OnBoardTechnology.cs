@@ -198,12 +198,12 @@ namespace TellaDor.HUD
 
         private string SetEmScale(AbstractHComponentDescriptor.UnitsDisplay unitsDisplay)
         {
-            string str = unitsDisplay.ValueText.text;
+            string displayText = unitsDisplay.ValueText.text;
             // Expects text of the form "<mspace=0.6em>...": for that text it returns "0.6". If the
             // tag is missing, Substring throws.
-            int start = str.IndexOf("<mspace=") + "<mspace=".Length;
-            int end = str.LastIndexOf("em>");
-            return str.Substring(start, end - start);
+            int start = displayText.IndexOf("<mspace=") + "<mspace=".Length;
+            int end = displayText.LastIndexOf("em>");
+            return displayText.Substring(start, end - start);
         }
 
         public void SetWarningColor(UnityEngine.UI.Image sprite, bool on)
