@@ -35,12 +35,12 @@ namespace TellaDor.HUD
 
         void SetBars()
         {
-            float currentPoints = (float)_driverTargetService.CurrentPoints;
-            float maxPoints = (float)_driverTargetService.MaxPoints;
+            float currentPoints = _driverTargetService.CurrentPoints;
+            float maxPoints = _driverTargetService.MaxPoints;
             // The ratio is compared against each bar's lower bound; e.g. 5 bars and 50% light bars
             // 0, 1 and 2 (thresholds 0, 0.2, 0.4).
-            float pointsRatio = (float)currentPoints / maxPoints;
-            float ratioPerBar = (float)1 / (float)descriptor.bars.Count;
+            float pointsRatio = currentPoints / maxPoints;
+            float ratioPerBar = (float)1 / descriptor.bars.Count;
             for (int i = 0; i < descriptor.bars.Count; i++)
             {
                 descriptor.bars[i].SetActive(pointsRatio > (i * ratioPerBar));

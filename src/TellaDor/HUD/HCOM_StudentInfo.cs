@@ -54,7 +54,7 @@ public class HCOM_StudentInfo : AbstractHComponent
                 studentInfoDescriptor.studentName.text = studentInfo.Name.Equals("menu_guest") ? Localization.Get(studentInfo.Name) : studentInfo.Name;
                 studentInfoDescriptor.age.text = studentInfo.Age.ToString();
                 // A gender value of 0 means male; every other value is shown as female.
-                studentInfoDescriptor.gender.text = Localization.Get((int)studentInfo.Gender == 0 ? "menu_male" : "menu_female");
+                studentInfoDescriptor.gender.text = Localization.Get(studentInfo.Gender == 0 ? "menu_male" : "menu_female");
 
                 string tokens = _context.GetVariableValue<string>("Tokens");
                 // int.Parse throws on text that is not a number. A negative count hides the token

@@ -206,7 +206,7 @@ namespace TellaDor.HUD
                 if(GetValue<bool>(DataBusKey.IsContraRotating, false))
                     gear = 0;
 
-                gear = (int)Mathf.Abs(gear);
+                gear = Mathf.Abs(gear);
             
                 // Only the LED whose index equals the gear lights. A gear at or above Gears.Length
                 // lights none.
