@@ -136,9 +136,9 @@ namespace TellaDor.HUD
             _isEngineRunning = (bool)dataBusObject.Value;
         }
 
-        private void UpdateIconInPanel(DataBusObject obj)
+        private void UpdateIconInPanel(DataBusObject dataBusObject)
         {
-            _isGrillDrying = (bool)obj.Value;
+            _isGrillDrying = (bool)dataBusObject.Value;
             // Changes during the test are only stored; otherwise the icon follows the flag when
             // the engine runs or the key is at position zero.
             if ((_isEngineRunning || (_keyState == 0 && !_isEngineRunning)) && !_isInitialAnimation)

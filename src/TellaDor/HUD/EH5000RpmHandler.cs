@@ -142,13 +142,13 @@ namespace TellaDor.HUD
             /// <summary>
             /// Original method to calculate RPM bar 
             /// </summary>
-            /// <param name="obj"></param>
-            void ChangeRPMBar(DataBusObject obj)
+            /// <param name="dataBusObject"></param>
+            void ChangeRPMBar(DataBusObject dataBusObject)
             {               
                 if (_keyState == IgnitionState.Off)
                     return;
 
-                var value = (float)obj.Value;
+                var value = (float)dataBusObject.Value;
                 
                 // No lower bound is subtracted: 3000 of a maxRPMValue of 6000 gives 0.5, so the
                 // mask fill becomes 0.5.

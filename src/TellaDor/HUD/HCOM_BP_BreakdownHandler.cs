@@ -86,14 +86,14 @@ namespace TellaDor.HUD
         databus.UnsubscribeOnChangeValue(DataBusKey.EngineFailure, OnEngineFailure);
     }
 
-    private void OnEngineFailure(DataBusObject obj)
+    private void OnEngineFailure(DataBusObject dataBusObject)
     {
-      _breakdownHandler.SetBreakdownState(Breakdown.Id.EngineFailure, (bool)obj.Value);
+      _breakdownHandler.SetBreakdownState(Breakdown.Id.EngineFailure, (bool)dataBusObject.Value);
     }
 
-    private void OnNoFuel(DataBusObject obj)
+    private void OnNoFuel(DataBusObject dataBusObject)
     {
-      _breakdownHandler.SetBreakdownState(Breakdown.Id.NoFuel, (bool)obj.Value);
+      _breakdownHandler.SetBreakdownState(Breakdown.Id.NoFuel, (bool)dataBusObject.Value);
     }
   }
 }

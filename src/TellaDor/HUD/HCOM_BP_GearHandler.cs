@@ -168,9 +168,9 @@ namespace TellaDor.HUD
       _gearHandler.SetGear();
     }
 
-    private void OnGearboxShifting(DataBusObject obj)
+    private void OnGearboxShifting(DataBusObject dataBusObject)
     {
-      IsGearboxShifting = (bool)obj.Value;
+      IsGearboxShifting = (bool)dataBusObject.Value;
       if (!IsGearboxShifting && _pendingGear.HasValue)
       {
         Gear = _pendingGear.Value;

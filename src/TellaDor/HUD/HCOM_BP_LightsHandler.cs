@@ -83,16 +83,16 @@ namespace TellaDor.HUD
       SetActive(_descriptor.FullBeamLights, TryRead(DataBusKey.BeamLights) || TryRead(DataBusKey.FullBeamLights));
     }
 
-    private void OnBeamLights(DataBusObject obj)
+    private void OnBeamLights(DataBusObject dataBusObject)
     {
-      ApplyOnPanel(new DataBusObject(obj.Id, TryRead(DataBusKey.BeamLights) || TryRead(DataBusKey.FullBeamLights)));
+      ApplyOnPanel(new DataBusObject(dataBusObject.Id, TryRead(DataBusKey.BeamLights) || TryRead(DataBusKey.FullBeamLights)));
     }
 
     /// <summary>
     /// Any blinker or hazard change rereads all three values so LightsHandler always gets a
     /// consistent set.
     /// </summary>
-    private void OnBlinkerLights(DataBusObject obj)
+    private void OnBlinkerLights(DataBusObject dataBusObject)
     {
       var leftBlinker = TryRead(DataBusKey.LeftBlinkerLights);
       var rightBlinker = TryRead(DataBusKey.RightBlinkerLights);
@@ -101,7 +101,7 @@ namespace TellaDor.HUD
       _lightsHandler.CheckBlinkers(leftBlinker, rightBlinker, warningBlinker);
     }
 
-    private void OnWarningLights(DataBusObject obj)
+    private void OnWarningLights(DataBusObject dataBusObject)
     {
       var leftBlinker = TryRead(DataBusKey.LeftBlinkerLights);
       var rightBlinker = TryRead(DataBusKey.RightBlinkerLights);

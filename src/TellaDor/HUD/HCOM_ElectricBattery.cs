@@ -78,8 +78,8 @@ namespace TellaDor.HUD
         /// <summary>
         /// Original method to calculate BatteryNeedle 
         /// </summary>
-        /// <param name="obj"></param>
-        void OnBatteryLevel(DataBusObject obj)
+        /// <param name="dataBusObject"></param>
+        void OnBatteryLevel(DataBusObject dataBusObject)
         {         
             if (ObjectUtil.IsNull(_descriptor.batteryNeedle.Pivot))
                 return;

@@ -98,7 +98,7 @@ namespace TellaDor.HUD
                 databus.UnsubscribeOnChangeValue(DataBusKey.EnginePower, OnEconometer);
         }
 
-        private void OnEconometer(DataBusObject obj)
+        private void OnEconometer(DataBusObject dataBusObject)
         {
             if (ObjectUtil.IsNull(_descriptor.econometerNeedle.Pivot)) return;
             // The needle moves only with the engine running and the key at 0 or above; otherwise

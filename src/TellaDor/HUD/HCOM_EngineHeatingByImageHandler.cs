@@ -41,7 +41,7 @@ namespace TellaDor.HUD
             databus.UnsubscribeOnChangeValue(DataBusKey.EngineTemperature, OnEngineTemperature);
         }
 
-        private void OnEngineTemperature(DataBusObject obj)
+        private void OnEngineTemperature(DataBusObject dataBusObject)
         {
             if (_descriptor.engineHeatingImages.totalImages.Length == 0) return;
             // The bar only tracks temperature with the engine running and the key not in the off

@@ -130,22 +130,22 @@ namespace TellaDor.HUD
             databus.SubscribeOnChangeValue(DataBusKey.BrakePedal, SetBrakeNeedle);
         }
 
-        protected override void OnEngineRunning(DataBusObject obj)
+        protected override void OnEngineRunning(DataBusObject dataBusObject)
         {
-            base.OnEngineRunning(obj);
+            base.OnEngineRunning(dataBusObject);
             if (IsEngineRunning)
                 OnIgnitionKey(new DataBusObject(DataBusKey.IgnitionKey, this.GetValue<int>(DataBusKey.IgnitionKey, 0)));
         }
 
-        protected override void OnIgnitionKey(DataBusObject obj)
+        protected override void OnIgnitionKey(DataBusObject dataBusObject)
         {
-            base.OnIgnitionKey(obj);
+            base.OnIgnitionKey(dataBusObject);
             _fakeNeedles.IndicatorsAnimation(KeyState, IsEngineRunning, _needleHandler);
         }
 
-        private void SetBrakeNeedle(DataBusObject obj)
+        private void SetBrakeNeedle(DataBusObject dataBusObject)
         {
-            float value = (float)obj.Value;
+            float value = (float)dataBusObject.Value;
             _fakeNeedles.SetBrakeNeedle(value, IsEngineRunning, _needleHandler);
         }
 

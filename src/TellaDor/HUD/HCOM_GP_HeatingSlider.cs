@@ -38,7 +38,7 @@ namespace TellaDor.HUD
                 databus.UnsubscribeOnChangeValue(DataBusKey.EngineTemperature, OnEngineTemperature);
         }
 
-        void OnEngineTemperature(DataBusObject obj)
+        void OnEngineTemperature(DataBusObject dataBusObject)
         {
             // An unassigned slider makes temperature updates a no-op rather than an exception.
             if (_descriptor.heatingSlider == null)

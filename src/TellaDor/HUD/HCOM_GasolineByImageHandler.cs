@@ -39,7 +39,7 @@ namespace TellaDor.HUD
             databus.UnsubscribeOnChangeValue(DataBusKey.FillRate, OnFillRate);
         }
 
-        private void OnFillRate(DataBusObject obj)
+        private void OnFillRate(DataBusObject dataBusObject)
         {
             if (_descriptor.gasolineImages.totalImages.Length == 0) return;
             // The fuel bar only tracks fill rate with the engine running and the key not in the

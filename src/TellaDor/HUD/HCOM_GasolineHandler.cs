@@ -84,7 +84,7 @@ namespace TellaDor.HUD
             if (_descriptor.FuelNeedle.Pivot) databus.UnsubscribeOnChangeValue(DataBusKey.FillRate, OnFillRate);
         }
 
-        private void OnEngineTemperature(DataBusObject obj)
+        private void OnEngineTemperature(DataBusObject dataBusObject)
         {
             if (ObjectUtil.IsNull(_descriptor.EngineTemperatureNeedle.Pivot)) return;
             // Key state -1 parks the needles, so bus changes are ignored until the key is at 0 or
@@ -95,7 +95,7 @@ namespace TellaDor.HUD
             }
         }
 
-        private void OnFillRate(DataBusObject obj)
+        private void OnFillRate(DataBusObject dataBusObject)
         {
             if (ObjectUtil.IsNull(_descriptor.FuelNeedle.Pivot)) return;
             if (IsEngineRunning && KeyState >= 0)

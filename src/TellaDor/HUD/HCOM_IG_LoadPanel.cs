@@ -39,8 +39,8 @@ namespace TellaDor.HUD
         /// </summary>
         T GetValue<T>(DataBusKey id, T defaultValue)
         {
-            if (databus.TryRead(id, out DataBusObject obj))
-                return (T)obj.Value;
+            if (databus.TryRead(id, out DataBusObject dataBusObject))
+                return (T)dataBusObject.Value;
 
             return defaultValue;
         }
@@ -155,19 +155,19 @@ namespace TellaDor.HUD
             number.color = someColor;
         }
 
-        private void DrawLoadCycles(DataBusObject obj)
+        private void DrawLoadCycles(DataBusObject dataBusObject)
         {
-            _descLoadPanel.LoadCycles.text = obj.Value.ToString();
+            _descLoadPanel.LoadCycles.text = dataBusObject.Value.ToString();
         }
 
-        private void DrawWastedCargo(DataBusObject obj)
+        private void DrawWastedCargo(DataBusObject dataBusObject)
         {
-            _descLoadPanel.WastedCargo.text = ((float)obj.Value).ToString("F1");
+            _descLoadPanel.WastedCargo.text = ((float)dataBusObject.Value).ToString("F1");
         }
 
-        private void DrawUnloadedCargo(DataBusObject obj)
+        private void DrawUnloadedCargo(DataBusObject dataBusObject)
         {
-            _descLoadPanel.TonsUnloaded.text = ((float)obj.Value).ToString("F1");
+            _descLoadPanel.TonsUnloaded.text = ((float)dataBusObject.Value).ToString("F1");
         }
 
         /// <summary>

@@ -112,16 +112,16 @@ namespace TellaDor.HUD
             HUDTools.DestroyChildren(messagePanelDescriptor.verticalLayout.gameObject.transform);
         }
 
-        private void OnInfraction(InfractionEventData obj)
+        private void OnInfraction(InfractionEventData infraction)
         {
             if (infractionService.GetDisplayInfractions())
             {
-                InfractionMessageData data = new InfractionMessageData(Localization.Get(obj.LocutionKey));
+                InfractionMessageData data = new InfractionMessageData(Localization.Get(infraction.LocutionKey));
                 // Other categories keep the previous icon colour, because iconColor is shared
                 // across all messages.
-                if (obj.Category.Equals(Category.Security))
+                if (infraction.Category.Equals(Category.Security))
                     iconColor = HUDDefaultConstants.SecurityColor;
-                else if (obj.Category.Equals(Category.Efficiency))
+                else if (infraction.Category.Equals(Category.Efficiency))
                     iconColor = HUDDefaultConstants.EfficiencyColor;
 
                 ShowMessage(data);

@@ -113,9 +113,9 @@ namespace TellaDor.HUD
             _desc.imageStatus.sprite = _desc.isOn ? _desc.spriteOn : _desc.spriteOff;
         }
 
-        protected override void OnEngineRunning(DataBusObject obj)
+        protected override void OnEngineRunning(DataBusObject dataBusObject)
         {
-            _isEngineRunning = (bool) obj.Value;
+            _isEngineRunning = (bool) dataBusObject.Value;
             if (!_isEngineRunning)
                 OnShutdown();
             else

@@ -155,7 +155,7 @@ namespace TellaDor.HUD
         /// The event payload is ignored and the bus is read again, so left, right and hazard are
         /// always evaluated together.
         /// </summary>
-        private void OnBlinkerLights(DataBusObject obj)
+        private void OnBlinkerLights(DataBusObject dataBusObject)
         {
             bool left = TryRead(DataBusKey.LeftBlinkerLights);
             bool right = TryRead(DataBusKey.RightBlinkerLights);
@@ -163,14 +163,14 @@ namespace TellaDor.HUD
             _lightsHandler.CheckBlinkers(left, right, warning);
         }
 
-        private void OnWarningLights(DataBusObject obj)
+        private void OnWarningLights(DataBusObject dataBusObject)
         {
             bool left = TryRead(DataBusKey.LeftBlinkerLights);
             bool right = TryRead(DataBusKey.RightBlinkerLights);
             bool warning = TryRead(DataBusKey.WarningLights);
             _lightsHandler.CheckBlinkers(left, right, warning);
             // The blink state is updated first, then the hazard sprite is applied.
-            ApplyOnPanel(obj);
+            ApplyOnPanel(dataBusObject);
         }
 
         /// <summary>

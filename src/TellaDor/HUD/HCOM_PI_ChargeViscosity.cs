@@ -95,23 +95,23 @@ namespace TellaDor.HUD
         /// Only the visual state changes here. A selectable that matches none of the three options
         /// leaves the display untouched.
         /// </summary>
-        private void OnClickPIButton(Selectable obj)
+        private void OnClickPIButton(Selectable selectable)
         {
-            if (obj != null)
+            if (selectable != null)
             {
-                if (obj == _chargeViscosityDescriptor.HighViscositySelectable)
+                if (selectable == _chargeViscosityDescriptor.HighViscositySelectable)
                 {
                     ToggleVisualActivation(_chargeViscosityDescriptor.HighViscositySelectable, true);
                     ToggleVisualActivation(_chargeViscosityDescriptor.MidViscositySelectable, false);
                     ToggleVisualActivation(_chargeViscosityDescriptor.LowViscositySelectable, false);
                 }
-                else if (obj == _chargeViscosityDescriptor.MidViscositySelectable)
+                else if (selectable == _chargeViscosityDescriptor.MidViscositySelectable)
                 {
                     ToggleVisualActivation(_chargeViscosityDescriptor.HighViscositySelectable, false);
                     ToggleVisualActivation(_chargeViscosityDescriptor.MidViscositySelectable, true);
                     ToggleVisualActivation(_chargeViscosityDescriptor.LowViscositySelectable, false);
                 }
-                else if (obj == _chargeViscosityDescriptor.LowViscositySelectable)
+                else if (selectable == _chargeViscosityDescriptor.LowViscositySelectable)
                 {
                     ToggleVisualActivation(_chargeViscosityDescriptor.HighViscositySelectable, false);
                     ToggleVisualActivation(_chargeViscosityDescriptor.MidViscositySelectable, false);

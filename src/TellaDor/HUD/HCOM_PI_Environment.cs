@@ -129,9 +129,9 @@ namespace TellaDor.HUD
         /// On an environment network error the display reverts to the service's current
         /// configuration. Other errors are ignored.
         /// </summary>
-        private void RestoreCurrentState(NetError obj)
+        private void RestoreCurrentState(NetError error)
         {
-            if (obj.Equals(NetError.ENVIRONMENT))
+            if (error.Equals(NetError.ENVIRONMENT))
                 OnEnvironmentConfigurationChange(environmentService.EnvironmentConfig);
         }
 

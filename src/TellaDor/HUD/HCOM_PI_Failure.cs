@@ -104,9 +104,9 @@ namespace TellaDor.HUD
         /// Rolls back only for breakdown errors, and only when a click is recorded, so Pop never
         /// runs on an empty stack.
         /// </summary>
-        private void OnNetError(NetError obj)
+        private void OnNetError(NetError error)
         {
-            if (obj == NetError.BREAKDOWN && selectables.Count > 0)
+            if (error == NetError.BREAKDOWN && selectables.Count > 0)
             {
                 RestorePreviousState();
             }     
@@ -135,16 +135,16 @@ namespace TellaDor.HUD
         /// Disabling the HCOM_PI_Value prevents injecting the same breakdown twice while it is
         /// active.
         /// </summary>
-        private void OnClickPIButton(Selectable obj)
+        private void OnClickPIButton(Selectable selectable)
         {
-            if (obj != null)
+            if (selectable != null)
             {
                 if (selectables.Count > 1)
                     selectables.Clear();
 
-                selectables.Push(obj);
+                selectables.Push(selectable);
 
-                if (obj == failureDescriptor.restoreButton.component)
+                if (selectable == failureDescriptor.restoreButton.component)
                 {
                     RestoreAllFailure();
                 }
@@ -153,7 +153,7 @@ namespace TellaDor.HUD
                     foreach (var breakdownSelectable in failureDescriptor.BreakdownSelectables
                         .FindAll(b => b.component.IsActive()))
                     {
-                        if (obj == breakdownSelectable.component)
+                        if (selectable == breakdownSelectable.component)
                         {
                             ToggleVisualActivation(breakdownSelectable.component, true);
                             breakdownSelectable.component.GetComponent<HCOM_PI_Value>().enabled = false;

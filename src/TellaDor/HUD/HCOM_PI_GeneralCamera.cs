@@ -54,16 +54,16 @@ namespace TellaDor.HUD
         /// while clone is on also picks the matching PO button. Picking a PO button turns clone
         /// off, since the two views no longer match.
         /// </summary>
-        private void OnClickPISelectable(Selectable obj)
+        private void OnClickPISelectable(Selectable selectable)
         {
-            if (obj != null)
+            if (selectable != null)
             {
                 // Turning clone on copies the current PI selection onto its PO partner. The checks
                 // run in order (free, instructor, student, driving), so the first PI toggle found
                 // on wins.
-                if (obj == generalCameraDescriptor.CloneCameraSelectable)
+                if (selectable == generalCameraDescriptor.CloneCameraSelectable)
                 {
-                    if (obj.GetComponent<Toggle>().isOn)
+                    if (selectable.GetComponent<Toggle>().isOn)
                         ToggleVisualActivation(generalCameraDescriptor.CloneCameraSelectable, true);
                     else
                         ToggleVisualActivation(generalCameraDescriptor.CloneCameraSelectable, false);
@@ -80,22 +80,22 @@ namespace TellaDor.HUD
                 {
                     // The clicked toggle is forced on, so clicking a selected button keeps it
                     // selected instead of clearing it.
-                    if (ObjectUtil.IsNotNull(obj.GetComponent<Toggle>()))
-                        obj.GetComponent<Toggle>().isOn = true;
+                    if (ObjectUtil.IsNotNull(selectable.GetComponent<Toggle>()))
+                        selectable.GetComponent<Toggle>().isOn = true;
 
                     // This branch handles PI buttons. The else branch handles the PO buttons.
-                    if (obj != generalCameraDescriptor.NextInstructorCameraPOSelectable && obj != generalCameraDescriptor.NextStudentCameraPOSelectable &&
-                        obj != generalCameraDescriptor.FreeCameraPOSelectable && obj != generalCameraDescriptor.DrivingCameraPOSelectable)
+                    if (selectable != generalCameraDescriptor.NextInstructorCameraPOSelectable && selectable != generalCameraDescriptor.NextStudentCameraPOSelectable &&
+                        selectable != generalCameraDescriptor.FreeCameraPOSelectable && selectable != generalCameraDescriptor.DrivingCameraPOSelectable)
                     {
                         if (generalCameraDescriptor.CloneCameraSelectable.GetComponent<Toggle>().isOn)
                         {
-                            if (obj == generalCameraDescriptor.FreeCameraPISelectable)
+                            if (selectable == generalCameraDescriptor.FreeCameraPISelectable)
                                 generalCameraDescriptor.FreeCameraPOSelectable.GetComponent<Toggle>().isOn = true;
-                            else if (ObjectUtil.IsNotNull(generalCameraDescriptor.NextInstructorCameraPISelectable) && obj == generalCameraDescriptor.NextInstructorCameraPISelectable)
+                            else if (ObjectUtil.IsNotNull(generalCameraDescriptor.NextInstructorCameraPISelectable) && selectable == generalCameraDescriptor.NextInstructorCameraPISelectable)
                                 generalCameraDescriptor.NextInstructorCameraPOSelectable.GetComponent<Toggle>().isOn = true;
-                            else if (obj == generalCameraDescriptor.NextStudentCameraPISelectable)
+                            else if (selectable == generalCameraDescriptor.NextStudentCameraPISelectable)
                                 generalCameraDescriptor.NextStudentCameraPOSelectable.GetComponent<Toggle>().isOn = true;
-                            else if (obj == generalCameraDescriptor.DrivingCameraPISelectable)
+                            else if (selectable == generalCameraDescriptor.DrivingCameraPISelectable)
                                 generalCameraDescriptor.DrivingCameraPOSelectable.GetComponent<Toggle>().isOn = true;
                         }
                     }

@@ -47,10 +47,10 @@ namespace TellaDor.HUD
                 networkMessageService.onNetError -= OnNetError;
         }
 
-        private void OnNetError(NetError obj)
+        private void OnNetError(NetError error)
         {
             // Nothing is reverted until a button has been clicked at least once.
-            if (obj == NetError.NETPHYSICS && ObjectUtil.IsNotNull(currentSelectable))
+            if (error == NetError.NETPHYSICS && ObjectUtil.IsNotNull(currentSelectable))
             {
                 RestorePreviousState();
             }
@@ -70,14 +70,14 @@ namespace TellaDor.HUD
             }
         }
 
-        private void OnClickPISelectable(Selectable obj)
+        private void OnClickPISelectable(Selectable selectable)
         {
-            if(obj != null)
+            if(selectable != null)
             {
-                currentSelectable = obj;
+                currentSelectable = selectable;
                 // Buttons without a Toggle are still recorded as current but are not switched.
-                if (obj.GetComponent<Toggle>())
-                    obj.GetComponent<Toggle>().isOn = true;
+                if (selectable.GetComponent<Toggle>())
+                    selectable.GetComponent<Toggle>().isOn = true;
             }
         }
 

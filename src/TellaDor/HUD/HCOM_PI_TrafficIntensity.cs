@@ -90,10 +90,10 @@ namespace TellaDor.HUD
             }
         }
 
-        private void RestoreCurrentState(NetError obj)
+        private void RestoreCurrentState(NetError error)
         {
             // Only traffic errors are handled; the panel falls back to showing no traffic.
-            if (obj.Equals(NetError.TRAFFIC))
+            if (error.Equals(NetError.TRAFFIC))
             {
                 if (float.TryParse("0.00", NumberStyles.Float, CultureInfo.InvariantCulture,
                     out var trafficIntensity))

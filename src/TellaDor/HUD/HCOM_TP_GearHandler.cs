@@ -92,9 +92,9 @@ namespace TellaDor.HUD
 
       
 
-        void OnTemporalMode(DataBusObject obj)
+        void OnTemporalMode(DataBusObject dataBusObject)
         {
-            IsTemporalMode = (bool)obj.Value;
+            IsTemporalMode = (bool)dataBusObject.Value;
         }
 
         /// <summary>
