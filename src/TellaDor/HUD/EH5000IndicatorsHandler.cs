@@ -121,10 +121,10 @@ namespace TellaDor.HUD
         protected void UpdateFuelSlider(DataBusObject dataBusObject) {
             if (_keyState != -1 && !_isInitialAnimation)
             {
-                float val = (float)dataBusObject.Value;
+                float fillRate = (float)dataBusObject.Value;
                 // Moves only a deltaTime fraction toward the fill rate per call, so the needle
                 // glides instead of jumping.
-                _descIndicators.fuelLevelSlider.value = Mathf.Lerp(_descIndicators.fuelLevelSlider.value, val, Time.deltaTime);
+                _descIndicators.fuelLevelSlider.value = Mathf.Lerp(_descIndicators.fuelLevelSlider.value, fillRate, Time.deltaTime);
             }
         }
     

@@ -119,13 +119,13 @@ public class EX5500IndicatorsHandler : MSPIndicatorsHandler
         // store their flags, so the next DisplayIndications shows them.
         if(_keyState!=-1 && !_isInitialAnimation)
         {
-            float temp = mode == filledBarMode.databus ? (float)dataBusObject.Value : fakeValue;
+            float barValue = mode == filledBarMode.databus ? (float)dataBusObject.Value : fakeValue;
             float minValue = bar.MinValue;
             float maxValue = bar.MaxValue;
             // The value is taken from MinValue over the range width. With a range of 0..1 and a
             // value of 0.25, scaleValue is 0.25, and 0.75 is mapped onto the rotation range. A
             // zero-width range divides by zero.
-            float scaleValue = (temp - minValue) / (maxValue - minValue);
+            float scaleValue = (barValue - minValue) / (maxValue - minValue);
             bar.BarMask.fillAmount = MathUtils.Scale(1 - scaleValue, 0, 1, bar.MinRotationValue, bar.MaxRotationValue);
         }
     }

@@ -64,9 +64,9 @@ namespace TellaDor.HUD
             foreach (KeyValuePair<string, string> value in paramsScreenData.Params)
             {
                 // Every key must exist in the parameter database; there is no null check on
-                // tmpParam.
-                var tmpParam = _paramDB.GetParamByID(value.Key);
-                if (tmpParam.Category.Equals("PracticeCategory") || tmpParam.Category.Equals("AmbientPresetCategory") || tmpParam.Category.Equals("UserCategory"))
+                // param.
+                var param = _paramDB.GetParamByID(value.Key);
+                if (param.Category.Equals("PracticeCategory") || param.Category.Equals("AmbientPresetCategory") || param.Category.Equals("UserCategory"))
                 {
                     // Create Ambient and Scenario Params
                     GameObject infoButton = HUDTools.AddChild(ScenaryAmbientDescriptor.gridScenaryParameters.gameObject, infoButtonPrefab);
@@ -75,14 +75,14 @@ namespace TellaDor.HUD
                     {
                         if (value.Key.Equals("SCENARIO"))
                         {
-                            var scenario = tmpParam.GetValue(value.Value);
+                            var scenario = param.GetValue(value.Value);
                             // This relies on dictionary order: traffic intensity is hidden only if
                             // SCENARIO is visited before TRAFFIC_INTENSITY.
                             showTraffic = scenario == null || scenario.HasTraffic.Equals("1");
                         }
                         if (value.Key.Equals("WEATHER_TYPE"))
                         {
-                            var wheather = tmpParam.GetValue(value.Value);
+                            var wheather = param.GetValue(value.Value);
                             // The same ordering rule applies: WEATHER_TYPE must come before
                             // WEATHER_INTENSITY to hide it.
                             showIntensity = wheather == null || wheather.HasIntensity.Equals("1");
@@ -125,10 +125,10 @@ namespace TellaDor.HUD
                         {
                             // The title is set only on visible entries; hidden ones keep the
                             // prefab's text.
-                            buttonComponent.m_Title.text = localization.Get(tmpParam.Title);
+                            buttonComponent.m_Title.text = localization.Get(param.Title);
                             // A value without a matching option is shown as "-".
-                            if(tmpParam.GetValue(value.Value) != null)
-                                buttonComponent.SetParamValue(localization.Get(tmpParam.GetValue(value.Value).ShowValueAs));
+                            if(param.GetValue(value.Value) != null)
+                                buttonComponent.SetParamValue(localization.Get(param.GetValue(value.Value).ShowValueAs));
                             else
                                 buttonComponent.SetParamValue("-");
                         }
@@ -216,9 +216,9 @@ namespace TellaDor.HUD
                         }
                         else
                         {
-                            buttonComponent.m_Title.text = localization.Get(tmpParam.Title);
-                            if (tmpParam.GetValue(value.Value) != null)
-                                buttonComponent.SetParamValue(localization.Get(tmpParam.GetValue(value.Value).ShowValueAs));
+                            buttonComponent.m_Title.text = localization.Get(param.Title);
+                            if (param.GetValue(value.Value) != null)
+                                buttonComponent.SetParamValue(localization.Get(param.GetValue(value.Value).ShowValueAs));
                             else
                                 buttonComponent.SetParamValue("-");
                         }

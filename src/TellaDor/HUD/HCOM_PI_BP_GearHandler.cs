@@ -61,11 +61,11 @@ namespace TellaDor.HUD
       // Telemetry sends shifting as a float; only exactly 1 counts as shifting.
       if (_telemetryService.TryGetValue(TelemetryId.IsGearboxShifting, out var value))
       {
-        var val = value == 1;
+        var isShifting = value == 1;
         
-        if (val != IsGearboxShifting)
+        if (isShifting != IsGearboxShifting)
         {
-          IsGearboxShifting = val;
+          IsGearboxShifting = isShifting;
         }
       }
       
@@ -73,11 +73,11 @@ namespace TellaDor.HUD
       // the same value is retried on the next frame.
       if (_telemetryService.TryGetValue(TelemetryId.GearShift, out value))
       {
-        var val = (int) value;
+        var newGear = (int) value;
         
-        if (val != Gear)
+        if (newGear != Gear)
         {
-          OnGear(val);
+          OnGear(newGear);
         }
       }
     }

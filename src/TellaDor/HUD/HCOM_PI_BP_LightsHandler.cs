@@ -102,10 +102,10 @@ namespace TellaDor.HUD
       if (_telemetryService.TryGetValue(TelemetryId.WarningLights, out value))
       {
         // Hazard is tracked as a bool, so only a change between 1 and not-1 triggers an update.
-        var val = value == 1;
-        if (_warningLightsValue != val)
+        var warningLightsOn = value == 1;
+        if (_warningLightsValue != warningLightsOn)
         {
-          _warningLightsValue = val;
+          _warningLightsValue = warningLightsOn;
           OnWarningLights(TelemetryId.WarningLights, value);
         }
       }
