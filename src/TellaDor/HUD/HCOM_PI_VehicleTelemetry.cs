@@ -68,7 +68,7 @@ namespace TellaDor.HUD
         /// Each consumption panel follows its own toggle. The changed value passed in is not used,
         /// so either toggle refreshes both panels.
         /// </summary>
-        void OnConsumptionsPanel(bool arg0)
+        void OnConsumptionsPanel(bool isOn)
         {
             telemetryDescriptor.ConsumptionInLetersPerHundredPanel.SetActive(telemetryDescriptor.ConsumptionInLetersPerHundredToggle.isOn);
             telemetryDescriptor.ConsumptionInKmPerLeterPanel.SetActive(telemetryDescriptor.ConsumptionInKmPerLeterToggle.isOn);

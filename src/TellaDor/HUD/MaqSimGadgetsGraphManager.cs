@@ -80,12 +80,12 @@ namespace TellaDor.HUD
             ShowChannel(1, (WLBucketPositionToggle as Toggle).isOn);
         }
 
-        private void OnBHLBoomValueChanged(bool arg0)
+        private void OnBHLBoomValueChanged(bool status)
         {
             ShowChannel(2, (BHLBoomPositionToggle as Toggle).isOn);
         }
 
-        private void OnBHLBucketValueChanged(bool arg0)
+        private void OnBHLBucketValueChanged(bool status)
         {
             ShowChannel(3, (BHLBucketPositionToggle as Toggle).isOn);
         }
@@ -99,17 +99,17 @@ namespace TellaDor.HUD
         /// The handlers are not in channel order; each index here must stay equal to its AddChannel
         /// position.
         /// </summary>
-        private void OnBDZBucketValueChanged(bool arg0)
+        private void OnBDZBucketValueChanged(bool status)
         {
             ShowChannel(7, (BDZBucketToggle as Toggle).isOn);
         }
 
-        private void OnBDZBoomValueChanged(bool arg0)
+        private void OnBDZBoomValueChanged(bool status)
         {
             ShowChannel(6, (BDZBoomPositionToggle as Toggle).isOn);
         }
 
-        private void OnRipperLiftValueChanged(bool arg0)
+        private void OnRipperLiftValueChanged(bool status)
         {
             ShowChannel(5, (RipperLiftToggle as Toggle).isOn);
         }
