@@ -137,33 +137,33 @@ namespace TellaDor.HUD
         void SandUnlodadedUpdateOnPanel(DataBusObject dataBusObject)
         {
             // Whole part of the unloaded amount, for example 3.75 gives 3.
-            int tempInt = Mathf.FloorToInt((float)dataBusObject.Value) != 0 ? Mathf.FloorToInt((float)dataBusObject.Value) : 0;
-            string htemp = tempInt.ToString();
-            string bigString = ((float)dataBusObject.Value).ToString();
-            char a =  '\0';
-            char b =  '\0';
-            char c =  '\0';
-            char d =  '\0';
+            int wholePart = Mathf.FloorToInt((float)dataBusObject.Value) != 0 ? Mathf.FloorToInt((float)dataBusObject.Value) : 0;
+            string wholeText = wholePart.ToString();
+            string fullText = ((float)dataBusObject.Value).ToString();
+            char decimalChar =  '\0';
+            char firstDecimal =  '\0';
+            char secondDecimal =  '\0';
+            char thirdDecimal =  '\0';
             int index = 0;
-            if (bigString.Length >= 3)
+            if (fullText.Length >= 3)
             {
                 // Reads the decimal separator of the current culture plus up to the next three
                 // characters, when there is a decimal part.
-                index = bigString.IndexOfAny(new[] { ',', '.' });
-                if (index >= 0 && index + 1 < bigString.Length)
+                index = fullText.IndexOfAny(new[] { ',', '.' });
+                if (index >= 0 && index + 1 < fullText.Length)
                 {
-                    a = bigString[index];
-                    b = bigString[index + 1];
-                    if (index + 2 < bigString.Length) c = bigString[index + 2];
-                    if (index + 3 < bigString.Length) d = bigString[index + 3];
+                    decimalChar = fullText[index];
+                    firstDecimal = fullText[index + 1];
+                    if (index + 2 < fullText.Length) secondDecimal = fullText[index + 2];
+                    if (index + 3 < fullText.Length) thirdDecimal = fullText[index + 3];
                 }
             }
             else index = 0;
-            bigString = $"{htemp}{a}{b}{c}{d}";
-            bool isTypeSand = b != '\0' && (float)dataBusObject.Value >= 0.1f;
+            fullText = $"{wholeText}{decimalChar}{firstDecimal}{secondDecimal}{thirdDecimal}";
+            bool isTypeSand = firstDecimal != '\0' && (float)dataBusObject.Value >= 0.1f;
             // Values of at least 0.1 show the whole part, the separator and one decimal, for
             // example 3,75 gives 3,7.
-            _descLoad.unloadedTon.text = isTypeSand ? bigString.Substring(0, htemp.Length + 2) : htemp;
+            _descLoad.unloadedTon.text = isTypeSand ? fullText.Substring(0, wholeText.Length + 2) : wholeText;
         }
     }
 }

@@ -135,8 +135,8 @@ public class EX5500LoadHandler : GenericPanelHandler
     {
         // The integer part comes from FloorToInt. For negative values such as -0.5, this gives -1.
         int value = (Mathf.FloorToInt((float)dataBusObject.Value) != 0)? (Mathf.FloorToInt((float)dataBusObject.Value)): 0;
-        string valueS = value.ToString();
-        string newValueS = ((float)dataBusObject.Value).ToString();
+        string wholeText = value.ToString();
+        string fullText = ((float)dataBusObject.Value).ToString();
 
         char decimalChar;
         char firstDecimal;
@@ -145,15 +145,15 @@ public class EX5500LoadHandler : GenericPanelHandler
 
         // The decimal separator of the current culture, a comma or a point. Without one the
         // value is shown as a whole number.
-        int indexOfPeriod = newValueS.IndexOfAny(new[] { ',', '.' });
+        int indexOfPeriod = fullText.IndexOfAny(new[] { ',', '.' });
 
-        if (newValueS.Length >= 3 && indexOfPeriod >= 0)
+        if (fullText.Length >= 3 && indexOfPeriod >= 0)
         {
-            decimalChar = newValueS[indexOfPeriod];
+            decimalChar = fullText[indexOfPeriod];
 
-            firstDecimal = indexOfPeriod + 1 < newValueS.Length ? newValueS[indexOfPeriod + 1] : (char)0;
-            secondDecimal = indexOfPeriod + 2 < newValueS.Length ? newValueS[indexOfPeriod + 2] : (char)0;
-            thirdDecimal = indexOfPeriod + 3 < newValueS.Length ? newValueS[indexOfPeriod + 3] : (char)0;
+            firstDecimal = indexOfPeriod + 1 < fullText.Length ? fullText[indexOfPeriod + 1] : (char)0;
+            secondDecimal = indexOfPeriod + 2 < fullText.Length ? fullText[indexOfPeriod + 2] : (char)0;
+            thirdDecimal = indexOfPeriod + 3 < fullText.Length ? fullText[indexOfPeriod + 3] : (char)0;
         }
         else
         {
@@ -165,11 +165,11 @@ public class EX5500LoadHandler : GenericPanelHandler
 
         // Missing digits are (char)0 characters, not blanks, so only a present first decimal
         // lets the decimals show.
-        newValueS = valueS + decimalChar + firstDecimal + secondDecimal + thirdDecimal;
+        fullText = wholeText + decimalChar + firstDecimal + secondDecimal + thirdDecimal;
         bool validDecimals = (firstDecimal != (char)0 && (float)dataBusObject.Value >= 0.1f);
         // Keeps the integer and the separator plus one decimal. For 12,345 it shows "12,3". Values
         // below 0.1 show just the integer, for example 0.05 shows "0".
-        _descLoad.unloadedTonOnDumper.text = validDecimals ? newValueS.Substring(0, valueS.Length + 2) : valueS;
+        _descLoad.unloadedTonOnDumper.text = validDecimals ? fullText.Substring(0, wholeText.Length + 2) : wholeText;
     }
 }
 }
