@@ -266,12 +266,12 @@ namespace TellaDor.HUD
         /// </summary>
         public virtual void GoBack()
         {
-            var cg = this.gameObject.GetComponent<CanvasGroup>();
-            if (cg != null)
+            var canvasGroup = this.gameObject.GetComponent<CanvasGroup>();
+            if (canvasGroup != null)
             {
-                cg.alpha = 0.5f;
-                cg.interactable = false;
-                cg.blocksRaycasts = false;
+                canvasGroup.alpha = 0.5f;
+                canvasGroup.interactable = false;
+                canvasGroup.blocksRaycasts = false;
             }
         }
 
@@ -281,12 +281,12 @@ namespace TellaDor.HUD
         /// </summary>
         public virtual void GoFront()
         {
-            var cg = this.gameObject.GetComponent<CanvasGroup>();
-            if (cg != null)
+            var canvasGroup = this.gameObject.GetComponent<CanvasGroup>();
+            if (canvasGroup != null)
             {
-                cg.alpha = 1;
-                cg.interactable = true;
-                cg.blocksRaycasts = true;
+                canvasGroup.alpha = 1;
+                canvasGroup.interactable = true;
+                canvasGroup.blocksRaycasts = true;
             }
 
             if (lastSelectedObject != null)

@@ -57,9 +57,9 @@ namespace TellaDor.HUD
         /// </summary>
         public void SetActive(Image sprite, bool set)
         {
-            Color alfa = sprite.color;
-            alfa.a = set ? 1f : 0f;
-            sprite.color = alfa;
+            Color color = sprite.color;
+            color.a = set ? 1f : 0f;
+            sprite.color = color;
         }
     }
 }

@@ -51,14 +51,14 @@ namespace TellaDor.HUD
         {
             _descriptorCpfDigits = descriptor as HDES_CPFDigits;
 
-		    var tcpf = _descriptorCpfDigits.grid.transform;
+		    var gridTransform = _descriptorCpfDigits.grid.transform;
 		    // Children are removed from last to first so the remaining indices stay valid while
 		    // destroying.
-		    if (tcpf.childCount > 0)
+		    if (gridTransform.childCount > 0)
 		    {
-		        for (int i = tcpf.childCount - 1; i >= 0; i--)
+		        for (int i = gridTransform.childCount - 1; i >= 0; i--)
 		        {
-		            var oldDigit = tcpf.GetChild(i).gameObject;
+		            var oldDigit = gridTransform.GetChild(i).gameObject;
 		            foreach (var w in oldDigit.GetComponentsInChildren<HWidget>(true)) hudElements.Remove(w);
 		            HUDTools.Destroy(oldDigit);
 		        }
@@ -90,17 +90,17 @@ namespace TellaDor.HUD
                     var cpfDigit = buttonGO.GetComponent<HUD_E_CPFDigit>();
                     cpfDigit.Init(input);
 
-                    HWidget elem = buttonGO.GetComponent<HWidget>();
-                    Button nav = buttonGO.GetComponent<Button>();
+                    HWidget widget = buttonGO.GetComponent<HWidget>();
+                    Button digitButton = buttonGO.GetComponent<Button>();
 
                     if (i == 1)
                     {
-                        firstButton = nav;
+                        firstButton = digitButton;
                     }
 
 
-                    elem.ParentComponent = this;
-                    hudElements.Add(elem);
+                    widget.ParentComponent = this;
+                    hudElements.Add(widget);
 
                     // Guarda o nome do evento associado a ultima caixa de CPF digitada (botão de confirmar leitura)
                     if (i == numberOfDigits)

@@ -150,9 +150,9 @@ namespace TellaDor.HUD
         /// </summary>
         public void SetActive(UnityEngine.UI.Text number, bool set)
         {
-            Color someColor = number.color;
-            someColor.a = set ? 1 : 0;
-            number.color = someColor;
+            Color color = number.color;
+            color.a = set ? 1 : 0;
+            number.color = color;
         }
 
         private void DrawLoadCycles(DataBusObject dataBusObject)

@@ -37,10 +37,10 @@ namespace TellaDor.HUD
             var camera = clicked == panel.FreeCameraPISelectable || clicked == panel.FreeCameraPOSelectable ? CAMERA_TYPES.FREE_CAMERA
                 : clicked == panel.DrivingCameraPISelectable || clicked == panel.DrivingCameraPOSelectable ? CAMERA_TYPES.DRIVING_CAMERA
                 : CAMERA_TYPES.EXTERNAL_CAMERA;
-            var po = clicked == panel.NextStudentCameraPOSelectable || clicked == panel.NextInstructorCameraPOSelectable
+            var isPOSelectable = clicked == panel.NextStudentCameraPOSelectable || clicked == panel.NextInstructorCameraPOSelectable
                 || clicked == panel.FreeCameraPOSelectable || clicked == panel.DrivingCameraPOSelectable;
             var student = clicked == panel.NextStudentCameraPISelectable || clicked == panel.NextStudentCameraPOSelectable;
-            cameraService.UpdateCameras(camera, po ? APPLY_ON_CAMERA.PO_CAMERA : clone ? APPLY_ON_CAMERA.BOTH : APPLY_ON_CAMERA.PI_CAMERA, student);
+            cameraService.UpdateCameras(camera, isPOSelectable ? APPLY_ON_CAMERA.PO_CAMERA : clone ? APPLY_ON_CAMERA.BOTH : APPLY_ON_CAMERA.PI_CAMERA, student);
         }
     }
 }

@@ -205,14 +205,14 @@ namespace TellaDor.HUD
             if (!iamReady) return;
 
             // The widget prefab is chosen by the full type name of the data object.
-            HWidget pb = _guiService.CreateHUDElement(replayInfo.GetType().ToString(), MenuGrid.gameObject);
-            pb.transform.SetSiblingIndex(0);
+            HWidget widget = _guiService.CreateHUDElement(replayInfo.GetType().ToString(), MenuGrid.gameObject);
+            widget.transform.SetSiblingIndex(0);
 
-            pb.ParentComponent = this;
-            availableReplays.Add(pb.GetComponent<HFsmPIReplays>());
+            widget.ParentComponent = this;
+            availableReplays.Add(widget.GetComponent<HFsmPIReplays>());
 
             //Set the data of the button
-            pb.ApplyData(replayInfo);
+            widget.ApplyData(replayInfo);
 
             MenuGrid.SetLayoutHorizontal();
             MenuGrid.SetLayoutVertical();
@@ -222,13 +222,13 @@ namespace TellaDor.HUD
         {
             if (!iamReady) return;
 
-            HWidget pb = _guiService.CreateHUDElement(replayInfo.GetType().ToString(), MenuGrid.gameObject);
+            HWidget widget = _guiService.CreateHUDElement(replayInfo.GetType().ToString(), MenuGrid.gameObject);
 
-            pb.ParentComponent = this;
-            availableReplays.Add(pb.GetComponent<HFsmPIReplays>());
+            widget.ParentComponent = this;
+            availableReplays.Add(widget.GetComponent<HFsmPIReplays>());
 
             //Set the data of the button
-            pb.ApplyData(replayInfo);
+            widget.ApplyData(replayInfo);
 
             MenuGrid.SetLayoutHorizontal();
             MenuGrid.SetLayoutVertical();

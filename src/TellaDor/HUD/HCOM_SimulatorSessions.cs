@@ -172,13 +172,13 @@ namespace TellaDor.HUD
         {
             if (!iamReady) return;
 
-            HWidget pb = _guiService.CreateHUDElement(netSession.GetType().ToString(), MenuGrid.gameObject);
+            HWidget widget = _guiService.CreateHUDElement(netSession.GetType().ToString(), MenuGrid.gameObject);
 
-            pb.ParentComponent = this;
-            devicesConnected.Add(pb.GetComponent<HFsmPISessionButton>());
+            widget.ParentComponent = this;
+            devicesConnected.Add(widget.GetComponent<HFsmPISessionButton>());
 
             //Set the data of the button
-            pb.ApplyData(netSession);
+            widget.ApplyData(netSession);
 
             MenuGrid.SetLayoutHorizontal();
             MenuGrid.SetLayoutVertical();
