@@ -109,7 +109,7 @@ namespace TellaDor.HUD
             _keyState = (int) dataBusObject.Value;
             if (_keyState == 0 && !_isEngineRunning)
             {
-                coroutineService.StartCoroutine(this, InitialAnimation(2));
+                coroutineService.StartCoroutine(this, InitialAnimation(InitialAnimationSeconds));
             }
             else if(_keyState == -1)
             {

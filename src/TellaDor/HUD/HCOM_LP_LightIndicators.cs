@@ -132,7 +132,7 @@ namespace TellaDor.HUD
             _keyState = (int) dataBusObject.Value;
             if (_keyState == 0 && !_isEngineRunning)
             {
-                coroutine = coroutineService.StartCoroutine(this, InitialAnimation(2));
+                coroutine = coroutineService.StartCoroutine(this, InitialAnimation(InitialAnimationSeconds));
             }
             else if(_keyState == -1)
             {
