@@ -160,10 +160,10 @@ namespace TellaDor.HUD
             }
             else index = 0;
             fullText = $"{wholeText}{decimalChar}{firstDecimal}{secondDecimal}{thirdDecimal}";
-            bool isTypeSand = firstDecimal != '\0' && (float)dataBusObject.Value >= 0.1f;
+            bool validDecimals = firstDecimal != '\0' && (float)dataBusObject.Value >= 0.1f;
             // Values of at least 0.1 show the whole part, the separator and one decimal, for
             // example 3,75 gives 3,7.
-            _descLoad.unloadedTon.text = isTypeSand ? fullText.Substring(0, wholeText.Length + 2) : wholeText;
+            _descLoad.unloadedTon.text = validDecimals ? fullText.Substring(0, wholeText.Length + 2) : wholeText;
         }
     }
 }

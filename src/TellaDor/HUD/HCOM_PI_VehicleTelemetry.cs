@@ -627,8 +627,8 @@ namespace TellaDor.HUD
             int compensatedLoadLevel = (int)(100 * _globalTelemetryService.GetValue(TelemetryId.LoadLevel));
             _excavatorDescriptorElements.LoadValueText.text = String.Format("{0}", compensatedLoadLevel + " %");
 
-            int unLoadValueText = (int)_globalTelemetryService.GetValue(TelemetryId.SandUnloaded);
-            _excavatorDescriptorElements.UnloadValueText.text = String.Format("{0}", unLoadValueText + " t");
+            int unloadedTons = (int)_globalTelemetryService.GetValue(TelemetryId.SandUnloaded);
+            _excavatorDescriptorElements.UnloadValueText.text = String.Format("{0}", unloadedTons + " t");
             
 
             //Comprueba qué tipo de excavadora utiliza la telemetría
