@@ -68,7 +68,7 @@ namespace TellaDor.HUD
 				{
 					// Started by name so the StopCoroutine("InitialAnimation") calls can cancel
 					// it.
-					StartCoroutine("InitialAnimation", 2f);
+					StartCoroutine("InitialAnimation", InitialAnimationSeconds);
 				}
 			}
 			else if (_keyState != -1)
@@ -143,7 +143,7 @@ namespace TellaDor.HUD
 				_keyState = (int) dataBusObject.Value;
 				if (_keyState != -1)
 				{
-					StartCoroutine("InitialAnimation", 2f);
+					StartCoroutine("InitialAnimation", InitialAnimationSeconds);
 				}
 			}
 			else if (_keyState != -1)

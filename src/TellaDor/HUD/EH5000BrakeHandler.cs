@@ -71,7 +71,7 @@ namespace TellaDor.HUD
                 _keyState = (int)dataBusObject.Value;
                 if (!(_keyState == -1))
                 {
-                    StartCoroutine("InitialAnimation", 2f);
+                    StartCoroutine("InitialAnimation", InitialAnimationSeconds);
                 }
             }
             else if (!(_keyState == -1))
@@ -208,7 +208,7 @@ namespace TellaDor.HUD
                 _keyState = (int)dataBusObject.Value;
                 if (!(_keyState == -1))
                 {
-                    StartCoroutine("InitialAnimation", 2f);
+                    StartCoroutine("InitialAnimation", InitialAnimationSeconds);
                 }
             }
             else

@@ -68,7 +68,7 @@ namespace TellaDor.HUD
 				_keyState = (int) dataBusObject.Value;
 				if (_keyState != -1)
 				{
-					StartCoroutine("InitialAnimation", 2f);
+					StartCoroutine("InitialAnimation", InitialAnimationSeconds);
 				}
 			}
 			else if (_keyState != -1)
@@ -103,7 +103,7 @@ namespace TellaDor.HUD
 				_keyState = (int) dataBusObject.Value;
 				if (_keyState != -1)
 				{
-					StartCoroutine("InitialAnimation", 2f);
+					StartCoroutine("InitialAnimation", InitialAnimationSeconds);
 				}
 			}
 			else if (_keyState != -1)

@@ -66,7 +66,7 @@ namespace TellaDor.HUD
                 if (_keyState != -1)
                 {
                     // Started by name so StopCoroutine with the same name can cancel it.
-                    StartCoroutine("InitialAnimation", 2f);
+                    StartCoroutine("InitialAnimation", InitialAnimationSeconds);
                 }
             }
             else
@@ -102,7 +102,7 @@ namespace TellaDor.HUD
                 _keyState = (int)dataBusObject.Value;
                 if (_keyState != -1)
                 {
-                    StartCoroutine("InitialAnimation", 2f);
+                    StartCoroutine("InitialAnimation", InitialAnimationSeconds);
                 }
             }
             else

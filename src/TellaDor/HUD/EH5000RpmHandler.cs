@@ -128,7 +128,7 @@ namespace TellaDor.HUD
                 {
                     // Started by name so that StopCoroutine("InitialAnimation") below can stop it;
                     // a routine started by iterator could not be stopped by name.
-                    StartCoroutine("InitialAnimation", 2.0f);        
+                    StartCoroutine("InitialAnimation", InitialAnimationSeconds);        
                     _isInitialAnimation = true;
                 }
                 else if (_keyState == IgnitionState.Off)

@@ -81,7 +81,7 @@ namespace TellaDor.HUD
                     // The coroutine is started by name so that StopCoroutine("InitialAnimation")
                     // below can cancel it. Renaming the method breaks both calls without a compile
                     // error.
-                    StartCoroutine("InitialAnimation", 2.0f);
+                    StartCoroutine("InitialAnimation", InitialAnimationSeconds);
                 }
             }
             else if (_keyState != -1)
@@ -136,7 +136,7 @@ namespace TellaDor.HUD
                 _keyState = (int)dataBusObject.Value;
                 if (_keyState != -1)
                 {
-                    StartCoroutine("InitialAnimation", 2.0f);
+                    StartCoroutine("InitialAnimation", InitialAnimationSeconds);
                 }
             }
             else if (_keyState != -1)

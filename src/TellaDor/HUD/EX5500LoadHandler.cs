@@ -86,7 +86,7 @@ public class EX5500LoadHandler : GenericPanelHandler
             _keyState = (int)dataBusObject.Value;
             if (_keyState != -1)
             {
-                StartCoroutine("InitialAnimation", 2.0f);
+                StartCoroutine("InitialAnimation", InitialAnimationSeconds);
             }
         }
         else if (_keyState != -1)
