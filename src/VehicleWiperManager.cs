@@ -126,14 +126,14 @@ public class VehicleWiperManager : MonoBehaviour, IVehicleWiperManager, IInitial
 
             if (ObjectUtil.IsNotNull(dataBusService))
             {
-                dataBusService.SubscribeOnChangeValue(DataBusKey.IgnitionKey, IndicatorsAnimation);
+                dataBusService.SubscribeOnChangeValue(DataBusKey.IgnitionKey, OnIgnitionKey);
             }
 
             initialized = true;
         }
     }
     
-    private void IndicatorsAnimation(DataBusObject dataBusObject)
+    private void OnIgnitionKey(DataBusObject dataBusObject)
     {
         _keyState = (int) dataBusObject.Value;
         CheckInputAndChangeWiperStatus();
@@ -204,7 +204,7 @@ public class VehicleWiperManager : MonoBehaviour, IVehicleWiperManager, IInitial
         UnSubscribeInput();
         if (ObjectUtil.IsNotNull(dataBusService))
         {
-            dataBusService.UnsubscribeOnChangeValue(DataBusKey.IgnitionKey, IndicatorsAnimation);
+            dataBusService.UnsubscribeOnChangeValue(DataBusKey.IgnitionKey, OnIgnitionKey);
         }
         // After this, any late input or data-bus callback would fail on the dictionary lookup, so
         // unsubscribing must come first.

@@ -81,7 +81,7 @@ public class VehicleWiperManagerAnimation : MonoBehaviour, IVehicleWiperManager,
 
         if (ObjectUtil.IsNotNull(dataBusService))
         {
-            dataBusService.SubscribeOnChangeValue(DataBusKey.IgnitionKey, IndicatorsAnimation);
+            dataBusService.SubscribeOnChangeValue(DataBusKey.IgnitionKey, OnIgnitionKey);
         }
 
         WindshieldManager.GetGlassMaterial(_vehicleMeshDescriptor.mainSkinnedMesh);
@@ -91,7 +91,7 @@ public class VehicleWiperManagerAnimation : MonoBehaviour, IVehicleWiperManager,
         initialized = true;
     }
 
-    private void IndicatorsAnimation(DataBusObject dataBusObject)
+    private void OnIgnitionKey(DataBusObject dataBusObject)
     {
         _keyState = (int) dataBusObject.Value;
         CheckInputAndChangeWiperStatus();
@@ -157,7 +157,7 @@ public class VehicleWiperManagerAnimation : MonoBehaviour, IVehicleWiperManager,
         UnSubscribeInput();
         if (ObjectUtil.IsNotNull(dataBusService))
         {
-            dataBusService.UnsubscribeOnChangeValue(DataBusKey.IgnitionKey, IndicatorsAnimation);
+            dataBusService.UnsubscribeOnChangeValue(DataBusKey.IgnitionKey, OnIgnitionKey);
         }
         wiperStatusToVelocity.Clear();
         wiperStatusToVelocity = null;
