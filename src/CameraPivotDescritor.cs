@@ -35,15 +35,15 @@ public class CameraPivotDescritor : BaseVehicleDescriptor {
     bool CheckLocked()
     {
         // The pivot may not slide in X or Z.
-        bool t = joint.xMotion == ConfigurableJointMotion.Locked && joint.zMotion == ConfigurableJointMotion.Locked;
+        bool motionLocksOk = joint.xMotion == ConfigurableJointMotion.Locked && joint.zMotion == ConfigurableJointMotion.Locked;
         // Rotation is allowed around X and Z and locked around Y.
-        bool r = joint.angularXMotion == ConfigurableJointMotion.Free && joint.angularYMotion == ConfigurableJointMotion.Locked && joint.angularZMotion == ConfigurableJointMotion.Free;
+        bool rotationLocksOk = joint.angularXMotion == ConfigurableJointMotion.Free && joint.angularYMotion == ConfigurableJointMotion.Locked && joint.angularZMotion == ConfigurableJointMotion.Free;
 
-        if (!t) this.ValidateMsg = "Motion Lock Error. Please check";
+        if (!motionLocksOk) this.ValidateMsg = "Motion Lock Error. Please check";
         // When both checks fail, the rotation message replaces the motion message.
-        if (!r) this.ValidateMsg = "Rotation Lock Error. Please check";
+        if (!rotationLocksOk) this.ValidateMsg = "Rotation Lock Error. Please check";
 
-        return t && r;
+        return motionLocksOk && rotationLocksOk;
     }
 
     bool CheckTransform()

@@ -38,11 +38,11 @@ public class MultiSubPanelsController : PanelController
             button.transform.SetParent(panel.transform);
             // Button name and label both use the localized sub-panel name.
             button.name = _localization.Get(item.name);
-            var b = button.GetComponent<Button>();
-            var t = button.GetComponentInChildren<TextMeshProUGUI>();
-            if(t != null) t.text = _localization.Get(item.name);
+            var buttonControl = button.GetComponent<Button>();
+            var label = button.GetComponentInChildren<TextMeshProUGUI>();
+            if(label != null) label.text = _localization.Get(item.name);
             
-            b.onClick.AddListener(
+            buttonControl.onClick.AddListener(
             delegate
             {
                 TogglePanel();

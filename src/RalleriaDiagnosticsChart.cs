@@ -36,10 +36,10 @@ public class RalleriaDiagnosticsChart : PerformanceChart
         var angular = vehicle.cachedRigidbody.angularVelocity.y;
         angularSpeed.Write(angular);
 
-        var data1 = vehicle.data.Get(Channel.Vehicle);
+        var vehicleData = vehicle.data.Get(Channel.Vehicle);
         // The first vehicle-channel value is divided by 1000. A raw 25000 is written as 25 m/s.
-        var s = data1[0] / 1000f;
-        speed.Write(s);
+        var metersPerSecond = vehicleData[0] / 1000f;
+        speed.Write(metersPerSecond);
 
         // Only wheel 0's steering angle is plotted.
         var state = vehicle.wheelState[0];

@@ -76,6 +76,6 @@ public class RearviewToFrameRateSubscriber : MonoBehaviour
 
     private void OnEnable()
     {
-        bool a = this.gameObject.GetComponent<Camera>().enabled;
+        bool cameraEnabled = this.gameObject.GetComponent<Camera>().enabled;
     }
 }

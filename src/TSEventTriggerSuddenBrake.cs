@@ -8,7 +8,7 @@ using System.Collections;
 /// </summary>
 public class TSEventTriggerSuddenBrake : TSEventTrigger {
 	public float stopTime = 10f;
-	WaitForSeconds w1;
+	WaitForSeconds stopWait;
 
 	void OnTriggerEnter () {
 		if (!isTriggered)
@@ -18,7 +18,7 @@ public class TSEventTriggerSuddenBrake : TSEventTrigger {
 	public override void Awake () {
 		base.Awake ();
 		// Built once, so changing stopTime after Awake does not change the stop length.
-		w1 = new WaitForSeconds (stopTime);
+		stopWait = new WaitForSeconds (stopTime);
 	}
 
 	public override void InitializeMe () {
@@ -39,7 +39,7 @@ public class TSEventTriggerSuddenBrake : TSEventTrigger {
 		}
 		DisableCarAI();
 		tAI.GetComponent<TSSimpleCar> ().OnAIUpdate (0f,1f,0f,false);
-		yield return w1;
+		yield return stopWait;
 		EnableCarAI ();
 		tAI = null;
 	}

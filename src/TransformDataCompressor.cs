@@ -276,20 +276,20 @@ public partial class TransformDataCompressor
     {
         // Everything outside the [min, max) window, e.g. 300 particles with a 30-wide window gives
         // 270.
-        int lengt = rawdata.Length - max + min;
-        CompressedTransformsData[] compressedData = new CompressedTransformsData[lengt];
+        int compressedCount = rawdata.Length - max + min;
+        CompressedTransformsData[] compressedData = new CompressedTransformsData[compressedCount];
 
-        int a = 0;
+        int compressedIndex = 0;
         for (short i = 0; i < rawdata.Length; i++)
         {
             if (i >= min && i < max)
                 continue;
 
-            compressedData[a].Id = rawdata[i].Id;
-            compressedData[a].deltaPosition = ConvertToByteVector3(processedData[rawdata[i].Id].deltaPosition, MaxMetersPerIteration);
-            compressedData[a].rotation = ConvertToByteVector3(processedData[rawdata[i].Id].newRotation);
-            compressedData[a].scale = ConvertToByte(processedData[rawdata[i].Id].newScale, maxParticleSize);
-            a++;
+            compressedData[compressedIndex].Id = rawdata[i].Id;
+            compressedData[compressedIndex].deltaPosition = ConvertToByteVector3(processedData[rawdata[i].Id].deltaPosition, MaxMetersPerIteration);
+            compressedData[compressedIndex].rotation = ConvertToByteVector3(processedData[rawdata[i].Id].newRotation);
+            compressedData[compressedIndex].scale = ConvertToByte(processedData[rawdata[i].Id].newScale, maxParticleSize);
+            compressedIndex++;
         }
         return compressedData;
     }
@@ -298,17 +298,17 @@ public partial class TransformDataCompressor
     {
         PositionTransformDataCorrector[] correctorsData = new PositionTransformDataCorrector[max - min];
 
-        int a = 0;
+        int correctorIndex = 0;
         for (short i = 0; i < rawdata.Length; i++)
         {
             if (i < min || i >= max)
                 continue;
 
-            correctorsData[a].Id = rawdata[i].Id;
-            correctorsData[a].position = processedData[rawdata[i].Id].newPosition;
-            correctorsData[a].rotation = ConvertToByteVector3(processedData[rawdata[i].Id].newRotation);
-            correctorsData[a].scale = ConvertToByte(processedData[rawdata[i].Id].newScale, maxParticleSize);
-            a++;
+            correctorsData[correctorIndex].Id = rawdata[i].Id;
+            correctorsData[correctorIndex].position = processedData[rawdata[i].Id].newPosition;
+            correctorsData[correctorIndex].rotation = ConvertToByteVector3(processedData[rawdata[i].Id].newRotation);
+            correctorsData[correctorIndex].scale = ConvertToByte(processedData[rawdata[i].Id].newScale, maxParticleSize);
+            correctorIndex++;
         }
         return correctorsData;
     }
@@ -323,15 +323,15 @@ public partial class TransformDataCompressor
             rawData[i].rotation = ConvertByteVector3ToQuaternion(compressedData[i].rotation);
             rawData[i].scale = ConvertByteToFloat(compressedData[i].scale, maxParticleSize);
         }
-        int b = 0;
+        int correctorIndex = 0;
         for (int i = compressedData.Length; i < rawData.Length; i++)
         {
-            rawData[i].Id = correctorData[b].Id;
-            rawData[i].position = correctorData[b].position;
-            rawData[i].rotation = ConvertByteVector3ToQuaternion(correctorData[b].rotation);
-            rawData[i].scale = ConvertByteToFloat(correctorData[b].scale, maxParticleSize);
+            rawData[i].Id = correctorData[correctorIndex].Id;
+            rawData[i].position = correctorData[correctorIndex].position;
+            rawData[i].rotation = ConvertByteVector3ToQuaternion(correctorData[correctorIndex].rotation);
+            rawData[i].scale = ConvertByteToFloat(correctorData[correctorIndex].scale, maxParticleSize);
             rawData[i].isPositionCorrection = true;
-            b++;
+            correctorIndex++;
         }
 
         return rawData;

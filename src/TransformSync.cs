@@ -368,9 +368,9 @@ public partial class TransformSync : NetAuthorityBehaviour
     protected override void AddBehaviourToGameObject() {
         // The built-in network transform is removed so it does not send a second, conflicting
         // position stream.
-        var nt = GetComponent<NetworkTransform>();
-        if(nt.IsNotNull())
-            DestroyImmediate(nt, true);
+        var networkTransform = GetComponent<NetworkTransform>();
+        if(networkTransform.IsNotNull())
+            DestroyImmediate(networkTransform, true);
     }
 
     protected override void DefaultConfiguration() {

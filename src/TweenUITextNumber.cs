@@ -39,8 +39,8 @@ public class TweenUITextNumber : MonoBehaviour {
 
     private void Setter (float newValue) {
         value = newValue;
-        string s = "{0:" + format + "}";
-        t.text = string.Format(s, value);
+        string pattern = "{0:" + format + "}";
+        t.text = string.Format(pattern, value);
     }
 
     private void Reset () {

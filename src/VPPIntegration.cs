@@ -122,8 +122,8 @@ public class VPPIntegration : MonoBehaviour
     {
         // The index group repeats one digit, so Groups[1] holds only the last digit. wheel_12_L
         // gives index 2. The L/R letter must end the name, in either case.
-        var r = "wheel_(\\d)+_(L|R)$";
-        var regex = new Regex(r, RegexOptions.IgnoreCase | RegexOptions.Singleline);
+        var pattern = "wheel_(\\d)+_(L|R)$";
+        var regex = new Regex(pattern, RegexOptions.IgnoreCase | RegexOptions.Singleline);
         foreach (var wheel in wheels)
         {
             var name = WheelName(wheel);

@@ -164,12 +164,12 @@ namespace Perception.Sensor
             var rotation = lastVehicle.rotation;
             // Only up to 5 hits are stored, and any hits beyond that are dropped. Trigger
             // colliders are ignored.
-            var num = Physics.BoxCastNonAlloc(center, boxcastHalfExtends, forward, results, rotation, distance, layerMask, QueryTriggerInteraction.Ignore);
+            var hitCount = Physics.BoxCastNonAlloc(center, boxcastHalfExtends, forward, results, rotation, distance, layerMask, QueryTriggerInteraction.Ignore);
             // Both sides start at infinity, so a side with no hit keeps infinity.
             minDistanceLeft = Single.PositiveInfinity;
             minDistanceRight = Single.PositiveInfinity;
             
-            for (var i = 0; i < num; i++)
+            for (var i = 0; i < hitCount; i++)
             {
                 RaycastHit hit = results[i];
 

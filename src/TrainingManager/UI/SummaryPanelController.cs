@@ -221,8 +221,8 @@ namespace TrainingManager.UI
             {
                 if (activeOptions[i].isOn)
                 {
-                    ExerciseToggle da = activeOptions[i].GetComponent<ExerciseToggle>();
-                    title += da.Label.text;
+                    ExerciseToggle exerciseToggle = activeOptions[i].GetComponent<ExerciseToggle>();
+                    title += exerciseToggle.Label.text;
                     if (i == activeOptions.Count - 1)
                         title += ".";
                     else title += ", ";
