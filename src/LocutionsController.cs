@@ -47,7 +47,7 @@ public class LocutionsController : PanelController
         List<TrainingManager.TMText> locutions = _tmGlobalService.GetLocutions();
         foreach (TrainingManager.TMText loc in locutions)
         {
-            GameObject myPrefab = GameObject.Instantiate(LocutionPrefab) as GameObject;
+            GameObject myPrefab = GameObject.Instantiate(LocutionPrefab);
             myPrefab.name = loc.Alias;
             // Relies on the prefab having alias, text and delete button as children 0, 1 and 2.
             myPrefab.transform.GetChild(0).GetComponent<TextMeshProUGUI>().text = loc.Alias;

@@ -128,7 +128,7 @@ public class MiningParticleController : MonoBehaviour, TellaDor.Services.IInitia
             // && binds tighter than ||. Movement effects start when the tracks turn on a tracked
             // vehicle, or when absolute speed exceeds _vehicleSpeedThreshold (5 km/h by default)
             // on any vehicle.
-            if (_isTrackVehicle && TracksAreMoving() || Mathf.Abs((float)_vehicleRigidboby.SpeedInKilometersPerHour()) > _vehicleSpeedThreshold)
+            if (_isTrackVehicle && TracksAreMoving() || Mathf.Abs(_vehicleRigidboby.SpeedInKilometersPerHour()) > _vehicleSpeedThreshold)
             {
                 foreach (MiningParticleDescriptor mpd in _movementParticleDescriptors)
                 {
@@ -143,7 +143,7 @@ public class MiningParticleController : MonoBehaviour, TellaDor.Services.IInitia
         {
             // The effects stop once speed is at or below the threshold and, on a tracked vehicle,
             // the tracks have also halted.
-            if (!(_isTrackVehicle && TracksAreMoving()) && Mathf.Abs((float)_vehicleRigidboby.SpeedInKilometersPerHour()) <= _vehicleSpeedThreshold)
+            if (!(_isTrackVehicle && TracksAreMoving()) && Mathf.Abs(_vehicleRigidboby.SpeedInKilometersPerHour()) <= _vehicleSpeedThreshold)
             {
                 foreach (MiningParticleDescriptor mpd in _movementParticleDescriptors)
                 {

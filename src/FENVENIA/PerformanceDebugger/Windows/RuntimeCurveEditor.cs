@@ -279,7 +279,7 @@ namespace FENVENIA.PerformanceDebugger.Windows
                 
             int vCount = 10;
             for(int i=0; i<=vCount; i++) {
-                float percent = (float)i/(float)vCount;
+                float percent = (float)i/vCount;
                 
                 GL.Vertex3(percent, 0, 0);
                 GL.Vertex3(percent, 1, 0);
@@ -287,7 +287,7 @@ namespace FENVENIA.PerformanceDebugger.Windows
             
             int hCount = 20;
             for(int i=0; i<=hCount; i++) {
-                float percent = (float)i/(float)hCount;
+                float percent = (float)i/hCount;
                 
                 GL.Vertex3(0, percent, 0);
                 GL.Vertex3(1, percent, 0);
