@@ -53,8 +53,7 @@ public class EntityFactory : MonoBehaviour, IAbstractEntityFactory
     {
         if (entitiesCache.ContainsKey(entityName))
         {
-            GameObject asset = container.InstantiatePrefab(entitiesCache[entityName]);
-            return asset;
+            return container.InstantiatePrefab(entitiesCache[entityName]);
         }
         throw new JALTALORException(JALTALORExceptionType.EXERCISE_INIT_ERROR, 1, "Prefab " + entityName + " not found in Entities cache");
     }
@@ -63,8 +62,7 @@ public class EntityFactory : MonoBehaviour, IAbstractEntityFactory
     {
         if (!entitiesCache.ContainsKey(prefab.name))
             AddAssetToCache(prefab);
-        GameObject asset = container.InstantiatePrefab(entitiesCache[prefab.name]);
-        return asset;
+        return container.InstantiatePrefab(entitiesCache[prefab.name]);
     }
 
 	/// <summary>

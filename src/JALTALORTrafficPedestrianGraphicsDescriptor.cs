@@ -20,8 +20,7 @@ public class JALTALORTrafficPedestrianGraphicsDescriptor : MonoBehaviour
     public GameObject SelectRandomMesh(bool onlyMen)
     {
         if(_pedestrianMeshes != null){
-            GameObject ret = _pedestrianMeshes[Random.Range(0, onlyMen ? 5 : _pedestrianMeshes.Count)];
-            return ret;
+            return _pedestrianMeshes[Random.Range(0, onlyMen ? 5 : _pedestrianMeshes.Count)];
         }
         return null;
     }

@@ -200,8 +200,7 @@ public class JALTALORTrafficSpawner : TSTrafficSpawner
         JALTALORTrafficSimpleCar jaltalorCar = gameObject.GetComponent<JALTALORTrafficSimpleCar>();
         if (_container != null && !initializeOnStart)
         {
-            var gameObjectInstantiate = _container.InstantiatePrefab(gameObject);
-            return gameObjectInstantiate;
+            return _container.InstantiatePrefab(gameObject);
         }
         else
         {

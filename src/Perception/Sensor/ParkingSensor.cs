@@ -215,8 +215,7 @@ namespace Perception.Sensor
         {
             // The null check covers frames before the vehicle is ready. Gear values below zero
             // mean reverse.
-            bool isActivated = motorVehicle != null && gearbox.Gear() < 0 && engine.IsWorking();
-            return isActivated;
+            return motorVehicle != null && gearbox.Gear() < 0 && engine.IsWorking();
         }
 
         public override void FinalizeInScene()

@@ -31,9 +31,7 @@ namespace UnityEngine.Networking
 
 		public override bool OnSerialize(NetworkWriter writer, bool forceAll)
 		{
-			var a = base.OnSerialize(writer, forceAll);
-
-			return a;
+			return base.OnSerialize(writer, forceAll);
 		}
 
 
