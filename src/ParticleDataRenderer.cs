@@ -91,7 +91,6 @@ public partial class ParticleDataRenderer : MonoBehaviour
         return interData;
     }
 
-    const int value = 1023;
     private float time = 0;
     private float deltaTime = 0;
     private int particlesAlive = 0;
@@ -173,7 +172,7 @@ public partial class ParticleDataRenderer : MonoBehaviour
                 int remaining = particlesAlive;
                 for (int i = 0; i <= matricesArrayIndex; i++)
                 {
-                    Graphics.DrawMeshInstanced(particleMesh, 0, particleMaterial, matrices[i], Math.Min(value, remaining));
+                    Graphics.DrawMeshInstanced(particleMesh, 0, particleMaterial, matrices[i], Math.Min(RENDERER_LIMIT_SIZE, remaining));
                     // Drop one batch's worth so the next batch is drawn with the remaining count.
                     remaining = remaining - RENDERER_LIMIT_SIZE;
                 }

@@ -40,7 +40,7 @@ public class VehicleWiperManager : MonoBehaviour, IVehicleWiperManager, IInitial
     /// Starts at -1 so the wipers stay off until the ignition key value arrives; any negative value
     /// forces status 0.
     /// </summary>
-    private int _keyState = -1;
+    private int _keyState = IgnitionStateType.Off;
 
     /// <summary>
     /// Called once by Zenject; if the vehicle service is not ready yet, OnReady runs later from

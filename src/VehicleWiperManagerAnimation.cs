@@ -36,7 +36,7 @@ public class VehicleWiperManagerAnimation : MonoBehaviour, IVehicleWiperManager,
 
     private Dictionary<int, float> wiperStatusToVelocity = new Dictionary<int, float>();
     private bool initialized = false;
-    private int _keyState = -1;
+    private int _keyState = IgnitionStateType.Off;
 
     public void Initialize()
     {
