@@ -130,24 +130,24 @@ public class GlobalInputInstaller : JALTALORMonoInstaller
     {
         for (var i = 0; i < decorators.Length; i++)
         {
-            Type t = decorators[i];
-            Container.Bind(t).AsSingle();
-            Container.Bind<IInitializable>().To(t).FromResolve();
-            Container.Bind<ITickable>().To(t).FromResolve();
-            Container.Bind<IDisposable>().To(t).FromResolve();
+            Type decorator = decorators[i];
+            Container.Bind(decorator).AsSingle();
+            Container.Bind<IInitializable>().To(decorator).FromResolve();
+            Container.Bind<ITickable>().To(decorator).FromResolve();
+            Container.Bind<IDisposable>().To(decorator).FromResolve();
          
             // Only the outermost decorator is exposed as IInputService and IGlobalService to the
             // rest of the app.
             if (i == 0)
             {
-                Container.Bind<IInputService>().To(t).FromResolve();
-                Container.Bind<IGlobalService>().To(t).FromResolve();
+                Container.Bind<IInputService>().To(decorator).FromResolve();
+                Container.Bind<IGlobalService>().To(decorator).FromResolve();
             }
             else
             {
                 Type previousDecorator = decorators[i - 1];
                 // Each inner decorator is injected only into the one before it.
-                Container.Bind<IInputService>().To(t).FromResolve().WhenInjectedInto(previousDecorator);
+                Container.Bind<IInputService>().To(decorator).FromResolve().WhenInjectedInto(previousDecorator);
             }
         }
         
@@ -186,9 +186,9 @@ public class GlobalInputInstaller : JALTALORMonoInstaller
 
     private void InitializaInputForSimulatorHardware()
     {
-        string _type;
+        string controllerTypeName;
         // A missing key skips hardware controller binding and leaves only the unfiltered input.
-        if (!Configuration.TryGetValue("Product_BabelController",out _type))
+        if (!Configuration.TryGetValue("Product_BabelController",out controllerTypeName))
         {
             Debug.Log(logTag + " Babel Controller Not Found For This Product.");
             return;
@@ -196,12 +196,12 @@ public class GlobalInputInstaller : JALTALORMonoInstaller
         
         // The configured type name must resolve through Type.GetType, including assembly where
         // needed; null makes the Bind call fail.
-        Type t = Type.GetType(_type);
-        Container.Bind(t).AsSingle();
-        Container.Bind<IInitializable>().To(t).FromResolve();
-        Container.Bind<IDisposable>().To(t).FromResolve();
+        Type controllerType = Type.GetType(controllerTypeName);
+        Container.Bind(controllerType).AsSingle();
+        Container.Bind<IInitializable>().To(controllerType).FromResolve();
+        Container.Bind<IDisposable>().To(controllerType).FromResolve();
             
-        string log = "Initialize Input For Simulator Hardware: " + t.Name;
+        string log = "Initialize Input For Simulator Hardware: " + controllerType.Name;
         Debug.Log(logTag + " "+ log);
     }
 }

@@ -341,9 +341,9 @@ public partial class TransformDataCompressor
     {
         // Maps [-max, max] onto [0, 254], clamping values outside the range. e.g. max 1 and 0.25
         // gives 0.625 * 254 = 158.75, stored as 159.
-        float _value = value > maxValue ? 1f : value / maxValue / 2f + .5f;
-        _value = _value < 0 ? 0 : _value;
-        return (byte)(Mathf.RoundToInt(_value * evenByte));
+        float normalized = value > maxValue ? 1f : value / maxValue / 2f + .5f;
+        normalized = normalized < 0 ? 0 : normalized;
+        return (byte)(Mathf.RoundToInt(normalized * evenByte));
     }
 
     private ByteVector3 ConvertToByteVector3(Vector3 vector, float maxValue)

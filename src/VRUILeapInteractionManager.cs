@@ -112,7 +112,7 @@ public partial class VRUILeapInteractionManager : MonoBehaviour, IFinalizeInExer
         {
             // Throws if the hit collider has no parent transform.
             panel = hit.collider.transform.parent.GetComponent<VRUIPanel>();
-            bool found_sual_panel = panel != null;
+            bool foundPanel = panel != null;
 
             // Resets the previous button when a panel is hit or the ray moved to another
             // interactable.
@@ -129,11 +129,11 @@ public partial class VRUILeapInteractionManager : MonoBehaviour, IFinalizeInExer
             try
             {
                 // Non-short-circuit OR; both operands are plain bools, so the result equals ||.
-                bool _lr_show = lastVRButton != null | found_sual_panel;
-                lr.enabled = _lr_show;
+                bool showRay = lastVRButton != null | foundPanel;
+                lr.enabled = showRay;
 
                 //In case that it has to show
-                if (_lr_show) {
+                if (showRay) {
                     lrPoints[0] = indexReference.position;
                     lrPoints[1] = indexReference.position + indexReference.TransformDirection(Vector3.forward) * hit.distance;
                 }
@@ -150,7 +150,7 @@ public partial class VRUILeapInteractionManager : MonoBehaviour, IFinalizeInExer
                     }
                     else
                     {
-                        if (lastVRButton.CurrentStatus() != Status.HOVER && !found_sual_panel)
+                        if (lastVRButton.CurrentStatus() != Status.HOVER && !foundPanel)
                         {
                             lastVRButton.OnHover();
                         }
