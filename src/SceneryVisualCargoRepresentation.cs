@@ -40,9 +40,9 @@ public class SceneryVisualCargoRepresentation : MonoBehaviour
         float sandRatio = sandContainer.GetCargoRatio;
         // With invertAnimation, a ratio of 0.25 plays at 0.75, so the animation empties as the
         // zone fills.
-        float inv = invertAnimation ? 1.0f - sandRatio : sandRatio;
+        float animationRatio = invertAnimation ? 1.0f - sandRatio : sandRatio;
 
-        animationTween.PlayAnimationTween(inv);
+        animationTween.PlayAnimationTween(animationRatio);
     }
 
     private void OnEnable()

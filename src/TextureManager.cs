@@ -65,7 +65,7 @@ public class TextureManager
 
     IEnumerator<float> StoreBinaryTexture(string path, RenderTexture _rt, TextureFormat format)
     {
-        float t = Time.deltaTime;
+        float startTime = Time.deltaTime;
         RenderTexture replica_RenderTexture = new RenderTexture(_rt.width, _rt.height, 0, RenderTextureFormat.ARGB32);
         Graphics.Blit(_rt, replica_RenderTexture);
         yield return CoroutineUtils.WaitForTheNextFrame();
@@ -98,14 +98,14 @@ public class TextureManager
             }
             writer.Close();
         }
-        Debug.Log("Stored time " + path + (Time.realtimeSinceStartup - t));
+        Debug.Log("Stored time " + path + (Time.realtimeSinceStartup - startTime));
         readableTexture = null;
         DestroyRenderTexture(replica_RenderTexture);
     }
 
     IEnumerator<float> LoadBinaryTexture(string filename, RenderTexture rt, TextureFormat format)
     {
-        float t = 0;
+        float startTime = 0;
 
         Texture2D texture = new Texture2D(rt.width, rt.height, TextureFormat.ARGB32, false);
 
@@ -136,7 +136,7 @@ public class TextureManager
             }
         }
 
-        Debug.Log("Loaded " + filename + " time " + (Time.realtimeSinceStartup - t));
+        Debug.Log("Loaded " + filename + " time " + (Time.realtimeSinceStartup - startTime));
 
         Graphics.CopyTexture(texture, rt);
         texture = null;
@@ -146,7 +146,7 @@ public class TextureManager
     {
         RenderTexture replica_RenderTexture = new RenderTexture(_rt.width, _rt.height, 0, RenderTextureFormat.ARGB32);
         Graphics.Blit(_rt, replica_RenderTexture);
-        float t = Time.deltaTime;
+        float startTime = Time.deltaTime;
 
         Texture2D readableTexture = new Texture2D(replica_RenderTexture.width, replica_RenderTexture.height, TextureFormat.ARGB32, false);
 
@@ -165,14 +165,14 @@ public class TextureManager
             }
             writer.Close();
         }
-        Debug.Log("Stored time " + path + (Time.realtimeSinceStartup - t));
+        Debug.Log("Stored time " + path + (Time.realtimeSinceStartup - startTime));
         readableTexture = null;
         DestroyRenderTexture(replica_RenderTexture);
     }
 
     void LoadTexture(string filename, RenderTexture rt, TextureFormat format)
     {
-        float t = 0;
+        float startTime = 0;
 
         Texture2D texture = new Texture2D(rt.width, rt.height, TextureFormat.ARGB32, false);
 
@@ -192,7 +192,7 @@ public class TextureManager
             }
         }
         Graphics.Blit(texture, rt);
-        Debug.Log("Loaded " + filename + " time " + (Time.realtimeSinceStartup - t));
+        Debug.Log("Loaded " + filename + " time " + (Time.realtimeSinceStartup - startTime));
         texture = null;
     }
 

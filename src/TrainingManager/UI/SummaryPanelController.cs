@@ -163,12 +163,12 @@ namespace TrainingManager.UI
             summaryDescriptionText.text = descriptionText.text;
 
             // An ExerciseTime of 0 means no system time limit.
-            bool noTitmer = tmGlobalService.Exercise.ExerciseTime == 0;
+            bool noTimeLimit = tmGlobalService.Exercise.ExerciseTime == 0;
             string userTimer = tmGlobalService.Localization.Get("locution_1941");
             // Integer division to whole minutes, if ExerciseTime is an integer count of seconds.
             // For example, 150 gives "2" and 59 gives "0".
             string systemTimer =( tmGlobalService.Exercise.ExerciseTime / 60).ToString() + " " + tmGlobalService.Localization.Get("locution_1579");
-            summaryTimerText.text = noTitmer ? userTimer : systemTimer;
+            summaryTimerText.text = noTimeLimit ? userTimer : systemTimer;
         }
 
         private void RefreshToggleGroups()
