@@ -117,7 +117,7 @@ public class DustCloudEnvironment : EnvironmentEvent, IInitializeInScene, IFinal
         _weatherAllowed = null;
     }
 
-    private void OnDustCloud(InputEventData obj)
+    private void OnDustCloud(InputEventData eventData)
     {
         if (_envService.EnvironmentConfig.CurrentDaytime == TDaytime.NIGHT)
         {

@@ -118,9 +118,9 @@ public class EntityFactory : MonoBehaviour, IAbstractEntityFactory
     /// <summary>
     /// Adds an instance to the entities cache
     /// </summary>
-    private void AddAssetToCache(UnityEngine.Object obj)
+    private void AddAssetToCache(UnityEngine.Object asset)
     {
-        GameObject go = obj as GameObject;
+        GameObject go = asset as GameObject;
 
         if (go!=null && entitiesCache!=null && !entitiesCache.ContainsKey(go.name))
         {

@@ -57,21 +57,21 @@ namespace FENVENIA.PerformanceDebugger.Windows
             var myLoadedAssetBundle = AssetBundle.LoadFromFile(bundlePath);
             if (myLoadedAssetBundle != null)
             {
-                var go = myLoadedAssetBundle.LoadAsset(goToInstantiate.AddExtension("prefab"));
+                var asset = myLoadedAssetBundle.LoadAsset(goToInstantiate.AddExtension("prefab"));
                 // Unload(false) drops the bundle but keeps the loaded asset, which stays valid for
                 // the later Instantiate.
                 myLoadedAssetBundle.Unload(false);
-                OnLoad(go);
+                OnLoad(asset);
             }
             else Debug.LogWarning("Error Loading Embedded Bundle " + bundlePath);
         }
 
-        private void OnLoad(Object obj)
+        private void OnLoad(Object asset)
         {
-            StartCoroutine(InstantiateGO(obj));
+            StartCoroutine(InstantiateGO(asset));
         }
 
-        private IEnumerator InstantiateGO(Object obj)
+        private IEnumerator InstantiateGO(Object asset)
         {
             // The previous object is destroyed first and one frame passes before spawning, so two
             // test objects never coexist.
@@ -84,9 +84,9 @@ namespace FENVENIA.PerformanceDebugger.Windows
             if (camera.IsNull()) camera = GameObject.Find("Camera_0");
 
             if (camera != null)
-                instancedObject = Instantiate(obj, camera.transform.position + (camera.transform.forward * 10),
+                instancedObject = Instantiate(asset, camera.transform.position + (camera.transform.forward * 10),
                     Quaternion.identity) as GameObject;
-            else instancedObject = Instantiate(obj, Vector3.zero, Quaternion.identity) as GameObject;
+            else instancedObject = Instantiate(asset, Vector3.zero, Quaternion.identity) as GameObject;
         }
         
         private void LoadFromResources()

@@ -428,11 +428,11 @@ namespace FENVENIA.PerformanceDebugger.Windows
             using (StreamWriter file = new StreamWriter(Application.dataPath + "/../Temp/" + fileName, false))
             {
                 // Save all data
-                foreach (CalibrableObject obj in calibrableObjects)
+                foreach (CalibrableObject calibrableObject in calibrableObjects)
                 {
                     // Save every object in a line
-                    string line = ((int)obj.piece).ToString() + VRCalibrationWindow.SEPARATOR + obj.transform.localPosition.x + VRCalibrationWindow.SEPARATOR + obj.transform.localPosition.y + VRCalibrationWindow.SEPARATOR + obj.transform.localPosition.z + VRCalibrationWindow.SEPARATOR
-                                  + obj.transform.localRotation.eulerAngles.x + VRCalibrationWindow.SEPARATOR + obj.transform.localRotation.eulerAngles.y + VRCalibrationWindow.SEPARATOR + obj.transform.localRotation.eulerAngles.z;
+                    string line = ((int)calibrableObject.piece).ToString() + VRCalibrationWindow.SEPARATOR + calibrableObject.transform.localPosition.x + VRCalibrationWindow.SEPARATOR + calibrableObject.transform.localPosition.y + VRCalibrationWindow.SEPARATOR + calibrableObject.transform.localPosition.z + VRCalibrationWindow.SEPARATOR
+                                  + calibrableObject.transform.localRotation.eulerAngles.x + VRCalibrationWindow.SEPARATOR + calibrableObject.transform.localRotation.eulerAngles.y + VRCalibrationWindow.SEPARATOR + calibrableObject.transform.localRotation.eulerAngles.z;
                     file.WriteLine(line);
                 }
             }
@@ -445,11 +445,11 @@ namespace FENVENIA.PerformanceDebugger.Windows
             using (StreamWriter file = new StreamWriter(Application.dataPath + "/../Temp/" + fileName, false))
             {
                 // Save all data
-                foreach (CalibrableObject obj in calibrableObjects)
+                foreach (CalibrableObject calibrableObject in calibrableObjects)
                 {
                     // Save every object in a line
-                    string line = ((int)obj.piece).ToString() + VRCalibrationWindow.SEPARATOR + obj.transform.localPosition.x + VRCalibrationWindow.SEPARATOR + obj.transform.localPosition.y + VRCalibrationWindow.SEPARATOR + obj.transform.localPosition.z + VRCalibrationWindow.SEPARATOR
-                                  + obj.transform.localRotation.eulerAngles.x + VRCalibrationWindow.SEPARATOR + obj.transform.localRotation.eulerAngles.y + VRCalibrationWindow.SEPARATOR + obj.transform.localRotation.eulerAngles.z;
+                    string line = ((int)calibrableObject.piece).ToString() + VRCalibrationWindow.SEPARATOR + calibrableObject.transform.localPosition.x + VRCalibrationWindow.SEPARATOR + calibrableObject.transform.localPosition.y + VRCalibrationWindow.SEPARATOR + calibrableObject.transform.localPosition.z + VRCalibrationWindow.SEPARATOR
+                                  + calibrableObject.transform.localRotation.eulerAngles.x + VRCalibrationWindow.SEPARATOR + calibrableObject.transform.localRotation.eulerAngles.y + VRCalibrationWindow.SEPARATOR + calibrableObject.transform.localRotation.eulerAngles.z;
                     file.WriteLine(line);
                 }
             }
@@ -459,11 +459,11 @@ namespace FENVENIA.PerformanceDebugger.Windows
             using (StreamWriter file = new StreamWriter(Application.dataPath + "/../Temp/" + "calibration.vrc", false))
             {
                 // Save all data
-                foreach (CalibrableObject obj in calibrableObjects)
+                foreach (CalibrableObject calibrableObject in calibrableObjects)
                 {
                     // Save every object in a line
-                    string line = ((int)obj.piece).ToString() + VRCalibrationWindow.SEPARATOR + obj.transform.localPosition.x + VRCalibrationWindow.SEPARATOR + obj.transform.localPosition.y + VRCalibrationWindow.SEPARATOR + obj.transform.localPosition.z + VRCalibrationWindow.SEPARATOR
-                                  + obj.transform.localRotation.eulerAngles.x + VRCalibrationWindow.SEPARATOR + obj.transform.localRotation.eulerAngles.y + VRCalibrationWindow.SEPARATOR + obj.transform.localRotation.eulerAngles.z;
+                    string line = ((int)calibrableObject.piece).ToString() + VRCalibrationWindow.SEPARATOR + calibrableObject.transform.localPosition.x + VRCalibrationWindow.SEPARATOR + calibrableObject.transform.localPosition.y + VRCalibrationWindow.SEPARATOR + calibrableObject.transform.localPosition.z + VRCalibrationWindow.SEPARATOR
+                                  + calibrableObject.transform.localRotation.eulerAngles.x + VRCalibrationWindow.SEPARATOR + calibrableObject.transform.localRotation.eulerAngles.y + VRCalibrationWindow.SEPARATOR + calibrableObject.transform.localRotation.eulerAngles.z;
                     file.WriteLine(line);
                 }
 
