@@ -37,7 +37,7 @@ public static class WorldOperators
     {
         distance = 0;
         Vector3 vert, vert2, vert3, vert4;
-        bool ret = false;
+        bool inside = false;
 
         // The rectangle spans ±d_x and ±d_y in the transform's local XZ plane, with scale applied
         // by TransformPoint. It is tested as two triangles split along one diagonal.
@@ -55,7 +55,7 @@ public static class WorldOperators
         // triangle winds.
         if (resultado == 3 || resultado == -3)
         {
-            ret = true;
+            inside = true;
         }
         else
         {
@@ -66,11 +66,11 @@ public static class WorldOperators
 
             if (resultado == 3 || resultado == -3)
             {
-                ret = true;
+                inside = true;
             }
         }
 
-        return ret;
+        return inside;
     }
 
     /// <summary>
