@@ -188,7 +188,7 @@ namespace VehicleDynamics{
 
 			steer += steerByPitch;
 
-			SetData(0, 0, steer);
+			SetData(Channel.Input, InputData.Steer, steer);
 		}
 
 		void SetData (int channel, int id, float value){

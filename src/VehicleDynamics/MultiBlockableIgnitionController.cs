@@ -91,7 +91,7 @@ namespace VehicleDynamics
         }
 
         private void SetBus(IgnitionState newStatus) => 
-            vehicleBase.data.Set(0, 9, (int)newStatus);
+            vehicleBase.data.Set(VehiclePhysics.Channel.Input, VehiclePhysics.InputData.Key, (int)newStatus);
 
         /// <summary>
         /// Must be called before any other member. It creates the blocker list and needs an engine

@@ -47,7 +47,7 @@ namespace VehicleDynamics.Input
 
         protected override void SetValue(int idValue, int value)
         {
-            vehicleBase.data.Set(0, idValue, value);
+            vehicleBase.data.Set(Channel.Input, idValue, value);
         }
     }
 }

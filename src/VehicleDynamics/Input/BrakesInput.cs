@@ -103,12 +103,12 @@ namespace VehicleDynamics.Input
 
         protected override void SetValue (int idValue, int value)
         {
-            vehicleBase.data.Set (0, idValue, value);
+            vehicleBase.data.Set (Channel.Input, idValue, value);
         }
         
         protected int GetData (int idValue)
         {
-            return vehicleBase.data.Get(0, idValue);
+            return vehicleBase.data.Get(Channel.Input, idValue);
         }
                 
     }
