@@ -63,23 +63,23 @@ namespace VehicleDynamics.Input
             return overrideWithFirstInput;
         }
 
-        void AbsPressed(InputEventData obj)
+        void AbsPressed(InputEventData inputEventData)
         {
             // ABS goes through SetAbsInput here but SetAbsActive at start-up.
             aids.SetAbsInput(!inputService.GetButton(abs));
         }
 
-        void DifferentialLockPressed(InputEventData obj)
+        void DifferentialLockPressed(InputEventData inputEventData)
         {
             aids.SetDifferentialLockActive(inputService.GetButton(differentialLock));            
         }
 
-        void EspPressed(InputEventData obj)
+        void EspPressed(InputEventData inputEventData)
         {
             aids.SetEspActive(!inputService.GetButton(esp));
         }
 
-        void AsrPressed(InputEventData obj)
+        void AsrPressed(InputEventData inputEventData)
         {
             aids.SetAsrActive(!inputService.GetButton(asr));
         }

@@ -101,24 +101,24 @@ namespace VehicleDynamics.Input
         }
 
 
-        private void AirSwitchPressed(InputEventData obj)
+        private void AirSwitchPressed(InputEventData inputEventData)
         {
             bool status = inputService.GetButton(airSwitch);
             component.SetAirSwitch(status);
         }
-        private void SetAirLever1(InputEventData obj)
+        private void SetAirLever1(InputEventData inputEventData)
         {            
             component.SetAirLever1(inputService.GetAxis(airLever1));
         }
-        private void SetAirLever2(InputEventData obj)
+        private void SetAirLever2(InputEventData inputEventData)
         {            
             component.SetAirLever2(inputService.GetAxis(airLever2));
         }
-        private void SetAirLever3(InputEventData obj)
+        private void SetAirLever3(InputEventData inputEventData)
         {
             component.SetAirLever3(inputService.GetAxis(airLever3));
         }
-        private void SetAirLever4(InputEventData obj)
+        private void SetAirLever4(InputEventData inputEventData)
         {            
             component.SetAirLever4(inputService.GetAxis(airLever4));            
         }

@@ -65,38 +65,38 @@ namespace VehicleDynamics.Input
             inputService.UnsubscribeButtonPressed(SandTirePressurePressed, sandTirePressure);
             inputService.UnsubscribeButtonPressed(CriticTirePressurePressed, criticTirePressure);
         }
-        private void SetEnableSystem(InputEventData obj)
+        private void SetEnableSystem(InputEventData inputEventData)
         {
             component.SetEnableSystem(inputService.GetButton(inflationOn));
         }
 
-        private void RoadTirePressurePressed(InputEventData obj)
+        private void RoadTirePressurePressed(InputEventData inputEventData)
         {
             component.SetInput(TirePressureEmulatorComponent.TirePressureType.Road);
         }
 
-        private void TrailTirePressurePressed(InputEventData obj)
+        private void TrailTirePressurePressed(InputEventData inputEventData)
         {
             component.SetInput(TirePressureEmulatorComponent.TirePressureType.Trail);
         }
 
-        private void SandTirePressurePressed(InputEventData obj)
+        private void SandTirePressurePressed(InputEventData inputEventData)
         {
             component.SetInput(TirePressureEmulatorComponent.TirePressureType.Sand);
         }
 
-        private void CriticTirePressurePressed(InputEventData obj)
+        private void CriticTirePressurePressed(InputEventData inputEventData)
         {
             component.SetInput(TirePressureEmulatorComponent.TirePressureType.Critic);
         }
 
 
-        private void SetInflationLoad(InputEventData obj)
+        private void SetInflationLoad(InputEventData inputEventData)
         {
             component.SetInflationLoad(inputService.GetButton(inflationLoad));
         }
 
-        private void SetInflationStandBy(InputEventData obj)
+        private void SetInflationStandBy(InputEventData inputEventData)
         {
             component.SetInflationStandBy(inputService.GetButton(inflationStandBy));
         }

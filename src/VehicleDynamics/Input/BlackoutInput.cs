@@ -43,19 +43,19 @@ namespace VehicleDynamics.Input
             inputService.UnsubscribeButtonReleased(BlackoutReleased, Blackout);
         }
 
-        private void BlackoutReleased(InputEventData obj) {
+        private void BlackoutReleased(InputEventData inputEventData) {
             component.SetBlackout(false);
         }
 
-        private void BlackoutPressed(InputEventData obj) {
+        private void BlackoutPressed(InputEventData inputEventData) {
             component.SetBlackout(true);
         }
 
-        private void DashReleased(InputEventData obj) {
+        private void DashReleased(InputEventData inputEventData) {
             component.SetDash(false);
         }
 
-        private void DashPressed(InputEventData obj) {
+        private void DashPressed(InputEventData inputEventData) {
             component.SetDash(true);
         }
     }

@@ -68,22 +68,22 @@ namespace VehicleDynamics.Input
             inputService.SubscribeButtonPressed(OnGearModeDownPressed, gearModeDownId);
         }
 
-        private void OnGearUpPressed(InputEventData obj)
+        private void OnGearUpPressed(InputEventData inputEventData)
         {
             ShiftGear(1);
         }
 
-        private void OnGearDownPressed(InputEventData obj)
+        private void OnGearDownPressed(InputEventData inputEventData)
         {
             ShiftGear(-1);
         }
 
-        private void OnGearModeUpPressed(InputEventData obj)
+        private void OnGearModeUpPressed(InputEventData inputEventData)
         {
             ShiftMode(1);
         }
 
-        private void OnGearModeDownPressed(InputEventData obj)
+        private void OnGearModeDownPressed(InputEventData inputEventData)
         {
             ShiftMode(-1);
         }

@@ -32,7 +32,7 @@ namespace VehicleDynamics.Input
             this.action = action;
         }
 
-        private void OnButtonPressed(InputEventData obj)
+        private void OnButtonPressed(InputEventData inputEventData)
         {
             Assert.IsNotNull(action);
             action.Invoke();

@@ -57,32 +57,32 @@ namespace VehicleDynamics.Input
             inputService.UnsubscribeButtonReleased(RearReleased, RearDiffLock);
         }
 
-        void LongPressed(InputEventData obj)
+        void LongPressed(InputEventData inputEventData)
         {
             component.SetLongLockActive(true);
         }
 
-        void FrontPressed(InputEventData obj)
+        void FrontPressed(InputEventData inputEventData)
         {
             component.SetFronLockActive(true);
         }
 
-        void RearPressed(InputEventData obj)
+        void RearPressed(InputEventData inputEventData)
         {
             component.SetRearLockActive(true);
         }
 
-        void LongReleased(InputEventData obj)
+        void LongReleased(InputEventData inputEventData)
         {
             component.SetLongLockActive(false);
         }
 
-        void FrontReleased(InputEventData obj)
+        void FrontReleased(InputEventData inputEventData)
         {
             component.SetFronLockActive(false);
         }
 
-        void RearReleased(InputEventData obj)
+        void RearReleased(InputEventData inputEventData)
         {
             component.SetRearLockActive(false);
         }

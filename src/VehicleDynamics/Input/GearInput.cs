@@ -316,7 +316,7 @@ namespace VehicleDynamics.Input
                 SetManualGear();
         }
 
-        private void OnGearStickModified(TellaDor.Services.InputEventData obj)
+        private void OnGearStickModified(TellaDor.Services.InputEventData inputEventData)
         {
             UpdateManualGearByGearStick();
         }
