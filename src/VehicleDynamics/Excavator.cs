@@ -339,17 +339,17 @@ namespace VehicleDynamics {
 
         private bool JointAffectedByCollision(Vector3 _direction, Vector3 _collisionPoint, Vector3 _collisionNormal, Transform _transform) {
             if (_collisionPoint == Vector3.zero) { return false; } else {
-                Vector3 calculateOne = Vector3.Normalize(_collisionPoint - _transform.position);
-                Vector3 calculateTwo = Vector3.Normalize(calculateOne - _collisionNormal);
-                Debug.DrawRay(_transform.position, calculateTwo, Color.blue);
-                Debug.DrawRay(_transform.position, calculateOne, Color.red);
+                Vector3 toContact = Vector3.Normalize(_collisionPoint - _transform.position);
+                Vector3 pushedDirection = Vector3.Normalize(toContact - _collisionNormal);
+                Debug.DrawRay(_transform.position, pushedDirection, Color.blue);
+                Debug.DrawRay(_transform.position, toContact, Color.red);
                 Debug.DrawRay(_transform.position, -_collisionNormal, Color.yellow);
-                Vector3 localCalculateTwo = _transform.InverseTransformDirection(calculateTwo);
+                Vector3 localPushedDirection = _transform.InverseTransformDirection(pushedDirection);
                 // Tests the joint's local direction against the contact direction pushed away from
                 // the surface normal. A positive product means moving into the obstacle.
-                if (localCalculateTwo.x * localCalculateTwo.z * _direction.x > 0.0f) return true;
-                else if (localCalculateTwo.y * _direction.y > 0.0f) return true;
-                else if (localCalculateTwo.z * _direction.z > 0.0f) return true;
+                if (localPushedDirection.x * localPushedDirection.z * _direction.x > 0.0f) return true;
+                else if (localPushedDirection.y * _direction.y > 0.0f) return true;
+                else if (localPushedDirection.z * _direction.z > 0.0f) return true;
                 else return false;
             }
         }

@@ -74,21 +74,21 @@ namespace VehicleDynamics
 
         public bool SetManualGear(int gear)
         {
-            bool b = !isBlocked;
-            if (b)
+            bool written = !isBlocked;
+            if (written)
             {
                 int currentGear = GetData(Channel.Vehicle, VehicleData.GearboxGear);
                 bool isShifting = GetData(Channel.Vehicle, VehicleData.GearboxShifting) == 1;
                 // Resends the same gear during a shift so the request is not dropped mid-shift.
                 // Returns true only if something was written.
-                b = currentGear != gear || isShifting;
-                if (b)
+                written = currentGear != gear || isShifting;
+                if (written)
                 {
                     SetData(Channel.Input, InputData.ManualGear, gear);
                 }
             }
 
-            return b;
+            return written;
         }
 
         public void ShiftManualGear(int shift)

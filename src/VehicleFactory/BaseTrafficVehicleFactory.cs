@@ -48,11 +48,11 @@ namespace VehicleFactory
 
                 public GameObject InstantiateGraphics()
                 {
-                        GameObject go = vehicle.Model3DPrefab.Get<GameObject>();
+                        GameObject model = vehicle.Model3DPrefab.Get<GameObject>();
                         // The model is also passed through the simulation-mode template; the
                         // returned object is the one from Get.
-                        CreatorTemplates.Instantiate(go, TellaDor.SimulatorModes.Mode.Simulation);
-                        return go;
+                        CreatorTemplates.Instantiate(model, TellaDor.SimulatorModes.Mode.Simulation);
+                        return model;
                 }
         }
 

@@ -448,18 +448,18 @@ namespace VehicleDynamics.AGX
             {
                 // Speed scales with RPM relative to MinRpm and is clamped between speedLift and
                 // maxSpeedLift. For example, 0.3 × 1800 / 900 = 0.6.
-                speedLiftAux = Mathf.Clamp((this.speedLift * _powerTrainAGX.Rpm()) / _powerTrainAGX.MinRpm, speedLift, maxSpeedLift);
+                effectiveSpeedLift = Mathf.Clamp((this.speedLift * _powerTrainAGX.Rpm()) / _powerTrainAGX.MinRpm, speedLift, maxSpeedLift);
             }
             else
             {
-                speedLiftAux = this.speedLift;
+                effectiveSpeedLift = this.speedLift;
             }
             // Lifting is only allowed while available force exceeds 1.2 times both the joint force
             // and the lock force. Otherwise the fork is held.
-            float security = 1.2f;
+            float safetyFactor = 1.2f;
             if (NormalizedLifterSpeedCmd > 0.0f)
             {
-                if (currentMaxForcePerRPM > currentLiftForce * security && currentMaxForcePerRPM > currentLockForce * security)
+                if (currentMaxForcePerRPM > currentLiftForce * safetyFactor && currentMaxForcePerRPM > currentLockForce * safetyFactor)
                 {
                     liftSpeedController.Enable = true;
                     liftSpeedController.LockAtZeroSpeed = false;
@@ -467,7 +467,7 @@ namespace VehicleDynamics.AGX
                     // The force range lets the joint push down by up to 4000 and up by up to the
                     // RPM-limited force.
                     liftSpeedController.ForceRange = new RangeReal(-4000f, currentMaxForcePerRPM);
-                    liftSpeedController.Speed = speedLiftAux * NormalizedLifterSpeedCmd * HydraulicEffectiveness;
+                    liftSpeedController.Speed = effectiveSpeedLift * NormalizedLifterSpeedCmd * HydraulicEffectiveness;
                 }
                 else
                 {
@@ -482,7 +482,7 @@ namespace VehicleDynamics.AGX
                 // Lowering uses the full maxForce rather than the RPM limit, so the fork can still
                 // come down at low RPM.
                 liftSpeedController.ForceRange = new RangeReal(-4000f, maxForce);
-                liftSpeedController.Speed = speedLiftAux * NormalizedLifterSpeedCmd * HydraulicEffectiveness;
+                liftSpeedController.Speed = effectiveSpeedLift * NormalizedLifterSpeedCmd * HydraulicEffectiveness;
             }
             else
             {
@@ -769,7 +769,7 @@ namespace VehicleDynamics.AGX
         public GameObject columnArmsHolder;
         private List<ExtensibleArm> columnArms = new List<ExtensibleArm>();
 
-        float speedLiftAux;
+        float effectiveSpeedLift;
         [SerializeField]
         [Header("Thresholds to tweak lifter sounds")]
         private float LowerRangeThreshold = 0.03f;

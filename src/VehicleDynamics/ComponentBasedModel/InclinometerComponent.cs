@@ -97,18 +97,18 @@ namespace VehicleDynamics.ComponentBasedModel
                 // Both wheel contact points are projected onto the plane through the vehicle
                 // origin whose normal is the vehicle's right axis, so sideways offset between the
                 // wheels does not affect the longitudinal slope.
-                Vector3 projectedPoint;
-                projectedPoint = MathUtility.ClosestPointOnPlane(_vehicleBase.cachedTransform.position,
+                Vector3 projectedFront;
+                projectedFront = MathUtility.ClosestPointOnPlane(_vehicleBase.cachedTransform.position,
                     _vehicleBase.cachedTransform.right, _vehicleBase.wheelState[_wheelIndexFront].hit.point);
-                Vector3 projectedPoint2;
-                projectedPoint2 = MathUtility.ClosestPointOnPlane(_vehicleBase.cachedTransform.position,
+                Vector3 projectedRear;
+                projectedRear = MathUtility.ClosestPointOnPlane(_vehicleBase.cachedTransform.position,
                     _vehicleBase.cachedTransform.right,
                     _vehicleBase.wheelState[_wheelIndexRear].hit.point);
 
                 // Slope is the angle of the front-to-rear vector above the horizontal, 90 minus
                 // its angle to world up. A vector 30 degrees from up gives 60 degrees of slope; a
                 // downhill vector gives a negative slope.
-                Slope = 90f - Vector3.Angle(projectedPoint - projectedPoint2, Vector3.up);
+                Slope = 90f - Vector3.Angle(projectedFront - projectedRear, Vector3.up);
                 // Grade is the tangent of the slope in percent, clamped to plus or minus 60. A
                 // slope of 10 degrees gives tan(10°)*100 ≈ 17.6; a slope of 45 degrees would give
                 // 100 and is clamped to 60.

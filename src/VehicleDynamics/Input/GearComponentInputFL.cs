@@ -73,9 +73,9 @@ namespace VehicleDynamics.Input
 			int zone = 0;
 			if (_angle >= 0)
 			{
-				double resultD = _angle / 360;
-				double res = resultD - Math.Truncate(resultD);
-				if (res > 0.5)
+				double turns = _angle / 360;
+				double turnFraction = turns - Math.Truncate(turns);
+				if (turnFraction > 0.5)
 				{
 					zone = 1;
 				}
@@ -86,9 +86,9 @@ namespace VehicleDynamics.Input
 			}
 			else
 			{
-				double resultD = _angle / -360;
-				double res = resultD - Math.Truncate(resultD);
-				if (res > 0.5)
+				double turns = _angle / -360;
+				double turnFraction = turns - Math.Truncate(turns);
+				if (turnFraction > 0.5)
 				{
 					zone = 0;
 				}
