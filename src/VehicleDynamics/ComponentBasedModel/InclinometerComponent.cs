@@ -112,7 +112,7 @@ namespace VehicleDynamics.ComponentBasedModel
                 // Grade is the tangent of the slope in percent, clamped to plus or minus 60. A
                 // slope of 10 degrees gives tan(10°)*100 ≈ 17.6; a slope of 45 degrees would give
                 // 100 and is clamped to 60.
-                Grade = Mathf.Clamp(Mathf.Tan(Slope * ((float)Math.PI / 180f)) * 100f, -60f, 60f);
+                Grade = Mathf.Clamp(Mathf.Tan(Slope * Mathf.Deg2Rad) * 100f, -60f, 60f);
             }
             else
             {
