@@ -94,11 +94,11 @@ namespace VehicleDynamics.Input
         /// </summary>
         protected void SetListValue(List<InputToValue> inputList, int id)
         {
-            foreach (InputToValue axis in inputList)
+            foreach (InputToValue inputToValue in inputList)
             {
-                if (IsButtonDown(axis.actionId))
+                if (IsButtonDown(inputToValue.actionId))
                 {
-                    SetValue(id, axis.value);
+                    SetValue(id, inputToValue.value);
                     break;
                 }
             }
@@ -106,11 +106,11 @@ namespace VehicleDynamics.Input
 
         protected void SetListValue(List<InputToValue> inputList, Action<int> doWithValue)
         {
-            foreach (InputToValue axis in inputList)
+            foreach (InputToValue inputToValue in inputList)
             {
-                if (IsButtonDown(axis.actionId))
+                if (IsButtonDown(inputToValue.actionId))
                 {
-                    doWithValue.Invoke(axis.value);
+                    doWithValue.Invoke(inputToValue.value);
                     break;
                 }
             }

@@ -48,15 +48,15 @@ namespace VehicleDynamics.Input
 
         private void SetBrakeOnAutomaticGearMode()
         {
-            bool forwardId = IsButton(ReverseId);
-            bool neutralId = IsButton(NeutralId);
-            bool reverseId = IsButton(ForwardId);
+            bool reversePressed = IsButton(ReverseId);
+            bool neutralPressed = IsButton(NeutralId);
+            bool forwardPressed = IsButton(ForwardId);
 
             GearboxAutomaticGear mode = _gearbox.GetAutomaticMode();
             // The sequence starts only below 4.16 m/s, about 15 km/h. The first frame forces N and
             // blocks the gearbox. Later frames hold the brake until a direction matching the mode
             // or neutral is selected.
-            if ((forwardId || reverseId) && mode == GearboxAutomaticGear.N || isChangingAutomaticMode)
+            if ((reversePressed || forwardPressed) && mode == GearboxAutomaticGear.N || isChangingAutomaticMode)
             {
                 if (Mathf.Abs(vehicle.VehicleRigidbody.SpeedInMeterPerSecond()) <= 4.16f)
                 {
@@ -69,9 +69,9 @@ namespace VehicleDynamics.Input
                     {
                         _gearbox.SetBlocked(false);
                         SetValue(2, BrakeValueWithAdditionalTorque());
-                        bool modeOnArTrigger = (reverseId && mode == GearboxAutomaticGear.D) ||
-                                                (forwardId && mode == GearboxAutomaticGear.R);
-                        if (modeOnArTrigger || neutralId)
+                        bool directionMatchesMode = (forwardPressed && mode == GearboxAutomaticGear.D) ||
+                                                (reversePressed && mode == GearboxAutomaticGear.R);
+                        if (directionMatchesMode || neutralPressed)
                             isChangingAutomaticMode = false;
                     }
                 }

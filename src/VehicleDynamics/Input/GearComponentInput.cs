@@ -26,12 +26,12 @@ namespace VehicleDynamics.Input
 		public override void Init(IVehicle v, TellaDor.Services.IInputService inputService)
 		{
 			base.Init(v, inputService);
-			GearboxAutomaticGear forwardGear = GearboxAutomaticGear.N;
+			GearboxAutomaticGear initialMode = GearboxAutomaticGear.N;
 			if (inputService.GetButton(gearAutoF))
-				forwardGear = GearboxAutomaticGear.D;
+				initialMode = GearboxAutomaticGear.D;
 			if (inputService.GetButton(gearAutoR))
-				forwardGear = GearboxAutomaticGear.R;
-			component.SetAutomaticMode(forwardGear);
+				initialMode = GearboxAutomaticGear.R;
+			component.SetAutomaticMode(initialMode);
 		}
 
 		public override void Update()

@@ -33,12 +33,12 @@ namespace VehicleDynamics.Input
 			base.Init(v, inputService);
 			steering = v.GetInteriorComponent<ILFSteer>();
 
-			GearboxAutomaticGear forwardGear = GearboxAutomaticGear.N;
+			GearboxAutomaticGear initialMode = GearboxAutomaticGear.N;
 			if (inputService.GetButton(gearAutoF))
-				forwardGear = GearboxAutomaticGear.D;
+				initialMode = GearboxAutomaticGear.D;
 			if (inputService.GetButton(gearAutoR))
-				forwardGear = GearboxAutomaticGear.R;
-			component.SetAutomaticMode(forwardGear);
+				initialMode = GearboxAutomaticGear.R;
+			component.SetAutomaticMode(initialMode);
 		}
 
 		public override void Update()

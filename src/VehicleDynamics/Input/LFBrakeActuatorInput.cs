@@ -31,7 +31,7 @@ namespace VehicleDynamics.Input
 
 		[Inject] private ICoroutineService _coroutineService;
 
-		private bool _deadmanAxis;
+		private bool _deadmanPressed;
 		private bool _checkingAutoHandBrake;
 
 		public override void Init(IVehicle v, IInputService input)
@@ -45,15 +45,15 @@ namespace VehicleDynamics.Input
 			if (!isReady || !_coroutineService.IsServiceReady)
 				return;
 
-			float phBrakeAxis = inputService.GetAxis(BrakeAxis);
-			float hPhBrakeAxis = inputService.GetAxis(HandBrakeAxis);
-			_deadmanAxis = inputService.GetButton(DeadMan);
+			float normalizedBrakeTorque = inputService.GetAxis(BrakeAxis);
+			float normalizedHandBrakeTorque = inputService.GetAxis(HandBrakeAxis);
+			_deadmanPressed = inputService.GetButton(DeadMan);
 
 			bool emergencyStop = inputService.GetButton(EmergencyStopInputAction);
 			float throttle = inputService.GetAxis(Throttle);
 
 			// Automatic handbrake
-			if (_deadmanAxis)
+			if (_deadmanPressed)
 			{
 				if (!_checkingAutoHandBrake)
 				{
@@ -67,19 +67,19 @@ namespace VehicleDynamics.Input
 			}
 
 
-			var normalizedDeadMan = _deadmanAxis ? 0.50f : 0;
+			var normalizedDeadMan = _deadmanPressed ? 0.50f : 0;
 			var idleEngagement = Math.Abs(throttle) < 0.05f ? 0.3f : 0;
 			var emergencyStopInput = emergencyStop ? 1.0f : 0;
 
-			component.NormalizedHandBrakeTorque = hPhBrakeAxis;
-			component.NormalizedBrakeTorque = Mathf.Max(phBrakeAxis, normalizedDeadMan, idleEngagement, emergencyStopInput);
-			component.HandBrakeEngaged = hPhBrakeAxis > 0 || _automaticHandBrakeOn;
+			component.NormalizedHandBrakeTorque = normalizedHandBrakeTorque;
+			component.NormalizedBrakeTorque = Mathf.Max(normalizedBrakeTorque, normalizedDeadMan, idleEngagement, emergencyStopInput);
+			component.HandBrakeEngaged = normalizedHandBrakeTorque > 0 || _automaticHandBrakeOn;
 		}
 
 		private IEnumerator<float> EnableAutomaticHandBrake()
 		{
 			yield return CoroutineUtils.WaitForSeconds(2);
-			_automaticHandBrakeOn = _deadmanAxis || _automaticHandBrakeOn;
+			_automaticHandBrakeOn = _deadmanPressed || _automaticHandBrakeOn;
 			_checkingAutoHandBrake = false;
 		}
 
