@@ -58,7 +58,7 @@ namespace VehicleDynamics.Input
         /// </summary>
         public void SetBrakeToMaximun()
         {
-            SetValue(2, Utils.Float2ODBII(1f, 10000f));
+            SetValue(InputData.Brake, Utils.Float2ODBII(1f, 10000f));
         }
 
         protected virtual void SetBrake()

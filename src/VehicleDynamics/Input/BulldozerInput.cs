@@ -141,7 +141,7 @@ namespace VehicleDynamics.Input
             }
             bulldozer.IsContraRotating = isContraRotating;
             // Data slot 0 carries the steering value.
-            SetValue(0, Utils.Float2ODBII(value, 10000f));
+            SetValue(InputData.Steer, Utils.Float2ODBII(value, 10000f));
         }
 
         /// <summary>
@@ -163,9 +163,9 @@ namespace VehicleDynamics.Input
             vehicleInput.SetHiddenBrake(hiddenBrakeValue);
             
             var serviceBrake = Utils.Float2ODBII(value, 10000f);
-            SetValue(2, serviceBrake);
+            SetValue(InputData.Brake, serviceBrake);
 
-            SetAxisValue(parkingBrakeInputId, 3);
+            SetAxisValue(parkingBrakeInputId, InputData.Handbrake);
         }
 
         protected override void SetValue(int idValue, int value)

@@ -214,14 +214,14 @@ namespace VehicleDynamics.Input
         {
             if (IsButton(HandbrakeStick.actionId))
             {
-                gearbox.SetHandBrakeParking(1);
+                gearbox.SetHandBrakeParking((int)GearboxHandbrakeParkingState.PARKING);
                 _handbrakeParkingState = HandbrakeParkingState.PARKING;
             }
             else
             {
                 if (_handbrakeParkingState == HandbrakeParkingState.PARKING) 
                 {
-                    gearbox.SetHandBrakeParking(3);
+                    gearbox.SetHandBrakeParking((int)GearboxHandbrakeParkingState.NEUTRAL);
                     _handbrakeParkingState = HandbrakeParkingState.NEUTRAL;
                 }
             }
