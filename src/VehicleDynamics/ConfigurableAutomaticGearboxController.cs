@@ -90,7 +90,7 @@ namespace VehicleDynamics
             // Mode 3 is the only one that releases the ignition blocker, so with
             // igniteOnlyInNeutral the engine can start in that mode alone.
             if (!IsGearChangeAllowed(mode)) automaticMode = previousMode;
-            if (settings.igniteOnlyInNeutral) ignitionController.SetBlocked(this, automaticMode == 3 ? false : true);
+            if (settings.igniteOnlyInNeutral) ignitionController.SetBlocked(this, automaticMode == (int)AutomaticGear.N ? false : true);
         }
 
         /// <summary>
@@ -223,7 +223,7 @@ namespace VehicleDynamics
             brakes = vehicle.GetInteriorComponent<IExtendedBrakes>();
             // The same neutral-only ignition rule is applied here, because the ignition controller
             // is only available once the vehicle is set.
-            if (settings.igniteOnlyInNeutral) ignitionController.SetBlocked(this, automaticMode == 3 ? false : true);
+            if (settings.igniteOnlyInNeutral) ignitionController.SetBlocked(this, automaticMode == (int)AutomaticGear.N ? false : true);
         }
         #endregion
 

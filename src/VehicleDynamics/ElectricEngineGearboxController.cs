@@ -79,7 +79,7 @@ namespace VehicleDynamics
             else SetData(Channel.Input, InputData.AutomaticGear, (int) AutomaticGear.N);
             
             // Ignition is allowed only in mode 3.
-            ignitionController.SetBlocked(this, automaticMode == 3 ? false : true);
+            ignitionController.SetBlocked(this, automaticMode == (int)AutomaticGear.N ? false : true);
         }
 
         public void ShiftAutomaticMode(int shift)
@@ -153,7 +153,7 @@ namespace VehicleDynamics
                 SetData(Channel.Input, InputData.AutomaticGear, automaticMode);
 
             // While blocked, modes 4 and 2 are refused and the others pass.
-            if ((newMode == 4 || newMode == 2) && isBlocked) return false;
+            if ((newMode == (int)AutomaticGear.D || newMode == (int)AutomaticGear.R) && isBlocked) return false;
             return true;
         }
 
@@ -176,7 +176,7 @@ namespace VehicleDynamics
         public void SetVehicle(Vehicle vehicle)
         {
             ignitionController = vehicle.GetInteriorComponent<IIgnitionControllerWithBlocker>();
-            ignitionController.SetBlocked(this, automaticMode == 3 ? false : true);
+            ignitionController.SetBlocked(this, automaticMode == (int)AutomaticGear.N ? false : true);
         }      
         #endregion
     }
