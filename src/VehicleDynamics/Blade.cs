@@ -148,9 +148,9 @@ namespace VehicleDynamics {
 
 			// Removes the blade's own turn so the bounds are drawn in the parent frame in which
 			// they were computed.
-			Quaternion pTR               = transform.rotation
+			Quaternion parentRotation               = transform.rotation
 			                               *Quaternion.Inverse(transform.localRotation);
-			Matrix4x4 drawMatrix         = Matrix4x4.TRS(transform.position, pTR, Vector3.one);
+			Matrix4x4 drawMatrix         = Matrix4x4.TRS(transform.position, parentRotation, Vector3.one);
 			Gizmos.matrix                = drawMatrix;
 			Gizmos.color                 = Color.yellow;
 			Gizmos.DrawWireCube(localBounds.center, localBounds.size);

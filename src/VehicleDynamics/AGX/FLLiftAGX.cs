@@ -383,15 +383,15 @@ namespace VehicleDynamics.AGX
 
             // The end of travel is treated as reached within endOfRunThresholdMeters of the range
             // limit, so the lift locks just before the hard stop.
-            bool max = cons_lift.GetCurrentAngle(Constraint.ControllerType.Primary) > liftRangeController.Range.Max - endOfRunThresholdMeters;
-            bool min = cons_lift.GetCurrentAngle(Constraint.ControllerType.Primary) < liftRangeController.Range.Min + endOfRunThresholdMeters;
+            bool maxLiftReached = cons_lift.GetCurrentAngle(Constraint.ControllerType.Primary) > liftRangeController.Range.Max - endOfRunThresholdMeters;
+            bool minLiftReached = cons_lift.GetCurrentAngle(Constraint.ControllerType.Primary) < liftRangeController.Range.Min + endOfRunThresholdMeters;
             // Any reach-shift command locks the lift, so lifting and reach-shifting never run
             // together.
             if(Math.Abs(NormalizedShiftSpeedCmd) > 0)
             {
                 LockElevator();
             }
-            else if (engineOn && (NormalizedLifterSpeedCmd > 0 && !max || NormalizedLifterSpeedCmd < 0 && !min))
+            else if (engineOn && (NormalizedLifterSpeedCmd > 0 && !maxLiftReached || NormalizedLifterSpeedCmd < 0 && !minLiftReached))
             {
                 liftLockController.Enable = false;
                 liftSpeedController.Enable = true;
@@ -413,10 +413,10 @@ namespace VehicleDynamics.AGX
 
             // The tilt threshold is set in degrees and converted to radians here, because the tilt
             // range is measured in radians.
-            bool max = cons_tilt.GetCurrentAngle(Constraint.ControllerType.Primary) > tiltRangeController.Range.Max - agx.agxSWIG.degreesToRadians(endOfRunThresholdDegrees);
-            bool min = cons_tilt.GetCurrentAngle(Constraint.ControllerType.Primary) < tiltRangeController.Range.Min + agx.agxSWIG.degreesToRadians(endOfRunThresholdDegrees);
+            bool maxTiltReached = cons_tilt.GetCurrentAngle(Constraint.ControllerType.Primary) > tiltRangeController.Range.Max - agx.agxSWIG.degreesToRadians(endOfRunThresholdDegrees);
+            bool minTiltReached = cons_tilt.GetCurrentAngle(Constraint.ControllerType.Primary) < tiltRangeController.Range.Min + agx.agxSWIG.degreesToRadians(endOfRunThresholdDegrees);
 
-            if (engineOn && (NormalizedTiltSpeedCmd > 0 && !max || NormalizedTiltSpeedCmd < 0 && !min))
+            if (engineOn && (NormalizedTiltSpeedCmd > 0 && !maxTiltReached || NormalizedTiltSpeedCmd < 0 && !minTiltReached))
             {
                 tiltSpeedController.Speed = speedTilt * NormalizedTiltSpeedCmd * HydraulicEffectiveness;
                 tiltSpeedController.LockAtZeroSpeed = false;
@@ -433,10 +433,10 @@ namespace VehicleDynamics.AGX
         {
             if (_isSideLocked) return;
             
-            bool max = cons_side.GetCurrentAngle(Constraint.ControllerType.Primary) > sideRangeController.Range.Max - endOfRunThresholdMeters;
-            bool min = cons_side.GetCurrentAngle(Constraint.ControllerType.Primary) < sideRangeController.Range.Min + endOfRunThresholdMeters;
+            bool maxSideReached = cons_side.GetCurrentAngle(Constraint.ControllerType.Primary) > sideRangeController.Range.Max - endOfRunThresholdMeters;
+            bool minSideReached = cons_side.GetCurrentAngle(Constraint.ControllerType.Primary) < sideRangeController.Range.Min + endOfRunThresholdMeters;
 
-            if (engineOn && (NormalizedSideSpeedCmd > 0 && !max || NormalizedSideSpeedCmd < 0 && !min) ) {
+            if (engineOn && (NormalizedSideSpeedCmd > 0 && !maxSideReached || NormalizedSideSpeedCmd < 0 && !minSideReached) ) {
                 sideSpeedController.Speed = speedSide * NormalizedSideSpeedCmd * HydraulicEffectiveness;
                 sideSpeedController.LockAtZeroSpeed = false;
                 sideLockController.Enable = false;
@@ -452,10 +452,10 @@ namespace VehicleDynamics.AGX
         {
             if (cons_shift != null)
             {
-                bool max = cons_shift.GetCurrentAngle(Constraint.ControllerType.Primary) > shiftRangeController.Range.Max - endOfRunThresholdMeters;
-                bool min = cons_shift.GetCurrentAngle(Constraint.ControllerType.Primary) < shiftRangeController.Range.Min + endOfRunThresholdMeters;
+                bool maxShiftReached = cons_shift.GetCurrentAngle(Constraint.ControllerType.Primary) > shiftRangeController.Range.Max - endOfRunThresholdMeters;
+                bool minShiftReached = cons_shift.GetCurrentAngle(Constraint.ControllerType.Primary) < shiftRangeController.Range.Min + endOfRunThresholdMeters;
 
-                if (engineOn && (NormalizedShiftSpeedCmd > 0 && !max || NormalizedShiftSpeedCmd < 0 && !min))
+                if (engineOn && (NormalizedShiftSpeedCmd > 0 && !maxShiftReached || NormalizedShiftSpeedCmd < 0 && !minShiftReached))
                 {
                     shiftSpeedController.Speed = speedShift * NormalizedShiftSpeedCmd * HydraulicEffectiveness;
                     shiftSpeedController.LockAtZeroSpeed = false;

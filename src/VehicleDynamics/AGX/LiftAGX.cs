@@ -437,11 +437,11 @@ namespace VehicleDynamics.AGX
         {
             currentLiftTargetSpeed = liftSpeedController.Speed;
 
-            Vec3 _cachedForceVector = new Vec3();
-            Vec3 _cachedTorqueVector = new Vec3();
-            cons_lift.Native.getLastForce(0, ref _cachedForceVector, ref _cachedTorqueVector);
+            Vec3 forceVector = new Vec3();
+            Vec3 torqueVector = new Vec3();
+            cons_lift.Native.getLastForce(0, ref forceVector, ref torqueVector);
 
-            currentLiftForce = (float)_cachedForceVector.y;
+            currentLiftForce = (float)forceVector.y;
 
             currentLockForce = (float)liftLockController.Native.getCurrentForce();
             if (NormalizedLifterSpeedCmd > 0.0f && (_powerTrainAGX.ClutchEngaged > 0 || _powerTrainAGX.isEngaged == 0))

@@ -83,9 +83,9 @@ namespace VehicleDynamics.ComponentBasedModel
         /// Rain on the glass is allowed only when there is no ceiling overhead; the weather is
         /// applied again at once so the change shows right away.
         /// </summary>
-        private void OnCeilingChanged(bool b)
+        private void OnCeilingChanged(bool hasCeiling)
         {
-            _glassHelper.RainFallAllowed = !b;
+            _glassHelper.RainFallAllowed = !hasCeiling;
             OnWeather(_environmentService.EnvironmentConfig.CurrentWeather);
         }
 
