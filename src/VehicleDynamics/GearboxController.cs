@@ -101,12 +101,12 @@ namespace VehicleDynamics
         {
             if (isBlocked) return;
             // Mode 4 is ignored while auto-manual or temporal mode is active.
-            if ((isAutoManual || IsTemporalMode) && mode == 4) return;
+            if ((isAutoManual || IsTemporalMode) && mode == (int)AutomaticGear.D) return;
 
             if (isAutoManual) DeactiveAutoManual();
 
             // Mode 0 leaves a running temporal timer alone. Any other mode cancels it.
-            if (IsTemporalMode && mode != 0) DeactiveSecuencialModeTemporaly();
+            if (IsTemporalMode && mode != (int)AutomaticGear.M) DeactiveSecuencialModeTemporaly();
 
             SetData(Channel.Input, InputData.AutomaticGear, mode);
 
