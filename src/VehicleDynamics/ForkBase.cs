@@ -231,7 +231,7 @@ namespace VehicleDynamics
             _palletController.OnStopMovement += HandleOnStopMovement;
         }
 
-        private void HandleOnStopMovement(GameObject go, Vector3 normal)
+        private void HandleOnStopMovement(GameObject obstacle, Vector3 normal)
         {
             // The contact normal decides which direction is blocked: an upward normal blocks
             // lowering, a downward one blocks raising. Each contact overwrites both flags.
@@ -244,9 +244,9 @@ namespace VehicleDynamics
             _palletIn = null;
         }
 
-        private void HandleOnPalletIn(GameObject gameObject)
+        private void HandleOnPalletIn(GameObject pallet)
         {
-            _palletIn = gameObject;
+            _palletIn = pallet;
         }
 
         private void SetTinesLights()
