@@ -84,7 +84,7 @@ namespace VehicleDynamics
         public void SetVehicle(Vehicle vehicle)
         {
             gearbox = vehicle.GetInteriorComponent<IGearbox>();
-            vehicle.GetInteriorComponent<IVehicleInput>().SetBrakeBusChannel(4);
+            vehicle.GetInteriorComponent<IVehicleInput>().SetBrakeBusChannel(InputData.RearBrake);
             ignitionController = vehicle.GetInteriorComponent<IIgnitionControllerWithBlocker>();
 
             // Ignition stays blocked until the parking brake is on, and that brake starts off.
