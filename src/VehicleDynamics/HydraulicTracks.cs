@@ -95,8 +95,8 @@ namespace VehicleDynamics
 
             _speedRate = 1f;
 
-            foreach (var _rate in rateModifiersDict.Values)
-                _speedRate *= _rate;
+            foreach (var modifier in rateModifiersDict.Values)
+                _speedRate *= modifier;
         }
     }
 }

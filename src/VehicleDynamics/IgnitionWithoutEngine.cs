@@ -43,8 +43,8 @@ namespace VehicleDynamics {
             }
 
             private void SetBus(IgnitionState newStatus) {
-                var index = Status2DataBus(newStatus);
-                vehicleBase.data.Set(Channel.Simulation, Simulation.IGNITION, index);
+                var busValue = Status2DataBus(newStatus);
+                vehicleBase.data.Set(Channel.Simulation, Simulation.IGNITION, busValue);
             }
 
             /// <summary>

@@ -14,10 +14,10 @@ namespace VehicleDynamics {
         public event Action OnTransfer;
         public event Action OnDifferential;
         
-        private VehiclePhysics.VehicleBase v;
+        private VehiclePhysics.VehicleBase vehicleBase;
 
         public TransferController(Vehicle vehicle) {
-            v = vehicle.VehicleBase;
+            vehicleBase = vehicle.VehicleBase;
         }
 
         /// <summary>

@@ -413,16 +413,16 @@ namespace VehicleDynamics.Sensor
         }
         private float NormalizeForPlatform(float _in, float _inMin, float _inMax, float _outMin, float _outMax)
         {
-            float _cache;
+            float clamped;
             float scale;
 
-            _cache = Mathf.Clamp(_in, _inMin, _inMax);
+            clamped = Mathf.Clamp(_in, _inMin, _inMax);
             // This is a linear remap after clamping. With an input range of -15..15 and an output
             // range of -1..1, an input of 7.5 gives 0.5. An input range of zero width would divide
             // by zero.
             scale = (_outMax - _outMin) / (_inMax - _inMin);
 
-            return scale * (_cache - _inMin) + _outMin;
+            return scale * (clamped - _inMin) + _outMin;
         }
 
         public float pitchMax;
