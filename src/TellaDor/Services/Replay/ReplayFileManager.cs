@@ -109,18 +109,18 @@ namespace TellaDor.Services.Replay
 		/// Keeps the stream open after the exercise, so the reader sits at the first object for
 		/// playback.
 		/// </summary>
-		public bool ReadExerciseConfigurationAndKeepOpen(string path, out ReplayExercise Exercise)
+		public bool ReadExerciseConfigurationAndKeepOpen(string path, out ReplayExercise exercise)
 		{
 			if (!OpenFile(path))
 			{
-				Exercise = new ReplayExercise();
+				exercise = new ReplayExercise();
 				return false;
 			}
 			Version = ReadVersion();
 			Session = ReadSessionInfo();
 			// Raised after Session is set and before the exercise is read.
 			OnSessionInfoLoaded?.Invoke();
-			Exercise = ReadExerciseConfiguration();
+			exercise = ReadExerciseConfiguration();
 			return true;
 		}
 

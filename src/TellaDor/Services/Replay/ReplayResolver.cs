@@ -103,12 +103,12 @@ namespace TellaDor.Services.Replay
         /// Maps the recorded ID to a player type through ReplayCompatibility. The component is
         /// created through the Zenject container, so its [Inject] fields are filled.
         /// </summary>
-        public static IReplayPlayer PlayerResolve(GameObject go, RecorderID player, DiContainer container)
+        public static IReplayPlayer PlayerResolve(GameObject go, RecorderID recorderId, DiContainer container)
         {
             // The 'as' cast yields null when the created component does not implement
             // IReplayPlayer.
             return
-                container.InstantiateComponent(ReplayCompatibility.GetPlayerForRecorder(player), go) as IReplayPlayer;
+                container.InstantiateComponent(ReplayCompatibility.GetPlayerForRecorder(recorderId), go) as IReplayPlayer;
         }
     }
 }

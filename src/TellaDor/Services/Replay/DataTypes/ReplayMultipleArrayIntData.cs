@@ -17,12 +17,12 @@ namespace TellaDor.Services.Replay.DataTypes
         }
 
         /// <summary>
-        /// Each entry of count is the length of one row, all starting at zero.
+        /// Each entry of rowLengths is the length of one row, all starting at zero.
         /// </summary>
-        public ReplayMultipleArrayIntData(int[] count)
+        public ReplayMultipleArrayIntData(int[] rowLengths)
         {
-            length = count.Length;
-            lengths = count;
+            length = rowLengths.Length;
+            lengths = rowLengths;
             Status = new int[length][];
             for (int i = 0; i < length; i++)
             {
