@@ -244,7 +244,7 @@ namespace TellaDor.Services.Replay
             LastReplayIndex = reader.ReadInt32();
 
             string guid = reader.ReadString();
-            while (ObjectUtil.IsNotNull(guid) && guid != "@EF")
+            while (ObjectUtil.IsNotNull(guid) && guid != ReplayCompatibility.EndOfFile)
             {
                 GameObject go = registryService.GetGameObjectByGUID(guid, RegistryType.Replay);
                 int instanceId = reader.ReadInt32();
@@ -346,7 +346,7 @@ namespace TellaDor.Services.Replay
         /// </summary>
         private int RealTimeToIndex(float time)
         {
-            return (int) MathUtils.Scale(time, 0, LastReplayTime, 100, LastReplayIndex);
+            return (int) MathUtils.Scale(time, 0, LastReplayTime, firstStableIndex, LastReplayIndex);
         }
 
         public float GetRealTimeCurrentPositionSlider(float timeNormalized)
