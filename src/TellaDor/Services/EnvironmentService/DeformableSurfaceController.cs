@@ -93,8 +93,8 @@ namespace TellaDor.Services.EnvironmentService
             if (ObjectUtil.IsNull(deformableSurfaces))
                 return;
 
-            foreach (var _dm in ActivedCurrentSurfaces)
-                _dm.DeformEnabled = false;
+            foreach (var surface in ActivedCurrentSurfaces)
+                surface.DeformEnabled = false;
 
             ActivedCurrentSurfaces.Clear();
             ActivedCurrentSurfaces.AddRange(deformableSurfaces);
@@ -102,16 +102,16 @@ namespace TellaDor.Services.EnvironmentService
             if (ObjectUtil.IsNull(ActivedCurrentSurfaces) || !ActivedCurrentSurfaces.Any())
                 return;
 
-            foreach (var _ds in deformableSurfaces)
+            foreach (var surface in deformableSurfaces)
             {
-                _ds.DeformEnabled = true;
+                surface.DeformEnabled = true;
 
-                if (_modifiedCurrentSurfaces.Contains(_ds))
+                if (_modifiedCurrentSurfaces.Contains(surface))
                     continue;
 
                 // Remembered surfaces stay in this list after leaving the cast, until
                 // RemoveSurfaceInList or Release.
-                _modifiedCurrentSurfaces.Add(_ds);
+                _modifiedCurrentSurfaces.Add(surface);
             }
         }
 
@@ -135,34 +135,34 @@ namespace TellaDor.Services.EnvironmentService
             return surface.GetCollisionOffset(point);
         }
 
-        public IEnumerator<float> FlattenOffsetMap(float flattenValue, DeformableSurface ds)
+        public IEnumerator<float> FlattenOffsetMap(float flattenValue, DeformableSurface surface)
         {
             // Waits two frames before flattening.
             yield return CoroutineUtils.WaitForTheNextFrame();
             yield return CoroutineUtils.WaitForTheNextFrame();
 
-            if (ds)
+            if (surface)
             {
                 // Deformation is turned on only for the flatten call and left off afterwards, even
                 // on a surface the polling loop had active.
-                ds.DeformEnabled = true;
-                ds.FlattenOffsetMap(flattenValue);
-                ds.DeformEnabled = false;
+                surface.DeformEnabled = true;
+                surface.FlattenOffsetMap(flattenValue);
+                surface.DeformEnabled = false;
             }
         }
 
-        public IEnumerator<float> FlattenOffsetMap(float flattenValue, List<DeformableSurface> ds)
+        public IEnumerator<float> FlattenOffsetMap(float flattenValue, List<DeformableSurface> surfaces)
         {
             yield return CoroutineUtils.WaitForTheNextFrame();
             yield return CoroutineUtils.WaitForTheNextFrame();
 
-            if (ObjectUtil.IsNotNull(ds) && ds.Count > 0)
+            if (ObjectUtil.IsNotNull(surfaces) && surfaces.Count > 0)
             {
-                for (int i = 0; i < ds.Count; i++)
+                for (int i = 0; i < surfaces.Count; i++)
                 {
-                    ds[i].DeformEnabled = true;
-                    ds[i].FlattenOffsetMap(flattenValue);
-                    ds[i].DeformEnabled = false;
+                    surfaces[i].DeformEnabled = true;
+                    surfaces[i].FlattenOffsetMap(flattenValue);
+                    surfaces[i].DeformEnabled = false;
                 }
             }
         }

@@ -46,7 +46,7 @@ namespace TellaDor.Services.EnvironmentService
         
         [SerializeField] 
         private SnowModifier _snowModifier;
-        private SnowPlowDescriptor _spd = null;
+        private SnowPlowDescriptor _snowPlowDescriptor = null;
         
         private DeformableSurfaceController _deformableSurfaceController = null;
         private TextureManager _textureManager = null;
@@ -76,9 +76,9 @@ namespace TellaDor.Services.EnvironmentService
                 EnvironmentParams.TModifier.OIL
             };
 
-        private NetworkMessageID netMessageId0;
-        private NetworkMessageID netMessageId1;
-        private NetworkMessageID netMessageId2;
+        private NetworkMessageID deformableSurfaceMessageId;
+        private NetworkMessageID initialStatusMessageId;
+        private NetworkMessageID thicknessDefaultMessageId;
 
         private const float ThicknessSnow15 = 0.15f;
         private const float ThicknessSnow30 = 0.3f;
@@ -127,7 +127,7 @@ namespace TellaDor.Services.EnvironmentService
             // The server relays each depth change to the other clients. The client handler below
             // applies the relayed change locally.
             _netMessage.RegisterServerBroadcastOthers<DeformableSurfaceMessage>(NetMessageType.ENVIRONMENT_DEFORMABLE_SURFACE);
-            netMessageId0 = _netMessage.RegisterClientMessageHandler<DeformableSurfaceMessage>(NetMessageType.ENVIRONMENT_DEFORMABLE_SURFACE, onEvent);
+            deformableSurfaceMessageId = _netMessage.RegisterClientMessageHandler<DeformableSurfaceMessage>(NetMessageType.ENVIRONMENT_DEFORMABLE_SURFACE, onEvent);
 
             // The simulation station answers initial-status requests. The instructor station
             // registers for the answers first, then asks, so the reply cannot arrive before its
@@ -138,9 +138,9 @@ namespace TellaDor.Services.EnvironmentService
             }
             else if (_simulatorModes.IsInstructorMode())
             {
-                // netMessageId1 and netMessageId2 are only assigned in instructor mode.
-                netMessageId1 = _netMessage.RegisterClientMessageHandler<DefSurfInitialStatusMessage>(NetMessageType.DEFORMABLESURFACE_INITIALSTATUS, OnDeformableSurfaceInitialStatus);
-                netMessageId2 = _netMessage.RegisterClientMessageHandler<IntNetMessage>(NetMessageType.DEFORMABLESURFACE_THICKNESS_DEFAULT, OnInitializeThicknessDefault);
+                // initialStatusMessageId and thicknessDefaultMessageId are only assigned in instructor mode.
+                initialStatusMessageId = _netMessage.RegisterClientMessageHandler<DefSurfInitialStatusMessage>(NetMessageType.DEFORMABLESURFACE_INITIALSTATUS, OnDeformableSurfaceInitialStatus);
+                thicknessDefaultMessageId = _netMessage.RegisterClientMessageHandler<IntNetMessage>(NetMessageType.DEFORMABLESURFACE_THICKNESS_DEFAULT, OnInitializeThicknessDefault);
                 _netMessage.ClientSendMessageToServer(NetMessageType.DEFORMABLESURFACE_INITIALSTATUS_REQUEST);
             }
         }
@@ -171,7 +171,7 @@ namespace TellaDor.Services.EnvironmentService
 	    
 	    /// <summary>
 	    /// Order matters. The descriptor must be fetched before the controller is built from
-	    /// _spd.surfaceCastPosition. The depth table must be filled before any flatten reads it.
+	    /// _snowPlowDescriptor.surfaceCastPosition. The depth table must be filled before any flatten reads it.
 	    /// </summary>
 	    public void InitializeInScene()
 	    {
@@ -188,7 +188,7 @@ namespace TellaDor.Services.EnvironmentService
             _cullingManager.OnDeformableSurfaceSpawn += OnDeformableSurfaceSpawn;
             _cullingManager.OnDeformableSurfaceDestroy += OnDeformableSurfaceDestroy;
             
-            _deformableSurfaceController = new DeformableSurfaceController(_coroutineService, _spd.surfaceCastPosition);
+            _deformableSurfaceController = new DeformableSurfaceController(_coroutineService, _snowPlowDescriptor.surfaceCastPosition);
             // If the exercise has no SCENARIO entry, scenarioName stays null.
             _contextService.OriginalExerciseParameteres.TryGetValue("SCENARIO", out var scenarioName);
             _textureManager = new TextureManager(_coroutineService, scenarioName);
@@ -211,11 +211,11 @@ namespace TellaDor.Services.EnvironmentService
             // Replay mode reads _replayVehicle, so SetReplayVehicle must be called before
             // InitializeInScene.
             if (_simulatorModes.IsSimulationMode()) 
-                _spd = _vehicleService.MainVehicle.GetComponentInVehicle<SnowPlowDescriptor>();
+                _snowPlowDescriptor = _vehicleService.MainVehicle.GetComponentInVehicle<SnowPlowDescriptor>();
             else if (_simulatorModes.IsInstructorMode()) 
-                _spd = _vehicleService.RemoteMotorVehicle.GetComponentInGraphicVehicle<SnowPlowDescriptor>();
+                _snowPlowDescriptor = _vehicleService.RemoteMotorVehicle.GetComponentInGraphicVehicle<SnowPlowDescriptor>();
             else if (_simulatorModes.IsReplayMode()) 
-                _spd = _replayVehicle.GetComponent<SnowPlowDescriptor>();
+                _snowPlowDescriptor = _replayVehicle.GetComponent<SnowPlowDescriptor>();
         }
 
         private void InitializeValueThickness()
@@ -240,11 +240,11 @@ namespace TellaDor.Services.EnvironmentService
             }
             else
             {
-                foreach (var snowPlowObjects in _spd.snowPlowObjects)
+                foreach (var snowPlowObject in _snowPlowDescriptor.snowPlowObjects)
                 {
-                    _gameObjectCreationService.NetCreate(snowPlowObjects._cleaners, (go) => OnNetSpawn(go, snowPlowObjects._bones));
+                    _gameObjectCreationService.NetCreate(snowPlowObject._cleaners, (go) => OnNetSpawn(go, snowPlowObject._bones));
                     if (_simulatorModes.IsSimulationMode())
-                        _gameObjectCreationService.NetCreate(snowPlowObjects._particleSystem.particleSystemGO, (go) => OnNetParticleSpawn(go, snowPlowObjects._bones, snowPlowObjects._particleSystem.bladePosition));
+                        _gameObjectCreationService.NetCreate(snowPlowObject._particleSystem.particleSystemGO, (go) => OnNetParticleSpawn(go, snowPlowObject._bones, snowPlowObject._particleSystem.bladePosition));
                 }
             }
         }
@@ -296,9 +296,9 @@ namespace TellaDor.Services.EnvironmentService
         {
             // Unregisters the network handlers before the surfaces are restored and the lists
             // cleared below.
-            _netMessage.UnRegisterClientMessageHandler(netMessageId0);
-            _netMessage.UnRegisterClientMessageHandler(netMessageId1);
-            _netMessage.UnRegisterClientMessageHandler(netMessageId2);
+            _netMessage.UnRegisterClientMessageHandler(deformableSurfaceMessageId);
+            _netMessage.UnRegisterClientMessageHandler(initialStatusMessageId);
+            _netMessage.UnRegisterClientMessageHandler(thicknessDefaultMessageId);
             
             // Restores the surfaces before the list that holds them is cleared.
             RestoreDeformables();
@@ -417,9 +417,9 @@ namespace TellaDor.Services.EnvironmentService
             _deformableSurfaceController.RemoveSurfaceInList(deformableSurface);
         }
 
-        private void FlattenOffsetMap(DeformableSurface ds)
+        private void FlattenOffsetMap(DeformableSurface deformableSurface)
         {
-            _coroutineService.StartCoroutine(this, _deformableSurfaceController.FlattenOffsetMap(_thicknessSnow[(int) ThicknessSnowDefault], ds));
+            _coroutineService.StartCoroutine(this, _deformableSurfaceController.FlattenOffsetMap(_thicknessSnow[(int) ThicknessSnowDefault], deformableSurface));
         }
 
         #endregion
@@ -538,7 +538,7 @@ namespace TellaDor.Services.EnvironmentService
         #region Camera Deformable Surfaces
         private void InitAdditionalCamera(Transform transformVehicles)
         {
-            AdditionalCamera = UnityEngine.Object.Instantiate(_spd._additionalCamera, transformVehicles).GetComponent<Camera>();
+            AdditionalCamera = UnityEngine.Object.Instantiate(_snowPlowDescriptor._additionalCamera, transformVehicles).GetComponent<Camera>();
             // Unity takes one cull distance per layer, 32 in all. A zero entry uses the far clip
             // plane, so only the Water layer is cut off at 100.
             float[] layerCullDistances = new float[32];
