@@ -150,7 +150,7 @@ namespace TellaDor.Services.EnvironmentService
         {
         }
 
-        public void SetModifier(EnvironmentParams.TWeather sunny)
+        public void SetModifier(EnvironmentParams.TWeather weather)
         {
         }
 

@@ -34,7 +34,7 @@ namespace TellaDor.Services.EnvironmentService
         public const string NoParticleZoneTag = "NO_WEATHER_PARTICLE_ZONE";
         private bool doUpdatePosition = false;
         private int _colliderSize = 0;
-        private static Transform _transform = null;
+        private static Transform _vfxTransform = null;
         private float _particleLifetime = 0;
         private static int _qualityEnviro = 0;
         EnviroWeather enviroWeather;
@@ -201,9 +201,9 @@ namespace TellaDor.Services.EnvironmentService
         private static void SetParent(Transform transform)
         {
             EnviroSkyMgr.instance.gameObject.transform.SetParent(transform);
-            // _transform is the VFX child that UpdatePositionWithSpeed moves; it is found under
+            // _vfxTransform is the VFX child that UpdatePositionWithSpeed moves; it is found under
             // the Lite or full sky depending on quality.
-            _transform = _qualityEnviro.Equals(0) ? TransformUtils.FindChildByName(EnviroSkyLite.instance.EffectsHolder.transform, "VFX") : TransformUtils.FindChildByName(EnviroSky.instance.EffectsHolder.transform, "VFX");
+            _vfxTransform = _qualityEnviro.Equals(0) ? TransformUtils.FindChildByName(EnviroSkyLite.instance.EffectsHolder.transform, "VFX") : TransformUtils.FindChildByName(EnviroSky.instance.EffectsHolder.transform, "VFX");
            
         }
 
@@ -316,10 +316,10 @@ namespace TellaDor.Services.EnvironmentService
             {
                 // Distance a particle covers with the car during its lifetime, e.g. 20 m/s × 2 s =
                 // 40 m ahead.
-                var speedInMeterPerSecond = _vehicleService.MainVehicle.Dynamics.VehicleRigidbody.SpeedInMeterPerSecond() * _particleLifetime;
+                var distanceAhead = _vehicleService.MainVehicle.Dynamics.VehicleRigidbody.SpeedInMeterPerSecond() * _particleLifetime;
                 // Offset from the parent's origin along the vehicle's forward direction, so
                 // particles are already in place when the car reaches them.
-                _transform.localPosition = Vector3.zero + speedInMeterPerSecond * _vehicleService.MainVehicle.Dynamics.VehicleTransform.Forward;
+                _vfxTransform.localPosition = Vector3.zero + distanceAhead * _vehicleService.MainVehicle.Dynamics.VehicleTransform.Forward;
                 yield return CoroutineUtils.WaitForTheNextFrame();
             }
         }

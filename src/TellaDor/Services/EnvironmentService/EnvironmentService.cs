@@ -172,10 +172,10 @@ namespace TellaDor.Services.EnvironmentService
         /// </summary>
         protected virtual void SetContextVariables()
         {
-            if (_contextService.OriginalExerciseParameteres.TryGetValue("DAYTIME", out var environment))
+            if (_contextService.OriginalExerciseParameteres.TryGetValue("DAYTIME", out var daytime))
             {
                 _environmentConfigurationOverride.CurrentDaytime =
-                    (EnvironmentParams.TDaytime) System.Enum.Parse(typeof(EnvironmentParams.TDaytime), environment);
+                    (EnvironmentParams.TDaytime) System.Enum.Parse(typeof(EnvironmentParams.TDaytime), daytime);
             }
 
             if (_contextService.OriginalExerciseParameteres.TryGetValue("WEATHER_TYPE", out var environmentWeather))

@@ -19,9 +19,9 @@ namespace TellaDor.Services.EnvironmentService
                 _sets = new List<Sets>();
                 foreach (EnvironmentParams.TIntensity intensity in intensities)
                 {
-                    Sets hailSets = new Sets();
-                    hailSets.Intensity = intensity;
-                    _sets.Add(hailSets);
+                    Sets rainySets = new Sets();
+                    rainySets.Intensity = intensity;
+                    _sets.Add(rainySets);
                 }
             }
         }

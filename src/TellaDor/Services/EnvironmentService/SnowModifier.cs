@@ -19,9 +19,9 @@ namespace TellaDor.Services.EnvironmentService
                 _sets = new List<Sets>();
                 foreach (EnvironmentParams.TIntensity intensity in intensities)
                 {
-                    Sets hailSets = new Sets();
-                    hailSets.Intensity = intensity;
-                    _sets.Add(hailSets);
+                    Sets snowSets = new Sets();
+                    snowSets.Intensity = intensity;
+                    _sets.Add(snowSets);
                 }
             }
         }

@@ -138,24 +138,24 @@ namespace TellaDor.Services.EnvironmentService {
             while (_isOn) {
                 // Spray plays only when systems exist, the vehicle is fast enough and the blade is
                 // in the snow.
-                bool bladeOffset = true;
+                bool playSpray = true;
 
                 if (_currentParticleSystems.Count < 1)
-                    bladeOffset = false;
+                    playSpray = false;
 
                 if (!HasEnoughSpeed()) {
                     StopAllParticleSystems();
-                    bladeOffset = false;
+                    playSpray = false;
                 }
 
                 // Must run even when speed is too low, because it also tracks when the blade
                 // height last dropped to zero.
                 if (!IsShovelLowerThanTheSnow()) {
                     StopAllParticleSystems();
-                    bladeOffset = false;
+                    playSpray = false;
                 }
 
-                if (bladeOffset) {
+                if (playSpray) {
                     foreach (ParticleSystem particleSystem in _currentParticleSystems.Keys) {
                         if (_snowPlow.Type.Equals(SnowPlowType.Wedge)) {
                             PlayParticleSystems(particleSystem);
@@ -191,12 +191,12 @@ namespace TellaDor.Services.EnvironmentService {
         }
 
         private void UpdateParticleSystemsIntensity() {
-            float maxSpeed = _vehicleService.MainVehicle.Dynamics.VehicleRigidbody.SpeedInKilometersPerHour() > maxVehSpeedToParticles
+            float clampedSpeed = _vehicleService.MainVehicle.Dynamics.VehicleRigidbody.SpeedInKilometersPerHour() > maxVehSpeedToParticles
                 ? maxVehSpeedToParticles
                 : _vehicleService.MainVehicle.Dynamics.VehicleRigidbody.SpeedInKilometersPerHour();
             // Speed is clamped to 40 km/h and mapped from 5..40 to 0..1; for example 22.5 km/h
             // gives 0.5.
-            float vehicleSpeedPercentage = Mathf.InverseLerp(minVehicleSpeed, maxVehSpeedToParticles, maxSpeed);
+            float vehicleSpeedPercentage = Mathf.InverseLerp(minVehicleSpeed, maxVehSpeedToParticles, clampedSpeed);
             foreach (ParticleSystem particle in _currentParticleSystems.Keys) {
                 float intensity = vehicleSpeedPercentage;
 

@@ -51,9 +51,9 @@ namespace TellaDor.Services.EnvironmentService
 			if(_sets == null){
 				// Adds one Sets per TIntensity value, so _sets[(int)TIntensity.HIGH] is item 3 of
 				// the four.
-				TIntensity[] texture = (TIntensity[])System.Enum.GetValues(typeof(TIntensity));
+				TIntensity[] intensities = (TIntensity[])System.Enum.GetValues(typeof(TIntensity));
 				_sets = new List<Sets>();
-				for(int i = 0; i < texture.Length; i++){
+				for(int i = 0; i < intensities.Length; i++){
 					_sets.Add(new Sets());
 				}
 			}
