@@ -78,9 +78,9 @@ namespace TellaDor.Services.EnvironmentService
             
         }
 
-        public override void Initialize(EnvironmentConfigurationParams environmentService, Transform transform)
+        public override void Initialize(EnvironmentConfigurationParams environmentConfigurationOverride, Transform transform)
         {
-            base.Initialize(environmentService, transform);
+            base.Initialize(environmentConfigurationOverride, transform);
             _enviroSkySetting = _configuration.GetSetting<EnviroSkySetting>();
 
             EnvironmentSetting daytimeSetting = _configuration.GetSetting<EnvironmentSetting>();

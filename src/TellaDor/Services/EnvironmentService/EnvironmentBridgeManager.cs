@@ -44,9 +44,9 @@ namespace TellaDor.Services.EnvironmentService
         /// Stores the override and the parent transform for subclasses to use later. Overrides
         /// should call the base method.
         /// </summary>
-        public virtual void Initialize(EnvironmentConfigurationParams environmentService, Transform transform)
+        public virtual void Initialize(EnvironmentConfigurationParams environmentConfigurationOverride, Transform transform)
         {
-            _environmentConfigurationOverride = environmentService;
+            _environmentConfigurationOverride = environmentConfigurationOverride;
             _transformParent = transform;
         }
         

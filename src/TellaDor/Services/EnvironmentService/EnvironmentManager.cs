@@ -23,10 +23,10 @@ namespace TellaDor.Services.EnvironmentService
         }
         
         
-        public override void Initialize(EnvironmentConfigurationParams environmentService,
+        public override void Initialize(EnvironmentConfigurationParams environmentConfigurationOverride,
             Transform transform)
         {
-            base.Initialize(environmentService, transform);
+            base.Initialize(environmentConfigurationOverride, transform);
             _environmentSetting = _configuration.GetSetting<EnvironmentSetting>();
             _environmentSetting.GetModifier(EnvironmentParams.TModifiers.DAYTIME, out IModifierEnvironment daytimeModifier);
             _daytimeModifier = (DaytimeModifier)daytimeModifier;

@@ -10,7 +10,7 @@ namespace TellaDor.Services.EnvironmentService
     {
         event Action OnBridgeReady;
         bool IsBridgeReady { get; }
-        void Initialize(EnvironmentConfigurationParams environmentService, Transform transform);
+        void Initialize(EnvironmentConfigurationParams environmentConfigurationOverride, Transform transform);
         void Apply(EnvironmentConfigurationParams environmentConfigurationOverride);
         void Apply(EnvironmentParams.TDaytime daytime);
         void Apply(EnvironmentParams.TWeather weather, EnvironmentParams.TIntensity intensity);

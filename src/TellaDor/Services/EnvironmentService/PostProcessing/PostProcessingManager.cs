@@ -21,9 +21,9 @@ namespace TellaDor.Services.EnvironmentService.PostProcessing
             _configuration = configuration;
         }
 
-        public override void Initialize(EnvironmentConfigurationParams environmentService, Transform transform)
+        public override void Initialize(EnvironmentConfigurationParams environmentConfigurationOverride, Transform transform)
         {
-            base.Initialize(environmentService, transform);
+            base.Initialize(environmentConfigurationOverride, transform);
 
             // The setting is loaded at first only when configuration enables post-processing; a
             // missing key keeps it disabled.
@@ -77,8 +77,8 @@ namespace TellaDor.Services.EnvironmentService.PostProcessing
         {
             // Earlier profiles are destroyed before new ones are made, so only one daytime's
             // objects exist at a time.
-            foreach (GameObject gO in _currentPostProcessProfiles)            
-                UnityEngine.Object.Destroy(gO);
+            foreach (GameObject profile in _currentPostProcessProfiles)            
+                UnityEngine.Object.Destroy(profile);
 
             _currentPostProcessProfiles.Clear();
 
@@ -107,8 +107,8 @@ namespace TellaDor.Services.EnvironmentService.PostProcessing
         /// </summary>
         public override void SetActive(bool isOn)
         {
-            foreach (GameObject gO in _currentPostProcessProfiles)            
-                gO.SetActive(isOn);
+            foreach (GameObject profile in _currentPostProcessProfiles)            
+                profile.SetActive(isOn);
         }
     }
 }

@@ -32,11 +32,11 @@ namespace TellaDor.Services.EnvironmentService.PostProcessing
             for (int i = 0; i < Enum.GetNames(typeof(EnvironmentParams.TDaytime)).Length; i++)
             {
                 EnvironmentParams.TDaytime daytime = (EnvironmentParams.TDaytime)i;
-                PostProcessingKey sk = new PostProcessingKey(daytime);
+                PostProcessingKey key = new PostProcessingKey(daytime);
 
-                if (!Setting.ContainsKey(sk))
+                if (!Setting.ContainsKey(key))
                 {
-                    Setting.Add(sk, new PostProcessingModifier());
+                    Setting.Add(key, new PostProcessingModifier());
                 }
             }
         }

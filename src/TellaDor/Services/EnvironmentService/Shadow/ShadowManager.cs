@@ -18,9 +18,9 @@ namespace TellaDor.Services.EnvironmentService.Shadow
             _configuration = configuration;
         }
 
-        public override void Initialize(EnvironmentConfigurationParams environmentService, Transform transform)
+        public override void Initialize(EnvironmentConfigurationParams environmentConfigurationOverride, Transform transform)
         {
-            base.Initialize(environmentService, transform);
+            base.Initialize(environmentConfigurationOverride, transform);
 
             this._shadowSetting = _configuration.GetSetting<ShadowSetting>();
 

@@ -23,10 +23,10 @@ namespace TellaDor.Services.EnvironmentService.Shadow
             for (int i = 0; i < Enum.GetNames(typeof(EnvironmentParams.TDaytime)).Length; i++)
             {
                 EnvironmentParams.TDaytime daytime = (EnvironmentParams.TDaytime)i;
-                ShadowKey sk = new ShadowKey(daytime);
+                ShadowKey key = new ShadowKey(daytime);
 
-                if (!Setting.ContainsKey(sk))
-                    Setting.Add(sk, new ShadowValue());
+                if (!Setting.ContainsKey(key))
+                    Setting.Add(key, new ShadowValue());
             }
         }
 
