@@ -38,7 +38,7 @@ namespace TellaDor.Services.EnvironmentService
             }
             
             // Parses the enum's own name, so this yields the same value that was passed in.
-            EnvironmentParams.TIntensity newIntensity = (EnvironmentParams.TIntensity) 
+            EnvironmentParams.TIntensity newIntensity =
                 (EnvironmentParams.TIntensity) System.Enum.Parse(typeof(EnvironmentParams.TIntensity),
                     currentIntensity.ToString());
             
