@@ -220,11 +220,11 @@ namespace TellaDor.Services.EnvironmentService
 
         private void InitializeValueThickness()
         {
-            _thicknessSnow[0] = ThicknessSnow0;
+            _thicknessSnow[(int)ThicknessSnowMode.Snow0] = ThicknessSnow0;
             // A 0.15 depth is stored as about 0.214, 0.30 as about 0.429 and 0.40 as about 0.571.
-            _thicknessSnow[1] = ThicknessSnow15 / _factorThickness;
-            _thicknessSnow[2] = ThicknessSnow30 / _factorThickness;
-            _thicknessSnow[3] = ThicknessSnow40 / _factorThickness;
+            _thicknessSnow[(int)ThicknessSnowMode.Snow15] = ThicknessSnow15 / _factorThickness;
+            _thicknessSnow[(int)ThicknessSnowMode.Snow30] = ThicknessSnow30 / _factorThickness;
+            _thicknessSnow[(int)ThicknessSnowMode.Snow40] = ThicknessSnow40 / _factorThickness;
         }
 
         /// <summary>
