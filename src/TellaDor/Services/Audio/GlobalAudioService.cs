@@ -86,20 +86,20 @@ namespace TellaDor.Services.Audio
             return currentLoadedBank;
         }
 
-        public PlayingAudioId PlayEvent(AudioID audio, GameObject obj)
+        public PlayingAudioId PlayEvent(AudioID audio, GameObject go)
         {
             // Returns null when no bank is loaded, so callers must handle a null id.
-            return IsBankLoaded() ? new PlayingAudioId(AkSoundEngine.PostEvent((audio.Name), obj)) : null;
+            return IsBankLoaded() ? new PlayingAudioId(AkSoundEngine.PostEvent((audio.Name), go)) : null;
         }
-        public PlayingAudioId PlayEvent(string audio, GameObject obj)
+        public PlayingAudioId PlayEvent(string audio, GameObject go)
         {
-            return IsBankLoaded() ? new PlayingAudioId(AkSoundEngine.PostEvent((audio), obj)) : null;
+            return IsBankLoaded() ? new PlayingAudioId(AkSoundEngine.PostEvent((audio), go)) : null;
         }
-        public PlayingAudioId PlayEventWithCallback(string audio, GameObject obj, AkCallbackManager.EventCallback callback)
+        public PlayingAudioId PlayEventWithCallback(string audio, GameObject go, AkCallbackManager.EventCallback callback)
         {
             // Unlike PlayEvent, this skips the bank check and always returns an id. The callback
             // fires at end of event.
-            return new PlayingAudioId(AkSoundEngine.PostEvent((audio), obj, (uint)AkCallbackType.AK_EndOfEvent, callback, null));   
+            return new PlayingAudioId(AkSoundEngine.PostEvent((audio), go, (uint)AkCallbackType.AK_EndOfEvent, callback, null));   
         }
         
 

@@ -10,9 +10,9 @@ namespace TellaDor.Services.Audio
     {
         void Dispose();
         string CurrentAudioBank();
-        PlayingAudioId PlayEvent(AudioID audio, GameObject obj);
-        PlayingAudioId PlayEvent(string audio, GameObject obj);
-        PlayingAudioId PlayEventWithCallback(string audio, GameObject obj, AkCallbackManager.EventCallback callback);
+        PlayingAudioId PlayEvent(AudioID audio, GameObject go);
+        PlayingAudioId PlayEvent(string audio, GameObject go);
+        PlayingAudioId PlayEventWithCallback(string audio, GameObject go, AkCallbackManager.EventCallback callback);
         void StopEvent(PlayingAudioId id);
         void StopAll();
         void SetState(AudioGroupID state);

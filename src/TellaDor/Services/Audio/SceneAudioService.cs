@@ -82,22 +82,22 @@ namespace TellaDor.Services.Audio
         private void LoadManagers()
         {
             // Only managers that need to be initialized in Awake and not before are updated on the last initialization.
-            managers.AddRange(FindObjectsOfType<Managers.BaseAudioManager>().ToList().Where(el=> !managers.Contains(el)));
+            managers.AddRange(FindObjectsOfType<Managers.BaseAudioManager>().ToList().Where(manager=> !managers.Contains(manager)));
         }
 
         private void InitManagers()
         {
-            foreach (Managers.BaseAudioManager mg in managers)
+            foreach (Managers.BaseAudioManager manager in managers)
             {
-                mg.Init();
+                manager.Init();
             }
             managersInitialized = true;
         }
         private void FinalizeManagers()
         {
-            foreach (Managers.BaseAudioManager mg in managers)
+            foreach (Managers.BaseAudioManager manager in managers)
             {
-                mg.Finish();
+                manager.Finish();
             }
             globalAudioService.StopAll();
         }

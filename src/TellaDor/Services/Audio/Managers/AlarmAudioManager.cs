@@ -85,9 +85,9 @@ namespace TellaDor.Services.Audio.Managers
                 StopBeltAlarmSound(ref AlarmAudio);
         }
 
-        private void StopBeltAlarmSound(ref PlayingAudioId AlarmAudio)
+        private void StopBeltAlarmSound(ref PlayingAudioId alarmAudio)
         {
-            StopEvent(ref AlarmAudio);
+            StopEvent(ref alarmAudio);
         }
 
         protected override void FinalizeManager()

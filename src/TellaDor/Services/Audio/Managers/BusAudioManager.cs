@@ -20,7 +20,7 @@ namespace TellaDor.Services.Audio.Managers
 
         PlayingAudioId PassengersAudio = null;
         PlayingAudioId InteriorAudio = null;
-        PlayingAudioId RampMoving = null;
+        PlayingAudioId RampAudio = null;
 
         AudioID[] randomEvents = new[] { AudioConstants.Event.Cough, AudioConstants.Event.Telephone };
 
@@ -57,14 +57,14 @@ namespace TellaDor.Services.Audio.Managers
 
             // The null check makes the ramp sound start once per movement, and the else stops it
             // once.
-            if(ramp.IsMoving && ObjectUtil.IsNull(RampMoving))
+            if(ramp.IsMoving && ObjectUtil.IsNull(RampAudio))
             {
-                RampMoving = PlayEvent(AudioConstants.Event.Entrance_Ramp, gameObject);
+                RampAudio = PlayEvent(AudioConstants.Event.Entrance_Ramp, gameObject);
             }
-            else if(!ramp.IsMoving && ObjectUtil.IsNotNull(RampMoving))
+            else if(!ramp.IsMoving && ObjectUtil.IsNotNull(RampAudio))
             {
-                StopEvent(RampMoving, true);
-                RampMoving = null;
+                StopEvent(RampAudio, true);
+                RampAudio = null;
             }
 
         }

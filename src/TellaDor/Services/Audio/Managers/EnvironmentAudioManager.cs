@@ -31,7 +31,7 @@ namespace TellaDor.Services.Audio.Managers
         private IContextService contextService;
 
         private Dictionary<EnvironmentParams.TModifiers, List<AudioGroupID>> environmentSwitchs;
-        private PlayingAudioId env;
+        private PlayingAudioId weatherAudio;
         private PlayingAudioId aquaplaning;
         private IVehicle vehicle;
         private bool isInsideTunnel = false;
@@ -81,7 +81,7 @@ namespace TellaDor.Services.Audio.Managers
 
         protected override void FinalizeManager()
         {
-            StopEvent(ref env, true);
+            StopEvent(ref weatherAudio, true);
             PlayEvent(AudioConstants.Event.Weather_Off, gameObject);
 
             environmentService.OnEnvConfiguration -= OnEnvConfiguration;
@@ -107,8 +107,8 @@ namespace TellaDor.Services.Audio.Managers
                 // The switch is set before the event starts so it begins with the right weather
                 // variant.
                 SetSwitch(environmentSelected, gameObject);
-                StopEvent(ref env, true);
-                env = PlayEvent(AudioConstants.Event.Weather_On, gameObject);
+                StopEvent(ref weatherAudio, true);
+                weatherAudio = PlayEvent(AudioConstants.Event.Weather_On, gameObject);
                 SetValue(AudioConstants.Parameters.WeatherVolume, _weatherVolume);
             }
 
@@ -138,7 +138,7 @@ namespace TellaDor.Services.Audio.Managers
         private void OnEnterTunnel()
         {
             isInsideTunnel = true;
-            StopEvent(ref env, true);
+            StopEvent(ref weatherAudio, true);
             PlayEvent(AudioConstants.Event.Weather_Off, gameObject);
             SetState(AudioConstants.State.Tunnel_In);
         }
@@ -178,9 +178,9 @@ namespace TellaDor.Services.Audio.Managers
             environmentSwitchs = new Dictionary<EnvironmentParams.TModifiers, List<AudioGroupID>>();
             // This one None list is shared by every modifier that has no weather sound; do not
             // mutate it.
-            var items = new List<AudioGroupID>() { AudioConstants.Switch.None_, AudioConstants.Switch.None_, AudioConstants.Switch.None_, AudioConstants.Switch.None_ };
-            environmentSwitchs.Add(EnvironmentParams.TModifiers.SUNNY, items);
-            environmentSwitchs.Add(EnvironmentParams.TModifiers.CLOUDY, items);
+            var noWeatherSound = new List<AudioGroupID>() { AudioConstants.Switch.None_, AudioConstants.Switch.None_, AudioConstants.Switch.None_, AudioConstants.Switch.None_ };
+            environmentSwitchs.Add(EnvironmentParams.TModifiers.SUNNY, noWeatherSound);
+            environmentSwitchs.Add(EnvironmentParams.TModifiers.CLOUDY, noWeatherSound);
             // Index 0 is the lowest intensity and has no sound; 1–3 map to low, mid and high.
             environmentSwitchs.Add(EnvironmentParams.TModifiers.RAINY, new List<AudioGroupID>()
             {
@@ -189,7 +189,7 @@ namespace TellaDor.Services.Audio.Managers
                 AudioConstants.Switch.Weather_Rain_Mid,
                 AudioConstants.Switch.Weather_Rain_High
             });
-            environmentSwitchs.Add(EnvironmentParams.TModifiers.ICY, items);
+            environmentSwitchs.Add(EnvironmentParams.TModifiers.ICY, noWeatherSound);
             environmentSwitchs.Add(EnvironmentParams.TModifiers.HAIL, new List<AudioGroupID>()
             {
                 AudioConstants.Switch.None_,
@@ -197,12 +197,12 @@ namespace TellaDor.Services.Audio.Managers
                 AudioConstants.Switch.Weather_Hail_Mid,
                 AudioConstants.Switch.Weather_Hail_High
             });
-            environmentSwitchs.Add(EnvironmentParams.TModifiers.FOG, items);
-            environmentSwitchs.Add(EnvironmentParams.TModifiers.WIND, items);
-            environmentSwitchs.Add(EnvironmentParams.TModifiers.AQUAPLANING, items);
-            environmentSwitchs.Add(EnvironmentParams.TModifiers.OIL, items);
-            environmentSwitchs.Add(EnvironmentParams.TModifiers.DEGRADED_ASPHALT, items);
-            environmentSwitchs.Add(EnvironmentParams.TModifiers.ICY_ADHERENCE, items);
+            environmentSwitchs.Add(EnvironmentParams.TModifiers.FOG, noWeatherSound);
+            environmentSwitchs.Add(EnvironmentParams.TModifiers.WIND, noWeatherSound);
+            environmentSwitchs.Add(EnvironmentParams.TModifiers.AQUAPLANING, noWeatherSound);
+            environmentSwitchs.Add(EnvironmentParams.TModifiers.OIL, noWeatherSound);
+            environmentSwitchs.Add(EnvironmentParams.TModifiers.DEGRADED_ASPHALT, noWeatherSound);
+            environmentSwitchs.Add(EnvironmentParams.TModifiers.ICY_ADHERENCE, noWeatherSound);
             environmentSwitchs.Add(EnvironmentParams.TModifiers.SNOW, new List<AudioGroupID>()
             {
                 AudioConstants.Switch.None_,
@@ -210,8 +210,8 @@ namespace TellaDor.Services.Audio.Managers
                 AudioConstants.Switch.Weather_Snow_Mid,
                 AudioConstants.Switch.Weather_Snow_High
             });
-            environmentSwitchs.Add(EnvironmentParams.TModifiers.NONE, items);
-            environmentSwitchs.Add(EnvironmentParams.TModifiers.DAYTIME, items);
+            environmentSwitchs.Add(EnvironmentParams.TModifiers.NONE, noWeatherSound);
+            environmentSwitchs.Add(EnvironmentParams.TModifiers.DAYTIME, noWeatherSound);
         }
     }
 }
