@@ -26,7 +26,7 @@ namespace TellaDor.Services.Audio
         {
             if (CheckInstance())
             {
-                OnServiceFailed?.Invoke(this, 19, 1, 
+                OnServiceFailed?.Invoke(this, ServiceFailedCode.CODE_SERVICE_IN_SCENE_ALREADY_INSTANCED, 1, 
                     $"Service {ServiceName} has been instanced twice");
                 return;
             }
