@@ -127,7 +127,7 @@ namespace TellaDor.Services.EnvironmentService
             // The server relays each depth change to the other clients. The client handler below
             // applies the relayed change locally.
             _netMessage.RegisterServerBroadcastOthers<DeformableSurfaceMessage>(NetMessageType.ENVIRONMENT_DEFORMABLE_SURFACE);
-            deformableSurfaceMessageId = _netMessage.RegisterClientMessageHandler<DeformableSurfaceMessage>(NetMessageType.ENVIRONMENT_DEFORMABLE_SURFACE, onEvent);
+            deformableSurfaceMessageId = _netMessage.RegisterClientMessageHandler<DeformableSurfaceMessage>(NetMessageType.ENVIRONMENT_DEFORMABLE_SURFACE, OnDeformableSurfaceMessage);
 
             // The simulation station answers initial-status requests. The instructor station
             // registers for the answers first, then asks, so the reply cannot arrive before its
@@ -479,7 +479,7 @@ namespace TellaDor.Services.EnvironmentService
         /// Applies a change relayed from another station. Only local listeners are told, so the
         /// change is not sent back to the server.
         /// </summary>
-        void onEvent(BaseNetMessage msg)
+        void OnDeformableSurfaceMessage(BaseNetMessage msg)
         {
             var message = msg as DeformableSurfaceMessage;
             _enableDeformation = message.value;

@@ -230,17 +230,17 @@ namespace TellaDor.Services.EnvironmentService {
         }
 
         private void PlayParticleSystems(ParticleSystem particleSystem) {
-            bool stopPresseed = false;
+            bool fadeInterrupted = false;
 
             if (particleSystem.isPlaying && _currentParticleIsStopping[particleSystem]) {
                 // The running fade is stopped and its flag cleared.
                 _coroutineService.StopCoroutine(this, _currentFades[particleSystem]);
                 _currentParticleIsStopping[particleSystem] = false;
-                stopPresseed = true;
+                fadeInterrupted = true;
             }
 
             // Alpha is set back to 1 because a fade may have left it partly or fully transparent.
-            if (!particleSystem.isPlaying || stopPresseed) {
+            if (!particleSystem.isPlaying || fadeInterrupted) {
                 ParticleSystem.MainModule settings = particleSystem.main;
                 Color max = settings.startColor.colorMax;
                 Color min = settings.startColor.colorMin;

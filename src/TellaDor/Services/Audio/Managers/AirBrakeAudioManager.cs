@@ -45,7 +45,7 @@ namespace TellaDor.Services.Audio.Managers
                 // A release within timeRepeatSound seconds of the last play only disarms, with no
                 // sound. _initialTime starts at 0, so the first play also needs unscaledTime to
                 // pass 30 s.
-                if(_replayWaitForSeconds())
+                if(RepeatTimeHasPassed())
                     PlayBrake();
             }
         }
@@ -62,7 +62,7 @@ namespace TellaDor.Services.Audio.Managers
             PlayEvent(AudioConstants.Event.Air_Brake, vehicleService.MainVehicle.Model3D);
         }
 
-        private bool _replayWaitForSeconds()
+        private bool RepeatTimeHasPassed()
         {
             return (Time.unscaledTime - _initialTime) > timeRepeatSound;
         }
