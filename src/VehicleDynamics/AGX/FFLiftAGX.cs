@@ -776,7 +776,6 @@ namespace VehicleDynamics.AGX
         {
             liftSpeedController.Speed = 0.0f;
             liftSpeedController.LockAtZeroSpeed = true;
-            // Narrowed to float before it is used as the lock position.
             liftLockController.Position = cons_lift.GetCurrentAngle(Constraint.ControllerType.Primary);
             liftLockController.Enable = true;
             liftSpeedController.Enable = true;
