@@ -13,10 +13,9 @@ public class EnvironmentHistoryLog : EventHistoryLog
 
     public EnvironmentHistoryLog(int id, string val, float time, ILocalizationService localization) : base()
     {
-        int auxId = id;
         // The number is zero-padded to three digits, so 7 becomes "007"; larger values keep all
         // their digits.
-        Id = auxId.ToString("000");
+        Id = id.ToString("000");
         TimeSpan ts = TimeSpan.FromSeconds(time);
         // Only minutes and seconds are shown, so hours drop out: 3725 seconds reads "02:05".
         Time = String.Format("{0:D2}:{1:D2}", ts.Minutes, ts.Seconds);

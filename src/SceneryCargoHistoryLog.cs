@@ -13,8 +13,7 @@ public class SceneryCargoHistoryLog : EventHistoryLog
 
     public SceneryCargoHistoryLog(int id, float val, float time) : base()
     {
-        int auxId = id;
-        Id = auxId.ToString("000");
+        Id = id.ToString("000");
         TimeSpan ts = TimeSpan.FromSeconds(time);
         // Minutes and seconds only, so 3725 seconds reads "02:05" with the hour lost.
         Time = String.Format("{0:D2}:{1:D2}", ts.Minutes, ts.Seconds);
