@@ -11,7 +11,7 @@ using System.Xml.Serialization;
 public class EventHistory : EventLog
 {
     public EventHistory() { }
-    public EventHistory(object obj) : base(obj) { }
+    public EventHistory(object customData) : base(customData) { }
 
     [XmlElement("EVENT_ID")]
     public string Id { get; set; }

@@ -16,9 +16,9 @@ public class EventLog
     public object customData = null;
 
     public EventLog() { }
-    public EventLog(object obj)
+    public EventLog(object customData)
     {
-        customData = obj;
+        this.customData = customData;
     }
 
     public T GetEvent<T>() { return (T)customData; }

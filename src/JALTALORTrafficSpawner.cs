@@ -130,8 +130,8 @@ public class JALTALORTrafficSpawner : TSTrafficSpawner
     {
         car.transform.position = position;
         car.transform.rotation = rotation;
-        GameObject gameObject = car.gameObject;
-        InitializeVehicle(ref gameObject);
+        GameObject carObject = car.gameObject;
+        InitializeVehicle(ref carObject);
     }
 
     /// <summary>
@@ -143,16 +143,16 @@ public class JALTALORTrafficSpawner : TSTrafficSpawner
         car.transform.position = position;
         car.transform.rotation = rotation;
 
-        GameObject gameObject = car.gameObject;
+        GameObject carObject = car.gameObject;
 
         TSTrafficAI ai = car;
-        JALTALORTrafficNavigator trafficnavigator = gameObject.GetComponent<JALTALORTrafficNavigator>();
+        JALTALORTrafficNavigator trafficnavigator = carObject.GetComponent<JALTALORTrafficNavigator>();
 
         // The object is activated only for the length of InitializeVehicle and then deactivated
         // again. The final ai.Enable(true) decides whether it runs.
-        gameObject.SetActive(true);
-        InitializeVehicle(ref gameObject);
-        gameObject.SetActive(false);
+        carObject.SetActive(true);
+        InitializeVehicle(ref carObject);
+        carObject.SetActive(false);
         trafficnavigator.lanes = manager.lanes;
         trafficnavigator.currentWaypoint = pointindex;
         trafficnavigator.currentLane = laneindex;
@@ -570,17 +570,17 @@ public class JALTALORTrafficSpawner : TSTrafficSpawner
     }
 
 
-    public void AddEmercencyVehicleToSpawned(GameObject obj)
+    public void AddEmercencyVehicleToSpawned(GameObject emergencyVehicle)
     {
-        _spawnedEmergencyVehicles.Add(obj);
+        _spawnedEmergencyVehicles.Add(emergencyVehicle);
     }
 
     /// <summary>
     /// Only one overtaking vehicle is tracked. A new call replaces the previous one.
     /// </summary>
-    public void AddOvertakingVehicleToSpawned(GameObject obj, GameObject entitiesPool)
+    public void AddOvertakingVehicleToSpawned(GameObject overtakingVehicle, GameObject entitiesPool)
     {
-        _overtakingVehicle = obj;
+        _overtakingVehicle = overtakingVehicle;
         this._entitiesPool = entitiesPool;
     }
 

@@ -33,10 +33,10 @@ public class ReflectivesRoadManager : MonoBehaviour
         _dataBusService = dataBusService;
         _environmentService = environmentService;
         
-        Renderer[] renderer = GetComponentsInChildren<Renderer>();
-        foreach (Renderer renderer1 in renderer)
+        Renderer[] renderers = GetComponentsInChildren<Renderer>();
+        foreach (Renderer renderer in renderers)
         {
-            foreach (Material material in renderer1.sharedMaterials)
+            foreach (Material material in renderer.sharedMaterials)
             {
                 if (!_material.Contains(material))
                     _material.Add(material);
