@@ -31,17 +31,15 @@ public class CollisionListener : ContactEventListener
         // Pairs where either geometry has no rigid body are kept, and no callback runs.
         if (!(contactInfo.rigidBody(objectA) != null && contactInfo.rigidBody(objectB) != null) || !CanInvokeCallback)
             return KeepContactPolicy.KEEP_CONTACT;
-        KeepContactPolicy keepContact = KeepContactPolicy.KEEP_CONTACT;
         // With no callback, contact is kept.
-        return _impactCallback?.Invoke(arg0, contactInfo) ?? keepContact;
+        return _impactCallback?.Invoke(arg0, contactInfo) ?? KeepContactPolicy.KEEP_CONTACT;
     }
 
     public override KeepContactPolicy contact(double arg0, GeometryContact contactInfo)
     {
         if (!(contactInfo.rigidBody(objectA) != null && contactInfo.rigidBody(objectB) != null) || !CanInvokeCallback)
             return KeepContactPolicy.KEEP_CONTACT;
-        KeepContactPolicy keepContact = KeepContactPolicy.KEEP_CONTACT;
-        return _contactCallback?.Invoke(arg0, contactInfo) ?? keepContact;
+        return _contactCallback?.Invoke(arg0, contactInfo) ?? KeepContactPolicy.KEEP_CONTACT;
     }
 
     public override void separation(double arg0, GeometryPair geometryPairInfo)
