@@ -45,14 +45,14 @@ public class BasicDatabusReader : MonoBehaviour
                 {
                     // Unboxing requires Value to be a boxed float. A boxed double or int throws
                     // InvalidCastException. The same rule holds for mass, lift and tilt.
-                    var variable = (float) readerObject.Value;
-                    velocity.text = string.Format("Velocity {0:0.00} Km/h", variable);
+                    var speedKmh = (float) readerObject.Value;
+                    velocity.text = string.Format("Velocity {0:0.00} Km/h", speedKmh);
                 }
 
                 if (databus.TryRead(DataBusKey.MassLoaded, out readerObject))
                 {
-                    var variable = (float) readerObject.Value;
-                    massLoaded.text = string.Format("Mass Loaded {0:0.00} Kg", variable);
+                    var massKg = (float) readerObject.Value;
+                    massLoaded.text = string.Format("Mass Loaded {0:0.00} Kg", massKg);
                 }
 
                 // Gear must be a boxed int, the signed gear: below 0 is rear, 0 neutral, above 0
@@ -73,14 +73,14 @@ public class BasicDatabusReader : MonoBehaviour
 
                 if (databus.TryRead(DataBusKey.Lift, out readerObject))
                 {
-                    var variable = (float) readerObject.Value;
-                    lift.text = string.Format("Lift {0:0.00} M", variable);
+                    var liftMeters = (float) readerObject.Value;
+                    lift.text = string.Format("Lift {0:0.00} M", liftMeters);
                 }
 
                 if (databus.TryRead(DataBusKey.Tilt, out readerObject))
                 {
-                    var variable = (float) readerObject.Value;
-                    tilt.text = string.Format("Tilt {0:0.00} Deg", variable);
+                    var tiltDegrees = (float) readerObject.Value;
+                    tilt.text = string.Format("Tilt {0:0.00} Deg", tiltDegrees);
                 }
             }
         }

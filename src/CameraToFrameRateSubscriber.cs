@@ -10,7 +10,7 @@ public class CameraToFrameRateSubscriber : MonoBehaviour
     [Inject]
     private IFrameRateService frameRateService;
 
-    bool framerate = false;
+    bool frameRateServiceReady = false;
 
     [Inject]
     private void PrepareToSubscribe()
@@ -24,9 +24,9 @@ public class CameraToFrameRateSubscriber : MonoBehaviour
     {
         // Once the frame-rate service has been ready, the flag stays true for every later ready
         // event.
-        framerate = service.ServiceName == frameRateService.ServiceName || framerate;
+        frameRateServiceReady = service.ServiceName == frameRateService.ServiceName || frameRateServiceReady;
 
-        if (framerate)
+        if (frameRateServiceReady)
             DoSubscribe();
     }
 

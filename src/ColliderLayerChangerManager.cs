@@ -18,8 +18,8 @@ public class ColliderLayerChangerManager
     public void CalculateLayerMask()
     {
         LayerMask = (LayerMask) 0;
-        foreach (var c in otherLayers)
-            LayerMask = LayerMask | (1 << LayerMask.NameToLayer(c.layer));
+        foreach (var changer in otherLayers)
+            LayerMask = LayerMask | (1 << LayerMask.NameToLayer(changer.layer));
 
         LayerMask = LayerMask | (1 << LayerMask.NameToLayer(defaultLayer));
     }

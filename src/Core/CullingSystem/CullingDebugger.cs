@@ -35,9 +35,9 @@ namespace Core.CullingSystem
 
         public void FinalizeDebugger()
         {
-            foreach (var e in transformList)
+            foreach (var matrices in transformList)
             {
-                e.Clear();
+                matrices.Clear();
             }
 
             transformList.Clear();
@@ -63,9 +63,9 @@ namespace Core.CullingSystem
         private void InitializeTransformList(CullingSphere[] cullingSpheres)
         {
             for (int i = 0; i < lodMaterial.Length; i++) transformList.Add(new List<Matrix4x4>());
-            foreach (var e in cullingSpheres)
+            foreach (var cullingSphere in cullingSpheres)
             {
-                SetMatrix(e,NewMatrixSphere(e));
+                SetMatrix(cullingSphere,NewMatrixSphere(cullingSphere));
             }
 
         }

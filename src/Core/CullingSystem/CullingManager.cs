@@ -60,7 +60,7 @@ namespace Core.CullingSystem
 
         private void AddEarlyCameras()
         {
-            foreach (var e in notAddedCameras) e.AddCamera();
+            foreach (var cullingCamera in notAddedCameras) cullingCamera.AddCamera();
             notAddedCameras.Clear();
         }
 

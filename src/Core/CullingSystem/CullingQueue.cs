@@ -139,13 +139,13 @@ namespace Core.CullingSystem
                 // than itemsPerFrame actions.
                 for (int i = 0; i < itemsPerFrame; i++)
                 {
-                    QueueItem action = Dequeue(queues);
-                    action?.Action.Invoke();
+                    QueueItem item = Dequeue(queues);
+                    item?.Action.Invoke();
                 }
 
                 // Probe items are held to one per frame.
-                QueueItem pReflectionItem = Dequeue(reflectionQueues);
-                pReflectionItem?.Action.Invoke();
+                QueueItem reflectionItem = Dequeue(reflectionQueues);
+                reflectionItem?.Action.Invoke();
                 
                 yield return null;
             }

@@ -142,15 +142,15 @@ namespace Core.CullingSystem
             return false;
         }
 
-        private bool IsOccluded(Vector3 camera)
+        private bool IsOccluded(Vector3 cameraPosition)
         {
             // Beyond occludableDistance the volume counts as occluded without raycasts; with the
             // default of 0 every camera not standing on the centre counts as occluded.
-            if (Mathf.Abs(Vector3.Distance(camera, transform.position)) > occludableDistance) return true;
+            if (Mathf.Abs(Vector3.Distance(cameraPosition, transform.position)) > occludableDistance) return true;
             foreach (Vector3 bound in bounds)
             {
                 // One clear line to any sample point is enough to make the volume unoccluded.
-                if (!Physics.Linecast(camera, bound, (int)ocSettings.occludingMask, QueryTriggerInteraction.Ignore))
+                if (!Physics.Linecast(cameraPosition, bound, (int)ocSettings.occludingMask, QueryTriggerInteraction.Ignore))
                     return false;
             }
 

@@ -30,16 +30,16 @@ public class TrafficInstaller : JALTALORMonoInstaller
         else
         {
             // A custom definition overrides each part only when that part is non-null.
-            var cserv = CustomServicesDefinition(Container);
-            if (cserv!=null)
+            var customServicesDefinition = CustomServicesDefinition(Container);
+            if (customServicesDefinition!=null)
             {
-                if (cserv.TrafficServiceImpl!=null)
+                if (customServicesDefinition.TrafficServiceImpl!=null)
                 {
-                    trafficService = cserv.TrafficServiceImpl.GetComponent<ITrafficService>();
-                    prefabToInstantiate = cserv.TrafficServiceImpl;
+                    trafficService = customServicesDefinition.TrafficServiceImpl.GetComponent<ITrafficService>();
+                    prefabToInstantiate = customServicesDefinition.TrafficServiceImpl;
                 }
-                if (cserv.TrafficVehicleFactoryImpl!=null)
-                    _trafficVehiclesFactory = cserv.TrafficVehicleFactoryImpl;
+                if (customServicesDefinition.TrafficVehicleFactoryImpl!=null)
+                    _trafficVehiclesFactory = customServicesDefinition.TrafficVehicleFactoryImpl;
             }
 
             // Binding by runtime type exposes every interface of the chosen implementation, not

@@ -11,7 +11,7 @@ namespace Assets.tellador.platform.VehicleDynamics.Scripts.User_Vehicle_Behaviou
     public class ColorMaskHandler : IUserVehicleBehaviourDeprecated
     {
         
-        private List<MaterialCreator> creator = new List<MaterialCreator>();
+        private List<MaterialCreator> creators = new List<MaterialCreator>();
         
 
         public ColorMaskHandler(GameObject model3D)
@@ -20,16 +20,16 @@ namespace Assets.tellador.platform.VehicleDynamics.Scripts.User_Vehicle_Behaviou
             // inactive objects get no creator.
             var materialDescriptors = model3D.GetComponentsInChildren<MaterialDescriptor>().ToList();
             
-            foreach (var md in materialDescriptors)
+            foreach (var materialDescriptor in materialDescriptors)
             {
-                creator.Add(DescriptorCreators<MaterialDescriptor, MaterialCreator>.Create(md.gameObject));
+                creators.Add(DescriptorCreators<MaterialDescriptor, MaterialCreator>.Create(materialDescriptor.gameObject));
             }
 
         }
 
         public void Create()
         {
-            foreach (var colorMaskCreator in creator)
+            foreach (var colorMaskCreator in creators)
             {
                 // A null creator is logged and skipped, and the remaining creators are still
                 // initialized.
