@@ -56,7 +56,7 @@ namespace FENVENIA.PerformanceDebugger.Windows
         {
             GUILayout.BeginHorizontal();
 
-            if (GUILayout.Button(camerasFoldouts[index] ? "▼" : "▶", GUILayout.Width(25)))
+            if (GUILayout.Button(camerasFoldouts[index] ? OpenSymbol : ClosedSymbol, GUILayout.Width(FoldoutSize)))
                 camerasFoldouts[index] = !camerasFoldouts[index];
             GUILayout.Label(BuildCameraName(index));
 

@@ -80,7 +80,7 @@ namespace FENVENIA.PerformanceDebugger.Windows
 		private void PrintQualityLevel()
 		{
 			GUILayout.BeginHorizontal();
-			if (GUILayout.Button(showQualityLevel ? "▼" : "▶", GUILayout.Width(25.0f))) showQualityLevel = !showQualityLevel;
+			if (GUILayout.Button(showQualityLevel ? OpenSymbol : ClosedSymbol, GUILayout.Width(FoldoutSize))) showQualityLevel = !showQualityLevel;
 			GUILayout.Label("Quality Level");
 			GUILayout.EndHorizontal();
 			if (!showQualityLevel) return;
@@ -103,7 +103,7 @@ namespace FENVENIA.PerformanceDebugger.Windows
 		private void PrintAnisotropic()
 		{
 			GUILayout.BeginHorizontal();
-			if (GUILayout.Button(showAnisotropic ? "▼" : "▶", GUILayout.Width(25.0f))) showAnisotropic = !showAnisotropic;
+			if (GUILayout.Button(showAnisotropic ? OpenSymbol : ClosedSymbol, GUILayout.Width(FoldoutSize))) showAnisotropic = !showAnisotropic;
 			GUILayout.Label("Anisotropic");
 			GUILayout.EndHorizontal();
 			if (!showAnisotropic) return;
@@ -120,7 +120,7 @@ namespace FENVENIA.PerformanceDebugger.Windows
 		private void PrintAntialiasing()
 		{
 			GUILayout.BeginHorizontal();
-			if (GUILayout.Button(showAntialiasing ? "▼" : "▶", GUILayout.Width(25.0f))) showAntialiasing = !showAntialiasing;
+			if (GUILayout.Button(showAntialiasing ? OpenSymbol : ClosedSymbol, GUILayout.Width(FoldoutSize))) showAntialiasing = !showAntialiasing;
 			GUILayout.Label("Antialiasing");
 			GUILayout.EndHorizontal();
 			if (!showAntialiasing) return;
@@ -144,7 +144,7 @@ namespace FENVENIA.PerformanceDebugger.Windows
 		private void PrintLOD()
 		{
 			GUILayout.BeginHorizontal();
-			if (GUILayout.Button(showLOD ? "▼" : "▶", GUILayout.Width(25.0f))) showLOD = !showLOD;
+			if (GUILayout.Button(showLOD ? OpenSymbol : ClosedSymbol, GUILayout.Width(FoldoutSize))) showLOD = !showLOD;
 			GUILayout.Label("LOD");
 			GUILayout.EndHorizontal();
 			if (!showLOD) return;
@@ -160,7 +160,7 @@ namespace FENVENIA.PerformanceDebugger.Windows
 			// The buffer is parsed again every frame. Empty or non-numeric text keeps the
 			// previous value.
 			maximumLODLevel = ParseInt(GUILayout.TextArea(maximumLODLevel.ToString()), maximumLODLevel);
-			if (GUILayout.Button("Set", GUILayout.Width(30.0f))) QualitySettings.maximumLODLevel = maximumLODLevel;
+			if (GUILayout.Button("Set", GUILayout.Width(SetSize))) QualitySettings.maximumLODLevel = maximumLODLevel;
 			GUILayout.EndHorizontal();
 		}
 
@@ -171,7 +171,7 @@ namespace FENVENIA.PerformanceDebugger.Windows
 			// float.Parse and ToString use the current culture. In a comma-decimal locale the
 			// field shows "1,5", and typing "1.5" is read differently.
 			lodBias = ParseField(GUILayout.TextArea(lodBias.ToString()), lodBias);
-			if (GUILayout.Button("Set", GUILayout.Width(30.0f))) QualitySettings.lodBias = lodBias;
+			if (GUILayout.Button("Set", GUILayout.Width(SetSize))) QualitySettings.lodBias = lodBias;
 			GUILayout.EndHorizontal();
 		}
 
@@ -187,7 +187,7 @@ namespace FENVENIA.PerformanceDebugger.Windows
 		private void PrintShadows()
 		{
 			GUILayout.BeginHorizontal();
-			if (GUILayout.Button(showShadows ? "▼" : "▶", GUILayout.Width(25.0f))) showShadows = !showShadows;
+			if (GUILayout.Button(showShadows ? OpenSymbol : ClosedSymbol, GUILayout.Width(FoldoutSize))) showShadows = !showShadows;
 			GUILayout.Label("Shadows");
 			GUILayout.EndHorizontal();
 			if (!showShadows) return;
@@ -224,7 +224,7 @@ namespace FENVENIA.PerformanceDebugger.Windows
 			GUILayout.BeginHorizontal();
 			GUILayout.Label($"Shadow Distance: {QualitySettings.shadowDistance}");
 			shadowDistance = ParseField(GUILayout.TextArea(shadowDistance.ToString()), shadowDistance);
-			if (GUILayout.Button("Set", GUILayout.Width(30.0f))) QualitySettings.shadowDistance = shadowDistance;
+			if (GUILayout.Button("Set", GUILayout.Width(SetSize))) QualitySettings.shadowDistance = shadowDistance;
 			GUILayout.EndHorizontal();
 		}
 
@@ -233,7 +233,7 @@ namespace FENVENIA.PerformanceDebugger.Windows
 			GUILayout.BeginHorizontal();
 			GUILayout.Label($"Shadow Near Offset: {QualitySettings.shadowNearPlaneOffset}");
 			shadowNearPlaneOffset = ParseField(GUILayout.TextArea(shadowNearPlaneOffset.ToString()), shadowNearPlaneOffset);
-			if (GUILayout.Button("Set", GUILayout.Width(30.0f))) QualitySettings.shadowNearPlaneOffset = shadowNearPlaneOffset;
+			if (GUILayout.Button("Set", GUILayout.Width(SetSize))) QualitySettings.shadowNearPlaneOffset = shadowNearPlaneOffset;
 			GUILayout.EndHorizontal();
 		}
 
@@ -268,7 +268,7 @@ namespace FENVENIA.PerformanceDebugger.Windows
 			GUILayout.BeginHorizontal();
 			GUILayout.Label($"Shadow Cascade: {QualitySettings.shadowCascades}");
 			shadowCascades = ParseInt(GUILayout.TextArea(shadowCascades.ToString()), shadowCascades);
-			if (GUILayout.Button("Set", GUILayout.Width(30.0f))) QualitySettings.shadowCascades = shadowCascades;
+			if (GUILayout.Button("Set", GUILayout.Width(SetSize))) QualitySettings.shadowCascades = shadowCascades;
 			GUILayout.EndHorizontal();
 		}
 
@@ -277,7 +277,7 @@ namespace FENVENIA.PerformanceDebugger.Windows
 			GUILayout.BeginHorizontal();
 			GUILayout.Label($"Shadow Cascade 2 Split: {QualitySettings.shadowCascade2Split}");
 			shadowCascade2Split = ParseField(GUILayout.TextArea(shadowCascade2Split.ToString()), shadowCascade2Split);
-			if (GUILayout.Button("Set", GUILayout.Width(30.0f))) QualitySettings.shadowCascade2Split = shadowCascade2Split;
+			if (GUILayout.Button("Set", GUILayout.Width(SetSize))) QualitySettings.shadowCascade2Split = shadowCascade2Split;
 			GUILayout.EndHorizontal();
 		}
 
@@ -290,7 +290,7 @@ namespace FENVENIA.PerformanceDebugger.Windows
 			shadowCascade4Split.x = ParseField(GUILayout.TextArea(shadowCascade4Split.x.ToString()), shadowCascade4Split.x);
 			shadowCascade4Split.y = ParseField(GUILayout.TextArea(shadowCascade4Split.y.ToString()), shadowCascade4Split.y);
 			shadowCascade4Split.z = ParseField(GUILayout.TextArea(shadowCascade4Split.z.ToString()), shadowCascade4Split.z);
-			if (GUILayout.Button("Set", GUILayout.Width(30.0f))) QualitySettings.shadowCascade4Split = shadowCascade4Split;
+			if (GUILayout.Button("Set", GUILayout.Width(SetSize))) QualitySettings.shadowCascade4Split = shadowCascade4Split;
 			GUILayout.EndHorizontal();
 		}
 
@@ -298,7 +298,7 @@ namespace FENVENIA.PerformanceDebugger.Windows
 		private void PrintVSync()
 		{
 			GUILayout.BeginHorizontal();
-			if (GUILayout.Button(showVSync ? "▼" : "▶", GUILayout.Width(25.0f))) showVSync = !showVSync;
+			if (GUILayout.Button(showVSync ? OpenSymbol : ClosedSymbol, GUILayout.Width(FoldoutSize))) showVSync = !showVSync;
 			GUILayout.Label("VSync");
 			GUILayout.EndHorizontal();
 			if (!showVSync) return;
@@ -306,7 +306,7 @@ namespace FENVENIA.PerformanceDebugger.Windows
 			GUILayout.BeginHorizontal();
 			GUILayout.Label($"VSync Count: {QualitySettings.vSyncCount}");
 			vSyncCount = ParseInt(GUILayout.TextArea(vSyncCount.ToString()), vSyncCount);
-			if (GUILayout.Button("Set", GUILayout.Width(30.0f))) QualitySettings.vSyncCount = vSyncCount;
+			if (GUILayout.Button("Set", GUILayout.Width(SetSize))) QualitySettings.vSyncCount = vSyncCount;
 			GUILayout.EndHorizontal();
 		}
 
@@ -314,7 +314,7 @@ namespace FENVENIA.PerformanceDebugger.Windows
 		private void PrintLighs()
 		{
 			GUILayout.BeginHorizontal();
-			if (GUILayout.Button(showLighs ? "▼" : "▶", GUILayout.Width(25.0f))) showLighs = !showLighs;
+			if (GUILayout.Button(showLighs ? OpenSymbol : ClosedSymbol, GUILayout.Width(FoldoutSize))) showLighs = !showLighs;
 			GUILayout.Label("Lighs");
 			GUILayout.EndHorizontal();
 			if (!showLighs) return;
@@ -333,7 +333,7 @@ namespace FENVENIA.PerformanceDebugger.Windows
 			GUILayout.BeginHorizontal();
 			GUILayout.Label($"Pixel Light Count: {QualitySettings.pixelLightCount}");
 			pixelLightCount = ParseInt(GUILayout.TextArea(pixelLightCount.ToString()), pixelLightCount);
-			if (GUILayout.Button("Set", GUILayout.Width(30.0f))) QualitySettings.pixelLightCount = pixelLightCount;
+			if (GUILayout.Button("Set", GUILayout.Width(SetSize))) QualitySettings.pixelLightCount = pixelLightCount;
 			GUILayout.EndHorizontal();
 		}
 
@@ -341,7 +341,7 @@ namespace FENVENIA.PerformanceDebugger.Windows
 		private void PrintMiscelanea()
 		{
 			GUILayout.BeginHorizontal();
-			if (GUILayout.Button(showMiscelanea ? "▼" : "▶", GUILayout.Width(25.0f))) showMiscelanea = !showMiscelanea;
+			if (GUILayout.Button(showMiscelanea ? OpenSymbol : ClosedSymbol, GUILayout.Width(FoldoutSize))) showMiscelanea = !showMiscelanea;
 			GUILayout.Label("Miscelanea");
 			GUILayout.EndHorizontal();
 			if (!showMiscelanea) return;
@@ -349,7 +349,7 @@ namespace FENVENIA.PerformanceDebugger.Windows
 			GUILayout.BeginHorizontal();
 			GUILayout.Label($"Max Queued Frames: {QualitySettings.maxQueuedFrames}");
 			maxQueuedFrames = ParseInt(GUILayout.TextArea(maxQueuedFrames.ToString()), maxQueuedFrames);
-			if (GUILayout.Button("Set", GUILayout.Width(30.0f))) QualitySettings.maxQueuedFrames = maxQueuedFrames;
+			if (GUILayout.Button("Set", GUILayout.Width(SetSize))) QualitySettings.maxQueuedFrames = maxQueuedFrames;
 			GUILayout.EndHorizontal();
 		}
 
