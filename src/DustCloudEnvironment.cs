@@ -154,29 +154,29 @@ public class DustCloudEnvironment : EnvironmentEvent, IInitializeInScene, IFinal
         _gameObjectCreationService.NetCreate(_dustCloudPrefab.gameObject, OnNetSpawn);
     }
 
-    private void OnNetSpawn(GameObject gameObject)
+    private void OnNetSpawn(GameObject dustCloudObject)
     {
-        _dustCloud = gameObject.GetComponent<DustCloud>();
+        _dustCloud = dustCloudObject.GetComponent<DustCloud>();
         _dustCloud.Init();
         // Applies the already flipped state, which is true on the first toggle.
         _dustCloud.EmitterEnabled(_isVisible);
         
-        PositionateDustCloud(gameObject);
+        PositionateDustCloud(dustCloudObject);
 
         _init = true;
         SendEnvEvent();
     }
 
-    private void PositionateDustCloud(GameObject gameObject)
+    private void PositionateDustCloud(GameObject dustCloudObject)
     {
         if(_vehicleService.StaticInfo.HudData._dustCloudParent == HUDVehicleData.DustCloudParent.vehicle)
-            _vehicleService.MainVehicle.AddChild(gameObject.transform);
+            _vehicleService.MainVehicle.AddChild(dustCloudObject.transform);
         else if(_vehicleService.StaticInfo.HudData._dustCloudParent == HUDVehicleData.DustCloudParent.drivingCameraPivot)
-            TransformUtils.AddChildAndResetItsLocalPositionAndRotation(_vehicleService.MainVehicle.GetComponentInVehicle<CameraPivotDescritor>().transform, gameObject.transform);
+            TransformUtils.AddChildAndResetItsLocalPositionAndRotation(_vehicleService.MainVehicle.GetComponentInVehicle<CameraPivotDescritor>().transform, dustCloudObject.transform);
 
         // The offset is applied after parenting, so it is relative to the vehicle or the camera
         // pivot.
-        gameObject.transform.localPosition = _vehicleService.StaticInfo.HudData._dustCloudOffset;
+        dustCloudObject.transform.localPosition = _vehicleService.StaticInfo.HudData._dustCloudOffset;
     }
 
     private void SendEnvEvent()

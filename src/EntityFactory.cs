@@ -30,11 +30,11 @@ public class EntityFactory : MonoBehaviour, IAbstractEntityFactory
 	/// <param name="bundleService">Bundle service.</param>
 	public static EntityFactory Create(IBundleService bundleService, DiContainer container)
     {
-        Transform newGo = new GameObject("Entity Factory").transform;
-        newGo.transform.position = Vector3.zero;
-        var ef = newGo.gameObject.AddComponent<EntityFactory>();
-        ef.Initialize(bundleService, container);
-        return ef;
+        Transform root = new GameObject("Entity Factory").transform;
+        root.transform.position = Vector3.zero;
+        var entityFactory = root.gameObject.AddComponent<EntityFactory>();
+        entityFactory.Initialize(bundleService, container);
+        return entityFactory;
     }
 
     private void Initialize(IBundleService bundleService, DiContainer container)

@@ -37,10 +37,10 @@ namespace FENVENIA.PerformanceDebugger.Windows
             GUILayout.EndHorizontal();
 
             scroll = GUILayout.BeginScrollView(scroll);
-            foreach (var allSignal in allSignals)
+            foreach (var signal in allSignals)
             {
-                if (GUILayout.Button(allSignal.Name))
-                    currentSignal = allSignal;
+                if (GUILayout.Button(signal.Name))
+                    currentSignal = signal;
             }
 
             GUILayout.EndScrollView();
