@@ -230,16 +230,16 @@ namespace FENVENIA.PerformanceDebugger.Windows
 			// same order.
 			FileManager.FileWriterUtils.CreateFile("PQPerformanceLayout", "pdlt");
 
-			foreach (var item in showingWindows.Keys)
+			foreach (var id in showingWindows.Keys)
 			{
 				// The Save window is left out of the stored layout, so it is never reopened on
 				// load.
-				if (item == WindowsID.Id.Save)
+				if (id == WindowsID.Id.Save)
 					continue;
 				
-				FileManager.FileWriterUtils.Write((int)item);
-				FileManager.FileWriterUtils.Write(showingWindows[item].windowPosition);
-				FileManager.FileWriterUtils.Write(showingWindows[item].currentColor);
+				FileManager.FileWriterUtils.Write((int)id);
+				FileManager.FileWriterUtils.Write(showingWindows[id].windowPosition);
+				FileManager.FileWriterUtils.Write(showingWindows[id].currentColor);
 			}
 
 			FileManager.FileWriterUtils.CloseFile();

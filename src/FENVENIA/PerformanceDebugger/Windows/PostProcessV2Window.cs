@@ -136,17 +136,17 @@ namespace FENVENIA.PerformanceDebugger.Windows
 
             if (!printAmbientOcc) return;
 
-            foreach (var t in _profiles)
+            foreach (var profile in _profiles)
             {
                 // Profiles without this effect are skipped, so a section lists only the profiles
                 // that actually contain it.
-                if (!t.TryGetSettings(out AmbientOcclusion ambientOcc))
+                if (!profile.TryGetSettings(out AmbientOcclusion ambientOcc))
                 {
                     continue;
                 }
 
                 GUILayout.BeginVertical(GUI.skin.box);
-                GUILayout.Label(t.name);
+                GUILayout.Label(profile.name);
 
                 GUILayout.BeginHorizontal();
                 ambientOcc.enabled.value = GUILayout.Toggle(ambientOcc.enabled.value, "Enabled");
@@ -182,15 +182,15 @@ namespace FENVENIA.PerformanceDebugger.Windows
 
             if (!printBloom) return;
 
-            foreach (var t in _profiles)
+            foreach (var profile in _profiles)
             {
-                if (!t.TryGetSettings(out Bloom bloom))
+                if (!profile.TryGetSettings(out Bloom bloom))
                 {
                     continue;
                 }
 
                 GUILayout.BeginVertical(GUI.skin.box);
-                GUILayout.Label(t.name);
+                GUILayout.Label(profile.name);
 
                 GUILayout.BeginHorizontal();
                 bloom.enabled.value = GUILayout.Toggle(bloom.enabled.value, "Enabled");
@@ -229,9 +229,9 @@ namespace FENVENIA.PerformanceDebugger.Windows
             if (GUILayout.Button("Color Grading")) _printColorGrading = !_printColorGrading;
             if (!_printColorGrading) return;
 
-            foreach (var t in _profiles)
+            foreach (var profile in _profiles)
             {
-                if (!t.TryGetSettings(out ColorGrading component))
+                if (!profile.TryGetSettings(out ColorGrading colorGrading))
                 {
                     continue;
                 }
@@ -239,36 +239,36 @@ namespace FENVENIA.PerformanceDebugger.Windows
                 try
                 {
                     GUILayout.BeginVertical(GUI.skin.box);
-                    GUILayout.Label(t.name);
+                    GUILayout.Label(profile.name);
                     
                     GUILayout.BeginHorizontal();
-                    component.enabled.value = GUILayout.Toggle(component.enabled.value, "Enabled");
+                    colorGrading.enabled.value = GUILayout.Toggle(colorGrading.enabled.value, "Enabled");
                     GUILayout.EndHorizontal();
                 
                     GUILayout.BeginHorizontal();
                     GUILayout.Label("Temperature");
                     // Temperature, saturation and contrast share the -100 to 100 slider range.
                     // Post-exposure uses -5 to 5 EV.
-                    component.temperature.value = GUILayout.HorizontalSlider(component.temperature.value, -100, 100);
-                    component.temperature.value = ParseField(GUILayout.TextField(component.temperature.value.ToString("#.##")), component.temperature.value);
+                    colorGrading.temperature.value = GUILayout.HorizontalSlider(colorGrading.temperature.value, -100, 100);
+                    colorGrading.temperature.value = ParseField(GUILayout.TextField(colorGrading.temperature.value.ToString("#.##")), colorGrading.temperature.value);
                     GUILayout.EndHorizontal();
                     
                     GUILayout.BeginHorizontal();
                     GUILayout.Label("Post-exposure (EV)");
-                    component.postExposure.value = GUILayout.HorizontalSlider(component.postExposure.value, -5, 5);
-                    component.postExposure.value = ParseField(GUILayout.TextField(component.postExposure.value.ToString("#.##")), component.postExposure.value);
+                    colorGrading.postExposure.value = GUILayout.HorizontalSlider(colorGrading.postExposure.value, -5, 5);
+                    colorGrading.postExposure.value = ParseField(GUILayout.TextField(colorGrading.postExposure.value.ToString("#.##")), colorGrading.postExposure.value);
                     GUILayout.EndHorizontal();
 
                     GUILayout.BeginHorizontal();
                     GUILayout.Label("Saturation");
-                    component.saturation.value = GUILayout.HorizontalSlider(component.saturation.value, -100, 100);
-                    component.saturation.value = ParseField(GUILayout.TextField(component.saturation.value.ToString("#.##")), component.saturation.value);
+                    colorGrading.saturation.value = GUILayout.HorizontalSlider(colorGrading.saturation.value, -100, 100);
+                    colorGrading.saturation.value = ParseField(GUILayout.TextField(colorGrading.saturation.value.ToString("#.##")), colorGrading.saturation.value);
                     GUILayout.EndHorizontal();
                     
                     GUILayout.BeginHorizontal();
                     GUILayout.Label("Contrast");
-                    component.contrast.value = GUILayout.HorizontalSlider(component.contrast.value, -100, 100);
-                    component.contrast.value = ParseField(GUILayout.TextField(component.contrast.value.ToString("#.##")), component.contrast.value);
+                    colorGrading.contrast.value = GUILayout.HorizontalSlider(colorGrading.contrast.value, -100, 100);
+                    colorGrading.contrast.value = ParseField(GUILayout.TextField(colorGrading.contrast.value.ToString("#.##")), colorGrading.contrast.value);
                     GUILayout.EndHorizontal();
 
                     GUILayout.EndVertical();
@@ -284,15 +284,15 @@ namespace FENVENIA.PerformanceDebugger.Windows
             if (GUILayout.Button("Screen Space Reflection")) _printScreenSpaceReflection = !_printScreenSpaceReflection;
             if (!_printScreenSpaceReflection) return;
 
-            foreach (var t in _profiles)
+            foreach (var profile in _profiles)
             {
-                if (!t.TryGetSettings(out ScreenSpaceReflections screenSpaceReflection))
+                if (!profile.TryGetSettings(out ScreenSpaceReflections screenSpaceReflection))
                 {
                     continue;
                 }
 
                 GUILayout.BeginVertical(GUI.skin.box);
-                GUILayout.Label(t.name);
+                GUILayout.Label(profile.name);
 
                 GUILayout.BeginHorizontal();
                 screenSpaceReflection.enabled.value = GUILayout.Toggle(screenSpaceReflection.enabled.value, "Enabled");
@@ -307,15 +307,15 @@ namespace FENVENIA.PerformanceDebugger.Windows
             if (GUILayout.Button("Depth Of Field")) _printDepthOfField = !_printDepthOfField;
             if (!_printDepthOfField) return;
 
-            foreach (var t in _profiles)
+            foreach (var profile in _profiles)
             {
-                if (!t.TryGetSettings(out DepthOfField depthOfField))
+                if (!profile.TryGetSettings(out DepthOfField depthOfField))
                 {
                     continue;
                 }
 
                 GUILayout.BeginVertical(GUI.skin.box);
-                GUILayout.Label(t.name);
+                GUILayout.Label(profile.name);
 
                 GUILayout.BeginHorizontal();
                 depthOfField.enabled.value = GUILayout.Toggle(depthOfField.enabled.value, "Enabled");
@@ -330,15 +330,15 @@ namespace FENVENIA.PerformanceDebugger.Windows
             if (GUILayout.Button("Motion Blur")) _printMotionBlur = !_printMotionBlur;
             if (!_printMotionBlur) return;
 
-            foreach (var t in _profiles)
+            foreach (var profile in _profiles)
             {
-                if (!t.TryGetSettings(out MotionBlur motionBlur))
+                if (!profile.TryGetSettings(out MotionBlur motionBlur))
                 {
                     continue;
                 }
 
                 GUILayout.BeginVertical(GUI.skin.box);
-                GUILayout.Label(t.name);
+                GUILayout.Label(profile.name);
 
                 GUILayout.BeginHorizontal();
                 motionBlur.enabled.value = GUILayout.Toggle(motionBlur.enabled.value, "Enabled");
@@ -361,11 +361,11 @@ namespace FENVENIA.PerformanceDebugger.Windows
             _intensity = ParseField(GUILayout.TextField(_intensity.ToString("#.##")), _intensity);
             if (GUILayout.Button("Apply"))
             {
-                foreach (var t in _reflections)
+                foreach (var probe in _reflections)
                 {
                     // Every probe collected at the last Refresh gets the same intensity. Probes
                     // added after that Refresh are left untouched.
-                    t.intensity = _intensity;
+                    probe.intensity = _intensity;
                 }
             }
             GUILayout.EndHorizontal();

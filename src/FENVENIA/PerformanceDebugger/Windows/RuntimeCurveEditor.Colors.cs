@@ -8,6 +8,6 @@ namespace FENVENIA.PerformanceDebugger.Windows
         /// The colours of the curve's points, of its control handles and line, and of the point
         /// being edited.
         /// </summary>
-        Color curvePointsColor, controlPosColor, selectedPoint;
+        Color curvePointsColor, controlPosColor, selectedPointColor;
     }
 }

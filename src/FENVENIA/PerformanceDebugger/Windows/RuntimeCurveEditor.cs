@@ -28,7 +28,7 @@ namespace FENVENIA.PerformanceDebugger.Windows
             lastIndexValue = lastIndexTangent = -1;
             curvePointsColor = Color.red;
             controlPosColor = Color.green;
-            selectedPoint = Color.blue;
+            selectedPointColor = Color.blue;
             
             curve = _curve;
             Shader shader = Shader.Find("Hidden/Internal-Colored");
@@ -79,7 +79,7 @@ namespace FENVENIA.PerformanceDebugger.Windows
                 }
 
                 if(time == curve.keys[i].time) {
-                    DrawCircle(center, 0.015f, selectedPoint);
+                    DrawCircle(center, 0.015f, selectedPointColor);
                     _pointSelected = true;
                     index = i;
                 }
@@ -168,13 +168,13 @@ namespace FENVENIA.PerformanceDebugger.Windows
         /// Steps through keys, wrapping at both ends. For example, with 3 keys, index 2 + 1 becomes
         /// 0 and 0 - 1 becomes 2. Setting time to the key's exact time makes DrawKeys select it.
         /// </summary>
-        void JumpToPoint(int mod)
+        void JumpToPoint(int direction)
         {
             if (curve.length == 0) {
                 jumpToNextPoint = jumpToPrevPoint = false;
                 return;
             }
-            index += mod;
+            index += direction;
             index = index < 0 ? curve.length - 1 : index;
             index = index > curve.length - 1 ? 0 : index;
             time = curve.keys[index].time;
@@ -312,12 +312,12 @@ namespace FENVENIA.PerformanceDebugger.Windows
             GL.Color(c);
             
             for(float i=0; i<=1; i+=step) {
-                float prev = i;
+                float x = i;
                 // Curve values from -1..1 are mapped to 0..1. For example, -1 maps to 0, 0 to 0.5,
                 // and 1 to 1.
-                float next = curve.Evaluate(prev)/2 + 0.5f;
+                float y = curve.Evaluate(x)/2 + 0.5f;
                 
-                GL.Vertex3(prev, next, 0);
+                GL.Vertex3(x, y, 0);
             }
             
             GL.End();

@@ -13,13 +13,13 @@ namespace FENVENIA.PerformanceDebugger.Windows
 
         private class CalibrationOrigin
         {
-            public readonly CalibrableObject go;
+            public readonly CalibrableObject calibrableObject;
             public readonly Vector3 originalPos;
             public readonly Quaternion originalRot;
 
-            public CalibrationOrigin(CalibrableObject go, Vector3 originalPos, Quaternion originalRot)
+            public CalibrationOrigin(CalibrableObject calibrableObject, Vector3 originalPos, Quaternion originalRot)
             {
-                this.go = go;
+                this.calibrableObject = calibrableObject;
                 this.originalPos = originalPos;
                 this.originalRot = originalRot;
             }

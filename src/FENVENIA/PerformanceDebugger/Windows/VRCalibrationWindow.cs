@@ -482,8 +482,8 @@ namespace FENVENIA.PerformanceDebugger.Windows
                 {
                     // World pose is restored even though files store local pose; the two differ
                     // only if a parent moved in between.
-                    originPositions[i].go.transform.position = originPositions[i].originalPos;
-                    originPositions[i].go.transform.rotation = originPositions[i].originalRot;
+                    originPositions[i].calibrableObject.transform.position = originPositions[i].originalPos;
+                    originPositions[i].calibrableObject.transform.rotation = originPositions[i].originalRot;
                 }
 
                 originPositions.Clear();
