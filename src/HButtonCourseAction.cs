@@ -13,14 +13,14 @@ using UnityEngine;
         /// variable gCourseInfo. If that variable is absent, the instance goes unused.
         /// </summary>
         protected override void SendData(PlayMakerFSM playMakerFsm) {
-            HUDTeachingPlanScreenData tempData = ScriptableObject.CreateInstance<HUDTeachingPlanScreenData>();
-            tempData.course.ID = courseData.ID;
-            tempData.course.Name = courseData.Name.text;
-            tempData.course.Description = courseData.Description;
-            tempData.course.Exercise = courseData.Exercises;
-            FsmObject fsmVehicleData = FsmVariables.GlobalVariables.GetFsmObject("gCourseInfo");
-            if (ObjectUtil.IsNotNull(fsmVehicleData))
-                fsmVehicleData.Value = tempData;
+            HUDTeachingPlanScreenData teachingPlanData = ScriptableObject.CreateInstance<HUDTeachingPlanScreenData>();
+            teachingPlanData.course.ID = courseData.ID;
+            teachingPlanData.course.Name = courseData.Name.text;
+            teachingPlanData.course.Description = courseData.Description;
+            teachingPlanData.course.Exercise = courseData.Exercises;
+            FsmObject fsmCourseInfo = FsmVariables.GlobalVariables.GetFsmObject("gCourseInfo");
+            if (ObjectUtil.IsNotNull(fsmCourseInfo))
+                fsmCourseInfo.Value = teachingPlanData;
         }
 
         public override void ProcessOnSelect() {

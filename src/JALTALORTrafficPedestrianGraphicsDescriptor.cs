@@ -31,12 +31,12 @@ public class JALTALORTrafficPedestrianGraphicsDescriptor : MonoBehaviour
     /// </summary>
     public void CreateRandomPedestrian(System.Action<GameObject> onPedestrianSpawn, bool onlyMen = false)
     {
-        var toInst = SelectRandomMesh(onlyMen);
+        var pedestrianPrefab = SelectRandomMesh(onlyMen);
         this.onPedestrianSpawn = onPedestrianSpawn;
 
-        if (toInst != null)
+        if (pedestrianPrefab != null)
         {
-            _gameObjectCreationService.NetCreate(toInst, OnPedestrianLoaded);
+            _gameObjectCreationService.NetCreate(pedestrianPrefab, OnPedestrianLoaded);
         }
     }
 

@@ -9,17 +9,17 @@ public class LightSetController : MonoBehaviour
 
     public void TurnOn()
     {
-        foreach (var lc in lightControllers)
+        foreach (var lightController in lightControllers)
         {
-            lc.TurnOn();
+            lightController.TurnOn();
         }
     }
 
     public void TurnOff()
     {
-        foreach (var lc in lightControllers)
+        foreach (var lightController in lightControllers)
         {
-            lc.TurnOff();
+            lightController.TurnOff();
         }
     }
 
@@ -27,9 +27,9 @@ public class LightSetController : MonoBehaviour
     {
         var gatheredLightControllers = new List<LightController>();
         var lights = GetComponentsInChildren<Light>();
-        foreach (var l in lights)
+        foreach (var light in lights)
         {
-            gatheredLightControllers.Add(new LightController(l));
+            gatheredLightControllers.Add(new LightController(light));
         }
         lightControllers = gatheredLightControllers.ToArray();
     }

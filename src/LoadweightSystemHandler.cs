@@ -50,14 +50,14 @@ public class LoadweightSystemHandler : MonoBehaviour
         descriptor.YellowLight.SetActive(false);
         descriptor.RedLight.SetActive(false);
     }
-    public void OnRatioVariation(float previousCargo, float newCargo)
+    public void OnRatioVariation(float previousRatio, float newRatio)
     {
         if (!initialized)
             return;
 
         // At most one lamp is lit. Up to 0.2, or with the ignition off, all are off; up to 0.7
         // green; below 1.0 yellow; 1.0 and above red. Example: 0.7 is green and 0.95 is yellow.
-        if (newCargo <= 0.2f
+        if (newRatio <= 0.2f
             || ignitionController.KeyStatus == IgnitionState.Off)
         {
             descriptor.GreenLight.SetActive(false);
@@ -65,13 +65,13 @@ public class LoadweightSystemHandler : MonoBehaviour
             descriptor.RedLight.SetActive(false);
 
         }
-        else if (newCargo <= 0.7f)
+        else if (newRatio <= 0.7f)
         {
             descriptor.GreenLight.SetActive(true);
             descriptor.YellowLight.SetActive(false);
             descriptor.RedLight.SetActive(false);
         }
-        else if (newCargo < 1.0f)
+        else if (newRatio < 1.0f)
         {
             descriptor.GreenLight.SetActive(false);
             descriptor.YellowLight.SetActive(true);

@@ -45,17 +45,17 @@ public class LocutionsController : PanelController
             TransformUtils.DestroyAllChildrens(LocutionsContainer);
         }
         List<TrainingManager.TMText> locutions = _tmGlobalService.GetLocutions();
-        foreach (TrainingManager.TMText loc in locutions)
+        foreach (TrainingManager.TMText locution in locutions)
         {
-            GameObject myPrefab = GameObject.Instantiate(LocutionPrefab);
-            myPrefab.name = loc.Alias;
+            GameObject locutionRow = GameObject.Instantiate(LocutionPrefab);
+            locutionRow.name = locution.Alias;
             // Relies on the prefab having alias, text and delete button as children 0, 1 and 2.
-            myPrefab.transform.GetChild(0).GetComponent<TextMeshProUGUI>().text = loc.Alias;
-            myPrefab.transform.GetChild(1).GetComponent<TextMeshProUGUI>().text = loc.Text;
-            Button deleteLocutionButton = myPrefab.transform.GetChild(2).GetComponent<Button>();
+            locutionRow.transform.GetChild(0).GetComponent<TextMeshProUGUI>().text = locution.Alias;
+            locutionRow.transform.GetChild(1).GetComponent<TextMeshProUGUI>().text = locution.Text;
+            Button deleteLocutionButton = locutionRow.transform.GetChild(2).GetComponent<Button>();
             // Captures the alias, so deleting works by alias and needs aliases to be unique.
-            deleteLocutionButton.onClick.AddListener(delegate {  DestroyLocution(loc.Alias); });
-            myPrefab.transform.SetParent(LocutionsContainer);
+            deleteLocutionButton.onClick.AddListener(delegate {  DestroyLocution(locution.Alias); });
+            locutionRow.transform.SetParent(LocutionsContainer);
         }
     }
     private void DestroyLocution(string alias)

@@ -51,58 +51,58 @@ public class MiningParticleController : MonoBehaviour, TellaDor.Services.IInitia
 
     private void OnVehicleServiceReady()
     {
-        MiningParticleDescriptor[] _miningParticleDescriptor =
+        MiningParticleDescriptor[] miningParticleDescriptors =
             _vehicleService.MainVehicle.GetComponentsInVehicle<MiningParticleDescriptor>();
 
         _trackController = _vehicleService.MainVehicle.Dynamics.GetInteriorComponent<ITracks>();
         // A vehicle without tracks starts movement effects from speed alone.
         _isTrackVehicle = ObjectUtil.IsNotNull(_trackController);
 
-        foreach (MiningParticleDescriptor mpd in _miningParticleDescriptor)
+        foreach (MiningParticleDescriptor descriptor in miningParticleDescriptors)
         {
             // Only descriptors whose isBackArm matches this controller are kept, so the front and
             // back arm controllers each drive their own emitters. Types outside the four listed
             // are ignored.
-            if (mpd.isBackArm == isBackArm)
+            if (descriptor.isBackArm == isBackArm)
             {
-                if (mpd.ParticleEmmiterType == TMiningParticleSystem.DIGGER)
-                    _diggParticleDescriptors.Add(mpd);
-                else if (mpd.ParticleEmmiterType == TMiningParticleSystem.THROWER)
-                    _throwParticleDescriptors.Add(mpd);
-                else if (mpd.ParticleEmmiterType == TMiningParticleSystem.PUSHER)
-                    _pushParticleDescriptors.Add(mpd);
-                else if (mpd.ParticleEmmiterType == TMiningParticleSystem.MOVEMENT)
-                    _movementParticleDescriptors.Add(mpd);
+                if (descriptor.ParticleEmmiterType == TMiningParticleSystem.DIGGER)
+                    _diggParticleDescriptors.Add(descriptor);
+                else if (descriptor.ParticleEmmiterType == TMiningParticleSystem.THROWER)
+                    _throwParticleDescriptors.Add(descriptor);
+                else if (descriptor.ParticleEmmiterType == TMiningParticleSystem.PUSHER)
+                    _pushParticleDescriptors.Add(descriptor);
+                else if (descriptor.ParticleEmmiterType == TMiningParticleSystem.MOVEMENT)
+                    _movementParticleDescriptors.Add(descriptor);
 
             }
         }
 
-        _vehicleContainer.OnRatioVariation += _cargoContainer_OnRatioVariation;
+        _vehicleContainer.OnRatioVariation += OnCargoRatioVariation;
 
         _vehicleRigidboby = _vehicleService.MainVehicle.Dynamics.GetInteriorComponent<IVehicleRigidbody>();
 
         enabled = true;
     }
 
-    private void _cargoContainer_OnRatioVariation(float previousCargo, float newCargo)
+    private void OnCargoRatioVariation(float previousRatio, float newRatio)
     {
         //checkeo si cambio estado(Activado o des activo) o llenado o no
-        if (_vehicleContainer.isActiveAndEnabled == newCargo >= 0.05f)
+        if (_vehicleContainer.isActiveAndEnabled == newRatio >= 0.05f)
         {
             //checkeo si esta llenado o no
-            if (previousCargo > newCargo)
+            if (previousRatio > newRatio)
             {
-                foreach (MiningParticleDescriptor mpd in _throwParticleDescriptors)
+                foreach (MiningParticleDescriptor descriptor in _throwParticleDescriptors)
                 {
-                    if (!mpd.ParticleEmmiter.isPlaying)
-                        mpd.ParticleEmmiter.Play();
+                    if (!descriptor.ParticleEmmiter.isPlaying)
+                        descriptor.ParticleEmmiter.Play();
                 }
             }
             else
             {
-                foreach (MiningParticleDescriptor mpd in _diggParticleDescriptors)
-                    if (!mpd.ParticleEmmiter.isPlaying)
-                        mpd.ParticleEmmiter.Play();
+                foreach (MiningParticleDescriptor descriptor in _diggParticleDescriptors)
+                    if (!descriptor.ParticleEmmiter.isPlaying)
+                        descriptor.ParticleEmmiter.Play();
             }
         }
 
@@ -116,11 +116,11 @@ public class MiningParticleController : MonoBehaviour, TellaDor.Services.IInitia
     {
         if (Time.timeSinceLevelLoad - _lastTime > particleOffsetTime)
         {
-            foreach (MiningParticleDescriptor mpd in _throwParticleDescriptors)
-                mpd.ParticleEmmiter.Stop();
+            foreach (MiningParticleDescriptor descriptor in _throwParticleDescriptors)
+                descriptor.ParticleEmmiter.Stop();
 
-            foreach (MiningParticleDescriptor mpd in _diggParticleDescriptors)
-                mpd.ParticleEmmiter.Stop();
+            foreach (MiningParticleDescriptor descriptor in _diggParticleDescriptors)
+                descriptor.ParticleEmmiter.Stop();
         }
 
         if (!movementActive)
@@ -130,9 +130,9 @@ public class MiningParticleController : MonoBehaviour, TellaDor.Services.IInitia
             // on any vehicle.
             if (_isTrackVehicle && TracksAreMoving() || Mathf.Abs(_vehicleRigidboby.SpeedInKilometersPerHour()) > _vehicleSpeedThreshold)
             {
-                foreach (MiningParticleDescriptor mpd in _movementParticleDescriptors)
+                foreach (MiningParticleDescriptor descriptor in _movementParticleDescriptors)
                 {
-                    mpd.ParticleEmmiter.Play();
+                    descriptor.ParticleEmmiter.Play();
                     // The flag is set only inside the loop. With no movement descriptors it stays
                     // false, and the check repeats every frame.
                     movementActive = true;
@@ -145,9 +145,9 @@ public class MiningParticleController : MonoBehaviour, TellaDor.Services.IInitia
             // the tracks have also halted.
             if (!(_isTrackVehicle && TracksAreMoving()) && Mathf.Abs(_vehicleRigidboby.SpeedInKilometersPerHour()) <= _vehicleSpeedThreshold)
             {
-                foreach (MiningParticleDescriptor mpd in _movementParticleDescriptors)
+                foreach (MiningParticleDescriptor descriptor in _movementParticleDescriptors)
                 {
-                    mpd.ParticleEmmiter.Stop();
+                    descriptor.ParticleEmmiter.Stop();
                     movementActive = false;
                 }
             }
@@ -161,11 +161,11 @@ public class MiningParticleController : MonoBehaviour, TellaDor.Services.IInitia
 
     private void OnDisable()
     {
-        foreach (MiningParticleDescriptor mpd in _throwParticleDescriptors)
-            mpd.ParticleEmmiter.Stop();
+        foreach (MiningParticleDescriptor descriptor in _throwParticleDescriptors)
+            descriptor.ParticleEmmiter.Stop();
 
-        foreach (MiningParticleDescriptor mpd in _diggParticleDescriptors)
-            mpd.ParticleEmmiter.Stop();
+        foreach (MiningParticleDescriptor descriptor in _diggParticleDescriptors)
+            descriptor.ParticleEmmiter.Stop();
     }
 
     public void SubscribeToFlow(IOrchestrator orchestrator)

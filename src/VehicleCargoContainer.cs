@@ -52,13 +52,13 @@ public class VehicleCargoContainer : CCargoContainer
         {
             // Old ratio and cargo are captured before the base call so the events can report both
             // before and after.
-            float pastCargo = ratio;
+            float previousRatio = ratio;
             float previousCargo = cargo;
             base.SetCargo(newCargo);
             // Before the vehicle is ready, OnEnable pushes the load once cargoManager exists.
             if (cargoManager != null)
                 cargoManager.SetLoadPercentage(ratio);
-            OnRatioVariation(pastCargo, ratio);
+            OnRatioVariation(previousRatio, ratio);
             OnCargoVariation(previousCargo, cargo, maxCargo);
         }
 
