@@ -32,24 +32,24 @@ public class MultiSubPanelsController : PanelController
     void Start()
     {
         if (listToUse == null) return;
-        foreach (var item in listToUse)
+        foreach (var subPanel in listToUse)
         {
             var button = Instantiate(buttonPrefab);
             button.transform.SetParent(panel.transform);
             // Button name and label both use the localized sub-panel name.
-            button.name = _localization.Get(item.name);
+            button.name = _localization.Get(subPanel.name);
             var buttonControl = button.GetComponent<Button>();
             var label = button.GetComponentInChildren<TextMeshProUGUI>();
-            if(label != null) label.text = _localization.Get(item.name);
+            if(label != null) label.text = _localization.Get(subPanel.name);
             
             buttonControl.onClick.AddListener(
             delegate
             {
                 TogglePanel();
-                item.panel.TogglePanel(enableCamMovement);
+                subPanel.panel.TogglePanel(enableCamMovement);
                 // Input maps are enabled when the sub-panel is closed and disabled while it is
                 // open.
-                item.panel.SetInputMapsEnabled(!item.panel.PanelEnabled());
+                subPanel.panel.SetInputMapsEnabled(!subPanel.panel.PanelEnabled());
                 enableCamMovement = !enableCamMovement;
             });
         }

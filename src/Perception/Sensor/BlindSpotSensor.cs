@@ -36,12 +36,12 @@ namespace Perception.Sensor
             detectedOnTheLeft = false;
 			detectedOnTheRight = false;
 			
-			foreach (SightStimulus detectedEntity in EntitiesDetected)
+			foreach (SightStimulus entity in EntitiesDetected)
 			{
-				if (IsInBlindSpot(detectedEntity))
+				if (IsInBlindSpot(entity))
 				{
 					// An angle of exactly 0 counts as right.
-					if (detectedEntity.positionAngle >= 0)
+					if (entity.positionAngle >= 0)
 					{
 						detectedOnTheRight = true;
 

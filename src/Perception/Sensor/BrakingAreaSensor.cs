@@ -77,8 +77,8 @@ namespace Perception.Sensor
             {
                 // Handlers are removed before the entry is dropped so no trigger callbacks arrive
                 // for untracked objects.
-                rigidbodyObservable.OnTriggerEnterObserver -= ExpansionJointInContact;
-                rigidbodyObservable.OnTriggerExitObserver -= ExpansionJointOutContact;
+                rigidbodyObservable.OnTriggerEnterObserver -= BrakingAreaInContact;
+                rigidbodyObservable.OnTriggerExitObserver -= BrakingAreaOutContact;
             }
 
             _brakingAreaObservables.Remove(go);
@@ -88,14 +88,14 @@ namespace Perception.Sensor
         {
             if(ObjectUtil.IsNotNull(rigidbodyObservable))
             {
-                rigidbodyObservable.OnTriggerEnterObserver += ExpansionJointInContact;
-                rigidbodyObservable.OnTriggerExitObserver += ExpansionJointOutContact;
+                rigidbodyObservable.OnTriggerEnterObserver += BrakingAreaInContact;
+                rigidbodyObservable.OnTriggerExitObserver += BrakingAreaOutContact;
             }
 
             _brakingAreaObservables.Add(go, rigidbodyObservable);
         }
 
-        private void ExpansionJointOutContact(Collider col, GameObject self)
+        private void BrakingAreaOutContact(Collider col, GameObject self)
         {
             if (col.transform.parent != null && _vehicleObjectsInContact.Contains(col.transform.parent.gameObject))
             {
@@ -105,7 +105,7 @@ namespace Perception.Sensor
             }
         }
 
-		private void ExpansionJointInContact(Collider col, GameObject self)
+		private void BrakingAreaInContact(Collider col, GameObject self)
         {
 	        // Only non-trigger colliders on the user vehicle layer count, keyed by their parent so
 	        // that several colliders of one vehicle count as one contact.

@@ -95,11 +95,11 @@ namespace Perception.Sensor
 
         private bool ContainsBusStopStimulus(IEnumerable<BusStopStimulus> source, BusStopStimulus value)
         {
-            foreach (var j in source)
+            foreach (var stimulus in source)
             {
                 // Stops are matched by their Transform, not by stimulus instance, since a new
                 // stimulus may describe the same stop.
-                if ((j.Source as Transform).Equals((value.Source as Transform)))
+                if ((stimulus.Source as Transform).Equals((value.Source as Transform)))
                     return true;
             }
 

@@ -45,11 +45,11 @@ namespace Perception.Sensor
         /// Distancia maxima a la que se puede lanzar un rayo para detectar la junta de dilatacion
         /// </summary>
         private float maxRaycastDistance;
-        private int pGroundLayer;
+        private int groundLayerMask;
         /// <summary>
         /// Vector auxiliar para la direccion de la rueda
         /// </summary>
-        private Vector3 auxDirection;
+        private Vector3 wheelDisplacement;
 
         /// <summary>
         /// Indica si el vehiculo esta en un area de junta de dilatacion
@@ -99,8 +99,8 @@ namespace Perception.Sensor
 
             // The sphere sweep only hits ground and terrain layers, so other colliders can never
             // report a joint.
-            pGroundLayer = 1 << LayerMask.NameToLayer("P_Ground");
-            pGroundLayer |= (1 << LayerMask.NameToLayer("P_GroundTerrain"));
+            groundLayerMask = 1 << LayerMask.NameToLayer("P_Ground");
+            groundLayerMask |= (1 << LayerMask.NameToLayer("P_GroundTerrain"));
         }
 
         /// <summary>
@@ -313,7 +313,7 @@ namespace Perception.Sensor
             
             // This is the displacement since the last check. Sweeping along it catches joints
             // crossed between frames; at 30 m/s and 50 fps the step is 0.6 m.
-            auxDirection = currentPos - wheelPosition[wheel];
+            wheelDisplacement = currentPos - wheelPosition[wheel];
 
             // The sweep only runs when the material check has not already reported a joint.
             if (!isWheelReportedInExpansionJoint && currentPos.magnitude < maxRaycastDistance)
@@ -321,9 +321,9 @@ namespace Perception.Sensor
                 RaycastHit[] hits = Physics.SphereCastAll(
                     wheelPosition[wheel],
                     wheel.normalizedLoad,
-                    auxDirection,
-                    auxDirection.magnitude,
-                    pGroundLayer
+                    wheelDisplacement,
+                    wheelDisplacement.magnitude,
+                    groundLayerMask
                 );
 
                 for (int i=0; i<hits.Length; i++)
@@ -384,12 +384,12 @@ namespace Perception.Sensor
             // wheel state carries over between Init calls.
             expansionJointPhysicMaterialName = "ExpansionJoint";
             maxRaycastDistance = 10.0f;
-            pGroundLayer = 0;
+            groundLayerMask = 0;
             expansionJointInArea = false;
             expansionJointWheelContactDetected = false;
             isWheelInExpansionJoint = new Dictionary<VehiclePhysics.VehicleBase.WheelState, bool>();
             wheelPosition = new Dictionary<VehiclePhysics.VehicleBase.WheelState, Vector3>();
-            auxDirection = Vector3.zero;
+            wheelDisplacement = Vector3.zero;
         }
 
         #endregion

@@ -108,14 +108,14 @@ namespace Perception.Sensor
         private void OnVehicleReady()
         {
             motorVehicle = vehicleService.MainVehicle.Dynamics;
-            var interiorComponent = vehicleService.LastVehicle;
+            var lastUserVehicle = vehicleService.LastVehicle;
             gearbox = motorVehicle.GetInteriorComponent<IGearbox>();
             engine = motorVehicle.GetInteriorComponent<IEngine>();
             
-            lastVehicle = interiorComponent.Dynamics.VehicleTransform.Transform;
+            lastVehicle = lastUserVehicle.Dynamics.VehicleTransform.Transform;
             // The box is sized once, when the vehicle becomes ready. Later changes to distance or
             // the offset do not resize it.
-            CalculateLocalBackPointAndSize(interiorComponent.Dynamics.VehicleSizeQuery);
+            CalculateLocalBackPointAndSize(lastUserVehicle.Dynamics.VehicleSizeQuery);
         }
 
         private void CalculateLocalBackPointAndSize(IVehicleSizeQuery vehicleSize)

@@ -42,7 +42,7 @@ namespace Perception.Stimulus
         protected void CalculateDirectionAndDistance()
         {
             Vector3 vehiclePosition = t.position;
-            Vector3 vehicleForward = awareBy.Position;
+            Vector3 observerPosition = awareBy.Position;
 
             // A non-zero offset moves the measured point back along local z, so range is taken to
             // the rear of the vehicle rather than its pivot.
@@ -54,7 +54,7 @@ namespace Perception.Stimulus
                 vehiclePosition = t.parent.TransformPoint(vehiclePos);
             }
 
-            direction = vehiclePosition - vehicleForward;
+            direction = vehiclePosition - observerPosition;
             distance = Vector3.Distance(awareBy.Position, vehiclePosition);
             // Dividing by the distance normalises the direction; a distance of 0 would give a NaN
             // direction.

@@ -79,9 +79,9 @@ namespace Perception.Stimulus
 		protected void CalculateDirectionAndDistance()
 		{
 			Vector3 vehiclePosition = t.position;
-			Vector3 vehicleForward = awareBy.Position;
+			Vector3 observerPosition = awareBy.Position;
             
-			direction = vehiclePosition - vehicleForward;
+			direction = vehiclePosition - observerPosition;
 			distance = Vector3.Distance(awareBy.Position, t.position);
 			// Normalises the direction; a target at the observer position gives NaN.
 			direction /= distance;
