@@ -38,7 +38,7 @@ public class RalleriaDiagnosticsChart : PerformanceChart
 
         var vehicleData = vehicle.data.Get(Channel.Vehicle);
         // The first vehicle-channel value is divided by 1000. A raw 25000 is written as 25 m/s.
-        var metersPerSecond = vehicleData[0] / 1000f;
+        var metersPerSecond = vehicleData[VehicleData.Speed] / 1000f;
         speed.Write(metersPerSecond);
 
         // Only wheel 0's steering angle is plotted.
