@@ -11,8 +11,8 @@ public class RearviewToFrameRateSubscriber : MonoBehaviour
     [Inject]
     private IFrameRateService frameRateService;
 
-    bool rearview = false;
-    bool framerate = false;
+    bool rearviewServiceReady = false;
+    bool frameRateServiceReady = false;
     private RearviewDescriptor rwDescriptor;
 
     [Inject]
@@ -28,10 +28,10 @@ public class RearviewToFrameRateSubscriber : MonoBehaviour
     {
         // The flags only ever go from false to true, so a later event from the other service
         // cannot clear an earlier match.
-        rearview = service.ServiceName == rearviewService.ServiceName || rearview;
-        framerate = service.ServiceName == frameRateService.ServiceName || framerate;
+        rearviewServiceReady = service.ServiceName == rearviewService.ServiceName || rearviewServiceReady;
+        frameRateServiceReady = service.ServiceName == frameRateService.ServiceName || frameRateServiceReady;
 
-        if (rearview && framerate)
+        if (rearviewServiceReady && frameRateServiceReady)
             Subscribe();
     }
 

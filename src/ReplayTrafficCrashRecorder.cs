@@ -67,9 +67,9 @@ public class ReplayTrafficCrashRecorder : ReplayBaseRecorder
     {
         // Past the first two frames, a record is written only when at least one vehicle has moved.
         if (FirstFrame || secondFrame) return true;
-        foreach (var t in this.vehicles)
+        foreach (var vehicle in this.vehicles)
         {
-            if (ReplayUtils.HasMoved(t)) return true;
+            if (ReplayUtils.HasMoved(vehicle)) return true;
         }
         return false;
     }
