@@ -154,8 +154,7 @@ namespace TrainingManager
         }
         public void SetLineAlpha()
         {
-            float alpha = slider.value;
-            SetLineAlpha(alpha);
+            SetLineAlpha(slider.value);
         }
 
         public void SetLineAlpha(float alpha)

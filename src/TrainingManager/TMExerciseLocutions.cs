@@ -40,8 +40,7 @@ namespace TrainingManager
         /// </summary>
         public bool RemoveLocution(string alias)
         {
-            var select = GetLocution(alias);
-            return Locutions.Remove(select);
+            return Locutions.Remove(GetLocution(alias));
         }
         /// <summary>
         /// Replaces the text by removing the one with the same alias and then adding the new one,
