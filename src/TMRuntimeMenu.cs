@@ -57,8 +57,8 @@ public class TMRuntimeMenu : MonoBehaviour
     /// </summary>
     public void SetInputMaps()
     {
-        bool enabled = !IsAnyDevelopPanelOpen();
-        inputMapService.SetKeyboardMapEnabled(enabled);
-        inputMapService.SetMouseMapEnabled(enabled);
+        bool inputEnabled = !IsAnyDevelopPanelOpen();
+        inputMapService.SetKeyboardMapEnabled(inputEnabled);
+        inputMapService.SetMouseMapEnabled(inputEnabled);
     }
 }

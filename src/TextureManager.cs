@@ -205,11 +205,11 @@ public class TextureManager
     {
         for (int i = 0; i < LoadedTexturesFiles.Count; i++)
         {
-            string directory = GetPath(LoadedTexturesFiles[i]);
+            string filePath = GetPath(LoadedTexturesFiles[i]);
             int id = GetIndex(LoadedTexturesFiles[i]);
-            if (File.Exists(directory))
+            if (File.Exists(filePath))
             {
-                using (BinaryReader reader = new BinaryReader(System.IO.File.Open(directory, System.IO.FileMode.Open)))
+                using (BinaryReader reader = new BinaryReader(System.IO.File.Open(filePath, System.IO.FileMode.Open)))
                 {
                     int pixelsCount = reader.ReadInt32();
 
@@ -252,8 +252,8 @@ public class TextureManager
             return;
 
         string filename = GetFilename(message.id);
-        string directory = GetPath(filename);
-        using (BinaryWriter writer = new BinaryWriter(File.Open(directory, FileMode.OpenOrCreate)))
+        string filePath = GetPath(filename);
+        using (BinaryWriter writer = new BinaryWriter(File.Open(filePath, FileMode.OpenOrCreate)))
         {
             writer.Write(pixels.Count);
             foreach (float p in pixels)

@@ -176,10 +176,10 @@ namespace TrainingManager
 
         public void DeleteNode()
         {
-            CircuitLineController controlLine = _lineManager.GetLineFromLineId(_lineManager.GetLineIdFromSelectedNode());
+            CircuitLineController line = _lineManager.GetLineFromLineId(_lineManager.GetLineIdFromSelectedNode());
 
             // A line keeps at least two nodes; deleting one of them only shows a notice.
-            if (controlLine.lineData.nodes.nodeCount == 2)
+            if (line.lineData.nodes.nodeCount == 2)
             {
                 string title = localization.Get("hud_not_available_title");
                 string content = localization.Get("locution_1931");
@@ -191,7 +191,7 @@ namespace TrainingManager
                 // Called before the node is removed from the line.
                 _lineManager.AllSelectedRouteNodesPartOfRenderPath();
 
-                controlLine.DeleteNode(_lineManager._selectedNode);
+                line.DeleteNode(_lineManager._selectedNode);
 
                 // The node's object is destroyed and the selection cleared, so later calls through
                 // _selectedNode need a new selection.
