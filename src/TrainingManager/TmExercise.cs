@@ -63,11 +63,11 @@ namespace TrainingManager
         /// </summary>
         public void AddGoal(TMGoal goal)
         {
-            foreach (var g in Goals)
+            foreach (var existing in Goals)
             {
-                if (g.Alias == goal.Alias)
+                if (existing.Alias == goal.Alias)
                 {
-                    g.Repetitions = goal.Repetitions;
+                    existing.Repetitions = goal.Repetitions;
                     return;
                 }
             }
@@ -79,9 +79,9 @@ namespace TrainingManager
         /// </summary>
         public void RemoveGoal(string alias)
         {
-            var select = Goals.FirstOrDefault(x => x.Alias == alias);
-            if (ObjectUtil.IsNotNull(select))
-                Goals.Remove(select);
+            var goal = Goals.FirstOrDefault(x => x.Alias == alias);
+            if (ObjectUtil.IsNotNull(goal))
+                Goals.Remove(goal);
         }
         /// <summary>
         /// Returns the first match, or null when no goal has this alias.
@@ -101,11 +101,11 @@ namespace TrainingManager
         /// </summary>
         public void AddInfraction(TMInfraction infraction)
         {
-            foreach (var it in Infractions)
+            foreach (var existing in Infractions)
             {
-                if (it.Id == infraction.Id)
+                if (existing.Id == infraction.Id)
                 {
-                    it.Points = infraction.Points;
+                    existing.Points = infraction.Points;
                     return;
                 }
             }
@@ -114,9 +114,9 @@ namespace TrainingManager
         }
         public void RemoveInfraction(string id)
         {
-            var select = Infractions.FirstOrDefault(x => x.Id == id);
-            if (ObjectUtil.IsNotNull(select))
-                Infractions.Remove(select);
+            var infraction = Infractions.FirstOrDefault(x => x.Id == id);
+            if (ObjectUtil.IsNotNull(infraction))
+                Infractions.Remove(infraction);
         }
         public TMInfraction GetInfraction(string id)
         {
@@ -144,8 +144,8 @@ namespace TrainingManager
         /// </summary>
         public bool RemoveSpawnPoint(int spawnpointId)
         {
-            var select = GetSpawnPoint(spawnpointId);
-            return this.SpawnPoints.RemoveWithCheck(select);
+            var spawnPoint = GetSpawnPoint(spawnpointId);
+            return this.SpawnPoints.RemoveWithCheck(spawnPoint);
         }
         /// <summary>
         /// Copies fields onto the existing instance so references held elsewhere keep seeing the
@@ -193,8 +193,8 @@ namespace TrainingManager
         }
         public bool RemoveAsset(int assetId)
         {
-            var select = GetAsset(assetId);
-            return this.Assets.RemoveWithCheck(select);
+            var asset = GetAsset(assetId);
+            return this.Assets.RemoveWithCheck(asset);
         }
         /// <summary>
         /// Color and Vertical are not copied. The Scripts list is shared with the source.
@@ -232,8 +232,8 @@ namespace TrainingManager
         }
         public bool RemoveLogSimAsset(int logSimAssetId)
         {
-            var select = GetLogSimAsset(logSimAssetId);
-            return this.LogSimAssets.RemoveWithCheck(select);
+            var logSimAsset = GetLogSimAsset(logSimAssetId);
+            return this.LogSimAssets.RemoveWithCheck(logSimAsset);
         }
      
         /// <summary>
@@ -286,8 +286,8 @@ namespace TrainingManager
         }
         public bool RemoveTrigger(int triggerId)
         {
-            var select = GetTrigger(triggerId);
-            return this.Triggers.RemoveWithCheck(select);
+            var trigger = GetTrigger(triggerId);
+            return this.Triggers.RemoveWithCheck(trigger);
         }
         public TMTrigger GetTrigger(int triggerId)
         {
@@ -321,8 +321,8 @@ namespace TrainingManager
         }
         public bool RemovePallet(int palletId)
         {
-            var select = GetPallet(palletId);
-            return this.Pallets.RemoveWithCheck(select);
+            var pallet = GetPallet(palletId);
+            return this.Pallets.RemoveWithCheck(pallet);
         }
         public TMPallet GetPallet(int palletId)
         {
@@ -344,8 +344,8 @@ namespace TrainingManager
         }
         public bool RemoveResource(int resourceId)
         {
-            var select = GetResource(resourceId);
-            return this.Resources.RemoveWithCheck(select);
+            var resource = GetResource(resourceId);
+            return this.Resources.RemoveWithCheck(resource);
         }
         /// <summary>
         /// Removes only the first resource of this type and returns it, or null when none matches,
@@ -353,11 +353,11 @@ namespace TrainingManager
         /// </summary>
         public TMResource RemoveUniqueResource(int type)
         {
-            var select = Resources.FirstOrDefault(res => res.Type == type);
-            if (ObjectUtil.IsNotNull(select))
-                this.Resources.RemoveWithCheck(select);
+            var resource = Resources.FirstOrDefault(res => res.Type == type);
+            if (ObjectUtil.IsNotNull(resource))
+                this.Resources.RemoveWithCheck(resource);
 
-            return select;
+            return resource;
         }
         public TMResource GetResource(int resourceId)
         {
