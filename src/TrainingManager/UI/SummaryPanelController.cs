@@ -127,24 +127,24 @@ namespace TrainingManager.UI
             // ProductExercises list throws here.
             Param[] configParams = tmGlobalService.Configuration.ExerciseTemplatesDB[tmGlobalService.Configuration.ProductExercises[0]].Parameters;
 
-            foreach (KeyValuePair<ToggleGroupController, TextMeshProUGUI> elem in ToggleGroupDict)
+            foreach (KeyValuePair<ToggleGroupController, TextMeshProUGUI> entry in ToggleGroupDict)
             {
                 bool keyFound = false;
-                foreach (Param p in configParams)
+                foreach (Param param in configParams)
                 {
                     // Exact, case-sensitive key comparison, unlike StaticExerciseToggle.
-                    if (p.key == elem.Key.ParamToPopulate)
+                    if (param.key == entry.Key.ParamToPopulate)
                         keyFound = true;
                 }
 
                 if (keyFound)
                 {
-                    elem.Key.OnToggleValueChanged.AddListener(RefreshToggleGroup);
-                    activeParameters.Add(elem.Key, elem.Value);
+                    entry.Key.OnToggleValueChanged.AddListener(RefreshToggleGroup);
+                    activeParameters.Add(entry.Key, entry.Value);
                 }
                 else
                 {
-                    elem.Value.gameObject.SetActive(false);
+                    entry.Value.gameObject.SetActive(false);
                 }
             }
         }
@@ -173,23 +173,23 @@ namespace TrainingManager.UI
 
         private void RefreshToggleGroups()
         {
-            foreach (KeyValuePair<ToggleGroupController, TextMeshProUGUI> elem in activeParameters)
+            foreach (KeyValuePair<ToggleGroupController, TextMeshProUGUI> entry in activeParameters)
             {
-                RefreshToggleGroup(elem.Key);
+                RefreshToggleGroup(entry.Key);
             }
         }
 
-        private void RefreshToggleGroup(ToggleGroupController tg)
+        private void RefreshToggleGroup(ToggleGroupController toggleGroup)
         {
-            List<Toggle> options = tg.Options;
+            List<Toggle> options = toggleGroup.Options;
             string text = string.Empty;
 
             // The title is shown uppercase in blue and the selected options in dark grey. The
             // colour tags are never closed.
-            text += "<color=#007DBA>" + tg.TitleText.text.ToUpper() + ": ";
+            text += "<color=#007DBA>" + toggleGroup.TitleText.text.ToUpper() + ": ";
             text += "<color=#424242>" + SelectedOptionsToString(options.ToArray());
 
-            activeParameters[tg].text = text;
+            activeParameters[toggleGroup].text = text;
         }
 
         public void RefreshAdvancedConfig(AdvancedVehicleConfig advancedConfig)
@@ -210,10 +210,10 @@ namespace TrainingManager.UI
         private string SelectedOptionsToString(Toggle[] options)
         {
             List<Toggle> activeOptions = new List<Toggle>();
-            foreach (Toggle t in options)
+            foreach (Toggle option in options)
             {
-                if (t.isOn)
-                    activeOptions.Add(t);
+                if (option.isOn)
+                    activeOptions.Add(option);
             }
 
             string title = string.Empty;
@@ -283,11 +283,11 @@ namespace TrainingManager.UI
         {
             List<GameObject> goalObjects = goalsController.GoalList;
 
-            foreach (GameObject go in goalObjects)
+            foreach (GameObject goal in goalObjects)
             {
                 // Goals already in the dictionary are only updated, so re-enabling does not
                 // duplicate them.
-                OnGoalEdited(go);
+                OnGoalEdited(goal);
             }
         }
 #endregion
@@ -343,9 +343,9 @@ namespace TrainingManager.UI
         {
             List<GameObject> infractionObjects = infractionsController.InfractionList;
 
-            foreach (GameObject inf in infractionObjects)
+            foreach (GameObject infraction in infractionObjects)
             {
-                OnInfractionEdited(inf);
+                OnInfractionEdited(infraction);
             }
         }
         #endregion

@@ -112,9 +112,9 @@ namespace TrainingManager.UI
         private void HandleOnConvertExercise()
         {
             bool hasActiveToggle = false;
-            foreach (Toggle t in options)
+            foreach (Toggle option in options)
             {
-                if (t.isOn)
+                if (option.isOn)
                 {
                     hasActiveToggle = true;
                     break;
@@ -206,13 +206,13 @@ namespace TrainingManager.UI
 
             if (values != null)
             {
-                foreach (string v in values)
+                foreach (string value in values)
                 {
-                    TellaDor.Configuration.ExerciseParamValue paramValue = _configuration.OriginalSimParametersDB.GetParamByID(ParamToPopulate).GetValue(v);
+                    TellaDor.Configuration.ExerciseParamValue paramValue = _configuration.OriginalSimParametersDB.GetParamByID(ParamToPopulate).GetValue(value);
 
                     Toggle toggleInstance = GameObject.Instantiate(ToggleItem, ChildPanel.transform);
                     toggleInstance.isOn = false;
-                    toggleInstance.name = v;
+                    toggleInstance.name = value;
                     toggleInstance.group = ToggleGroup;
 
                     options.Add(toggleInstance);
@@ -220,7 +220,7 @@ namespace TrainingManager.UI
                     ExerciseToggle exToggle = toggleInstance.GetComponent<ExerciseToggle>();
 
                     exToggle.ToggleGroupController = this;
-                    exToggle.ParamName = v;
+                    exToggle.ParamName = value;
 
                     TextMeshProUGUI toggleText = toggleInstance.GetComponentInChildren<TextMeshProUGUI>();
                     toggleText.text = _localizationService.Get(paramValue.Title);
@@ -263,9 +263,9 @@ namespace TrainingManager.UI
         public int CountActiveToggles()
         {
             int count = 0;
-            foreach (Toggle t in options)
+            foreach (Toggle option in options)
             {
-                if (t.isOn)
+                if (option.isOn)
                     count++;
             }
 
