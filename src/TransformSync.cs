@@ -202,13 +202,13 @@ public partial class TransformSync : NetAuthorityBehaviour
             newPackage = true;
         else
         {
-            InterpolationPackage p = new InterpolationPackage();
-            p.timeStamp = timeStamp;
-            p.respawn = spawn;
+            InterpolationPackage package = new InterpolationPackage();
+            package.timeStamp = timeStamp;
+            package.respawn = spawn;
             // The buffer is copied, so later part sends for the next frame do not change an entry
             // that is already queued.
-            p.packages = new List<TransformPackage>(tempPackages);
-            timeLine.Push(p);
+            package.packages = new List<TransformPackage>(tempPackages);
+            timeLine.Push(package);
             StartInterpolation();
         }
     }

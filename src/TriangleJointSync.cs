@@ -8,9 +8,9 @@ public class TriangleJointSync : NetAuthorityBehaviour
     }
 
     protected override void AddBehaviourToGameObject() {
-        TriangleJointDescriptor[] tjds = GetComponentsInChildren<TriangleJointDescriptor>();
-        foreach (TriangleJointDescriptor tjd in tjds)
-            NetGameObjectUtils.AddNetChild(gameObject, tjd.triangle.gameObject, true);
+        TriangleJointDescriptor[] descriptors = GetComponentsInChildren<TriangleJointDescriptor>();
+        foreach (TriangleJointDescriptor descriptor in descriptors)
+            NetGameObjectUtils.AddNetChild(gameObject, descriptor.triangle.gameObject, true);
     }
 
     protected override void DefaultConfiguration() {

@@ -229,7 +229,7 @@ public class TriggerController : ItemController, IPointerEnterHandler, IPointerE
 
     private void SettleColor()
     {
-        var haloMaterial = _halo.GetComponentInChildren<MeshRenderer>();
+        var haloRenderer = _halo.GetComponentInChildren<MeshRenderer>();
         // Halo type 3 uses its own enabled and disabled colours; all other types share the
         // defaults.
         var enabledColor = Trigger.HaloType == 3 ? stopHaloColor : defaultHaloColor;
@@ -238,17 +238,17 @@ public class TriggerController : ItemController, IPointerEnterHandler, IPointerE
         // Visibility overrides the alpha of the chosen colour: 1 when visible, 0.25 when hidden,
         // including the disabled colours' own 64/255 alpha.
         haloColor.a = Trigger.Visible ? 1f : _invisibleHaloAlpha;
-        haloMaterial.material.color = haloColor;
+        haloRenderer.material.color = haloColor;
     }
 
     public void OnPointerEnter(PointerEventData eventData)
     {
         // Takes the first MeshRenderer under the item, which should be the halo as long as no
         // other mesh comes before it.
-        var haloMaterial = gameObject.GetComponentInChildren<MeshRenderer>();
+        var haloRenderer = gameObject.GetComponentInChildren<MeshRenderer>();
         var haloColor = highlightedHaloColor;
         haloColor.a = Trigger.Visible ? 1f : _invisibleHaloAlpha;
-        haloMaterial.material.color = haloColor;
+        haloRenderer.material.color = haloColor;
     }
 
     public void OnPointerExit(PointerEventData eventData)

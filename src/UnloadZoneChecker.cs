@@ -53,7 +53,7 @@ public class UnloadZoneChecker : MonoBehaviour
         enabled = true;
     }
 
-    private UnloadZoneContainer uZC;
+    private UnloadZoneContainer zoneContainer;
 
     private void PhysicsChange(bool status)
     {
@@ -62,14 +62,14 @@ public class UnloadZoneChecker : MonoBehaviour
 
     private void OnTriggerEnter(Collider col)
     {
-        uZC = col.GetComponent<UnloadZoneContainer>();
+        zoneContainer = col.GetComponent<UnloadZoneContainer>();
         // Entering the same container twice adds it twice, and each exit removes one entry.
-        if (ObjectUtil.IsNotNull(uZC))
-            _unloadZoneContainers.Add(uZC);
+        if (ObjectUtil.IsNotNull(zoneContainer))
+            _unloadZoneContainers.Add(zoneContainer);
 
-        MultiTag mTag = col.GetComponent<MultiTag>();
-        if (ObjectUtil.IsNotNull(mTag))
-            IsInLoadingZone = mTag.ContainsTag(Tags.LoadingArea) || IsInLoadingZone;
+        MultiTag multiTag = col.GetComponent<MultiTag>();
+        if (ObjectUtil.IsNotNull(multiTag))
+            IsInLoadingZone = multiTag.ContainsTag(Tags.LoadingArea) || IsInLoadingZone;
     }
 
     private void OnTriggerStay(Collider col)
@@ -78,15 +78,15 @@ public class UnloadZoneChecker : MonoBehaviour
         // does not change between calls, or when a collider has no container.
         if (_isRespawn)
         {
-            MultiTag mTag = col.GetComponent<MultiTag>();
-            if (ObjectUtil.IsNotNull(mTag))
-                IsInLoadingZone = mTag.ContainsTag(Tags.LoadingArea) || IsInLoadingZone;
+            MultiTag multiTag = col.GetComponent<MultiTag>();
+            if (ObjectUtil.IsNotNull(multiTag))
+                IsInLoadingZone = multiTag.ContainsTag(Tags.LoadingArea) || IsInLoadingZone;
 
-            uZC = col.GetComponent<UnloadZoneContainer>();
-            if (ObjectUtil.IsNotNull(uZC))
+            zoneContainer = col.GetComponent<UnloadZoneContainer>();
+            if (ObjectUtil.IsNotNull(zoneContainer))
             {
-                if (!_unloadZoneContainers.Contains(uZC))
-                    _unloadZoneContainers.Add(uZC);
+                if (!_unloadZoneContainers.Contains(zoneContainer))
+                    _unloadZoneContainers.Add(zoneContainer);
 
                 if (_unloadZoneContainers.Count == _zoneCount)
                     _isRespawn = false;
@@ -100,13 +100,13 @@ public class UnloadZoneChecker : MonoBehaviour
 
     private void OnTriggerExit(Collider col)
     {
-        uZC = col.GetComponent<UnloadZoneContainer>();
-        if (ObjectUtil.IsNotNull(uZC))
-            _unloadZoneContainers.Remove(uZC);
+        zoneContainer = col.GetComponent<UnloadZoneContainer>();
+        if (ObjectUtil.IsNotNull(zoneContainer))
+            _unloadZoneContainers.Remove(zoneContainer);
 
-        MultiTag mTag = col.GetComponent<MultiTag>();
-        if (ObjectUtil.IsNotNull(mTag))
-            IsInLoadingZone = !mTag.ContainsTag(Tags.LoadingArea) && IsInLoadingZone;
+        MultiTag multiTag = col.GetComponent<MultiTag>();
+        if (ObjectUtil.IsNotNull(multiTag))
+            IsInLoadingZone = !multiTag.ContainsTag(Tags.LoadingArea) && IsInLoadingZone;
     }
 
     private void Update()

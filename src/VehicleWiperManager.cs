@@ -10,9 +10,9 @@ using Zenject;
 /// </summary>
 public class VehicleWiperManager : MonoBehaviour, IVehicleWiperManager, IInitializable, System.IDisposable
 {
-    private const int WiperSlowActionName = 34;
-    private const int WiperMidActionName = 35;
-    private const int WiperFastActionName = 36;
+    private const int WiperSlowActionId = 34;
+    private const int WiperMidActionId = 35;
+    private const int WiperFastActionId = 36;
     private const string AnimationBoolName = "Animate";
 
     public float slowVelocity = 0.5f;
@@ -64,12 +64,12 @@ public class VehicleWiperManager : MonoBehaviour, IVehicleWiperManager, IInitial
 
     private void SubscribeToInput()
     {
-        inputService.SubscribeButtonReleased(OnWiperInputChanged, WiperSlowActionName);
-        inputService.SubscribeButtonReleased(OnWiperInputChanged, WiperMidActionName);
-        inputService.SubscribeButtonReleased(OnWiperInputChanged, WiperFastActionName);
-        inputService.SubscribeButtonPressed(OnWiperInputChanged, WiperSlowActionName);
-        inputService.SubscribeButtonPressed(OnWiperInputChanged, WiperMidActionName);
-        inputService.SubscribeButtonPressed(OnWiperInputChanged, WiperFastActionName);
+        inputService.SubscribeButtonReleased(OnWiperInputChanged, WiperSlowActionId);
+        inputService.SubscribeButtonReleased(OnWiperInputChanged, WiperMidActionId);
+        inputService.SubscribeButtonReleased(OnWiperInputChanged, WiperFastActionId);
+        inputService.SubscribeButtonPressed(OnWiperInputChanged, WiperSlowActionId);
+        inputService.SubscribeButtonPressed(OnWiperInputChanged, WiperMidActionId);
+        inputService.SubscribeButtonPressed(OnWiperInputChanged, WiperFastActionId);
     }
 
     private void OnReady(IService service)
@@ -175,9 +175,9 @@ public class VehicleWiperManager : MonoBehaviour, IVehicleWiperManager, IInitial
     private int GetWiperStatusByInput()
     {
         // When several buttons are held, the fastest one wins.
-        if (inputService.GetButton(WiperFastActionName)) return 3;
-        else if (inputService.GetButton(WiperMidActionName)) return 2;
-        else if (inputService.GetButton(WiperSlowActionName)) return 1;
+        if (inputService.GetButton(WiperFastActionId)) return 3;
+        else if (inputService.GetButton(WiperMidActionId)) return 2;
+        else if (inputService.GetButton(WiperSlowActionId)) return 1;
         else
             return 0;
     }
@@ -214,13 +214,13 @@ public class VehicleWiperManager : MonoBehaviour, IVehicleWiperManager, IInitial
 
     private void UnSubscribeInput()
     {
-        inputService.UnsubscribeButtonReleased(OnWiperInputChanged, WiperSlowActionName);
-        inputService.UnsubscribeButtonReleased(OnWiperInputChanged, WiperMidActionName);
-        inputService.UnsubscribeButtonReleased(OnWiperInputChanged, WiperFastActionName);
+        inputService.UnsubscribeButtonReleased(OnWiperInputChanged, WiperSlowActionId);
+        inputService.UnsubscribeButtonReleased(OnWiperInputChanged, WiperMidActionId);
+        inputService.UnsubscribeButtonReleased(OnWiperInputChanged, WiperFastActionId);
 
-        inputService.UnsubscribeButtonPressed(OnWiperInputChanged, WiperSlowActionName);
-        inputService.UnsubscribeButtonPressed(OnWiperInputChanged, WiperMidActionName);
-        inputService.UnsubscribeButtonPressed(OnWiperInputChanged, WiperFastActionName);
+        inputService.UnsubscribeButtonPressed(OnWiperInputChanged, WiperSlowActionId);
+        inputService.UnsubscribeButtonPressed(OnWiperInputChanged, WiperMidActionId);
+        inputService.UnsubscribeButtonPressed(OnWiperInputChanged, WiperFastActionId);
         if (ObjectUtil.IsNotNull(vehicleService))
         {
             vehicleService.OnCompletedSpawn -= OnCompletedSpawn;

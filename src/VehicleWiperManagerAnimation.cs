@@ -12,9 +12,9 @@ using Zenject;
 /// </summary>
 public class VehicleWiperManagerAnimation : MonoBehaviour, IVehicleWiperManager, IInitializable, System.IDisposable
 {
-    private const int WiperSlowActionName = 34;
-    private const int WiperMidActionName = 35;
-    private const int WiperFastActionName = 36;
+    private const int WiperSlowActionId = 34;
+    private const int WiperMidActionId = 35;
+    private const int WiperFastActionId = 36;
     private const string AnimationBoolName = "Animate";
     private readonly string logTag = "VehicleWiperManagerAnimation";
     
@@ -51,12 +51,12 @@ public class VehicleWiperManagerAnimation : MonoBehaviour, IVehicleWiperManager,
 
     private void SubscribeToInput()
     {
-        inputService.SubscribeButtonReleased(OnWiperInputChanged, WiperSlowActionName);
-        inputService.SubscribeButtonReleased(OnWiperInputChanged, WiperMidActionName);
-        inputService.SubscribeButtonReleased(OnWiperInputChanged, WiperFastActionName);
-        inputService.SubscribeButtonPressed(OnWiperInputChanged, WiperSlowActionName);
-        inputService.SubscribeButtonPressed(OnWiperInputChanged, WiperMidActionName);
-        inputService.SubscribeButtonPressed(OnWiperInputChanged, WiperFastActionName);
+        inputService.SubscribeButtonReleased(OnWiperInputChanged, WiperSlowActionId);
+        inputService.SubscribeButtonReleased(OnWiperInputChanged, WiperMidActionId);
+        inputService.SubscribeButtonReleased(OnWiperInputChanged, WiperFastActionId);
+        inputService.SubscribeButtonPressed(OnWiperInputChanged, WiperSlowActionId);
+        inputService.SubscribeButtonPressed(OnWiperInputChanged, WiperMidActionId);
+        inputService.SubscribeButtonPressed(OnWiperInputChanged, WiperFastActionId);
     }
 
     private void OnReady(IService service)
@@ -128,9 +128,9 @@ public class VehicleWiperManagerAnimation : MonoBehaviour, IVehicleWiperManager,
 
     private int GetWiperStatusByInput()
     {
-        if (inputService.GetButton(WiperFastActionName)) return 3;
-        else if (inputService.GetButton(WiperMidActionName)) return 2;
-        else if (inputService.GetButton(WiperSlowActionName)) return 1;
+        if (inputService.GetButton(WiperFastActionId)) return 3;
+        else if (inputService.GetButton(WiperMidActionId)) return 2;
+        else if (inputService.GetButton(WiperSlowActionId)) return 1;
         else
             return 0;
     }
@@ -168,13 +168,13 @@ public class VehicleWiperManagerAnimation : MonoBehaviour, IVehicleWiperManager,
 
     private void UnSubscribeInput()
     {
-        inputService.UnsubscribeButtonReleased(OnWiperInputChanged, WiperSlowActionName);
-        inputService.UnsubscribeButtonReleased(OnWiperInputChanged, WiperMidActionName);
-        inputService.UnsubscribeButtonReleased(OnWiperInputChanged, WiperFastActionName);
+        inputService.UnsubscribeButtonReleased(OnWiperInputChanged, WiperSlowActionId);
+        inputService.UnsubscribeButtonReleased(OnWiperInputChanged, WiperMidActionId);
+        inputService.UnsubscribeButtonReleased(OnWiperInputChanged, WiperFastActionId);
 
-        inputService.UnsubscribeButtonPressed(OnWiperInputChanged, WiperSlowActionName);
-        inputService.UnsubscribeButtonPressed(OnWiperInputChanged, WiperMidActionName);
-        inputService.UnsubscribeButtonPressed(OnWiperInputChanged, WiperFastActionName);
+        inputService.UnsubscribeButtonPressed(OnWiperInputChanged, WiperSlowActionId);
+        inputService.UnsubscribeButtonPressed(OnWiperInputChanged, WiperMidActionId);
+        inputService.UnsubscribeButtonPressed(OnWiperInputChanged, WiperFastActionId);
         if (ObjectUtil.IsNotNull(vehicleService))
         {
             vehicleService.OnCompletedSpawn -= OnCompletedSpawn;
