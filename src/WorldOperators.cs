@@ -102,8 +102,6 @@ public static class WorldOperators
 
         //ecuacion del plano que contienen al contenedor de arena
         //Distancia punto al plano
-        float distancia = Vector3.Dot(N, (X - point)) / N.magnitude;
-
-        return distancia;
+        return Vector3.Dot(N, (X - point)) / N.magnitude;
     }
 }
