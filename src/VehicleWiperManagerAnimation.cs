@@ -68,8 +68,8 @@ public class VehicleWiperManagerAnimation : MonoBehaviour, IVehicleWiperManager,
         animators = vehicleService.MainVehicle.GetComponentsInVehicle<Animator>();
         
         if(ObjectUtil.IsNotNull(animators))
-            foreach (Animator t in animators)
-                t.SetBool(AnimationBoolName, false);
+            foreach (Animator animator in animators)
+                animator.SetBool(AnimationBoolName, false);
         else
         {
             Debug.LogWarning(string.Format("{0} Animator is null in {1}", logTag, vehicleService.MainVehicle.Id));
@@ -442,10 +442,10 @@ public class VehicleWiperManagerAnimation : MonoBehaviour, IVehicleWiperManager,
         }
     }
 
-    private void SetProperties(string stringValue, float value) {
+    private void SetProperties(string propertyName, float value) {
         // Reads the existing block first so the other wiper properties already set are kept.
         _vehicleMeshDescriptor.mainSkinnedMesh.GetPropertyBlock(_block);
-        _block.SetFloat(stringValue, value);
+        _block.SetFloat(propertyName, value);
         _vehicleMeshDescriptor.mainSkinnedMesh.SetPropertyBlock(_block);
     }
 

@@ -238,9 +238,9 @@ public class WiperManager : MonoBehaviour
             }
     }
 
-    private void SetProperties(string stringValue, float value) {
+    private void SetProperties(string propertyName, float value) {
         _renderer.GetPropertyBlock(_block);
-        _block.SetFloat(stringValue, value);
+        _block.SetFloat(propertyName, value);
         _renderer.SetPropertyBlock(_block);
     }
 }
