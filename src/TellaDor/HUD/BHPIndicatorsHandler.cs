@@ -101,25 +101,25 @@ namespace TellaDor.HUD
 
         protected override void RegisterNeedle(AbstractHComponentDescriptor.Needle needle, Func<float> needleValue)
         {  
-            IEnumerator c = SmoothRotation(needle, needleValue);
+            IEnumerator coroutine = SmoothRotation(needle, needleValue);
             // The list is never cleared, so stopped coroutines pile up; stopping a finished one
             // does nothing.
-            NeedleCoroutines.Add(c);
-            StartCoroutine(c);
+            NeedleCoroutines.Add(coroutine);
+            StartCoroutine(coroutine);
         }
 
         void MoveNeedleToValue(AbstractHComponentDescriptor.Needle needle, Func<float> needleValue)
         {  
-            IEnumerator c = SmoothRotationToValue(needle, needleValue);
-            NeedleCoroutines.Add(c);
-            StartCoroutine(c);
+            IEnumerator coroutine = SmoothRotationToValue(needle, needleValue);
+            NeedleCoroutines.Add(coroutine);
+            StartCoroutine(coroutine);
         }
 
         void StopNeedleCoroutines()
         {
-            foreach(IEnumerator c in NeedleCoroutines)
+            foreach(IEnumerator coroutine in NeedleCoroutines)
             {
-                StopCoroutine(c);
+                StopCoroutine(coroutine);
             }
         }
 

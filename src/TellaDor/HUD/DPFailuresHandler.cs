@@ -217,17 +217,17 @@ namespace TellaDor.HUD
         {
             if (dataBusObject.Value is Breakdown)
             {
-                bool value = ((Breakdown)dataBusObject.Value).IsBrokenDown;
+                bool isBrokenDown = ((Breakdown)dataBusObject.Value).IsBrokenDown;
 
                 if (((Breakdown)dataBusObject.Value).Id == Id.EngineFailure)
                 {
-                    _isEngineFailure = value;
-                    SetActive(_descFailures.EngineFailure, value);
+                    _isEngineFailure = isBrokenDown;
+                    SetActive(_descFailures.EngineFailure, isBrokenDown);
                 }
                 if (((Breakdown)dataBusObject.Value).Id == Id.Overheating)
                 {
-                    _isWaterOverheating = value;
-                    SetActive(_descFailures.WaterOverheating, value);
+                    _isWaterOverheating = isBrokenDown;
+                    SetActive(_descFailures.WaterOverheating, isBrokenDown);
                 }
 
                 if (IsAnyFailure())
@@ -246,7 +246,7 @@ namespace TellaDor.HUD
         /// </summary>
         bool TryRead(DataBusKey id)
         {
-            return (databus.TryRead(id, out var val)) && (bool)val.Value;
+            return (databus.TryRead(id, out var busObject)) && (bool)busObject.Value;
         }
 
         bool IsAnyFailure()

@@ -152,15 +152,15 @@ namespace TellaDor.HUD
         {
             if (dataBusObject.Value is Breakdown)
             {
-                bool value = ((Breakdown)dataBusObject.Value).IsBrokenDown;
+                bool isBrokenDown = ((Breakdown)dataBusObject.Value).IsBrokenDown;
 
                 if (((Breakdown)dataBusObject.Value).Id == Id.Overheating)
                 {
-                    if (value)
+                    if (isBrokenDown)
                     {
                         fakeWaterTemperature = 150;
                     }
-                    if (!value)
+                    if (!isBrokenDown)
                     {
                         fakeWaterTemperature = 75;
                     }

@@ -132,41 +132,41 @@ namespace TellaDor.HUD
         {
             if (dataBusObject.Value is VehicleDynamics.Breakdown.Breakdown)
             {
-                var breakdownState = (dataBusObject.Value as VehicleDynamics.Breakdown.Breakdown);
+                var breakdown = (dataBusObject.Value as VehicleDynamics.Breakdown.Breakdown);
 
 
                 // Each breakdown id sets its gauge target: pinned at 1 or 0 while broken, back to
                 // a normal 0.5 to 0.6 when repaired.
-                if (breakdownState.Id is VehicleDynamics.Breakdown.Id.HighCoolingLiquidTemperature)
+                if (breakdown.Id is VehicleDynamics.Breakdown.Id.HighCoolingLiquidTemperature)
                 {
-                    if (breakdownState.IsBrokenDown)
+                    if (breakdown.IsBrokenDown)
                         _fakeCoolingLiquidTemperature = 1f;
-                    if (!breakdownState.IsBrokenDown)
+                    if (!breakdown.IsBrokenDown)
                         _fakeCoolingLiquidTemperature = 0.5f + UnityEngine.Random.Range(0f, 0.1f);
                 }
 
                 // Lost feedback reads as zero, while overheating reads as full scale.
-                if (breakdownState.Id is VehicleDynamics.Breakdown.Id.MissingCoolingLiquidTemperatureFeedback)
+                if (breakdown.Id is VehicleDynamics.Breakdown.Id.MissingCoolingLiquidTemperatureFeedback)
                 {
-                    if (breakdownState.IsBrokenDown)
+                    if (breakdown.IsBrokenDown)
                         _fakeCoolingLiquidTemperature = 0f;
-                    if (!breakdownState.IsBrokenDown)
+                    if (!breakdown.IsBrokenDown)
                         _fakeCoolingLiquidTemperature = 0.5f + UnityEngine.Random.Range(0f, 0.1f);
                 }
 
-                if (breakdownState.Id is VehicleDynamics.Breakdown.Id.LowMotorOilPreassure)
+                if (breakdown.Id is VehicleDynamics.Breakdown.Id.LowMotorOilPreassure)
                 {
-                    if (breakdownState.IsBrokenDown)
+                    if (breakdown.IsBrokenDown)
                         _fakeOilPressure = 0f;
-                    if (!breakdownState.IsBrokenDown)
+                    if (!breakdown.IsBrokenDown)
                         _fakeOilPressure = 0.5f + UnityEngine.Random.Range(0f, 0.1f);
                 }
 
-                if (breakdownState.Id is VehicleDynamics.Breakdown.Id.HighMotorOilTemperature)
+                if (breakdown.Id is VehicleDynamics.Breakdown.Id.HighMotorOilTemperature)
                 {
-                    if (breakdownState.IsBrokenDown)
+                    if (breakdown.IsBrokenDown)
                         _fakeOilTempereature = 1f;
-                    if (!breakdownState.IsBrokenDown)
+                    if (!breakdown.IsBrokenDown)
                         _fakeOilTempereature = 0.5f + UnityEngine.Random.Range(0f, 0.1f);
                 }
             }

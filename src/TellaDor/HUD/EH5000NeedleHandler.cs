@@ -162,9 +162,9 @@ namespace TellaDor.HUD
                     MoveNeedleToValue(_descIndicators.fuelNeedleON,                     () => _descIndicators.fuelNeedleON.MinValue, _fuelNeedleSpeed);
                 }
 
-                foreach (var item in _descIndicators.indicatorBars)
+                foreach (var indicatorBar in _descIndicators.indicatorBars)
                 {
-                    SetActive(item, state);
+                    SetActive(indicatorBar, state);
                 }
             }
 
@@ -227,9 +227,9 @@ namespace TellaDor.HUD
             /// </summary>
             void StopNeedleCoroutines()
             {
-                foreach (var item in NeedleCoroutines)
+                foreach (var routine in NeedleCoroutines)
                 {
-                    StopCoroutine(item);
+                    StopCoroutine(routine);
                 }
 
                 NeedleCoroutines.Clear();

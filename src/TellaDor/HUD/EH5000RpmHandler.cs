@@ -99,8 +99,8 @@ namespace TellaDor.HUD
                 _descriptor.RPMMask.fillAmount = 1;
                 SetActive(_descriptor.RPMMask, !state);
 
-                foreach (var item in _descriptor.kmPerHourImages) 
-                    SetActive(item, state);
+                foreach (var kmPerHourText in _descriptor.kmPerHourImages) 
+                    SetActive(kmPerHourText, state);
             }
 
             /// <summary>

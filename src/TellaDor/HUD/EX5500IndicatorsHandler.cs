@@ -73,11 +73,11 @@ public class EX5500IndicatorsHandler : MSPIndicatorsHandler
         DrawFilledBar(_descIndicators.oilHydrPressureBar, null, _isHighHydraulicOilTemperatureFailure ? 1f : _fakeOilHydraPressure);
         DrawFilledBar(_descIndicators.coolingLiqBar, null, coolLiqTemp());
         DrawFilledBar(_descIndicators.oilTemperatureBar, null, _isHighMotorOilTemperatureFailure ? 1f : _fakeOilTempereature);
-        foreach (Image i in _descIndicators.indicatorComponents)
+        foreach (Image image in _descIndicators.indicatorComponents)
         {
             // Indicator images are shown when state is false, the reverse of
             // ForceDisplayIndicators.
-            SetActive(i, !state);
+            SetActive(image, !state);
         }
     }
     protected override void ForceDisplayIndicators(bool state)
@@ -87,9 +87,9 @@ public class EX5500IndicatorsHandler : MSPIndicatorsHandler
         EnableFilledBar(_descIndicators.coolingLiqBar, state);
         EnableFilledBar(_descIndicators.oilTemperatureBar, state);
 
-        foreach(Image i in _descIndicators.indicatorComponents)
+        foreach(Image image in _descIndicators.indicatorComponents)
         {
-            SetActive(i, state);
+            SetActive(image, state);
         }
 
         _descIndicators.fuelBarMask.fillAmount = 0.0f;
