@@ -59,7 +59,7 @@ namespace TellaDor.HUD
 		        for (int i = gridTransform.childCount - 1; i >= 0; i--)
 		        {
 		            var oldDigit = gridTransform.GetChild(i).gameObject;
-		            foreach (var w in oldDigit.GetComponentsInChildren<HWidget>(true)) hudElements.Remove(w);
+		            foreach (var oldWidget in oldDigit.GetComponentsInChildren<HWidget>(true)) hudElements.Remove(oldWidget);
 		            HUDTools.Destroy(oldDigit);
 		        }
 		    }
@@ -80,10 +80,10 @@ namespace TellaDor.HUD
             {
                 // The prefab is loaded again on every pass; if it is missing, that box is skipped
                 // but the loop still yields each frame.
-                GameObject goDigit = Resources.Load<GameObject>("CPFDigit");
-                if (goDigit != null && _descriptorCpfDigits != null)
+                GameObject digitPrefab = Resources.Load<GameObject>("CPFDigit");
+                if (digitPrefab != null && _descriptorCpfDigits != null)
                 {
-                    GameObject digitBox = HUDTools.AddChild (_descriptorCpfDigits.grid.gameObject, goDigit);
+                    GameObject digitBox = HUDTools.AddChild (_descriptorCpfDigits.grid.gameObject, digitPrefab);
                     digitBox.name = "Digit_" + i;
                     var buttonGO = digitBox.transform.Find("Button").gameObject;
 

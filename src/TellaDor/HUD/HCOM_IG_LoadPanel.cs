@@ -180,26 +180,26 @@ namespace TellaDor.HUD
             // Flooring keeps 0.999 at 99, so 100 appears only at a full 1.0.
             int amount = Mathf.FloorToInt((float)dataBusObject.Value * 100);
 
-            int index;
-            string value = amount.ToString("000");
+            int digit;
+            string digits = amount.ToString("000");
 
             //Unit position
             for (int i = 0; i < numbers.NumbersUnit.Length; i++)
             {
                 // The digit array index is the digit it shows, so exactly one image per row is
                 // made visible.
-                int.TryParse(value.Substring(2, 1), out index);
-                SetActive(numbers.NumbersUnit[i], index == i);
+                int.TryParse(digits.Substring(2, 1), out digit);
+                SetActive(numbers.NumbersUnit[i], digit == i);
             }
 
             //Ten position
             for (int i = 0; i < numbers.NumbersTen.Length; i++)
             {
-                int.TryParse(value.Substring(1, 1), out index);
+                int.TryParse(digits.Substring(1, 1), out digit);
                 // Leading zeros are hidden: the tens row shows only from 10 upward, so 5 % reads
                 // as a single 5.
                 if (amount >= 10)
-                    SetActive(numbers.NumbersTen[i], index == i);
+                    SetActive(numbers.NumbersTen[i], digit == i);
                 else
                     SetActive(numbers.NumbersTen[i], false);
             }
@@ -207,9 +207,9 @@ namespace TellaDor.HUD
             //Hundred position
             for (int i = 0; i < numbers.NumbersHundred.Length; i++)
             {
-                int.TryParse(value.Substring(0, 1), out index);
+                int.TryParse(digits.Substring(0, 1), out digit);
                 if (amount >= 100)
-                    SetActive(numbers.NumbersHundred[i], index == i);
+                    SetActive(numbers.NumbersHundred[i], digit == i);
                 else
                     SetActive(numbers.NumbersHundred[i], false);
             }
@@ -240,24 +240,24 @@ namespace TellaDor.HUD
             // Rounds to the nearest whole number, unlike DrawPercent, which floors.
             int amount = Mathf.RoundToInt((float)dataBusObject.Value * multiplier);
 
-            int index;
-            string value = amount.ToString("0000");
+            int digit;
+            string digits = amount.ToString("0000");
 
             //Unit position
             for (int i = 0; i < numbers.NumbersUnit.Length; i++)
             {
-                int.TryParse(value.Substring(3, 1), out index);
-                SetActive(numbers.NumbersUnit[i], index == i);
+                int.TryParse(digits.Substring(3, 1), out digit);
+                SetActive(numbers.NumbersUnit[i], digit == i);
             }
 
             //Ten position
             for (int i = 0; i < numbers.NumbersTen.Length; i++)
             {
-                int.TryParse(value.Substring(2, 1), out index);
+                int.TryParse(digits.Substring(2, 1), out digit);
                 // With the default multiplier of 1 only the amount decides this. The
                 // thousandth-scale multiplier never forces it either.
                 if (amount >= 10 || multiplier >= 10)
-                    SetActive(numbers.NumbersTen[i], index == i);
+                    SetActive(numbers.NumbersTen[i], digit == i);
                 else
                     SetActive(numbers.NumbersTen[i], false);
             }
@@ -265,9 +265,9 @@ namespace TellaDor.HUD
             //Hundred position
             for (int i = 0; i < numbers.NumbersHundred.Length; i++)
             {
-                int.TryParse(value.Substring(1, 1), out index);
+                int.TryParse(digits.Substring(1, 1), out digit);
                 if (amount >= 100 || multiplier >= 100)
-                    SetActive(numbers.NumbersHundred[i], index == i);
+                    SetActive(numbers.NumbersHundred[i], digit == i);
                 else
                     SetActive(numbers.NumbersHundred[i], false);
             }
@@ -275,9 +275,9 @@ namespace TellaDor.HUD
             //Unit of thousand position
             for (int i = 0; i < numbers.NumbersUnitThousand.Length; i++)
             {
-                int.TryParse(value.Substring(0, 1), out index);
+                int.TryParse(digits.Substring(0, 1), out digit);
                 if (amount >= 1000 || multiplier >= 1000)
-                    SetActive(numbers.NumbersUnitThousand[i], index == i);
+                    SetActive(numbers.NumbersUnitThousand[i], digit == i);
                 else
                     SetActive(numbers.NumbersUnitThousand[i], false);
             }

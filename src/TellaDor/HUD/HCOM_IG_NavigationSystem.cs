@@ -57,9 +57,9 @@ namespace TellaDor.HUD
             _targetSmartTrigger.NavigationSystemGoalTriggerEnter += stop;
         }
 
-        public void stop(SmartTrigger st)
+        public void stop(SmartTrigger trigger)
         {
-            if (st == _targetSmartTrigger)
+            if (trigger == _targetSmartTrigger)
             {
                 stop();
             }

@@ -158,8 +158,8 @@ namespace TellaDor.HUD
         {
             // InvariantCulture always gives a dot as the decimal separator. Example: 1.25 shows as
             // "1.3", or "1.2" under banker's-style rounding of the binary value.
-            string speedText = distance >= 0f ? distance.ToString("0.0", CultureInfo.InvariantCulture) : "-.-";
-            parkingSensorDescriptor.ParkingSensorText.text = string.Format("<mspace=0.3em>" + speedText + "</mspace>");
+            string distanceText = distance >= 0f ? distance.ToString("0.0", CultureInfo.InvariantCulture) : "-.-";
+            parkingSensorDescriptor.ParkingSensorText.text = string.Format("<mspace=0.3em>" + distanceText + "</mspace>");
         }
 
         private void OnParkingSensorActivate(bool activate) {

@@ -97,10 +97,9 @@ namespace TellaDor.HUD
         /// </summary>
         public void SetInclinometer(float grade)
         {
-            // Offroad == 1 means off road, so the negation passed on is true when on road; the
-            // local name holds the opposite meaning.
-            bool isOnRoad = _telemetryService.GetValue(TelemetryId.Offroad) == 1;
-            UpdateShowSlopePanel(grade, !isOnRoad);
+            // Offroad == 1 means off road, so the negation passed on is true when on road.
+            bool isOffRoad = _telemetryService.GetValue(TelemetryId.Offroad) == 1;
+            UpdateShowSlopePanel(grade, !isOffRoad);
         }
 
         void UpdateShowSlopePanel(float grade, bool isOnRoad)
@@ -132,9 +131,9 @@ namespace TellaDor.HUD
             return false;
         }
 
-        void SetSlopeText(int s_slope)
+        void SetSlopeText(int signedSlope)
         {
-            int slope = Mathf.Abs(s_slope);
+            int slope = Mathf.Abs(signedSlope);
             _slopeText.text = $"{slope}%";
         }
 
