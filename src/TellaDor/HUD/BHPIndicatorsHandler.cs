@@ -206,11 +206,10 @@ namespace TellaDor.HUD
         /// Same mapping as DrawFilledBar but takes a fixed number, used for the gauges that have no
         /// live bus value.
         /// </summary>
-        void DrawFilledBarFakeValues(float _value, FilledBar bar)
+        void DrawFilledBarFakeValues(float value, FilledBar bar)
         {
             if (_keyState != -1 && !_isInitialAnimation)
             {
-                float value = _value;
                 float minValue = bar.MinValue;
                 float maxValue = bar.MaxValue;
                 float scaledVlaueToMin0Max1 = (value - minValue) / (maxValue - minValue);

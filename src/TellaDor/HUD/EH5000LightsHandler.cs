@@ -70,8 +70,7 @@ namespace TellaDor.HUD
             SetActive(_descLights.RightBlinker, GetValue(DataBusKey.RightBlinkerLights, state));
             if (_descLights.Warning != null)
             {
-                bool warningLight = GetValue(DataBusKey.WarningLights, state);
-                SetActive(_descLights.Warning, warningLight);
+                SetActive(_descLights.Warning, GetValue(DataBusKey.WarningLights, state));
             }
         }
 

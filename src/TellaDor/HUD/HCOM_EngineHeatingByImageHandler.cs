@@ -48,8 +48,7 @@ namespace TellaDor.HUD
             // state.
             if (IsEngineRunning && KeyState >= 0)
             {
-                float value = NeedleValueFor(DataBusKey.EngineTemperature);                
-                _engineHeatingByImageHandler.SetSetEngineHeatingValue(value);
+                _engineHeatingByImageHandler.SetSetEngineHeatingValue(NeedleValueFor(DataBusKey.EngineTemperature));
             }
         }
 
@@ -62,8 +61,7 @@ namespace TellaDor.HUD
             {
                 if (_descriptor.engineHeatingImages.totalImages.Length != 0)
                 {
-                    float value = NeedleValueFor(DataBusKey.EngineTemperature);
-                    _engineHeatingByImageHandler.SetSetEngineHeatingValue(value);
+                    _engineHeatingByImageHandler.SetSetEngineHeatingValue(NeedleValueFor(DataBusKey.EngineTemperature));
                 }
             }
             else if (KeyState == -1)

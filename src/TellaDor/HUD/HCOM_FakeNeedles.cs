@@ -145,8 +145,7 @@ namespace TellaDor.HUD
 
         private void SetBrakeNeedle(DataBusObject dataBusObject)
         {
-            float value = (float)dataBusObject.Value;
-            _fakeNeedles.SetBrakeNeedle(value, IsEngineRunning, _needleHandler);
+            _fakeNeedles.SetBrakeNeedle((float)dataBusObject.Value, IsEngineRunning, _needleHandler);
         }
 
         protected override void UnsubscribeToBus()
@@ -224,10 +223,9 @@ namespace TellaDor.HUD
         {
             if (_telemetryService.TryGetValue(TelemetryId.BrakePedal, out float brakePedal))
             {
-                float currentBrakePedal = brakePedal;
-                if(_brakePedal != currentBrakePedal)
+                if(_brakePedal != brakePedal)
                 {
-                    _brakePedal = currentBrakePedal;
+                    _brakePedal = brakePedal;
                     _fakeNeedles.SetBrakeNeedle(brakePedal, IsEngineRunning, _needleHandler);
                 }
             }

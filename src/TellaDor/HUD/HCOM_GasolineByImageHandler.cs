@@ -46,8 +46,7 @@ namespace TellaDor.HUD
             // off state.
             if (IsEngineRunning && KeyState >= 0)
             {
-                float value = NeedleValueFor(DataBusKey.FillRate);                
-                _gasolineByImageHandler.SetGasolineQuantity(value);
+                _gasolineByImageHandler.SetGasolineQuantity(NeedleValueFor(DataBusKey.FillRate));
             }            
         }
 
@@ -58,8 +57,7 @@ namespace TellaDor.HUD
             KeyState = (int)dataBusObject.Value;            
             if (KeyState >= 0)
             {
-                float value = NeedleValueFor(DataBusKey.FillRate);
-                _gasolineByImageHandler.SetGasolineQuantity(value);
+                _gasolineByImageHandler.SetGasolineQuantity(NeedleValueFor(DataBusKey.FillRate));
             }
             else if (KeyState == -1)
             {
