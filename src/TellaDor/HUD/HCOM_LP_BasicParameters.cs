@@ -218,28 +218,28 @@ namespace TellaDor.HUD
         {
             if (_isEngineRunning || _isIgnitionKey || (_keyState == 0 && !_isEngineRunning))
             {
-                var unitValue = Math.Abs((int) kilometer) % 10;
-                var tenValue = Math.Abs((int) kilometer) / 10;
-                var hundredValue = Math.Abs(tenValue) % 10;
-                tenValue = Math.Abs(tenValue) / 10;
-                var thousandValue = Math.Abs(tenValue) % 10;
+                var unitsDigit = Math.Abs((int) kilometer) % 10;
+                var higherPart = Math.Abs((int) kilometer) / 10;
+                var tensDigit = Math.Abs(higherPart) % 10;
+                higherPart = Math.Abs(higherPart) / 10;
+                var hundredsDigit = Math.Abs(higherPart) % 10;
 
                 // The unit label is lit only for values above 0, so a speed of 0 shows digits but
                 // no unit.
                 if (ledKilometer.KilometerUnit != null) SetActive(ledKilometer.KilometerUnit, kilometer > 0);
                 for (var index = 0; index < ledKilometer.NumbersHundred.Length; index++)
                 {
-                    SetActive(ledKilometer.NumbersHundred[index], index == thousandValue);
+                    SetActive(ledKilometer.NumbersHundred[index], index == hundredsDigit);
                 }
 
                 for (var index = 0; index < ledKilometer.NumbersTen.Length; index++)
                 {
-                    SetActive(ledKilometer.NumbersTen[index], index == hundredValue);
+                    SetActive(ledKilometer.NumbersTen[index], index == tensDigit);
                 }
 
                 for (var index = 0; index < ledKilometer.NumbersUnit.Length; index++)
                 {
-                    SetActive(ledKilometer.NumbersUnit[index], index == unitValue);
+                    SetActive(ledKilometer.NumbersUnit[index], index == unitsDigit);
                 }
             }
             else
