@@ -256,7 +256,7 @@ namespace TellaDor.HUD
         {
             if (dataBusObject.Value is VehicleDynamics.Breakdown.Breakdown)
             {
-                bool _state = ((VehicleDynamics.Breakdown.Breakdown)dataBusObject.Value).IsBrokenDown;
+                bool isBrokenDown = ((VehicleDynamics.Breakdown.Breakdown)dataBusObject.Value).IsBrokenDown;
             }
         }
     }

@@ -62,10 +62,10 @@ namespace TellaDor.HUD {
         /// ignored.
         /// </summary>
         protected override void ApplyOnPanel(TelemetryId id, float value) {
-            var data = (bool)ParseDataToT(value, typeof(bool));
+            var isOn = (bool)ParseDataToT(value, typeof(bool));
             if (!sprites.ContainsKey(id)) return;
             foreach (var image in sprites[id]) {
-                SetActive(image, data);
+                SetActive(image, isOn);
             }
         }
 

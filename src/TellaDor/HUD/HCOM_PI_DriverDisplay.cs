@@ -118,14 +118,14 @@ namespace TellaDor.HUD
         /// The parameter hides the field of the same name, so this method never updates the cached
         /// autonomy.
         /// </summary>
-        private void OnAutonomy(float _autonomy)
+        private void OnAutonomy(float autonomy)
         {
             if (ObjectUtil.IsNull(_descriptor.AutonomyText)) return;
             // Autonomy is shown only once the mean speed flag is set; otherwise the text is always
             // blanked.
             if (_sufficientMeanSpeed)
             {   
-                if (_autonomy > VISUAL_LIMIT_AUTONOMY)
+                if (autonomy > VISUAL_LIMIT_AUTONOMY)
                 {
                     if (IsEngineRunning || IsInitialAnimation || (KeyState == 0 && !IsEngineRunning))
                         _driverDisplay.SetEmptyAutonomyText(_descriptor.AutonomyText);
@@ -133,7 +133,7 @@ namespace TellaDor.HUD
                         _driverDisplay.ShutOffDisplay(_descriptor.AutonomyText);
                 }
                 else
-                    SetTextValue(_descriptor.AutonomyText, _autonomy);
+                    SetTextValue(_descriptor.AutonomyText, autonomy);
             }
             else
             {
@@ -171,8 +171,8 @@ namespace TellaDor.HUD
         {
             while (IsEngineRunning || IsInitialAnimation)
             {
-                float _fuelConsumption = this.GetValue<float>(TelemetryId.FuelConsumption, DEFAULT_ZERO);
-                _driverDisplay.SetFuelTextValue(_descriptor.CurrentFuelConsumptionText, _fuelConsumption);
+                float fuelConsumption = this.GetValue<float>(TelemetryId.FuelConsumption, DEFAULT_ZERO);
+                _driverDisplay.SetFuelTextValue(_descriptor.CurrentFuelConsumptionText, fuelConsumption);
                 yield return CoroutineUtils.WaitForSeconds(seconds);
             }
         }
@@ -214,8 +214,8 @@ namespace TellaDor.HUD
             {
                 if (this.GetValue<float>(TelemetryId.AverageFuelConsumption, DEFAULT_ZERO) > 0)
                 {
-                    float _averageFuelConsumption = this.GetValue<float>(TelemetryId.AverageFuelConsumption, DEFAULT_ZERO);
-                    _driverDisplay.SetFuelTextValue(_descriptor.AverageFuelConsumptionText, _averageFuelConsumption);
+                    float averageFuelConsumption = this.GetValue<float>(TelemetryId.AverageFuelConsumption, DEFAULT_ZERO);
+                    _driverDisplay.SetFuelTextValue(_descriptor.AverageFuelConsumptionText, averageFuelConsumption);
                 }
                 else
                     _driverDisplay.SetNoCheckFuelText(_descriptor.AverageFuelConsumptionText);

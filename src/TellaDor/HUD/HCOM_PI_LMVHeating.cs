@@ -56,10 +56,10 @@ namespace TellaDor.HUD {
         }
 
         protected override void ApplyOnPanel(TelemetryId id, float value) {
-            var data = (bool)ParseDataToT(value, typeof(bool));
+            var isOn = (bool)ParseDataToT(value, typeof(bool));
             if (!sprites.ContainsKey(id)) return;
             foreach (var image in sprites[id]) {
-                SetActive(image, data);
+                SetActive(image, isOn);
             }
         }
 
