@@ -84,13 +84,13 @@ namespace TellaDor.HUD
         {
             if (_descriptor.heatingSlider != null)
             {
-                if (_telemetryService.TryGetValue(TelemetryId.EngineTemperature, out float heatingSliderValue))
+                if (_telemetryService.TryGetValue(TelemetryId.EngineTemperature, out float engineTemperature))
                 {
                     //check heating slider value
-                    if (_engineTemperature != heatingSliderValue)
+                    if (_engineTemperature != engineTemperature)
                     {
-                        _engineTemperature = heatingSliderValue;
-                        OnEngineTemperature(heatingSliderValue);
+                        _engineTemperature = engineTemperature;
+                        OnEngineTemperature(engineTemperature);
                     }
                 }
             }

@@ -216,7 +216,7 @@ namespace TellaDor.HUD
         {
             TogglePanel = toggle;
             CanvasGroupPanelContainer = canvasGroup;
-            TogglePanel.onValueChanged.AddListener(a => { ToggleValueChanged(TogglePanel); });
+            TogglePanel.onValueChanged.AddListener(isOn => { ToggleValueChanged(TogglePanel); });
         }
 
         private void ToggleValueChanged(Toggle togglePanel)

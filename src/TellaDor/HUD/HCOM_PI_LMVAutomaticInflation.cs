@@ -42,8 +42,8 @@ namespace TellaDor.HUD {
         /// Key position 0 with the engine off shows a two-second lamp test. Position -1 stops every
         /// blink and clears all lamps.
         /// </summary>
-        protected override void OnIgnitionKey(int _keyState) {
-            KeyState = _keyState;
+        protected override void OnIgnitionKey(int keyState) {
+            KeyState = keyState;
             if (KeyState == 0 && !IsEngineRunning) {
                 _automaticInflationHandler.LightsOnIgnition();
                 // Invoke finds the method by name, so renaming TurnOffLights silently stops the
@@ -140,10 +140,10 @@ namespace TellaDor.HUD {
         void CheckValues() {
             if (!IsEngineRunning) return;
 
-            if (_telemetryService.TryGetValue(TelemetryId.InflationOn, out float data)) {
-                if (onValue != data) {
-                    onValue = data;
-                    OnInflationOn(data);
+            if (_telemetryService.TryGetValue(TelemetryId.InflationOn, out float inflationOn)) {
+                if (onValue != inflationOn) {
+                    onValue = inflationOn;
+                    OnInflationOn(inflationOn);
                 }
             }
 
