@@ -45,8 +45,7 @@ namespace TellaDor.HUD
             {
                 if (_descriptor.engineHeatingImages.totalImages.Length != 0)
                 {
-                    float value = NeedleValueFor(TelemetryId.EngineTemperature);
-                    _engineHeatingByImageHandler.SetSetEngineHeatingValue(value);
+                    _engineHeatingByImageHandler.SetSetEngineHeatingValue(NeedleValueFor(TelemetryId.EngineTemperature));
                 }
             }
             else if (KeyState == -1)

@@ -42,8 +42,7 @@ namespace TellaDor.HUD
 			    case >= 0:
 			    {
 				    if (_descriptor.gasolineImages.totalImages.Length == 0) break;
-				    var rate = NeedleValueFor(Services.Telemetry.TelemetryId.FillRate);
-				    _gasolineByImageHandler.SetGasolineQuantity(rate);
+				    _gasolineByImageHandler.SetGasolineQuantity(NeedleValueFor(Services.Telemetry.TelemetryId.FillRate));
 				    break;
 			    }
 			    case -1:
