@@ -571,29 +571,29 @@ namespace TellaDor.HUD
             // and z is forced to 0.
             Vector3 pointToUseToPosInheritHeight = Vector3.one;
 
-            Vector3 bucketRotationPosition = telemetryDescriptor.MachineryExcavatorPanel.excavatorBackhoeView.BucketHighestPointReference.position;
-            RectTransform bucketHighestPointIndicatorRectTransform = telemetryDescriptor.MachineryExcavatorPanel.excavatorBackhoeView.BucketLowestPointIndicator.rectTransform;
+            Vector3 bucketHighestPointPosition = telemetryDescriptor.MachineryExcavatorPanel.excavatorBackhoeView.BucketHighestPointReference.position;
+            RectTransform bucketLowestPointIndicatorRectTransform = telemetryDescriptor.MachineryExcavatorPanel.excavatorBackhoeView.BucketLowestPointIndicator.rectTransform;
 
             // The lowest-point indicator keeps its own x and takes the y of
             // BucketLowestPointReference.
-            pointToUseToPosInheritHeight.x = bucketHighestPointIndicatorRectTransform.position.x;
+            pointToUseToPosInheritHeight.x = bucketLowestPointIndicatorRectTransform.position.x;
             pointToUseToPosInheritHeight.y = telemetryDescriptor.MachineryExcavatorPanel.excavatorBackhoeView.BucketLowestPointReference.position.y;
             pointToUseToPosInheritHeight.z = 0;
-            bucketHighestPointIndicatorRectTransform.position = pointToUseToPosInheritHeight;
+            bucketLowestPointIndicatorRectTransform.position = pointToUseToPosInheritHeight;
 
             RectTransform uiIndicatorHeightTransform = telemetryDescriptor.MachineryExcavatorPanel.excavatorBackhoeView.BucketHighestPointIndicator.rectTransform;
 
             // The highest-point indicator keeps its own x and takes the y of
             // BucketHighestPointReference, which was captured before any indicator moved.
             pointToUseToPosInheritHeight.x = uiIndicatorHeightTransform.position.x;
-            pointToUseToPosInheritHeight.y = bucketRotationPosition.y;
+            pointToUseToPosInheritHeight.y = bucketHighestPointPosition.y;
             uiIndicatorHeightTransform.position = pointToUseToPosInheritHeight;
 
             RectTransform uiIndicatorLengthTransform = telemetryDescriptor.MachineryExcavatorPanel.excavatorBackhoeView.LengthIndicator.rectTransform;
 
             // The length indicator keeps its own y and takes the x of the highest-point reference,
             // so it tracks horizontal reach.
-            pointToUseToPosInheritHeight.x = bucketRotationPosition.x;
+            pointToUseToPosInheritHeight.x = bucketHighestPointPosition.x;
             pointToUseToPosInheritHeight.y = uiIndicatorLengthTransform.position.y;
             uiIndicatorLengthTransform.position = pointToUseToPosInheritHeight;
 
@@ -612,7 +612,7 @@ namespace TellaDor.HUD
 
             // The lowest-point readout deliberately uses the same UI-to-centimetre calibration as
             // the highest point, because both indicators move along the same vertical scale.
-            float bucketLowestValue = MathUtils.Scale(bucketHighestPointIndicatorRectTransform.anchoredPosition.y,
+            float bucketLowestValue = MathUtils.Scale(bucketLowestPointIndicatorRectTransform.anchoredPosition.y,
                 telemetryDescriptor.MachineryExcavatorPanel.excavatorBackhoeView.BucketHighestPointMinValue, telemetryDescriptor.MachineryExcavatorPanel.excavatorBackhoeView.BucketHighestPointMaxValue,
                 telemetryDescriptor.MachineryExcavatorPanel.excavatorBackhoeView.BucketLowestHeightInSpecifications, telemetryDescriptor.MachineryExcavatorPanel.excavatorBackhoeView.BucketHighestHeightInSpecifications);
 
