@@ -115,9 +115,9 @@ namespace TellaDor.HUD {
             }
             // Zeroing the stored locks when the switch goes off makes any lock still reading 1
             // differ on the next frame, so it is re-evaluated once the switch is back on.
-            if (_telemetryService.TryGetValue(TelemetryId.DashboardSwitch, out float data)) {
-                if (data != _keyActiveValue) {
-                    _keyActiveValue = data;
+            if (_telemetryService.TryGetValue(TelemetryId.DashboardSwitch, out float dashboardSwitch)) {
+                if (dashboardSwitch != _keyActiveValue) {
+                    _keyActiveValue = dashboardSwitch;
                     ApplyOnPanel(TelemetryId.DashboardSwitch, _keyActiveValue);
                     if (_keyActiveValue == 0) {
                         _diffLockForward = 0;

@@ -66,36 +66,36 @@ namespace TellaDor.HUD {
         private void CheckValues() {
             // The toggle gets the raw state; only the lamp is gated by the switch.
             if (_telemetryService.TryGetValue(TelemetryId.MirrorHeating, out float mirrorHeating)) {
-                bool data = mirrorHeating == 1;
+                bool isOn = mirrorHeating == 1;
                 // The stored value is the gated result. With the switch off a raw 1 keeps
                 // differing from the stored 0, so the toggle and lamp are re-applied every frame.
                 if (_mirrorHeatingValue != mirrorHeating) {
                     _mirrorHeatingValue = mirrorHeating == 1 && _keyActiveValue ? 1 : 0;
-                    SetTelemetryParam(_descriptor.mirrorHeatingToogle, data);
+                    SetTelemetryParam(_descriptor.mirrorHeatingToogle, isOn);
                     ApplyOnPanel(TelemetryId.MirrorHeating, _mirrorHeatingValue);
                 }
             }
             if (_telemetryService.TryGetValue(TelemetryId.WindshieldHeating, out float windshieldHeating)) {
-                bool data = windshieldHeating == 1;
+                bool isOn = windshieldHeating == 1;
                 if (_windshieldHeatingValue != windshieldHeating) {
                     _windshieldHeatingValue = windshieldHeating == 1 && _keyActiveValue ? 1 : 0;
-                    SetTelemetryParam(_descriptor.windshieldHeatingToogle, data);
+                    SetTelemetryParam(_descriptor.windshieldHeatingToogle, isOn);
                     ApplyOnPanel(TelemetryId.WindshieldHeating, _windshieldHeatingValue);
                 }
             }
             if (_telemetryService.TryGetValue(TelemetryId.AuxHeating, out float auxHeating)) {
-                bool data = auxHeating == 1;
+                bool isOn = auxHeating == 1;
                 if (_auxHeatingValue != auxHeating) {
                     _auxHeatingValue = auxHeating == 1 && _keyActiveValue ? 1 : 0;
-                    SetTelemetryParam(_descriptor.auxHeatingToogle, data);
+                    SetTelemetryParam(_descriptor.auxHeatingToogle, isOn);
                     ApplyOnPanel(TelemetryId.AuxHeating, _auxHeatingValue);
                 }
             }
             // Checked last, so heater lamps in the same frame use the previous switch state.
             if (_telemetryService.TryGetValue(TelemetryId.DashboardSwitch, out float dashboardSwitch)) {
-                bool data = dashboardSwitch == 1;
-                if (_keyActiveValue != data) {
-                    _keyActiveValue = data;
+                bool isSwitchOn = dashboardSwitch == 1;
+                if (_keyActiveValue != isSwitchOn) {
+                    _keyActiveValue = isSwitchOn;
                     ApplyOnPanel(TelemetryId.DashboardSwitch, dashboardSwitch);
                     // Zeroing lets heaters still reading 1 be re-applied once the switch comes
                     // back on.
@@ -108,8 +108,8 @@ namespace TellaDor.HUD {
             }
         }
 
-        private void SetTelemetryParam(Toggle toggle, bool data) {
-            toggle.isOn = data;
+        private void SetTelemetryParam(Toggle toggle, bool isOn) {
+            toggle.isOn = isOn;
         }
     }
 }

@@ -99,11 +99,11 @@ namespace TellaDor.HUD
                 _telemetryService.TryGetValue(TelemetryId.PositionLights, out var positionLights))
             {
                 // Only an exact 1 counts as on. For example, 0.5 or 2 reads as off.
-                var value = positionLights == 1f;
+                var isOn = positionLights == 1f;
 
-                if (_positionLightsValue != value)
+                if (_positionLightsValue != isOn)
                 {
-                    _positionLightsValue = value;
+                    _positionLightsValue = isOn;
                     ApplyOnPanel(TelemetryId.PositionLights);
                 }
             }
@@ -111,11 +111,11 @@ namespace TellaDor.HUD
             if (_descriptor.BeamLights != null &&
                 _telemetryService.TryGetValue(TelemetryId.DipLights, out var dipLights))
             {
-                var value = dipLights == 1f;
+                var isOn = dipLights == 1f;
 
-                if (_dipLightsValue != value)
+                if (_dipLightsValue != isOn)
                 {
-                    _dipLightsValue = value;
+                    _dipLightsValue = isOn;
                     ApplyOnPanel(TelemetryId.DipLights);
                 }
             }
@@ -123,11 +123,11 @@ namespace TellaDor.HUD
             if (_descriptor.FullBeamLights != null &&
                 _telemetryService.TryGetValue(TelemetryId.HighBeam, out var highBeamLights))
             {
-                var value = highBeamLights == 1f;
+                var isOn = highBeamLights == 1f;
 
-                if (_highBeamLightsValue != value)
+                if (_highBeamLightsValue != isOn)
                 {
-                    _highBeamLightsValue = value;
+                    _highBeamLightsValue = isOn;
                     ApplyOnPanel(TelemetryId.HighBeam);
                 }
             }
@@ -150,11 +150,11 @@ namespace TellaDor.HUD
             if (_descriptor.FrontFogLights != null &&
                 _telemetryService.TryGetValue(TelemetryId.FrontFogLights, out var frontFogLights))
             {
-                var value = frontFogLights == 1f;
+                var isOn = frontFogLights == 1f;
 
-                if (_frontFogLightsValue != value)
+                if (_frontFogLightsValue != isOn)
                 {
-                    _frontFogLightsValue = value;
+                    _frontFogLightsValue = isOn;
                     ApplyOnPanel(TelemetryId.FrontFogLights);
                 }
             }
@@ -162,11 +162,11 @@ namespace TellaDor.HUD
             if (_descriptor.RearFogLights != null &&
                 _telemetryService.TryGetValue(TelemetryId.RearFogLights, out var rearFogLights))
             {
-                var value = rearFogLights == 1f;
+                var isOn = rearFogLights == 1f;
 
-                if (_rearFogLightsValue != value)
+                if (_rearFogLightsValue != isOn)
                 {
-                    _rearFogLightsValue = value;
+                    _rearFogLightsValue = isOn;
                     ApplyOnPanel(TelemetryId.RearFogLights);
                 }
             }
@@ -174,13 +174,13 @@ namespace TellaDor.HUD
             if (_descriptor.Warning != null &&
                 _telemetryService.TryGetValue(TelemetryId.WarningLights, out var warningLights))
             {
-                var value = warningLights == 1f;
+                var isOn = warningLights == 1f;
 
-                if (_warningLightsValue != value)
+                if (_warningLightsValue != isOn)
                 {
                     // The cache is written before OnWarningLights runs, because that method reads
                     // _warningLightsValue rather than its value argument.
-                    _warningLightsValue = value;
+                    _warningLightsValue = isOn;
                     OnWarningLights(TelemetryId.WarningLights, warningLights);
                 }
             }

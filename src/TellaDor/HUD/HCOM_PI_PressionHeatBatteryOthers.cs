@@ -109,13 +109,13 @@ namespace TellaDor.HUD
 
         private void CheckMotorOilTemperature()
         {
-            float data;
-            if (_telemetryService.TryGetValue(TelemetryId.MotorOilTem, out data))
+            float oilTemperature;
+            if (_telemetryService.TryGetValue(TelemetryId.MotorOilTem, out oilTemperature))
             {
                 // The needle moves only when the telemetry value changes from the last one read.
-                if (data != _motorOilTem)
+                if (oilTemperature != _motorOilTem)
                 {
-                    _motorOilTem = data;
+                    _motorOilTem = oilTemperature;
                     OnMotorOilTem();
                 }
             }
@@ -135,12 +135,12 @@ namespace TellaDor.HUD
        
         private void CheckMotorOilPressure()
         {
-            float data;
-            if (_telemetryService.TryGetValue(TelemetryId.MotorOilPressure, out data))
+            float oilPressure;
+            if (_telemetryService.TryGetValue(TelemetryId.MotorOilPressure, out oilPressure))
             {
-                if (data != _motorOilPressure)
+                if (oilPressure != _motorOilPressure)
                 {
-                    _motorOilPressure = data;
+                    _motorOilPressure = oilPressure;
                     OnMotorOilPressure();
                 }
             }

@@ -80,9 +80,9 @@ namespace TellaDor.HUD {
                 }
             }
             // Read last, so gating in the same frame uses the previous switch state.
-            if (_telemetryService.TryGetValue(TelemetryId.DashboardSwitch, out float data)) {
-                if (data != _keyActiveValue) {
-                    _keyActiveValue = data;
+            if (_telemetryService.TryGetValue(TelemetryId.DashboardSwitch, out float dashboardSwitch)) {
+                if (dashboardSwitch != _keyActiveValue) {
+                    _keyActiveValue = dashboardSwitch;
                     ApplyOnPanel(TelemetryId.DashboardSwitch, _keyActiveValue);
                     if (_keyActiveValue == 0) {
                         _tortoiseMod = 0;

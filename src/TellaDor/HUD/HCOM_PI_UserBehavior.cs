@@ -38,11 +38,11 @@ namespace TellaDor.HUD
             if (Available == false) return;
 
             // Check exercise parameters
-            var values = string.Empty;
+            var level = string.Empty;
             if (_contextService.OriginalExerciseParameteres.TryGetValue(ExerciseParameters.BREATHALYZER_LEVEL,
-                out values))
+                out level))
             {
-                switch (values)
+                switch (level)
                 {
                     case "NONE":
                         ((Toggle)userBehaviorDescriptor.NoneBreathalyzerSelectable).isOn = true;
@@ -59,9 +59,9 @@ namespace TellaDor.HUD
                 }
             }
             if (_contextService.OriginalExerciseParameteres.TryGetValue(ExerciseParameters.TIREDNESS_LEVEL,
-                out values))
+                out level))
             {
-                switch (values)
+                switch (level)
                 {
                     case "NONE":
                         ((Toggle)userBehaviorDescriptor.NoneTirednessSelectable).isOn = true;
