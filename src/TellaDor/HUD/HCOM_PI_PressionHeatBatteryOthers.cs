@@ -128,8 +128,7 @@ namespace TellaDor.HUD
             // Needles are not moved with the engine off or the key below zero.
             if (IsEngineRunning && !(KeyState < 0))
             {
-                float needleValueFor = NeedleValueFor(TelemetryId.MotorOilTem);
-                _pressionHeatBatteryOthersHandler.SetHeatNeedle(needleValueFor);
+                _pressionHeatBatteryOthersHandler.SetHeatNeedle(NeedleValueFor(TelemetryId.MotorOilTem));
             }
         }
        
@@ -152,8 +151,7 @@ namespace TellaDor.HUD
 
             if (IsEngineRunning && !(KeyState < 0))
             {
-                float needleValueFor = NeedleValueFor(TelemetryId.MotorOilPressure);
-                _pressionHeatBatteryOthersHandler.SetBarNeedle(needleValueFor);
+                _pressionHeatBatteryOthersHandler.SetBarNeedle(NeedleValueFor(TelemetryId.MotorOilPressure));
             }
         }
     }
