@@ -102,7 +102,7 @@ namespace TellaDor.HUD
                 {
                     // Started by name so StopCoroutine by name can cancel it; the test lasts 2
                     // seconds.
-                    StartCoroutine(nameof(InitialAnimation), 2f);
+                    StartCoroutine(nameof(InitialAnimation), InitialAnimationSeconds);
                 }
             }
             else

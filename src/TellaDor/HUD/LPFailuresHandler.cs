@@ -88,7 +88,7 @@ namespace TellaDor.HUD
                 _keyState = (int)dataBusObject.Value;
                 if (!_keyState.Equals(-1))
                 {
-                    StartCoroutine(nameof(InitialAnimation), 2f);
+                    StartCoroutine(nameof(InitialAnimation), InitialAnimationSeconds);
                 }
             }
             else if(!_keyState.Equals(-1))

@@ -77,7 +77,7 @@ namespace TellaDor.HUD
 
                 if (!_keyState.Equals(-1))
                 {
-                    StartCoroutine(nameof(InitialAnimation), 2f);
+                    StartCoroutine(nameof(InitialAnimation), InitialAnimationSeconds);
                 }
             }
             else if (!_keyState.Equals(-1))
@@ -158,7 +158,7 @@ namespace TellaDor.HUD
 
                 if (!_keyState.Equals(-1))
                 {
-                    StartCoroutine(nameof(InitialAnimation), 2f);
+                    StartCoroutine(nameof(InitialAnimation), InitialAnimationSeconds);
                 }
             }
             else if (!_keyState.Equals(-1))

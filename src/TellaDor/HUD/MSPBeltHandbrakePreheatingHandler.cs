@@ -130,7 +130,7 @@ namespace TellaDor.HUD
 
                 if (!_keyState.Equals(-1))
                 {
-                    StartCoroutine(nameof(InitialAnimation), 2f);
+                    StartCoroutine(nameof(InitialAnimation), InitialAnimationSeconds);
                 }
             }
             else if (!_keyState.Equals(-1))
