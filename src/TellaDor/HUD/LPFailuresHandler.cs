@@ -222,22 +222,22 @@ namespace TellaDor.HUD
             {
                 // Engine failure, overheating and brake failure are the only breakdown ids with
                 // their own lamp. Any breakdown event still rechecks the caution lamp.
-                bool enable = ((Breakdown)dataBusObject.Value).IsBrokenDown;
+                bool isBrokenDown = ((Breakdown)dataBusObject.Value).IsBrokenDown;
 
                 if (((Breakdown)dataBusObject.Value).Id == Id.EngineFailure)
                 {
-                    _isEngineFailure = enable;
-                    SetActive(_descFailures.EngineFailure, enable);
+                    _isEngineFailure = isBrokenDown;
+                    SetActive(_descFailures.EngineFailure, isBrokenDown);
                 }
                 else if (((Breakdown)dataBusObject.Value).Id == Id.Overheating)
                 {
-                    _isWaterOverheating = enable;
-                    SetActive(_descFailures.WaterOverheating, enable);
+                    _isWaterOverheating = isBrokenDown;
+                    SetActive(_descFailures.WaterOverheating, isBrokenDown);
                 }
                 else if (((Breakdown)dataBusObject.Value).Id == Id.BrakeFailure)
                 {
-                    _isBrakeOilPressureWarning = enable;
-                    SetActive(_descFailures.BrakeOilPressureWarning, enable);
+                    _isBrakeOilPressureWarning = isBrokenDown;
+                    SetActive(_descFailures.BrakeOilPressureWarning, isBrokenDown);
                 }
 
                 // As in ApplyOnPanel, a blink coroutine starts only if none is already running.

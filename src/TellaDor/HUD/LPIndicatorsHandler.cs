@@ -112,13 +112,13 @@ namespace TellaDor.HUD
         {
             if (dataBusObject.Value is VehicleDynamics.Breakdown.Breakdown)
             {
-                bool enable = ((VehicleDynamics.Breakdown.Breakdown)dataBusObject.Value).IsBrokenDown;
+                bool isBrokenDown = ((VehicleDynamics.Breakdown.Breakdown)dataBusObject.Value).IsBrokenDown;
                 if (((VehicleDynamics.Breakdown.Breakdown)dataBusObject.Value).Id == VehicleDynamics.Breakdown.Id.Overheating)
                 {
                     // Only overheating changes the value, but the water bar is redrawn on every
                     // breakdown event.
-                    if (enable) fakeWaterTemperature = 150.0f;
-                    if (!enable) fakeWaterTemperature = 75.0f;
+                    if (isBrokenDown) fakeWaterTemperature = 150.0f;
+                    if (!isBrokenDown) fakeWaterTemperature = 75.0f;
                 }
                 DrawWaterTemperatureBarFakeValues(fakeWaterTemperature);
             }
