@@ -880,13 +880,13 @@ namespace TellaDor.HUD
             minHeight = 0;
             maxheight = 0;
 
-            foreach (var var in telemetryDescriptor.MaqSimDumperPanel.DumperSpecifications)
+            foreach (var specification in telemetryDescriptor.MaqSimDumperPanel.DumperSpecifications)
             {
                 // The indexer throws if VEHICLE_TYPE is missing from OriginalExerciseParameteres.
-                if (_contextService.OriginalExerciseParameteres["VEHICLE_TYPE"] == var.userVehicleId)
+                if (_contextService.OriginalExerciseParameteres["VEHICLE_TYPE"] == specification.userVehicleId)
                 {
-                    minHeight = var.BucketHeightMinValue;
-                    maxheight = var.BucketHeightMaxValue;
+                    minHeight = specification.BucketHeightMinValue;
+                    maxheight = specification.BucketHeightMaxValue;
                     return;
                 }
             }

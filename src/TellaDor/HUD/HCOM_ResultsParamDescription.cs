@@ -77,12 +77,12 @@ namespace TellaDor.HUD
 
             // Find returns null when the key is absent, so reading value throws unless both result
             // keys are in the database.
-            var _securityError = _configuration.ResultsParametersDB.Parameters.Find(x => x.key.Equals("RESULTS_SECURITY_ERROR")).value;
-            var _efficiencyError = _configuration.ResultsParametersDB.Parameters.Find(x => x.key.Equals("RESULTS_EFFICIENCY_ERROR")).value;
+            var securityErrors = _configuration.ResultsParametersDB.Parameters.Find(x => x.key.Equals("RESULTS_SECURITY_ERROR")).value;
+            var efficiencyErrors = _configuration.ResultsParametersDB.Parameters.Find(x => x.key.Equals("RESULTS_EFFICIENCY_ERROR")).value;
 
             // A null count is shown as "x0", so the label always carries the multiplier prefix.
-            resultsParamDescription.SecurityErrorText.text = "x" + (ObjectUtil.IsNull(_securityError) ? "0" : _securityError);
-            resultsParamDescription.EfficiencyErrorText.text = "x" + (ObjectUtil.IsNull(_efficiencyError) ? "0" : _efficiencyError);
+            resultsParamDescription.SecurityErrorText.text = "x" + (ObjectUtil.IsNull(securityErrors) ? "0" : securityErrors);
+            resultsParamDescription.EfficiencyErrorText.text = "x" + (ObjectUtil.IsNull(efficiencyErrors) ? "0" : efficiencyErrors);
         }
 
         /// <summary>

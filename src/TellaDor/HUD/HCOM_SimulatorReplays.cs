@@ -159,14 +159,14 @@ namespace TellaDor.HUD
                 {
                     var replayInfo = _currentReplaysInfo[i];
 
-                    List<HFsmPIReplays> _ftr = availableReplays.Where(hfsm => hfsm._SessionInfo.SessionId == replayInfo.SessionId).ToList();
+                    List<HFsmPIReplays> matchingRows = availableReplays.Where(hfsm => hfsm._SessionInfo.SessionId == replayInfo.SessionId).ToList();
 
                     replayInfo.RowIndex = i;
 
-                    if (_ftr.Count == 0)
+                    if (matchingRows.Count == 0)
                         AddReplayInfoInFirstPosition(replayInfo);
                     else
-                        _ftr.First().RefreshData(replayInfo);
+                        matchingRows.First().RefreshData(replayInfo);
                 }
             }
         }  

@@ -137,21 +137,21 @@ namespace TellaDor.HUD
         /// </summary>
         private void HandleOnSimulationSessionReceived(SimulatorNetSession lastSession, Dictionary<string, SimulatorNetSession> allSessions)
         {
-            List<SimulatorNetSession> list = allSessions.Values.ToList();
+            List<SimulatorNetSession> sessions = allSessions.Values.ToList();
 
             if (devicesConnected.Count == 0)
             {
-                for (int i = 0; i < list.Count; i++)
+                for (int i = 0; i < sessions.Count; i++)
                 {
-                    list[i].RowIndex = i;
-                    AddSimulatorSession(list[i]);
+                    sessions[i].RowIndex = i;
+                    AddSimulatorSession(sessions[i]);
                 }
             }
             else
             {
-                for (int i = 0; i < list.Count; i++)
+                for (int i = 0; i < sessions.Count; i++)
                 {
-                    var session = list[i];
+                    var session = sessions[i];
                     var device = devicesConnected.FirstOrDefault(hfsm => hfsm.SimulatorNetSession.Address == session.Address);
 
                     session.RowIndex = i;

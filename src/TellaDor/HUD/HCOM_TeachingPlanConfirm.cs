@@ -71,9 +71,9 @@ namespace TellaDor.HUD
             if (!_trainingManagerGlobalService.GetOptions().ShowGoalsAtStart || _trainingManagerGlobalService.GetObjectives().Count == 0) 
                 return;
             
-            var param = ConvertToParameter(_trainingManagerGlobalService.GetObjectives().ToArray());
+            var goalParams = ConvertToParameter(_trainingManagerGlobalService.GetObjectives().ToArray());
             GameObject infoButtonPrefab = Resources.Load<GameObject>("XMLParamsInfoButton");
-            foreach (var t in param)
+            foreach (var goal in goalParams)
             {
                 GameObject infoButton = HUDTools.AddChild(_teachingPlanDescriptor.gridGoals.gameObject, infoButtonPrefab);
                 HDES_InfoParam buttonComponent = infoButton.GetComponent<HDES_InfoParam>();
@@ -81,9 +81,9 @@ namespace TellaDor.HUD
                 {
                     // The goal alias is used as a localization key; its value is the repetition
                     // count as text, for example 3 becomes "3".
-                    buttonComponent.m_Title.text = Localization.Get(t.key);
-                    if (ObjectUtil.IsNotNull(t.value))
-                        buttonComponent.SetParamValue(t.value);
+                    buttonComponent.m_Title.text = Localization.Get(goal.key);
+                    if (ObjectUtil.IsNotNull(goal.value))
+                        buttonComponent.SetParamValue(goal.value);
                 }
             }
         }

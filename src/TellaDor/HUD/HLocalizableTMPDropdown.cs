@@ -44,8 +44,8 @@ namespace TellaDor.HUD
 
             // Each option's text is replaced by its translation, so running this twice would look
             // up the already translated text as a key.
-            foreach (var elem in thisDropdown.options)
-                elem.text = inAllCaps ? _localizationService.Get(elem.text).ToUpper() : _localizationService.Get(elem.text);
+            foreach (var option in thisDropdown.options)
+                option.text = inAllCaps ? _localizationService.Get(option.text).ToUpper() : _localizationService.Get(option.text);
         }
 
         void OnDestroy()

@@ -56,18 +56,18 @@ namespace TellaDor.HUD
                 ShowScreenChildInstance(IGScreen);
             }
 
-            foreach (var kpvp in vehicleService.StaticInfo.HudData.Panels)
+            foreach (var hudPanel in vehicleService.StaticInfo.HudData.Panels)
             {
                 // Skips panels not meant for the in-game screen and panels that are placed by
                 // their own logic.
-                if (kpvp.Value.ShowInGameScreen == false || kpvp.Value.OverrideAutomaticSystem == true)
+                if (hudPanel.Value.ShowInGameScreen == false || hudPanel.Value.OverrideAutomaticSystem == true)
                     continue;
-                var iGPanelInstance = container.InstantiatePrefabResource(kpvp.Value.Panel.name);
+                var iGPanelInstance = container.InstantiatePrefabResource(hudPanel.Value.Panel.name);
                 // Assigning parent keeps the world position, so local position and scale are set
                 // afterwards from the HUD data.
                 iGPanelInstance.transform.parent = transform;
-                iGPanelInstance.transform.localPosition = kpvp.Value.LocalPosition;
-                iGPanelInstance.transform.localScale = kpvp.Value.LocalScale;
+                iGPanelInstance.transform.localPosition = hudPanel.Value.LocalPosition;
+                iGPanelInstance.transform.localScale = hudPanel.Value.LocalScale;
                 ShowScreenChildInstance(iGPanelInstance);
             }
         }

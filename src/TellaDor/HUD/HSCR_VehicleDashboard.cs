@@ -48,10 +48,10 @@ namespace TellaDor.HUD
 
         public override Transform GetRootPivot()
         {
-            Transform _rootPivot = transform;
-            if (IsVRScreen) _rootPivot = SpawnPivotVR().transform;
+            Transform rootPivot = transform;
+            if (IsVRScreen) rootPivot = SpawnPivotVR().transform;
 
-            return _rootPivot;
+            return rootPivot;
         }
 
         public override string GetMaterialBackgroundName()

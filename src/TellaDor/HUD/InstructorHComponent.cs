@@ -52,8 +52,8 @@ namespace TellaDor.HUD
         {
             openingState = !openingState;
 
-            foreach (GameObject go in ComponentDescriptor.CategoryComponent.CategoryOptions)
-                go.SetActive(openingState);
+            foreach (GameObject option in ComponentDescriptor.CategoryComponent.CategoryOptions)
+                option.SetActive(openingState);
 
             ComponentDescriptor.CategoryComponent.OpeningSprite.rectTransform.RotateAround(
                 ComponentDescriptor.CategoryComponent.OpeningSprite.rectTransform.position, 

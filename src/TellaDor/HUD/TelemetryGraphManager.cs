@@ -127,14 +127,14 @@ namespace TellaDor.HUD
         /// Graph channel ids equal the list index at insertion, so subclasses must add channels in
         /// the order their toggles expect.
         /// </summary>
-        protected void AddChannel(Color c, TelemetryId telemetryId, bool useSecondYaxis = false)
+        protected void AddChannel(Color color, TelemetryId telemetryId, bool useSecondYaxis = false)
         {
             if (channels == null)
                 channels = new List<TelemetryToGraph>();
 
             int id = channels.Count;
             channels.Add(new TelemetryToGraph(id, telemetryId));
-            graph.CreateChannel(id, c, useSecondYaxis);
+            graph.CreateChannel(id, color, useSecondYaxis);
 
         }
 
