@@ -59,8 +59,7 @@ namespace TellaDor.HUD
         /// </summary>
         public float KeepAngleInBounds(float angle)
         {
-            angle = Mathf.Repeat(angle + 180f, 360f) - 180f;
-            return angle;
+            return Mathf.Repeat(angle + 180f, 360f) - 180f;
         }
 
         public void SetRotation(Transform pivot, float angle)
