@@ -61,11 +61,11 @@ namespace TellaDor.HUD
             // explicitly turns it off.
             bool showIntensity = true;
             bool showTraffic = true; 
-            foreach (KeyValuePair<string, string> value in paramsScreenData.Params)
+            foreach (KeyValuePair<string, string> entry in paramsScreenData.Params)
             {
                 // Every key must exist in the parameter database; there is no null check on
                 // param.
-                var param = _paramDB.GetParamByID(value.Key);
+                var param = _paramDB.GetParamByID(entry.Key);
                 if (param.Category.Equals("PracticeCategory") || param.Category.Equals("AmbientPresetCategory") || param.Category.Equals("UserCategory"))
                 {
                     // Create Ambient and Scenario Params
@@ -73,51 +73,51 @@ namespace TellaDor.HUD
                     HDES_InfoParam buttonComponent = infoButton.GetComponent<HDES_InfoParam>();
                     if (buttonComponent != null)
                     {
-                        if (value.Key.Equals("SCENARIO"))
+                        if (entry.Key.Equals("SCENARIO"))
                         {
-                            var scenario = param.GetValue(value.Value);
+                            var scenario = param.GetValue(entry.Value);
                             // This relies on dictionary order: traffic intensity is hidden only if
                             // SCENARIO is visited before TRAFFIC_INTENSITY.
                             showTraffic = scenario == null || scenario.HasTraffic.Equals("1");
                         }
-                        if (value.Key.Equals("WEATHER_TYPE"))
+                        if (entry.Key.Equals("WEATHER_TYPE"))
                         {
-                            var wheather = param.GetValue(value.Value);
+                            var wheather = param.GetValue(entry.Value);
                             // The same ordering rule applies: WEATHER_TYPE must come before
                             // WEATHER_INTENSITY to hide it.
                             showIntensity = wheather == null || wheather.HasIntensity.Equals("1");
                         }
                             
                         // Se não tiver a opção de trafego a intensidade de trafego não aparece.
-                        if (value.Key.Equals("TRAFFIC_INTENSITY") && !showTraffic)
+                        if (entry.Key.Equals("TRAFFIC_INTENSITY") && !showTraffic)
                         {
                             // Hidden entries are still created and stay in the grid inactive, so
                             // the layout skips them.
                             infoButton.SetActive(false);
                         }
                         // Se o clima não tiver intensidade a opção de intensidade tambem não aparece.
-                        else if (value.Key.Equals("WEATHER_INTENSITY") && !showIntensity)
+                        else if (entry.Key.Equals("WEATHER_INTENSITY") && !showIntensity)
                         {
                             infoButton.SetActive(false);
                         }
-                        else if (value.Key.Equals("SNOW_THICKNESS") && !vehicleDb.GetByMenuKey(vehicle).HasSnowThickness())
+                        else if (entry.Key.Equals("SNOW_THICKNESS") && !vehicleDb.GetByMenuKey(vehicle).HasSnowThickness())
                         {
                             infoButton.SetActive(false);
                         }
-                        else if (value.Key.Equals("WIND_DIRECTION") && !vehicleDb.GetByMenuKey(vehicle).HasWindDirection())
+                        else if (entry.Key.Equals("WIND_DIRECTION") && !vehicleDb.GetByMenuKey(vehicle).HasWindDirection())
                         {
                             infoButton.SetActive(false);
                         }
-                        else if (value.Key.Equals("WIND_INTENSITY") && !vehicleDb.GetByMenuKey(vehicle).HasWindIntensity())
+                        else if (entry.Key.Equals("WIND_INTENSITY") && !vehicleDb.GetByMenuKey(vehicle).HasWindIntensity())
                         {
                             infoButton.SetActive(false);
                         }
-                        else if (value.Key.Equals("BREATHALYZER_LEVEL") && (!configuration.TryGetValue("Product_Has_BreathalyzerLevel", out bool hasBL) || !hasBL))
+                        else if (entry.Key.Equals("BREATHALYZER_LEVEL") && (!configuration.TryGetValue("Product_Has_BreathalyzerLevel", out bool hasBL) || !hasBL))
                         {
                             // Hidden when the product flag is missing or false.
                             infoButton.SetActive(false);
                         }
-                        else if (value.Key.Equals("TIREDNESS_LEVEL") && (!configuration.TryGetValue("Product_Has_TirednessLevel", out bool hasTL) || !hasTL))
+                        else if (entry.Key.Equals("TIREDNESS_LEVEL") && (!configuration.TryGetValue("Product_Has_TirednessLevel", out bool hasTL) || !hasTL))
                         {
                             infoButton.SetActive(false);
                         }
@@ -127,8 +127,8 @@ namespace TellaDor.HUD
                             // prefab's text.
                             buttonComponent.m_Title.text = localization.Get(param.Title);
                             // A value without a matching option is shown as "-".
-                            if(param.GetValue(value.Value) != null)
-                                buttonComponent.SetParamValue(localization.Get(param.GetValue(value.Value).ShowValueAs));
+                            if(param.GetValue(entry.Value) != null)
+                                buttonComponent.SetParamValue(localization.Get(param.GetValue(entry.Value).ShowValueAs));
                             else
                                 buttonComponent.SetParamValue("-");
                         }
@@ -141,7 +141,7 @@ namespace TellaDor.HUD
                     HDES_InfoParam buttonComponent = infoButton.GetComponent<HDES_InfoParam>();
                     if (buttonComponent != null)
                     {
-                        if (value.Key.Equals("CHARGE_TYPE"))
+                        if (entry.Key.Equals("CHARGE_TYPE"))
                         {
                             // This may hide CHARGE_TYPE, but the else chain below still runs and
                             // can set its text without reactivating it.
@@ -150,75 +150,75 @@ namespace TellaDor.HUD
                         }
 
                         // Se não tiver transmissão ficar invisivel
-                        if (value.Key.Equals("TRANSMISSION_TYPE") && vehicleDb.GetByMenuKey(vehicle).TransmissionTypeList().Count <= 0)
+                        if (entry.Key.Equals("TRANSMISSION_TYPE") && vehicleDb.GetByMenuKey(vehicle).TransmissionTypeList().Count <= 0)
                         {
                             infoButton.SetActive(false);
                         }
-                        else if (value.Key.Equals("POSITION_CHARGE") && !vehicleDb.GetByMenuKey(vehicle).LongitudinalLoadPosition())
+                        else if (entry.Key.Equals("POSITION_CHARGE") && !vehicleDb.GetByMenuKey(vehicle).LongitudinalLoadPosition())
                         {
                             infoButton.SetActive(false);
                         }
-                        else if (value.Key.Equals("LAT_POSITION_CHARGE") && !vehicleDb.GetByMenuKey(vehicle).LateralLoadPosition())
+                        else if (entry.Key.Equals("LAT_POSITION_CHARGE") && !vehicleDb.GetByMenuKey(vehicle).LateralLoadPosition())
                         {
                             infoButton.SetActive(false);
                         }
-                        else if (value.Key.Equals("VERT_POSITION_CHARGE") && !vehicleDb.GetByMenuKey(vehicle).VerticalLoadPosition())
+                        else if (entry.Key.Equals("VERT_POSITION_CHARGE") && !vehicleDb.GetByMenuKey(vehicle).VerticalLoadPosition())
                         {
                             infoButton.SetActive(false);
                         }
-                        else if ((value.Key.Equals("CHARGE_TYPE") || value.Key.Equals("WEIGHT_CHARGE")) && !vehicleDb.GetByMenuKey(vehicle).AllowableLoadType())
+                        else if ((entry.Key.Equals("CHARGE_TYPE") || entry.Key.Equals("WEIGHT_CHARGE")) && !vehicleDb.GetByMenuKey(vehicle).AllowableLoadType())
                         {
                             infoButton.SetActive(false);
                         }
-                        else if (value.Key.Equals("BLIND_SPOT_SENSOR") && !vehicleDb.GetByMenuKey(vehicle).BlindSpotOnBoardOnBoard())
+                        else if (entry.Key.Equals("BLIND_SPOT_SENSOR") && !vehicleDb.GetByMenuKey(vehicle).BlindSpotOnBoardOnBoard())
                         {
                             infoButton.SetActive(false);
                         }
-                        else if (value.Key.Equals("CHARGE_VISCOSITY") && !vehicleDb.GetByMenuKey(vehicle).AllowableLoadViscosity())
+                        else if (entry.Key.Equals("CHARGE_VISCOSITY") && !vehicleDb.GetByMenuKey(vehicle).AllowableLoadViscosity())
                         {
                             infoButton.SetActive(false);
                         }
-                        else if (value.Key.Equals("SPEED_LIMITER") && !vehicleDb.GetByMenuKey(vehicle).SpeedLimiterOnBoard())
+                        else if (entry.Key.Equals("SPEED_LIMITER") && !vehicleDb.GetByMenuKey(vehicle).SpeedLimiterOnBoard())
                         {
                             infoButton.SetActive(false);
                         }
-                        else if (value.Key.Equals("CRUISE_SPEED") && !vehicleDb.GetByMenuKey(vehicle).CruiseSpeedOnBoard())
+                        else if (entry.Key.Equals("CRUISE_SPEED") && !vehicleDb.GetByMenuKey(vehicle).CruiseSpeedOnBoard())
                         {
                             infoButton.SetActive(false);
                         }
-                        else if (value.Key.Equals("PARKING_SENSOR") && !vehicleDb.GetByMenuKey(vehicle).ParkingSensorOnBoard())
+                        else if (entry.Key.Equals("PARKING_SENSOR") && !vehicleDb.GetByMenuKey(vehicle).ParkingSensorOnBoard())
                         {
                             infoButton.SetActive(false);
                         }
-                        else if (value.Key.Equals("CHAINS") && !vehicleDb.GetByMenuKey(vehicle).HasChainsAvailable())
+                        else if (entry.Key.Equals("CHAINS") && !vehicleDb.GetByMenuKey(vehicle).HasChainsAvailable())
                         {
                             infoButton.SetActive(false);
                         }
-                        else if (value.Key.Equals("ABS") && !vehicleDb.GetByMenuKey(vehicle).ABS())
+                        else if (entry.Key.Equals("ABS") && !vehicleDb.GetByMenuKey(vehicle).ABS())
                         {
                             infoButton.SetActive(false);
                         }
-                        else if (value.Key.Equals("ASR") && !vehicleDb.GetByMenuKey(vehicle).ASR())
+                        else if (entry.Key.Equals("ASR") && !vehicleDb.GetByMenuKey(vehicle).ASR())
                         {
                             infoButton.SetActive(false);
                         }
-                        else if (value.Key.Equals("ESP") && !vehicleDb.GetByMenuKey(vehicle).ESP())
+                        else if (entry.Key.Equals("ESP") && !vehicleDb.GetByMenuKey(vehicle).ESP())
                         {
                             infoButton.SetActive(false);
                         }
-                        else if (value.Key.Equals("INCLINOMETER") && !vehicleDb.GetByMenuKey(vehicle).Inclinometer())
+                        else if (entry.Key.Equals("INCLINOMETER") && !vehicleDb.GetByMenuKey(vehicle).Inclinometer())
                         {
                             infoButton.SetActive(false);
                         }
-                        else if (value.Key.Equals("BRAKE_ASSISTANT") && !vehicleDb.GetByMenuKey(vehicle).BrakeAssistantDevice())
+                        else if (entry.Key.Equals("BRAKE_ASSISTANT") && !vehicleDb.GetByMenuKey(vehicle).BrakeAssistantDevice())
                         {
                             infoButton.SetActive(false);
                         }
                         else
                         {
                             buttonComponent.m_Title.text = localization.Get(param.Title);
-                            if (param.GetValue(value.Value) != null)
-                                buttonComponent.SetParamValue(localization.Get(param.GetValue(value.Value).ShowValueAs));
+                            if (param.GetValue(entry.Value) != null)
+                                buttonComponent.SetParamValue(localization.Get(param.GetValue(entry.Value).ShowValueAs));
                             else
                                 buttonComponent.SetParamValue("-");
                         }
