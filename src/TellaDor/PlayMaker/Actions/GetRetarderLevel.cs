@@ -20,10 +20,10 @@ namespace TellaDor.PlayMaker.Actions
 		public void PostInject(IVehicleService vehicleService)
 		{
 			_vehicleService = vehicleService;
-			_vehicleService.SubscribeVehicleReady(OnServiceReady);
+			_vehicleService.SubscribeVehicleReady(OnVehicleReady);
 		}
 
-		private void OnServiceReady()
+		private void OnVehicleReady()
 		{
             _vehicleBrakes = _vehicleService.MainVehicle.Dynamics.GetInteriorComponent<IVehicleBrakes>();
 		}

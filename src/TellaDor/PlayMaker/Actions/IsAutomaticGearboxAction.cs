@@ -20,10 +20,10 @@ namespace TellaDor.PlayMaker.Actions
 		public void PostInject(IVehicleService vehicleService)
 		{
 			_vehicleService = vehicleService;
-            _vehicleService.SubscribeVehicleReady(OnServiceReady);
+            _vehicleService.SubscribeVehicleReady(OnVehicleReady);
 		}
 
-        void OnServiceReady()
+        void OnVehicleReady()
 		{
 			_gearboxController = _vehicleService.MainVehicle.Dynamics.GetInteriorComponent<IGearbox>();
 		}

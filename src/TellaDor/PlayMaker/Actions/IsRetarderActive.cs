@@ -66,25 +66,25 @@ namespace TellaDor.PlayMaker.Actions {
             retarderActive.Value = !(isRetarderActive == false && isRetarderPedal == false) || (isRetarderMode == true && speedSetActive == true);
         }
         
-        void TruckRetarder(DataBusObject obj) {
+        void TruckRetarder(DataBusObject dataBusObject) {
             // Any positive retarder level counts as active.
-            isRetarderActive = (int)obj.Value > 0;
+            isRetarderActive = (int)dataBusObject.Value > 0;
         }
 
-        void RetarderPedal(DataBusObject obj) {
+        void RetarderPedal(DataBusObject dataBusObject) {
             // A pedal value of 0.1 or less counts as released, so small readings do not trigger
             // it.
-            isRetarderPedal = (float)obj.Value > 0.1f;
+            isRetarderPedal = (float)dataBusObject.Value > 0.1f;
         }
 
-        void AutoSpeedMode(DataBusObject obj) {
+        void AutoSpeedMode(DataBusObject dataBusObject) {
             // The value is cast straight to the controller enum, so writers of this key must store
             // that type.
-            isRetarderMode = (VPDieselElectricController.AutoSpeedMode)obj.Value == VPDieselElectricController.AutoSpeedMode.Retarder;
+            isRetarderMode = (VPDieselElectricController.AutoSpeedMode)dataBusObject.Value == VPDieselElectricController.AutoSpeedMode.Retarder;
         }
 
-        void SpeedSetActive(DataBusObject obj) {
-            speedSetActive = (bool) obj.Value;
+        void SpeedSetActive(DataBusObject dataBusObject) {
+            speedSetActive = (bool) dataBusObject.Value;
         }
 
         void ResetValues() {

@@ -48,12 +48,12 @@ namespace TellaDor.PlayMaker.Actions {
 
         private void SubscribeToBus() {
             if (ObjectUtil.IsNotNull(_databus) && !_isSubscribedToBus) {
-                DataBusObject obj;
+                DataBusObject dataBusObject;
                 // Current bus values are read first so state is correct before any change callback
                 // arrives.
-                if(_databus.TryRead(DataBusKey.Gear, out obj)) SetCurrentGear(obj);
-                if(_databus.TryRead(DataBusKey.EngineRunning, out obj)) IsWorking(obj);
-                if(_databus.TryRead(DataBusKey.IsAutomatic, out obj)) IsAutomatic(obj);
+                if(_databus.TryRead(DataBusKey.Gear, out dataBusObject)) SetCurrentGear(dataBusObject);
+                if(_databus.TryRead(DataBusKey.EngineRunning, out dataBusObject)) IsWorking(dataBusObject);
+                if(_databus.TryRead(DataBusKey.IsAutomatic, out dataBusObject)) IsAutomatic(dataBusObject);
 
                 _databus.SubscribeOnChangeValue(DataBusKey.Gear, SetCurrentGear);
                 _databus.SubscribeOnChangeValue(DataBusKey.EngineRunning, IsWorking);
@@ -72,19 +72,19 @@ namespace TellaDor.PlayMaker.Actions {
             }
         }
 
-        private void IsAutomatic(DataBusObject obj) {
-            if(ObjectUtil.IsNotNull(obj))
-                _isAutomatic = (bool)obj.Value;
+        private void IsAutomatic(DataBusObject dataBusObject) {
+            if(ObjectUtil.IsNotNull(dataBusObject))
+                _isAutomatic = (bool)dataBusObject.Value;
         }
 
-        private void IsWorking(DataBusObject obj) {
-            if(ObjectUtil.IsNotNull(obj))
-                _isWorking = (bool)obj.Value;
+        private void IsWorking(DataBusObject dataBusObject) {
+            if(ObjectUtil.IsNotNull(dataBusObject))
+                _isWorking = (bool)dataBusObject.Value;
         }
 
-        private void SetCurrentGear(DataBusObject obj) {
-            if(ObjectUtil.IsNotNull(obj))
-                _currentGear = (int)obj.Value;
+        private void SetCurrentGear(DataBusObject dataBusObject) {
+            if(ObjectUtil.IsNotNull(dataBusObject))
+                _currentGear = (int)dataBusObject.Value;
         }
         
         /// <summary>
