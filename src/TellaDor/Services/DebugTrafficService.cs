@@ -553,7 +553,7 @@ namespace TellaDor.Services
             int lanefound = _playerFinder.laneFound;
             int pointfound = _playerFinder.pointFound;
             float distfound = 0;
-            Vector3 testvector = Vector3.zero;
+            Vector3 difVector = Vector3.zero;
 
             // Same forward walk as GetPositionAndRotationInFrontOf, returning only the point. Null
             // when no Straight connector continues the path.
@@ -562,8 +562,8 @@ namespace TellaDor.Services
                 if (lanefound < _trafficNetworkManager.lanes.Length &&
                     pointfound < _trafficNetworkManager.lanes[lanefound].points.Length - 1)
                 {
-                    testvector = _trafficNetworkManager.lanes[lanefound].points[pointfound + 1].point - _trafficNetworkManager.lanes[lanefound].points[pointfound].point;
-                    distfound += testvector.magnitude; //check distance
+                    difVector = _trafficNetworkManager.lanes[lanefound].points[pointfound + 1].point - _trafficNetworkManager.lanes[lanefound].points[pointfound].point;
+                    distfound += difVector.magnitude; //check distance
                     pointfound++;
                 }
                 else
@@ -593,7 +593,7 @@ namespace TellaDor.Services
             int lanefound = _playerFinder.laneFound;
             int pointfound = _playerFinder.pointFound;
             float distfound = 0;
-            Vector3 testvector;
+            Vector3 difVector;
 
             while (distfound < distance)
             {
@@ -601,8 +601,8 @@ namespace TellaDor.Services
                 // reaching point 0. Running out of points before the distance returns null.
                 if (lanefound < _trafficNetworkManager.lanes.Length && pointfound > 1)
                 {
-                    testvector = _trafficNetworkManager.lanes[lanefound].points[pointfound].point - _trafficNetworkManager.lanes[lanefound].points[pointfound - 1].point;
-                    distfound += testvector.magnitude; //check distance
+                    difVector = _trafficNetworkManager.lanes[lanefound].points[pointfound].point - _trafficNetworkManager.lanes[lanefound].points[pointfound - 1].point;
+                    distfound += difVector.magnitude; //check distance
                     pointfound--;
                 }
                 else return null;

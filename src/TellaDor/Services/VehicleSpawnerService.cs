@@ -39,7 +39,7 @@ namespace TellaDor.Services {
     /// <summary>
     /// Message ID for user spawn network send messages
     /// </summary>
-    private NetworkMessageID networkMessageId1;
+    private NetworkMessageID userSpawnMessageId;
 
     #region SERVICES_INJECTION
     private IInputService _inputService;
@@ -72,7 +72,7 @@ namespace TellaDor.Services {
         OnReceiveSpawnPosition
       );
 
-      networkMessageId1 = netService.RegisterClientMessageHandler<PISpawnPositionNetMessage>(
+      userSpawnMessageId = netService.RegisterClientMessageHandler<PISpawnPositionNetMessage>(
         NetMessageType.PI_USERSPAWNRESPONSE,
         OnReceiveUserSpawn
       );
@@ -82,7 +82,7 @@ namespace TellaDor.Services {
     private void NetDispose()
     {
       netService.UnRegisterClientMessageHandler(networkMessageId);
-      netService.UnRegisterClientMessageHandler(networkMessageId1);
+      netService.UnRegisterClientMessageHandler(userSpawnMessageId);
     }
 
     private void OnReceiveSpawnPosition(BaseNetMessage netMsg)

@@ -11,10 +11,10 @@ namespace TellaDor.Services.Algoryx.Plugins
     {
         public event Action<GameObject> OnCargoBroken;
 
-        public void NotifyCargoBroken(GameObject gameObject1, agxCollide.GeometryContact geometryContact)
+        public void NotifyCargoBroken(GameObject cargo, agxCollide.GeometryContact geometryContact)
         {
             // Only the object is forwarded; the contact details are dropped.
-            OnCargoBroken?.Invoke(gameObject1);
+            OnCargoBroken?.Invoke(cargo);
         }
 
         public T GetPlugin<T>() where T : class
