@@ -87,9 +87,7 @@ namespace TellaDor.Exceptions
 
             // Unknown keys never throw: they give a logged, non-interrupting fallback that carries
             // the exception text as the technical message.
-            var errorDescriptor = new ErrorDescriptor(0, "0", "Error description not found in errors file", exceptionMessage, true, false);
-
-            return errorDescriptor;
+            return new ErrorDescriptor(0, "0", "Error description not found in errors file", exceptionMessage, true, false);
         }
 
         private string GetErrorDataPath()

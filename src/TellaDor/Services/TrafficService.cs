@@ -1060,9 +1060,7 @@ namespace TellaDor.Services
 			// is null.
 			Vector3 closerVehiclePos = _lastVehicleQuery.VehicleTransform.Position;
 
-			float vehicleLength = (theVehiclePos - closerVehiclePos).magnitude;
-			
-			return vehicleLength;
+			return (theVehiclePos - closerVehiclePos).magnitude;
 		}
 
 		public float GetUserLaneSpeed()

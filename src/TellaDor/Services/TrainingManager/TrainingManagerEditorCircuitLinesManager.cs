@@ -394,8 +394,7 @@ public partial class TrainingManagerEditorCircuitLinesManager : MonoBehaviour, I
             // The line id is the final underscore-separated part of the node name; a non-numeric
             // part throws.
             var splitName = _selectedNode.gameObject.name.Split('_');
-            int resultId = int.Parse(splitName[splitName.Length - 1]);
-            return resultId;
+            return int.Parse(splitName[splitName.Length - 1]);
         }
     }
 
@@ -415,8 +414,7 @@ public partial class TrainingManagerEditorCircuitLinesManager : MonoBehaviour, I
             var splitName = _selectedNode.gameObject.name.Split('_');
             // The node index is the second underscore-separated part of the name, which assumes
             // the name has at least one underscore.
-            int resultId = int.Parse(splitName[1]);
-            return resultId;
+            return int.Parse(splitName[1]);
         }
     }
 

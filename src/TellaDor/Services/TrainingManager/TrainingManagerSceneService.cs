@@ -196,8 +196,7 @@ namespace TellaDor.Services.TrainingManager
             // gives "Ex01". The path is split on backslash only.
             string currentFolder = context.GetVariableValue<string>("TMFilePath");
             string[] parts = Path.GetDirectoryName(currentFolder).Split('\\');
-            string exerciseFolder = parts.Last();
-            return exerciseFolder;
+            return parts.Last();
         }
 
         public string VideoPathRoot()
