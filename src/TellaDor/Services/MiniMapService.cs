@@ -67,7 +67,7 @@ namespace TellaDor.Services
                 _miniMapComponent.MapCanvas = _minimapDescriptor.miniMapCanvas;
                 _miniMapComponent.DragArea = _minimapDescriptor.DragArea.GetComponent<MinimapDragArea>();
 				if( _sceneryService.IsServiceReady)
-					_miniMapComponent.MinimapCamera.cullingMask = (int)_configuration.GetSetting<MinimapSetting>().MinimapLayers;
+					_miniMapComponent.MinimapCamera.cullingMask = _configuration.GetSetting<MinimapSetting>().MinimapLayers;
 
 				_miniMapComponent.Init();
                 EnablePOIIcons();

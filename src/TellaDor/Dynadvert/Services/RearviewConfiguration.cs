@@ -49,7 +49,7 @@ namespace TellaDor.Dynadvert.Services
             /// <summary>
             /// LayerMask converts to its bit mask, the form used for a camera culling mask.
             /// </summary>
-            public int CullingMask { get => (int)_cullingMask;  }
+            public int CullingMask { get => _cullingMask;  }
             public int Fov { get => _FOV; }
             public float Near { get => _near; }
             public float Far { get => _far; }            
