@@ -47,9 +47,9 @@ namespace TellaDor.Services.Infraction
         {
             if (!_initialized) return;
             // Either axis alone is enough. Yaw (y) is ignored.
-            bool Overturn = Mathf.Abs(vehicleSensor.RotationRaw.x) >= inclinationForInfraction ||
+            bool overturned = Mathf.Abs(vehicleSensor.RotationRaw.x) >= inclinationForInfraction ||
                 Mathf.Abs(vehicleSensor.RotationRaw.z) >= inclinationForInfraction;
-            flankedOverturn.Update(Overturn);
+            flankedOverturn.Update(overturned);
         }
 
         public override bool IsInfringing()

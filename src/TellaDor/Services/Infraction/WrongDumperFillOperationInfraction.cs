@@ -69,9 +69,9 @@ namespace TellaDor.Services.Infraction
             if (cargoManager.HasAnyZoneChange)
             {
                 overloadDumper = false;
-                foreach (var uz in cargoManager.GetUnloadZoneContainers)
+                foreach (var unloadZone in cargoManager.GetUnloadZoneContainers)
                 {
-                    if (uz.GetCargoRatio > 1.2f)
+                    if (unloadZone.GetCargoRatio > 1.2f)
                         overloadDumper = true;
                 }
             }
