@@ -21,7 +21,7 @@ namespace TellaDor.Services.AWSCamera
         public float timeSmooth = 2f;
         IInputService inputService;
         bool _first = false;
-        BackhoeLoaderDriverBehaviourData _sfData;
+        BackhoeLoaderDriverBehaviourData _behaviourData;
 
         GameObject _cachedObject;
         Transform _rotatingSeatTransform;
@@ -79,7 +79,7 @@ namespace TellaDor.Services.AWSCamera
             }
             
 			var data = this.cameraBehaviourData.Value;
-			_sfData = (BackhoeLoaderDriverBehaviourData)data;
+			_behaviourData = (BackhoeLoaderDriverBehaviourData)data;
 			if (_rotatingSeatTransform == null)
 				return;
 

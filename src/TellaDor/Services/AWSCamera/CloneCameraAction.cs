@@ -15,18 +15,18 @@ namespace TellaDor.Services.AWSCamera
 		GameObject cachedTarget;
 		Transform targetTransform;
 
-		SimpleCameraBehaviourData sfData = null;
+		SimpleCameraBehaviourData behaviourData = null;
 
 		public override void OnEnter()
 		{
 			base.OnEnter();
 			var behaviour = cameraBehaviourData.Value;
 			// The behaviour data must be a SimpleCameraBehaviourData; any other type throws here.
-			sfData = (SimpleCameraBehaviourData)behaviour;
+			behaviourData = (SimpleCameraBehaviourData)behaviour;
 			cachedObject = Fsm.GetOwnerDefaultTarget(gameObject);
 			myTransform = cachedObject.transform;
 
-			cachedTarget = sfData.Target;
+			cachedTarget = behaviourData.Target;
 			targetTransform = cachedTarget.transform;
 		}
 

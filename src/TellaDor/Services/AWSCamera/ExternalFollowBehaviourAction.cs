@@ -20,17 +20,17 @@ namespace TellaDor.Services.AWSCamera
 		Vector3 currentOffsetPosition;
 		Quaternion currentOffsetRotation;
 
-		FollowTransformBehaviourData sfData = null;
+		FollowTransformBehaviourData behaviourData = null;
 
 		public override void OnEnter()
 		{
 			base.OnEnter();
 			var behaviour = cameraBehaviourData.Value;
-			sfData = (FollowTransformBehaviourData)behaviour;
+			behaviourData = (FollowTransformBehaviourData)behaviour;
 			cachedObject = Fsm.GetOwnerDefaultTarget(gameObject);
 			myTransform = cachedObject.transform;
 
-			cachedTarget = sfData.Target;
+			cachedTarget = behaviourData.Target;
 			targetTransform = cachedTarget.transform;
 			// The pivot is read from the target object, while the offsets come from the behaviour
 			// data's own pivot transform.
@@ -38,8 +38,8 @@ namespace TellaDor.Services.AWSCamera
 		
 			// Offsets are read once on entry, so later pivot moves are not picked up until the
 			// state is re-entered.
-			currentOffsetPosition = sfData.Pivot.transform.localPosition;
-			currentOffsetRotation = sfData.Pivot.transform.localRotation;
+			currentOffsetPosition = behaviourData.Pivot.transform.localPosition;
+			currentOffsetRotation = behaviourData.Pivot.transform.localRotation;
 
 		}
 
@@ -55,11 +55,11 @@ namespace TellaDor.Services.AWSCamera
 			myTransform.position = directionHelperMatrix.MultiplyPoint3x4(currentOffsetPosition);  		// Calculate the position of the camera based solely on this offset position applied in the previously defined space.
 
 
-			float krot_X = CalculateRotation (targetTransform.rotation.eulerAngles.x, currentOffsetRotation.eulerAngles.x);
-			float krot_Y = CalculateRotation (targetTransform.rotation.eulerAngles.y, currentOffsetRotation.eulerAngles.y); // Calculate the value of each euler angle manually to avoid the 180 degree inversion that may happen when rotating the character directly with the world;
+			float rotationX = CalculateRotation (targetTransform.rotation.eulerAngles.x, currentOffsetRotation.eulerAngles.x);
+			float rotationY = CalculateRotation (targetTransform.rotation.eulerAngles.y, currentOffsetRotation.eulerAngles.y); // Calculate the value of each euler angle manually to avoid the 180 degree inversion that may happen when rotating the character directly with the world;
 
 			// Roll is always zero here.
-			Quaternion rotation = Quaternion.Euler(krot_X, krot_Y , 0f);       // Create the rotation
+			Quaternion rotation = Quaternion.Euler(rotationX, rotationY , 0f);       // Create the rotation
 			myTransform.rotation = rotation;  // and apply it
 
 

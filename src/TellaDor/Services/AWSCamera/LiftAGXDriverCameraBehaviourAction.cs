@@ -20,7 +20,7 @@ namespace TellaDor.Services.AWSCamera
         private bool _first = true;
         IInputService _input;
         private Transform _myTransform;
-        MachineryDriverBehaviourData _sfData;
+        MachineryDriverBehaviourData _behaviourData;
 
         private Transform _target;
         private Transform _fork;

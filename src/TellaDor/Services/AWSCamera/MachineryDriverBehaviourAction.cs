@@ -29,7 +29,7 @@ namespace TellaDor.Services.AWSCamera
 		Transform myTransform;
 		Transform _originalReferenceTransform;
 		Quaternion originalRotation;
-		MachineryDriverBehaviourData sfData = null;
+		MachineryDriverBehaviourData behaviourData = null;
 
 		Transform target;
 		Transform fork;
@@ -88,7 +88,7 @@ namespace TellaDor.Services.AWSCamera
 			
 			var behaviour = cameraBehaviourData.Value;
 
-			sfData = (MachineryDriverBehaviourData)behaviour;
+			behaviourData = (MachineryDriverBehaviourData)behaviour;
 			cachedObject = Fsm.GetOwnerDefaultTarget(gameObject);
 			myTransform = cachedObject.transform;
 

@@ -22,7 +22,7 @@ namespace TellaDor.Services.AWSCamera
 
 		GameObject cachedTarget;
 		Transform targetTransform;
-		MotorBikeDriverBehaviourData sfData = null;
+		MotorBikeDriverBehaviourData behaviourData = null;
 		ISensorController sensors;
 		private IVehicleBrakes brakes;
 		Vector3 driverHeadOffset;
@@ -50,17 +50,17 @@ namespace TellaDor.Services.AWSCamera
 			base.OnEnter();
 			var behaviour = cameraBehaviourData.Value;
 
-			sfData = (MotorBikeDriverBehaviourData)behaviour;
+			behaviourData = (MotorBikeDriverBehaviourData)behaviour;
 			cachedObject = Fsm.GetOwnerDefaultTarget(gameObject);
 			myTransform = cachedObject.transform;
 
-			cachedTarget = sfData.Target;
+			cachedTarget = behaviourData.Target;
 			targetTransform = cachedTarget.transform;
 
 			// The target must carry a BodyLeanDescriptor; its value replaces the FSM lean field on
 			// each entry.
 			bodyMaxLean = cachedTarget.gameObject.GetComponent<BodyLeanDescriptor> ().bodyMaxLean;
-			PivotTypeIsUsed pivotTypeInfo = sfData.Pivot.GetPivotTypeInfo(sfData.PivotType);
+			PivotTypeIsUsed pivotTypeInfo = behaviourData.Pivot.GetPivotTypeInfo(behaviourData.PivotType);
 			driverHeadOffset = pivotTypeInfo.PositionOffset;
 		}
 

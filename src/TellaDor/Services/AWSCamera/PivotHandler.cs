@@ -44,10 +44,10 @@ namespace TellaDor.Services.AWSCamera
 			_gameObjectCreationService.OnGameObjectCreation += HandleOnGoGameObjectCreation;
 		}
 
-		void HandleOnGoGameObjectCreation (GameObject obj)
+		void HandleOnGoGameObjectCreation (GameObject createdObject)
 		{
 			// Only objects with an active DRIVING pivot register automatically, always as local.
-			Pivot pivot = obj.GetComponentInChildren<Pivot>();
+			Pivot pivot = createdObject.GetComponentInChildren<Pivot>();
 			
 			if(pivot != null)
 			{
@@ -89,23 +89,23 @@ namespace TellaDor.Services.AWSCamera
 
 			for (int i = 0; i < pivot.Pivots.Count; i++) 
 			{
-				PivotTypeIsUsed p = pivot.Pivots[i];
+				PivotTypeIsUsed pivotTypeInfo = pivot.Pivots[i];
 
-				if (p.IsActive)
+				if (pivotTypeInfo.IsActive)
 				{
-					if (!interestedDictionary.ContainsKey(p.pivotType))				
+					if (!interestedDictionary.ContainsKey(pivotTypeInfo.pivotType))				
 					{
 						LinkedList<Pivot> newPivotList = new LinkedList<Pivot>();
 						// A new type starts with no current node for either monitor, so the first
 						// cycle lands on its first pivot.
 						newPivotList.AddLast(pivot);
-						interestedDictionary.Add(p.pivotType, newPivotList);
-						interestedPIMonitorDictionary.Add(p.pivotType, null);
-						interestedPOMonitorDictionary.Add(p.pivotType, null);
+						interestedDictionary.Add(pivotTypeInfo.pivotType, newPivotList);
+						interestedPIMonitorDictionary.Add(pivotTypeInfo.pivotType, null);
+						interestedPOMonitorDictionary.Add(pivotTypeInfo.pivotType, null);
 					}
 					else
 					{
-						interestedDictionary[p.pivotType].AddLast(pivot);
+						interestedDictionary[pivotTypeInfo.pivotType].AddLast(pivot);
 					}
 				}
 			}
