@@ -1457,16 +1457,16 @@ namespace TellaDor.Services
 			StartCoroutine(FindVehicleBehind());
 		}
 
-		protected void OnLaneInfoForcedUpdating(LaneChangedEventArgs obj)
+		protected void OnLaneInfoForcedUpdating(LaneChangedEventArgs laneChangedEventArgs)
 		{
 			if (UpdatedLaneInfo != null)
 			{
-				_currentLaneInfo.Id = obj.Lane;
-				_currentLaneInfo.Lane = _tsMainManager.lanes[obj.Lane];
-				_currentLaneInfo.LaneDirection = obj.LaneDirection;
+				_currentLaneInfo.Id = laneChangedEventArgs.Lane;
+				_currentLaneInfo.Lane = _tsMainManager.lanes[laneChangedEventArgs.Lane];
+				_currentLaneInfo.LaneDirection = laneChangedEventArgs.LaneDirection;
 				_currentLaneInfo.AllowedVehicleTypes = GetVehicleTypesFromLaneInfo(_currentLaneInfo.Lane);
-				_currentLaneInfo.Connector = obj.Connector != -1
-					? _tsMainManager.lanes[obj.Lane].connectors[obj.Connector]
+				_currentLaneInfo.Connector = laneChangedEventArgs.Connector != -1
+					? _tsMainManager.lanes[laneChangedEventArgs.Lane].connectors[laneChangedEventArgs.Connector]
 					: null;
 				UpdatedLaneInfo.Invoke(_currentLaneInfo);
 			}
@@ -2322,7 +2322,7 @@ namespace TellaDor.Services
 			_pointindex += counter;
 		}
 
-		private void OnSiren(InputEventData obj)
+		private void OnSiren(InputEventData inputEventData)
 		{
 			foreach (var go in _jamVehicles)
 			{

@@ -213,8 +213,8 @@ namespace TellaDor.Services {
     /// <summary>
     /// Set the spawn effect in the next point
     /// </summary>
-    /// <param name="obj">Input event.</param>
-    private void NextSpawnPoint(InputEventData obj)
+    /// <param name="inputEventData">Input event.</param>
+    private void NextSpawnPoint(InputEventData inputEventData)
     {
       SpawnPointDescriptor spawnPointDescriptor = _spawnPointService.NextSpawnPoint();
 

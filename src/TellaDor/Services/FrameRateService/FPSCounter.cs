@@ -61,7 +61,7 @@ namespace TellaDor.Services.FrameRateService
             _inputService.SubscribeButtonPressed(FPSCounterEnabled, actionFPSCounter);
         }
 
-        private void FPSCounterEnabled(InputEventData obj)
+        private void FPSCounterEnabled(InputEventData inputEventData)
         {
             _enabled = !_enabled;
         }

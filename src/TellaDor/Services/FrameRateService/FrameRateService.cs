@@ -162,10 +162,10 @@ namespace TellaDor.Services.FrameRateService
         {
             yield return new WaitForSeconds(WaitingTimeToRefresh);
             
-            foreach( var r in _highFrameRate ) r.Render();
-            foreach( var r in _midHighFrameRate ) r.Render();
-            foreach( var r in _midLowFrameRate ) r.Render();
-            foreach( var r in _lowFrameRate ) r.Render();
+            foreach( var camera in _highFrameRate ) camera.Render();
+            foreach( var camera in _midHighFrameRate ) camera.Render();
+            foreach( var camera in _midLowFrameRate ) camera.Render();
+            foreach( var camera in _lowFrameRate ) camera.Render();
         }
 
         void StartAllCoroutines()
@@ -274,7 +274,7 @@ namespace TellaDor.Services.FrameRateService
             while (_systemEnabled)
             {
                 Profiler.BeginSample("FrameRateService HighUpdateCameras");
-                foreach( var r in _highFrameRate ) r.Render();
+                foreach( var camera in _highFrameRate ) camera.Render();
                 Profiler.EndSample();
                 yield return new WaitForSeconds(_highUpdateInterval);
             }
@@ -285,7 +285,7 @@ namespace TellaDor.Services.FrameRateService
             while (_systemEnabled)
             {
                 Profiler.BeginSample("FrameRateService MidHighUpdateCameras");
-                foreach( var r in _midHighFrameRate ) r.Render();
+                foreach( var camera in _midHighFrameRate ) camera.Render();
                 Profiler.EndSample();
                 yield return new WaitForSeconds(_midHighUpdateInterval);
             }
@@ -298,7 +298,7 @@ namespace TellaDor.Services.FrameRateService
             while (_systemEnabled && _updateSecondarySettings)
             {
                 Profiler.BeginSample("FrameRateService MidLowUpdateCameras");
-                foreach( var r in _midLowFrameRate ) r.Render();
+                foreach( var camera in _midLowFrameRate ) camera.Render();
                 Profiler.EndSample();
                 yield return new WaitForSeconds(_midLowUpdateInterval);
             }
@@ -312,7 +312,7 @@ namespace TellaDor.Services.FrameRateService
             while (_systemEnabled && _updateSecondarySettings)
             {
                 Profiler.BeginSample("FrameRateService LowUpdateCameras");
-                foreach( var r in _lowFrameRate ) r.Render();
+                foreach( var camera in _lowFrameRate ) camera.Render();
                 Profiler.EndSample();
                 yield return new WaitForSeconds(_lowUpdateInterval);
             }

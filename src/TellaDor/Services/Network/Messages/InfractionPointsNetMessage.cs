@@ -16,10 +16,10 @@ namespace TellaDor.Services.Network.Messages
 		{
 		}
 
-		public InfractionPointsNetMessage(int securityMaxPoints, int efficiencyMaxPoints)
+		public InfractionPointsNetMessage(int securityPoints, int efficiencyPoints)
 		{
-			SecurityPoints = securityMaxPoints;
-			EfficiencyPoints = efficiencyMaxPoints;
+			SecurityPoints = securityPoints;
+			EfficiencyPoints = efficiencyPoints;
 		}
 
 		public void AddData(int securityPoints, int efficiencyPoints)
