@@ -32,10 +32,10 @@ namespace TellaDor.Services.Passengers
         {
             managers = container.ResolveAll<IPassengersServiceManager>();
             updateManagers = container.ResolveAll<IPassengersServiceUpdateManager>();
-            foreach (var busStops in container.ResolveAll<IBusStopManager>())
+            foreach (var busStopManager in container.ResolveAll<IBusStopManager>())
             {
-                busStops.OnBusStopSelected += busStop => Debug.Log("Bus stop selected: " + busStop.name);
-                busStops.OnBusStopNearby += busStop => Debug.Log("Bus stop nearby: " + busStop.name);
+                busStopManager.OnBusStopSelected += busStop => Debug.Log("Bus stop selected: " + busStop.name);
+                busStopManager.OnBusStopNearby += busStop => Debug.Log("Bus stop nearby: " + busStop.name);
             }
             foreach (var manager in managers) manager.Init();
             IsServiceReady = true;
@@ -49,7 +49,7 @@ namespace TellaDor.Services.Passengers
         {
             if (!IsServiceReady) return;
             foreach (var manager in updateManagers)
-                if (!(manager is Object component) || component != null) manager.OnUpdate();
+                if (!(manager is Object unityObject) || unityObject != null) manager.OnUpdate();
         }
 
         public void OnExerciseEndInScene()

@@ -12,10 +12,10 @@ namespace TellaDor.Services.RemoteFile
         /// A path containing both file prefixes sets both properties; one matching neither is
         /// ignored, and a later match overwrites.
         /// </summary>
-        public void AddPath(String s)
+        public void AddPath(String path)
         {
-            if (s.Contains(RemoteFileConstants.REPLAY_FILE_BASE)) ReplayPath = s;
-            if (s.Contains(RemoteFileConstants.TELEMETRY_FILE_BASE)) TelemetryPath = s;
+            if (path.Contains(RemoteFileConstants.REPLAY_FILE_BASE)) ReplayPath = path;
+            if (path.Contains(RemoteFileConstants.TELEMETRY_FILE_BASE)) TelemetryPath = path;
         }
     }
 }

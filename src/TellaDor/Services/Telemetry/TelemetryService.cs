@@ -91,7 +91,7 @@ namespace TellaDor.Services.Telemetry
         {
             value = 0f;
             if (!dataBus.TryRead(key, out DataBusObject data) || data.Value == null) return false;
-            if (data.Value is bool flag) value = flag ? 1f : 0f;
+            if (data.Value is bool boolValue) value = boolValue ? 1f : 0f;
             else if (data.Value is Enum || data.Value is IConvertible && !(data.Value is string)) value = Convert.ToSingle(data.Value);
             else return false;
             return true;

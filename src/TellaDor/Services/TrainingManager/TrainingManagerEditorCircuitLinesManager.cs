@@ -458,15 +458,15 @@ public partial class TrainingManagerEditorCircuitLinesManager : MonoBehaviour, I
     }
     #endregion
 
-    public void InsertNodeInPoint(CircuitLineController frc, Vector3 clickedPoint)
+    public void InsertNodeInPoint(CircuitLineController line, Vector3 clickedPoint)
     {
         if (!_tmEditorSceneService.IsItemSelected())
         {
             // Edit mode is enabled only long enough to insert the node, then disabled, so whatever
             // state the line had before is not restored.
-            frc.EditionStatus = true;
-            frc.InsertNodeInPoint(clickedPoint);
-            frc.EditionStatus = false;
+            line.EditionStatus = true;
+            line.InsertNodeInPoint(clickedPoint);
+            line.EditionStatus = false;
         }
     }
 
@@ -492,31 +492,31 @@ public partial class TrainingManagerEditorCircuitLinesManager : MonoBehaviour, I
         line.lineData.LineColor = color;
     }
 
-    public void SetLineWidth(CircuitLineController clc, float width)
+    public void SetLineWidth(CircuitLineController line, float width)
     {
-        _lineRenderers[clc.lineData.Id]._unityEngineLineRender.startWidth = width;
-        _lineRenderers[clc.lineData.Id]._unityEngineLineRender.endWidth = width;
-        clc.lineData.LineWidth = width;
+        _lineRenderers[line.lineData.Id]._unityEngineLineRender.startWidth = width;
+        _lineRenderers[line.lineData.Id]._unityEngineLineRender.endWidth = width;
+        line.lineData.LineWidth = width;
     }
 
-    public void SetLineAlpha(CircuitLineController clc, float alpha)
+    public void SetLineAlpha(CircuitLineController line, float alpha)
     {
-        var color = _lineRenderers[clc.lineData.Id]._unityEngineLineRender.material.color;
+        var color = _lineRenderers[line.lineData.Id]._unityEngineLineRender.material.color;
         // Only alpha changes; the colour written back to the line data keeps the material's RGB.
         color.a = alpha;
 
-        _lineRenderers[clc.lineData.Id]._unityEngineLineRender.material.color = color;
-        clc.lineData.LineColor = color;
+        _lineRenderers[line.lineData.Id]._unityEngineLineRender.material.color = color;
+        line.lineData.LineColor = color;
     }
 
-    public float GetLineAlpha(CircuitLineController clc)
+    public float GetLineAlpha(CircuitLineController line)
     {
-        return _lineRenderers[clc.lineData.Id]._unityEngineLineRender.material.color.a;
+        return _lineRenderers[line.lineData.Id]._unityEngineLineRender.material.color.a;
     }
 
-    public Color GetLineColor(CircuitLineController clc)
+    public Color GetLineColor(CircuitLineController line)
     {
-        return _lineRenderers[clc.lineData.Id]._unityEngineLineRender.material.color;
+        return _lineRenderers[line.lineData.Id]._unityEngineLineRender.material.color;
     }
 
     public void DestroyDistanceToNextNodeCanvas()

@@ -40,7 +40,7 @@ namespace TellaDor.Services.TrainingManager
                 .Select(type => Activator.CreateInstance(type) as BaseTrainingManagerStep)
                 .Where(step => step.ShouldAddStep(exerciseConfiguration))
                 .OrderBy(step => step.GetOrder())
-                .ToDictionary(obj => obj.GetType(), obj => obj);
+                .ToDictionary(step => step.GetType(), step => step);
 
             // All steps get their injections before any is initialized, so a step's
             // InitializeInScene can use injected services.
