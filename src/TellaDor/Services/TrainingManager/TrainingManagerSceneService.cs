@@ -201,9 +201,7 @@ namespace TellaDor.Services.TrainingManager
 
         public string VideoPathRoot()
         {
-            string path;
-            path = "File://" + Application.streamingAssetsPath + "/TrainingManager/" + GetExerciseFolder() + "/videos";
-            return path;
+            return "File://" + Application.streamingAssetsPath + "/TrainingManager/" + GetExerciseFolder() + "/videos";
         }
 
         public string GifPathRoot()
