@@ -517,14 +517,14 @@ namespace TellaDor.Services.DeformableTerrains
         /// </summary>
         public void GetSampleFromPosition(float posX, float posZ, out int sampleX, out int sampleZ, out float xOffset, out float zOffset)
         {
-            float auxX = posX - transform.position.x;
-            auxX += _sizeData.SampleSizeX / 2;
-            auxX /= _sizeData.SampleSizeX;
-            sampleX = Mathf.FloorToInt(auxX);
-            float auxZ = posZ - transform.position.z;
-            auxZ += _sizeData.SampleSizeZ / 2;
-            auxZ /= _sizeData.SampleSizeZ;
-            sampleZ = Mathf.FloorToInt(auxZ);
+            float sampleCoordinateX = posX - transform.position.x;
+            sampleCoordinateX += _sizeData.SampleSizeX / 2;
+            sampleCoordinateX /= _sizeData.SampleSizeX;
+            sampleX = Mathf.FloorToInt(sampleCoordinateX);
+            float sampleCoordinateZ = posZ - transform.position.z;
+            sampleCoordinateZ += _sizeData.SampleSizeZ / 2;
+            sampleCoordinateZ /= _sizeData.SampleSizeZ;
+            sampleZ = Mathf.FloorToInt(sampleCoordinateZ);
 
             xOffset = (posX - transform.position.x) / _sizeData.SampleSizeX - sampleX;
             zOffset = (posZ - transform.position.z) / _sizeData.SampleSizeZ - sampleZ;

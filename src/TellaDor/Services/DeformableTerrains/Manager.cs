@@ -608,10 +608,10 @@ namespace TellaDor.Services.DeformableTerrains
 
         public void SetCargoDensityToAllParticleDetectors()
         {
-            var allPDs = FindObjectsOfType<ParticleDetector>();
-            foreach (var pd in allPDs)
+            var particleDetectors = FindObjectsOfType<ParticleDetector>();
+            foreach (var particleDetector in particleDetectors)
             {
-                pd.density = CargoDensity;
+                particleDetector.density = CargoDensity;
             }
         }
 
