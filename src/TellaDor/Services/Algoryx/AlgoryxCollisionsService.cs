@@ -399,17 +399,17 @@ namespace TellaDor.Services.Algoryx
         private bool ChecksRigidBodyAndInvoke(double t, agxCollide.GeometryContact contactInfo, agx.RigidBody componentRigidbody,
             agx.RigidBody sceneRigidbody, Dictionary<uint, CollisionCallbackInfo> callbacksDictionary, out agxSDK.ContactEventListener.KeepContactPolicy keepContactPolicy)
         {
-            var badAssCollision = false;
-            CargoCollisionListenerAGX badAssListener = null;
+            var isCargoCollision = false;
+            CargoCollisionListenerAGX cargoListener = null;
             keepContactPolicy = agxSDK.ContactEventListener.KeepContactPolicy.KEEP_CONTACT;
             if (callbacksDictionary.ContainsKey(componentRigidbody.getUuid().hash()))
             {
                 var collisionable = _registeredListenersFromRigidbodies[componentRigidbody.getUuid().hash()];
                 // Cargo listeners get an extra check against shapes that must not count as hits.
-                badAssCollision = collisionable is CargoCollisionListenerAGX;
-                if (badAssCollision)
+                isCargoCollision = collisionable is CargoCollisionListenerAGX;
+                if (isCargoCollision)
                 {
-                    badAssListener = (CargoCollisionListenerAGX) collisionable;
+                    cargoListener = (CargoCollisionListenerAGX) collisionable;
                 }
                 GameObject firstGameObject = collisionable.GameObject;
                 if (_registeredSceneRigidbodies.ContainsKey(sceneRigidbody.getUuid().hash()))
@@ -428,13 +428,13 @@ namespace TellaDor.Services.Algoryx
                         var isSensor0 = geometry0.isSensor();
                         var isSensor1 = geometry1.isSensor();
 
-                        if (badAssCollision)
+                        if (isCargoCollision)
                         {
-                            for (var i = 0; i < badAssListener.ExcludedShapes.Count; i++)
+                            for (var i = 0; i < cargoListener.ExcludedShapes.Count; i++)
                             {
                                 // An excluded shape in the pair stops the callback, and the policy
                                 // stays KEEP_CONTACT.
-                                if (contactInfo.getGeometryPair().contains(badAssListener.ExcludedShapes[i]
+                                if (contactInfo.getGeometryPair().contains(cargoListener.ExcludedShapes[i]
                                     .GetComponent<AGXUnity.Collide.Shape>().NativeGeometry))
                                 {
                                     //if the object that is coliding is inside the excluded items just return and
