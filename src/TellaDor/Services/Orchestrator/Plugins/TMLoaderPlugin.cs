@@ -141,8 +141,7 @@ namespace TellaDor.Services.Orchestrator.Plugins
             string country;
             globalConfiguration.TryGetValue("Configuration_Country", out country);
 
-            Dictionary<string, Param> productParams = ProductModelFromFile.Load(product, country).ProductConfigParameters;
-            return productParams;
+            return ProductModelFromFile.Load(product, country).ProductConfigParameters;
         }
 
         private bool HasDeformableTerrains(Dictionary<string, Param> productParams)
