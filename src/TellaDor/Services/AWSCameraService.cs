@@ -659,31 +659,31 @@ namespace TellaDor.Services
                 _specialScreenService.HideScreen(SpecialScreenID.PassengerCam);
         }
 
-        private void SetPivotAndBehaviour(Pivot p, PIVOT_TYPE pivotType)
+        private void SetPivotAndBehaviour(Pivot pivot, PIVOT_TYPE pivotType)
         {
             CAMERA_BEHAVIOUR behaviour = CAMERA_BEHAVIOUR.PARENT;
             // A pivot with an override uses its behaviour data. Without one, the camera is
             // parented to the pivot.
-            OverrideBehaviour ovBehaviour = p.GetComponent<OverrideBehaviour>();
-            if (ovBehaviour != null)
+            OverrideBehaviour overrideBehaviour = pivot.GetComponent<OverrideBehaviour>();
+            if (overrideBehaviour != null)
             {
-                behaviour = ovBehaviour.GetOverrideBehaviourType(pivotType).OverrideCameraBehaviour;
+                behaviour = overrideBehaviour.GetOverrideBehaviourType(pivotType).OverrideCameraBehaviour;
                 // An override type missing from behaviourByType leaves the behaviour as it was,
                 // and only the pivot changes.
                 if (behaviourByType.TryGetValue(behaviour, out AbstractCameraBehaviourData data))
                 {
                     //Pivot is set before the behaviour is initialized because data.Pivot
                     //is used to calculate position and rotation of the camera
-                    data.Pivot = p;
-                    ChangeBehaviour(data, p.gameObject, p);
+                    data.Pivot = pivot;
+                    ChangeBehaviour(data, pivot.gameObject, pivot);
                 }
             }
             else
             {
-                ChangeBehaviour(this.mainCamera, behaviour, p.gameObject, p);
+                ChangeBehaviour(this.mainCamera, behaviour, pivot.gameObject, pivot);
             }
 
-            ChangePivot(p, pivotType);
+            ChangePivot(pivot, pivotType);
             // Every pivot set here uses the external render mode, even driving pivots.
             _cameraSystem.ChangeRenderMode(this.mainCamera, settingsByType[LOGIC_CAMERAS.EXTERNAL]);
             // Only buses have a passenger camera. Any other view hides it, while the requested

@@ -401,9 +401,9 @@ namespace TellaDor.Services
 		/// BOTH matches either camera. For example, ApplyOnContains(BOTH, PO_CAMERA) returns true,
 		/// while ApplyOnContains(PI_CAMERA, PO_CAMERA) returns false.
 		/// </summary>
-		protected bool ApplyOnContains(APPLY_ON_CAMERA val, APPLY_ON_CAMERA contains)
+		protected bool ApplyOnContains(APPLY_ON_CAMERA applyOn, APPLY_ON_CAMERA contains)
 		{
-			return val == contains || val == APPLY_ON_CAMERA.BOTH;
+			return applyOn == contains || applyOn == APPLY_ON_CAMERA.BOTH;
 		}           
 
 		public override void EnableCameras(bool enable)
@@ -499,24 +499,24 @@ namespace TellaDor.Services
 		/// <summary>
 		/// showStudentCamera selects the remote, trainee-side pivots instead of the local ones.
 		/// </summary>
-		public void UpdateCameras(CAMERA_TYPES optionSelected, APPLY_ON_CAMERA ac, bool showStudentCamera)
+		public void UpdateCameras(CAMERA_TYPES optionSelected, APPLY_ON_CAMERA applyOnCamera, bool showStudentCamera)
 		{
 			switch (optionSelected)
 			{
 				case CAMERA_TYPES.FREE_CAMERA:						
-					ActivateFreeCamera(ac, remoteVehicle);
+					ActivateFreeCamera(applyOnCamera, remoteVehicle);
 					break;
 				case CAMERA_TYPES.DRIVING_CAMERA:
 					if (showStudentCamera)
-						ChangeToRemoteDrivingCamera(ac);
+						ChangeToRemoteDrivingCamera(applyOnCamera);
 					else
-						ChangeToLocalDrivingCamera(ac);
+						ChangeToLocalDrivingCamera(applyOnCamera);
 					break;
 				case CAMERA_TYPES.EXTERNAL_CAMERA:
 					if (showStudentCamera)
-						NextRemoteExternalCamera(ac);
+						NextRemoteExternalCamera(applyOnCamera);
 					else
-						NextLocalExternalCamera(ac);
+						NextLocalExternalCamera(applyOnCamera);
 					break;
 			}
 		}

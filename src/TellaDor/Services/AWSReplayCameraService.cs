@@ -213,9 +213,9 @@ namespace TellaDor.Services
 		}
 
 
-		void HandleOnReplayGameObjectGameObjectCreation (GameObject obj)
+		void HandleOnReplayGameObjectGameObjectCreation (GameObject createdObject)
 		{
-			CameraPivotDescritor descriptor = obj.GetComponent<CameraPivotDescritor> ();
+			CameraPivotDescritor descriptor = createdObject.GetComponent<CameraPivotDescritor> ();
 			// changement target cameras
 			if (descriptor != null) {
 				// Marks the replayed vehicle as present and makes it the free camera target. If
@@ -224,11 +224,11 @@ namespace TellaDor.Services
 				freeCameraTarget = descriptor.gameObject;
 			}
 			else {
-				Pivot[] pivots = obj.GetComponentsInChildren<Pivot> ();
+				Pivot[] pivots = createdObject.GetComponentsInChildren<Pivot> ();
 				// Objects with no Pivot in their hierarchy are ignored. Objects with one or more
 				// have their pivots added.
 				if (pivots != null && pivots.Length > 0) {
-	                AddPivots (obj);
+	                AddPivots (createdObject);
 				}
 			}
 

@@ -25,6 +25,6 @@ namespace TellaDor.Services
         bool IsCurrentPIPivotInLocal();
         bool IsCurrentPIPivotInRemote();
         void ChangePOViewToPI();
-        void UpdateCameras(CAMERA_TYPES optionSelected, APPLY_ON_CAMERA ac, bool showStudentCamera);
+        void UpdateCameras(CAMERA_TYPES optionSelected, APPLY_ON_CAMERA applyOnCamera, bool showStudentCamera);
     }
 }
