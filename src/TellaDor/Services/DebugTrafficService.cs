@@ -783,14 +783,14 @@ namespace TellaDor.Services
 
         public float GetUserLaneSpeed()
         {
-            float Result;
+            float laneSpeed;
             var userLane = _playerFinder.laneFound;
 
             if (_trafficNetworkManager == null || _trafficNetworkManager.lanes == null)
                 return Single.PositiveInfinity;
 
             if (userLane < 0 || userLane > _trafficNetworkManager.lanes.Length)
-                Result = Single.PositiveInfinity;
+                laneSpeed = Single.PositiveInfinity;
             else
             {
                 // The speed limit is returned only when the lane's type lacks the StandardCar
@@ -798,13 +798,13 @@ namespace TellaDor.Services
                 // meaning no limit.
                 if (_trafficNetworkManager.lanes != null &&
                     ((_trafficNetworkManager.lanes[userLane].vehicleType & TSLaneInfo.VehicleType.StandardCar) <= 0))
-                    Result = _trafficNetworkManager.lanes[userLane].maxSpeed;
+                    laneSpeed = _trafficNetworkManager.lanes[userLane].maxSpeed;
                 else
-                    Result = Single.PositiveInfinity;
+                    laneSpeed = Single.PositiveInfinity;
             }
 
 
-            return Result;
+            return laneSpeed;
         }
 
         private int lane;
