@@ -93,16 +93,16 @@ namespace TellaDor.Services {
       this.entityFactory.GetAsset(name, onLoad);
     }
 
-    private void OnObjectLoadedInFactory(GameObject obj) {
+    private void OnObjectLoadedInFactory(GameObject loadedObject) {
       // The loaded object is added under its name, and each waiting callback then takes an
       // instance through GetObject, which creates more when the pool runs out.
-      gameObjectPool.Add(obj.name, obj);
+      gameObjectPool.Add(loadedObject.name, loadedObject);
       List<Action<GameObject>> callbacks;
-      if (!this.onLoadCallbacks.TryGetValue(obj.name, out callbacks))
+      if (!this.onLoadCallbacks.TryGetValue(loadedObject.name, out callbacks))
         return;
-      this.onLoadCallbacks.Remove(obj.name);
+      this.onLoadCallbacks.Remove(loadedObject.name);
       for (int i = 0; i < callbacks.Count; i++) {
-        callbacks[i].Invoke(this.GetObject(obj.name));
+        callbacks[i].Invoke(this.GetObject(loadedObject.name));
       }
     }
 

@@ -67,11 +67,11 @@ namespace TellaDor.Services
         public void ChangeBehaviour(ICameraBehaviourData behaviour)
         {
             CurrentBehaviour = behaviour;
-            var rig = GetComponent<PlayMakerFSM>();
-            if (rig == null)
+            var fsm = GetComponent<PlayMakerFSM>();
+            if (fsm == null)
                 return;
-            rig.FsmVariables.GetFsmObject(BehaviourDataVariable).Value = behaviour as UnityEngine.Object;
-            rig.SendEvent(behaviour.Behaviour.ToString());
+            fsm.FsmVariables.GetFsmObject(BehaviourDataVariable).Value = behaviour as UnityEngine.Object;
+            fsm.SendEvent(behaviour.Behaviour.ToString());
             behaviourEntered = true;
         }
 

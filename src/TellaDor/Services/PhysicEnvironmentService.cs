@@ -421,15 +421,15 @@ namespace TellaDor.Services
                 }
             }
 
-            private void OnEnvironmentModifierApplied(IModifierEnvironment preset)
+            private void OnEnvironmentModifierApplied(IModifierEnvironment modifier)
             {
                 if (lockEnviroment) return;
-                if (preset is DegradedAsphaltModifier)
+                if (modifier is DegradedAsphaltModifier)
                 {
                     ChangeAsphaltState(true);
                 }
 
-                if (preset is IcyAdherentModifier)
+                if (modifier is IcyAdherentModifier)
                 {
                     adherenceManager.BadAdherence();
                 }
