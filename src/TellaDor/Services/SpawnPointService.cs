@@ -82,7 +82,7 @@ namespace TellaDor.Services
       if (CheckInstance()) 
       {
       if (OnServiceFailed != null)
-        OnServiceFailed(this, (int)ServiceError.INVALID_STATE, (int)ServiceErrorCode.INVALID_STATE_INIT_ON_VALID_STATE, string.Format("Service {0} has been instanced twice", ServiceName));
+        OnServiceFailed(this, ServiceError.INVALID_STATE, ServiceErrorCode.INVALID_STATE_INIT_ON_VALID_STATE, string.Format("Service {0} has been instanced twice", ServiceName));
         return;
       }
 
