@@ -135,8 +135,8 @@ namespace TellaDor.Services
         /// </summary>
         private void InitializeNextPlugin()
         {
-            var result = pluginsMap.TryGetValue(pluginConfiguration[_currentPlugin++], out IOrchestratorPlugin plugin);
-            if (result)
+            var pluginFound = pluginsMap.TryGetValue(pluginConfiguration[_currentPlugin++], out IOrchestratorPlugin plugin);
+            if (pluginFound)
             {
                 plugin.OnPluginInitialized += OnPluginInitialized;
                 plugin.OnPluginError += OnError;
@@ -223,8 +223,8 @@ namespace TellaDor.Services
         {
             // Pre-decrement walks back from the count reached during initialization, so the last
             // plugin started is disposed first and index 0 is the last.
-            var result = pluginsMap.TryGetValue(pluginConfiguration[--_currentPlugin], out IOrchestratorPlugin plugin);
-            if (result)
+            var pluginFound = pluginsMap.TryGetValue(pluginConfiguration[--_currentPlugin], out IOrchestratorPlugin plugin);
+            if (pluginFound)
             {
                 plugin.OnPluginDisposed += OnPluginFinalized;
                 plugin.OnPluginError += OnError;

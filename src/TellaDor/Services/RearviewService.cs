@@ -376,14 +376,14 @@ namespace TellaDor.Services
 
             if (currentRearview != null)
             {
-                var rearviewCameras = currentRearview.RearviewCamera;
+                var rearviewCamera = currentRearview.RearviewCamera;
                 float xInput = 0;
                 float yInput = 0;
 
                 yInput = inputService.GetAxis(InputDefs.REARVIEW_YAXIS);
                 xInput = inputService.GetAxis(InputDefs.REARVIEW_XAXIS);
 
-                rearviewCameras.SetInput(xInput, yInput);
+                rearviewCamera.SetInput(xInput, yInput);
 
                 // Any non-zero axis resets the timer, so the popup stays open while the trainee
                 // keeps adjusting.
@@ -509,10 +509,10 @@ namespace TellaDor.Services
         {
             int i;
             RearviewConfiguration.Sets rearviewConfiguration = null;
-            var cameraSettings = rearviewDescriptor.GetComponentInChildren<Camera>();
+            var rearviewCamera = rearviewDescriptor.GetComponentInChildren<Camera>();
             // The camera is registered before the configuration lookup, so even an unconfigured
             // mirror's camera is included in the Enviro setup and GetRearviewCameras.
-            _rearviewCameras.Add(cameraSettings);
+            _rearviewCameras.Add(rearviewCamera);
             for (i = 0; i < _rearviewsConfigurations.SetsRearviews.Count; i++)
             {
                 if (rearviewDescriptor.IdConfig == _rearviewsConfigurations.SetsRearviews[i].ConfigurationId)
@@ -528,15 +528,15 @@ namespace TellaDor.Services
             
             try
             {
-                cameraSettings.cullingMask = rearviewConfiguration.CullingMask;
-                cameraSettings.layerCullDistances = rearviewConfiguration.CullDistances.cullDistances;
-                cameraSettings.fieldOfView = rearviewConfiguration.Fov;
-                cameraSettings.nearClipPlane = rearviewConfiguration.Near;
-                cameraSettings.farClipPlane = rearviewConfiguration.Far;
+                rearviewCamera.cullingMask = rearviewConfiguration.CullingMask;
+                rearviewCamera.layerCullDistances = rearviewConfiguration.CullDistances.cullDistances;
+                rearviewCamera.fieldOfView = rearviewConfiguration.Fov;
+                rearviewCamera.nearClipPlane = rearviewConfiguration.Near;
+                rearviewCamera.farClipPlane = rearviewConfiguration.Far;
 
                 if (rearviewDescriptor.IsCullingRearview)
                 {
-                    var culling = cameraSettings.gameObject.AddComponent<Core.CullingSystem.CullingCamera>();
+                    var culling = rearviewCamera.gameObject.AddComponent<Core.CullingSystem.CullingCamera>();
                     // Fixed per-layer culling distances, in ascending order from 15 to 300.
                     culling.cullingDistances = new float[7]
                         { 15f, 30f, 50f, 100f, 150f, 200f, 300f};
@@ -576,12 +576,12 @@ namespace TellaDor.Services
         /// </summary>
         private static void ConfigurateLiteEnviro()
         {
-            foreach (Camera cameraSettings in _rearviewCameras)
+            foreach (Camera rearviewCamera in _rearviewCameras)
             {
-                var enviroAdditionalCamera = cameraSettings.gameObject.AddComponent<EnviroLiteAdditionalCamera>();
+                var enviroAdditionalCamera = rearviewCamera.gameObject.AddComponent<EnviroLiteAdditionalCamera>();
                 enviroAdditionalCamera.addWeatherEffects = false;
-                var skyRendering = cameraSettings.GetComponent<EnviroSkyRenderingLW>();
-                cameraSettings.GetComponent<EnviroPostProcessing>().enabled = false;
+                var skyRendering = rearviewCamera.GetComponent<EnviroSkyRenderingLW>();
+                rearviewCamera.GetComponent<EnviroPostProcessing>().enabled = false;
                 if (skyRendering)
                 {
                     skyRendering.enabled = true;
@@ -595,12 +595,12 @@ namespace TellaDor.Services
         /// </summary>
         private static void ConfigurateHighEnviro()
         {
-            foreach (Camera cameraSettings in _rearviewCameras)
+            foreach (Camera rearviewCamera in _rearviewCameras)
             {
-                var enviroAdditionalCamera = cameraSettings.gameObject.AddComponent<EnviroAdditionalCamera>();
+                var enviroAdditionalCamera = rearviewCamera.gameObject.AddComponent<EnviroAdditionalCamera>();
                 enviroAdditionalCamera.addWeatherEffects = false;
-                var skyRendering = cameraSettings.GetComponent<EnviroSkyRendering>();
-                cameraSettings.GetComponent<EnviroPostProcessing>().enabled = false;
+                var skyRendering = rearviewCamera.GetComponent<EnviroSkyRendering>();
+                rearviewCamera.GetComponent<EnviroPostProcessing>().enabled = false;
                 if (skyRendering)
                 {
                     skyRendering.enabled = true;
@@ -655,8 +655,8 @@ namespace TellaDor.Services
         {
             for (int i = 0; i < _primaryRearviews.Count; i++)
             {
-                var rearviewCameras = _primaryRearviews[i].RearviewCamera;
-                if (!rearviewCameras.CheckSingleMirror(_correctAnglesMinValue, _correctAnglesMaxValue))
+                var rearviewCamera = _primaryRearviews[i].RearviewCamera;
+                if (!rearviewCamera.CheckSingleMirror(_correctAnglesMinValue, _correctAnglesMaxValue))
                     return false;
             }
             return true;
@@ -666,8 +666,8 @@ namespace TellaDor.Services
         {
             for (int i = 0; i < _primaryRearviews.Count; i++)
             {
-                var rearviewCameras = _primaryRearviews[i].RearviewCamera;
-                rearviewCameras.RandomizeSingleMirror(_correctAnglesMinValue, _correctAnglesMaxValue, _randomCapAnglesMinValue, _randomCapAnglesMaxValue);
+                var rearviewCamera = _primaryRearviews[i].RearviewCamera;
+                rearviewCamera.RandomizeSingleMirror(_correctAnglesMinValue, _correctAnglesMaxValue, _randomCapAnglesMinValue, _randomCapAnglesMaxValue);
             }
         }
 

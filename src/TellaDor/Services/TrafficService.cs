@@ -21,7 +21,7 @@ namespace TellaDor.Services
 		#region Traffic Lights Net
 
 		[Inject] INetworkMessageService netService;
-		NetworkMessageID trafficLightMessage;
+		NetworkMessageID trafficLightMessageId;
 		private List<NetworkConnection> connections = new List<NetworkConnection>();
 		
 		private void NetInitialize ()
@@ -32,7 +32,7 @@ namespace TellaDor.Services
 		public void NetDispose()
 		{
 			StopAllCoroutines();
-			netService.UnRegisterClientMessageHandler(trafficLightMessage);
+			netService.UnRegisterClientMessageHandler(trafficLightMessageId);
 		}
 		private void SendError(NetError netError) {
 			netService.ClientSendErrorMessage(netError);
@@ -52,7 +52,7 @@ namespace TellaDor.Services
 		private void NetTrafficLightsInit()
 		{
 			//This is the message for sinc the light between the simulation and the students
-			trafficLightMessage = netService.RegisterClientMessageHandler<TrafficLightNetMessage>(NetMessageType.TRAFFICLIGHT_INFO, SetTrafficLight);
+			trafficLightMessageId = netService.RegisterClientMessageHandler<TrafficLightNetMessage>(NetMessageType.TRAFFICLIGHT_INFO, SetTrafficLight);
 			netService.RegisterServerMessageHandler(NetMessageType.TRAFFICLIGHT_REQUEST, AddToRequest);
 			netService.RegisterServerMessageHandler(NetMessageType.TRAFFICLIGHT_INFO, BroadcastTrafficLight);
 			if(simMode.IsSimulationMode()) StartCoroutine(SyncLights());
@@ -116,7 +116,7 @@ namespace TellaDor.Services
 
 		private void BroadcastTrafficLight(NetworkMessage netmsg)
 		{
-			TrafficLightNetMessage tlmsg = netmsg.ReadMessage<TrafficLightNetMessage>();
+			TrafficLightNetMessage trafficLightMessage = netmsg.ReadMessage<TrafficLightNetMessage>();
 			// Only connections that asked for light info and are still known to the server get the
 			// relay. Connections that have dropped stay in the list but are filtered out here.
 			var connectionsConnected =
@@ -128,16 +128,16 @@ namespace TellaDor.Services
 			{
 				if(connectionsConnected.ElementAt(i).isConnected == false) continue;
 				
-				netService.ServerSendMessageToClient(connectionsConnected.ElementAt(i), NetMessageType.TRAFFICLIGHT_INFO, tlmsg);
+				netService.ServerSendMessageToClient(connectionsConnected.ElementAt(i), NetMessageType.TRAFFICLIGHT_INFO, trafficLightMessage);
 			}
 		}
 
 		private void SetTrafficLight(BaseNetMessage netmsg)
 		{
-			TrafficLightNetMessage tlmsg = netmsg as TrafficLightNetMessage;
+			TrafficLightNetMessage trafficLightMessage = netmsg as TrafficLightNetMessage;
 			// The int on the wire is cast back to LightType, so the sender and receiver must agree
 			// on the enum order.
-			ApplyLight(tlmsg.trafficLightId, (TSTrafficLight.LightType)tlmsg.lightOn, tlmsg.timer, tlmsg.rotX);
+			ApplyLight(trafficLightMessage.trafficLightId, (TSTrafficLight.LightType)trafficLightMessage.lightOn, trafficLightMessage.timer, trafficLightMessage.rotX);
 		}
 		private void ApplyLight(int trafficLightId, TSTrafficLight.LightType lightOn, int timer, int rotX)
 		{		
