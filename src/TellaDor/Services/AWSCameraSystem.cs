@@ -77,7 +77,7 @@ namespace TellaDor.Services
 			var logicCamera = camera.GetComponent<ILogicCamera>();
             if (logicCamera == null)
             {
-                throw new JALTALORException((int)Exceptions.ExceptionCode.CAMERA_LOGIC_COMPONENT_NOT_FOUND, 5,
+                throw new JALTALORException(Exceptions.ExceptionCode.CAMERA_LOGIC_COMPONENT_NOT_FOUND, 5,
 				"Logic Camera component not found!!");
             }
 
