@@ -209,7 +209,7 @@ namespace TellaDor.Services
             // A second instance reports failure and stops before any setting or camera is created.
             if (CheckInstance())
             {
-                OnServiceFailed?.Invoke(this, 19, 1, $"Service {ServiceName} has been instanced twice");
+                OnServiceFailed?.Invoke(this, ServiceFailedCode.CODE_SERVICE_IN_SCENE_ALREADY_INSTANCED, 1, $"Service {ServiceName} has been instanced twice");
                 return;
             }
 

@@ -63,7 +63,7 @@ namespace TellaDor.Services.FrameRateService
             // A second instance reports failure and stops before subscribing to anything.
             if (CheckInstance())
             {
-                OnServiceFailed?.Invoke(this, 19, 1, $"Service {ServiceName} has been instanced twice");
+                OnServiceFailed?.Invoke(this, ServiceFailedCode.CODE_SERVICE_IN_SCENE_ALREADY_INSTANCED, 1, $"Service {ServiceName} has been instanced twice");
                 return;
             }
             
