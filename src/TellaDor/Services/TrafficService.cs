@@ -876,7 +876,7 @@ namespace TellaDor.Services
 			if (_lockTrain)
 				return;
 
-			foreach (var _levelCrossing in _levelCrossings)
+			foreach (var levelCrossing in _levelCrossings)
 			{
 				_trafficVehicleFactoryService.Create(TrafficVehicleInfo.Id.Train, OnTrainSpawn);
 			}
@@ -1599,23 +1599,23 @@ namespace TellaDor.Services
 
 		private void OnTrainSpawn(GameObject train)
 		{
-			foreach (var _levelCrossing in _levelCrossings)
+			foreach (var levelCrossing in _levelCrossings)
 			{
-				if (_levelCrossing.lane == -1 || _lanesWithTrains.Contains(_levelCrossing.lane))
+				if (levelCrossing.lane == -1 || _lanesWithTrains.Contains(levelCrossing.lane))
 				{
 					continue;
 				}
 
-				_lanesWithTrains.Add(_levelCrossing.lane);
+				_lanesWithTrains.Add(levelCrossing.lane);
 				
-				var rot = Quaternion.LookRotation((_tsMainManager.lanes[_levelCrossing.lane].points[1].point -
-				                                                _tsMainManager.lanes[_levelCrossing.lane].StartingPoint).normalized);
+				var rot = Quaternion.LookRotation((_tsMainManager.lanes[levelCrossing.lane].points[1].point -
+				                                                _tsMainManager.lanes[levelCrossing.lane].StartingPoint).normalized);
 				// Only the yaw is kept, so the train stays level. The spawn point is 1 m above the
 				// lane.
 				rot.eulerAngles = new Vector3(0, rot.eulerAngles.y, 0);
-				TrafficSpawner.AddCarAtPositionWithRotation(train.GetComponent<JALTALORTrafficAI>(), _tsMainManager.lanes[_levelCrossing.lane].StartingPoint + new Vector3(0, 1, 0), 
-					rot , _levelCrossing.lane, 0);
-				UpdateStateTrafficLights(_levelCrossing);
+				TrafficSpawner.AddCarAtPositionWithRotation(train.GetComponent<JALTALORTrafficAI>(), _tsMainManager.lanes[levelCrossing.lane].StartingPoint + new Vector3(0, 1, 0), 
+					rot , levelCrossing.lane, 0);
+				UpdateStateTrafficLights(levelCrossing);
 				foreach (var material in train.GetComponentsInChildren<MaterialDescriptor>())
 				{
 					CreatorTemplates.Instantiate(material.gameObject, Mode.Simulation);
