@@ -1220,7 +1220,7 @@ namespace TellaDor.Services
 			for (int i = 0; i < _trafficSetting.EmergencyCars.Count; i++)
 			{
 				int vehiclesInScene = _trafficSetting.EmergencyCars[i].VehiclesInScene;
-				TrafficVehicleInfo.Id vehicleId = (TrafficVehicleInfo.Id) _trafficSetting.EmergencyCars[i].Id;
+				TrafficVehicleInfo.Id vehicleId = _trafficSetting.EmergencyCars[i].Id;
 				for (int j = 0; j < vehiclesInScene; j++)
 				{
 					_trafficVehicleFactoryService.Create(vehicleId, OnEmergencyVehicleCreated);
