@@ -275,7 +275,7 @@ namespace TellaDor.Services
 		private GameObject _ambush;
 		public JALTALORTrafficSpawner TrafficSpawner { get; set; }
 
-		private int index;
+		private int jamVehicleCount;
 
 		private Dictionary<TrafficVehicleInfo.Id, List<TSTrafficAI>> runtimePool =
 			new Dictionary<TrafficVehicleInfo.Id, List<TSTrafficAI>>();
@@ -2193,7 +2193,7 @@ namespace TellaDor.Services
 			TrafficSpawner.RemoveAllCars();
 			ResetJamVehicles();
 			_jamVehicles.Clear();
-			index = 0;
+			jamVehicleCount = 0;
 			// Delayed 0.2 s after clearing the cars, so the spawner has them free again.
 			Invoke("CreateTrafficJamDelayed", 0.2f);
 		}
@@ -2231,7 +2231,7 @@ namespace TellaDor.Services
 		private IEnumerator CoroutineSpawn()
 		{
 			// Activates the jam vehicles from last to first, 0.05 s apart.
-			for (int i = index - 1; i >= 0; i--)
+			for (int i = jamVehicleCount - 1; i >= 0; i--)
 			{
 				_jamVehicles[i].gameObject.SetActive(true);
 				yield return new WaitForSeconds(0.05f);
@@ -2259,7 +2259,7 @@ namespace TellaDor.Services
 					{
 						int nextCarIndex = this.TrafficSpawner.GetNextCarFarIndexNotPedestrian();
 						EnableJamVehicle(this.TrafficSpawner.trafficCars[nextCarIndex].gameObject);
-						index++;
+						jamVehicleCount++;
 					}
 					else
 						SendError(NetError.TRAFFIC_ENTITIES);
