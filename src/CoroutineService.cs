@@ -37,38 +37,38 @@ public class CoroutineService : MonoBehaviour, ICoroutineService {
         Timing.CallDelayed(delay, action);
     }
 
-    public IEnumerator<float> StartCoroutine(object obj, IEnumerator<float> coroutine) {
-        return StartCoroutine(obj, coroutine, Segment.Update);
+    public IEnumerator<float> StartCoroutine(object owner, IEnumerator<float> coroutine) {
+        return StartCoroutine(owner, coroutine, Segment.Update);
     }
 
-    public IEnumerator<float> StartCoroutine(object obj, IEnumerator<float> coroutine, Segment segment) {
-        return GetTiming(obj).RunCoroutineOnInstance(coroutine, segment);
+    public IEnumerator<float> StartCoroutine(object owner, IEnumerator<float> coroutine, Segment segment) {
+        return GetTiming(owner).RunCoroutineOnInstance(coroutine, segment);
     }
 
-    public float WaitUntilDone(object obj, IEnumerator<float> coroutine) {
-        var timing = GetTiming(obj);
+    public float WaitUntilDone(object owner, IEnumerator<float> coroutine) {
+        var timing = GetTiming(owner);
         return Timing.WaitUntilDone(coroutine, true, timing);
     }
 
-    public void StopCoroutine(object obj, IEnumerator<float> coroutine) {
-        GetTiming(obj).KillCoroutineOnInstance(coroutine);
+    public void StopCoroutine(object owner, IEnumerator<float> coroutine) {
+        GetTiming(owner).KillCoroutineOnInstance(coroutine);
     }
 
     /// <summary>
     /// Destroying the Timing ends every routine it runs; the next call for this caller creates a
     /// new one.
     /// </summary>
-    public void StopAllCoroutines(object obj) {
-        var timing = GetTiming(obj);
-        timings.Remove(obj);
+    public void StopAllCoroutines(object owner) {
+        var timing = GetTiming(owner);
+        timings.Remove(owner);
         Destroy(timing);
     }
 
     /// <summary>
     /// Creates the caller's Timing on first use, adding a component to this GameObject.
     /// </summary>
-    private Timing GetTiming(object obj) {
-        if (!timings.ContainsKey(obj)) timings.Add(obj, gameObject.AddComponent<Timing>());
-        return timings[obj];
+    private Timing GetTiming(object owner) {
+        if (!timings.ContainsKey(owner)) timings.Add(owner, gameObject.AddComponent<Timing>());
+        return timings[owner];
     }
 }

@@ -11,10 +11,10 @@ namespace TellaDor.Services
     public interface ICoroutineService : IGlobalService
     {
         void CallDelayed(float delay, Action action);
-        IEnumerator<float> StartCoroutine(object obj, IEnumerator<float> coroutine);
-        IEnumerator<float> StartCoroutine(object obj, IEnumerator<float> coroutine, Segment segment);
-        float WaitUntilDone(object obj, IEnumerator<float> coroutine);
-        void StopCoroutine(object obj, IEnumerator<float> coroutine);
-        void StopAllCoroutines(object obj);
+        IEnumerator<float> StartCoroutine(object owner, IEnumerator<float> coroutine);
+        IEnumerator<float> StartCoroutine(object owner, IEnumerator<float> coroutine, Segment segment);
+        float WaitUntilDone(object owner, IEnumerator<float> coroutine);
+        void StopCoroutine(object owner, IEnumerator<float> coroutine);
+        void StopAllCoroutines(object owner);
     }
 }
