@@ -49,7 +49,7 @@ public class CoreInstaller : MonoInstaller
         Container.Bind<ISimFleetService>().To<TellaDor.Services.Simfleet.SimFleetService>().AsSingle();
         Container.Bind<IPOFactory>().To<POFactory>().AsSingle();
 #pragma warning disable 612
-        Container.Bind<IExtendedLoggergerinFsmFactory>().To<LoginFsmFactory>().AsSingle();
+        Container.Bind<IExtendedLoginFsmFactory>().To<LoginFsmFactory>().AsSingle();
 #pragma warning restore 612
         Container.Bind<ProductExecutionFlowFactory>().AsSingle();
         Container.Install<FileInstaller>();

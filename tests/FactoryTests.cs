@@ -22,7 +22,7 @@ public class FactoryTests
     {
         var sim = Simulation.Start();
 #pragma warning disable 612
-        var factory = sim.Resolve<TellaDor.Login.IExtendedLoggergerinFsmFactory>();
+        var factory = sim.Resolve<TellaDor.Login.IExtendedLoginFsmFactory>();
 #pragma warning restore 612
 
         var login = factory.CreateLoginFSM();

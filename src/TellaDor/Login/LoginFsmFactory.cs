@@ -7,7 +7,7 @@ using TellaDor.Configuration;
 namespace TellaDor.Login
 {
 	[Obsolete]
-	public class LoginFsmFactory : IExtendedLoggergerinFsmFactory
+	public class LoginFsmFactory : IExtendedLoginFsmFactory
 	{
 		[SerializeField]
 		private Dictionary<string, string> loginPrefabsRegistry;

@@ -2,7 +2,7 @@ using UnityEngine;
 
 namespace TellaDor.Login
 {
-    public interface IExtendedLoggergerinFsmFactory
+    public interface IExtendedLoginFsmFactory
     {
         GameObject CreateLoginFSM(string product, string country);
         GameObject CreateLoginFSM();
