@@ -28,8 +28,8 @@ public class LogSimAssetController : ItemController
 
     public override void DeleteItem()
     {
-        // Deletes under the Asset item type, like ordinary assets.
-        _tmSceneService.DeleteItem(gameObject.transform.parent.gameObject, TMItemType.Asset, _logSimAsset.Guid);
+        // Deletes under the LogSim asset item type it was created with.
+        _tmSceneService.DeleteItem(gameObject.transform.parent.gameObject, TMItemType.LogSimAsset, _logSimAsset.Guid);
     }
 
     public override void DeleteAndDestroyItem()

@@ -67,6 +67,17 @@ public class TrainingManagerEditorSceneTests
     }
 
     [Fact]
+    public void ALogSimAssetIsDeletedAsALogSimAsset()
+    {
+        var sim = Simulation.Start(("Product_Key", "TM"), ("Configuration_SimulatorMode", "TrainingManager"), ("Configuration_TMBaseProduct", "LogSim"), ("Configuration_Country", "Default"),
+            ("Orchestrator_Plugins", "TellaDor.Services.Orchestrator.Plugins.ITMLoaderPlugin,TellaDor.Services.Orchestrator.Plugins.IServicesLoaderPlugin"));
+        Click("LogSimAssets", "Crate", "Close", "Crate_1", "Delete");
+
+        Assert.Empty(sim.Resolve<TrainingManagerEditorGlobalService>().Exercise.TrainingManagerExercise.LogSimAssets);
+        Assert.Equal(new[] { "placed Crate_1 (LogSimAsset) at (0.00, 0.00, 0.00)", "deleted Crate_1 (LogSimAsset)" }, EditorLog(sim).Skip(1));
+    }
+
+    [Fact]
     public void ItemsAreNumberedByKindAndTheGizmoDragsTheItemToThePointerAndStoresItsPoseWhenTheButtonIsReleased()
     {
         var sim = Editor();
