@@ -76,4 +76,17 @@ public class CircuitLineEditorTests
         Click("DeleteLine");
         Assert.Empty(sim.Resolve<TrainingManagerEditorGlobalService>().Exercise.TrainingManagerExercise.CircuitLines);
     }
+
+    [Fact]
+    public void SettingALinesEditModePutsItIntoEditAndTakesItOut()
+    {
+        var sim = Editor();
+        var line = DrawLine(sim);
+        var manager = sim.Resolve<TrainingManagerEditorCircuitLinesManager>();
+
+        manager.SetRouteEditMode(line, true);
+        Assert.Same(line, manager.GetUnderEditModeLine());
+        manager.SetRouteEditMode(line, false);
+        Assert.False(line.EditionStatus);
+    }
 }

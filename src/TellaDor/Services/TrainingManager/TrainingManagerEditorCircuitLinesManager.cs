@@ -184,8 +184,8 @@ public partial class TrainingManagerEditorCircuitLinesManager : MonoBehaviour, I
     }
 
     /// <summary>
-    /// Only acts when exactly one line is already in edit mode. With none in edit mode the given
-    /// line is not enabled.
+    /// Puts the line into edit mode (status true), taking the line under edit out of it first, or
+    /// takes it out (false).
     /// </summary>
     public void SetRouteEditMode(CircuitLineController line, bool status)
     {
@@ -194,14 +194,14 @@ public partial class TrainingManagerEditorCircuitLinesManager : MonoBehaviour, I
         // Checks if there is more than one line on edition and disable the others
         if (underEditionLineCount > 1)
             Debug.LogError("Only one route can be edited at a time");
-        else if (underEditionLineCount == 1)
+        else
         {
             CircuitLineController currentActiveLine = _lines.Find(found => found.EditionStatus == true);
-            if (currentActiveLine != line)
+            if (status && currentActiveLine != null && currentActiveLine != line)
             {
                 _lines.Find(route => route.EditionStatus).EditionStatus = false;
             }
-            line.EditionStatus = true;
+            line.EditionStatus = status;
         }
     }
 
