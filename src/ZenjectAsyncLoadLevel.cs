@@ -14,6 +14,8 @@ public class ZenjectAsyncLoadLevel
 		Assert.That(Application.CanStreamedLevelBeLoaded(levelName),
 			"Unable to load level '{0}'", levelName);
 
+		SceneContext.ExtraBindingsInstallMethod = preBindings;
+		SceneContext.ExtraBindingsLateInstallMethod = postBindings;
 		AsyncOperation operation = SceneManager.LoadSceneAsync(
 			levelName, isAdditive ? LoadSceneMode.Additive : LoadSceneMode.Single);
 

@@ -18,15 +18,16 @@ namespace Zenject
 
         /// <summary>
         /// The lifecycle both contexts share: bind the context, ZenjectSceneLoader and extra bindings; each installer
-        /// injected then installed; inject the context's MonoBehaviours; bound instances and NonLazy bindings; kernel built;
-        /// PostResolve; IInitializable.Initialize in binding order.
+        /// injected then installed; the late extra bindings; inject the context's MonoBehaviours; bound instances and
+        /// NonLazy bindings; kernel built; PostResolve; IInitializable.Initialize in binding order.
         /// </summary>
-        protected void RunLifecycle(DiContainer container, Action<DiContainer> extraBindings)
+        protected void RunLifecycle(DiContainer container, Action<DiContainer> extraBindings, Action<DiContainer> lateBindings = null)
         {
             container.Bind(typeof(Context), GetType()).FromInstance(this);
             container.Bind<ZenjectSceneLoader>().AsSingle();
             extraBindings?.Invoke(container);
             foreach (var installer in Installers) Install(container, installer);
+            lateBindings?.Invoke(container);
 
             foreach (var mb in InjectableObjects())
                 if (!(mb is Context) && !(mb is MonoKernel)) container.QueueForInject(mb);
@@ -108,6 +109,8 @@ namespace Zenject
     {
         /// <summary>Installs run by the next SceneContext (ZenjectSceneLoader's extra bindings), then cleared.</summary>
         public static Action<DiContainer> ExtraBindingsInstallMethod;
+        /// <summary>Installs run by the next SceneContext after its installers, then cleared.</summary>
+        public static Action<DiContainer> ExtraBindingsLateInstallMethod;
         internal static DiContainer NextParentContainer;
 
         public bool autoRun = true;
@@ -129,10 +132,12 @@ namespace Zenject
             if (container != null) throw new ZenjectException("SceneContext.Run was called twice.");
             var parent = NextParentContainer ?? ProjectContext.Instance.Container;
             var extra = ExtraBindingsInstallMethod;
+            var late = ExtraBindingsLateInstallMethod;
             NextParentContainer = null;
             ExtraBindingsInstallMethod = null;
+            ExtraBindingsLateInstallMethod = null;
             container = new DiContainer(parent);
-            RunLifecycle(container, extra);
+            RunLifecycle(container, extra, late);
         }
 
         protected override IEnumerable<MonoBehaviour> InjectableObjects() =>
