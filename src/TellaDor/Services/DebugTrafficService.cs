@@ -238,9 +238,9 @@ namespace TellaDor.Services
                 // Pending transforms are keyed by prefab name and read in OnNetSpawn. Spawning the
                 // same prefab again before its callback replaces the stored transform. Entries are
                 // never removed, so later spawns of that prefab reuse the last one set.
-                _netSpawningObjects[_trafficSetting.CrashPrefab.name] = new TargetTransform(position.Value, rotation.Value, -1, -1);
-                _gameObjectCreationService.NetCreate(_trafficSetting.CrashPrefab, OnNetSpawn);
-                OnSpawnAccident?.Invoke();
+                _netSpawningObjects[_trafficSetting.BrokenCarPrefab.name] = new TargetTransform(position.Value, rotation.Value, -1, -1);
+                _gameObjectCreationService.NetCreate(_trafficSetting.BrokenCarPrefab, OnNetSpawn);
+                OnSpawnBrokenCar?.Invoke();
             }
         }
 
@@ -250,9 +250,9 @@ namespace TellaDor.Services
 
             if (position.HasValue && rotation.HasValue)
             {
-                _netSpawningObjects[_trafficSetting.BrokenCarPrefab.name] = new TargetTransform(position.Value, rotation.Value, -1, -1);
-                _gameObjectCreationService.NetCreate(_trafficSetting.BrokenCarPrefab, OnNetSpawn);
-                OnSpawnBrokenCar?.Invoke();
+                _netSpawningObjects[_trafficSetting.CrashPrefab.name] = new TargetTransform(position.Value, rotation.Value, -1, -1);
+                _gameObjectCreationService.NetCreate(_trafficSetting.CrashPrefab, OnNetSpawn);
+                OnSpawnAccident?.Invoke();
             }
         }
 
