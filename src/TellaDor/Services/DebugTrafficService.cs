@@ -262,9 +262,9 @@ namespace TellaDor.Services
 
             if (position.HasValue && rotation.HasValue)
             {
-                _netSpawningObjects[_trafficSetting.BrokenCarPrefab.name] = new TargetTransform(position.Value, rotation.Value, -1, -1);
-                _gameObjectCreationService.NetCreate(_trafficSetting.BrokenCarPrefab, OnNetSpawn);
-                OnSpawnBrokenCar?.Invoke();
+                _netSpawningObjects[_trafficSetting.CrashPrefab.name] = new TargetTransform(position.Value, rotation.Value, -1, -1);
+                _gameObjectCreationService.NetCreate(_trafficSetting.CrashPrefab, OnNetSpawn);
+                OnSpawnAccident?.Invoke();
             }
         }
 
@@ -274,9 +274,9 @@ namespace TellaDor.Services
 
             if (position.HasValue && rotation.HasValue)
             {
-                _netSpawningObjects[_trafficSetting.CrashPrefab.name] = new TargetTransform(position.Value, rotation.Value, -1, -1);
-                _gameObjectCreationService.NetCreate(_trafficSetting.CrashPrefab, OnNetSpawn);
-                OnSpawnAccident?.Invoke();
+                _netSpawningObjects[_trafficSetting.BrokenCarPrefab.name] = new TargetTransform(position.Value, rotation.Value, -1, -1);
+                _gameObjectCreationService.NetCreate(_trafficSetting.BrokenCarPrefab, OnNetSpawn);
+                OnSpawnBrokenCar?.Invoke();
             }
         }
 
