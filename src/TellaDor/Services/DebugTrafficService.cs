@@ -297,16 +297,17 @@ namespace TellaDor.Services
 
             if (_targetposition.HasValue && _targetrotation.HasValue && _laneindex.HasValue && _pointindex.HasValue)
             {
-                // Both branches assign OnEmergencySpawn, so isEmergencyCar does not change the
-                // callback.
-                var callback = new Action<GameObject>(OnEmergencySpawn);
+                // A regular vehicle is only placed on the lane; OnEmergencySpawn also turns on an
+                // emergency vehicle's lights, particles and sounds.
+                var callback = new Action<GameObject>(vehicle => _trafficSpawner.AddCarAtPositionWithRotation(vehicle.GetComponent<JALTALORTrafficAI>(),
+                    _targetposition.Value, _targetrotation.Value, _laneindex.Value, _pointindex.Value));
                 if (isEmergencyCar)
                 {
                    callback = new Action<GameObject>(OnEmergencySpawn);
                 }
 
                 _trafficVehicleFactoryService.Create(vehicleId, callback);
-                OnVehicledSpawned?.Invoke(TVehicleType.emergency);
+                OnVehicledSpawned?.Invoke(isEmergencyCar ? TVehicleType.emergency : TVehicleType.car);
             }
         }
 
