@@ -209,6 +209,7 @@ public class TrafficAudioManager : BaseAudioManager
 		typeToAudio.Add(TrafficType.Moto, AudioConstants.Event.Moto_Entities);
 		typeToAudio.Add(TrafficType.Van, AudioConstants.Event.Van_Entities);
 		typeToAudio.Add(TrafficType.None, AudioConstants.Event.None);
+		typeToAudio.Add(TrafficType.Train, AudioConstants.Event.None);
 
 		dicInitialized = true;
 	}

@@ -302,6 +302,25 @@ public class AudioManagerRuleTests
     }
 
     [Fact]
+    public void ATrainInTheTrafficGetsItsEngineRpmWithoutAnEngineEvent()
+    {
+        var sim = Simulation.Start();
+        var train = new GameObject("TrafficTrain");
+        train.AddComponent<JALTALORTrafficAI>().Initialize();
+        var sounds = new GameObject("Sounds");
+        sounds.transform.SetParent(train.transform, false);
+        sounds.AddComponent<AkGameObj>();
+        sim.Container.InjectGameObject(train);
+        var traffic = sim.Container.InstantiateComponent<TrafficAudioManager>(sounds, new object[] { new SceneAudio() });
+        typeof(TrafficAudioManager).GetField("trafficType", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(traffic, TrafficAudioManager.TrafficType.Train);
+        traffic.Init();
+        EngineHost.RunFrames(2);
+        Assert.Equal(1500f, AkSoundEngine.Rtpc("RPM_Entities", sounds));
+        Assert.DoesNotContain(sim.Log, line => line.Contains("KeyNotFoundException"));
+        traffic.Finish();
+    }
+
+    [Fact]
     public void ABusDoorSoundsAtMostOnceEvery2point5SecondsAndKeepsTheLastChangeForLater()
     {
         var sim = Simulation.Start();
