@@ -390,9 +390,8 @@ public class JALTALORTrafficSpawner : TSTrafficSpawner
             GameObject car = null;
             int lane = 0;
             int point = 0;
-            // size is empty on the first pass and holds the previous car's bounds after that. So
-            // the length used to pick a point is based on the previous car, and is 3 for the first
-            // one.
+            // size holds the bounds of the car being placed, so the length used to pick and reserve
+            // its points is its own depth plus 3.
             Bounds size = new Bounds();
             float lengthcar = 0f;
 
@@ -405,6 +404,10 @@ public class JALTALORTrafficSpawner : TSTrafficSpawner
             for (int c = 0; c < _vehiclestoSpawn.Count; c++)
             {
                 car = _vehiclestoSpawn[c];
+                car.SetActive(true);
+                InitializeVehicle(ref car);
+                size = CarSize(car);
+                car.SetActive(false);
 
                 // Random.Range with ints excludes the upper bound, so the last lane and the last
                 // point of a lane are never picked.
@@ -424,10 +427,6 @@ public class JALTALORTrafficSpawner : TSTrafficSpawner
                 JALTALORTrafficAI ai = car.GetComponent<JALTALORTrafficAI>();
                 JALTALORTrafficNavigator trafficnavigator = car.GetComponent<JALTALORTrafficNavigator>();
                 JALTALORTrafficSimpleCar jaltalorCar = car.GetComponent<JALTALORTrafficSimpleCar>();
-                car.SetActive(true);
-                InitializeVehicle(ref car);
-                size = CarSize(car);
-                car.SetActive(false);
                 trafficnavigator.lanes = manager.lanes;
 
                 // The length starts as the difference between the previous point's and this

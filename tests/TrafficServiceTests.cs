@@ -101,6 +101,25 @@ public class TrafficServiceTests
     }
 
     [Fact]
+    public void ALongCarPlacedAfterAShortOneHoldsTheLanePointsUnderItsWholeBody()
+    {
+        // The hook runs as the scene installs, once the start has registered the cars' pieces:
+        // the second of the two cars is a CRV stretched to 20 m.
+        var sim = StartInTown(cars: 2, orchestratorFsm: () =>
+        {
+            var traffic = Resources.Load<TrafficSetting>("Settings/TrafficSetting");
+            traffic.VehiclesIds[0].Proportion = 50;
+            traffic.VehiclesIds.Add(new TrafficSetting.AIVehicleProportion { Id = VehicleFactory.TrafficVehicleInfo.Id.CRV, Proportion = 50 });
+            Resources.Load<GameObject>("CRVPhysics".ToBundlePrefabString()).GetComponent<BoxCollider>().size = new Vector3(2f, 3f, 20f);
+        });
+        var service = (TrafficService)sim.Resolve<ITrafficService>();
+        var longCar = service.TrafficSpawner.TrafficCars.Single(car => car.carDepth == 20f);
+        Assert.True(longCar.gameObject.activeSelf);
+        var under = service.TrafficSpawner.manager.lanes[0].points.Where(p => Mathf.Abs(p.point.z - longCar.transform.position.z) <= 10f).ToArray();
+        Assert.All(under, p => Assert.Same(longCar, p.carwhoReserved));
+    }
+
+    [Fact]
     public void TheExercisesTrafficIntensityDrivesThatShareOfTheCars()
     {
         var sim = StartInTown(intensity: "0.5");
