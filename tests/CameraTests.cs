@@ -104,7 +104,8 @@ public class PivotTests
 
         Assert.False(handler.IsPivotInRemote(local));
         Assert.False(handler.IsPivotInLocal(local));
-        Assert.Throws<System.NullReferenceException>(() => handler.NextPivot(TellaDor.Services.AWSCamera.PIVOT_SOURCE.LOCAL, external, TellaDor.Services.AWSCamera.APPLY_ON_CAMERA.PI_CAMERA, out _));
+        handler.NextPivot(TellaDor.Services.AWSCamera.PIVOT_SOURCE.REMOTE, external, TellaDor.Services.AWSCamera.APPLY_ON_CAMERA.BOTH, out var none);
+        Assert.Equal(new TellaDor.Services.AWSCamera.Pivot[2], none);
         handler.AddPivot(local, false);
         handler.AddPivot(local, false);
         handler.AddPivot(remote, true);

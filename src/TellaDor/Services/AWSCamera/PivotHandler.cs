@@ -168,12 +168,14 @@ namespace TellaDor.Services.AWSCamera
 
 			LinkedListNode<Pivot> nextPivot;
 
-			// Wraps back to the head after the last pivot; with no pivots of this type currentList
-			// is null and this throws.
+			// Wraps back to the head after the last pivot; with no pivots of this type there is
+			// none, and the slot and the cursor stay as they are.
 			if (last == null || last.Next == null)
-				nextPivot = currentList.First;
+				nextPivot = currentList?.First;
 			else
 				nextPivot = last.Next;
+			if (nextPivot == null)
+				return;
 
 			pivotsInMonitor [type] = nextPivot;
 			// The enum value is used as the slot index into pivots.
