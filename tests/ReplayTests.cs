@@ -56,6 +56,21 @@ public class ReplayTests
     }
 
     [Fact]
+    public void AReplayedInfractionKeepsTheTimeItWasRecordedAt()
+    {
+        var sim = Simulation.Start(("Configuration_ReplayPath", Directory.CreateTempSubdirectory().FullName));
+        sim.StartDriving();
+        Rewired.ReInput.SetAxis(26, 1f);
+        EngineHost.RunFrames(300);
+        var recorded = sim.Resolve<IInfractionService>().GetInfractionList().Single().Time;
+        sim.Resolve<IOrchestrator>().InvokeEndExercise();
+
+        var replayed = Replay(sim.Resolve<ReplayRecordService>().ReplayPath).Resolve<IInfractionService>().GetInfractionList().Single().Time;
+        Assert.NotEqual(0f, recorded % 1f);
+        Assert.Equal(recorded, replayed);
+    }
+
+    [Fact]
     public void ADriveOnTheFullEnvironmentIsPlayedBackOnIt()
     {
         var path = RecordDrive(200, "RainyDusk").path;

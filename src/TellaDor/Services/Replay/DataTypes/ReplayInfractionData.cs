@@ -44,23 +44,19 @@ namespace TellaDor.Services.Replay.DataTypes
         }
 
 
-        /// <summary>
-        /// Time is read back as a whole number, so fractions recorded in the float are lost.
-        /// </summary>
         public override void Read(BinaryReader reader)
         {
             Id = (InfractionId)reader.ReadInt16();
             Category = (Category)reader.ReadInt16();
             Count = reader.ReadInt16();
             LocutionKey = reader.ReadString();
-            // Example: a Time of 12.7 is written as 12 and comes back as 12.0.
-            Time = reader.ReadInt16();
+            Time = reader.ReadSingle();
             Points = reader.ReadInt16();
         }
 
         /// <summary>
-        /// Id, category, count, time and points are all narrowed to Int16; LocutionKey is written
-        /// as a length-prefixed string.
+        /// Id, category, count and points are narrowed to Int16 and time is kept as a float;
+        /// LocutionKey is written as a length-prefixed string.
         /// </summary>
         public override void Write(BinaryWriter writer)
         {
@@ -70,7 +66,7 @@ namespace TellaDor.Services.Replay.DataTypes
             // BinaryWriter.Write(string) throws on null, so LocutionKey must be set before
             // writing.
             writer.Write(LocutionKey);
-            writer.Write((Int16)Time);
+            writer.Write(Time);
             writer.Write((Int16)Points);
         }
 
@@ -85,8 +81,6 @@ namespace TellaDor.Services.Replay.DataTypes
             if (data.Category != Category) return false;
             if (data.Count != Count) return false;
             if (data.LocutionKey != LocutionKey) return false;
-            // Time is compared exactly here, so a frame built from an event and the same frame
-            // read back can differ by the dropped fraction.
             if (data.Time != Time) return false;
             if (data.Points != Points) return false;
             return true;
