@@ -59,6 +59,21 @@ public class ReplaySampleTests
     }
 
     [Fact]
+    public void ADynamicParticleSystemKeepsItsStartSpeedAndSizeThroughTheFile()
+    {
+        var system = new ReplayParticleSystemData(true, 2f, true, 0.5f, 3f, 0.25f, "Dust");
+        var stream = new MemoryStream();
+        new ReplayMultipleParticleSystemsData(new List<ReplayParticleSystemData> { system }, true).Write(new BinaryWriter(stream));
+
+        var reader = new BinaryReader(new MemoryStream(stream.ToArray()));
+        var played = new ReplayMultipleParticleSystemsData(1);
+        played.Read(reader);
+        var read = played.ReplayParticleSystemsData[0];
+        Assert.Equal((0.5f, 3f, 0.25f, "Dust"), (read.StartColor, read.StartSpeed, read.StartSize, read.MaterialName));
+        Assert.Equal(stream.Length, reader.BaseStream.Position);
+    }
+
+    [Fact]
     public void EventTimelineFillsFramesWithoutSamples()
     {
         var empty = new ReplayBoolData(false);

@@ -62,10 +62,11 @@ namespace TellaDor.Services.Replay.DataTypes
             IsEmitting = reader.ReadBoolean();
             IsDynamic = reader.ReadBoolean();
             StartLifeTime = reader.ReadSingle();
-            // StartSpeed and StartSize are never written, so after Read they always hold 0.
             if (IsDynamic)
             {
                 StartColor = reader.ReadSingle();
+                StartSpeed = reader.ReadSingle();
+                StartSize = reader.ReadSingle();
                 MaterialName = reader.ReadString();
             }
             else
@@ -86,6 +87,8 @@ namespace TellaDor.Services.Replay.DataTypes
             if (IsDynamic)
             {
                 writer.Write(StartColor);
+                writer.Write(StartSpeed);
+                writer.Write(StartSize);
                 writer.Write(MaterialName);
             }
             else
