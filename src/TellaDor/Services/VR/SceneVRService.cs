@@ -129,13 +129,13 @@ namespace TellaDor.Services.VR
         }
         
         /// <summary>
-        /// Recenters the tracked view on the current head pose and uses a stationary tracking
-        /// space.
+        /// Uses a stationary tracking space, where a recenter takes effect, and recenters the
+        /// tracked view on the current head pose.
         /// </summary>
         private void ResetHeadPosition()
         {
-            InputTracking.Recenter();
             XRDevice.SetTrackingSpaceType(TrackingSpaceType.Stationary);
+            InputTracking.Recenter();
         }
 
         private void ShowAutoCalibrationPopup()
