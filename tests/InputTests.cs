@@ -5,6 +5,8 @@ using Rewired;
 using TellaDor.Configuration;
 using TellaDor.Services;
 using UnityEngine;
+using VehicleDynamics;
+using VehicleDynamics.Input;
 using Xunit;
 
 public class InputTests
@@ -38,5 +40,32 @@ public class InputTests
         EngineHost.RunFrame();
         Assert.Equal((Time.frameCount, false), events.Last());
         Assert.True(input.GetButtonUp(33));
+    }
+
+    [Fact]
+    public void AGearInputWithNeitherShiftKindStillSelectsFromItsStick()
+    {
+        var sim = Simulation.Start();
+        var vehicle = sim.Resolve<IVehicleService>().MainVehicle.Dynamics;
+        var gearInput = new GearInput
+        {
+            enabled = true,
+            hasManualPreselectorShift = false,
+            hasAutomaticGearShift = false,
+            gearStick = new List<BaseInputModule.SeveralInputToValue>(),
+            gearShift = new BaseInputModule.InputToValue[0],
+            preselectorShiftUnit = new List<BaseInputModule.InputToValue>(),
+            automaticStick = new List<BaseInputModule.InputToValue> { new BaseInputModule.InputToValue("N", (int)GearboxAutomaticGear.N, 900) },
+            automaticShiftUnit = new List<BaseInputModule.InputToValue>(),
+            secuencialGearShiftAutomaticMode = new List<BaseInputModule.InputToValue>()
+        };
+        sim.Container.Inject(gearInput);
+        gearInput.Init(vehicle, sim.Resolve<IInputService>());
+
+        ReInput.SetButton(900, true);
+        EngineHost.RunFrame();
+        gearInput.Update();
+        EngineHost.RunFrame();
+        Assert.Equal(GearboxAutomaticGear.N, vehicle.GetInteriorComponent<IGearbox>().GetAutomaticMode());
     }
 }

@@ -98,10 +98,6 @@ namespace VehicleDynamics.Input
 
         private void GetAccessors()
         {
-            // If both shift types are off, gearbox stays null, and IsManual would then throw in
-            // Update.
-            if (!hasManualPreselectorShift && !hasAutomaticGearShift)
-                return;
             gearbox = vehicle.GetInteriorComponent<IGearbox>();
             preselector = vehicle.GetInteriorComponent<IGearPreselector>();
         }
