@@ -277,10 +277,10 @@ public class VehicleWiperManagerAnimation : MonoBehaviour, IVehicleWiperManager,
         // Normalized time of the current state; it drives both the sweep position and the Sleep
         // lerp.
         _time = stateInfo.normalizedTime;
+        _isSleep = stateInfo.IsName("WipersPause");
         
         if (!play)
             return;
-        _isSleep = stateInfo.IsName("WipersPause");
         if (!_update)
         {
             StartCoroutine("UpdateWipers");

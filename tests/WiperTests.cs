@@ -42,4 +42,28 @@ public class WiperTests
         Assert.Equal(0, wipers.GetWiperStatus());
         Assert.False(descriptor.WiperAnimator.GetBool("Animate"));
     }
+
+    [Fact]
+    public void TheAnimatedWipersSwitchedOffInTheirPauseWipeTheGlassBackToRest()
+    {
+        var sim = Simulation.Start();
+        EngineHost.RunFrames(3);
+        var wipers = sim.Container.InstantiateComponent<VehicleWiperManagerAnimation>(new GameObject("WiperAnimation"));
+        wipers.Initialize();
+        sim.KeyOn();
+        var animator = wipers.GetMainAnimator();
+        var glass = sim.Resolve<IVehicleService>().MainVehicle.GetComponentInVehicle<VehicleMeshDescriptor>().mainSkinnedMesh;
+
+        ReInput.SetButton(34, true);
+        animator.Play("Wipe", 0, 0.25f);
+        EngineHost.RunFrames(3);
+        animator.Play("WipersPause", 0, 0f);
+        EngineHost.RunFrames(3);
+        ReInput.SetButton(34, false);
+        animator.Play("Idle", 0, 0f);
+        EngineHost.RunFrames(60);
+        var block = new MaterialPropertyBlock();
+        glass.GetPropertyBlock(block);
+        Assert.Equal(0f, block.GetFloat("_WiperPosition"), 1);
+    }
 }
