@@ -376,7 +376,7 @@ namespace VehicleDynamics.Sensor
         {
             get
             {
-                return oilTemp;
+                return 1f / Mathf.Clamp(oilTemp, 14f, 20f) * 100f;
             }
         }
 
