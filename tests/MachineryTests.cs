@@ -259,4 +259,22 @@ public class MachineryTests
         Assert.Equal(1f, arm.boomInput);
         Assert.Equal(1f, arm.boomInputGravity);
     }
+
+    [Fact]
+    public void TheLoaderInputMovesTheBoomAndTheBucketFromTheirAxes()
+    {
+        var sim = Simulation.Start();
+        var (vehicle, controller) = Machines.Build<VPVehicleController>(physics =>
+            physics.AddComponent<WheelLoaderControl>().boomJoint = Part(physics, "Boom", Vector3.forward));
+        var input = new VehicleDynamics.Input.LoaderInput { enabled = true };
+        input.Init(vehicle, sim.Resolve<TellaDor.Services.IInputService>());
+
+        Rewired.ReInput.SetAxis(252, 1f);
+        Rewired.ReInput.SetAxis(253, -0.5f);
+        EngineHost.RunFrame();
+        input.Update();
+        var loader = controller.GetComponent<WheelLoaderControl>();
+        Assert.Equal(1f, loader.boomInput);
+        Assert.Equal(-0.5f, loader.bucketInput);
+    }
 }

@@ -16,6 +16,8 @@ namespace VehicleDynamics.Input
 
 		public override void Update()
 		{
+			var boom = inputService.GetAxis(boomId);
+			component.SetBoomInput(boom);
 			var bucket = inputService.GetAxis(bucketId);
 			component.SetBucketInput(bucket);
 		}
