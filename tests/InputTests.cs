@@ -68,4 +68,17 @@ public class InputTests
         EngineHost.RunFrame();
         Assert.Equal(GearboxAutomaticGear.N, vehicle.GetInteriorComponent<IGearbox>().GetAutomaticMode());
     }
+
+    [Fact]
+    public void TheForkliftsSecondKeyHoldsItsIgnitionOnOnceTheEngineStarted()
+    {
+        var (_, vehicle) = LogSimTests.StartForklift();
+        ReInput.SetButton(31, true);
+        ReInput.SetButton(30, true);
+        EngineHost.RunFrames(2);
+        ReInput.SetButton(30, false);
+        EngineHost.RunFrames(2);
+        Assert.Equal(IgnitionState.On, vehicle.Dynamics.GetInteriorComponent<IIgnitionController>().KeyStatus);
+        Assert.True(vehicle.Dynamics.GetInteriorComponent<IEngine>().IsWorking());
+    }
 }

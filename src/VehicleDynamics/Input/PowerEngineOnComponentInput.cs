@@ -27,7 +27,7 @@ namespace VehicleDynamics.Input
 			bool key1Pressed = inputService.GetButton(key1Button);
 			bool key2Pressed = inputService.GetButton(key2Button);
 
-			return key1Pressed ? IgnitionState.START : IgnitionState.OFF;
+			return key1Pressed ? IgnitionState.START : key2Pressed ? IgnitionState.On : IgnitionState.OFF;
 		}
 
 #endif
