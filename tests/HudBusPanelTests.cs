@@ -80,6 +80,26 @@ public class HudBusPanelTests
     }
 
     [Fact]
+    public void GearDisplayShownBeforeTheVehicleIsReadyShowsTheGearOnceItIs()
+    {
+        // A VR station loads its scene half a second later, so the panel comes first.
+        var sim = HudScreenTests.StartHud(("Configuration_Uses_VR", "1"));
+        var bus = sim.Resolve<IDataBusService>();
+        Assert.False(sim.Resolve<VehicleDynamics.IVehicleService>().IsServiceReady);
+        var gear = HudPanelTests.Dashboard<HDES_TP_Gear>(sim, (d, panel) =>
+        {
+            d.BigGears = new AbstractHComponentDescriptor.LedGearText();
+            d.LittleGears = new AbstractHComponentDescriptor.LedGearText { Gear = HudScreenTests.Child(panel, "Gear").AddComponent<Text>() };
+        });
+        EngineHost.RunFrames(40);
+
+        bus.Write(DataBusKey.IsAutomatic, true);
+        bus.Write(DataBusKey.Gear, 3);
+        bus.Write(DataBusKey.EngineRunning, true);
+        Assert.Equal("3", gear.LittleGears.Gear.text);
+    }
+
+    [Fact]
     public void HeatingBarShowsTheEngineTemperatureWhileRunningAndEmptiesWithTheKeyOff()
     {
         var sim = HudScreenTests.StartHud();

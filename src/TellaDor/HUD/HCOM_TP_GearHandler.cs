@@ -42,21 +42,22 @@ namespace TellaDor.HUD
             }
         }
         /// <summary>
-        /// The gear handler gets static info as it is now; OnServiceReady later updates only this
-        /// class's field, not the handler.
+        /// The gear handler is built first; OnServiceReady, at once or when the vehicle gets
+        /// ready, hands it the vehicle's static info.
         /// </summary>
         public override void InitializeComponent(IHScreen screen, IHComponentDescriptor descriptor)
         {
             _descriptor = (HDES_TP_Gear)descriptor;
             base.InitializeComponent(screen, descriptor);
-            iac.SubscribeVehicleReady(OnServiceReady);
             _gearHandler = new TP_GearHandler(_descriptor, _userVehicleHelper, coroutineService);
+            iac.SubscribeVehicleReady(OnServiceReady);
             Initialized = true;
         }
 
         void OnServiceReady() 
         { 
             _userVehicleHelper = iac.StaticInfo;
+            _gearHandler.UserVehicleHelper = _userVehicleHelper;
         }
         /// <summary>
         /// Replays each current bus value through the change handlers so the display starts in

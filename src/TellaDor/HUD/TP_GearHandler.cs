@@ -13,7 +13,7 @@ namespace TellaDor.HUD
     public class TP_GearHandler
     {
         private readonly HDES_TP_Gear _descriptor;
-        private readonly UserVehicleHelper _userVehicleHelper;
+        private UserVehicleHelper _userVehicleHelper;
         private readonly ICoroutineService _coroutineService;
 
         /// <summary>
@@ -30,6 +30,8 @@ namespace TellaDor.HUD
             _userVehicleHelper = userVehicleHelper;
             _coroutineService = coroutineService;
         }
+
+        public UserVehicleHelper UserVehicleHelper { get => _userVehicleHelper; set => _userVehicleHelper = value; }
 
         public bool IsAutomatic { get; set; }
         public bool IsManual { get; set; }
