@@ -165,4 +165,28 @@ public class HudInstructorTests
         EngineHost.RunFrames(1);
         Assert.Equal("A", gear.Mode.text);
     }
+
+    [Fact]
+    public void TheInstructorsGearDisplayShownBeforeTheVehicleIsReadyShowsTheGearOnceItIs()
+    {
+        // A VR station loads its scene half a second later, so the panel comes first.
+        var sim = HudScreenTests.StartHud(("Configuration_SimulatorMode", "Instructor"), ("Configuration_Uses_VR", "1"));
+        var telemetry = new Telemetry();
+        sim.Container.Rebind<ITelemetryService>().FromInstance(telemetry);
+        Assert.False(sim.Resolve<VehicleDynamics.IVehicleService>().IsServiceReady);
+        var prefab = HudScreenTests.ScreenPrefab<HSCR_InGamePIScreen>("Instructor");
+        var panel = HudScreenTests.Child(prefab, "Gear");
+        var d = panel.AddComponent<HDES_TP_Gear>();
+        d.BigGears = new AbstractHComponentDescriptor.LedGearText();
+        d.LittleGears = new AbstractHComponentDescriptor.LedGearText { Gear = HudScreenTests.Child(panel, "Value").AddComponent<Text>() };
+        sim.Resolve<IGUIService>().ChangeScreen("Instructor");
+        var gear = sim.Resolve<IGUIService>().GetUIRoot().GetComponentInChildren<HDES_TP_Gear>();
+        EngineHost.RunFrames(40);
+
+        telemetry.Values[TelemetryId.IsAutomatic] = 1;
+        telemetry.Values[TelemetryId.GearShift] = 3;
+        telemetry.Values[TelemetryId.MotorStatus] = 1;
+        EngineHost.RunFrames(1);
+        Assert.Equal("3", gear.LittleGears.Gear.text);
+    }
 }

@@ -52,21 +52,22 @@ namespace TellaDor.HUD
 		        }
 	        }
 	        /// <summary>
-	        /// The handler is built before vehicle ready fires, so it receives whatever static info
-	        /// is set at this moment, possibly null.
+	        /// The handler is built first; OnServiceReady, at once or when the vehicle gets ready,
+	        /// hands it the vehicle's static info.
 	        /// </summary>
 	        public override void InitializeComponent(IHScreen screen, IHComponentDescriptor descriptor)
             {
                 _descriptor = (HDES_TP_Gear)descriptor;
                 base.InitializeComponent(screen, descriptor);
-                _vehicleService.SubscribeVehicleReady(OnServiceReady);
                 _gearHandler = new TP_GearHandler(_descriptor, _userVehicleHelper, coroutineService);
+                _vehicleService.SubscribeVehicleReady(OnServiceReady);
                 Initialized = true;
             }
 
             void OnServiceReady()
             {
                 _userVehicleHelper = _vehicleService.RemoteStaticInfo;
+                _gearHandler.UserVehicleHelper = _userVehicleHelper;
             }
             /// <summary>
             /// Reads every gear value once and pushes it so the display is correct before the first
