@@ -94,6 +94,23 @@ public class HudScreenTests
     }
 
     [Fact]
+    public void AComponentRegisteredWithItsScreenIsHiddenAndShownByItsId()
+    {
+        var sim = StartHud();
+        IndicationsPanel(ScreenPrefab<HSCR_Empty>("TestScreen"));
+        var gui = sim.Resolve<IGUIService>();
+        gui.ChangeScreen("TestScreen");
+        var screen = gui.GetUIRoot().GetComponentInChildren<HSCR_Empty>();
+        var panel = screen.GetComponentInChildren<HCOM_IG_IndicationsPanel>();
+
+        screen.RegisterComponent(panel);
+        screen.HideComponent(panel.ComponentID);
+        Assert.False(panel.gameObject.activeSelf);
+        screen.ShowComponent(panel.ComponentID);
+        Assert.True(panel.gameObject.activeSelf);
+    }
+
+    [Fact]
     public void WhileTheSceneLoadsTheLoadingScreenShowsItsProgressThenTheInGameScreenFollows()
     {
         var sim = StartHud();

@@ -332,9 +332,13 @@ namespace TellaDor.HUD
         #endregion
         #endregion
 
+        /// <summary>
+        /// Keyed by the component's ComponentID, the id that ShowComponent and HideComponent take.
+        /// </summary>
         public virtual void RegisterComponent(IHComponent component)
         {
-            components.Add(component);
+            if (_ComponentsRegistry == null) _ComponentsRegistry = new Dictionary<string, IHComponent>();
+            _ComponentsRegistry[((AbstractHComponent) component).ComponentID] = component;
         }
 
         /// <summary>
