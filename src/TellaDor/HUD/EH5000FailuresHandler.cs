@@ -284,7 +284,7 @@ namespace TellaDor.HUD
 					}
 				}
 				
-				if(((Breakdown)dataBusObject.Value).Id == Id.HighMotorOilTemperature)
+				if(((Breakdown)dataBusObject.Value).Id == Id.EngineFailure)
 				{
 					_isEngineFailure = newState;
 					if (_keyState != -1) SetActive(_descFailures.engineOverHeat, _isEngineFailure);
