@@ -363,4 +363,21 @@ public class HudOverviewTests
         EngineHost.RunFrames(1);
         Assert.Equal("20º", loader.bucketAngleText.text);
     }
+
+    [Fact]
+    public void TheInstructorsMachineryOverviewShowsTheFloatingDumpApartFromTheRotaryLight()
+    {
+        var sim = HudScreenTests.StartHud(("Configuration_SimulatorMode", "Instructor"));
+        var telemetry = new HudGraphTests.GlobalTelemetry();
+        sim.Container.Bind<IGlobalTelemetryService>().FromInstance(telemetry);
+        var d = Overview<HDES_PI_MachineryVehicleTelemetry>(sim, "Instructor", d => { });
+        telemetry.Values[TelemetryId.RotaryLight] = 1;
+        telemetry.Values[TelemetryId.FloatingMode] = 0;
+        EngineHost.RunFrames(1);
+        Assert.Equal((255f, 0f), (d.RotaryLightsImage.canvasRenderer.GetAlpha(), d.FloatingDumpImage.canvasRenderer.GetAlpha()));
+
+        telemetry.Values[TelemetryId.FloatingMode] = 1;
+        EngineHost.RunFrames(1);
+        Assert.Equal(255f, d.FloatingDumpImage.canvasRenderer.GetAlpha());
+    }
 }

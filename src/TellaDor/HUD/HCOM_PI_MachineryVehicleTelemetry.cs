@@ -192,7 +192,7 @@ namespace TellaDor.HUD
             UpdateIndicatorStatus(telemetryDescriptor.LowBeamImage, TelemetryId.DipLights);
             UpdateIndicatorStatus(telemetryDescriptor.HighBeamImage, TelemetryId.HighBeam);
             UpdateIndicatorStatus(telemetryDescriptor.RotaryLightsImage, TelemetryId.RotaryLight);
-            UpdateIndicatorStatus(telemetryDescriptor.FloatingDumpImage, TelemetryId.RotaryLight);
+            UpdateIndicatorStatus(telemetryDescriptor.FloatingDumpImage, TelemetryId.FloatingMode);
             UpdateIndicatorStatus(telemetryDescriptor.BucketLockedImage, TelemetryId.BucketLocked);
             UpdateIndicatorStatus(telemetryDescriptor.InputsBlockedImage, TelemetryId.InputsBlocked);
             UpdateIndicatorStatus(telemetryDescriptor.SwingBlockedImage, TelemetryId.SwingBlocked);
