@@ -1,5 +1,5 @@
 // Dashboard panels brought in later: the speed display, the basic dashboard, the trip computer,
-// the slope panel, the licence points, the excavator's mode lamps; the instructor's on-board technology and obstacle distance.
+// the slope panel, the licence points, the excavator's mode lamps and needles; the instructor's on-board technology and obstacle distance.
 using System.Collections.Generic;
 using TellaDor.HUD;
 using UnityEngine;
@@ -67,6 +67,33 @@ public class HudDashboardTests
         EngineHost.RunFrames(110);
         bus.Write(DataBusKey.IdleMode, true);
         Assert.True(lamps.overRun.enabled);
+    }
+
+    private static AbstractHComponentDescriptor.Needle Needle(GameObject panel, string name) =>
+        new AbstractHComponentDescriptor.Needle { Pivot = HudScreenTests.Child(panel, name).transform, MaxValue = 1, MinValueRotation = 90 };
+
+    [Fact]
+    public void ExcavatorNeedleOfAFaultClearedAtOnceGoesBackToItsReading()
+    {
+        var sim = HudScreenTests.StartHud();
+        var bus = sim.Resolve<IDataBusService>();
+        var needles = HudPanelTests.Dashboard<HDES_EX5500_Needles>(sim, (d, panel) =>
+        {
+            (d.coolingLiqNeedleON, d.coolingLiqNeedleOFF) = (Needle(panel, "Coolant"), Needle(panel, "CoolantOff"));
+            (d.oilPressureNeedleON, d.oilPressureNeedleOFF) = (Needle(panel, "Oil"), Needle(panel, "OilOff"));
+            (d.oilTempNeedleON, d.oilTempNeedleOFF) = (Needle(panel, "OilTemp"), Needle(panel, "OilTempOff"));
+            (d.oilHydraPressureNeeldleON, d.oilHydraPressureNeeldleOFF) = (Needle(panel, "Hydraulic"), Needle(panel, "HydraulicOff"));
+        });
+        var pivot = needles.oilHydraPressureNeeldleON.Pivot;
+        sim.KeyOn();
+        EngineHost.RunFrames(400);
+        float reading = pivot.localEulerAngles.z;
+
+        bus.Write(DataBusKey.Breakdown, new VehicleDynamics.Breakdown.Breakdown(VehicleDynamics.Breakdown.Id.HighHydraulicOilTemperature) { IsBrokenDown = true });
+        EngineHost.RunFrames(5);
+        bus.Write(DataBusKey.Breakdown, new VehicleDynamics.Breakdown.Breakdown(VehicleDynamics.Breakdown.Id.HighHydraulicOilTemperature));
+        EngineHost.RunFrames(400);
+        Assert.Equal(0f, Mathf.DeltaAngle(reading, pivot.localEulerAngles.z), 0);
     }
 
     private static AbstractHComponentDescriptor.UnitsDisplay Units(GameObject panel, string name) => new AbstractHComponentDescriptor.UnitsDisplay

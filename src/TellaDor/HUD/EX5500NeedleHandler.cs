@@ -13,6 +13,11 @@ namespace TellaDor.HUD
 	{
 		private HDES_EX5500_Needles _descIndicators;
 		private List<IEnumerator> NeedleCoroutines = new List<IEnumerator>();
+
+		/// <summary>
+		/// The routine currently driving each pivot, so a new routine for that pivot replaces it.
+		/// </summary>
+		private Dictionary<Transform, IEnumerator> _needleRoutines = new Dictionary<Transform, IEnumerator>();
 		
 		/// <summary>
 		/// Base Lerp factor per second; each needle multiplies it by its own speed, so the
@@ -162,6 +167,7 @@ namespace TellaDor.HUD
 		private void RegisterNeedle(AbstractHComponentDescriptor.Needle needle, Func<float> needleValue, float needleSpeed)
 		{
 			var needleCoroutine = SmoothRotationToValue(needle, needleValue, needleSpeed);
+			ReplaceNeedleRoutine(needle.Pivot, needleCoroutine);
 			NeedleCoroutines.Add(needleCoroutine);
 			StartCoroutine(needleCoroutine);
 		}
@@ -172,8 +178,19 @@ namespace TellaDor.HUD
 		private void MoveNeedleToValue(AbstractHComponentDescriptor.Needle needle, Func<float> needleValue, float needleSpeed)
 		{
 			var needleCoroutine = SmoothRotationToValue(needle, needleValue, needleSpeed);
+			ReplaceNeedleRoutine(needle.Pivot, needleCoroutine);
 			NeedleCoroutines.Add(needleCoroutine);
 			StartCoroutine(needleCoroutine);
+		}
+
+		/// <summary>
+		/// Stops the routine already driving this pivot and records the new one in its place.
+		/// </summary>
+		private void ReplaceNeedleRoutine(Transform pivot, IEnumerator routine)
+		{
+			IEnumerator previous;
+			if (_needleRoutines.TryGetValue(pivot, out previous)) StopCoroutine(previous);
+			_needleRoutines[pivot] = routine;
 		}
 
 		/// <summary>
@@ -221,8 +238,8 @@ namespace TellaDor.HUD
 		}
 
 		/// <summary>
-		/// Starts a move without stopping the running loops, so two coroutines can drive one pivot
-		/// until one ends; the stored flag keeps later targets correct.
+		/// Starts a move that replaces the loop driving that needle; the stored flag keeps later
+		/// targets correct.
 		/// </summary>
 		private void OnVehicleBreakdown(DataBusObject dataBusObject)
 		{
