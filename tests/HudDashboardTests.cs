@@ -72,18 +72,31 @@ public class HudDashboardTests
     private static AbstractHComponentDescriptor.Needle Needle(GameObject panel, string name) =>
         new AbstractHComponentDescriptor.Needle { Pivot = HudScreenTests.Child(panel, name).transform, MaxValue = 1, MinValueRotation = 90 };
 
+    private static HDES_EX5500_Needles ExcavatorNeedles(Simulation sim) => HudPanelTests.Dashboard<HDES_EX5500_Needles>(sim, (d, panel) =>
+    {
+        (d.coolingLiqNeedleON, d.coolingLiqNeedleOFF) = (Needle(panel, "Coolant"), Needle(panel, "CoolantOff"));
+        (d.oilPressureNeedleON, d.oilPressureNeedleOFF) = (Needle(panel, "Oil"), Needle(panel, "OilOff"));
+        (d.oilTempNeedleON, d.oilTempNeedleOFF) = (Needle(panel, "OilTemp"), Needle(panel, "OilTempOff"));
+        (d.oilHydraPressureNeeldleON, d.oilHydraPressureNeeldleOFF) = (Needle(panel, "Hydraulic"), Needle(panel, "HydraulicOff"));
+    });
+
+    [Fact]
+    public void ExcavatorNeedlesSweepToTheirMidScaleReadingsWithTheKeyOn()
+    {
+        var sim = HudScreenTests.StartHud();
+        var needles = ExcavatorNeedles(sim);
+        sim.KeyOn();
+        EngineHost.RunFrames(400);
+        // A reading of 0.5 to 0.6 of the scale: 0 to -18 degrees.
+        Assert.InRange(Mathf.DeltaAngle(0, needles.oilPressureNeedleON.Pivot.localEulerAngles.z), -18.5f, 0.5f);
+    }
+
     [Fact]
     public void ExcavatorNeedleOfAFaultClearedAtOnceGoesBackToItsReading()
     {
         var sim = HudScreenTests.StartHud();
         var bus = sim.Resolve<IDataBusService>();
-        var needles = HudPanelTests.Dashboard<HDES_EX5500_Needles>(sim, (d, panel) =>
-        {
-            (d.coolingLiqNeedleON, d.coolingLiqNeedleOFF) = (Needle(panel, "Coolant"), Needle(panel, "CoolantOff"));
-            (d.oilPressureNeedleON, d.oilPressureNeedleOFF) = (Needle(panel, "Oil"), Needle(panel, "OilOff"));
-            (d.oilTempNeedleON, d.oilTempNeedleOFF) = (Needle(panel, "OilTemp"), Needle(panel, "OilTempOff"));
-            (d.oilHydraPressureNeeldleON, d.oilHydraPressureNeeldleOFF) = (Needle(panel, "Hydraulic"), Needle(panel, "HydraulicOff"));
-        });
+        var needles = ExcavatorNeedles(sim);
         var pivot = needles.oilHydraPressureNeeldleON.Pivot;
         sim.KeyOn();
         EngineHost.RunFrames(400);

@@ -37,6 +37,7 @@ namespace TellaDor.HUD
 
 		public override void Awake()
 		{
+			base.Awake();
 			// Each needle gets its own speed between 0.85 and 1.0 so the four needles do not sweep
 			// in lockstep.
 			_coolLiqNeedleSpeed = UnityEngine.Random.Range(0.85f, 1.0f);
