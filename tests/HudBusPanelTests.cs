@@ -60,6 +60,26 @@ public class HudBusPanelTests
     }
 
     [Fact]
+    public void ExcavatorEngineLampFollowsAnEngineFailureNotTheOilTemperature()
+    {
+        var sim = HudScreenTests.StartHud();
+        var bus = sim.Resolve<IDataBusService>();
+        var failures = HudPanelTests.Dashboard<HDES_EX5500_Failures>(sim, (d, panel) =>
+        {
+            d.engineOverHeat = HudPanelTests.Lamp(panel, "Engine");
+            d.oilTemperatureRed = HudPanelTests.Lamp(panel, "OilTemperature");
+        });
+        sim.KeyOn();
+        EngineHost.RunFrames(110);
+
+        bus.Write(DataBusKey.Breakdown, new Breakdown(Id.HighMotorOilTemperature) { IsBrokenDown = true });
+        Assert.True(failures.oilTemperatureRed.enabled);
+        Assert.False(failures.engineOverHeat.enabled);
+        bus.Write(DataBusKey.Breakdown, new Breakdown(Id.EngineFailure) { IsBrokenDown = true });
+        Assert.True(failures.engineOverHeat.enabled);
+    }
+
+    [Fact]
     public void ForkliftLightPanelShowsTheWorkLightsOnTheBusAfterTheLampTest()
     {
         var sim = HudScreenTests.StartHud();

@@ -311,9 +311,7 @@ namespace TellaDor.HUD
                         SetActive(_descFailures.fuelLevelWhite, !_isNoFuelFailure);
                     }
                 }
-                // The same HighMotorOilTemperature id also drives the engine overheat lamp, so one
-                // breakdown lights two lamps.
-                if (((VehicleDynamics.Breakdown.Breakdown)dataBusObject.Value).Id == VehicleDynamics.Breakdown.Id.HighMotorOilTemperature)
+                if (((VehicleDynamics.Breakdown.Breakdown)dataBusObject.Value).Id == VehicleDynamics.Breakdown.Id.EngineFailure)
                 {
                     _isEngineFailure = active;
                     if (!_isInitialAnimation && _keyState != -1)
