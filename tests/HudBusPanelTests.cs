@@ -40,43 +40,33 @@ public class HudBusPanelTests
     }
 
     [Fact]
-    public void HaulTruckEngineLampFollowsAnEngineFailureNotTheOilTemperature()
+    public void HaulTruckAndExcavatorEngineLampsFollowAnEngineFailureNotTheOilTemperature()
     {
-        var sim = HudScreenTests.StartHud();
-        var bus = sim.Resolve<IDataBusService>();
-        var failures = HudPanelTests.Dashboard<HDES_EH5000_Failures>(sim, (d, panel) =>
+        EngineLampFollowsAnEngineFailure<HDES_EH5000_Failures>((d, panel) =>
         {
             d.engineOverHeat = HudPanelTests.Lamp(panel, "Engine");
             d.oilTemperatureRed = HudPanelTests.Lamp(panel, "OilTemperature");
-        });
-        sim.KeyOn();
-        EngineHost.RunFrames(110);
-
-        bus.Write(DataBusKey.Breakdown, new Breakdown(Id.HighMotorOilTemperature) { IsBrokenDown = true });
-        Assert.True(failures.oilTemperatureRed.enabled);
-        Assert.False(failures.engineOverHeat.enabled);
-        bus.Write(DataBusKey.Breakdown, new Breakdown(Id.EngineFailure) { IsBrokenDown = true });
-        Assert.True(failures.engineOverHeat.enabled);
+        }, d => d.engineOverHeat, d => d.oilTemperatureRed);
+        EngineLampFollowsAnEngineFailure<HDES_EX5500_Failures>((d, panel) =>
+        {
+            d.engineOverHeat = HudPanelTests.Lamp(panel, "Engine");
+            d.oilTemperatureRed = HudPanelTests.Lamp(panel, "OilTemperature");
+        }, d => d.engineOverHeat, d => d.oilTemperatureRed);
     }
 
-    [Fact]
-    public void ExcavatorEngineLampFollowsAnEngineFailureNotTheOilTemperature()
+    private static void EngineLampFollowsAnEngineFailure<T>(System.Action<T, GameObject> fill, System.Func<T, Image> engineLamp, System.Func<T, Image> oilLamp) where T : AbstractHComponentDescriptor
     {
         var sim = HudScreenTests.StartHud();
         var bus = sim.Resolve<IDataBusService>();
-        var failures = HudPanelTests.Dashboard<HDES_EX5500_Failures>(sim, (d, panel) =>
-        {
-            d.engineOverHeat = HudPanelTests.Lamp(panel, "Engine");
-            d.oilTemperatureRed = HudPanelTests.Lamp(panel, "OilTemperature");
-        });
+        var failures = HudPanelTests.Dashboard(sim, fill);
         sim.KeyOn();
         EngineHost.RunFrames(110);
 
         bus.Write(DataBusKey.Breakdown, new Breakdown(Id.HighMotorOilTemperature) { IsBrokenDown = true });
-        Assert.True(failures.oilTemperatureRed.enabled);
-        Assert.False(failures.engineOverHeat.enabled);
+        Assert.True(oilLamp(failures).enabled);
+        Assert.False(engineLamp(failures).enabled);
         bus.Write(DataBusKey.Breakdown, new Breakdown(Id.EngineFailure) { IsBrokenDown = true });
-        Assert.True(failures.engineOverHeat.enabled);
+        Assert.True(engineLamp(failures).enabled);
     }
 
     [Fact]
