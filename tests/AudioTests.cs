@@ -275,17 +275,24 @@ public class AudioManagerRuleTests
         Assert.Equal(new[] { "Indicadores_On", "Indicadores_Off" }, AkSoundEngine.EventsOn(model));
     }
 
+    /// <summary>A traffic vehicle's sound object under its AI, injected as the scene does.</summary>
+    private static TrafficAudioManager TrafficSounds(Simulation sim, string name)
+    {
+        var vehicle = new GameObject(name);
+        vehicle.AddComponent<JALTALORTrafficAI>().Initialize();
+        var sounds = new GameObject("Sounds");
+        sounds.transform.SetParent(vehicle.transform, false);
+        sounds.AddComponent<AkGameObj>();
+        sim.Container.InjectGameObject(vehicle);
+        return sim.Container.InstantiateComponent<TrafficAudioManager>(sounds, new object[] { new SceneAudio() });
+    }
+
     [Fact]
     public void TheSirenButtonSilencesTheTrafficSirensAndThenAllowsThemAgain()
     {
         var sim = Simulation.Start();
-        var car = new GameObject("TrafficCar");
-        car.AddComponent<JALTALORTrafficAI>().Initialize();
-        var sounds = new GameObject("Sounds");
-        sounds.transform.SetParent(car.transform, false);
-        sounds.AddComponent<AkGameObj>();
-        sim.Container.InjectGameObject(car);
-        var traffic = sim.Container.InstantiateComponent<TrafficAudioManager>(sounds, new object[] { new SceneAudio() });
+        var traffic = TrafficSounds(sim, "TrafficCar");
+        var sounds = traffic.gameObject;
         traffic.SirenType = TrafficAudioManager.SirenTypes.Police;
         traffic.Init();
         EngineHost.RunFrames(2);
@@ -305,13 +312,8 @@ public class AudioManagerRuleTests
     public void ATrainInTheTrafficGetsItsEngineRpmWithoutAnEngineEvent()
     {
         var sim = Simulation.Start();
-        var train = new GameObject("TrafficTrain");
-        train.AddComponent<JALTALORTrafficAI>().Initialize();
-        var sounds = new GameObject("Sounds");
-        sounds.transform.SetParent(train.transform, false);
-        sounds.AddComponent<AkGameObj>();
-        sim.Container.InjectGameObject(train);
-        var traffic = sim.Container.InstantiateComponent<TrafficAudioManager>(sounds, new object[] { new SceneAudio() });
+        var traffic = TrafficSounds(sim, "TrafficTrain");
+        var sounds = traffic.gameObject;
         typeof(TrafficAudioManager).GetField("trafficType", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(traffic, TrafficAudioManager.TrafficType.Train);
         traffic.Init();
         EngineHost.RunFrames(2);
